@@ -1,0 +1,28 @@
+namespace JaldeMex.ProcessExpert.Application.Commands
+{
+    using System.Runtime.Serialization;
+    using System;
+    using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+    using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+    
+    /// <summary>
+    /// This command has no members of its own, so its arguments come from
+    /// StaticTargetCommandWithArgs.
+    /// </summary>
+    [DataContract(Namespace="JaldeMex.ProcessExpert.Application.Commands", Name="CreateInstance")]
+    public class CreateInstance : StaticTargetCommandWithArgs
+    {
+        #region Methods
+        public override Result Execute()
+        {
+            throw new NotImplementedException("Not implemented");
+        }
+        public override bool CanExecute()
+        {
+            throw new NotImplementedException("Not implemented");
+        }
+        public override void Initialize()
+        { }
+        #endregion
+    }
+}

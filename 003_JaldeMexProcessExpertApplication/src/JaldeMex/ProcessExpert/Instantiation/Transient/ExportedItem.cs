@@ -1,0 +1,19 @@
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Instantiation.Transient
+{
+    /// <summary>
+    /// Has no DataContract attribute; values are implicit, 0 to 3, by declaration order.
+    /// </summary>
+    public enum ExportedItem
+    {
+        [EnumMember]
+        Folder,
+        [EnumMember]
+        Instance,
+        [EnumMember]
+        Link,
+        [EnumMember]
+        WorkSpace
+    }
+}

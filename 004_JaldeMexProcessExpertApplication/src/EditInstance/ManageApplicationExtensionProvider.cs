@@ -1,0 +1,24 @@
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
+using JaldeMex.ProcessExpert.Instantiation.Extensions;
+using JaldeMex.ProcessExpert.Instantiation.Source.Presentations;
+using JaldeMex.ProcessExpert.Instantiation.Source.Services;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.Source.EditInstance;
+
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.EditInstance
+{
+    /// <summary>
+    /// Registers this provider for the "Project" domain under IApplicationManagerSupport.
+    /// </summary>
+    [ClientExtensionProviderAttribute("ManageApplicationExtensionProvider", "Project", typeof(IApplicationManagerSupport))]
+    public class ManageApplicationExtensionProvider : IExtensionProvider
+    {
+        /// <summary>
+        /// Each call hands out a fresh ApplicationExtension, so no state is shared between callers.
+        /// </summary>
+        public IClientExtension GetExtensionInstance()
+        {
+            return new ApplicationExtension();
+        }
+    }
+    
+}

@@ -1,0 +1,15 @@
+using JaldeMex.ProcessExpert.Data.Contracts;
+using JaldeMex.ProcessExpert.Templatization;
+
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Import
+{
+   /// <summary>
+   /// Explicit values let a stored or compared action map to the same member.
+   /// </summary>
+   public enum ConflictItemAction
+   {
+      Skip = 0,
+      Update = 1,
+      Create = 2,
+   };
+}

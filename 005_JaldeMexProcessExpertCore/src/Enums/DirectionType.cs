@@ -1,0 +1,38 @@
+namespace JaldeMex.ProcessExpert.Core.Enums
+{
+    using System;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Direction Type of an IO definition
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Core.Enums")]
+    [Flags]
+    public enum DirectionType
+    {
+        /// <summary>
+        /// No direction
+        /// </summary>
+        [EnumMember]
+        None = 0x00,
+
+        /// <summary>
+        /// Input direction
+        /// </summary>
+        [EnumMember]
+        Input = 0x01,
+
+        /// <summary>
+        /// Output direction
+        /// </summary>
+        [EnumMember]
+        Output = 0x02
+        ,
+
+        /// <summary>
+        /// InOut direction
+        /// </summary>
+        [EnumMember]
+        InOut = 0x03
+    }
+}

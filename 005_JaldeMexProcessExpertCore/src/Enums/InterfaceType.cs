@@ -1,0 +1,35 @@
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Core.Enums
+{
+    /// <summary>
+    /// Type of the interface in an element of the Physical Model
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Core.Enums")]
+    public enum InterfaceType
+    {
+        /// <summary>
+        /// Application interface type
+        /// </summary>
+        [EnumMember]
+        Application,
+
+        /// <summary>
+        /// Communication interface type
+        /// </summary>
+        [EnumMember]
+        Communication,
+
+        /// <summary>
+        /// Physical interface type
+        /// </summary>
+        [EnumMember]
+        Physical,
+
+        /// <summary>
+        /// Mapping interface type
+        /// </summary>
+        [EnumMember]
+        Mapping,
+    }
+}

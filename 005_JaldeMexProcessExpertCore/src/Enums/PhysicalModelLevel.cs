@@ -1,0 +1,26 @@
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Core.Enums
+{
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Core.Enums")]
+    public enum PhysicalModelLevel
+    {
+        [EnumMember]
+        None,
+
+        [EnumMember]
+        Site ,
+
+        [EnumMember]
+        Area ,
+
+        [EnumMember]
+        ProcessCell ,
+
+        [EnumMember]
+        Unit ,
+
+        [EnumMember]
+        EquipmentModule ,
+    }
+}

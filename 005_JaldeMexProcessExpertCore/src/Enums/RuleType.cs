@@ -1,0 +1,36 @@
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Core.Enums
+{
+    /// <summary>
+    /// This enumeration describes valid values for an IO definition field rule.
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Core.Enums")]
+    public enum RuleType
+    {
+        /// <summary>
+        /// binding relation with component rule. Optional rule implies that some optional field defined.
+        /// The optional types are defined by the rule policy. Default is string/optional.
+        /// the optional binding relation allows both, one or two ends of the binding to have the same attribute (tag or path)
+        /// </summary>
+        [EnumMember]
+        Optional,
+
+        /// <summary>
+        /// Specifies that the binding relation with component rule is required.
+        /// The required relations allow both, one or two ends of the binding to have the same attribute (tag or path).
+        /// the rule policy specifies the matching attributes to be defined.
+        /// </summary>
+        [EnumMember]
+        Required,
+
+        /// <summary>
+        /// Prohibit binding relation with component rule. Prohibit rule implies that only one of the
+        /// binding ends has any non-null optional field If both binding, one end has at least one
+        /// optional field and the other is null or not specified, error should be generated.
+        /// the prohibited binding relations allows only one ends of the binding to have the attribute (tag or path).
+        /// </summary>
+        [EnumMember]
+        Prohibited
+    }
+}

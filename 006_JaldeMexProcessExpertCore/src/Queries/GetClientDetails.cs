@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.Serialization;
+using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.Core.FaultContracts;
+
+namespace JaldeMex.ProcessExpert.Core.Queries
+{
+    /// <summary>
+    /// Takes no input members; Execute always throws in this copy.
+    /// </summary>
+    [DataContract(Name = "GetClientDetails", Namespace = "JaldeMex.ProcessExpert.Core.Queries")]
+    public class GetClientDetails : QueryInfo
+    {
+        public override Result Execute()
+        {
+            throw new NotImplementedException("Not implemented");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
+{
+    /// <summary>
+    /// Set while grid items are loading.
+    /// </summary>
+    public interface IIsGridItemsLoadProgress
+    {
+        bool IsItemsLoadInProgress { get; set; }
+    }
+}

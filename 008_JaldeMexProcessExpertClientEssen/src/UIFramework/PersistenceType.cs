@@ -1,0 +1,18 @@
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
+{
+    /// <summary>
+    /// Represents the type of persistence in the filter datamanager.
+    /// </summary>
+    public enum PersistenceType
+    {
+        /// <summary>
+        /// The search history.
+        /// </summary>
+        SearchHistory = 0,
+
+        /// <summary>
+        /// The user preferences.
+        /// </summary>
+        UserPreferences
+    }
+}

@@ -1,0 +1,14 @@
+namespace JaldeMex.ProcessExpert.Project
+{
+	using System.Runtime.Serialization;
+
+	using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
+
+	/// <summary>
+	/// This fault class used for generation scenario.
+	/// </summary>
+	[DataContract(Namespace = "JaldeMex.ProcessExpert.Project")]
+	public class GenerationFault : ServerInternalFault
+	{
+	}
+}

@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+
+namespace JaldeMex.ProcessExpert.Project.Source.Commands.Feedbacks
+{
+    /// <summary>
+    /// Asks the user to confirm deleting a deployed project; Message holds the text shown.
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Project.Source.Commands.Feedbacks")]
+    public class DeleteDeployedProjectConfirmationFeedback : FeedbackRequest
+    {
+        /// <summary>
+        /// Parameterless constructor kept for serialization.
+        /// </summary>
+        public DeleteDeployedProjectConfirmationFeedback()
+        {
+        }
+
+        public DeleteDeployedProjectConfirmationFeedback(object source)
+            : base(source)
+        {
+        }
+
+        [DataMember]
+        public string Message { get; set; } 
+    }
+}

@@ -1,0 +1,9 @@
+namespace JaldeMex.ProcessExpert.Project
+{
+    /// <summary>
+    ///     Represents ValidationTarget.
+    /// </summary>
+    public abstract class ValidationTarget
+    {
+    }
+}

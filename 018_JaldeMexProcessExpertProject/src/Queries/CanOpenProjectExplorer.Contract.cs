@@ -1,0 +1,24 @@
+using System;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Project.Queries
+{
+    [DataContract(Name="CanOpenProjectExplorer", Namespace="JaldeMex.ProcessExpert.Project.Queries")]
+    public class CanOpenProjectExplorer : QueryInfo
+    {
+        #region QueryInfo Implementation
+        /// <summary>
+        /// Deprecated method. This method should no longer be used and it will soon be 
+        /// removed. Instead, clients should use ExecuteAsync.
+        /// </summary>        
+        public override Result Execute()
+        {
+            // This always throws. The result comes back as CanOpenProjectExplorerResult through
+            // the async path.
+            throw new NotImplementedException("Not implemented");
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
+using System.Runtime.Serialization;
+using System.Collections.Generic;
+
+namespace JaldeMex.ProcessExpert.Project.Queries
+{
+    /// <summary>
+    /// Fetch a list of supported assigned instances facets count.
+    /// </summary>    
+    [DataContract(Name="GetSupportedAssignedInstancesCount", Namespace="JaldeMex.ProcessExpert.Project.Queries")]
+    public class GetSupportedAssignedInstancesCount : QueryInfo
+    {
+        #region Properties
+        /// <summary>
+        /// Gets or sets a list of supported template types
+        /// </summary>        
+        [DataMember(Name="SupportedTemplateTypes")]
+        public List<string> SupportedTemplateTypes
+        {
+            get;
+            set;
+        }
+        #endregion
+
+        #region QueryInfo Implementation
+        /// <summary>
+        /// Deprecated method. This method should no longer be used and it will soon be 
+        /// removed. Instead, clients should use ExecuteAsync.
+        /// </summary>        
+        public override Result Execute()
+        {
+            // This always throws. Use ExecuteAsync.
+            throw new NotImplementedException("Not implemented");
+        }
+        #endregion
+    }
+}

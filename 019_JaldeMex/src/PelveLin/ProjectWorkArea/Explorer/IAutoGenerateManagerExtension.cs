@@ -1,0 +1,22 @@
+using JaldeMex.PelveLin.ClientEssentials.UIFramework;
+using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
+using JaldeMex.PelveLin.ClientEssentials.UIFramework.Extensions;
+
+
+namespace JaldeMex.PelveLin.ProjectWorkArea.Explorer
+{
+    /// <summary>
+    /// Extension interface which can be used to show feedback for automatic generation
+    /// </summary>
+    public interface IAutoGenerateManagerExtension : IClientExtension
+    {
+        /// <summary>
+        /// Shows the feedback.
+        /// </summary>
+        /// <param name="frame">The frame.</param>
+        /// <param name="feedbackRequest">The feedback request.</param>
+        /// <returns></returns>
+        bool ShowFeedback(IViewFrame frame, FeedbackRequest feedbackRequest);
+    }
+
+}

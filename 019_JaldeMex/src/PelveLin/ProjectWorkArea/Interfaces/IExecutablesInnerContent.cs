@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Input;
+using JaldeMex.PelveLin.Core;
+using JaldeMex.PelveLin.Utilities;
+
+namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+{
+    /// <summary>
+    /// Provide Interface for ExecutablesInnerContent. This is used to communicate with Executable Inner Content.
+    /// </summary>
+    public interface IExecutablesInnerContent
+    {
+        /// <summary>
+        /// Event that will be fired when an inner content is changed
+        /// </summary>
+        event EventHandler ContentChanged;
+
+        /// <summary>
+        /// Command Collection for specifying a command to Output Inner Content
+        /// </summary>
+        IEnumerable<ICommand> Commands { get; }
+
+        /// <summary>
+        /// Event handler for Output Inner Content
+        /// </summary>
+        /// <param name="args">Contains a bool of Expanded</param>
+        void OnInnerContentExpanded(ExpandedEventArgs args);
+    }
+}

@@ -1,0 +1,16 @@
+using JaldeMex.PelveLin.FoundationEssentials.Commands;
+
+namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+{
+    /// <summary>
+    /// Interface for export
+    /// </summary>
+    public interface IExportable
+    {
+        /// <summary>
+        /// Exports using the specified export hierarchy command.
+        /// </summary>
+        /// <param name="exportHierarchyCommand">The export hierarchy Command.</param>
+        void Export(CommandInfo exportHierarchyCommand);
+    }
+}

@@ -1,0 +1,28 @@
+namespace JaldeMex.ProcessExpert.RepositoryCache
+{
+    /// <summary>
+    /// Defines the behavior when release the content.
+    /// </summary>
+    public enum Behavior
+    {
+        /// <summary>
+        /// The behavior is not defined.
+        /// </summary>
+        Undefined = 0,
+
+        /// <summary>
+        /// It will be removed the content from the cache.
+        /// </summary>
+        Abort = 1,
+
+        /// <summary>
+        /// It will save the content to the cache.
+        /// </summary>
+        Continue = 2,
+
+        /// <summary>
+        /// Save the work change to the remote server.
+        /// </summary>
+        SaveAndContinue = 3
+    }
+}

@@ -1,0 +1,22 @@
+using JaldeMex.ProcessExpert.Data;
+
+#pragma warning disable SA1642 // Constructor summary documentation should begin with standard text.
+namespace JaldeMex.ProcessExpert.Templatization.Commands
+{
+  using System.Runtime.Serialization;
+
+  /// <summary>
+  /// Optimize block bindings.
+  /// </summary>
+  [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization.Commands")]
+  public class OptimizeBlockBindings : Command
+  {
+    /// <summary>
+    /// The handle.
+    /// </summary>
+    public override void Handle()
+    {
+      ((Template)Aggregate).OptimizeBindings((Block)Target);
+    }
+  }
+}

@@ -1,0 +1,23 @@
+using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.Data.Attribute;
+using System;
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Templatization.Functions
+{
+	[Persistible(Global = true)]
+	[DataContract(Namespace="JaldeMex.ProcessExpert.Templatization.Functions")]
+	public sealed class FanIn : Function
+	{
+		/// <summary>
+		/// Same shape as Concat: one fixed string input plus a repeatable Extension input, with one
+		/// string out.
+		/// </summary>
+		internal FanIn()
+		{
+			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In");
+			Function.CreateArgument(this.Extension, DirectionType.In, CanonicalType.String, "In");
+			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "Out");
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.Data.Attribute;
+using System;
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Templatization.Functions
+{
+	[DataContract(Namespace="JaldeMex.ProcessExpert.Templatization.Functions")]
+	[Persistible(Global = true)]
+	public sealed class GreaterThanOrEqual : Function
+	{
+		/// <summary>
+		/// Two Double inputs in order; the Boolean result is true when In1 is greater than or equal
+		/// to In2.
+		/// </summary>
+		internal GreaterThanOrEqual()
+		{
+			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Double, "In1");
+			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Double, "In2");
+			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
+		}
+	}
+}

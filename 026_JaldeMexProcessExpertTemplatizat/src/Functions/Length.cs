@@ -1,0 +1,21 @@
+using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.Data.Attribute;
+using System;
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Templatization.Functions
+{
+	[Persistible(Global = true)]
+	[DataContract(Namespace="JaldeMex.ProcessExpert.Templatization.Functions")]
+	public sealed class Length : Function
+	{
+		/// <summary>
+		/// Takes one string and returns its length as an Int.
+		/// </summary>
+		internal Length()
+		{
+			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In");
+			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Int, "Out");
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.Data.Attribute;
+using System;
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Templatization.Functions
+{
+	[Persistible(Global = true)]
+	[DataContract(Namespace="JaldeMex.ProcessExpert.Templatization.Functions")]
+	public sealed class MConcat : Function
+	{
+		/// <summary>
+		/// Unlike Concat, both the input and the output are in Extension, so each added In pairs
+		/// with its own Out; Prefix is the single fixed input.
+		/// </summary>
+		internal MConcat()
+		{
+			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Prefix");
+			Function.CreateArgument(this.Extension, DirectionType.In, CanonicalType.String, "In");
+			Function.CreateArgument(this.Extension, DirectionType.Out, CanonicalType.String, "Out");
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Templatization
+{
+    /// <summary>
+    /// GraphicalLine is the zero value, so an unset binding reads as GraphicalLine.
+    /// </summary>
+    [DataContract(Name="BindingType", Namespace = "JaldeMex.ProcessExpert.Templatization")]
+    public enum BindingType
+    {
+        [EnumMember]
+        GraphicalLine, 
+        [EnumMember]
+        Connector
+    }
+}

@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+
+namespace JaldeMex.ProcessExpert.Templatization.Commands
+{
+    /// <summary>
+    /// Accessor method to the create nested rule column command.
+    /// </summary>
+	[DataContract(Name="CreateNestedRuleColumn", Namespace="JaldeMex.ProcessExpert.Templatization.Commands")]
+	public class CreateNestedRuleColumn : Command
+	{
+        #region Properties
+		#endregion
+    }
+}

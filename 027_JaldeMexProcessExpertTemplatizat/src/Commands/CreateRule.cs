@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+
+namespace JaldeMex.ProcessExpert.Templatization.Commands
+{
+	/// <summary>
+	/// This command has no members, so the rule's owner must come from the Command base.
+	/// </summary>
+	[DataContract(Name="CreateRule", Namespace="JaldeMex.ProcessExpert.Templatization.Commands")]
+	public class CreateRule : Command
+	{
+		#region Properties
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using JaldeMex.ProcessExpert.CachingBase;
+using JaldeMex.ProcessExpert.Core.Enums;
+
+namespace JaldeMex.ProcessExpert.Templatization
+{
+    [ServiceContract(Name = "IBindable")]
+    public interface IBindable : ICachable
+    {
+        /// <summary>
+        /// Get-only here, so callers cannot set Direction through this interface.
+        /// </summary>
+        [DataMember(Name = "Direction")]
+        DirectionType Direction { get; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using JaldeMex.ProcessExpert.CachingBase;
+
+namespace JaldeMex.ProcessExpert.Templatization
+{
+    [ServiceContract(Name = "IExplodable")]
+    public interface IExplodable : ICachable
+    {
+        /// <summary>
+        /// Get-only, so callers cannot set IsExploded through this interface.
+        /// </summary>
+        [DataMember( Name = "IsExploded" )]
+        bool IsExploded { get; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Templatization
+{
+    /// <summary>
+    /// NotApproved is the zero value, so an unset state reads as NotApproved.
+    /// </summary>
+    [DataContract(Name = "StateType", Namespace = "JaldeMex.ProcessExpert.Templatization")]
+    public enum StateType
+    {
+        [EnumMember]
+        NotApproved,
+        [EnumMember]
+        Approved,
+        [EnumMember]
+        Deprecated,
+        [EnumMember]
+        Obsolete
+    }
+}

@@ -1,0 +1,18 @@
+using System.ComponentModel.Composition;
+using CommandBinding = JaldeMex.ProcessExpert.FoundationEssentials.Commands.CommandBindingAttribute;
+using CommandInvokingEnvironments = JaldeMex.ProcessExpert.FoundationEssentials.Commands.CommandInvokingEnvironments;
+using CommandTriggers = JaldeMex.ProcessExpert.FoundationEssentials.Commands.CommandTriggers;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
+
+
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
+{
+    /// <summary>
+    /// Reuses the paste command's behaviour and exposes it in the Edit menu at order 55, just after
+    /// Copy.
+    /// </summary>
+    [CommandBinding(typeof(TemplateEditorViewModel), CommandTriggers.MenuItem, CommandInvokingEnvironments.ModelDesigner, "Tws.$EditMenuItem", DisplayCategory = 10, DisplayOrder = 55)]    
+    public class BaseTemplateEditorPasteMenuCommand : BaseTemplateEditorPasteCommand
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.Templatization;
+using JaldeMex.ProcessExpert.Templatization.Commands;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Base;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
+using yWorks.Algorithms;
+using yWorks.Graph;
+using yWorks.Layout;
+
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor.Menu
+{
+    using Resource = Resources.Base;
+    using TextResource = CommonResources.Resources.TextResources;
+    using FoundationEssentials.Commands;
+
+    /// <summary>
+    /// DisplayOrder 11 places this after align left in menu category 10.
+    /// </summary>
+    [FoundationEssentials.Commands.CommandBindingAttribute(typeof(Controls.YGraphTemplatizationControl), CommandTriggers.ButtonClick, CommandInvokingEnvironments.Template, "Tws.$MainMenu", DisplayCategory = 10, DisplayOrder = 11)]
+    public class GraphAlignTopCommand : GraphAlignmentCommand
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+
+            this.IconResourceKey = "IxTwsxAlignTop";
+            this.DisplayName = this.AdditionalInfo = Resource.Strings.AlignTopEdges;
+            // Set after base.Initialize so the base setup cannot overwrite the chosen alignment
+            // edge.
+            this.Alignment = NodeAlignment.Top;
+        }
+    }
+}

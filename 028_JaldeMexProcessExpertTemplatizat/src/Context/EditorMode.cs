@@ -1,0 +1,11 @@
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
+{
+    /// <summary>
+    /// The two editing states of a template editor.
+    /// </summary>
+    public enum EditorMode
+    {
+        ReadOnly,
+        Edit
+    }
+}

@@ -1,0 +1,106 @@
+using System.Windows;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
+
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
+{
+    /// <summary>
+    /// ViewModel for a Toolbox category.
+    /// </summary>
+    public class ToolboxCategoryViewModel : CategorizerCategoryViewModel,
+                                            IContextualHelpProvider
+    {
+        private bool isSelected;
+
+        /// <summary>
+        /// Gets or sets a value indicating whether this instance is selected.
+        /// </summary>
+        /// <value><value>True</value> if this instance is selected otherwise; <value>False</value></value>
+        [RaisePropertyChanged]
+        public bool IsSelected
+        {
+            get { return isSelected; }
+            set
+            {
+                if (isSelected != value)
+                {
+                    isSelected = value;
+                    RaiseViewModelPropertyChanged("IsSelected");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the name to show of this node
+        /// </summary>
+        /// <value>The name of the display.</value>
+        public override string NameToShow
+        {
+            get
+            {
+                // The category name comes from the design that ToolboxViewModel builds from the
+                // category key.
+                return GraphicDesign.Name;
+            }
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ToolboxCategoryViewModel"/> class.
+        /// </summary>
+        /// <param name="design">The design.</param>
+        /// <param name="viewFrame">The view frame.</param>
+        public ToolboxCategoryViewModel(GraphicDesign design, IViewFrame viewFrame)
+            : base(design, viewFrame)
+        {
+        }
+
+        #region IContextualHelpProvider Members
+
+        /// <summary>
+        /// Gets the help context.
+        /// </summary>
+        /// <param name="item">The item.</param>
+        /// <param name="invokeContext">The invoking context.</param>
+        /// <returns>Help context description for lifetime drill down Editors.</returns>
+        public virtual HelpContext GetHelpContext(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
+        {
+            var element = item.Source as FrameworkElement;
+            if (element != null)
+            {
+                if (element.DataContext is CompositeEditorViewModel)
+                {
+                    return new HelpContext("GT.CE.ToolBoxPane", false, "");
+                }
+                if (element.DataContext is FacetEditorViewModel)
+                {
+                    return new HelpContext("GT.FE.ToolBoxPane", false, "");
+                }
+                if (element.DataContext is InterfaceEditorViewModel)
+                {
+                    return new HelpContext("GT.IE.ToolBoxPane", false, "");
+                }
+                if (element.DataContext is ToolboxEditorViewModel)
+                {
+                    return new HelpContext("GT.CE.ToolBoxPane", false, "");
+                }
+            }
+            return new HelpContext("GT.ToolBoxPane", false, "");
+        }
+
+        /// <summary>
+        /// Determines whether this instance can handle the specified item.
+        /// </summary>
+        /// <param name="item">The item.</param>
+        /// <param name="invokeContext">The invoking context.</param>
+        /// <returns>if this instance can handle the specified item returns <c>true</c>, otherwise <c>false</c>.</returns>
+        public virtual bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
+        {
+            // The source is cast directly, so a source that is not a FrameworkElement throws
+            // instead of returning false. Elements bound to the view frame itself are left to
+            // other providers.
+            return item.HelpItem == null && !(((FrameworkElement)item.Source).DataContext is IViewFrame);
+        }
+
+        #endregion
+    }
+}

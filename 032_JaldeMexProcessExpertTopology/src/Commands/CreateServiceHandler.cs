@@ -1,0 +1,16 @@
+namespace JaldeMex.ProcessExpert.Topology.Commands {
+	/// <summary>
+	/// Abstract static-target command. Execute and CanExecute always throw until overridden.
+	/// </summary>
+	[System.Runtime.Serialization.DataContract(Name = "CreateServiceHandler", Namespace = "JaldeMex.ProcessExpert.Topology.Commands")]
+	public  abstract   class CreateServiceHandler : JaldeMex.ProcessExpert.FoundationEssentials.Commands.StaticTargetCommand {
+		public override JaldeMex.ProcessExpert.FoundationEssentials.DataContracts.Result Execute() {
+			throw new System.NotImplementedException("Not implemented");
+		}
+		public override bool CanExecute() {
+			throw new System.NotImplementedException("Not implemented");
+		}
+		public override void Initialize() {
+		}
+	}
+}

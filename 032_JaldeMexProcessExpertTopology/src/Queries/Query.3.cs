@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using System.Xml.Serialization;
+using JaldeMex.ProcessExpert.Topology.Interface;
+
+namespace JaldeMex.ProcessExpert.Topology.Queries
+{
+    /// <summary>
+    /// KnownType lets GetCatalog pass where this generic base is declared.
+    /// </summary>
+    [KnownType(typeof(GetCatalog))]
+	public class Query<T> : JaldeMex.ProcessExpert.FoundationEssentials.Queries.Query<T> {}
+
+}

@@ -1,0 +1,75 @@
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.TopologyWorkArea.Context;
+using JaldeMex.ProcessExpert.TopologyWorkArea.Repository;
+
+namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
+{
+	public abstract class MultiCommand : StaticMultitargetCommand
+	{
+		/// <summary>
+		/// The servicable context depends on the target
+		/// </summary>
+		public TopologyContext Context
+		{
+			get
+			{
+				// Same resolution order as in ImportDevicesCommand: contextualized object, then
+				// view model frame, then FrameContent owner.
+				IContextualizedObject contextualizandObject = Target as IContextualizedObject;
+
+				if (contextualizandObject == null)
+				{
+					if (Target is IViewModel)
+					{
+						return (TopologyContext)((IViewModel)Target).Frame.ContextInfo;
+					}
+
+					return (TopologyContext)((FrameContent)Target).Owner.ContextInfo;
+				}
+
+				return contextualizandObject.Context;
+			}
+		}
+
+		/// <summary>
+		/// IsSuccess is true only when Handle throws and false when it completes, and the exception
+		/// is swallowed. Callers reading IsSuccess get this mapping.
+		/// </summary>
+		public override Result Execute()
+		{
+			try
+			{
+				Handle();
+			}
+			catch (System.Exception)
+			{
+				return new Result { IsSuccess = true };
+			}
+			return new Result { IsSuccess = false };
+		}
+
+		protected virtual void Handle()
+		{
+		}
+
+		public override bool CanExecute()
+		{
+			return true;
+		}
+
+		public override void ValidateVisibility()
+		{
+			IsVisible = IsVisibleCommand();
+		}
+
+		/// <summary>
+		/// Subclasses override this to hide the command; the default shows it.
+		/// </summary>
+		protected virtual bool IsVisibleCommand()
+		{
+			return true;
+		}
+	}
+}

@@ -1,0 +1,67 @@
+using System.ComponentModel.Composition;
+using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
+using JaldeMex.ProcessExpert.Vjc.Tools.Dbf;
+
+namespace JaldeMex.ProcessExpert.Vjc.Project.EquipmentRules
+{
+    /// <summary>
+    /// Defines the <see cref="IExplicitEquipmentRule"/> for <see cref="NamePathRule"/>.
+    /// </summary>
+    [Export(typeof(IExplicitEquipmentRule))]
+    public class NamePathRule : IExplicitEquipmentRule
+    {
+        /// <summary>
+        /// Gets or sets the total max levels.
+        /// </summary>
+        /// <value>
+        /// The total max levels.
+        /// </value>
+        public double TotalMaxLevels { get; set; }
+
+        /// <summary>
+        /// Gets or sets the max levels.
+        /// </summary>
+        /// <value>
+        /// The max levels.
+        /// </value>
+        public double MaxLevels { get; set; }
+
+        /// <summary>
+        /// Gets or sets the length of the max that each level can have.
+        /// </summary>
+        /// <value>
+        /// The length of the max that each level can have.
+        /// </value>
+        public double MaxLengthPerLevel { get; set; }
+
+        /// <summary>
+        /// Gets or sets the length for uniqueness within a project.
+        /// </summary>
+        /// <value>
+        /// The length for uniqueness within a project.
+        /// </value>
+        public double LengthForUniqueness { get; set; }
+
+        /// <summary>
+        /// Gets the type of this equipment rule.
+        /// </summary>
+        /// <returns>Type of the <see cref="ExplicitRuleType"/>.</returns>
+        public ExplicitRuleType RuleType { get { return ExplicitRuleType.NamePathRule; } }
+
+        /// <summary>
+        /// Gets the equipment rule.
+        /// </summary>
+        /// <returns><see cref="object"/> equipment rule.</returns>
+        public object GetRule()
+        {
+            // GetRule resets the limits on every call. TotalMaxLevels is 10 while MaxLevels is 7,
+            // so the two limits differ here; each level holds at most 12 characters, and 2
+            // characters are used for uniqueness.
+            TotalMaxLevels = 10;
+            MaxLevels = 7;
+            MaxLengthPerLevel = 12;
+            LengthForUniqueness = 2;
+            return this;
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Windows.Media;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
+
+
+namespace JaldeMex.ProcessExpert.Callenix.Client
+{
+    /// <summary>
+    /// Details view for an event container; the help topic is chosen by container type.
+    /// </summary>
+    public class EventContainerDetailsViewModel : ContainerDetailsViewModel
+    {
+        private string frameTitle;
+        private Geometry frameTitleIcon;
+
+        [RaisePropertyChanged]
+        public string FrameTitle
+        {
+            get { return frameTitle; }
+            set
+            {
+                if (frameTitle != value)
+                {
+                    frameTitle = value;
+                    RaiseViewModelPropertyChanged("FrameTitle");
+                }
+            }
+        }
+
+        [RaisePropertyChanged]
+        public Geometry FrameTitleIcon
+        {
+            get { return frameTitleIcon; }
+            set
+            {
+                if (frameTitleIcon != value)
+                {
+                    frameTitleIcon = value;
+                    RaiseViewModelPropertyChanged("FrameTitleIcon");
+                }
+            }
+        }
+
+        public override void LoadDataContext()
+        {
+            base.LoadDataContext();
+            // Signals completion right after the base load, so listeners see the container fully
+            // loaded.
+            LoadDataContextFinished();
+        }
+
+        protected override void CleanUpmanagedResources()
+        {
+            // Assumes every container is IDisposable; the foreach cast throws InvalidCastException
+            // on any element that is not, while null entries are skipped.
+            foreach (IDisposable disposableItem in Containers)
+            {
+                if (disposableItem != null)
+                {
+                    disposableItem.Dispose();
+                }
+            }
+
+            base.CleanUpmanagedResources();
+        }
+
+        public override HelpContext GetHelpContext(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
+        {
+            // The type strings must match exactly, because any other value falls back to the
+            // general supervision properties topic.
+            switch (ContainerType)
+            {
+                case "ClientEvents":
+                    return new HelpContext("PE.ClientEvent");
+                case "ServerEvents":
+                    return new HelpContext("PE.ServerEvent");
+                default:
+                    return new HelpContext("PE.SupervisionEntityProperties");
+            }
+        }
+    }
+}

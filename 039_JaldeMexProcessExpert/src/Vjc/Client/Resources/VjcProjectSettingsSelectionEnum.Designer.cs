@@ -1,0 +1,9 @@
+namespace JaldeMex.ProcessExpert.Vjc.Client.Resources
+{
+    public enum VjcProjectSettingsSelectionEnum
+    {
+        Settings,
+        AutoAssignment,
+        PageTemplateSelection
+    };
+}

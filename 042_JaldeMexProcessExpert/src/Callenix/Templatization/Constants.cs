@@ -1,0 +1,58 @@
+namespace JaldeMex.ProcessExpert.Callenix.Templatization
+{
+    /// <summary>
+    /// Constants definition.
+    /// </summary>
+    public static class Constants
+    {
+        /// <summary>
+        /// The group of Supervision services.
+        /// </summary>
+        public const string SupervisionServices = "Supervision Services";
+
+        /// <summary>
+        /// The group of Supervision genie.
+        /// </summary>
+        public const string SupervisionGenie = "Supervision Genie";
+
+        /// <summary>
+        /// The group of Supervision data.
+        /// </summary>
+        public const string SupervisionData = "Supervision Data";
+
+        /// <summary>
+        /// The extension of supervision data.
+        /// </summary>
+        public const string Data = "_CD";
+
+        /// <summary>
+        /// The extension of supervision genie.
+        /// </summary>
+        public const string Genie = "_CG";
+
+        /// <summary>
+        /// The extension of supervision data composite.
+        /// </summary>
+        public const string SupervisionComposite = "_CS";
+
+        /// <summary>
+        /// The description of supervision composite.
+        /// </summary>
+        public const string SupervisionCompositeDesc = " supervision composite";
+
+        /// <summary>
+        /// The description of supervision data.
+        /// </summary>
+        public const string SupervisionDataDesc = " supervision data";
+
+        /// <summary>
+        /// The description of supervision genie composite.
+        /// </summary>
+        public const string SupervisionGenieCompositeDesc = " supervision genie composite";
+
+        /// <summary>
+        /// The description of supervision genie facet.
+        /// </summary>
+        public const string SupervisionGenieFacetDesc = " supervision genie facet";
+    }
+}

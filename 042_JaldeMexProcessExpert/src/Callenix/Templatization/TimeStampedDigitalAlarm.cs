@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+
+using JaldeMex.ProcessExpert.Data.Attribute;
+
+namespace JaldeMex.ProcessExpert.Callenix.Templatization
+{
+    /// <summary>
+    /// Digital alarm block with a time stamp. It adds nothing to Digital and inherits every Digital
+    /// parameter.
+    /// </summary>
+    [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization")]
+    public class TimeStampedDigitalAlarm : Digital
+    {
+        #region constructors
+
+        /// <summary>
+        ///     Initializes a new instance of the <see cref="TimeStampedDigitalAlarm"/> class.
+        /// </summary>
+        internal TimeStampedDigitalAlarm()
+            : base()
+        {
+        }
+
+        #endregion constructors
+    }
+}

@@ -1,0 +1,47 @@
+namespace JaldeMex.ProcessExpert.Vjc.Tools
+{
+    public struct ProjectInfo
+    {
+        public string Name { get; private set; }
+
+        public string Version { get; private set; }
+
+        public string ProjectOID { get; private set; }
+
+        public string Description { get; private set; }
+
+        public string Date { get; private set; }
+
+        public string Time { get; private set; }
+
+        /// <summary>
+        /// Chaining to this() zeroes all auto-property backing fields, so unset fields stay null.
+        /// </summary>
+        public ProjectInfo(string name) : this()
+        {
+            Name = name;
+        }
+
+        public ProjectInfo(string name, string description) : this()
+        {
+            Name = name;
+            Description = description;
+        }
+
+        public ProjectInfo(string name, string description, string projectOID) : this()
+        {
+            Name = name;
+            Description = description;
+            ProjectOID = projectOID;
+        }
+
+        public ProjectInfo(string name, string version, string description, string date, string time) : this()
+        {
+            Name = name;
+            Version = version;
+            Description = description;
+            Date = date;
+            Time = time;
+        }
+    }
+}

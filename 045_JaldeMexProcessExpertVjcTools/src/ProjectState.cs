@@ -1,0 +1,27 @@
+using System.Resources;
+using JaldeMex.ProcessExpert.Common.Services.Tracing;
+using JaldeMex.ProcessExpert.Vjc.Resources;
+
+namespace JaldeMex.ProcessExpert.Vjc.Tools
+{
+    /// <summary>
+    /// The different modes used internally by the Project class to determine the state of the VJC Project.
+    /// </summary>
+    public enum ProjectState
+    {
+        /// <summary>
+        /// The project is in an invalid state.
+        /// </summary>
+        NotCreated = 0,
+
+        /// <summary>
+        /// The project is a directory file.
+        /// </summary>
+        Directory = 1,
+
+        /// <summary>
+        /// The project is a .ctz file.
+        /// </summary>
+        Ctz   = 2
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+using JaldeMex.ProcessExpert.Topology.Commands;
+
+namespace JaldeMex.ProcessExpert.Callenix.Topology.Commands
+{
+    /// <summary>
+    /// Adds no members of its own, and its data contract name and namespace are what identify it on
+    /// the wire.
+    /// </summary>
+    [DataContract(Name = "CreateSupervisionService", Namespace = "JaldeMex.ProcessExpert.Callenix.Topology.Commands")]
+    public class CreateSupervisionService : CreateServiceHandler
+    {
+    }
+}

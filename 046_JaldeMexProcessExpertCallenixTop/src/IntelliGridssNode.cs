@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.Serialization;
+using JaldeMex.ProcessExpert.Core.ObjectContracts;
+using JaldeMex.ProcessExpert.FoundationUtils;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+
+namespace JaldeMex.ProcessExpert.Callenix.Topology
+{
+    [DataContract(Name = "SupervisionService", Namespace = "JaldeMex.ProcessExpert.Callenix.Topology")]
+    public class SupervisionService: JaldeMex.ProcessExpert.Topology.ServiceHandler, JaldeMex.ProcessExpert.Topology.ITemplatizedTopologyEntity
+    {
+
+        private string _displayname;
+        [DataMember(Name = "DisplayName")]
+        public string DisplayName
+        {
+            get { return _displayname; }
+            internal set { _displayname = value; }
+        }
+
+        /// <summary>
+        /// The contract serializes only the reference holder, not the resolved DeploymentInfo
+        /// object.
+        /// </summary>
+        [DataMember(Name = "DeploymentInfo")] private Data.Reference<JaldeMex.ProcessExpert.Topology.DeploymentInfo> _deploymentinfo;
+        /// <summary>
+        /// Yields null when the reference holder itself is null.
+        /// </summary>
+        public JaldeMex.ProcessExpert.Topology.DeploymentInfo DeploymentInfo => _deploymentinfo?.Value;
+
+        public override void FlushEventsQueue()
+        {
+            base.FlushEventsQueue();
+        }
+
+        /// <summary>
+        /// Copies the display name and then re-points the deployment link, so a reload keeps both
+        /// in step with the incoming object.
+        /// </summary>
+        public override void Reload(object newValue)
+        {
+            base.Reload(newValue);
+            // An object of another type is ignored after the base reload.
+            SupervisionService supervService = newValue as SupervisionService;
+            if (supervService != null)
+            {
+                this.DisplayName = supervService.DisplayName;
+                // Dereferences the other object's reference holder directly, so it must not be
+                // null there.
+                UpdateOneToOneRelationship("DeploymentInfo", supervService._deploymentinfo.Key);
+            }
+        }
+
+        public override void OnDelete()
+        {
+            base.OnDelete();
+        }
+        /// <summary>
+        /// The relationship name is matched ignoring case; any other name goes to the base class.
+        /// </summary>
+        public override void UpdateOneToOneRelationship(string relationship, long relatedObjectId)
+        {
+            if (String.Compare(relationship, "DeploymentInfo", StringComparison.OrdinalIgnoreCase) == 0)
+            {
+                // Change notification fires only when Update reports a change, so resetting the
+                // same key raises no event.
+                if (_deploymentinfo.Update(relatedObjectId))
+                {                    
+                    base.OnPropertyChanged(new PropertyChangedEventArgs(relationship));
+                }
+            }
+            else
+                base.UpdateOneToOneRelationship(relationship, relatedObjectId);
+        }
+
+    }
+
+    /// <summary>
+    /// Serves as both deployment service and execution service, with the standby handler typed only
+    /// as an execution service.
+    /// </summary>
+    [DataContract(Name = "CallenixDeploymentAgent", Namespace = "JaldeMex.ProcessExpert.Callenix.Topology")]
+    public class CallenixDeploymentAgent : JaldeMex.ProcessExpert.Topology.IDeploymentService, JaldeMex.ProcessExpert.Topology.IDeploymentExecutionService
+    {
+        private List<JaldeMex.ProcessExpert.Topology.DeploymentInfo> _deploymentinfo;
+        [DataMember(Name = "DeploymentInfo")]
+        public virtual List<JaldeMex.ProcessExpert.Topology.DeploymentInfo> DeploymentInfo { get => _deploymentinfo; set => _deploymentinfo = value; }
+
+        private SupervisionService _supervisionservice;
+        [DataMember(Name = "SupervisionService")]
+        public SupervisionService SupervisionService { get => _supervisionservice; set => _supervisionservice = value; }
+
+        private JaldeMex.ProcessExpert.Topology.ServiceHandler _mappedservicehandler;
+        [DataMember(Name = "MappedServiceHandler")]
+        public virtual JaldeMex.ProcessExpert.Topology.ServiceHandler MappedServiceHandler { get => _mappedservicehandler; set => _mappedservicehandler = value; }
+
+        private JaldeMex.ProcessExpert.Topology.IDeploymentExecutionService _standbyservicehandler;
+        [DataMember(Name = "StandbyServiceHandler")]
+        public virtual JaldeMex.ProcessExpert.Topology.IDeploymentExecutionService StandbyServiceHandler { get => _standbyservicehandler; set => _standbyservicehandler = value; }
+    }
+}
