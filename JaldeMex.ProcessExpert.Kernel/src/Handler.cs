@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.ReflectionModel;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Linq;
+using System.ServiceModel;
+using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
+using JaldeMex.ProcessExpert.FoundationUtils;
+using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
+using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
+
+namespace JaldeMex.ProcessExpert.Kernel
+{
+    /// <summary>
+    /// The server kernel: reads the server's settings, loads the server extensions and hosts the
+    /// services the clients call, until it is stopped.
+    /// </summary>
+    public static class Handler
+    {
+        private static readonly object Sync = new object();
+        private static readonly List<ServiceHost> Hosts = new List<ServiceHost>();
+
+        /// <summary>
+        /// Raised with the new state and a message each time the state changes.
+        /// </summary>
+        public static event Action<ServerStatus, string> OnStateChanged;
+
+        public static ServerStatus State { get; private set; }
+
+        public static string LoggedInUser { get; set; }
+
+        /// <summary>
+        /// The address the services listen under: net.tcp://serviceAddress:servicePort/ of the
+        /// "hosting" section.
+        /// </summary>
+        public static Uri BaseAddress { get; private set; }
+
+        /// <summary>
+        /// The server extension providers found in the server's folder, with their metadata.
+        /// </summary>
+        public static IList<Lazy<IServerExtensionProvider, IExtensionMetadata>> ExtensionProviders { get; private set; }
+
+        public static CompositionContainer Container { get; private set; }
+
+        public static void Start(bool loadExtensions, bool openHosts, string user)
+        {
+            lock (Sync)
+            {
+                if (State != ServerStatus.Stopped && State != ServerStatus.StoppedUnsuccessfully)
+                {
+                    return;
+                }
+                LoggedInUser = user;
+                SetState(ServerStatus.Starting, "Starting");
+                try
+                {
+                    var configuration = new ReadOnlyConfiguration();
+                    var address = configuration.GetParameterValue("hosting", "serviceAddress", "localhost");
+                    var port = configuration.GetParameterValueInt("hosting", "servicePort", 0);
+                    BaseAddress = new Uri(string.Format(CultureInfo.InvariantCulture, "net.tcp://{0}:{1}/", address, port));
+                    SetState(ServerStatus.Initialized, BaseAddress.ToString());
+
+                    var catalog = LoadCatalog(AppDomain.CurrentDomain.BaseDirectory);
+                    if (loadExtensions)
+                    {
+                        Container = new CompositionContainer(catalog);
+                        ExtensionProviders = Container.GetExports<IServerExtensionProvider, IExtensionMetadata>().ToList();
+                        SetState(ServerStatus.PluginsLoaded, ExtensionProviders.Count + " server extensions");
+                    }
+                    if (openHosts)
+                    {
+                        Open(typeof(HostingService));
+                        var serviceContract = typeof(IService).FullName;
+                        foreach (var part in catalog.Parts.Where(p => p.ExportDefinitions.Any(e => e.ContractName == serviceContract)))
+                        {
+                            Open(ReflectionModelServices.GetPartType(part).Value);
+                        }
+                    }
+                    SetState(ServerStatus.Started, "Started");
+                }
+                catch (Exception ex)
+                {
+                    Loggers.Server.Error(ex, "The server could not start");
+                    CloseHosts();
+                    SetState(ServerStatus.StoppedUnsuccessfully, ex.Message);
+                    throw;
+                }
+            }
+        }
+
+        public static void Stop()
+        {
+            lock (Sync)
+            {
+                CloseHosts();
+                Container?.Dispose();
+                Container = null;
+                SetState(ServerStatus.Stopped, "Stopped");
+            }
+        }
+
+        /// <summary>
+        /// Hosts a service under its contract's name without the leading "I", with the binding its
+        /// contract's <see cref="ServiceConfigurationAttribute"/> asks for.
+        /// </summary>
+        private static void Open(Type serviceType)
+        {
+            var host = new ServiceHost(serviceType, BaseAddress);
+            foreach (var contract in serviceType.GetInterfaces().Where(i => i.IsDefined(typeof(ServiceContractAttribute), false)))
+            {
+                var configuration = (ServiceConfigurationAttribute)Attribute.GetCustomAttribute(contract, typeof(ServiceConfigurationAttribute));
+                var binding = configuration == null ? WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout() : WcfBindingHelper.GetBinding(configuration);
+                host.AddServiceEndpoint(contract, binding, contract.Name.Substring(1));
+            }
+            host.Open();
+            Hosts.Add(host);
+            Loggers.Server.Info("Hosting {0} at {1}", serviceType.Name, BaseAddress);
+        }
+
+        /// <summary>
+        /// The parts of the assemblies in the server's folder; a type that can't be loaded here (a
+        /// client-only type, say) is left out rather than failing the whole assembly.
+        /// </summary>
+        private static TypeCatalog LoadCatalog(string folder)
+        {
+            var types = new List<Type>();
+            foreach (var file in Directory.GetFiles(folder, "*.dll").Concat(Directory.GetFiles(folder, "*.exe")))
+            {
+                try
+                {
+                    types.AddRange(Assembly.LoadFrom(file).GetTypes());
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    types.AddRange(ex.Types.Where(t => t != null));
+                }
+                catch (BadImageFormatException)
+                {
+                }
+            }
+            return new TypeCatalog(types.Where(IsLoadable));
+        }
+
+        private static bool IsLoadable(Type type)
+        {
+            try
+            {
+                type.GetCustomAttributes(false);
+                return true;
+            }
+            catch (Exception ex) when (ex is TypeLoadException || ex is FileNotFoundException)
+            {
+                return false;
+            }
+        }
+
+        private static void CloseHosts()
+        {
+            foreach (var host in Hosts)
+            {
+                try
+                {
+                    host.Close();
+                }
+                catch (CommunicationException)
+                {
+                    host.Abort();
+                }
+            }
+            Hosts.Clear();
+        }
+
+        private static void SetState(ServerStatus state, string message)
+        {
+            State = state;
+            Loggers.Server.Info("Server {0}: {1}", state, message);
+            OnStateChanged?.Invoke(state, message);
+        }
+    }
+}
