@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using yWorks.Geometry;
 using yWorks.Graph.Styles;
 
@@ -175,7 +176,7 @@ namespace yWorks.Graph
 
         public INode CreateNode(RectD layout, INodeStyle style = null, object tag = null)
         {
-            var node = new Node { Graph = this, Bounds = layout, Style = style ?? new ShapeNodeStyle(), Tag = tag };
+            var node = new Node { Tag = tag, Graph = this, Bounds = layout, Style = style ?? DefaultNodeStyle() };
             nodes.Add(node);
             Raise(NodeCreated, node);
             return node;
@@ -190,7 +191,7 @@ namespace yWorks.Graph
         {
             Check(sourcePort);
             Check(targetPort);
-            var edge = new Edge { Graph = this, SourcePort = sourcePort, TargetPort = targetPort, Style = style ?? new PolylineEdgeStyle(), Tag = tag };
+            var edge = new Edge { Tag = tag, Graph = this, SourcePort = sourcePort, TargetPort = targetPort, Style = style ?? DefaultEdgeStyle() };
             edges.Add(edge);
             Raise(EdgeCreated, edge);
             return edge;
@@ -199,7 +200,7 @@ namespace yWorks.Graph
         public IPort AddPort(IPortOwner owner, PointD location, IPortStyle style = null, object tag = null)
         {
             var node = (Node)Check(owner);
-            var port = new Port { Graph = this, Owner = node, Offset = location - node.Bounds.Center, Style = style, Tag = tag };
+            var port = new Port { Tag = tag, Graph = this, Owner = node, Offset = location - node.Bounds.Center, Style = style };
             node.PortList.Add(port);
             Raise(PortAdded, port);
             return port;
@@ -216,7 +217,7 @@ namespace yWorks.Graph
 
         public ILabel AddLabel(ILabelOwner owner, string text, ILabelStyle style = null, object tag = null)
         {
-            var label = new Label { Graph = this, Owner = owner, Text = text, Style = style, Tag = tag };
+            var label = new Label { Tag = tag, Graph = this, Owner = owner, Text = text, Style = style };
             ((Item)Check(owner)).LabelList.Add(label);
             Raise(LabelAdded, label);
             return label;
@@ -348,6 +349,13 @@ namespace yWorks.Graph
         }
 
         public IEnumerable<INode> GetChildren(INode node) => nodes.Where(n => ((Node)n).Parent == node);
+
+        // Kept apart so that the WPF style types load only when a default style is needed.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static INodeStyle DefaultNodeStyle() => new ShapeNodeStyle();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static IEdgeStyle DefaultEdgeStyle() => new PolylineEdgeStyle();
 
         internal void Changed(IModelItem item) => ItemChanged?.Invoke(this, new ItemEventArgs<IModelItem>(item));
 

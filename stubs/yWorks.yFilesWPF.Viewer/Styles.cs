@@ -1,6 +1,8 @@
 // Stands in for the outside graph library (yWorks.Graph.Styles), written from the project's callers.
 // Styles only keep their settings; nothing is drawn.
+using System.Windows;
 using System.Windows.Media;
+using yWorks.Geometry;
 
 namespace yWorks.Graph.Styles
 {
@@ -27,6 +29,26 @@ namespace yWorks.Graph.Styles
         Ellipse,
         Triangle,
         Diamond
+    }
+
+    /// <summary>The outline of each node shape.</summary>
+    public static class Shapes
+    {
+        public static System.Windows.Media.Geometry GetGeometry(ShapeNodeShape shape, RectD bounds)
+        {
+            var r = bounds.ToRect();
+            var c = bounds.Center;
+            switch (shape)
+            {
+                case ShapeNodeShape.RoundRectangle: return new RectangleGeometry(r, 5, 5);
+                case ShapeNodeShape.Ellipse: return new EllipseGeometry(r);
+                case ShapeNodeShape.Triangle: return Polygon(new Point(c.X, r.Top), r.BottomRight, r.BottomLeft);
+                case ShapeNodeShape.Diamond: return Polygon(new Point(c.X, r.Top), new Point(r.Right, c.Y), new Point(c.X, r.Bottom), new Point(r.Left, c.Y));
+                default: return new RectangleGeometry(r);
+            }
+        }
+
+        private static System.Windows.Media.Geometry Polygon(params Point[] points) => new PathGeometry(new[] { new PathFigure(points[0], new[] { new PolyLineSegment(points, true) }, true) });
     }
 
     public class ShapeNodeStyle : INodeStyle
