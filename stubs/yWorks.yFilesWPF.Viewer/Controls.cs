@@ -93,7 +93,7 @@ namespace yWorks.Controls
         public PointD ToWorldCoordinates(Point viewCoordinates) => new PointD(viewCoordinates.X / Zoom + ViewPoint.X, viewCoordinates.Y / Zoom + ViewPoint.Y);
         public Point ToViewCoordinates(PointD worldCoordinates) => new Point((worldCoordinates.X - ViewPoint.X) * Zoom, (worldCoordinates.Y - ViewPoint.Y) * Zoom);
 
-        protected virtual RectD GetContentBounds() => RectD.Empty;
+        protected internal virtual RectD GetContentBounds() => RectD.Empty;
     }
 
     public class GraphControl : CanvasControl
@@ -119,7 +119,7 @@ namespace yWorks.Controls
         public IGraphSelection Selection { get; private set; }
         public GraphModelManager GraphModelManager { get; private set; }
 
-        protected override RectD GetContentBounds()
+        protected internal override RectD GetContentBounds()
         {
             var bounds = Graph.Nodes.Aggregate(RectD.Empty, (r, n) => RectD.Add(r, n.Layout.ToRectD()));
             return Graph.Edges.SelectMany(e => e.GetPathPoints()).Aggregate(bounds, RectD.Add);
@@ -144,11 +144,7 @@ namespace yWorks.Controls
         public GraphVisualCreator GraphVisualCreator { get; } = new GraphVisualCreator();
         public OverviewInputMode OverviewInputMode { get; }
 
-        protected override RectD GetContentBounds()
-        {
-            GraphControl?.UpdateContentRect();
-            return GraphControl?.ContentRect ?? RectD.Empty;
-        }
+        protected internal override RectD GetContentBounds() => GraphControl?.GetContentBounds() ?? RectD.Empty;
     }
 
     public static class Pens
@@ -288,7 +284,7 @@ namespace yWorks.Controls
         }
 
         public void Clear() => items.ToList().ForEach(i => SetSelected(i, false));
-        public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
+        public IEnumerator<T> GetEnumerator() => items.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 

@@ -92,10 +92,6 @@ namespace yWorks.Geometry
             Height = height;
         }
 
-        public RectD(PointD topLeft, SizeD size) : this(topLeft.X, topLeft.Y, size.Width, size.Height)
-        {
-        }
-
         public double X { get; }
         public double Y { get; }
         public double Width { get; }
@@ -109,7 +105,6 @@ namespace yWorks.Geometry
 
         public bool Contains(PointD p) => !IsEmpty && p.X >= X && p.X <= MaxX && p.Y >= Y && p.Y <= MaxY;
         public bool Contains(RectD r) => !IsEmpty && !r.IsEmpty && r.X >= X && r.MaxX <= MaxX && r.Y >= Y && r.MaxY <= MaxY;
-        public bool Intersects(RectD r) => !IsEmpty && !r.IsEmpty && r.X <= MaxX && r.MaxX >= X && r.Y <= MaxY && r.MaxY >= Y;
         public RectD GetTranslated(PointD delta) => new RectD(X + delta.X, Y + delta.Y, Width, Height);
         public RectD GetEnlarged(InsetsD i) => IsEmpty ? this : new RectD(X - i.Left, Y - i.Top, Width + i.Left + i.Right, Height + i.Top + i.Bottom);
         public Rect ToRect() => IsEmpty ? Rect.Empty : new Rect(X, Y, Width, Height);
