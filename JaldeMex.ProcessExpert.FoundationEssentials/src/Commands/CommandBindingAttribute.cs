@@ -1,0 +1,79 @@
+using System;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
+{
+    /// <summary>
+    /// Binds a command class to the type of target it applies to, the triggers that start it and
+    /// the environments it is offered in; the client looks these up when it builds its menus.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public sealed class CommandBindingAttribute : Attribute
+    {
+        public CommandBindingAttribute(Type targetType, CommandTriggers triggers)
+            : this(targetType, triggers, CommandInvokingEnvironments.All, null, true)
+        {
+        }
+
+        public CommandBindingAttribute(Type targetType, CommandTriggers triggers, CommandInvokingEnvironments environments)
+            : this(targetType, triggers, environments, null, true)
+        {
+        }
+
+        public CommandBindingAttribute(Type targetType, CommandTriggers triggers, CommandInvokingEnvironments environments, string category)
+            : this(targetType, triggers, environments, category, true)
+        {
+        }
+
+        public CommandBindingAttribute(Type targetType, CommandTriggers triggers, CommandInvokingEnvironments environments, string category, bool requireWrite)
+        {
+            this.TargetType = targetType;
+            this.Triggers = triggers;
+            this.Environments = environments;
+            this.Category = category;
+            this.RequireWrite = requireWrite;
+        }
+
+        public Type TargetType { get; private set; }
+
+        public CommandTriggers Triggers { get; private set; }
+
+        public CommandInvokingEnvironments Environments { get; private set; }
+
+        public string Category { get; private set; }
+
+        public bool RequireWrite { get; private set; }
+
+        public int DisplayCategory { get; set; }
+
+        public int DisplayOrder { get; set; }
+
+        public string SharedBehaviorGroup { get; set; }
+
+        /// <summary>
+        /// True when this binding offers its command for the target under the trigger and environment.
+        /// </summary>
+        public bool Matches(object target, CommandTriggers trigger, CommandInvokingEnvironments environment)
+        {
+            return target != null && this.TargetType.IsInstanceOfType(target)
+                && (this.Triggers & trigger) != 0
+                && (this.Environments & environment) != 0;
+        }
+    }
+
+    [Flags]
+    public enum CommandTriggers : long
+    {
+        None = 0,
+        ContextMenu = 1L << 0,
+        All = ~0L
+    }
+
+    [Flags]
+    public enum CommandInvokingEnvironments : long
+    {
+        None = 0,
+        Client = 1L << 0,
+        Server = 1L << 1,
+        All = ~0L
+    }
+}

@@ -1,0 +1,10 @@
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Enumerators
+{
+    public enum LicenseCategory
+    {
+        Undefined,
+        Development,
+        Demonstration,
+        Evaluation
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
+{
+    /// <summary>What must hold before a console command may run.</summary>
+    public enum Prerequisite
+    {
+        None,
+        NoPrerequisite
+    }
+
+    /// <summary>
+    /// A command of the server console (exported through MEF as Command): it names its group,
+    /// explains itself, proposes completions for its arguments and runs with them.
+    /// </summary>
+    public abstract class Command
+    {
+        protected Command()
+        {
+            this.Writer = new ConsoleWriter(System.Console.Out);
+        }
+
+        public virtual string Name
+        {
+            get { return this.GetType().Name; }
+        }
+
+        public abstract string GroupName { get; }
+
+        public abstract Prerequisite Condition { get; }
+
+        /// <summary>Where the command writes; the console sets it.</summary>
+        public ConsoleWriter Writer { get; set; }
+
+        /// <summary>
+        /// The completion of the argument being typed; <paramref name="currents"/> holds the command
+        /// line's words so far (the command name first).
+        /// </summary>
+        public virtual ICompletion GetCompletion(IList<string> currents)
+        {
+            return null;
+        }
+
+        public abstract HelpInfo Help();
+
+        public abstract bool Execute(string[] args);
+    }
+
+    /// <summary>Writes the console's output; a colour is a name or #rrggbb, kept for the display.</summary>
+    public class ConsoleWriter
+    {
+        private readonly TextWriter output;
+
+        public ConsoleWriter(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        public void WriteLine(string format, params object[] arguments)
+        {
+            this.output.WriteLine(arguments.Length == 0 ? format : string.Format(CultureInfo.CurrentCulture, format, arguments));
+        }
+
+        public void WriteColorLine(string color, string format, params object[] arguments)
+        {
+            this.WriteLine(format, arguments);
+        }
+    }
+
+    public class HelpInfo
+    {
+        public HelpInfo(string description, IList<string> arguments)
+        {
+            this.Description = description;
+            this.Arguments = arguments ?? new List<string>();
+        }
+
+        public string Description { get; private set; }
+
+        public IList<string> Arguments { get; private set; }
+    }
+
+    /// <summary>Proposes the values an argument may take, given what is typed so far.</summary>
+    public interface ICompletion
+    {
+        IEnumerable<string> Complete(string typed);
+    }
+
+    public class CompletionList : ICompletion
+    {
+        private readonly List<string> values;
+
+        public CompletionList(IEnumerable<string> values)
+        {
+            this.values = values.ToList();
+        }
+
+        public IEnumerable<string> Complete(string typed)
+        {
+            return this.values.Where(v => v.StartsWith(typed ?? string.Empty, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+
+    /// <summary>Completes file and folder paths; AllowNewFile lets the path name a file not there yet.</summary>
+    public class CompletionPath : ICompletion
+    {
+        public bool AllowNewFile { get; set; }
+
+        public IEnumerable<string> Complete(string typed)
+        {
+            typed = typed ?? string.Empty;
+            string folder = Path.GetDirectoryName(typed);
+            folder = string.IsNullOrEmpty(folder) ? "." : folder;
+            if (!Directory.Exists(folder))
+            {
+                return Enumerable.Empty<string>();
+            }
+
+            string start = Path.GetFileName(typed);
+            return Directory.GetFileSystemEntries(folder)
+                .Where(p => Path.GetFileName(p).StartsWith(start, StringComparison.OrdinalIgnoreCase))
+                .Select(p => folder == "." && !typed.StartsWith(".", StringComparison.Ordinal) ? Path.GetFileName(p) : p);
+        }
+    }
+
+    /// <summary>
+    /// Completes and reads a date in the given format; "Start" is the earliest date, "Now" and
+    /// "Today" today.
+    /// </summary>
+    public class CompletionDate : ICompletion
+    {
+        private readonly ConsoleWriter writer;
+        private readonly string format;
+
+        public CompletionDate(ConsoleWriter writer, string format)
+        {
+            this.writer = writer;
+            this.format = format;
+        }
+
+        public IEnumerable<string> Complete(string typed)
+        {
+            return new[] { "Start", "Now", DateTime.Today.ToString(this.format, CultureInfo.InvariantCulture) }
+                .Where(v => v.StartsWith(typed ?? string.Empty, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public DateTime Parse(string value)
+        {
+            if (string.Equals(value, "Start", StringComparison.OrdinalIgnoreCase))
+            {
+                return DateTime.MinValue;
+            }
+
+            if (string.Equals(value, "Now", StringComparison.OrdinalIgnoreCase) || string.Equals(value, "Today", StringComparison.OrdinalIgnoreCase))
+            {
+                return DateTime.Today;
+            }
+
+            DateTime date;
+            if (!DateTime.TryParseExact(value, this.format, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            {
+                this.writer.WriteLine("'{0}' is not a date of the form {1}", value, this.format);
+                throw new FormatException(value);
+            }
+
+            return date;
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using JaldeMex.ProcessExpert.Data;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
+{
+    public interface IExecutionContextScope
+    {
+        /// <summary>
+        /// Runs <paramref name="request"/> in a transaction of its own on the scope's system.
+        /// </summary>
+        void ExecuteRequest(Action request);
+    }
+
+    public interface IMultiCommitContextScope : IExecutionContextScope, IDisposable
+    {
+        /// <summary>
+        /// Runs <paramref name="transaction"/> and commits it; the next call starts a new transaction.
+        /// </summary>
+        void ExecuteTransaction(Action transaction);
+    }
+
+    /// <summary>
+    /// A job's step on a system (database) other than the running one, or in transactions of its
+    /// own: each request gets its own execution context, committed at its end, rolled back on failure.
+    /// </summary>
+    public class ExecutionContextScope : IMultiCommitContextScope
+    {
+        private readonly ServiceHub hub;
+        private readonly string system;
+        private readonly ExecutionContextInfo info;
+
+        public ExecutionContextScope(ServiceHub hub, string system, ExecutionContextInfo info)
+        {
+            this.hub = hub;
+            this.system = system;
+            this.info = (info ?? new ExecutionContextInfo()).For(system);
+        }
+
+        public void ExecuteRequest(Action request)
+        {
+            this.ExecuteTransaction(request);
+        }
+
+        public void ExecuteTransaction(Action transaction)
+        {
+            this.hub.Run(this.system, this.info, context =>
+            {
+                transaction();
+                return true;
+            });
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Locking;
+using JaldeMex.ProcessExpert.FoundationEssentials.Licensing;
+using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
+using NLog;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
+{
+    public interface IServiceHub
+    {
+        Logger Logger { get; }
+
+        MessageBus MessageBus { get; }
+
+        ILicenseManager LicenseManager { get; }
+
+        SessionManager SessionManager { get; }
+
+        ExtensionManager ExtensionManager { get; }
+
+        IServiceConfiguration Configuration { get; }
+
+        ClientFeedbackProvider ClientFeedbackProvider { get; }
+
+        ClientNotificationPublisher ClientNotificationPublisher { get; }
+
+        IResourceProvider ResourceProvider { get; }
+
+        object AuthenticationService { get; }
+
+        Func<string, string> SystemNameResolver { get; }
+
+        IExecutionContextScope CreateNewExecutionContextScope(string system, ExecutionContextInfo info);
+
+        IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ExecutionContextInfo info);
+    }
+
+    /// <summary>
+    /// Reads the server's settings (the service's config file).
+    /// </summary>
+    public interface IServiceConfiguration
+    {
+        string GetParameterValue(string path, string name);
+    }
+
+    /// <summary>
+    /// The server's services, one per process. The server start fills in the data store
+    /// (DataProviderFactory, LockProviderFactory), the configuration and the authentication service.
+    /// </summary>
+    public class ServiceHub : IServiceHub
+    {
+        private static readonly ServiceHub instance = new ServiceHub();
+
+        public ServiceHub()
+        {
+            this.Logger = LogManager.GetLogger("Server");
+            this.MessageBus = new MessageBus();
+            this.LicenseManager = new LicenseManager();
+            this.SessionManager = new SessionManager();
+            this.ExtensionManager = new ExtensionManager();
+            this.ClientFeedbackProvider = new ClientFeedbackProvider();
+            this.ClientNotificationPublisher = new ClientNotificationPublisher(this.SessionManager);
+            this.SystemNameResolver = name => name;
+        }
+
+        public static ServiceHub Instance
+        {
+            get { return instance; }
+        }
+
+        /// <summary>Opens the data store of a system (database) for one transaction.</summary>
+        public Func<string, IDataProvider> DataProviderFactory { get; set; }
+
+        /// <summary>Gives the lock provider of a transaction, for the caller's session.</summary>
+        public Func<IDataProvider, ExecutionContextInfo, ILockProvider> LockProviderFactory { get; set; }
+
+        public Logger Logger { get; private set; }
+
+        public MessageBus MessageBus { get; private set; }
+
+        public ILicenseManager LicenseManager { get; set; }
+
+        public SessionManager SessionManager { get; private set; }
+
+        public ExtensionManager ExtensionManager { get; private set; }
+
+        public IServiceConfiguration Configuration { get; set; }
+
+        public ClientFeedbackProvider ClientFeedbackProvider { get; private set; }
+
+        public ClientNotificationPublisher ClientNotificationPublisher { get; private set; }
+
+        public IResourceProvider ResourceProvider { get; set; }
+
+        public object AuthenticationService { get; set; }
+
+        public Func<string, string> SystemNameResolver { get; set; }
+
+        public IExecutionContextScope CreateNewExecutionContextScope(string system, ExecutionContextInfo info)
+        {
+            return new ExecutionContextScope(this, system, info);
+        }
+
+        public IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ExecutionContextInfo info)
+        {
+            return new ExecutionContextScope(this, system, info);
+        }
+
+        /// <summary>
+        /// Runs <paramref name="job"/> as the current execution context of this thread on a
+        /// transaction of its own: committed when the job returns true, rolled back when it returns
+        /// false or throws. The previous context is restored afterwards. Returns true if committed.
+        /// </summary>
+        public bool Run(string system, ExecutionContextInfo info, Func<SvcExecutionContext, bool> job)
+        {
+            if (this.DataProviderFactory == null)
+            {
+                throw new InvalidOperationException("The server's data store is not opened.");
+            }
+
+            IDataProvider dataProvider = this.DataProviderFactory(system);
+            info = info ?? new ExecutionContextInfo { System = system };
+            ILockProvider lockProvider = this.LockProviderFactory == null ? null : this.LockProviderFactory(dataProvider, info);
+            var context = new SvcExecutionContext(this, dataProvider, lockProvider, info);
+            SvcExecutionContext previous = SvcExecutionContext.SetCurrent(context);
+            try
+            {
+                bool commit;
+                try
+                {
+                    commit = job(context);
+                }
+                catch
+                {
+                    context.EndTransaction(false);
+                    throw;
+                }
+
+                return context.EndTransaction(commit);
+            }
+            finally
+            {
+                SvcExecutionContext.SetCurrent(previous);
+                (dataProvider as IDisposable)?.Dispose();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The server extensions loaded at start, handed out by the type asked for.
+    /// </summary>
+    public class ExtensionManager
+    {
+        private readonly List<object> extensions = new List<object>();
+
+        public void Register(object extension)
+        {
+            lock (this.extensions)
+            {
+                this.extensions.Add(extension);
+            }
+        }
+
+        public IEnumerable<T> GetExtension<T>(Type requester)
+        {
+            lock (this.extensions)
+            {
+                return this.extensions.OfType<T>().ToList();
+            }
+        }
+
+        public IEnumerable<object> GetExtensions()
+        {
+            lock (this.extensions)
+            {
+                return this.extensions.ToList();
+            }
+        }
+    }
+}

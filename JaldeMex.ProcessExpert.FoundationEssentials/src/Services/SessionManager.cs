@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
+{
+    public enum ClientType
+    {
+        Unspecified,
+        Engineering,
+        Console,
+        Service,
+        ToolSlotManager
+    }
+
+    /// <summary>The user logged on in a client session.</summary>
+    public class UserInfo
+    {
+        public string LoginId { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public override string ToString()
+        {
+            return string.IsNullOrEmpty(this.DisplayName) ? this.LoginId : this.DisplayName;
+        }
+    }
+
+    public interface IClientSession
+    {
+        Guid SessionId { get; }
+
+        UserInfo User { get; }
+
+        int TerminalSessionId { get; }
+
+        ClientType ClientType { get; }
+
+        bool IsClientConnected { get; }
+
+        string ClientHostName { get; }
+
+        object ReadData(string key);
+
+        void WriteData(string key, object value);
+    }
+
+    /// <summary>
+    /// A client connected to the server: who, from where, and the data the server keeps for it.
+    /// </summary>
+    public class ClientSession : IClientSession
+    {
+        private readonly ConcurrentDictionary<string, object> data = new ConcurrentDictionary<string, object>();
+
+        public ClientSession(Guid sessionId, UserInfo user, ClientType clientType, string clientHostName, int terminalSessionId)
+        {
+            this.SessionId = sessionId;
+            this.User = user ?? new UserInfo();
+            this.ClientType = clientType;
+            this.ClientHostName = clientHostName;
+            this.TerminalSessionId = terminalSessionId;
+            this.IsClientConnected = true;
+        }
+
+        public Guid SessionId { get; private set; }
+
+        public UserInfo User { get; private set; }
+
+        public int TerminalSessionId { get; private set; }
+
+        public ClientType ClientType { get; private set; }
+
+        public bool IsClientConnected { get; set; }
+
+        public string ClientHostName { get; private set; }
+
+        /// <summary>Sends a notification to this client; set when the client listens for them.</summary>
+        public Action<Guid, object> Callback { get; set; }
+
+        public object ReadData(string key)
+        {
+            object value;
+            return this.data.TryGetValue(key, out value) ? value : null;
+        }
+
+        public void WriteData(string key, object value)
+        {
+            this.data[key] = value;
+        }
+    }
+
+    /// <summary>The client sessions open on the server.</summary>
+    public class SessionManager
+    {
+        private readonly ConcurrentDictionary<Guid, IClientSession> sessions = new ConcurrentDictionary<Guid, IClientSession>();
+
+        public IEnumerable<IClientSession> ActiveSessions
+        {
+            get { return this.sessions.Values.Where(s => s.IsClientConnected).ToList(); }
+        }
+
+        public void Add(IClientSession session)
+        {
+            this.sessions[session.SessionId] = session;
+        }
+
+        public void Remove(Guid sessionId)
+        {
+            IClientSession removed;
+            this.sessions.TryRemove(sessionId, out removed);
+        }
+
+        /// <summary>The session with that id (a lock's owner), or null.</summary>
+        public IClientSession GetOwner(Guid sessionId)
+        {
+            IClientSession session;
+            return this.sessions.TryGetValue(sessionId, out session) ? session : null;
+        }
+    }
+}

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Locking;
+using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
+{
+    public interface ISvcExecutionContext
+    {
+        IDataProvider DataProvider { get; }
+
+        AuditProvider AuditProvider { get; }
+
+        IServiceHub ServiceHub { get; }
+
+        ExecutionContextInfo Info { get; }
+
+        ILockProvider LockProvider { get; }
+
+        IResourceProvider ResourceProvider { get; }
+
+        bool IsCancellationRequested { get; }
+
+        void NotifyClient(NotificationItemBase notification, bool afterCommit = true);
+
+        void ExecuteOnTransactionEnd(Action action);
+
+        void ExecuteIfTransactionCommitted(Action action);
+
+        void ExecuteIfTransactionAborted(Action action);
+
+        void CommitServiceTransaction(string action, string message, Guid callerId, bool notifyClients);
+
+        void DoNotCommit();
+    }
+
+    /// <summary>
+    /// What a server job sees while it runs: its data store, audit, locks, the caller and the
+    /// service hub. One per thread; set by the command service (or an execution context scope).
+    /// </summary>
+    public class SvcExecutionContext : ISvcExecutionContext
+    {
+        [ThreadStatic]
+        private static SvcExecutionContext current;
+
+        private readonly List<Action> onEnd = new List<Action>();
+        private readonly List<Action> onCommit = new List<Action>();
+        private readonly List<Action> onAbort = new List<Action>();
+        private readonly List<NotificationItemBase> pending = new List<NotificationItemBase>();
+
+        public SvcExecutionContext(IServiceHub serviceHub, IDataProvider dataProvider, ILockProvider lockProvider, ExecutionContextInfo info)
+        {
+            this.ServiceHub = serviceHub;
+            this.DataProvider = dataProvider;
+            this.LockProvider = lockProvider;
+            this.Info = info ?? new ExecutionContextInfo();
+            this.AuditProvider = new AuditProvider(this);
+        }
+
+        public static SvcExecutionContext Current
+        {
+            get { return current; }
+        }
+
+        public IDataProvider DataProvider { get; private set; }
+
+        public AuditProvider AuditProvider { get; private set; }
+
+        public IServiceHub ServiceHub { get; private set; }
+
+        public ExecutionContextInfo Info { get; private set; }
+
+        public ILockProvider LockProvider { get; private set; }
+
+        public IResourceProvider ResourceProvider
+        {
+            get { return this.ServiceHub.ResourceProvider; }
+        }
+
+        public bool IsCancellationRequested { get; set; }
+
+        /// <summary>
+        /// True once DoNotCommit was called: the transaction ends in a rollback.
+        /// </summary>
+        public bool CommitSuppressed { get; private set; }
+
+        /// <summary>
+        /// Makes <paramref name="context"/> the current one of this thread and returns the one it replaces.
+        /// </summary>
+        public static SvcExecutionContext SetCurrent(SvcExecutionContext context)
+        {
+            SvcExecutionContext previous = current;
+            current = context;
+            return previous;
+        }
+
+        public void NotifyClient(NotificationItemBase notification, bool afterCommit = true)
+        {
+            if (notification.OriginClient == Guid.Empty)
+            {
+                notification.OriginClient = this.Info.ClientId;
+            }
+
+            if (afterCommit && !notification.DispatchImmediately)
+            {
+                this.pending.Add(notification);
+            }
+            else
+            {
+                this.ServiceHub.ClientNotificationPublisher.PushNotification(this.Info.ClientId, notification);
+            }
+        }
+
+        public void ExecuteOnTransactionEnd(Action action)
+        {
+            this.onEnd.Add(action);
+        }
+
+        public void ExecuteIfTransactionCommitted(Action action)
+        {
+            this.onCommit.Add(action);
+        }
+
+        public void ExecuteIfTransactionAborted(Action action)
+        {
+            this.onAbort.Add(action);
+        }
+
+        public void DoNotCommit()
+        {
+            this.CommitSuppressed = true;
+        }
+
+        /// <summary>
+        /// Commits what the job did so far and goes on in a fresh transaction.
+        /// </summary>
+        public void CommitServiceTransaction(string action, string message, Guid callerId, bool notifyClients)
+        {
+            this.DataProvider.Commit();
+            if (!string.IsNullOrEmpty(message))
+            {
+                this.AuditProvider.Record(action, string.Empty, string.Empty, message);
+            }
+
+            this.Publish(notifyClients);
+        }
+
+        /// <summary>
+        /// Ends the transaction: commits it, or rolls it back when <paramref name="commit"/> is false
+        /// or DoNotCommit was called, then runs the registered end actions and publishes the
+        /// client notifications of a committed transaction. Returns true when it committed.
+        /// </summary>
+        public bool EndTransaction(bool commit)
+        {
+            commit = commit && !this.CommitSuppressed;
+            try
+            {
+                if (commit)
+                {
+                    this.DataProvider.Commit();
+                    this.AuditProvider.Flush();
+                }
+                else
+                {
+                    this.DataProvider.Rollback();
+                    this.pending.Clear();
+                }
+            }
+            catch
+            {
+                commit = false;
+                this.pending.Clear();
+                throw;
+            }
+            finally
+            {
+                Run(commit ? this.onCommit : this.onAbort);
+                Run(this.onEnd);
+            }
+
+            this.Publish(true);
+            return commit;
+        }
+
+        private void Publish(bool notifyClients)
+        {
+            if (notifyClients)
+            {
+                foreach (NotificationItemBase notification in this.pending)
+                {
+                    this.ServiceHub.ClientNotificationPublisher.PushNotification(this.Info.ClientId, notification);
+                }
+            }
+
+            this.pending.Clear();
+        }
+
+        private static void Run(List<Action> actions)
+        {
+            Action[] copy = actions.ToArray();
+            actions.Clear();
+            foreach (Action action in copy)
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    Services.ServiceHub.Instance.Logger.Error(ex, "Transaction end action failed");
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Who called and for what: the client session, the system (database) and the invocation.
+    /// </summary>
+    public class ExecutionContextInfo
+    {
+        public ExecutionContextInfo()
+        {
+            this.InvocationInfo = new InvocationInfo { InvocationId = Guid.NewGuid() };
+        }
+
+        public IClientSession Session { get; set; }
+
+        public InvocationInfo InvocationInfo { get; set; }
+
+        public Guid ClientId { get; set; }
+
+        public Guid CallerId
+        {
+            get { return this.InvocationInfo.CallerId; }
+        }
+
+        public string ClientMachineName { get; set; }
+
+        public string System { get; set; }
+
+        public string Domain { get; set; }
+
+        /// <summary>
+        /// The same caller on another system (database).
+        /// </summary>
+        public ExecutionContextInfo For(string system)
+        {
+            return new ExecutionContextInfo
+            {
+                Session = this.Session,
+                ClientId = this.ClientId,
+                ClientMachineName = this.ClientMachineName,
+                System = system,
+                Domain = this.Domain,
+                InvocationInfo = new InvocationInfo { InvocationId = this.InvocationInfo.InvocationId, CallerId = this.InvocationInfo.CallerId, Database = system }
+            };
+        }
+    }
+
+    public class InvocationInfo
+    {
+        public Guid InvocationId { get; set; }
+
+        public Guid CallerId { get; set; }
+
+        public string Database { get; set; }
+
+        public Guid InMemoryLongEditionId { get; set; }
+
+        public Guid BatchEditionId { get; set; }
+    }
+
+    /// <summary>
+    /// Server resources (tool slots) a job may ask about.
+    /// </summary>
+    public interface IResourceProvider
+    {
+        bool IsToolSlotReleased(string toolSlotIdentity);
+    }
+}
