@@ -10,7 +10,6 @@ namespace JaldeMex.ProcessExpert.Core.Commands
     using System.Runtime.Serialization;
 
     using JaldeMex.ProcessExpert.Core.ObjectContracts;
-    using JaldeMex.ProcessExpert.Core.ObjectModel;
     using JaldeMex.ProcessExpert.Data.Externalization;
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;

@@ -9,7 +9,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationEssentials.Utilities.Events;
 
 namespace JaldeMex.ProcessExpert.Core.Commands
 {

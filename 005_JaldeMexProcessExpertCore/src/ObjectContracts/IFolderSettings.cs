@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.Core.Constants;
+using static JaldeMex.ProcessExpert.Core.Constants;
 
 
 namespace JaldeMex.ProcessExpert.Core.ObjectContracts

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.Core.Constants;
+using static JaldeMex.ProcessExpert.Core.Constants;
 using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.Core.Constants;
+using static JaldeMex.ProcessExpert.Core.Constants;
 using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;

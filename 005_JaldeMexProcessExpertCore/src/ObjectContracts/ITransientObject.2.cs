@@ -1,4 +1,3 @@
-using JaldeMex.ProcessExpert.Core.Contracts;
 using JaldeMex.ProcessExpert.Core.Queries;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 

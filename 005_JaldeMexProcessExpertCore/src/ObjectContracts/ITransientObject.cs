@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.Core.Contracts;
 using JaldeMex.ProcessExpert.Core.Queries;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 

@@ -32,4 +32,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
         [DataMember]
         public List<T> Result { get; set; }
     }
+
+    /// <summary>A result carrying a value (a flag, a number).</summary>
+    [DataContract(Name = "ResultValueOf{0}", Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
+    public class ResultValue<T> : Result
+    {
+        [DataMember]
+        public T Result { get; set; }
+    }
 }

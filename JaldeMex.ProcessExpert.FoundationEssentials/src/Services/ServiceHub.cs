@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Locking;
+using JaldeMex.ProcessExpert.Data.Notification;
 using JaldeMex.ProcessExpert.FoundationEssentials.Licensing;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using NLog;
@@ -110,6 +111,40 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         }
 
         /// <summary>
+        /// Opens the jobs' data store: PostgreSQL through <paramref name="connectionString"/> (Npgsql's,
+        /// without Database). Each transaction gets a context of its own, owner of its locks is the
+        /// caller's session, and what each commit wrote is pushed to the clients.
+        /// </summary>
+        public void UseDataStore(string connectionString)
+        {
+            this.DataProviderFactory = system => new Context(connectionString, system);
+            this.LockProviderFactory = (dataProvider, info) =>
+            {
+                var context = dataProvider as Context;
+                if (context != null && info.Session != null)
+                {
+                    context.OwnerId = info.Session.SessionId.ToString();
+                }
+
+                return dataProvider as ILockProvider;
+            };
+            Context.CommittedChanges -= this.OnCommitted;
+            Context.CommittedChanges += this.OnCommitted;
+        }
+
+        private void OnCommitted(object sender, CommittedEventArgs e)
+        {
+            if (e.Changes == null || e.Changes.Count == 0)
+            {
+                return;
+            }
+
+            SvcExecutionContext current = SvcExecutionContext.Current;
+            var changes = new CommittedChanges { Database = e.Context.Database, Changes = e.Changes.Cast<DataChange>().ToList() };
+            this.ClientNotificationPublisher.PushNotification(current == null ? Guid.Empty : current.Info.ClientId, changes);
+        }
+
+        /// <summary>
         /// Runs <paramref name="job"/> as the current execution context of this thread on a
         /// transaction of its own: committed when the job returns true, rolled back when it returns
         /// false or throws. The previous context is restored afterwards. Returns true if committed.
@@ -126,6 +161,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             ILockProvider lockProvider = this.LockProviderFactory == null ? null : this.LockProviderFactory(dataProvider, info);
             var context = new SvcExecutionContext(this, dataProvider, lockProvider, info);
             SvcExecutionContext previous = SvcExecutionContext.SetCurrent(context);
+            Context previousData = Context.Current;
+            Context.Current = dataProvider as Context;
             try
             {
                 bool commit;
@@ -144,6 +181,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             finally
             {
                 SvcExecutionContext.SetCurrent(previous);
+                Context.Current = previousData;
                 (dataProvider as IDisposable)?.Dispose();
             }
         }
