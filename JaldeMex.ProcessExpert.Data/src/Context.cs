@@ -1,0 +1,723 @@
+// Context: the data provider of one system (database), over PostgreSQL through Npgsql.
+//
+//   var context = new Context("Host=127.0.0.1;Port=5432;Username=pe;Password=secret", "SYS1");
+//
+// The connection string is Npgsql's, without Database (the layer sets it). A system "SYS1" is the
+// PostgreSQL database "pe_sys1" (DatabasePrefix + the name in lower case, other characters '_');
+// classes marked [Persistible(Global = true)] live in the global database "pe_global", which a
+// context with a null, empty or "GLOBAL" name uses for everything. Databases and tables are
+// created when first used (CreateDatabase/DeleteDatabase do it explicitly).
+// A context works in one transaction per database until Commit or Rollback; new, modified and
+// evicted entities are written before each query and at Commit. Context.Current (thread-bound,
+// else CurrentResolver) is the context new entities join and references open through.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Xml;
+using JaldeMex.ProcessExpert.Data.Locking;
+using JaldeMex.ProcessExpert.Data.Notification;
+using JaldeMex.ProcessExpert.Data.Sql;
+using Npgsql;
+
+namespace JaldeMex.ProcessExpert.Data
+{
+    public interface IDataProvider
+    {
+        string Database { get; }
+
+        T Open<T>(long key) where T : class;
+
+        IEntity Open(Type type, long key);
+
+        IList<T> All<T>() where T : class;
+
+        IList<T> Where<T>(string condition, params object[] args) where T : class;
+
+        T First<T>(string condition, params object[] args) where T : class;
+
+        bool Any<T>(string condition, params object[] args) where T : class;
+
+        bool Exists(Type type, long key);
+
+        long Count<T>(string condition, params object[] args) where T : class;
+
+        void Commit();
+
+        void Rollback();
+
+        void Clear();
+
+        string Directory(string database);
+
+        void CreateDatabase(string path, string name, string nameSpace, string packages, string globals);
+
+        void DeleteDatabase(string name);
+    }
+
+    public partial class Context : IDataProvider, IDisposable
+    {
+        public const string GlobalName = "GLOBAL";
+
+        [ThreadStatic]
+        private static Context current;
+
+        private static readonly HashSet<string> Dismounted = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        private readonly Dictionary<long, Entity> identity = new Dictionary<long, Entity>();
+        private readonly List<Entity> pending = new List<Entity>();
+        private readonly Dictionary<Entity, EntityChange> changes = new Dictionary<Entity, EntityChange>();
+        private readonly Dictionary<string, Store> stores = new Dictionary<string, Store>(StringComparer.OrdinalIgnoreCase);
+        private readonly string connectionString;
+        private bool flushing;
+
+        static Context()
+        {
+            DatabasePrefix = "pe_";
+            DataDirectory = Path.Combine(Path.GetTempPath(), "ProcessExpertData");
+        }
+
+        /// <param name="connectionString">Npgsql's connection string, without Database.</param>
+        /// <param name="database">The system's name; null, empty or GLOBAL for the global one.</param>
+        public Context(string connectionString, string database)
+        {
+            this.connectionString = connectionString;
+            this.Database = string.IsNullOrEmpty(database) || string.Equals(database, GlobalName, StringComparison.OrdinalIgnoreCase) ? GlobalName : database;
+            this.Id = Guid.NewGuid().ToString();
+        }
+
+        /// <summary>Prefix of the PostgreSQL database names.</summary>
+        public static string DatabasePrefix { get; set; }
+
+        /// <summary>Folder under which Directory(database) gives each database's files.</summary>
+        public static string DataDirectory { get; set; }
+
+        /// <summary>Gives the current context when none is bound to the thread.</summary>
+        public static Func<Context> CurrentResolver { get; set; }
+
+        /// <summary>Raised after each commit with the changes it wrote.</summary>
+        public static event EventHandler<CommittedEventArgs> CommittedChanges;
+
+        public static Context Current
+        {
+            get { return current ?? (CurrentResolver == null ? null : CurrentResolver()); }
+            set { current = value; }
+        }
+
+        public string Database { get; private set; }
+
+        public string Id { get; private set; }
+
+        public string ConnectionString
+        {
+            get { return this.connectionString; }
+        }
+
+        internal bool IsGlobal
+        {
+            get { return this.Database == GlobalName; }
+        }
+
+        public static void DismountDatabase(string name)
+        {
+            lock (Dismounted)
+            {
+                Dismounted.Add(name);
+            }
+        }
+
+        public static void MountDatabase(string name)
+        {
+            lock (Dismounted)
+            {
+                Dismounted.Remove(name);
+            }
+        }
+
+        public static string SqlDatabaseName(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                name = GlobalName;
+            }
+
+            return DatabasePrefix + Registry.Sanitize(name).ToLowerInvariant();
+        }
+
+        public T Open<T>(long key) where T : class
+        {
+            return this.Open(typeof(T), key) as T;
+        }
+
+        public IEntity Open(Type type, long key)
+        {
+            return this.OpenMany(type, new[] { key }).FirstOrDefault();
+        }
+
+        public bool Exists(Type type, long key)
+        {
+            return this.Open(type, key) != null;
+        }
+
+        public IList<T> All<T>() where T : class
+        {
+            return this.Where<T>(null);
+        }
+
+        public IList<T> Where<T>(string condition, params object[] args) where T : class
+        {
+            return this.Select(typeof(T), condition, args, null).OfType<T>().ToList();
+        }
+
+        public T First<T>(string condition, params object[] args) where T : class
+        {
+            return this.Select(typeof(T), condition, args, 1).OfType<T>().FirstOrDefault();
+        }
+
+        public T First<T>() where T : class
+        {
+            return this.First<T>(null);
+        }
+
+        public bool Any<T>(string condition, params object[] args) where T : class
+        {
+            return this.First<T>(condition, args) != null;
+        }
+
+        public bool Any<T>() where T : class
+        {
+            return this.First<T>(null) != null;
+        }
+
+        public long Count<T>(string condition, params object[] args) where T : class
+        {
+            return this.Select(typeof(T), condition, args, null).OfType<T>().LongCount();
+        }
+
+        public long Count<T>() where T : class
+        {
+            return this.Count<T>(null);
+        }
+
+        public Statement CreateStatement()
+        {
+            return new Statement(this);
+        }
+
+        /// <summary>
+        /// Writes every pending change and commits the open transactions.
+        /// </summary>
+        public void Commit()
+        {
+            this.Flush();
+            var written = this.changes.Values.ToList();
+            foreach (var store in this.stores.Values)
+            {
+                store.Commit();
+            }
+
+            this.ReleaseTransactionLocks();
+            this.changes.Clear();
+            foreach (var change in written)
+            {
+                var entity = (Entity)change.Entity;
+                if (change.State == EntityState.Deleted)
+                {
+                    this.identity.Remove(entity.Key);
+                }
+
+                entity.Status = change.State == EntityState.Deleted ? EntityState.Deleted : EntityState.Unchanged;
+            }
+
+            foreach (var change in written)
+            {
+                ((Entity)change.Entity).Committed(change.State);
+            }
+
+            var handler = CommittedChanges;
+            if (handler != null && written.Count > 0)
+            {
+                handler(this, new CommittedEventArgs(this, written));
+            }
+        }
+
+        /// <summary>
+        /// Drops what the transactions wrote and forgets every entity of this context.
+        /// </summary>
+        public void Rollback()
+        {
+            foreach (var store in this.stores.Values)
+            {
+                store.Rollback();
+            }
+
+            this.ReleaseTransactionLocks();
+            this.Clear();
+        }
+
+        /// <summary>
+        /// Forgets the loaded entities and the changes not yet written.
+        /// </summary>
+        public void Clear()
+        {
+            this.identity.Clear();
+            this.pending.Clear();
+            this.changes.Clear();
+        }
+
+        public string Directory(string database)
+        {
+            var path = Path.Combine(DataDirectory, Registry.Sanitize(string.IsNullOrEmpty(database) ? GlobalName : database));
+            System.IO.Directory.CreateDirectory(path);
+            return path;
+        }
+
+        public void CreateDatabase(string path, string name, string nameSpace, string packages, string globals)
+        {
+            this.CreateDatabase(name);
+        }
+
+        public void CreateDatabase(string name)
+        {
+            Store.EnsureDatabase(this.connectionString, SqlDatabaseName(name), KeyStart(name));
+        }
+
+        public void DeleteDatabase(string name)
+        {
+            Store store;
+            if (this.stores.TryGetValue(SqlDatabaseName(name), out store))
+            {
+                store.Dispose();
+                this.stores.Remove(SqlDatabaseName(name));
+            }
+
+            Store.DropDatabase(this.connectionString, SqlDatabaseName(name));
+        }
+
+        public void Dispose()
+        {
+            foreach (var store in this.stores.Values)
+            {
+                store.Dispose();
+            }
+
+            this.stores.Clear();
+            if (current == this)
+            {
+                current = null;
+            }
+        }
+
+        internal string DatabaseOf(Type type)
+        {
+            return Registry.IsGlobal(type) ? GlobalName : this.Database;
+        }
+
+        internal Store StoreFor(string database)
+        {
+            var sqlName = SqlDatabaseName(database);
+            lock (Dismounted)
+            {
+                if (Dismounted.Contains(database))
+                {
+                    throw new InvalidOperationException("The database " + database + " is dismounted.");
+                }
+            }
+
+            Store store;
+            if (!this.stores.TryGetValue(sqlName, out store))
+            {
+                store = new Store(this.connectionString, sqlName, KeyStart(database));
+                this.stores[sqlName] = store;
+            }
+
+            return store;
+        }
+
+        /// <summary>
+        /// The stores that may hold rows of a type: its own for a persistible class, else the
+        /// system's and the global one.
+        /// </summary>
+        internal IEnumerable<Store> StoresFor(Type type)
+        {
+            if (this.IsGlobal || (typeof(Entity).IsAssignableFrom(type) && type != typeof(Entity) && HasPersistible(type)))
+            {
+                yield return this.StoreFor(this.DatabaseOf(type));
+                yield break;
+            }
+
+            yield return this.StoreFor(this.Database);
+            yield return this.StoreFor(GlobalName);
+        }
+
+        internal void Attach(Entity entity)
+        {
+            if (this.detached)
+            {
+                entity.Status = EntityState.New;
+                return;
+            }
+
+            var store = this.StoreFor(this.DatabaseOf(entity.GetType()));
+            entity.Key = store.NextKey();
+            entity.BoundContext = this;
+            entity.Status = EntityState.New;
+            this.identity[entity.Key] = entity;
+            this.pending.Add(entity);
+            this.Change(entity).State = EntityState.Created;
+        }
+
+        internal void MarkModified(Entity entity, string name, object newValue, object oldValue, bool notify)
+        {
+            if (entity.Status == EntityState.Unchanged)
+            {
+                entity.Status = EntityState.Modified;
+                this.pending.Add(entity);
+            }
+
+            var change = this.Change(entity);
+            if (change.State == EntityState.Unchanged)
+            {
+                change.State = EntityState.Modified;
+            }
+
+            if (name != null)
+            {
+                change.PropertyChanges.Add(new PropertyChange(entity, name, newValue, oldValue));
+            }
+        }
+
+        internal void MarkDeleted(Entity entity)
+        {
+            if (entity.Status == EntityState.Deleted)
+            {
+                return;
+            }
+
+            if (entity.Status == EntityState.Unchanged)
+            {
+                this.pending.Add(entity);
+            }
+
+            bool wasNew = entity.Status == EntityState.New && !this.IsWritten(entity);
+            entity.Status = EntityState.Deleted;
+            if (wasNew)
+            {
+                this.pending.Remove(entity);
+                this.identity.Remove(entity.Key);
+                this.changes.Remove(entity);
+                return;
+            }
+
+            this.Change(entity).State = EntityState.Deleted;
+        }
+
+        /// <summary>
+        /// Writes the new, modified and evicted entities into the open transactions.
+        /// </summary>
+        internal void Flush()
+        {
+            if (this.flushing || this.pending.Count == 0)
+            {
+                return;
+            }
+
+            this.flushing = true;
+            try
+            {
+                while (this.pending.Count > 0)
+                {
+                    var batch = this.pending.Distinct().ToList();
+                    this.pending.Clear();
+                    foreach (var entity in batch)
+                    {
+                        var store = this.StoreFor(this.DatabaseOf(entity.GetType()));
+                        var map = Registry.Map(entity.GetType());
+                        if (entity.Status == EntityState.Deleted)
+                        {
+                            store.Delete(map, entity.Key);
+                        }
+                        else if (entity.Status == EntityState.New)
+                        {
+                            store.Insert(map, entity, this);
+                            entity.Status = EntityState.Unchanged;
+                            this.written.Add(entity);
+                        }
+                        else if (entity.Status == EntityState.Modified)
+                        {
+                            store.Update(map, entity, this);
+                            entity.Status = EntityState.Unchanged;
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                this.flushing = false;
+            }
+        }
+
+        private readonly HashSet<Entity> written = new HashSet<Entity>();
+
+        private bool IsWritten(Entity entity)
+        {
+            return this.written.Contains(entity);
+        }
+
+        internal IList<IEntity> OpenMany(Type type, IEnumerable<long> keys)
+        {
+            var wanted = keys.Where(k => k != 0).ToList();
+            var missing = wanted.Where(k => !this.identity.ContainsKey(k)).Distinct().ToList();
+            if (missing.Count > 0)
+            {
+                this.Flush();
+                foreach (var store in this.StoresFor(type))
+                {
+                    if (missing.Count == 0)
+                    {
+                        break;
+                    }
+
+                    var root = RootMap(type);
+                    if (!store.HasTable(root))
+                    {
+                        continue;
+                    }
+
+                    var rows = store.Query(
+                        "SELECT id, class FROM " + root.QualifiedName + " WHERE id = ANY(@p0)",
+                        new object[] { missing.ToArray() });
+                    this.Materialize(store, rows);
+                    missing = missing.Where(k => !this.identity.ContainsKey(k)).ToList();
+                }
+            }
+
+            var result = new List<IEntity>();
+            foreach (var key in wanted)
+            {
+                Entity entity;
+                if (this.identity.TryGetValue(key, out entity) && entity.Status != EntityState.Deleted && type.IsInstanceOfType(entity))
+                {
+                    result.Add(entity);
+                }
+            }
+
+            return result;
+        }
+
+        private IList<Entity> Select(Type type, string condition, object[] args, int? limit)
+        {
+            this.Flush();
+            var result = new List<Entity>();
+            foreach (var store in this.StoresFor(type))
+            {
+                var root = RootMap(type);
+                if (!store.HasTable(root))
+                {
+                    continue;
+                }
+
+                var sql = new StringBuilder("SELECT id, class FROM " + root.QualifiedName);
+                var parameters = new List<object>();
+                if (!string.IsNullOrWhiteSpace(condition))
+                {
+                    sql.Append(" WHERE ").Append(SqlDialect.Translate(condition, args ?? new object[0], parameters, root.Type));
+                }
+
+                sql.Append(" ORDER BY id");
+                var rows = store.Query(sql.ToString(), parameters.ToArray());
+                this.Materialize(store, rows);
+                foreach (var row in rows)
+                {
+                    Entity entity;
+                    if (this.identity.TryGetValue((long)row[0], out entity) && entity.Status != EntityState.Deleted && type.IsInstanceOfType(entity))
+                    {
+                        result.Add(entity);
+                        if (limit.HasValue && result.Count >= limit.Value)
+                        {
+                            return result;
+                        }
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        private static bool HasPersistible(Type type)
+        {
+            for (var t = type; t != null && t != typeof(Entity); t = t.BaseType)
+            {
+                if (t.IsDefined(typeof(Attribute.PersistibleAttribute), false))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// The table to query for a type: its own for an entity class, the root one for interfaces.
+        /// </summary>
+        private static ClassMap RootMap(Type type)
+        {
+            return Registry.Map(typeof(Entity).IsAssignableFrom(type) && type.IsClass ? type : typeof(Entity));
+        }
+
+        /// <summary>
+        /// Loads the entities of (id, class) rows not loaded yet, a query per concrete class.
+        /// </summary>
+        private void Materialize(Store store, IList<object[]> rows)
+        {
+            var groups = rows.Where(r => !this.identity.ContainsKey((long)r[0]))
+                .GroupBy(r => r[1] as string)
+                .ToList();
+            var loaded = new List<KeyValuePair<Entity, object[]>>();
+            foreach (var group in groups)
+            {
+                var type = ResolveType(group.Key);
+                if (type == null)
+                {
+                    continue;
+                }
+
+                var map = Registry.Map(type);
+                store.EnsureTable(map);
+                var columns = map.Columns;
+                var sql = "SELECT id" + string.Concat(columns.Select(c => ", \"" + c.SqlName + "\"")) +
+                    " FROM ONLY " + map.QualifiedName + " WHERE id = ANY(@p0)";
+                foreach (var row in store.Query(sql, new object[] { group.Select(r => (long)r[0]).ToArray() }))
+                {
+                    var entity = Create(type);
+                    entity.Key = (long)row[0];
+                    entity.BoundContext = this;
+                    entity.Status = EntityState.Unchanged;
+                    this.identity[entity.Key] = entity;
+                    loaded.Add(new KeyValuePair<Entity, object[]>(entity, row));
+                }
+            }
+
+            foreach (var pair in loaded)
+            {
+                var map = Registry.Map(pair.Key.GetType());
+                for (int i = 0; i < map.Columns.Count; i++)
+                {
+                    var column = map.Columns[i];
+                    column.Field.SetValue(pair.Key, Values.FromDb(column, pair.Value[i + 1], pair.Key, this));
+                }
+            }
+        }
+
+        private static Type ResolveType(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+
+            var type = Type.GetType(name, false);
+            if (type == null)
+            {
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    type = assembly.GetType(name.Split(',')[0], false);
+                    if (type != null)
+                    {
+                        break;
+                    }
+                }
+            }
+
+            return type;
+        }
+
+        [ThreadStatic]
+        private static bool constructing;
+
+        internal static bool Constructing
+        {
+            get { return constructing; }
+        }
+
+        private static Entity Create(Type type)
+        {
+            var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (constructor == null || type.IsAbstract)
+            {
+                return (Entity)FormatterServices.GetUninitializedObject(type);
+            }
+
+            var saved = current;
+            var savedResolver = constructing;
+            constructing = true;
+            try
+            {
+                current = Detached;
+                return (Entity)constructor.Invoke(null);
+            }
+            catch (TargetInvocationException)
+            {
+                return (Entity)FormatterServices.GetUninitializedObject(type);
+            }
+            finally
+            {
+                current = saved;
+                constructing = savedResolver;
+            }
+        }
+
+        /// <summary>A context that never stores anything: entities built while loading join it.</summary>
+        private static readonly Context Detached = new Context(null, "detached") { detached = true };
+
+        private bool detached;
+
+        private EntityChange Change(Entity entity)
+        {
+            EntityChange change;
+            if (!this.changes.TryGetValue(entity, out change))
+            {
+                change = new EntityChange(entity, EntityState.Unchanged);
+                this.changes[entity] = change;
+            }
+
+            return change;
+        }
+
+        private static long KeyStart(string database)
+        {
+            if (string.IsNullOrEmpty(database) || string.Equals(database, GlobalName, StringComparison.OrdinalIgnoreCase))
+            {
+                return 1;
+            }
+
+            // Keys of different databases never meet: each system starts in a block of its own.
+            uint hash = 2166136261;
+            foreach (char c in database.ToUpperInvariant())
+            {
+                hash = (hash ^ c) * 16777619;
+            }
+
+            return ((long)(hash % 1000000) + 1) << 32;
+        }
+    }
+
+    public class CommittedEventArgs : EventArgs
+    {
+        public CommittedEventArgs(Context context, IList<EntityChange> changes)
+        {
+            this.Context = context;
+            this.Changes = changes;
+        }
+
+        public Context Context { get; private set; }
+
+        public IList<EntityChange> Changes { get; private set; }
+    }
+}

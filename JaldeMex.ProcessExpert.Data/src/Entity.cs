@@ -1,0 +1,200 @@
+// Entity: the base of every [Persistible] class. An entity built while a Context is current
+// (Context.Current) joins that context as new and gets its key at once; OnModified marks it
+// modified, Evict/Delete mark it deleted; the context writes all of it at the next query or Commit.
+using System;
+using System.Diagnostics;
+using System.Runtime.Serialization;
+using JaldeMex.ProcessExpert.Data.Externalization;
+
+namespace JaldeMex.ProcessExpert.Data
+{
+    public interface IEntity
+    {
+        long Key { get; }
+    }
+
+    /// <summary>
+    /// An entity whose locks the clients show.
+    /// </summary>
+    public interface ILockableEntity : IEntity
+    {
+    }
+
+    public enum EntityState
+    {
+        Unchanged,
+        New,
+        Created,
+        Added,
+        Modified,
+        Updated,
+        Deleted,
+        Delete,
+        Evicted,
+        Removed,
+        Discarded,
+        Suppressed,
+        Nonexistent,
+        NewRecord,
+        RecordToDelete,
+        Duplicate
+    }
+
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data", IsReference = true)]
+    public abstract class Entity : IEntity, IExternalizable
+    {
+        [DataMember(Name = "Key")]
+        private long key;
+
+        [NonSerialized]
+        private Context context;
+
+        [NonSerialized]
+        private EntityState status;
+
+        protected Entity()
+            : this(true)
+        {
+        }
+
+        internal Entity(bool attach)
+        {
+            var current = attach ? Context.Current : null;
+            if (current != null)
+            {
+                current.Attach(this);
+            }
+        }
+
+        /// <summary>
+        /// Names the key column: Registry.GetSqlName(typeof(Entity.__id)) gives "ID".
+        /// </summary>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1707")]
+        public sealed class __id
+        {
+            private __id()
+            {
+            }
+        }
+
+        public long Key
+        {
+            get { return this.key; }
+            internal set { this.key = value; }
+        }
+
+        /// <summary>
+        /// The database (system) that holds this entity.
+        /// </summary>
+        public string Database
+        {
+            get { return this.context == null ? null : this.context.DatabaseOf(this.GetType()); }
+        }
+
+        internal Context BoundContext
+        {
+            get { return this.context; }
+            set { this.context = value; }
+        }
+
+        internal EntityState Status
+        {
+            get { return this.status; }
+            set { this.status = value; }
+        }
+
+        public bool IsDeleted
+        {
+            get { return this.status == EntityState.Deleted; }
+        }
+
+        /// <summary>
+        /// Removes the entity from its database at the next write.
+        /// </summary>
+        public virtual void Evict()
+        {
+            if (this.context != null)
+            {
+                this.context.MarkDeleted(this);
+            }
+            else
+            {
+                this.status = EntityState.Deleted;
+            }
+        }
+
+        public virtual void Delete()
+        {
+            this.Evict();
+        }
+
+        /// <summary>
+        /// Called after the commit that wrote the entity, with what happened to it.
+        /// </summary>
+        public virtual void Committed(EntityState state)
+        {
+        }
+
+        public virtual void Write(IWriter writer)
+        {
+        }
+
+        public virtual void Read(IReader reader)
+        {
+        }
+
+        /// <summary>
+        /// Called once every member of the entity has been read.
+        /// </summary>
+        public virtual void ReadComplete()
+        {
+        }
+
+        /// <summary>
+        /// Records a change of a persistent member: the entity is written at the next flush and
+        /// the change is reported to the context's listeners.
+        /// </summary>
+        protected void OnModified(string name, object newValue, object oldValue, bool notify = true)
+        {
+            if (this.context != null)
+            {
+                this.context.MarkModified(this, name, newValue, oldValue, notify);
+            }
+            else if (this.status == EntityState.Unchanged)
+            {
+                this.status = EntityState.Modified;
+            }
+        }
+
+        protected void OnModified(object newValue, object oldValue)
+        {
+            var method = new StackFrame(1).GetMethod();
+            var name = method == null ? null : method.Name;
+            if (name != null && name.StartsWith("set_", StringComparison.Ordinal))
+            {
+                name = name.Substring(4);
+            }
+
+            this.OnModified(name, newValue, oldValue, true);
+        }
+
+        /// <summary>
+        /// The name of the member an expression reads: NameOf(() => this.Members) gives "Members".
+        /// </summary>
+        public static string NameOf<T>(System.Linq.Expressions.Expression<Func<T>> member)
+        {
+            var body = member.Body as System.Linq.Expressions.MemberExpression;
+            if (body == null && member.Body is System.Linq.Expressions.UnaryExpression)
+            {
+                body = ((System.Linq.Expressions.UnaryExpression)member.Body).Operand as System.Linq.Expressions.MemberExpression;
+            }
+
+            return body == null ? null : body.Member.Name;
+        }
+
+        public override string ToString()
+        {
+            return this.GetType().Name + "#" + this.key;
+        }
+    }
+}

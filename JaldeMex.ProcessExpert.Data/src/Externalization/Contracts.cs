@@ -1,0 +1,151 @@
+// What externalizable objects (import/export, copy/paste) are written with and read from.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+namespace JaldeMex.ProcessExpert.Data.Externalization
+{
+    public interface IExternalizable
+    {
+        void Write(IWriter writer);
+
+        void Read(IReader reader);
+    }
+
+    public enum ValueMode
+    {
+        None,
+        Required,
+        Mandatory,
+        M,
+        NotNull,
+        Optional,
+        OptionalValue,
+        Attribute,
+        Raw,
+        WriteNamedSettings,
+        AsIndependentProperty,
+        Independent,
+        Multiple,
+        List
+    }
+
+    public enum ItemSpecs
+    {
+        Include,
+        IncludeType,
+        Reference,
+        Cascade,
+        Partial,
+        NoContent,
+        VirtualData,
+        PropertiesInitialized,
+        ProjectPersistedItem,
+        IgnoreReferenceDescriptor
+    }
+
+    /// <summary>
+    /// Options of a writer or reader: item specifications and named settings.
+    /// </summary>
+    public class OptionCollection : IEnumerable
+    {
+        private readonly List<ItemSpecs> specs = new List<ItemSpecs>();
+        private readonly Dictionary<string, object> settings = new Dictionary<string, object>();
+
+        public void Add(ItemSpecs spec)
+        {
+            if (!this.specs.Contains(spec))
+            {
+                this.specs.Add(spec);
+            }
+        }
+
+        public void Add(string name, object value)
+        {
+            this.settings[name] = value;
+        }
+
+        public bool Contains(ItemSpecs spec)
+        {
+            return this.specs.Contains(spec);
+        }
+
+        public object this[string name]
+        {
+            get
+            {
+                object value;
+                return this.settings.TryGetValue(name, out value) ? value : null;
+            }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return this.specs.GetEnumerator();
+        }
+    }
+
+    public interface IWriter
+    {
+        void Write<T>(string name, T value);
+
+        void Write<T>(string name, T value, ValueMode mode);
+
+        void Write<T>(string name, T value, OptionCollection options);
+
+        void WriteFragment<T>(string name, T value);
+
+        void WriteFragment<T>(string name, T value, ValueMode mode);
+
+        void WriteFragmentCollection<T>(string name, IEnumerable<T> values);
+
+        T GetValue<T>(string name);
+    }
+
+    public interface IReader
+    {
+        T Read<T>(string name);
+
+        T Read<T>(string name, ValueMode mode);
+
+        T Read<T>(string name, OptionCollection options);
+
+        T Read<T>(string name, T defaultValue);
+
+        IList<T> ReadCollection<T>(string name);
+
+        IList<T> ReadCollection<T>(string name, OptionCollection options);
+
+        T ReadFragment<T>(string name);
+
+        IList<T> ReadFragmentCollection<T>(string name);
+
+        /// <summary>The name of the next value to read, or null at the end.</summary>
+        string PeekName();
+    }
+
+    /// <summary>
+    /// A store of named parts holding externalized objects and raw streams.
+    /// </summary>
+    public interface IFormatter : IDisposable
+    {
+        event EventHandler<IExternalizable> Deserialized;
+
+        void Serialize(string name, IExternalizable value);
+
+        IExternalizable Deserialize(string name);
+
+        IEnumerable<KeyValuePair<string, IExternalizable>> DeserializeAll();
+
+        IEnumerable<string> Parts();
+
+        void SetValue(string name, object value);
+
+        T GetValue<T>(string name);
+
+        void AddStream(string name, Stream stream);
+
+        Stream OpenStream(string name);
+    }
+}

@@ -1,0 +1,422 @@
+// Reference<T> and References<T>: a persistent member pointing at one or many entities by key.
+// The key is what the database column and the wire hold; the target is opened lazily, through the
+// context that loaded the owner (else the current one).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Data
+{
+    internal interface IReferenceMember
+    {
+        Context Loader { get; set; }
+    }
+
+    internal interface IReferenceKey
+    {
+        long Key { get; }
+    }
+
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
+    public sealed class Reference<T> : IReferenceMember, IReferenceKey where T : class
+    {
+        [DataMember(Name = "Key")]
+        private long key;
+
+        [NonSerialized]
+        private T value;
+
+        [NonSerialized]
+        private Context loader;
+
+        public Reference(T value)
+        {
+            this.value = value;
+            var entity = value as IEntity;
+            this.key = entity == null ? 0 : entity.Key;
+        }
+
+        public Reference(long key)
+        {
+            this.key = key;
+        }
+
+        internal Reference(long key, Context loader)
+        {
+            this.key = key;
+            this.loader = loader;
+        }
+
+        Context IReferenceMember.Loader
+        {
+            get { return this.loader; }
+            set { this.loader = value; }
+        }
+
+        public long Key
+        {
+            get
+            {
+                var entity = this.value as IEntity;
+                if (entity != null && entity.Key != 0)
+                {
+                    this.key = entity.Key;
+                }
+
+                return this.key;
+            }
+        }
+
+        public T Value
+        {
+            get
+            {
+                if (this.value == null && this.key != 0)
+                {
+                    var context = this.loader ?? Context.Current;
+                    if (context != null)
+                    {
+                        this.value = context.Open(typeof(T), this.key) as T;
+                    }
+                }
+
+                return this.value;
+            }
+        }
+
+        /// <summary>
+        /// Points the reference at another key; false when it already held that key.
+        /// </summary>
+        public bool Update(long newKey)
+        {
+            if (this.Key == newKey)
+            {
+                return false;
+            }
+
+            this.key = newKey;
+            this.value = null;
+            return true;
+        }
+
+        public static implicit operator T(Reference<T> reference)
+        {
+            return reference == null ? null : reference.Value;
+        }
+
+        public static implicit operator Reference<T>(T value)
+        {
+            return value == null ? null : new Reference<T>(value);
+        }
+
+        public static bool operator ==(Reference<T> a, Reference<T> b)
+        {
+            bool aNull = (object)a == null || (a.key == 0 && a.value == null);
+            bool bNull = (object)b == null || (b.key == 0 && b.value == null);
+            if (aNull || bNull)
+            {
+                return aNull == bNull;
+            }
+
+            if (a.value != null && b.value != null)
+            {
+                return ReferenceEquals(a.value, b.value) || (a.Key != 0 && a.Key == b.Key);
+            }
+
+            return a.Key == b.Key;
+        }
+
+        public static bool operator !=(Reference<T> a, Reference<T> b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as Reference<T>;
+            if (other != null)
+            {
+                return this == other;
+            }
+
+            return obj is T && this == new Reference<T>((T)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return this.Key.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return typeof(T).Name + "->" + this.Key;
+        }
+    }
+
+    internal interface IReferencesMember : IReferenceMember
+    {
+        IList<long> Keys { get; }
+
+        void Bind(Entity owner, string name);
+    }
+
+    /// <summary>
+    /// An ordered list of entities kept as their keys; a change of the list marks its owner
+    /// modified under the member's name.
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
+    public sealed class References<T> : IList<T>, IList, IReferencesMember where T : class
+    {
+        [DataMember(Name = "Keys")]
+        private List<long> keys = new List<long>();
+
+        [NonSerialized]
+        private List<T> items;
+
+        [NonSerialized]
+        private Entity owner;
+
+        [NonSerialized]
+        private string name;
+
+        [NonSerialized]
+        private bool notify;
+
+        [NonSerialized]
+        private Context loader;
+
+        public References()
+        {
+            this.items = new List<T>();
+        }
+
+        public References(IEnumerable<long> keys)
+        {
+            this.keys = keys == null ? new List<long>() : keys.ToList();
+        }
+
+        public References(IEnumerable<T> items, Entity owner, string name, bool notify = true)
+        {
+            this.items = items == null ? new List<T>() : items.ToList();
+            this.keys = this.items.Select(KeyOf).ToList();
+            this.owner = owner;
+            this.name = name;
+            this.notify = notify;
+            this.loader = owner == null ? null : owner.BoundContext;
+        }
+
+        internal References(IEnumerable<long> keys, Entity owner, string name, Context loader)
+        {
+            this.keys = keys.ToList();
+            this.owner = owner;
+            this.name = name;
+            this.notify = true;
+            this.loader = loader;
+        }
+
+        Context IReferenceMember.Loader
+        {
+            get { return this.loader; }
+            set { this.loader = value; }
+        }
+
+        IList<long> IReferencesMember.Keys
+        {
+            get
+            {
+                if (this.items != null)
+                {
+                    this.keys = this.items.Select(KeyOf).ToList();
+                }
+
+                return this.keys;
+            }
+        }
+
+        public int Count
+        {
+            get { return this.items != null ? this.items.Count : this.keys.Count; }
+        }
+
+        public bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        bool IList.IsFixedSize
+        {
+            get { return false; }
+        }
+
+        bool ICollection.IsSynchronized
+        {
+            get { return false; }
+        }
+
+        object ICollection.SyncRoot
+        {
+            get { return this; }
+        }
+
+        private List<T> Items
+        {
+            get
+            {
+                if (this.items == null)
+                {
+                    var context = this.loader ?? (this.owner == null ? null : this.owner.BoundContext) ?? Context.Current;
+                    this.items = context == null
+                        ? new List<T>()
+                        : context.OpenMany(typeof(T), this.keys).OfType<T>().ToList();
+                }
+
+                return this.items;
+            }
+        }
+
+        public T this[int index]
+        {
+            get
+            {
+                return this.Items[index];
+            }
+
+            set
+            {
+                this.Items[index] = value;
+                this.Changed();
+            }
+        }
+
+        object IList.this[int index]
+        {
+            get { return this[index]; }
+            set { this[index] = (T)value; }
+        }
+
+        void IReferencesMember.Bind(Entity owner, string name)
+        {
+            this.owner = owner;
+            this.name = name;
+            this.notify = true;
+        }
+
+        public void Add(T item)
+        {
+            this.Items.Add(item);
+            this.Changed();
+        }
+
+        public void Insert(int index, T item)
+        {
+            this.Items.Insert(index, item);
+            this.Changed();
+        }
+
+        public bool Remove(T item)
+        {
+            bool removed = this.Items.Remove(item);
+            if (removed)
+            {
+                this.Changed();
+            }
+
+            return removed;
+        }
+
+        public void RemoveAt(int index)
+        {
+            this.Items.RemoveAt(index);
+            this.Changed();
+        }
+
+        public void Clear()
+        {
+            if (this.Count > 0)
+            {
+                this.Items.Clear();
+                this.Changed();
+            }
+        }
+
+        public bool Contains(T item)
+        {
+            return this.Items.Contains(item);
+        }
+
+        public int IndexOf(T item)
+        {
+            return this.Items.IndexOf(item);
+        }
+
+        public void CopyTo(T[] array, int arrayIndex)
+        {
+            this.Items.CopyTo(array, arrayIndex);
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return this.Items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
+
+        int IList.Add(object value)
+        {
+            this.Add((T)value);
+            return this.Count - 1;
+        }
+
+        bool IList.Contains(object value)
+        {
+            return value is T && this.Contains((T)value);
+        }
+
+        int IList.IndexOf(object value)
+        {
+            return value is T ? this.IndexOf((T)value) : -1;
+        }
+
+        void IList.Insert(int index, object value)
+        {
+            this.Insert(index, (T)value);
+        }
+
+        void IList.Remove(object value)
+        {
+            if (value is T)
+            {
+                this.Remove((T)value);
+            }
+        }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            ((ICollection)this.Items).CopyTo(array, index);
+        }
+
+        private static long KeyOf(T item)
+        {
+            var entity = item as IEntity;
+            return entity == null ? 0 : entity.Key;
+        }
+
+        private void Changed()
+        {
+            this.keys = this.items.Select(KeyOf).ToList();
+            if (this.owner != null && this.name != null)
+            {
+                var context = this.owner.BoundContext;
+                if (context != null)
+                {
+                    context.MarkModified(this.owner, this.name, this, this, this.notify);
+                }
+            }
+        }
+    }
+}

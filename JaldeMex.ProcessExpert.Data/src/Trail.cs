@@ -1,0 +1,129 @@
+// The audit trail's records: what an action did, its severity and state, and the last action's
+// summary; the audit provider stores them.
+using System;
+using System.Runtime.Serialization;
+
+namespace JaldeMex.ProcessExpert.Data
+{
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
+    public enum TrailSeverity
+    {
+        [EnumMember] Debug,
+        [EnumMember] Diagnostic,
+        [EnumMember] Info,
+        [EnumMember] Information,
+        [EnumMember] INFORMATION,
+        [EnumMember] Success,
+        [EnumMember] Warning,
+        [EnumMember] WARNING,
+        [EnumMember] Error,
+        [EnumMember] Failure
+    }
+
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
+    public enum TrailState
+    {
+        [EnumMember] Undefined,
+        [EnumMember] Idle,
+        [EnumMember] Note,
+        [EnumMember] Running,
+        [EnumMember] InProgress,
+        [EnumMember] Delayed,
+        [EnumMember] PendingStop,
+        [EnumMember] Stop,
+        [EnumMember] Completed,
+        [EnumMember] CompletedWithWarnings,
+        [EnumMember] Finished,
+        [EnumMember] Success,
+        [EnumMember] Warning,
+        [EnumMember] Error,
+        [EnumMember] Failed,
+        [EnumMember] Aborted
+    }
+
+    /// <summary>
+    /// One entry of the audit trail.
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
+    public class ActionData
+    {
+        [DataMember]
+        public string Action { get; set; }
+
+        [DataMember]
+        public string Entity { get; set; }
+
+        [DataMember]
+        public string EntityType { get; set; }
+
+        [DataMember]
+        public string Attribute { get; set; }
+
+        [DataMember]
+        public string OldValue { get; set; }
+
+        [DataMember]
+        public string NewValue { get; set; }
+
+        [DataMember]
+        public string Message { get; set; }
+
+        [DataMember]
+        public bool LongOperation { get; set; }
+
+        [DataMember]
+        public TrailSeverity Severity { get; set; }
+
+        [DataMember]
+        public TrailState State { get; set; }
+
+        [DataMember]
+        public DateTime Time { get; set; }
+    }
+
+    /// <summary>
+    /// The summary of the last action on an entity; long details are split over the extensions.
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
+    public class SummaryData
+    {
+        [DataMember]
+        public TrailSeverity TrailSeverity { get; set; }
+
+        [DataMember]
+        public string Key { get; set; }
+
+        [DataMember]
+        public string TitleMessage { get; set; }
+
+        [DataMember]
+        public string Action { get; set; }
+
+        [DataMember]
+        public DateTime ActionSummaryTime { get; set; }
+
+        [DataMember]
+        public string EntityIdentifier { get; set; }
+
+        [DataMember]
+        public string DetailMessage { get; set; }
+
+        [DataMember]
+        public string DetailMessageExtension1 { get; set; }
+
+        [DataMember]
+        public string DetailMessageExtension2 { get; set; }
+
+        [DataMember]
+        public string DetailMessageExtension3 { get; set; }
+
+        [DataMember]
+        public string DetailMessageExtension4 { get; set; }
+
+        [DataMember]
+        public string DetailMessageExtension5 { get; set; }
+
+        [DataMember]
+        public string DetailMessageExtension6 { get; set; }
+    }
+}
