@@ -1,5 +1,5 @@
-// The audit trail's records: what an action did, its severity and state, and the last action's
-// summary; the audit provider stores them.
+// The audit trail's records: what an action did, its severity and state; the audit provider
+// stores them.
 using System;
 using System.Runtime.Serialization;
 
@@ -79,51 +79,5 @@ namespace JaldeMex.ProcessExpert.Data
 
         [DataMember]
         public DateTime Time { get; set; }
-    }
-
-    /// <summary>
-    /// The summary of the last action on an entity; long details are split over the extensions.
-    /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
-    public class SummaryData
-    {
-        [DataMember]
-        public TrailSeverity TrailSeverity { get; set; }
-
-        [DataMember]
-        public string Key { get; set; }
-
-        [DataMember]
-        public string TitleMessage { get; set; }
-
-        [DataMember]
-        public string Action { get; set; }
-
-        [DataMember]
-        public DateTime ActionSummaryTime { get; set; }
-
-        [DataMember]
-        public string EntityIdentifier { get; set; }
-
-        [DataMember]
-        public string DetailMessage { get; set; }
-
-        [DataMember]
-        public string DetailMessageExtension1 { get; set; }
-
-        [DataMember]
-        public string DetailMessageExtension2 { get; set; }
-
-        [DataMember]
-        public string DetailMessageExtension3 { get; set; }
-
-        [DataMember]
-        public string DetailMessageExtension4 { get; set; }
-
-        [DataMember]
-        public string DetailMessageExtension5 { get; set; }
-
-        [DataMember]
-        public string DetailMessageExtension6 { get; set; }
     }
 }
