@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Linq;
 using System.ServiceModel;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
@@ -61,6 +62,12 @@ namespace JaldeMex.ProcessExpert.Kernel
                     var address = configuration.GetParameterValue("hosting", "serviceAddress", "localhost");
                     var port = configuration.GetParameterValueInt("hosting", "servicePort", 0);
                     BaseAddress = new Uri(string.Format(CultureInfo.InvariantCulture, "net.tcp://{0}:{1}/", address, port));
+                    var dataStore = configuration.GetParameterValue("dataStore", "connectionString", null);
+                    if (dataStore != null)
+                    {
+                        ServiceHub.Instance.UseDataStore(dataStore);
+                    }
+                    ServiceHub.Instance.Configuration = new ServiceConfiguration(configuration);
                     SetState(ServerStatus.Initialized, BaseAddress.ToString());
 
                     var catalog = LoadCatalog(AppDomain.CurrentDomain.BaseDirectory);
@@ -68,11 +75,16 @@ namespace JaldeMex.ProcessExpert.Kernel
                     {
                         Container = new CompositionContainer(catalog);
                         ExtensionProviders = Container.GetExports<IServerExtensionProvider, IExtensionMetadata>().ToList();
+                        foreach (var provider in ExtensionProviders)
+                        {
+                            ServiceHub.Instance.ExtensionManager.Register(provider.Value.GetExtension());
+                        }
                         SetState(ServerStatus.PluginsLoaded, ExtensionProviders.Count + " server extensions");
                     }
                     if (openHosts)
                     {
                         Open(typeof(HostingService));
+                        Open(typeof(CommandService));
                         var serviceContract = typeof(IService).FullName;
                         foreach (var part in catalog.Parts.Where(p => p.ExportDefinitions.Any(e => e.ContractName == serviceContract)))
                         {
@@ -103,21 +115,30 @@ namespace JaldeMex.ProcessExpert.Kernel
         }
 
         /// <summary>
+        /// Where each hosted contract listens.
+        /// </summary>
+        public static IDictionary<Type, Uri> Addresses { get; } = new Dictionary<Type, Uri>();
+
+        /// <summary>
         /// Hosts a service under its contract's name without the leading "I", with the binding its
-        /// contract's <see cref="ServiceConfigurationAttribute"/> asks for.
+        /// contract's <see cref="ServiceConfigurationAttribute"/> asks for. The net.tcp transport of
+        /// Mono can't share a port between hosts, so each host takes a port of its own: servicePort
+        /// for the first, the next ports for the others in the order they open.
         /// </summary>
         private static void Open(Type serviceType)
         {
-            var host = new ServiceHost(serviceType, BaseAddress);
+            var address = new UriBuilder(BaseAddress) { Port = BaseAddress.Port + Hosts.Count }.Uri;
+            var host = new ServiceHost(serviceType, address);
             foreach (var contract in serviceType.GetInterfaces().Where(i => i.IsDefined(typeof(ServiceContractAttribute), false)))
             {
                 var configuration = (ServiceConfigurationAttribute)Attribute.GetCustomAttribute(contract, typeof(ServiceConfigurationAttribute));
                 var binding = configuration == null ? WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout() : WcfBindingHelper.GetBinding(configuration);
-                host.AddServiceEndpoint(contract, binding, contract.Name.Substring(1));
+                Addresses[contract] = new Uri(address, contract.Name.Substring(1));
+                host.AddServiceEndpoint(contract, binding, Addresses[contract]);
             }
             host.Open();
             Hosts.Add(host);
-            Loggers.Server.Info("Hosting {0} at {1}", serviceType.Name, BaseAddress);
+            Loggers.Server.Info("Hosting {0} at {1}", serviceType.Name, address);
         }
 
         /// <summary>
@@ -171,6 +192,25 @@ namespace JaldeMex.ProcessExpert.Kernel
                 }
             }
             Hosts.Clear();
+            Addresses.Clear();
+        }
+
+        /// <summary>
+        /// The server's settings as the services read them.
+        /// </summary>
+        private sealed class ServiceConfiguration : IServiceConfiguration
+        {
+            private readonly IConfiguration configuration;
+
+            public ServiceConfiguration(IConfiguration configuration)
+            {
+                this.configuration = configuration;
+            }
+
+            public string GetParameterValue(string path, string name)
+            {
+                return configuration.GetParameterValue(path, name);
+            }
         }
 
         private static void SetState(ServerStatus state, string message)

@@ -39,7 +39,7 @@ namespace JaldeMex.ProcessExpert.Tests
                 Assert.True(Listens());
 
                 var factory = new ChannelFactory<IHostingService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
-                    new EndpointAddress(new Uri(Handler.BaseAddress, "HostingService")));
+                    new EndpointAddress(Handler.Addresses[typeof(IHostingService)]));
                 var hosting = factory.CreateChannel();
                 string message = null;
                 Assert.False(hosting.IsServerBusy(ref message));
