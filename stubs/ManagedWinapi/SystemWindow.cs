@@ -7,11 +7,13 @@ namespace ManagedWinapi.Windows
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Windows.Forms;
 
     public class SystemWindow
     {
         private static readonly Dictionary<IntPtr, bool> VisibilityFlags = new Dictionary<IntPtr, bool>();
         private static readonly HashSet<IntPtr> Closed = new HashSet<IntPtr>();
+        private static readonly Dictionary<IntPtr, FormWindowState> States = new Dictionary<IntPtr, FormWindowState>();
         private static IntPtr focused;
 
         public SystemWindow(IntPtr hWnd)
@@ -79,6 +81,26 @@ namespace ManagedWinapi.Windows
                 lock (VisibilityFlags)
                 {
                     return VisibilityFlag && !Closed.Contains(HWnd);
+                }
+            }
+        }
+
+        public FormWindowState WindowState
+        {
+            get
+            {
+                lock (VisibilityFlags)
+                {
+                    FormWindowState state;
+                    return States.TryGetValue(HWnd, out state) ? state : FormWindowState.Normal;
+                }
+            }
+
+            set
+            {
+                lock (VisibilityFlags)
+                {
+                    States[HWnd] = value;
                 }
             }
         }
