@@ -86,7 +86,32 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         }
     }
 
-    public interface IWriter
+    /// <summary>
+    /// Named settings a writer, reader or formatter carries (IsHeader, filters, overrides...).
+    /// </summary>
+    public interface ISetting
+    {
+        T GetValue<T>(string name);
+
+        void SetValue<T>(string name, T value);
+    }
+
+    /// <summary>
+    /// A part written apart (a file's content): its signature, and the object it holds.
+    /// </summary>
+    public interface IFragment<out T>
+    {
+        string Signature { get; }
+
+        string Identifier { get; }
+
+        T Data { get; }
+
+        /// <summary>The entity matching the condition, else the one the fragment holds.</summary>
+        T Open(string condition, params object[] args);
+    }
+
+    public interface IWriter : ISetting
     {
         void Write<T>(string name, T value);
 
@@ -94,16 +119,12 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         void Write<T>(string name, T value, OptionCollection options);
 
-        void WriteFragment<T>(string name, T value);
-
-        void WriteFragment<T>(string name, T value, ValueMode mode);
+        void WriteFragment<T>(string name, string signature, T value);
 
         void WriteFragmentCollection<T>(string name, IEnumerable<T> values);
-
-        T GetValue<T>(string name);
     }
 
-    public interface IReader
+    public interface IReader : ISetting
     {
         T Read<T>(string name);
 
@@ -117,9 +138,9 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         IList<T> ReadCollection<T>(string name, OptionCollection options);
 
-        T ReadFragment<T>(string name);
+        IFragment<T> ReadFragment<T>(string name);
 
-        IList<T> ReadFragmentCollection<T>(string name);
+        IList<IFragment<T>> ReadFragmentCollection<T>(string name);
 
         /// <summary>The name of the next value to read, or null at the end.</summary>
         string PeekName();
@@ -128,7 +149,7 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
     /// <summary>
     /// A store of named parts holding externalized objects and raw streams.
     /// </summary>
-    public interface IFormatter : IDisposable
+    public interface IFormatter : ISetting, IDisposable
     {
         event EventHandler<IExternalizable> Deserialized;
 
@@ -139,10 +160,6 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         IEnumerable<KeyValuePair<string, IExternalizable>> DeserializeAll();
 
         IEnumerable<string> Parts();
-
-        void SetValue(string name, object value);
-
-        T GetValue<T>(string name);
 
         void AddStream(string name, Stream stream);
 
