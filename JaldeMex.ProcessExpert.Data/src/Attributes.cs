@@ -47,14 +47,6 @@ namespace JaldeMex.ProcessExpert.Data.Attribute
     }
 
     /// <summary>
-    /// A change of this member is not recorded for undo.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class)]
-    public sealed class SkipUndoAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>
     /// A change of this member is published to the clients even when the class is not watched.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class)]

@@ -35,44 +35,49 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         /// <summary>
-        /// The class of a SQL name ("Schema.Table", any case), or null.
+        /// The entity class of a SQL name ("Schema.Table", any case) or of a type name (full or
+        /// assembly-qualified), or null.
         /// </summary>
-        public static Type GetType(string sqlName)
+        public static Type GetType(string name)
         {
-            if (string.IsNullOrEmpty(sqlName))
+            if (string.IsNullOrEmpty(name))
             {
                 return null;
             }
 
             Type found;
-            if (TypesBySqlName.TryGetValue(sqlName, out found))
+            if (TypesBySqlName.TryGetValue(name, out found))
             {
                 return found;
             }
 
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            found = Type.GetType(name, false);
+            if (found == null)
             {
-                Type[] types;
-                try
+                var fullName = name.Split(',')[0].Trim();
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
-                    types = assembly.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types.Where(t => t != null).ToArray();
-                }
-
-                foreach (var type in types.Where(t => typeof(Entity).IsAssignableFrom(t)))
-                {
-                    if (string.Equals(GetSqlName(type), sqlName, StringComparison.OrdinalIgnoreCase))
+                    Type[] types;
+                    try
                     {
-                        TypesBySqlName[sqlName] = type;
-                        return type;
+                        types = assembly.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        types = e.Types.Where(t => t != null).ToArray();
+                    }
+
+                    found = types.FirstOrDefault(t => t.FullName == fullName)
+                        ?? types.FirstOrDefault(t => typeof(Entity).IsAssignableFrom(t) && string.Equals(GetSqlName(t), name, StringComparison.OrdinalIgnoreCase));
+                    if (found != null)
+                    {
+                        break;
                     }
                 }
             }
 
-            return null;
+            TypesBySqlName[name] = found;
+            return found;
         }
 
         public static bool IsGlobal(Type type)

@@ -283,6 +283,17 @@ namespace JaldeMex.ProcessExpert.Data.Sql
 
             var map = Registry.Map(typeof(Entity).IsAssignableFrom(leftType) && leftType.IsClass ? leftType : typeof(Entity));
             var column = map.Find(member);
+            if (column == null && !member.StartsWith("%", StringComparison.Ordinal))
+            {
+                // A member of a subclass: read it from the first subclass table that has it.
+                var subclass = Subclasses(leftType).FirstOrDefault(t => Registry.Map(t).Find(member) != null);
+                if (subclass != null)
+                {
+                    map = Registry.Map(subclass);
+                    column = map.Find(member);
+                }
+            }
+
             var sqlMember = member.StartsWith("%", StringComparison.Ordinal) ? "id" : "\"" + (column == null ? member.ToLowerInvariant() : column.SqlName) + "\"";
             var target = column != null && column.Target != null ? column.Target : null;
             var sub = "(SELECT r_." + sqlMember + " FROM " + map.QualifiedName + " r_ WHERE r_.id = " + left + ")";
@@ -292,6 +303,24 @@ namespace JaldeMex.ProcessExpert.Data.Sql
             }
 
             return sub;
+        }
+
+        private static IEnumerable<Type> Subclasses(Type type)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic)
+                .SelectMany(a =>
+                {
+                    try
+                    {
+                        return a.GetTypes();
+                    }
+                    catch (System.Reflection.ReflectionTypeLoadException e)
+                    {
+                        return e.Types.Where(t => t != null).ToArray();
+                    }
+                })
+                .Where(t => t.IsClass && t != type && type.IsAssignableFrom(t) && typeof(Entity).IsAssignableFrom(t));
         }
 
         private static Type ArrowTarget(string subquery)
