@@ -288,6 +288,17 @@ namespace JaldeMex.ProcessExpert.Data
             Store.EnsureDatabase(this.connectionString, SqlDatabaseName(name), KeyStart(name));
         }
 
+        /// <summary>
+        /// Records the version of the software that last wrote a database.
+        /// </summary>
+        public void SetVersion(Version version, string database)
+        {
+            var store = this.StoreFor(database);
+            store.Execute(
+                "INSERT INTO jaldemex_processexpert_data.settings (name, value) VALUES ('Version', @p0) ON CONFLICT (name) DO UPDATE SET value = excluded.value",
+                new object[] { version == null ? null : version.ToString() });
+        }
+
         public void DeleteDatabase(string name)
         {
             Store store;
@@ -389,7 +400,20 @@ namespace JaldeMex.ProcessExpert.Data
 
             if (name != null)
             {
-                change.PropertyChanges.Add(new PropertyChange(entity, name, newValue, oldValue));
+                var list = newValue as IReferencesMember;
+                if (list != null)
+                {
+                    foreach (var earlier in change.PropertyChanges.OfType<CollectionChange>().Where(c => c.Name == name).ToList())
+                    {
+                        change.PropertyChanges.Remove(earlier);
+                    }
+
+                    change.PropertyChanges.Add(new CollectionChange(entity, name, list.Keys));
+                }
+                else
+                {
+                    change.PropertyChanges.Add(new PropertyChange(entity, name, newValue, oldValue));
+                }
             }
         }
 

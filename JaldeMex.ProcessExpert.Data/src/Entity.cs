@@ -40,7 +40,7 @@ namespace JaldeMex.ProcessExpert.Data
         Duplicate
     }
 
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data", IsReference = true)]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
     public abstract class Entity : IEntity, IExternalizable
     {
         [DataMember(Name = "Key")]

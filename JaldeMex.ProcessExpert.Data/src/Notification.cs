@@ -7,6 +7,7 @@ namespace JaldeMex.ProcessExpert.Data.Notification
 {
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Data.Notification")]
     [KnownType(typeof(PropertyChange))]
+    [KnownType(typeof(CollectionChange))]
     [KnownType(typeof(EntityChange))]
     public abstract class DataChange
     {
@@ -62,6 +63,26 @@ namespace JaldeMex.ProcessExpert.Data.Notification
     }
 
     /// <summary>
+    /// A change of a list member (References): the keys it holds after the change.
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Data.Notification")]
+    public class CollectionChange : DataChange
+    {
+        public CollectionChange(IEntity entity, string name, IEnumerable<long> keys)
+            : base(entity)
+        {
+            this.Name = name;
+            this.Keys = keys == null ? new List<long>() : keys.ToList();
+        }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public List<long> Keys { get; set; }
+    }
+
+    /// <summary>
     /// What happened to one entity in a commit, with the changes of its members.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Data.Notification")]
@@ -96,7 +117,8 @@ namespace JaldeMex.ProcessExpert.Data.Notification
 
         private bool Changed(string name)
         {
-            return this.PropertyChanges.OfType<PropertyChange>().Any(p => p.Name == name);
+            return this.PropertyChanges.OfType<PropertyChange>().Any(p => p.Name == name)
+                || this.PropertyChanges.OfType<CollectionChange>().Any(p => p.Name == name);
         }
     }
 

@@ -150,8 +150,12 @@ namespace JaldeMex.ProcessExpert.Data
             this.Parent = Registry.Map(typeof(Entity).IsAssignableFrom(type.BaseType) ? type.BaseType : typeof(Entity));
             this.Global = Registry.IsGlobal(type);
             this.OwnColumns = ReadColumns(type);
+            // A member a subclass declares again (an overridden property) takes over the column.
             var inherited = this.Parent.Columns;
-            this.Columns = inherited.Concat(this.OwnColumns.Where(c => inherited.All(i => i.SqlName != c.SqlName))).ToList();
+            var own = this.OwnColumns;
+            this.Columns = inherited.Select(i => own.FirstOrDefault(o => o.SqlName == i.SqlName) ?? i)
+                .Concat(own.Where(c => inherited.All(i => i.SqlName != c.SqlName)))
+                .ToList();
         }
 
         public Type Type { get; private set; }

@@ -83,7 +83,8 @@ namespace JaldeMex.ProcessExpert.Data
                     connection,
                     "CREATE SCHEMA IF NOT EXISTS jaldemex_processexpert_data;" +
                     "CREATE SEQUENCE IF NOT EXISTS jaldemex_processexpert_data.keys START " + keyStart + " MINVALUE 1;" +
-                    "CREATE TABLE IF NOT EXISTS jaldemex_processexpert_data.entity (id bigint PRIMARY KEY, class text NOT NULL);");
+                    "CREATE TABLE IF NOT EXISTS jaldemex_processexpert_data.entity (id bigint PRIMARY KEY, class text NOT NULL);" +
+                    "CREATE TABLE IF NOT EXISTS jaldemex_processexpert_data.settings (name text PRIMARY KEY, value text);");
             }
 
             KnownDatabases[serverConnectionString + "|" + database] = true;
