@@ -337,7 +337,7 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 if (Dismounted.Contains(database))
                 {
-                    throw new InvalidOperationException("The database " + database + " is dismounted.");
+                    throw new Exceptions.DataLayerException("The database " + database + " is dismounted.");
                 }
             }
 

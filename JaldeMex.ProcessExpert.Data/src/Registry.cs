@@ -96,8 +96,7 @@ namespace JaldeMex.ProcessExpert.Data
 
         internal static string Sanitize(string name)
         {
-            var chars = name.Select(c => char.IsLetterOrDigit(c) || c == '_' ? c : '_').ToArray();
-            return new string(chars);
+            return Naming.SqlNames.Sanitize(name);
         }
 
         internal static ClassMap Map(Type type)

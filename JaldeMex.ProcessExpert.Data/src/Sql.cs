@@ -278,7 +278,7 @@ namespace JaldeMex.ProcessExpert.Data.Sql
 
             if (leftType == null)
             {
-                throw new InvalidOperationException("Cannot resolve the reference " + left + "->" + member);
+                throw new Exceptions.DataLayerException("Cannot resolve the reference " + left + "->" + member);
             }
 
             var map = Registry.Map(typeof(Entity).IsAssignableFrom(leftType) && leftType.IsClass ? leftType : typeof(Entity));

@@ -352,6 +352,7 @@ namespace JaldeMex.ProcessExpert.Data
                 this.transaction = this.connection.BeginTransaction();
             }
 
+            Diagnostics.SqlTrace.Report(this.database, sql);
             var command = new NpgsqlCommand(sql, this.connection, this.transaction);
             for (int i = 0; i < parameters.Length; i++)
             {
