@@ -358,7 +358,8 @@ namespace JaldeMex.ProcessExpert.Data
         {
             if (type == typeof(string) || type == typeof(char))
             {
-                return "text";
+                // Text compares without regard to case, as the code's SQL expects (%EXACT for exact).
+                return "citext";
             }
 
             if (type == typeof(int) || type == typeof(short) || type == typeof(byte) || type == typeof(sbyte) || type == typeof(ushort))

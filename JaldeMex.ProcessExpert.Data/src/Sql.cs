@@ -150,12 +150,18 @@ namespace JaldeMex.ProcessExpert.Data.Sql
         /// </summary>
         public static string Translate(string sql, object[] args, List<object> parameters, Type defaultType)
         {
-            var tokens = Tokens(sql);
-            var aliases = Aliases(tokens);
+            var aliases = Aliases(Tokens(sql));
             if (defaultType != null)
             {
                 aliases[string.Empty] = defaultType;
             }
+
+            return Translate(sql, args, parameters, defaultType, aliases, out int used);
+        }
+
+        private static string Translate(string sql, object[] args, List<object> parameters, Type defaultType, Dictionary<string, Type> aliases, out int used)
+        {
+            var tokens = Tokens(sql);
 
             var output = new List<string>();
             var arrowTypes = new Dictionary<int, Type>();
@@ -178,6 +184,17 @@ namespace JaldeMex.ProcessExpert.Data.Sql
                 }
                 else if (upper == "%EXACT")
                 {
+                    // %EXACT(x): x compared and shown as it is written, case included.
+                    int open = NextNonSpace(tokens, i + 1);
+                    int close = Matching(tokens, open);
+                    if (open < tokens.Count && tokens[open] == "(" && close > open)
+                    {
+                        var inner = Translate(string.Concat(tokens.Skip(open + 1).Take(close - open - 1)), args.Skip(argument).ToArray(), parameters, defaultType, aliases, out int innerUsed);
+                        argument += innerUsed;
+                        output.Add("(" + inner + ")::text");
+                        i = close;
+                    }
+
                     continue;
                 }
                 else if (upper == "%SQLUPPER" || upper == "%UPPER")
@@ -233,7 +250,26 @@ namespace JaldeMex.ProcessExpert.Data.Sql
                 result = result.TrimEnd().TrimEnd(';') + " LIMIT " + limit;
             }
 
+            used = argument;
             return result;
+        }
+
+        private static int Matching(List<string> tokens, int open)
+        {
+            int depth = 0;
+            for (int i = open; i < tokens.Count; i++)
+            {
+                if (tokens[i] == "(")
+                {
+                    depth++;
+                }
+                else if (tokens[i] == ")" && --depth == 0)
+                {
+                    return i;
+                }
+            }
+
+            return -1;
         }
 
         private static object ParameterValue(object value)

@@ -81,10 +81,14 @@ namespace JaldeMex.ProcessExpert.Data
                 connection.Open();
                 Ddl(
                     connection,
+                    "CREATE EXTENSION IF NOT EXISTS citext;" +
                     "CREATE SCHEMA IF NOT EXISTS jaldemex_processexpert_data;" +
                     "CREATE SEQUENCE IF NOT EXISTS jaldemex_processexpert_data.keys START " + keyStart + " MINVALUE 1;" +
                     "CREATE TABLE IF NOT EXISTS jaldemex_processexpert_data.entity (id bigint PRIMARY KEY, class text NOT NULL);" +
                     "CREATE TABLE IF NOT EXISTS jaldemex_processexpert_data.settings (name text PRIMARY KEY, value text);");
+
+                // Connections opened before citext existed would not know it.
+                connection.ReloadTypes();
             }
 
             KnownDatabases[serverConnectionString + "|" + database] = true;
@@ -356,7 +360,11 @@ namespace JaldeMex.ProcessExpert.Data
             var command = new NpgsqlCommand(sql, this.connection, this.transaction);
             for (int i = 0; i < parameters.Length; i++)
             {
-                command.Parameters.AddWithValue("p" + i, parameters[i] ?? DBNull.Value);
+                // Text goes untyped so that it takes the type of what it meets (citext columns).
+                var parameter = parameters[i] is string
+                    ? new NpgsqlParameter("p" + i, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = parameters[i] }
+                    : new NpgsqlParameter("p" + i, parameters[i] ?? DBNull.Value);
+                command.Parameters.Add(parameter);
             }
 
             return command;
