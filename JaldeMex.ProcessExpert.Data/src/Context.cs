@@ -541,37 +541,67 @@ namespace JaldeMex.ProcessExpert.Data
             var result = new List<Entity>();
             foreach (var store in this.StoresFor(type))
             {
-                var root = RootMap(type);
-                if (!store.HasTable(root))
+                foreach (var root in RootMaps(type))
                 {
-                    continue;
-                }
-
-                var sql = new StringBuilder("SELECT id, class FROM " + root.QualifiedName);
-                var parameters = new List<object>();
-                if (!string.IsNullOrWhiteSpace(condition))
-                {
-                    sql.Append(" WHERE ").Append(SqlDialect.Translate(condition, args ?? new object[0], parameters, root.Type));
-                }
-
-                sql.Append(" ORDER BY id");
-                var rows = store.Query(sql.ToString(), parameters.ToArray());
-                this.Materialize(store, rows);
-                foreach (var row in rows)
-                {
-                    Entity entity;
-                    if (this.identity.TryGetValue((long)row[0], out entity) && entity.Status != EntityState.Deleted && type.IsInstanceOfType(entity))
+                    if (!store.HasTable(root))
                     {
-                        result.Add(entity);
-                        if (limit.HasValue && result.Count >= limit.Value)
+                        continue;
+                    }
+
+                    var sql = new StringBuilder("SELECT id, class FROM " + root.QualifiedName);
+                    var parameters = new List<object>();
+                    if (!string.IsNullOrWhiteSpace(condition))
+                    {
+                        sql.Append(" WHERE ").Append(SqlDialect.Translate(condition, args ?? new object[0], parameters, root.Type));
+                    }
+
+                    sql.Append(" ORDER BY id");
+                    if (limit.HasValue && root.Type == type)
+                    {
+                        sql.Append(" LIMIT " + limit.Value);
+                    }
+
+                    var rows = store.Query(sql.ToString(), parameters.ToArray());
+                    this.Materialize(store, rows);
+                    foreach (var row in rows)
+                    {
+                        Entity entity;
+                        if (this.identity.TryGetValue((long)row[0], out entity) && entity.Status != EntityState.Deleted && type.IsInstanceOfType(entity) && !result.Contains(entity))
                         {
-                            return result;
+                            result.Add(entity);
+                            if (limit.HasValue && result.Count >= limit.Value)
+                            {
+                                return result;
+                            }
                         }
                     }
                 }
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The tables holding a type's rows: its own for an entity class; for an interface, those of
+        /// the uppermost classes implementing it; else the root table.
+        /// </summary>
+        private static IEnumerable<ClassMap> RootMaps(Type type)
+        {
+            if (typeof(Entity).IsAssignableFrom(type) && type.IsClass)
+            {
+                return new[] { Registry.Map(type) };
+            }
+
+            if (type.IsInterface)
+            {
+                var classes = Registry.EntityTypes().Where(t => type.IsAssignableFrom(t) && !type.IsAssignableFrom(t.BaseType)).ToList();
+                if (classes.Count > 0)
+                {
+                    return classes.Select(Registry.Map).ToList();
+                }
+            }
+
+            return new[] { Registry.Map(typeof(Entity)) };
         }
 
         private static bool HasPersistible(Type type)

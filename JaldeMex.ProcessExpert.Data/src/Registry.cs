@@ -80,6 +80,27 @@ namespace JaldeMex.ProcessExpert.Data
             return found;
         }
 
+        internal static IEnumerable<Type> EntityTypes()
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(t => t != null).ToArray();
+                }
+
+                foreach (var type in types.Where(t => t.IsClass && typeof(Entity).IsAssignableFrom(t) && t != typeof(Entity)))
+                {
+                    yield return type;
+                }
+            }
+        }
+
         public static bool IsGlobal(Type type)
         {
             for (var t = type; t != null && t != typeof(Entity); t = t.BaseType)
