@@ -42,7 +42,11 @@ namespace JaldeMex.ProcessExpert.Data
 
         T First<T>(string condition, params object[] args) where T : class;
 
+        T First<T>() where T : class;
+
         bool Any<T>(string condition, params object[] args) where T : class;
+
+        bool Any<T>() where T : class;
 
         bool Exists(Type type, long key);
 
