@@ -2,6 +2,7 @@
 // (Context.Current) joins that context as new and gets its key at once; OnModified marks it
 // modified, Evict/Delete mark it deleted; the context writes all of it at the next query or Commit.
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data.Externalization;
@@ -41,7 +42,7 @@ namespace JaldeMex.ProcessExpert.Data
     }
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
-    public abstract class Entity : IEntity, IExternalizable
+    public abstract class Entity : IEntity, IExternalizable, INotifyPropertyChanged
     {
         [DataMember(Name = "Key")]
         private long key;
@@ -65,6 +66,11 @@ namespace JaldeMex.ProcessExpert.Data
                 current.Attach(this);
             }
         }
+
+        /// <summary>
+        /// Raised when OnModified records a change of a member.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// Names the key column: Registry.GetSqlName(typeof(Entity.__id)) gives "ID".
@@ -163,6 +169,17 @@ namespace JaldeMex.ProcessExpert.Data
             else if (this.status == EntityState.Unchanged)
             {
                 this.status = EntityState.Modified;
+            }
+
+            this.OnPropertyChanged(new PropertyChangedEventArgs(name));
+        }
+
+        protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            var handler = this.PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, e);
             }
         }
 

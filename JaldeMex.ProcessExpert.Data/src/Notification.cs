@@ -56,6 +56,12 @@ namespace JaldeMex.ProcessExpert.Data.Notification
                 return entity.Key;
             }
 
+            var reference = value as IReferenceKey;
+            if (reference != null)
+            {
+                return reference.Key;
+            }
+
             return value == null || value is string || value.GetType().IsPrimitive || value is System.DateTime || value is System.Guid
                 ? value
                 : value.ToString();

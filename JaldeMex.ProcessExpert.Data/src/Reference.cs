@@ -155,6 +155,17 @@ namespace JaldeMex.ProcessExpert.Data
         }
     }
 
+    public static class ReferenceExtensions
+    {
+        /// <summary>
+        /// Whether a reference (maybe null) points at the target (maybe null): same key, or both empty.
+        /// </summary>
+        public static bool HasReferenceToSameTargetAs<T>(this Reference<T> reference, T target) where T : class
+        {
+            return reference == (target == null ? null : new Reference<T>(target));
+        }
+    }
+
     internal interface IReferencesMember : IReferenceMember
     {
         IList<long> Keys { get; }
