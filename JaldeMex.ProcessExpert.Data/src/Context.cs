@@ -42,7 +42,11 @@ namespace JaldeMex.ProcessExpert.Data
 
         T First<T>(string condition, params object[] args) where T : class;
 
+        T First<T>() where T : class;
+
         bool Any<T>(string condition, params object[] args) where T : class;
+
+        bool Any<T>() where T : class;
 
         bool Exists(Type type, long key);
 
@@ -288,6 +292,17 @@ namespace JaldeMex.ProcessExpert.Data
             Store.EnsureDatabase(this.connectionString, SqlDatabaseName(name), KeyStart(name));
         }
 
+        /// <summary>
+        /// Records the version of the software that last wrote a database.
+        /// </summary>
+        public void SetVersion(Version version, string database)
+        {
+            var store = this.StoreFor(database);
+            store.Execute(
+                "INSERT INTO jaldemex_processexpert_data.settings (name, value) VALUES ('Version', @p0) ON CONFLICT (name) DO UPDATE SET value = excluded.value",
+                new object[] { version == null ? null : version.ToString() });
+        }
+
         public void DeleteDatabase(string name)
         {
             Store store;
@@ -326,7 +341,7 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 if (Dismounted.Contains(database))
                 {
-                    throw new InvalidOperationException("The database " + database + " is dismounted.");
+                    throw new Exceptions.DataLayerException("The database " + database + " is dismounted.");
                 }
             }
 
@@ -389,7 +404,20 @@ namespace JaldeMex.ProcessExpert.Data
 
             if (name != null)
             {
-                change.PropertyChanges.Add(new PropertyChange(entity, name, newValue, oldValue));
+                var list = newValue as IReferencesMember;
+                if (list != null)
+                {
+                    foreach (var earlier in change.PropertyChanges.OfType<CollectionChange>().Where(c => c.Name == name).ToList())
+                    {
+                        change.PropertyChanges.Remove(earlier);
+                    }
+
+                    change.PropertyChanges.Add(new CollectionChange(entity, name, list.Keys));
+                }
+                else
+                {
+                    change.PropertyChanges.Add(new PropertyChange(entity, name, newValue, oldValue));
+                }
             }
         }
 
@@ -517,37 +545,67 @@ namespace JaldeMex.ProcessExpert.Data
             var result = new List<Entity>();
             foreach (var store in this.StoresFor(type))
             {
-                var root = RootMap(type);
-                if (!store.HasTable(root))
+                foreach (var root in RootMaps(type))
                 {
-                    continue;
-                }
-
-                var sql = new StringBuilder("SELECT id, class FROM " + root.QualifiedName);
-                var parameters = new List<object>();
-                if (!string.IsNullOrWhiteSpace(condition))
-                {
-                    sql.Append(" WHERE ").Append(SqlDialect.Translate(condition, args ?? new object[0], parameters, root.Type));
-                }
-
-                sql.Append(" ORDER BY id");
-                var rows = store.Query(sql.ToString(), parameters.ToArray());
-                this.Materialize(store, rows);
-                foreach (var row in rows)
-                {
-                    Entity entity;
-                    if (this.identity.TryGetValue((long)row[0], out entity) && entity.Status != EntityState.Deleted && type.IsInstanceOfType(entity))
+                    if (!store.HasTable(root))
                     {
-                        result.Add(entity);
-                        if (limit.HasValue && result.Count >= limit.Value)
+                        continue;
+                    }
+
+                    var sql = new StringBuilder("SELECT id, class FROM " + root.QualifiedName);
+                    var parameters = new List<object>();
+                    if (!string.IsNullOrWhiteSpace(condition))
+                    {
+                        sql.Append(" WHERE ").Append(SqlDialect.Translate(condition, args ?? new object[0], parameters, root.Type));
+                    }
+
+                    sql.Append(" ORDER BY id");
+                    if (limit.HasValue && root.Type == type)
+                    {
+                        sql.Append(" LIMIT " + limit.Value);
+                    }
+
+                    var rows = store.Query(sql.ToString(), parameters.ToArray());
+                    this.Materialize(store, rows);
+                    foreach (var row in rows)
+                    {
+                        Entity entity;
+                        if (this.identity.TryGetValue((long)row[0], out entity) && entity.Status != EntityState.Deleted && type.IsInstanceOfType(entity) && !result.Contains(entity))
                         {
-                            return result;
+                            result.Add(entity);
+                            if (limit.HasValue && result.Count >= limit.Value)
+                            {
+                                return result;
+                            }
                         }
                     }
                 }
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The tables holding a type's rows: its own for an entity class; for an interface, those of
+        /// the uppermost classes implementing it; else the root table.
+        /// </summary>
+        private static IEnumerable<ClassMap> RootMaps(Type type)
+        {
+            if (typeof(Entity).IsAssignableFrom(type) && type.IsClass)
+            {
+                return new[] { Registry.Map(type) };
+            }
+
+            if (type.IsInterface)
+            {
+                var classes = Registry.EntityTypes().Where(t => type.IsAssignableFrom(t) && !type.IsAssignableFrom(t.BaseType)).ToList();
+                if (classes.Count > 0)
+                {
+                    return classes.Select(Registry.Map).ToList();
+                }
+            }
+
+            return new[] { Registry.Map(typeof(Entity)) };
         }
 
         private static bool HasPersistible(Type type)

@@ -35,22 +35,54 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         /// <summary>
-        /// The class of a SQL name ("Schema.Table", any case), or null.
+        /// The entity class of a SQL name ("Schema.Table", any case) or of a type name (full or
+        /// assembly-qualified), or null.
         /// </summary>
-        public static Type GetType(string sqlName)
+        public static Type GetType(string name)
         {
-            if (string.IsNullOrEmpty(sqlName))
+            if (string.IsNullOrEmpty(name))
             {
                 return null;
             }
 
             Type found;
-            if (TypesBySqlName.TryGetValue(sqlName, out found))
+            if (TypesBySqlName.TryGetValue(name, out found))
             {
                 return found;
             }
 
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            found = Type.GetType(name, false);
+            if (found == null)
+            {
+                var fullName = name.Split(',')[0].Trim();
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type[] types;
+                    try
+                    {
+                        types = assembly.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        types = e.Types.Where(t => t != null).ToArray();
+                    }
+
+                    found = types.FirstOrDefault(t => t.FullName == fullName)
+                        ?? types.FirstOrDefault(t => typeof(Entity).IsAssignableFrom(t) && string.Equals(GetSqlName(t), name, StringComparison.OrdinalIgnoreCase));
+                    if (found != null)
+                    {
+                        break;
+                    }
+                }
+            }
+
+            TypesBySqlName[name] = found;
+            return found;
+        }
+
+        internal static IEnumerable<Type> EntityTypes()
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
             {
                 Type[] types;
                 try
@@ -62,17 +94,11 @@ namespace JaldeMex.ProcessExpert.Data
                     types = e.Types.Where(t => t != null).ToArray();
                 }
 
-                foreach (var type in types.Where(t => typeof(Entity).IsAssignableFrom(t)))
+                foreach (var type in types.Where(t => t.IsClass && typeof(Entity).IsAssignableFrom(t) && t != typeof(Entity)))
                 {
-                    if (string.Equals(GetSqlName(type), sqlName, StringComparison.OrdinalIgnoreCase))
-                    {
-                        TypesBySqlName[sqlName] = type;
-                        return type;
-                    }
+                    yield return type;
                 }
             }
-
-            return null;
         }
 
         public static bool IsGlobal(Type type)
@@ -91,8 +117,7 @@ namespace JaldeMex.ProcessExpert.Data
 
         internal static string Sanitize(string name)
         {
-            var chars = name.Select(c => char.IsLetterOrDigit(c) || c == '_' ? c : '_').ToArray();
-            return new string(chars);
+            return Naming.SqlNames.Sanitize(name);
         }
 
         internal static ClassMap Map(Type type)
@@ -145,8 +170,12 @@ namespace JaldeMex.ProcessExpert.Data
             this.Parent = Registry.Map(typeof(Entity).IsAssignableFrom(type.BaseType) ? type.BaseType : typeof(Entity));
             this.Global = Registry.IsGlobal(type);
             this.OwnColumns = ReadColumns(type);
+            // A member a subclass declares again (an overridden property) takes over the column.
             var inherited = this.Parent.Columns;
-            this.Columns = inherited.Concat(this.OwnColumns.Where(c => inherited.All(i => i.SqlName != c.SqlName))).ToList();
+            var own = this.OwnColumns;
+            this.Columns = inherited.Select(i => own.FirstOrDefault(o => o.SqlName == i.SqlName) ?? i)
+                .Concat(own.Where(c => inherited.All(i => i.SqlName != c.SqlName)))
+                .ToList();
         }
 
         public Type Type { get; private set; }
@@ -350,7 +379,8 @@ namespace JaldeMex.ProcessExpert.Data
         {
             if (type == typeof(string) || type == typeof(char))
             {
-                return "text";
+                // Text compares without regard to case, as the code's SQL expects (%EXACT for exact).
+                return "citext";
             }
 
             if (type == typeof(int) || type == typeof(short) || type == typeof(byte) || type == typeof(sbyte) || type == typeof(ushort))

@@ -150,12 +150,18 @@ namespace JaldeMex.ProcessExpert.Data.Sql
         /// </summary>
         public static string Translate(string sql, object[] args, List<object> parameters, Type defaultType)
         {
-            var tokens = Tokens(sql);
-            var aliases = Aliases(tokens);
+            var aliases = Aliases(Tokens(sql));
             if (defaultType != null)
             {
                 aliases[string.Empty] = defaultType;
             }
+
+            return Translate(sql, args, parameters, defaultType, aliases, out int used);
+        }
+
+        private static string Translate(string sql, object[] args, List<object> parameters, Type defaultType, Dictionary<string, Type> aliases, out int used)
+        {
+            var tokens = Tokens(sql);
 
             var output = new List<string>();
             var arrowTypes = new Dictionary<int, Type>();
@@ -178,6 +184,17 @@ namespace JaldeMex.ProcessExpert.Data.Sql
                 }
                 else if (upper == "%EXACT")
                 {
+                    // %EXACT(x): x compared and shown as it is written, case included.
+                    int open = NextNonSpace(tokens, i + 1);
+                    int close = Matching(tokens, open);
+                    if (open < tokens.Count && tokens[open] == "(" && close > open)
+                    {
+                        var inner = Translate(string.Concat(tokens.Skip(open + 1).Take(close - open - 1)), args.Skip(argument).ToArray(), parameters, defaultType, aliases, out int innerUsed);
+                        argument += innerUsed;
+                        output.Add("(" + inner + ")::text");
+                        i = close;
+                    }
+
                     continue;
                 }
                 else if (upper == "%SQLUPPER" || upper == "%UPPER")
@@ -233,7 +250,26 @@ namespace JaldeMex.ProcessExpert.Data.Sql
                 result = result.TrimEnd().TrimEnd(';') + " LIMIT " + limit;
             }
 
+            used = argument;
             return result;
+        }
+
+        private static int Matching(List<string> tokens, int open)
+        {
+            int depth = 0;
+            for (int i = open; i < tokens.Count; i++)
+            {
+                if (tokens[i] == "(")
+                {
+                    depth++;
+                }
+                else if (tokens[i] == ")" && --depth == 0)
+                {
+                    return i;
+                }
+            }
+
+            return -1;
         }
 
         private static object ParameterValue(object value)
@@ -278,11 +314,22 @@ namespace JaldeMex.ProcessExpert.Data.Sql
 
             if (leftType == null)
             {
-                throw new InvalidOperationException("Cannot resolve the reference " + left + "->" + member);
+                throw new Exceptions.DataLayerException("Cannot resolve the reference " + left + "->" + member);
             }
 
             var map = Registry.Map(typeof(Entity).IsAssignableFrom(leftType) && leftType.IsClass ? leftType : typeof(Entity));
             var column = map.Find(member);
+            if (column == null && !member.StartsWith("%", StringComparison.Ordinal))
+            {
+                // A member of a subclass: read it from the first subclass table that has it.
+                var subclass = Subclasses(leftType).FirstOrDefault(t => Registry.Map(t).Find(member) != null);
+                if (subclass != null)
+                {
+                    map = Registry.Map(subclass);
+                    column = map.Find(member);
+                }
+            }
+
             var sqlMember = member.StartsWith("%", StringComparison.Ordinal) ? "id" : "\"" + (column == null ? member.ToLowerInvariant() : column.SqlName) + "\"";
             var target = column != null && column.Target != null ? column.Target : null;
             var sub = "(SELECT r_." + sqlMember + " FROM " + map.QualifiedName + " r_ WHERE r_.id = " + left + ")";
@@ -292,6 +339,24 @@ namespace JaldeMex.ProcessExpert.Data.Sql
             }
 
             return sub;
+        }
+
+        private static IEnumerable<Type> Subclasses(Type type)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic)
+                .SelectMany(a =>
+                {
+                    try
+                    {
+                        return a.GetTypes();
+                    }
+                    catch (System.Reflection.ReflectionTypeLoadException e)
+                    {
+                        return e.Types.Where(t => t != null).ToArray();
+                    }
+                })
+                .Where(t => t.IsClass && t != type && type.IsAssignableFrom(t) && typeof(Entity).IsAssignableFrom(t));
         }
 
         private static Type ArrowTarget(string subquery)
