@@ -384,9 +384,9 @@ namespace Telerik.Windows.Data
     }
 
     /// <summary>A group of items sharing one key, possibly split into subgroups.</summary>
-    public class Group : IGroup
+    internal sealed class ItemGroup : IGroup
     {
-        public Group(object key, IList<object> items, IList<IGroup> subgroups)
+        public ItemGroup(object key, IList<object> items, IList<IGroup> subgroups)
         {
             Key = key;
             Items = new ReadOnlyCollection<object>(items);
@@ -420,7 +420,7 @@ namespace Telerik.Windows.Data
             foreach (var g in groups)
             {
                 var list = g.ToList();
-                result.Add(new Group(g.Key, list, Build(list, descriptors, level + 1)));
+                result.Add(new ItemGroup(g.Key, list, Build(list, descriptors, level + 1)));
             }
             return result;
         }

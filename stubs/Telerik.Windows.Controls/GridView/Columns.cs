@@ -109,6 +109,7 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty IsVisibleProperty = Register("IsVisible", typeof(bool), true);
         public static readonly DependencyProperty IsReadOnlyProperty = Register("IsReadOnly", typeof(bool), false);
         public static readonly DependencyProperty SortingStateProperty = Register("SortingState", typeof(SortingState), SortingState.None);
+        public static readonly DependencyProperty ShowDistinctFiltersProperty = Register("ShowDistinctFilters", typeof(bool), true);
 
         private ColumnFilterDescriptor filterDescriptor;
 
@@ -139,6 +140,9 @@ namespace Telerik.Windows.Controls
         public bool IsReadOnly { get { return (bool)GetValue(IsReadOnlyProperty); } set { SetValue(IsReadOnlyProperty, value); } }
 
         public SortingState SortingState { get { return (SortingState)GetValue(SortingStateProperty); } set { SetValue(SortingStateProperty, value); } }
+
+        /// <summary>Whether the column's filter offers its distinct values.</summary>
+        public bool ShowDistinctFilters { get { return (bool)GetValue(ShowDistinctFiltersProperty); } set { SetValue(ShowDistinctFiltersProperty, value); } }
 
         /// <summary>The grid the column belongs to.</summary>
         public GridViewDataControl DataControl { get; internal set; }

@@ -43,6 +43,9 @@ namespace Telerik.Windows.Controls
 
         public IEnumerable SourceCollection { get; private set; }
 
+        /// <summary>The type of the items, for new items and empty sources.</summary>
+        public Type ItemType { get; set; }
+
         /// <summary>The top-level groups (<see cref="IGroup"/>) when the control is grouped, else empty.</summary>
         public ReadOnlyObservableCollection<object> Groups { get; private set; }
 
@@ -96,7 +99,7 @@ namespace Telerik.Windows.Controls
                 view.CustomSort = keys.Count == 0 ? null : new KeyComparer(keys, directions);
             }
             groups.Clear();
-            foreach (var g in Group.Build(view.Cast<object>(), groupDescriptors))
+            foreach (var g in ItemGroup.Build(view.Cast<object>(), groupDescriptors))
             {
                 groups.Add(g);
             }

@@ -16,10 +16,8 @@ namespace Telerik.Windows.Controls
 
     public enum GroupingEventAction
     {
-        Place,
-        Move,
-        Remove,
-        Sort
+        Grouped,
+        Ungrouped
     }
 
     /// <summary>Event data a handler can cancel.</summary>
@@ -208,7 +206,7 @@ namespace Telerik.Windows.Controls
 
     public class GridViewCurrentCellChangedEventArgs : RoutedEventArgs
     {
-        public GridViewCurrentCellChangedEventArgs(GridViewDataControl dataControl, GridViewCellBase oldCell, GridViewCellBase newCell)
+        public GridViewCurrentCellChangedEventArgs(GridViewDataControl dataControl, GridViewCell oldCell, GridViewCell newCell)
         {
             DataControl = dataControl;
             OldCell = oldCell;
@@ -217,9 +215,9 @@ namespace Telerik.Windows.Controls
 
         public GridViewDataControl DataControl { get; private set; }
 
-        public GridViewCellBase OldCell { get; private set; }
+        public GridViewCell OldCell { get; private set; }
 
-        public GridViewCellBase NewCell { get; private set; }
+        public GridViewCell NewCell { get; private set; }
     }
 
     public class GridViewSelectedCellsChangingEventArgs : CancelRoutedEventArgs

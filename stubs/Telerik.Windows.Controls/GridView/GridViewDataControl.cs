@@ -53,7 +53,13 @@ namespace Telerik.Windows.Controls
 
         public void SelectAll()
         {
-            foreach (var item in Items.Cast<object>().Where(i => !selectedItems.Contains(i)).ToList())
+            Select(Items);
+        }
+
+        /// <summary>Adds the items to the selection.</summary>
+        public void Select(IEnumerable items)
+        {
+            foreach (var item in items.Cast<object>().Where(i => !selectedItems.Contains(i)).ToList())
             {
                 selectedItems.Add(item);
             }
@@ -109,9 +115,9 @@ namespace Telerik.Windows.Controls
         }
 
         /// <summary>The row containers made so far.</summary>
-        internal IEnumerable<GridViewRow> Rows
+        internal IEnumerable<GridViewRowItem> Rows
         {
-            get { return base.Items.Cast<object>().Select(i => ItemContainerGenerator.ContainerFromItem(i)).OfType<GridViewRow>(); }
+            get { return base.Items.Cast<object>().Select(i => ItemContainerGenerator.ContainerFromItem(i)).OfType<GridViewRowItem>(); }
         }
     }
 
@@ -140,7 +146,7 @@ namespace Telerik.Windows.Controls.GridView
         public static readonly DependencyProperty RowDetailsTemplateProperty = DependencyProperty.Register(
             "RowDetailsTemplate", typeof(DataTemplate), typeof(GridViewDataControl), new PropertyMetadata(null));
 
-        private GridViewCellBase currentCell;
+        private GridViewCell currentCell;
 
         public GridViewDataControl()
         {
@@ -157,7 +163,7 @@ namespace Telerik.Windows.Controls.GridView
         public IKeyboardCommandProvider KeyboardCommandProvider { get; set; }
 
         /// <summary>The cell that has the keyboard focus in the grid.</summary>
-        public GridViewCellBase CurrentCell
+        public GridViewCell CurrentCell
         {
             get
             {
@@ -258,7 +264,7 @@ namespace Telerik.Windows.Controls.GridView
             {
                 return;
             }
-            if (action == GroupingEventAction.Remove)
+            if (action == GroupingEventAction.Ungrouped)
             {
                 GroupDescriptors.Remove(descriptor);
             }
@@ -354,20 +360,17 @@ namespace Telerik.Windows.Controls.GridView
         /// <summary>Puts the current cell in edit mode; false when not allowed or cancelled.</summary>
         public bool BeginEdit()
         {
-            var cell = CurrentCell as GridViewCell;
-            return cell != null && cell.BeginEdit();
+            return CurrentCell != null && CurrentCell.BeginEdit();
         }
 
         public bool CommitEdit()
         {
-            var cell = CurrentCell as GridViewCell;
-            return cell == null || cell.CommitEdit();
+            return CurrentCell == null || CurrentCell.CommitEdit();
         }
 
         public bool CancelEdit()
         {
-            var cell = CurrentCell as GridViewCell;
-            return cell == null || cell.CancelEdit();
+            return CurrentCell == null || CurrentCell.CancelEdit();
         }
 
         internal bool RaiseBeginningEdit(GridViewCell cell)

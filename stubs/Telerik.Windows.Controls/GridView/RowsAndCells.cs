@@ -31,9 +31,9 @@ namespace Telerik.Windows.Controls.GridView
             {
                 isCurrent = value;
                 var grid = ParentRow != null ? ParentRow.GridViewDataControl : null;
-                if (value && grid != null)
+                if (value && grid != null && this is GridViewCell)
                 {
-                    grid.CurrentCell = this;
+                    grid.CurrentCell = (GridViewCell)this;
                 }
             }
         }
@@ -51,7 +51,13 @@ namespace Telerik.Windows.Controls.GridView
 
         public bool IsInEditMode { get { return (bool)GetValue(IsInEditModeProperty); } set { SetValue(IsInEditModeProperty, value); } }
 
-        public bool HasValidationErrors { get; private set; }
+        public bool HasValidationErrors { get; set; }
+
+        /// <summary>The element the cell is being edited with, or null when not editing.</summary>
+        public FrameworkElement GetEditingElement()
+        {
+            return IsInEditMode ? Content as FrameworkElement : null;
+        }
 
         public bool BeginEdit()
         {
@@ -107,7 +113,29 @@ namespace Telerik.Windows.Controls.GridView
     /// <summary>A row of a grid, holding one cell per column.</summary>
     public class GridViewRowItem : Control
     {
+        public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register(
+            "IsSelected", typeof(bool), typeof(GridViewRowItem), new PropertyMetadata(false, OnIsSelectedChanged));
+
         private readonly ObservableCollection<GridViewCellBase> cells = new ObservableCollection<GridViewCellBase>();
+
+        public bool IsSelected { get { return (bool)GetValue(IsSelectedProperty); } set { SetValue(IsSelectedProperty, value); } }
+
+        /// <summary>Whether the row holds the grid's current cell; setting it makes its first cell current.</summary>
+        public bool IsCurrent
+        {
+            get
+            {
+                return cells.Any(c => c.IsCurrent);
+            }
+
+            set
+            {
+                if (value && !IsCurrent && cells.Count > 0)
+                {
+                    cells[0].IsCurrent = true;
+                }
+            }
+        }
 
         public object Item { get; internal set; }
 
@@ -132,18 +160,32 @@ namespace Telerik.Windows.Controls.GridView
 
         internal virtual void OnAttached()
         {
+            IsSelected = GridViewDataControl.SelectedItems.Contains(Item);
+        }
+
+        private static void OnIsSelectedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var row = (GridViewRowItem)d;
+            var grid = row.GridViewDataControl;
+            if (grid == null || row.Item == null || grid.SelectedItems.Contains(row.Item) == (bool)e.NewValue)
+            {
+                return;
+            }
+            if ((bool)e.NewValue)
+            {
+                grid.SelectedItems.Add(row.Item);
+            }
+            else
+            {
+                grid.SelectedItems.Remove(row.Item);
+            }
         }
     }
 
     public class GridViewRow : GridViewRowItem
     {
-        public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register(
-            "IsSelected", typeof(bool), typeof(GridViewRow), new PropertyMetadata(false, OnIsSelectedChanged));
-
         public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register(
             "IsExpanded", typeof(bool), typeof(GridViewRow), new PropertyMetadata(false, OnIsExpandedChanged));
-
-        public bool IsSelected { get { return (bool)GetValue(IsSelectedProperty); } set { SetValue(IsSelectedProperty, value); } }
 
         public bool IsExpanded { get { return (bool)GetValue(IsExpandedProperty); } set { SetValue(IsExpandedProperty, value); } }
 
@@ -168,24 +210,6 @@ namespace Telerik.Windows.Controls.GridView
                 {
                     Cells.OfType<GridViewCell>().FirstOrDefault()?.BeginEdit();
                 }
-            }
-        }
-
-        private static void OnIsSelectedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            var row = (GridViewRow)d;
-            var grid = row.GridViewDataControl;
-            if (grid == null || row.Item == null || grid.SelectedItems.Contains(row.Item) == (bool)e.NewValue)
-            {
-                return;
-            }
-            if ((bool)e.NewValue)
-            {
-                grid.SelectedItems.Add(row.Item);
-            }
-            else
-            {
-                grid.SelectedItems.Remove(row.Item);
             }
         }
 
@@ -333,7 +357,7 @@ namespace Telerik.Windows.Controls
 
         private void SetAllExpanded(bool value)
         {
-            foreach (var row in Rows)
+            foreach (var row in Rows.OfType<Telerik.Windows.Controls.GridView.GridViewRow>())
             {
                 row.IsExpanded = value;
             }
