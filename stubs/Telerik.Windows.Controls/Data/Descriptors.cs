@@ -378,8 +378,6 @@ namespace Telerik.Windows.Data
 
         int ItemCount { get; }
 
-        bool HasSubgroups { get; }
-
         ReadOnlyCollection<IGroup> Subgroups { get; }
     }
 
@@ -398,8 +396,6 @@ namespace Telerik.Windows.Data
         public IEnumerable Items { get; private set; }
 
         public int ItemCount { get { return ((ICollection)Items).Count; } }
-
-        public bool HasSubgroups { get { return Subgroups.Count > 0; } }
 
         public ReadOnlyCollection<IGroup> Subgroups { get; private set; }
 

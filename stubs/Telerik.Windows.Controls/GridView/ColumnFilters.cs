@@ -104,10 +104,6 @@ namespace Telerik.Windows.Controls.GridView
                 }
             }
 
-            public void RemoveDistinctValue(object value)
-            {
-                Values.Remove(value);
-            }
         }
 
         private sealed class FieldConditions : DescriptorBase, IFieldFilterDescriptor

@@ -48,10 +48,6 @@ namespace Telerik.Windows.Controls
 
         public GridViewLengthUnitType UnitType { get; private set; }
 
-        public bool IsStar { get { return UnitType == GridViewLengthUnitType.Star; } }
-
-        public bool IsAuto { get { return UnitType == GridViewLengthUnitType.Auto; } }
-
         public static implicit operator GridViewLength(double value)
         {
             return new GridViewLength(value);
@@ -292,8 +288,6 @@ namespace Telerik.Windows.Controls.GridView
         IEnumerable<OperatorValueFilterDescriptorBase> FilterDescriptors { get; }
 
         void AddDistinctValue(object value);
-
-        void RemoveDistinctValue(object value);
     }
 
     /// <summary>The filter of one column: chosen distinct values and up to two field conditions.</summary>

@@ -99,9 +99,12 @@ namespace Telerik.Windows.Controls
                 view.CustomSort = keys.Count == 0 ? null : new KeyComparer(keys, directions);
             }
             groups.Clear();
-            foreach (var g in ItemGroup.Build(view.Cast<object>(), groupDescriptors))
+            if (groupDescriptors.Count > 0)
             {
-                groups.Add(g);
+                foreach (var g in ItemGroup.Build(view.Cast<object>(), groupDescriptors))
+                {
+                    groups.Add(g);
+                }
             }
         }
 

@@ -172,7 +172,7 @@ namespace Telerik.Windows.Controls.GridView
 
             internal set
             {
-                if (currentCell == value)
+                if (currentCell == value || !RaiseSelectedCellsChanging())
                 {
                     return;
                 }
@@ -182,13 +182,12 @@ namespace Telerik.Windows.Controls.GridView
                 {
                     old.IsCurrent = false;
                 }
-                CurrentCellChanged?.Invoke(this, new GridViewCurrentCellChangedEventArgs(this, old, value));
+                CurrentCellChanged?.Invoke(this, new GridViewCurrentCellChangedEventArgs(value));
+                RaiseSelectedCellsChanged();
             }
         }
 
         public event EventHandler<GridViewSortingEventArgs> Sorting;
-
-        public event EventHandler<GridViewSortedEventArgs> Sorted;
 
         public event EventHandler<GridViewFilteringEventArgs> Filtering;
 
@@ -222,10 +221,12 @@ namespace Telerik.Windows.Controls.GridView
 
         public event EventHandler<ColumnWidthChangingEventArgs> ColumnWidthChanging;
 
+        public event EventHandler<GroupRowEventArgs> GroupRowIsExpandedChanged;
+
         /// <summary>Sorts by a column as a header click would: raises Sorting, then applies the new state unless cancelled or handled.</summary>
         public void SortBy(GridViewColumn column, SortingState newState)
         {
-            var args = new GridViewSortingEventArgs(this, column, column.SortingState, newState);
+            var args = new GridViewSortingEventArgs(column, newState);
             Sorting?.Invoke(this, args);
             if (args.Cancel || args.Handled)
             {
@@ -252,13 +253,12 @@ namespace Telerik.Windows.Controls.GridView
                     SortDirection = args.NewSortingState == SortingState.Ascending ? ListSortDirection.Ascending : ListSortDirection.Descending
                 });
             }
-            Sorted?.Invoke(this, new GridViewSortedEventArgs(this, column));
         }
 
         /// <summary>Groups by a column as the group panel would: raises Grouping, then applies it unless cancelled.</summary>
         public void GroupBy(ColumnGroupDescriptor descriptor, GroupingEventAction action)
         {
-            var args = new GridViewGroupingEventArgs(this, descriptor, action);
+            var args = new GridViewGroupingEventArgs(descriptor, action);
             Grouping?.Invoke(this, args);
             if (args.Cancel)
             {
@@ -272,13 +272,13 @@ namespace Telerik.Windows.Controls.GridView
             {
                 GroupDescriptors.Add(descriptor);
             }
-            Grouped?.Invoke(this, new GridViewGroupedEventArgs(this, descriptor, action));
+            Grouped?.Invoke(this, new GridViewGroupedEventArgs(descriptor, action));
         }
 
         /// <summary>Gives the distinct values of a column for its filter list, unless a handler supplies them.</summary>
         public IEnumerable GetDistinctValues(GridViewColumn column)
         {
-            var args = new GridViewDistinctValuesLoadingEventArgs(this, column);
+            var args = new GridViewDistinctValuesLoadingEventArgs(column);
             DistinctValuesLoading?.Invoke(this, args);
             if (args.Cancel)
             {
@@ -297,7 +297,7 @@ namespace Telerik.Windows.Controls.GridView
 
         internal void ApplyColumnFilter(IColumnFilterDescriptor descriptor)
         {
-            var args = new GridViewFilteringEventArgs(this, descriptor.Column);
+            var args = new GridViewFilteringEventArgs(descriptor.Column);
             Filtering?.Invoke(this, args);
             if (args.Cancel)
             {
@@ -315,7 +315,7 @@ namespace Telerik.Windows.Controls.GridView
             {
                 Items.Refresh();
             }
-            Filtered?.Invoke(this, new GridViewFilteredEventArgs(this, descriptor.Column));
+            Filtered?.Invoke(this, new GridViewFilteredEventArgs(descriptor.Column));
         }
 
         public void SetColumnWidth(GridViewColumn column, GridViewLength width)
@@ -338,13 +338,8 @@ namespace Telerik.Windows.Controls.GridView
         {
             if (index >= 0 && index < Items.Count)
             {
-                ScrollIntoView(Items[index]);
+                GetRowForItem(Items[index])?.BringIntoView();
             }
-        }
-
-        public void ScrollIntoView(object item)
-        {
-            GetRowForItem(item)?.BringIntoView();
         }
 
         public void ScrollIntoViewAsync(object item, Action<FrameworkElement> scrollFinishedCallback)
@@ -396,21 +391,28 @@ namespace Telerik.Windows.Controls.GridView
             return args.IsValid;
         }
 
-        internal void RaiseCellEditEnded(GridViewCell cell, GridViewEditAction action, object oldData, object newData)
+        internal void RaiseCellEditEnded(GridViewCell cell, GridViewEditAction action, object oldData)
         {
-            CellEditEnded?.Invoke(this, new GridViewCellEditEndedEventArgs(cell, action, oldData, newData));
-            RowEditEnded?.Invoke(this, new GridViewRowEditEndedEventArgs(cell.ParentRow, action));
+            CellEditEnded?.Invoke(this, new GridViewCellEditEndedEventArgs(cell, action, oldData));
+            RowEditEnded?.Invoke(this, new GridViewRowEditEndedEventArgs(cell.ParentRow));
         }
 
-        internal void RaiseSelectedCellsChanging(IList<GridViewCellBase> added, IList<GridViewCellBase> removed, out bool cancel)
+        /// <summary>Asks the handlers before the selected cells change; true when they may.</summary>
+        internal bool RaiseSelectedCellsChanging()
         {
-            var args = new GridViewSelectedCellsChangingEventArgs(added, removed);
+            var args = new GridViewSelectedCellsChangingEventArgs();
             SelectedCellsChanging?.Invoke(this, args);
-            cancel = args.Cancel;
-            if (!cancel)
-            {
-                SelectedCellsChanged?.Invoke(this, new GridViewSelectedCellsChangedEventArgs(added, removed));
-            }
+            return !args.Cancel;
+        }
+
+        internal void RaiseSelectedCellsChanged()
+        {
+            SelectedCellsChanged?.Invoke(this, new GridViewSelectedCellsChangedEventArgs());
+        }
+
+        internal void RaiseGroupRowIsExpandedChanged(GroupHeaderRow row)
+        {
+            GroupRowIsExpandedChanged?.Invoke(this, new GroupRowEventArgs(row));
         }
 
         protected override bool IsItemItsOwnContainerOverride(object item)
@@ -429,7 +431,7 @@ namespace Telerik.Windows.Controls.GridView
             base.PrepareContainerForItemOverride(element, item);
             var row = (GridViewRow)element;
             row.Attach(this, item);
-            RowLoaded?.Invoke(this, new RowLoadedEventArgs(row, this));
+            RowLoaded?.Invoke(this, new RowLoadedEventArgs(row));
         }
 
         protected override void ClearContainerForItemOverride(DependencyObject element, object item)

@@ -90,7 +90,7 @@ namespace Telerik.Windows.Controls.GridView
                 return false;
             }
             IsInEditMode = false;
-            grid?.RaiseCellEditEnded(this, GridViewEditAction.Commit, valueBeforeEdit, Value);
+            grid?.RaiseCellEditEnded(this, GridViewEditAction.Commit, valueBeforeEdit);
             return true;
         }
 
@@ -100,7 +100,7 @@ namespace Telerik.Windows.Controls.GridView
             {
                 IsInEditMode = false;
                 HasValidationErrors = false;
-                ParentRow.GridViewDataControl?.RaiseCellEditEnded(this, GridViewEditAction.Cancel, valueBeforeEdit, valueBeforeEdit);
+                ParentRow.GridViewDataControl?.RaiseCellEditEnded(this, GridViewEditAction.Cancel, valueBeforeEdit);
             }
             return true;
         }
@@ -224,7 +224,11 @@ namespace Telerik.Windows.Controls.GridView
     public class GroupHeaderRow : GridViewRowItem
     {
         public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register(
-            "IsExpanded", typeof(bool), typeof(GroupHeaderRow), new PropertyMetadata(true));
+            "IsExpanded", typeof(bool), typeof(GroupHeaderRow), new PropertyMetadata(true, (d, e) =>
+            {
+                var row = (GroupHeaderRow)d;
+                row.GridViewDataControl?.RaiseGroupRowIsExpandedChanged(row);
+            }));
 
         public bool IsExpanded { get { return (bool)GetValue(IsExpandedProperty); } set { SetValue(IsExpandedProperty, value); } }
 

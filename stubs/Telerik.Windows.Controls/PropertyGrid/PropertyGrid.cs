@@ -1,7 +1,5 @@
 // Stands in for the outside WPF control suite (its property grid), written from the project's callers:
 // a property grid that keeps its item and its property definitions.
-using System.ComponentModel;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -13,10 +11,7 @@ namespace Telerik.Windows.Controls
     public class RadPropertyGrid : Control
     {
         public static readonly DependencyProperty ItemProperty = DependencyProperty.Register(
-            "Item", typeof(object), typeof(RadPropertyGrid), new PropertyMetadata(null, (d, e) => ((RadPropertyGrid)d).OnItemChanged()));
-
-        public static readonly DependencyProperty AutoGeneratePropertyDefinitionsProperty = DependencyProperty.Register(
-            "AutoGeneratePropertyDefinitions", typeof(bool), typeof(RadPropertyGrid), new PropertyMetadata(true));
+            "Item", typeof(object), typeof(RadPropertyGrid), new PropertyMetadata(null));
 
         public static readonly DependencyProperty PropertyDefinitionsProperty = DependencyProperty.Register(
             "PropertyDefinitions", typeof(PropertyDefinitionCollection), typeof(RadPropertyGrid), new PropertyMetadata(null));
@@ -28,41 +23,10 @@ namespace Telerik.Windows.Controls
 
         public object Item { get { return GetValue(ItemProperty); } set { SetValue(ItemProperty, value); } }
 
-        public bool AutoGeneratePropertyDefinitions
-        {
-            get { return (bool)GetValue(AutoGeneratePropertyDefinitionsProperty); }
-            set { SetValue(AutoGeneratePropertyDefinitionsProperty, value); }
-        }
-
         public PropertyDefinitionCollection PropertyDefinitions
         {
             get { return (PropertyDefinitionCollection)GetValue(PropertyDefinitionsProperty); }
             set { SetValue(PropertyDefinitionsProperty, value); }
-        }
-
-        /// <summary>With auto-generation on, a new item brings one definition per browsable property.</summary>
-        private void OnItemChanged()
-        {
-            if (!AutoGeneratePropertyDefinitions || PropertyDefinitions == null)
-            {
-                return;
-            }
-            PropertyDefinitions.Clear();
-            if (Item == null)
-            {
-                return;
-            }
-            foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(Item).Cast<PropertyDescriptor>().Where(p => p.IsBrowsable))
-            {
-                PropertyDefinitions.Add(new PropertyDefinition
-                {
-                    Binding = new Binding(property.Name),
-                    DisplayName = property.DisplayName,
-                    Description = property.Description,
-                    GroupName = property.Category,
-                    IsReadOnly = property.IsReadOnly
-                });
-            }
         }
     }
 }
