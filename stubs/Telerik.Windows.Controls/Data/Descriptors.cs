@@ -170,15 +170,6 @@ namespace Telerik.Windows.Data
     {
         private string member;
 
-        public FilterDescriptor()
-        {
-        }
-
-        public FilterDescriptor(string member, FilterOperator filterOperator, object value)
-            : this(member, filterOperator, value, false)
-        {
-        }
-
         public FilterDescriptor(string member, FilterOperator filterOperator, object value, bool isCaseSensitive)
         {
             this.member = member;
@@ -210,24 +201,6 @@ namespace Telerik.Windows.Data
         }
     }
 
-    public class GroupDescriptor : DescriptorBase, IGroupDescriptor
-    {
-        private string member;
-        private ListSortDirection? sortDirection;
-        private object displayContent;
-
-        public string Member { get { return member; } set { Set(ref member, value, "Member"); } }
-
-        public ListSortDirection? SortDirection { get { return sortDirection; } set { Set(ref sortDirection, value, "SortDirection"); } }
-
-        public object DisplayContent { get { return displayContent; } set { Set(ref displayContent, value, "DisplayContent"); } }
-
-        public virtual object GetKey(object item)
-        {
-            return MemberAccess.GetValue(item, Member);
-        }
-    }
-
     /// <summary>An observable list of descriptors whose changes can be held back and raised as one reset.</summary>
     public class DescriptorCollection<T> : ObservableCollection<T>
     {
@@ -237,29 +210,20 @@ namespace Telerik.Windows.Data
         /// <summary>Raised when the descriptors or any descriptor's settings change.</summary>
         public event EventHandler DescriptorsChanged;
 
-        public void SuspendNotifications()
+        /// <summary>Adds the descriptors with one reset notification.</summary>
+        public void AddRange(IEnumerable<T> items)
         {
             suspended++;
-        }
-
-        public void ResumeNotifications()
-        {
-            if (suspended > 0 && --suspended == 0 && changedWhileSuspended)
+            foreach (var item in items.ToList())
+            {
+                Add(item);
+            }
+            if (--suspended == 0 && changedWhileSuspended)
             {
                 changedWhileSuspended = false;
                 base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
                 RaiseChanged();
             }
-        }
-
-        public void AddRange(IEnumerable<T> items)
-        {
-            SuspendNotifications();
-            foreach (var item in items.ToList())
-            {
-                Add(item);
-            }
-            ResumeNotifications();
         }
 
         protected override void InsertItem(int index, T item)
@@ -332,37 +296,14 @@ namespace Telerik.Windows.Data
 
     public class SortDescriptorCollection : DescriptorCollection<ISortDescriptor>
     {
-        /// <summary>Orders items by each descriptor in turn.</summary>
-        public IEnumerable<object> Apply(IEnumerable<object> items)
-        {
-            IOrderedEnumerable<object> ordered = null;
-            foreach (var descriptor in this)
-            {
-                var d = descriptor;
-                Func<object, object> key = d.GetKey;
-                var comparer = Comparer<object>.Create(MemberAccess.Compare);
-                ordered = ordered == null
-                    ? (d.SortDirection == ListSortDirection.Ascending ? items.OrderBy(key, comparer) : items.OrderByDescending(key, comparer))
-                    : (d.SortDirection == ListSortDirection.Ascending ? ordered.ThenBy(key, comparer) : ordered.ThenByDescending(key, comparer));
-            }
-            return ordered ?? items;
-        }
     }
 
     public class CompositeFilterDescriptorCollection : DescriptorCollection<IFilterDescriptor>
     {
-        public FilterCompositionLogicalOperator LogicalOperator { get; set; }
-
-        /// <summary>True when the item passes the descriptors, combined by <see cref="LogicalOperator"/>.</summary>
+        /// <summary>True when the item passes every descriptor.</summary>
         public bool IsSatisfiedBy(object item)
         {
-            if (Count == 0)
-            {
-                return true;
-            }
-            return LogicalOperator == FilterCompositionLogicalOperator.And
-                ? this.All(d => d.IsSatisfiedBy(item))
-                : this.Any(d => d.IsSatisfiedBy(item));
+            return this.All(d => d.IsSatisfiedBy(item));
         }
     }
 

@@ -115,11 +115,12 @@ namespace Telerik.Windows.Controls
 
         public event EventHandler<RadSelectionChangedEventArgs> SelectionChanged;
 
+        /// <summary>The selected pane; until one is chosen, the first pane not hidden.</summary>
         public RadPane SelectedPane
         {
             get
             {
-                return selectedPane;
+                return selectedPane ?? EnumeratePanes().FirstOrDefault(p => !p.IsHidden);
             }
 
             set
@@ -148,11 +149,6 @@ namespace Telerik.Windows.Controls
             return Items.OfType<RadPane>().ToList();
         }
 
-        public void AddItem(RadPane pane)
-        {
-            Items.Add(pane);
-        }
-
         public void RemovePane(RadPane pane)
         {
             Items.Remove(pane);
@@ -162,10 +158,6 @@ namespace Telerik.Windows.Controls
         {
             base.OnItemsChanged(e);
             if (selectedPane != null && !Items.Contains(selectedPane))
-            {
-                SelectedPane = EnumeratePanes().FirstOrDefault(p => !p.IsHidden);
-            }
-            else if (selectedPane == null)
             {
                 SelectedPane = EnumeratePanes().FirstOrDefault(p => !p.IsHidden);
             }

@@ -311,10 +311,6 @@ namespace Telerik.Windows.Controls.GridView
             {
                 FilterDescriptors.Remove(descriptor);
             }
-            else
-            {
-                Items.Refresh();
-            }
             Filtered?.Invoke(this, new GridViewFilteredEventArgs(descriptor.Column));
         }
 

@@ -29,12 +29,14 @@ namespace Telerik.Windows.Controls.GridView
 
             set
             {
-                isCurrent = value;
                 var grid = ParentRow != null ? ParentRow.GridViewDataControl : null;
-                if (value && grid != null && this is GridViewCell)
+                var cell = this as GridViewCell;
+                if (value && grid != null && cell != null)
                 {
-                    grid.CurrentCell = (GridViewCell)this;
+                    grid.CurrentCell = cell;
+                    value = grid.CurrentCell == cell;
                 }
+                isCurrent = value;
             }
         }
     }
