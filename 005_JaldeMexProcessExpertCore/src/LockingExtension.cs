@@ -251,7 +251,7 @@ namespace JaldeMex.ProcessExpert.Core
         /// Builds the details for ConcurrentUsageException. A whitespace-only or empty database
         /// name reports the system as "Global".
         /// </summary>
-        public static LockDetails GetLockInfo(object source, string objectIdentifier)
+        public static LockDetails GetLockInfo(this object source, string objectIdentifier)
         {
             ILock frameLock = SvcExecutionContext.Current.LockProvider.GetLockData(source);
 
