@@ -210,6 +210,12 @@ namespace Telerik.Windows.Data
         /// <summary>Raised when the descriptors or any descriptor's settings change.</summary>
         public event EventHandler DescriptorsChanged;
 
+        /// <summary>Tells the listeners to apply the descriptors again.</summary>
+        public void Reset()
+        {
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
         /// <summary>Adds the descriptors with one reset notification.</summary>
         public void AddRange(IEnumerable<T> items)
         {

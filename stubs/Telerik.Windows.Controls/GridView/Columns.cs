@@ -48,6 +48,9 @@ namespace Telerik.Windows.Controls
 
         public GridViewLengthUnitType UnitType { get; private set; }
 
+        /// <summary>The width in pixels; known only for pixel widths, since nothing is laid out.</summary>
+        public double DesiredValue { get { return UnitType == GridViewLengthUnitType.Pixel ? Value : 0; } }
+
         public static implicit operator GridViewLength(double value)
         {
             return new GridViewLength(value);
@@ -128,6 +131,8 @@ namespace Telerik.Windows.Controls
         }
 
         public GridViewLength Width { get { return (GridViewLength)GetValue(WidthProperty); } set { SetValue(WidthProperty, value); } }
+
+        public double ActualWidth { get { return Width.DesiredValue; } }
 
         public int DisplayIndex { get { return (int)GetValue(DisplayIndexProperty); } set { SetValue(DisplayIndexProperty, value); } }
 
