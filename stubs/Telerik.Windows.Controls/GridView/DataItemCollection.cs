@@ -16,7 +16,7 @@ namespace Telerik.Windows.Controls
     /// The items of a data control: a collection view over its source, kept sorted, filtered and
     /// grouped by the control's descriptors.
     /// </summary>
-    public class DataItemCollection : IEnumerable, INotifyCollectionChanged
+    public class DataItemCollection : IList, INotifyCollectionChanged
     {
         private readonly SortDescriptorCollection sortDescriptors;
         private readonly CompositeFilterDescriptorCollection filterDescriptors;
@@ -54,7 +54,16 @@ namespace Telerik.Windows.Controls
         public object this[int index]
         {
             get { return view.GetItemAt(index); }
+            set { throw new NotSupportedException(); }
         }
+
+        public bool IsReadOnly { get { return true; } }
+
+        public bool IsFixedSize { get { return false; } }
+
+        object ICollection.SyncRoot { get { return this; } }
+
+        bool ICollection.IsSynchronized { get { return false; } }
 
         internal void SetSource(IEnumerable source)
         {
@@ -127,6 +136,39 @@ namespace Telerik.Windows.Controls
         public IEnumerator GetEnumerator()
         {
             return ((IEnumerable)view).GetEnumerator();
+        }
+
+        public void CopyTo(Array array, int index)
+        {
+            foreach (var item in this)
+            {
+                array.SetValue(item, index++);
+            }
+        }
+
+        int IList.Add(object value)
+        {
+            throw new NotSupportedException();
+        }
+
+        void IList.Clear()
+        {
+            throw new NotSupportedException();
+        }
+
+        void IList.Insert(int index, object value)
+        {
+            throw new NotSupportedException();
+        }
+
+        void IList.Remove(object value)
+        {
+            throw new NotSupportedException();
+        }
+
+        void IList.RemoveAt(int index)
+        {
+            throw new NotSupportedException();
         }
 
         private void OnViewChanged(object sender, NotifyCollectionChangedEventArgs e)
