@@ -18,6 +18,8 @@ namespace JaldeMex.ProcessExpert.Data.Attribute
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class PersistentAttribute : System.Attribute
     {
+        /// <summary>The column gets an index.</summary>
+        public bool Indexed { get; set; }
     }
 
     /// <summary>

@@ -159,14 +159,26 @@ namespace JaldeMex.ProcessExpert.Data
             return this.Open(typeof(T), key) as T;
         }
 
+        /// <summary>
+        /// Makes the exception Open throws for a key that holds no entity of the type; when null,
+        /// Open gives null.
+        /// </summary>
+        public static Func<Type, long, Exception> EntityNotFound { get; set; }
+
         public IEntity Open(Type type, long key)
         {
-            return this.OpenMany(type, new[] { key }).FirstOrDefault();
+            var entity = this.OpenMany(type, new[] { key }).FirstOrDefault();
+            if (entity == null && EntityNotFound != null)
+            {
+                throw EntityNotFound(type, key);
+            }
+
+            return entity;
         }
 
         public bool Exists(Type type, long key)
         {
-            return this.Open(type, key) != null;
+            return this.OpenMany(type, new[] { key }).Count > 0;
         }
 
         public IList<T> All<T>() where T : class
@@ -237,6 +249,7 @@ namespace JaldeMex.ProcessExpert.Data
                 }
 
                 entity.Status = change.State == EntityState.Deleted ? EntityState.Deleted : EntityState.Unchanged;
+                entity.Gone = change.State == EntityState.Deleted;
             }
 
             foreach (var change in written)
@@ -385,7 +398,7 @@ namespace JaldeMex.ProcessExpert.Data
             entity.Status = EntityState.New;
             this.identity[entity.Key] = entity;
             this.pending.Add(entity);
-            this.Change(entity).State = EntityState.Created;
+            this.Change(entity).State = EntityState.Added;
         }
 
         internal void MarkModified(Entity entity, string name, object newValue, object oldValue, bool notify)
@@ -735,6 +748,15 @@ namespace JaldeMex.ProcessExpert.Data
         private static readonly Context Detached = new Context(null, "detached") { detached = true };
 
         private bool detached;
+
+        /// <summary>
+        /// What the next commit does with an entity: Added, Modified, Deleted or Unchanged.
+        /// </summary>
+        internal EntityState CommitStateOf(Entity entity)
+        {
+            EntityChange change;
+            return this.changes.TryGetValue(entity, out change) ? change.State : EntityState.Unchanged;
+        }
 
         private EntityChange Change(Entity entity)
         {

@@ -109,9 +109,48 @@ namespace JaldeMex.ProcessExpert.Data
             set { this.status = value; }
         }
 
-        public bool IsDeleted
+        /// <summary>
+        /// Set once the deletion of the entity is committed.
+        /// </summary>
+        internal bool Gone { get; set; }
+
+        /// <summary>
+        /// Added (new in this transaction), Modified, Evicted (to be removed), Deleted (removed) or
+        /// Unchanged.
+        /// </summary>
+        public EntityState EntityState
         {
-            get { return this.status == EntityState.Deleted; }
+            get
+            {
+                if (this.status == EntityState.Deleted)
+                {
+                    return this.Gone ? EntityState.Deleted : EntityState.Evicted;
+                }
+
+                var state = this.CommitState;
+                return state == EntityState.Added || state == EntityState.Modified ? state : EntityState.Unchanged;
+            }
+        }
+
+        /// <summary>
+        /// What the next commit does with the entity: Added, Modified, Deleted or Unchanged.
+        /// </summary>
+        public EntityState CommitState
+        {
+            get
+            {
+                if (this.context != null)
+                {
+                    return this.context.CommitStateOf(this);
+                }
+
+                return this.status == EntityState.New ? EntityState.Added : this.status;
+            }
+        }
+
+        public bool IsModified
+        {
+            get { return this.CommitState == EntityState.Modified; }
         }
 
         /// <summary>

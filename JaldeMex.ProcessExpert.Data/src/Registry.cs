@@ -147,6 +147,7 @@ namespace JaldeMex.ProcessExpert.Data
         public ColumnKind Kind;
         public string SqlType;
         public Type Target;
+        public bool Indexed;
     }
 
     internal sealed class ClassMap
@@ -239,10 +240,19 @@ namespace JaldeMex.ProcessExpert.Data
                     continue;
                 }
 
-                result.Add(MakeColumn(name, field));
+                var column = MakeColumn(name, field);
+                var property = persistentProperties.FirstOrDefault(p => p.Name == name);
+                column.Indexed = IsIndexed(field) || (property != null && IsIndexed(property));
+                result.Add(column);
             }
 
             return result;
+        }
+
+        private static bool IsIndexed(MemberInfo member)
+        {
+            var attribute = (PersistentAttribute)System.Attribute.GetCustomAttribute(member, typeof(PersistentAttribute), false);
+            return attribute != null && attribute.Indexed;
         }
 
         private static string FieldName(string name)

@@ -183,6 +183,13 @@ namespace JaldeMex.ProcessExpert.Data
                     sql.Append("ALTER TABLE ").Append(map.QualifiedName).Append(" ADD COLUMN IF NOT EXISTS \"").Append(column.SqlName).Append("\" ").Append(column.SqlType).Append(";");
                 }
 
+                // Indexes are not inherited: each table indexes the columns marked Indexed it holds.
+                foreach (var column in map.Columns.Where(c => c.Indexed))
+                {
+                    sql.Append("CREATE INDEX IF NOT EXISTS \"").Append(Naming.SqlNames.Fold(map.Table + "_" + column.SqlName + "_ix")).Append("\" ON ")
+                        .Append(map.QualifiedName).Append(" (\"").Append(column.SqlName).Append("\");");
+                }
+
                 using (var connection = new NpgsqlConnection(this.connectionString))
                 {
                     connection.Open();
