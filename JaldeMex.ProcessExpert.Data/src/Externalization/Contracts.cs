@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace JaldeMex.ProcessExpert.Data.Externalization
 {
@@ -69,6 +70,28 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         public bool Contains(ItemSpecs spec)
         {
             return this.specs.Contains(spec);
+        }
+
+        /// <summary>How the value is written (as an attribute, raw...).</summary>
+        public ValueMode ValueMode { get; set; }
+
+        /// <summary>One item specification; setting it adds it.</summary>
+        public ItemSpecs ItemSpec
+        {
+            get { return this.specs.FirstOrDefault(); }
+            set { this.Add(value); }
+        }
+
+        public static explicit operator OptionCollection(ValueMode mode)
+        {
+            return new OptionCollection { ValueMode = mode };
+        }
+
+        public static implicit operator OptionCollection(ItemSpecs spec)
+        {
+            var options = new OptionCollection();
+            options.Add(spec);
+            return options;
         }
 
         public object this[string name]

@@ -331,7 +331,7 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         public void Write<T>(string name, T value, OptionCollection options)
         {
-            this.WriteValue(this.current, name, value, ValueMode.None, false);
+            this.WriteValue(this.current, name, value, options == null ? ValueMode.None : options.ValueMode, false);
         }
 
         /// <summary>
@@ -584,7 +584,7 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         public T Read<T>(string name, OptionCollection options)
         {
-            return this.Read<T>(name);
+            return options == null ? this.Read<T>(name) : this.Read<T>(name, options.ValueMode);
         }
 
         public T Read<T>(string name, T defaultValue)
