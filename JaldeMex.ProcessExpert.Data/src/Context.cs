@@ -717,31 +717,43 @@ namespace JaldeMex.ProcessExpert.Data
             get { return constructing; }
         }
 
+        /// <summary>
+        /// An entity of a class to fill from a row: built by its constructor (the one with fewest
+        /// parameters, given defaults) so that field initializers run, with entities it builds
+        /// kept out of any store; without a usable constructor, an uninitialized object.
+        /// </summary>
         private static Entity Create(Type type)
         {
-            var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (constructor == null || type.IsAbstract)
+            if (!type.IsAbstract)
             {
-                return (Entity)FormatterServices.GetUninitializedObject(type);
+                var constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .OrderBy(c => c.GetParameters().Length)
+                    .FirstOrDefault();
+                if (constructor != null)
+                {
+                    var saved = current;
+                    var savedConstructing = constructing;
+                    constructing = true;
+                    current = Detached;
+                    try
+                    {
+                        var arguments = constructor.GetParameters()
+                            .Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)
+                            .ToArray();
+                        return (Entity)constructor.Invoke(arguments);
+                    }
+                    catch (TargetInvocationException)
+                    {
+                    }
+                    finally
+                    {
+                        current = saved;
+                        constructing = savedConstructing;
+                    }
+                }
             }
 
-            var saved = current;
-            var savedResolver = constructing;
-            constructing = true;
-            try
-            {
-                current = Detached;
-                return (Entity)constructor.Invoke(null);
-            }
-            catch (TargetInvocationException)
-            {
-                return (Entity)FormatterServices.GetUninitializedObject(type);
-            }
-            finally
-            {
-                current = saved;
-                constructing = savedResolver;
-            }
+            return (Entity)FormatterServices.GetUninitializedObject(type);
         }
 
         /// <summary>A context that never stores anything: entities built while loading join it.</summary>
