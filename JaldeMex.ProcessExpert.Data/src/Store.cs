@@ -175,25 +175,63 @@ namespace JaldeMex.ProcessExpert.Data
             if (map.Parent != null)
             {
                 this.EnsureTable(map.Parent);
-                var sql = new StringBuilder();
-                sql.Append("CREATE SCHEMA IF NOT EXISTS \"").Append(map.Schema).Append("\";");
-                sql.Append("CREATE TABLE IF NOT EXISTS ").Append(map.QualifiedName).Append(" (PRIMARY KEY (id)) INHERITS (").Append(map.Parent.QualifiedName).Append(");");
-                foreach (var column in map.OwnColumns.Where(c => map.Parent.Columns.All(p => p.SqlName != c.SqlName)))
-                {
-                    sql.Append("ALTER TABLE ").Append(map.QualifiedName).Append(" ADD COLUMN IF NOT EXISTS \"").Append(column.SqlName).Append("\" ").Append(column.SqlType).Append(";");
-                }
 
-                // Indexes are not inherited: each table indexes the columns marked Indexed it holds.
-                foreach (var column in map.Columns.Where(c => c.Indexed))
-                {
-                    sql.Append("CREATE INDEX IF NOT EXISTS \"").Append(Naming.SqlNames.Fold(map.Table + "_" + column.SqlName + "_ix")).Append("\" ON ")
-                        .Append(map.QualifiedName).Append(" (\"").Append(column.SqlName).Append("\");");
-                }
-
+                // Only what is missing is changed: DDL on a table that an open transaction of this
+                // process has read would wait for it.
                 using (var connection = new NpgsqlConnection(this.connectionString))
                 {
                     connection.Open();
-                    Ddl(connection, sql.ToString());
+                    var columns = new HashSet<string>();
+                    var indexes = new HashSet<string>();
+                    using (var command = new NpgsqlCommand(
+                        "SELECT column_name FROM information_schema.columns WHERE table_schema = @s AND table_name = @t;" +
+                        "SELECT indexname FROM pg_indexes WHERE schemaname = @s AND tablename = @t;",
+                        connection))
+                    {
+                        command.Parameters.AddWithValue("s", map.Schema);
+                        command.Parameters.AddWithValue("t", map.Table);
+                        using (var reader = command.ExecuteReader())
+                        {
+                            while (reader.Read())
+                            {
+                                columns.Add(reader.GetString(0));
+                            }
+
+                            reader.NextResult();
+                            while (reader.Read())
+                            {
+                                indexes.Add(reader.GetString(0));
+                            }
+                        }
+                    }
+
+                    var sql = new StringBuilder();
+                    if (columns.Count == 0)
+                    {
+                        sql.Append("CREATE SCHEMA IF NOT EXISTS \"").Append(map.Schema).Append("\";");
+                        sql.Append("CREATE TABLE IF NOT EXISTS ").Append(map.QualifiedName).Append(" (PRIMARY KEY (id)) INHERITS (").Append(map.Parent.QualifiedName).Append(");");
+                    }
+
+                    foreach (var column in map.OwnColumns.Where(c => map.Parent.Columns.All(p => p.SqlName != c.SqlName) && !columns.Contains(c.SqlName)))
+                    {
+                        sql.Append("ALTER TABLE ").Append(map.QualifiedName).Append(" ADD COLUMN IF NOT EXISTS \"").Append(column.SqlName).Append("\" ").Append(column.SqlType).Append(";");
+                    }
+
+                    // Indexes are not inherited: each table indexes the columns marked Indexed it holds.
+                    foreach (var column in map.Columns.Where(c => c.Indexed))
+                    {
+                        var index = Naming.SqlNames.Fold(map.Table + "_" + column.SqlName + "_ix");
+                        if (!indexes.Contains(index))
+                        {
+                            sql.Append("CREATE INDEX IF NOT EXISTS \"").Append(index).Append("\" ON ")
+                                .Append(map.QualifiedName).Append(" (\"").Append(column.SqlName).Append("\");");
+                        }
+                    }
+
+                    if (sql.Length > 0)
+                    {
+                        Ddl(connection, sql.ToString());
+                    }
                 }
             }
 
@@ -335,7 +373,7 @@ namespace JaldeMex.ProcessExpert.Data
         {
             using (var transaction = connection.BeginTransaction())
             {
-                using (var command = new NpgsqlCommand("SELECT pg_advisory_xact_lock(7742001);" + sql, connection, transaction))
+                using (var command = new NpgsqlCommand("SET LOCAL lock_timeout = '30s'; SELECT pg_advisory_xact_lock(7742001);" + sql, connection, transaction))
                 {
                     command.ExecuteNonQuery();
                 }
