@@ -11,6 +11,8 @@
 // evicted entities are written before each query and at Commit. Context.Current (thread-bound,
 // else CurrentResolver) is the context new entities join and references open through.
 using System;
+using JaldeMex.ProcessExpert.Data.Serialization;
+using JaldeMex.ProcessExpert.Data.ObjectModel;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -23,6 +25,7 @@ using System.Text;
 using System.Xml;
 using JaldeMex.ProcessExpert.Data.Locking;
 using JaldeMex.ProcessExpert.Data.Notification;
+using JaldeMex.ProcessExpert.Data.Query;
 using JaldeMex.ProcessExpert.Data.Sql;
 using Npgsql;
 

@@ -2,12 +2,14 @@
 // PostgreSQL's: '?' parameters, %ID (the key column), %EXACT(x), %INLIST (a member of a list
 // column), %STARTSWITH, TOP n, and Reference->Member (the member of the referenced entity).
 using System;
+using JaldeMex.ProcessExpert.Data.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using JaldeMex.ProcessExpert.Data.Query;
 
 namespace JaldeMex.ProcessExpert.Data.Sql
 {
@@ -109,6 +111,16 @@ namespace JaldeMex.ProcessExpert.Data.Sql
         {
         }
     }
+}
+
+namespace JaldeMex.ProcessExpert.Data.Query
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Linq;
+    using System.Text.RegularExpressions;
 
     internal static class SqlDialect
     {

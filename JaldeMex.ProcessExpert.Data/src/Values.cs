@@ -1,4 +1,4 @@
-// Values: how members and parameters become column values and back.
+// Values: how members and parameters become column values and back (serialized members as XML).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,8 +7,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml;
 
-namespace JaldeMex.ProcessExpert.Data
+namespace JaldeMex.ProcessExpert.Data.Serialization
 {
+    using JaldeMex.ProcessExpert.Data.ObjectModel;
+
     internal static class Values
     {
         public static object ToDb(Column column, object value)
