@@ -9,7 +9,15 @@ namespace JaldeMex.ProcessExpert.Data.Attribute
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, Inherited = false)]
     public sealed class PersistibleAttribute : System.Attribute
     {
+        public PersistibleAttribute()
+        {
+            this.Check = true;
+        }
+
         public bool Global { get; set; }
+
+        /// <summary>Whether the class's references are checked; kept for the class's readers.</summary>
+        public bool Check { get; set; }
     }
 
     /// <summary>
