@@ -13,24 +13,46 @@ using JaldeMex.ProcessExpert.Data.Locking;
 
 namespace JaldeMex.ProcessExpert.Data.Locking
 {
+    /// <summary>
+    /// Database (and Application) locks end with the transaction; the others last until released.
+    /// </summary>
     public enum LockScope
     {
         Database,
+        Application,
         Frame,
         Entity,
         All,
-        Session
+        Session,
+        Root,
+        Branch,
+        Deep,
+        Blanket,
+        Explicit,
+        Independent,
+        Local,
+        Lock,
+        Que,
+        Shared
     }
 
+    /// <summary>
+    /// View modes never conflict; Read conflicts with writes; writes conflict with each other;
+    /// All and Structural conflict with everything. Any matches every mode when releasing.
+    /// </summary>
     public enum LockMode
     {
         View,
         Viewing,
+        ForViewing,
+        ViewLock,
         Read,
         Shared,
         Write,
         ExclusiveWrite,
         Exclusive,
+        Explicit,
+        Session,
         All,
         Any,
         Structural
@@ -72,6 +94,8 @@ namespace JaldeMex.ProcessExpert.Data.Locking
         IEnumerable<ILock> GetLocks(object target, LockScope scope);
 
         ILock GetLockData(object target);
+
+        ILock GetLockData(object target, LockScope scope, LockMode mode);
 
         bool IsLock(object target, LockMode mode, LockType type);
     }
@@ -196,8 +220,9 @@ namespace JaldeMex.ProcessExpert.Data
         private static readonly TimeSpan BlockingWait = TimeSpan.FromSeconds(30);
 
         /// <summary>
-        /// Gives the owner of a new lock of a scope; by default the context's Id for Database and
-        /// Entity scope locks, and OwnerId (else the Id) for the others.
+        /// Gives the owner of a lock of a scope; by default the context's Id for Database and
+        /// Application scope locks (released at Commit/Rollback), and OwnerId (else the Id) for
+        /// the others.
         /// </summary>
         public static Func<Context, LockScope, string> OwnerResolver { get; set; }
 
@@ -262,10 +287,12 @@ namespace JaldeMex.ProcessExpert.Data
             var owner = this.OwnerOf(scope);
             using (var store = this.LockStore())
             {
-                var removed = this.ReadLocks(store, resource).Where(l => l.Owner == owner && l.Scope == scope && l.Mode == mode).ToList();
-                store.Execute(
-                    "DELETE FROM " + Registry.Map(typeof(Lock)).QualifiedName + " WHERE resource = @p0 AND owner = @p1 AND scope = @p2 AND mode = @p3",
-                    new object[] { resource, owner, (int)scope, (int)mode });
+                var removed = this.ReadLocks(store, resource).Where(l => l.Owner == owner && l.Scope == scope && (mode == LockMode.Any || l.Mode == mode)).ToList();
+                foreach (var item in removed)
+                {
+                    store.Execute("DELETE FROM " + Registry.Map(typeof(Lock)).QualifiedName + " WHERE id = @p0", new object[] { ((Lock)item).Key });
+                }
+
                 store.Commit();
                 foreach (var item in removed)
                 {
@@ -299,6 +326,16 @@ namespace JaldeMex.ProcessExpert.Data
             return locks.FirstOrDefault(l => !mine.Contains(l.Owner)) ?? locks.FirstOrDefault();
         }
 
+        /// <summary>
+        /// The lock of a scope and mode (Any: every mode) on the target, another owner's first.
+        /// </summary>
+        public ILock GetLockData(object target, LockScope scope, LockMode mode)
+        {
+            var locks = this.GetLocks(target, scope).Where(l => mode == LockMode.Any || l.Mode == mode).ToList();
+            var mine = new[] { this.OwnerOf(LockScope.Database), this.OwnerOf(scope) };
+            return locks.FirstOrDefault(l => !mine.Contains(l.Owner)) ?? locks.FirstOrDefault();
+        }
+
         public bool IsLock(object target, LockMode mode, LockType type)
         {
             return this.GetLocks(target).Any(l => l.Mode == mode && l.Type == type);
@@ -321,12 +358,12 @@ namespace JaldeMex.ProcessExpert.Data
                 return true;
             }
 
-            return IsWrite(held) && IsWrite(wanted);
+            return (IsWrite(held) && (IsWrite(wanted) || wanted == LockMode.Read)) || (held == LockMode.Read && IsWrite(wanted));
         }
 
         private static bool IsWrite(LockMode mode)
         {
-            return mode == LockMode.Write || mode == LockMode.ExclusiveWrite || mode == LockMode.Exclusive;
+            return mode == LockMode.Write || mode == LockMode.ExclusiveWrite || mode == LockMode.Exclusive || mode == LockMode.Explicit;
         }
 
         private void ReleaseTransactionLocks()
@@ -341,7 +378,9 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 if (store.HasTable(map))
                 {
-                    store.Execute("DELETE FROM " + map.QualifiedName + " WHERE owner = @p0 AND scope = @p1", new object[] { this.Id, (int)LockScope.Database });
+                    store.Execute(
+                        "DELETE FROM " + map.QualifiedName + " WHERE owner = @p0 AND (scope = @p1 OR scope = @p2)",
+                        new object[] { this.Id, (int)LockScope.Database, (int)LockScope.Application });
                 }
 
                 store.Commit();
@@ -394,7 +433,7 @@ namespace JaldeMex.ProcessExpert.Data
                 return OwnerResolver(this, scope);
             }
 
-            return scope == LockScope.Database || scope == LockScope.Entity || this.OwnerId == null ? this.Id : this.OwnerId;
+            return scope == LockScope.Database || scope == LockScope.Application || this.OwnerId == null ? this.Id : this.OwnerId;
         }
 
         /// <summary>
