@@ -17,13 +17,22 @@ namespace JaldeMex.ProcessExpert.Data
         [EnumMember] Warning,
         [EnumMember] WARNING,
         [EnumMember] Error,
-        [EnumMember] Failure
+        [EnumMember] Failure,
+        [EnumMember] OK,
+        [EnumMember] Essential,
+        [EnumMember] InformationOnlyHighlight,
+        [EnumMember] Level1,
+        [EnumMember] Major,
+        [EnumMember] information,
+        [EnumMember] warning,
+        [EnumMember] error
     }
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
     public enum TrailState
     {
         [EnumMember] Undefined,
+        [EnumMember] NotLoaded,
         [EnumMember] Idle,
         [EnumMember] Note,
         [EnumMember] Running,
@@ -31,6 +40,8 @@ namespace JaldeMex.ProcessExpert.Data
         [EnumMember] Delayed,
         [EnumMember] PendingStop,
         [EnumMember] Stop,
+        [EnumMember] StopInitiation,
+        [EnumMember] StopNow,
         [EnumMember] Completed,
         [EnumMember] CompletedWithWarnings,
         [EnumMember] Finished,
