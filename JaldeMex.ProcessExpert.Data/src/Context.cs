@@ -235,7 +235,7 @@ namespace JaldeMex.ProcessExpert.Data
         public void Commit()
         {
             this.Flush();
-            var written = this.changes.Values.ToList();
+            var committed = this.changes.Values.ToList();
             foreach (var store in this.stores.Values)
             {
                 store.Commit();
@@ -243,7 +243,8 @@ namespace JaldeMex.ProcessExpert.Data
 
             this.ReleaseTransactionLocks();
             this.changes.Clear();
-            foreach (var change in written)
+            this.written.Clear();
+            foreach (var change in committed)
             {
                 var entity = (Entity)change.Entity;
                 if (change.State == EntityState.Deleted)
@@ -255,15 +256,15 @@ namespace JaldeMex.ProcessExpert.Data
                 entity.Gone = change.State == EntityState.Deleted;
             }
 
-            foreach (var change in written)
+            foreach (var change in committed)
             {
                 ((Entity)change.Entity).Committed(change.State);
             }
 
             var handler = CommittedChanges;
-            if (handler != null && written.Count > 0)
+            if (handler != null && committed.Count > 0)
             {
-                handler(this, new CommittedEventArgs(this, written));
+                handler(this, new CommittedEventArgs(this, committed));
             }
         }
 
@@ -289,6 +290,7 @@ namespace JaldeMex.ProcessExpert.Data
             this.identity.Clear();
             this.pending.Clear();
             this.changes.Clear();
+            this.written.Clear();
         }
 
         public string Directory(string database)
