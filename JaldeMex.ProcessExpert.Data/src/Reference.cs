@@ -86,6 +86,12 @@ namespace JaldeMex.ProcessExpert.Data
             }
         }
 
+        [OnSerializing]
+        private void OnSerializing(StreamingContext context)
+        {
+            this.key = this.Key;
+        }
+
         /// <summary>
         /// Points the reference at another key; false when it already held that key.
         /// </summary>
@@ -305,6 +311,15 @@ namespace JaldeMex.ProcessExpert.Data
         {
             get { return this[index]; }
             set { this[index] = (T)value; }
+        }
+
+        [OnSerializing]
+        private void OnSerializing(StreamingContext context)
+        {
+            if (this.items != null)
+            {
+                this.keys = this.items.Select(KeyOf).ToList();
+            }
         }
 
         void IReferencesMember.Bind(Entity owner, string name)
