@@ -10,9 +10,11 @@
 // A context works in one transaction per database until Commit or Rollback; new, modified and
 // evicted entities are written before each query and at Commit. Context.Current (thread-bound,
 // else CurrentResolver) is the context new entities join and references open through.
+// Hooks for the host: CommittedChanges (after each commit), EntityNotFound (the exception Open
+// throws for a missing key), OwnerResolver/OwnerId and LockChanged (locks, see Locking.cs),
+// DataDirectory (root of Directory(database)). Keys are bigint from a sequence per database, each
+// system's in a block of its own, so a key names one entity across databases.
 using System;
-using JaldeMex.ProcessExpert.Data.Serialization;
-using JaldeMex.ProcessExpert.Data.ObjectModel;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -25,7 +27,9 @@ using System.Text;
 using System.Xml;
 using JaldeMex.ProcessExpert.Data.Locking;
 using JaldeMex.ProcessExpert.Data.Notification;
+using JaldeMex.ProcessExpert.Data.ObjectModel;
 using JaldeMex.ProcessExpert.Data.Query;
+using JaldeMex.ProcessExpert.Data.Serialization;
 using JaldeMex.ProcessExpert.Data.Sql;
 using Npgsql;
 

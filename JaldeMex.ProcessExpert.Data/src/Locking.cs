@@ -3,13 +3,13 @@
 // session sees them. Locks of scope Database belong to the context's transaction and go at its
 // Commit or Rollback; the others stay until Unlock. Context implements ILockProvider.
 using System;
-using JaldeMex.ProcessExpert.Data.Serialization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Threading;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Locking;
+using JaldeMex.ProcessExpert.Data.Serialization;
 
 namespace JaldeMex.ProcessExpert.Data.Locking
 {

@@ -5,7 +5,6 @@
 // INHERITS its base class's table, so a query on a base table sees the rows of every subclass,
 // and every table descends from JaldeMex_ProcessExpert_Data.Entity (ID, Class).
 using System;
-using JaldeMex.ProcessExpert.Data.ObjectModel;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -13,6 +12,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data.Attribute;
+using JaldeMex.ProcessExpert.Data.ObjectModel;
 
 namespace JaldeMex.ProcessExpert.Data
 {

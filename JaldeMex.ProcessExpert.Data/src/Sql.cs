@@ -2,7 +2,6 @@
 // PostgreSQL's: '?' parameters, %ID (the key column), %EXACT(x), %INLIST (a member of a list
 // column), %STARTSWITH, TOP n, and Reference->Member (the member of the referenced entity).
 using System;
-using JaldeMex.ProcessExpert.Data.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,6 +9,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using JaldeMex.ProcessExpert.Data.Query;
+using JaldeMex.ProcessExpert.Data.Serialization;
 
 namespace JaldeMex.ProcessExpert.Data.Sql
 {

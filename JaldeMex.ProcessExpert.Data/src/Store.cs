@@ -1,12 +1,12 @@
 // Store: one PostgreSQL database of a context, its connection and open transaction, and the
 // tables made for the classes it holds.
 using System;
-using JaldeMex.ProcessExpert.Data.Serialization;
-using JaldeMex.ProcessExpert.Data.ObjectModel;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using JaldeMex.ProcessExpert.Data.ObjectModel;
+using JaldeMex.ProcessExpert.Data.Serialization;
 using Npgsql;
 
 namespace JaldeMex.ProcessExpert.Data
