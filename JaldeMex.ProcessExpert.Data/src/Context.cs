@@ -10,6 +10,10 @@
 // A context works in one transaction per database until Commit or Rollback; new, modified and
 // evicted entities are written before each query and at Commit. Context.Current (thread-bound,
 // else CurrentResolver) is the context new entities join and references open through.
+// Hooks for the host: CommittedChanges (after each commit), EntityNotFound (the exception Open
+// throws for a missing key), OwnerResolver/OwnerId and LockChanged (locks, see Locking.cs),
+// DataDirectory (root of Directory(database)). Keys are bigint from a sequence per database, each
+// system's in a block of its own, so a key names one entity across databases.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +27,9 @@ using System.Text;
 using System.Xml;
 using JaldeMex.ProcessExpert.Data.Locking;
 using JaldeMex.ProcessExpert.Data.Notification;
+using JaldeMex.ProcessExpert.Data.ObjectModel;
+using JaldeMex.ProcessExpert.Data.Query;
+using JaldeMex.ProcessExpert.Data.Serialization;
 using JaldeMex.ProcessExpert.Data.Sql;
 using Npgsql;
 
@@ -232,7 +239,7 @@ namespace JaldeMex.ProcessExpert.Data
         public void Commit()
         {
             this.Flush();
-            var written = this.changes.Values.ToList();
+            var committed = this.changes.Values.ToList();
             foreach (var store in this.stores.Values)
             {
                 store.Commit();
@@ -240,7 +247,8 @@ namespace JaldeMex.ProcessExpert.Data
 
             this.ReleaseTransactionLocks();
             this.changes.Clear();
-            foreach (var change in written)
+            this.written.Clear();
+            foreach (var change in committed)
             {
                 var entity = (Entity)change.Entity;
                 if (change.State == EntityState.Deleted)
@@ -252,15 +260,15 @@ namespace JaldeMex.ProcessExpert.Data
                 entity.Gone = change.State == EntityState.Deleted;
             }
 
-            foreach (var change in written)
+            foreach (var change in committed)
             {
                 ((Entity)change.Entity).Committed(change.State);
             }
 
             var handler = CommittedChanges;
-            if (handler != null && written.Count > 0)
+            if (handler != null && committed.Count > 0)
             {
-                handler(this, new CommittedEventArgs(this, written));
+                handler(this, new CommittedEventArgs(this, committed));
             }
         }
 
@@ -286,6 +294,7 @@ namespace JaldeMex.ProcessExpert.Data
             this.identity.Clear();
             this.pending.Clear();
             this.changes.Clear();
+            this.written.Clear();
         }
 
         public string Directory(string database)
@@ -717,31 +726,43 @@ namespace JaldeMex.ProcessExpert.Data
             get { return constructing; }
         }
 
+        /// <summary>
+        /// An entity of a class to fill from a row: built by its constructor (the one with fewest
+        /// parameters, given defaults) so that field initializers run, with entities it builds
+        /// kept out of any store; without a usable constructor, an uninitialized object.
+        /// </summary>
         private static Entity Create(Type type)
         {
-            var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (constructor == null || type.IsAbstract)
+            if (!type.IsAbstract)
             {
-                return (Entity)FormatterServices.GetUninitializedObject(type);
+                var constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .OrderBy(c => c.GetParameters().Length)
+                    .FirstOrDefault();
+                if (constructor != null)
+                {
+                    var saved = current;
+                    var savedConstructing = constructing;
+                    constructing = true;
+                    current = Detached;
+                    try
+                    {
+                        var arguments = constructor.GetParameters()
+                            .Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)
+                            .ToArray();
+                        return (Entity)constructor.Invoke(arguments);
+                    }
+                    catch (TargetInvocationException)
+                    {
+                    }
+                    finally
+                    {
+                        current = saved;
+                        constructing = savedConstructing;
+                    }
+                }
             }
 
-            var saved = current;
-            var savedResolver = constructing;
-            constructing = true;
-            try
-            {
-                current = Detached;
-                return (Entity)constructor.Invoke(null);
-            }
-            catch (TargetInvocationException)
-            {
-                return (Entity)FormatterServices.GetUninitializedObject(type);
-            }
-            finally
-            {
-                current = saved;
-                constructing = savedResolver;
-            }
+            return (Entity)FormatterServices.GetUninitializedObject(type);
         }
 
         /// <summary>A context that never stores anything: entities built while loading join it.</summary>

@@ -8,6 +8,8 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using JaldeMex.ProcessExpert.Data.Query;
+using JaldeMex.ProcessExpert.Data.Serialization;
 
 namespace JaldeMex.ProcessExpert.Data.Sql
 {
@@ -109,6 +111,16 @@ namespace JaldeMex.ProcessExpert.Data.Sql
         {
         }
     }
+}
+
+namespace JaldeMex.ProcessExpert.Data.Query
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Linq;
+    using System.Text.RegularExpressions;
 
     internal static class SqlDialect
     {
