@@ -39,7 +39,8 @@ namespace JaldeMex.ProcessExpert.Data
 
         public static string WithDatabase(string connectionString, string database)
         {
-            var builder = new NpgsqlConnectionStringBuilder(connectionString) { Database = database };
+            // The layer runs its own transactions: a connection never joins an ambient one.
+            var builder = new NpgsqlConnectionStringBuilder(connectionString) { Database = database, Enlist = false };
             return builder.ConnectionString;
         }
 

@@ -9,6 +9,7 @@ using System.Linq;
 using System.ServiceModel;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
@@ -65,9 +66,9 @@ namespace JaldeMex.ProcessExpert.Kernel
                     var dataStore = configuration.GetParameterValue("dataStore", "connectionString", null);
                     if (dataStore != null)
                     {
-                        ServiceHub.Instance.UseDataStore(dataStore);
+                        PlatformServiceHub.Instance.UseDataStore(dataStore);
                     }
-                    ServiceHub.Instance.Configuration = new ServiceConfiguration(configuration);
+                    PlatformServiceHub.Instance.Configuration = configuration;
                     SetState(ServerStatus.Initialized, BaseAddress.ToString());
 
                     var catalog = LoadCatalog(AppDomain.CurrentDomain.BaseDirectory);
@@ -77,8 +78,9 @@ namespace JaldeMex.ProcessExpert.Kernel
                         ExtensionProviders = Container.GetExports<IServerExtensionProvider, IExtensionMetadata>().ToList();
                         foreach (var provider in ExtensionProviders)
                         {
-                            ServiceHub.Instance.ExtensionManager.Register(provider.Value.GetExtension());
+                            PlatformServiceHub.Instance.ExtensionManager.Register(provider.Value.GetExtension());
                         }
+                        PlatformServiceHub.Instance.AboutBoxManagement = Container.GetExportedValues<IApplicationDetails>().FirstOrDefault();
                         SetState(ServerStatus.PluginsLoaded, ExtensionProviders.Count + " server extensions");
                     }
                     if (openHosts)
@@ -196,27 +198,30 @@ namespace JaldeMex.ProcessExpert.Kernel
         }
 
         /// <summary>
-        /// The server's settings as the services read them.
+        /// Tells the server's parts of the new state on the message bus, in a transaction of the
+        /// global system when the data store is open.
         /// </summary>
-        private sealed class ServiceConfiguration : IServiceConfiguration
+        private static void Publish(ServerStatus state)
         {
-            private readonly IConfiguration configuration;
-
-            public ServiceConfiguration(IConfiguration configuration)
+            var notification = new ServerStatusNotification(state);
+            var hub = PlatformServiceHub.Instance;
+            if (hub.DataProviderFactory == null || state == ServerStatus.Starting || state == ServerStatus.StoppedUnsuccessfully)
             {
-                this.configuration = configuration;
+                hub.MessageBus.Publish<object, ServerStatusNotification>(hub, notification);
+                return;
             }
-
-            public string GetParameterValue(string path, string name)
+            hub.Run("Global", null, context =>
             {
-                return configuration.GetParameterValue(path, name);
-            }
+                hub.MessageBus.Publish<object, ServerStatusNotification>(hub, notification);
+                return true;
+            });
         }
 
         private static void SetState(ServerStatus state, string message)
         {
             State = state;
             Loggers.Server.Info("Server {0}: {1}", state, message);
+            Publish(state);
             OnStateChanged?.Invoke(state, message);
         }
     }

@@ -3,7 +3,7 @@ using JaldeMex.ProcessExpert.Data;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 {
-    public interface IExecutionContextScope
+    public interface ISvcExecutionContextScope
     {
         /// <summary>
         /// Runs <paramref name="request"/> in a transaction of its own on the scope's system.
@@ -11,7 +11,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         void ExecuteRequest(Action request);
     }
 
-    public interface IMultiCommitContextScope : IExecutionContextScope, IDisposable
+    public interface IMultiCommitContextScope : ISvcExecutionContextScope, IDisposable
     {
         /// <summary>
         /// Runs <paramref name="transaction"/> and commits it; the next call starts a new transaction.
@@ -27,13 +27,13 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     {
         private readonly ServiceHub hub;
         private readonly string system;
-        private readonly ExecutionContextInfo info;
+        private readonly ContextInfo info;
 
-        public ExecutionContextScope(ServiceHub hub, string system, ExecutionContextInfo info)
+        public ExecutionContextScope(ServiceHub hub, string system, ContextInfo info)
         {
             this.hub = hub;
             this.system = system;
-            this.info = (info ?? new ExecutionContextInfo()).For(system);
+            this.info = (info ?? new ContextInfo()).For(system);
         }
 
         public void ExecuteRequest(Action request)

@@ -34,9 +34,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         Func<string, string> SystemNameResolver { get; }
 
-        IExecutionContextScope CreateNewExecutionContextScope(string system, ExecutionContextInfo info);
+        ISvcExecutionContextScope CreateNewExecutionContextScope(string system, ContextInfo info = null);
 
-        IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ExecutionContextInfo info);
+        IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ContextInfo info);
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     /// </summary>
     public class ServiceHub : IServiceHub
     {
-        private static readonly ServiceHub instance = new ServiceHub();
+        private static ServiceHub instance = new ServiceHub();
 
         public ServiceHub()
         {
@@ -70,13 +70,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public static ServiceHub Instance
         {
             get { return instance; }
+            protected set { instance = value; }
         }
 
         /// <summary>Opens the data store of a system (database) for one transaction.</summary>
         public Func<string, IDataProvider> DataProviderFactory { get; set; }
 
         /// <summary>Gives the lock provider of a transaction, for the caller's session.</summary>
-        public Func<IDataProvider, ExecutionContextInfo, ILockProvider> LockProviderFactory { get; set; }
+        public Func<IDataProvider, ContextInfo, ILockProvider> LockProviderFactory { get; set; }
 
         public Logger Logger { get; private set; }
 
@@ -100,12 +101,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         public Func<string, string> SystemNameResolver { get; set; }
 
-        public IExecutionContextScope CreateNewExecutionContextScope(string system, ExecutionContextInfo info)
+        public ISvcExecutionContextScope CreateNewExecutionContextScope(string system, ContextInfo info = null)
         {
             return new ExecutionContextScope(this, system, info);
         }
 
-        public IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ExecutionContextInfo info)
+        public IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ContextInfo info)
         {
             return new ExecutionContextScope(this, system, info);
         }
@@ -149,7 +150,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         /// transaction of its own: committed when the job returns true, rolled back when it returns
         /// false or throws. The previous context is restored afterwards. Returns true if committed.
         /// </summary>
-        public bool Run(string system, ExecutionContextInfo info, Func<SvcExecutionContext, bool> job)
+        public bool Run(string system, ContextInfo info, Func<SvcExecutionContext, bool> job)
         {
             if (this.DataProviderFactory == null)
             {
@@ -157,7 +158,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             }
 
             IDataProvider dataProvider = this.DataProviderFactory(system);
-            info = info ?? new ExecutionContextInfo { System = system };
+            info = info ?? new ContextInfo { System = system };
             ILockProvider lockProvider = this.LockProviderFactory == null ? null : this.LockProviderFactory(dataProvider, info);
             var context = new SvcExecutionContext(this, dataProvider, lockProvider, info);
             SvcExecutionContext previous = SvcExecutionContext.SetCurrent(context);

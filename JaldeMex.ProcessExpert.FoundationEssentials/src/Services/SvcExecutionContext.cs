@@ -1,3 +1,4 @@
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using System;
 using System.Collections.Generic;
 using JaldeMex.ProcessExpert.Data;
@@ -14,7 +15,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         IServiceHub ServiceHub { get; }
 
-        ExecutionContextInfo Info { get; }
+        ContextInfo Info { get; }
 
         ILockProvider LockProvider { get; }
 
@@ -49,12 +50,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         private readonly List<Action> onAbort = new List<Action>();
         private readonly List<NotificationItemBase> pending = new List<NotificationItemBase>();
 
-        public SvcExecutionContext(IServiceHub serviceHub, IDataProvider dataProvider, ILockProvider lockProvider, ExecutionContextInfo info)
+        public SvcExecutionContext(IServiceHub serviceHub, IDataProvider dataProvider, ILockProvider lockProvider, ContextInfo info)
         {
             this.ServiceHub = serviceHub;
             this.DataProvider = dataProvider;
             this.LockProvider = lockProvider;
-            this.Info = info ?? new ExecutionContextInfo();
+            this.Info = info ?? new ContextInfo();
             this.AuditProvider = new AuditProvider(this);
         }
 
@@ -69,7 +70,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         public IServiceHub ServiceHub { get; private set; }
 
-        public ExecutionContextInfo Info { get; private set; }
+        public ContextInfo Info { get; private set; }
 
         public ILockProvider LockProvider { get; private set; }
 
@@ -217,11 +218,22 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     /// <summary>
     /// Who called and for what: the client session, the system (database) and the invocation.
     /// </summary>
-    public class ExecutionContextInfo
+    public class ContextInfo
     {
-        public ExecutionContextInfo()
+        public ContextInfo()
         {
             this.InvocationInfo = new InvocationInfo { InvocationId = Guid.NewGuid() };
+        }
+
+        public ContextInfo(IClientSession session, string system, string domain, InvocationInfo invocationInfo, Guid clientId, Guid callerId, string clientMachineName)
+        {
+            this.Session = session;
+            this.System = system;
+            this.Domain = domain;
+            this.InvocationInfo = invocationInfo ?? new InvocationInfo();
+            this.ClientId = clientId;
+            this.CallerId = callerId;
+            this.ClientMachineName = clientMachineName;
         }
 
         public IClientSession Session { get; set; }
@@ -233,6 +245,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public Guid CallerId
         {
             get { return this.InvocationInfo.CallerId; }
+            set { this.InvocationInfo.CallerId = value; }
         }
 
         public string ClientMachineName { get; set; }
@@ -244,9 +257,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         /// <summary>
         /// The same caller on another system (database).
         /// </summary>
-        public ExecutionContextInfo For(string system)
+        public ContextInfo For(string system)
         {
-            return new ExecutionContextInfo
+            return new ContextInfo
             {
                 Session = this.Session,
                 ClientId = this.ClientId,
@@ -256,19 +269,6 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                 InvocationInfo = new InvocationInfo { InvocationId = this.InvocationInfo.InvocationId, CallerId = this.InvocationInfo.CallerId, Database = system }
             };
         }
-    }
-
-    public class InvocationInfo
-    {
-        public Guid InvocationId { get; set; }
-
-        public Guid CallerId { get; set; }
-
-        public string Database { get; set; }
-
-        public Guid InMemoryLongEditionId { get; set; }
-
-        public Guid BatchEditionId { get; set; }
     }
 
     /// <summary>
