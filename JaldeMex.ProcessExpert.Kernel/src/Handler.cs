@@ -154,7 +154,8 @@ namespace JaldeMex.ProcessExpert.Kernel
             {
                 try
                 {
-                    types.AddRange(Assembly.LoadFrom(file).GetTypes());
+                    // Loaded by name, so that an assembly the program references is the same one here.
+                    types.AddRange(Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes());
                 }
                 catch (ReflectionTypeLoadException ex)
                 {
@@ -172,6 +173,11 @@ namespace JaldeMex.ProcessExpert.Kernel
             try
             {
                 type.GetCustomAttributes(false);
+                foreach (var member in type.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                {
+                    member.GetCustomAttributes(false);
+                    (member as MethodBase)?.GetParameters();
+                }
                 return true;
             }
             catch (Exception ex) when (ex is TypeLoadException || ex is FileNotFoundException)

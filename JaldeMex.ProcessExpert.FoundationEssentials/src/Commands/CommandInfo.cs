@@ -1,3 +1,5 @@
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -9,8 +11,18 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     /// from the data store, then Initialize, CanExecute and Execute run in one transaction.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.Commands")]
+    [KnownType(nameof(KnownTypes))]
     public abstract class CommandInfo
     {
+        /// <summary>
+        /// The commands, queries and results of the loaded assemblies, so that a derived one is known
+        /// wherever this type is serialized.
+        /// </summary>
+        private static IEnumerable<Type> KnownTypes()
+        {
+            return KnownTypesProvider.GetKnownTypes(null);
+        }
+
         protected CommandInfo()
         {
             this.IsEnabled = true;

@@ -1,3 +1,5 @@
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
@@ -7,8 +9,18 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
     /// What a command or query returns to its caller.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
+    [KnownType(nameof(KnownTypes))]
     public class Result
     {
+        /// <summary>
+        /// The commands, queries and results of the loaded assemblies, so that a derived one is known
+        /// wherever this type is serialized.
+        /// </summary>
+        private static IEnumerable<Type> KnownTypes()
+        {
+            return KnownTypesProvider.GetKnownTypes(null);
+        }
+
         [DataMember]
         public bool IsSuccess { get; set; }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -73,14 +74,21 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Messaging
 
                     foreach (MethodInfo method in types.SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
                     {
-                        if (method.GetParameters().Length != 2)
+                        try
                         {
-                            continue;
-                        }
+                            if (method.GetParameters().Length != 2)
+                            {
+                                continue;
+                            }
 
-                        foreach (SubscribeAttribute subscription in method.GetCustomAttributes<SubscribeAttribute>())
+                            foreach (SubscribeAttribute subscription in method.GetCustomAttributes<SubscribeAttribute>())
+                            {
+                                this.subscribers.Add(Tuple.Create(subscription, method));
+                            }
+                        }
+                        catch (Exception ex) when (ex is FileNotFoundException || ex is TypeLoadException)
                         {
-                            this.subscribers.Add(Tuple.Create(subscription, method));
+                            // A method on types this process can't load (client-only ones) subscribes to nothing here.
                         }
                     }
                 }

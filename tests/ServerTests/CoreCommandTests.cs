@@ -1,0 +1,40 @@
+using System.Linq;
+using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Locking;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    public class CoreCommandTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture server;
+
+        public CoreCommandTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void AcquireViewLockLeavesTheCallersViewingLockOnTheServer()
+        {
+            var result = server.Send("Global", s => s.ExecuteCommand(new AcquireViewLock { Target = "Template.Pump", Purpose = "review" }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var locks = new Context(ServerFixture.ConnectionString, "Global").GetLocks("Template.Pump").ToList();
+            var held = Assert.Single(locks);
+            Assert.Equal(LockMode.Viewing, held.Mode);
+            Assert.Equal(server.SessionId.ToString(), held.Owner);
+            Assert.Equal("review", held.Remarks);
+        }
+
+        [Fact]
+        public void ACommandWithoutItsTargetComesBackFailed()
+        {
+            var result = server.Send("Global", s => s.ExecuteCommand(new AcquireViewLock { Purpose = "review" }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Command Target is null", result.ReasonForFailure);
+        }
+    }
+}

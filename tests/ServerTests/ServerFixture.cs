@@ -1,0 +1,69 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.FoundationUtils;
+using JaldeMex.ProcessExpert.Kernel;
+using JaldeMex.ProcessExpert.ServerManager.ServerManagerControl;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    /// <summary>
+    /// The server started as ServerConsole starts it, on databases of its own (a prefix of their
+    /// own), and a client of its command service.
+    /// </summary>
+    public sealed class ServerFixture : IDisposable, ICommandServiceCallback
+    {
+        public const string ConnectionString = "Host=localhost;Port=5432;Username=processexpert;Password=processexpert";
+
+        private readonly DuplexChannelFactory<ICommandService> factory;
+
+        public ServerFixture()
+        {
+            Context.DatabasePrefix = "pe_test_" + Guid.NewGuid().ToString("N").Substring(0, 8) + "_";
+            ServiceManager.Start(null);
+            factory = new DuplexChannelFactory<ICommandService>(new InstanceContext(this), WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
+                new EndpointAddress(Handler.Addresses[typeof(ICommandService)]));
+            Commands = factory.CreateChannel();
+        }
+
+        public Guid SessionId { get; } = Guid.NewGuid();
+
+        public ICommandService Commands { get; }
+
+        /// <summary>
+        /// Sends a call as a client does: with its session, name and system in the message headers.
+        /// </summary>
+        public T Send<T>(string system, Func<ICommandService, T> call)
+        {
+            using (new OperationContextScope((IContextChannel)Commands))
+            {
+                var headers = OperationContext.Current.OutgoingMessageHeaders;
+                headers.Add(MessageHeader.CreateHeader("SessionID", "urn:pe", SessionId));
+                headers.Add(MessageHeader.CreateHeader("CallerName", "urn:pe", "tester"));
+                headers.Add(MessageHeader.CreateHeader("System", "urn:pe", system));
+                return call(Commands);
+            }
+        }
+
+        public FeedbackReply GetFeedback(FeedbackRequest request)
+        {
+            return null;
+        }
+
+        public void Notify(Guid originClient, object notification)
+        {
+        }
+
+        public void Dispose()
+        {
+            factory.Abort();
+            ServiceManager.Stop();
+        }
+    }
+}
