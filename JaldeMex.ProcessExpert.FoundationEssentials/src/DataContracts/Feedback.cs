@@ -1,14 +1,16 @@
 using System;
 using System.Runtime.Serialization;
+using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
 {
     /// <summary>
     /// A question the server asks the client that sent the running command; the client answers
-    /// with a <see cref="FeedbackReply"/>.
+    /// with a <see cref="FeedbackReply"/>. The client hands it to its subscribers like a
+    /// notification; InvocationId names the call that asks.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
-    public class FeedbackRequest
+    public class FeedbackRequest : NotificationItemBase
     {
         public FeedbackRequest(object source)
         {
@@ -23,6 +25,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
 
         [DataMember]
         public Guid RequestId { get; set; }
+
+        [DataMember]
+        public Guid InvocationId { get; set; }
     }
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]

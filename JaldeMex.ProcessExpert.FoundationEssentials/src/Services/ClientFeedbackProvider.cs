@@ -27,6 +27,11 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                 throw new InvalidOperationException("The caller of this job cannot be asked for feedback.");
             }
 
+            if (request.InvocationId == Guid.Empty && SvcExecutionContext.Current != null)
+            {
+                request.InvocationId = SvcExecutionContext.Current.Info.InvocationInfo.InvocationId;
+            }
+
             FeedbackReply reply = channel(request);
             if (reply != null)
             {
