@@ -11,7 +11,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         Engineering,
         Console,
         Service,
-        ToolSlotManager
+        ToolSlotManager,
+        ProcessExpertClient,
+        OperationClient
     }
 
     /// <summary>The user logged on in a client session.</summary>
@@ -20,6 +22,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public string LoginId { get; set; }
 
         public string DisplayName { get; set; }
+
+        /// <summary>The user's roles (names), as the client checks them.</summary>
+        public System.Collections.Generic.List<string> Roles { get; set; } = new System.Collections.Generic.List<string>();
 
         public override string ToString()
         {

@@ -1,0 +1,41 @@
+using System;
+
+namespace JaldeMex.ProcessExpert.Utilities
+{
+    /// <summary>
+    /// An event a handler may veto (Cancel), or answer with work to run afterwards (ClosureTask).
+    /// </summary>
+    public class CancellableEventArgs : EventArgs
+    {
+        public bool Cancel { get; set; }
+
+        public Action<CancellableEventArgs> ClosureTask { get; set; }
+    }
+
+    /// <summary>
+    /// An item was expanded or collapsed.
+    /// </summary>
+    public class ExpandedEventArgs : EventArgs
+    {
+        public ExpandedEventArgs(object item)
+        {
+            this.Item = item;
+        }
+
+        public object Item { get; private set; }
+
+        public bool IsExpanded { get; set; }
+    }
+
+    /// <summary>
+    /// A value is changing from OldValue to NewValue; a handler that rejects it sets HasError.
+    /// </summary>
+    public class ChangeValueEventArgs : EventArgs
+    {
+        public object OldValue { get; set; }
+
+        public object NewValue { get; set; }
+
+        public bool HasError { get; set; }
+    }
+}
