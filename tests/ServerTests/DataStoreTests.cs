@@ -13,6 +13,11 @@ namespace JaldeMex.ProcessExpert.Tests
     {
         private readonly string system = "DataStoreTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
+        public DataStoreTests()
+        {
+            ServerFixture.UseDatabasesOfItsOwn();
+        }
+
         private Context Open()
         {
             return Context.Current = new Context(ServerFixture.ConnectionString, system);
@@ -21,7 +26,9 @@ namespace JaldeMex.ProcessExpert.Tests
         public void Dispose()
         {
             Context.Current = null;
-            new Context(ServerFixture.ConnectionString, Context.GlobalName).DeleteDatabase(system);
+            var context = new Context(ServerFixture.ConnectionString, Context.GlobalName);
+            context.DeleteDatabase(system);
+            context.DeleteDatabase(Context.GlobalName);
         }
 
         [Fact]

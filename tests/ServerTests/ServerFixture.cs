@@ -25,11 +25,19 @@ namespace JaldeMex.ProcessExpert.Tests
 
         public ServerFixture()
         {
-            Context.DatabasePrefix = "pe_test_" + Guid.NewGuid().ToString("N").Substring(0, 8) + "_";
+            UseDatabasesOfItsOwn();
             ServiceManager.Start(null);
             factory = new DuplexChannelFactory<ICommandService>(new InstanceContext(this), WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(ICommandService)]));
             Commands = factory.CreateChannel();
+        }
+
+        /// <summary>
+        /// Names the databases the server opens from now on with a prefix of their own.
+        /// </summary>
+        public static void UseDatabasesOfItsOwn()
+        {
+            Context.DatabasePrefix = "pe_test_" + Guid.NewGuid().ToString("N").Substring(0, 8) + "_";
         }
 
         public Guid SessionId { get; } = Guid.NewGuid();
@@ -64,6 +72,7 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             factory.Abort();
             ServiceManager.Stop();
+            new Context(ConnectionString, Context.GlobalName).DeleteDatabase(Context.GlobalName);
         }
     }
 }

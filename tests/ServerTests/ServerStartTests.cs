@@ -2,6 +2,7 @@ using System;
 using System.Net.Sockets;
 using System.ServiceModel;
 using JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract;
+using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Kernel;
@@ -32,6 +33,7 @@ namespace JaldeMex.ProcessExpert.Tests
         [Fact]
         public void ServerStartsOnTheConfiguredPortAndStops()
         {
+            ServerFixture.UseDatabasesOfItsOwn();
             ServiceManager.Start(null);
             try
             {
@@ -49,6 +51,7 @@ namespace JaldeMex.ProcessExpert.Tests
             finally
             {
                 ServiceManager.Stop();
+                new Context(ServerFixture.ConnectionString, Context.GlobalName).DeleteDatabase(Context.GlobalName);
             }
             Assert.Equal(ServerStatus.Stopped, Handler.State);
             Assert.False(Listens());
