@@ -87,6 +87,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                     {
                         Open(typeof(HostingService));
                         Open(typeof(CommandService));
+                        Open(typeof(QueryService));
                         var serviceContract = typeof(IService).FullName;
                         foreach (var part in catalog.Parts.Where(p => p.ExportDefinitions.Any(e => e.ContractName == serviceContract)))
                         {

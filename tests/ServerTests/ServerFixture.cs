@@ -22,6 +22,7 @@ namespace JaldeMex.ProcessExpert.Tests
         public const string ConnectionString = "Host=localhost;Port=5432;Username=processexpert;Password=processexpert";
 
         private readonly DuplexChannelFactory<ICommandService> factory;
+        private readonly ChannelFactory<IQueryService> queryFactory;
 
         public ServerFixture()
         {
@@ -30,6 +31,9 @@ namespace JaldeMex.ProcessExpert.Tests
             factory = new DuplexChannelFactory<ICommandService>(new InstanceContext(this), WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(ICommandService)]));
             Commands = factory.CreateChannel();
+            queryFactory = new ChannelFactory<IQueryService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
+                new EndpointAddress(Handler.Addresses[typeof(IQueryService)]));
+            Queries = queryFactory.CreateChannel();
         }
 
         /// <summary>
@@ -44,18 +48,25 @@ namespace JaldeMex.ProcessExpert.Tests
 
         public ICommandService Commands { get; }
 
+        public IQueryService Queries { get; }
+
         /// <summary>
         /// Sends a call as a client does: with its session, name and system in the message headers.
         /// </summary>
         public T Send<T>(string system, Func<ICommandService, T> call)
         {
-            using (new OperationContextScope((IContextChannel)Commands))
+            return Send(Commands, system, call);
+        }
+
+        public T Send<TService, T>(TService channel, string system, Func<TService, T> call)
+        {
+            using (new OperationContextScope((IContextChannel)channel))
             {
                 var headers = OperationContext.Current.OutgoingMessageHeaders;
                 headers.Add(MessageHeader.CreateHeader("SessionID", "urn:pe", SessionId));
                 headers.Add(MessageHeader.CreateHeader("CallerName", "urn:pe", "tester"));
                 headers.Add(MessageHeader.CreateHeader("System", "urn:pe", system));
-                return call(Commands);
+                return call(channel);
             }
         }
 
@@ -71,6 +82,7 @@ namespace JaldeMex.ProcessExpert.Tests
         public void Dispose()
         {
             factory.Abort();
+            queryFactory.Abort();
             ServiceManager.Stop();
             new Context(ConnectionString, Context.GlobalName).DeleteDatabase(Context.GlobalName);
         }

@@ -1,4 +1,5 @@
 using System;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -15,26 +16,54 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     {
         private static readonly string[] Foundations = { "FoundationEssentials", "JaldeMex.ProcessExpert.Data" };
 
+        private static readonly Type[] Values = { typeof(string), typeof(int), typeof(long), typeof(bool), typeof(double), typeof(Guid), typeof(DateTime), typeof(object) };
+        private static List<Type> cached = new List<Type>();
+        private static int cachedAssemblies;
+
+        /// <summary>
+        /// The data contracts of the loaded assemblies, and the results that carry one of them or a
+        /// plain value (or a list of them): the serializer knows a result only by its closed type
+        /// where no type resolver is applied (Mono's WCF applies none).
+        /// </summary>
         public static IEnumerable<Type> GetKnownTypes(ICustomAttributeProvider provider)
         {
-            var seen = new HashSet<string>();
-            var types = new List<Type>();
-            foreach (Type type in LoadedTypes())
+            lock (Values)
             {
-                var contract = type.GetCustomAttribute<DataContractAttribute>(false);
-                if (contract == null || type.IsGenericTypeDefinition || (type.IsAbstract && type.IsSealed))
+                int loaded = AppDomain.CurrentDomain.GetAssemblies().Length;
+                if (loaded == cachedAssemblies)
                 {
-                    continue;
+                    return cached;
                 }
 
-                string name = (contract.Namespace ?? type.Namespace) + "/" + (contract.Name ?? type.Name);
-                if (seen.Add(name))
+                var seen = new HashSet<string>();
+                var types = new List<Type>();
+                foreach (Type type in LoadedTypes())
                 {
-                    types.Add(type);
+                    var contract = type.GetCustomAttribute<DataContractAttribute>(false);
+                    if (contract == null || type.IsGenericTypeDefinition || (type.IsAbstract && type.IsSealed))
+                    {
+                        continue;
+                    }
+
+                    string name = (contract.Namespace ?? type.Namespace) + "/" + (contract.Name ?? type.Name);
+                    if (seen.Add(name))
+                    {
+                        types.Add(type);
+                    }
                 }
+
+                var carried = types.Where(t => !typeof(Result).IsAssignableFrom(t)).Concat(Values).ToList();
+                carried.AddRange(Values.Select(v => typeof(List<>).MakeGenericType(v)).ToList());
+                foreach (Type type in carried)
+                {
+                    types.Add(typeof(ResultObject<>).MakeGenericType(type));
+                    types.Add(typeof(ResultObjectList<>).MakeGenericType(type));
+                    types.Add(typeof(ResultValue<>).MakeGenericType(type));
+                }
+
+                cachedAssemblies = loaded;
+                return cached = types;
             }
-
-            return types;
         }
 
         public static bool UsesFoundations(Assembly assembly)

@@ -4,6 +4,7 @@ using System.Linq;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Locking;
 using JaldeMex.ProcessExpert.Data.Notification;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Licensing;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using NLog;
@@ -21,6 +22,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         SessionManager SessionManager { get; }
 
         ExtensionManager ExtensionManager { get; }
+
+        CommandRegistry CommandRegistry { get; }
 
         IServiceConfiguration Configuration { get; }
 
@@ -88,6 +91,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public SessionManager SessionManager { get; private set; }
 
         public ExtensionManager ExtensionManager { get; private set; }
+
+        public CommandRegistry CommandRegistry { get; } = new CommandRegistry();
 
         public IServiceConfiguration Configuration { get; set; }
 

@@ -1,0 +1,40 @@
+using System.Linq;
+using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.Core.DataObjects;
+using JaldeMex.ProcessExpert.Core.Queries;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationServices;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    public class CoreQueryTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture server;
+
+        public CoreQueryTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void FetchCrossDomainUsageReturnsTheUsagesRegisteredForAnEntity()
+        {
+            UsageContainer template = null;
+            PlatformServiceHub.Instance.Run("Global", null, context =>
+            {
+                template = new UsageContainer(null, null, "template");
+                template.RegisterUsage(new UsageContainer(null, null, "instance"), "instantiated");
+                new UsageContainer(null, null, "unrelated").RegisterUsage(template);
+                return true;
+            });
+
+            var result = server.Send(server.Queries, "Global", q => q.ExecuteQuery(new FetchCrossDomainUsage { Target = template }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var usage = (UsageContainer)Assert.Single(((ResultObjectList<Entity>)result).Result);
+            Assert.Equal("instantiated", usage.UsageDescription);
+        }
+    }
+}
