@@ -2,20 +2,15 @@ using JaldeMex.ProcessExpert.Application.Exceptions;
 using JaldeMex.ProcessExpert.Application.Source.Helpers;
 using JaldeMex.ProcessExpert.Application.Transient;
 using JaldeMex.ProcessExpert.Application.Transient.PasteRecords;
-using JaldeMex.ProcessExpert.Architecture.Logical.Source.Entity.MessageBusStrategy;
-using JaldeMex.ProcessExpert.Communication;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
-using JaldeMex.ProcessExpert.ClientSelection.Source;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.Diagnostics.ExecContextAudit;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.Rc;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.Templatization;
 using System;
@@ -25,6 +20,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 
 namespace JaldeMex.ProcessExpert.Application
 {

@@ -12,8 +12,6 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.FoundationEssentials.ExtensionMethods;
-using JaldeMex.ProcessExpert.FoundationEssentials.ProcessExpertLogger;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;

@@ -16,6 +16,8 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Instantiation.Transient;
 using JaldeMex.ProcessExpert.Templatization;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
+using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
 namespace JaldeMex.ProcessExpert.Application
 {

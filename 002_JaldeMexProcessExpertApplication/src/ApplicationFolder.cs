@@ -24,6 +24,7 @@ namespace JaldeMex.ProcessExpert.Application
     using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
     using JaldeMex.ProcessExpert.Instantiation;
+    using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
     /// <summary>
     /// ApplicationFolder Class to represent instance folder created below Root/_Instances Folder

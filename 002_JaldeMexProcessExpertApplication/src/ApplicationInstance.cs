@@ -31,6 +31,7 @@ namespace JaldeMex.ProcessExpert.Application
     using JaldeMex.ProcessExpert.Solver;
     using JaldeMex.ProcessExpert.Systems;
     using JaldeMex.ProcessExpert.Templatization;
+    using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Application")]
     [Persistible]

@@ -22,10 +22,10 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Instantiation.Transient;
 using JaldeMex.ProcessExpert.Templatization;
-using JaldeMex.ProcessExpert.FoundationEssentials.Logging;
 using JaldeMex.ProcessExpert.Systems;
 using System;
 using System.Collections.Generic;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 
 namespace JaldeMex.ProcessExpert.Application
 {

@@ -24,6 +24,7 @@ namespace JaldeMex.ProcessExpert.Application
 	using JaldeMex.ProcessExpert.Instantiation;
 	using JaldeMex.ProcessExpert.Instantiation.Transient;
 	using AssetWorkSpaceList = JaldeMex.ProcessExpert.Data.References<AssetWorkSpace>;
+	using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
 	/// <summary>
 	/// Represents a System entity.

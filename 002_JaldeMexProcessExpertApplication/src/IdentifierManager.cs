@@ -25,6 +25,7 @@ namespace JaldeMex.ProcessExpert.Application
     using Systems;
 
     using Templatization;
+    using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 
     /// <summary>
     /// Static registry of one IdentifierPool per database, keyed by the upper-cased database name.

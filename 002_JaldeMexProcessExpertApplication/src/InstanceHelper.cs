@@ -6,6 +6,7 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Templatization;
 using System.Globalization;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 
 
 namespace JaldeMex.ProcessExpert.Application

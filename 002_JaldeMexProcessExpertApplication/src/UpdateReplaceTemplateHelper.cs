@@ -16,6 +16,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Instantiation.Transient;
 using JaldeMex.ProcessExpert.Templatization;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 
 #endregion
 

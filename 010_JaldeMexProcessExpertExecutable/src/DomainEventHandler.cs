@@ -5,7 +5,6 @@ using System.Linq;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Events;
-using JaldeMex.ProcessExpert.Core.Utility;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Notification;
@@ -16,7 +15,6 @@ using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Topology.Events;
 using Topology = JaldeMex.ProcessExpert.Topology;
-using JaldeMex.ProcessExpert.Instantiation.Domain;
 
 namespace JaldeMex.ProcessExpert.Executable
 {

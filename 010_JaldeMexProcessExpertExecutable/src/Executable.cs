@@ -34,7 +34,6 @@ using JaldeMex.ProcessExpert.Executable.Notifications;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using System.Runtime.Remoting;
-using JaldeMex.ProcessExpert.Core.Transient;
 
 namespace JaldeMex.ProcessExpert.Executable
 {

@@ -20,6 +20,7 @@ using JaldeMex.ProcessExpert.Project.Interfaces;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
 using Device = JaldeMex.ProcessExpert.Topology.Device;
+using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
 namespace JaldeMex.ProcessExpert.Executable
 {

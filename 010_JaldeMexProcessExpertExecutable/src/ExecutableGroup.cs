@@ -19,6 +19,7 @@ using JaldeMex.ProcessExpert.Project.Source.Commands.Feedbacks;
 using JaldeMex.ProcessExpert.Topology.Transient;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.Project.Interfaces;
+using IExportable = JaldeMex.ProcessExpert.Project.Interfaces.IExportable;
 
 
 

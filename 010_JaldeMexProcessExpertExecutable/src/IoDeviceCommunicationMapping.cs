@@ -1,22 +1,17 @@
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.BaseLib;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Executable.ExportModels;
 using JaldeMex.ProcessExpert.ExecutableBaseContract;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.PeSystems;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
 
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Executable.Transient;
-using JaldeMex.ProcessExpert.Executable.Import.ValidationRules;
 using JaldeMex.ProcessExpert.FoundationEssentials;
-using JaldeMex.ProcessExpert.Instantiation.Template;
 
 namespace JaldeMex.ProcessExpert.Executable
 {

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.BaseLib;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.PeSystems;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Topology;
 

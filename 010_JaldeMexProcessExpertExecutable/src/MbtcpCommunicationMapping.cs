@@ -11,7 +11,6 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.PeSystems;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;

@@ -1,9 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Data.Change;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Increment_3.PxObjectContracts;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 
 namespace JaldeMex.ProcessExpert.Instantiation

@@ -21,7 +21,6 @@ namespace JaldeMex.ProcessExpert.Instantiation
 
     using JaldeMex.ProcessExpert.Repository;
 
-    using InterfaceLink = ProcessExpert.Instantiation.InterfaceLink;
 
     /// <summary>
     /// Central operations for interface links, invariant-culture conversion of parameter values,

@@ -3,6 +3,7 @@ using System.Linq;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
+using Parameter = JaldeMex.ProcessExpert.Solver.Parameter;
 
 namespace JaldeMex.ProcessExpert.Instantiation
 {

@@ -11,7 +11,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Solver;
-using JaldeMex.ProcessExpert.Solver.Exceptions;
 using JaldeMex.ProcessExpert.Templatization;
 using SolverTemplate = JaldeMex.ProcessExpert.Solver.Template;
 using Template = JaldeMex.ProcessExpert.Templatization.Template;

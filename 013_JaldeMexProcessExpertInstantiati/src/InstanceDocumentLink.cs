@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Data.Constraints;
 using JaldeMex.ProcessExpert.Solver;
 
 namespace JaldeMex.ProcessExpert.Instantiation

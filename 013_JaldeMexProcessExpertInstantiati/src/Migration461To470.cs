@@ -1,5 +1,4 @@
 using System;
-using JaldeMex.ProcessExpert.FoundationEssentials.Common;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using System.Globalization;

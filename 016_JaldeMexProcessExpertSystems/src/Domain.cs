@@ -17,23 +17,18 @@ using Ionic.Zip;
 using Ionic.Zlib;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.FoundationServices;
-using JaldeMex.ProcessExpert.Settings;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationEssentials.Utilities;
 using JaldeMex.ProcessExpert.FoundationServices.Session;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Locking;
 using JaldeMex.ProcessExpert.Data.Sql;
-using JaldeMex.ProcessExpert.Data.Entities;
-using JaldeMex.ProcessExpert.Data.Trail;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.Core.Helper;
-using JaldeMex.ProcessExpert.Core.Reports.Helper;
 
 namespace JaldeMex.ProcessExpert.Systems
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Data.CommonRelations;
 
 namespace JaldeMex.ProcessExpert.Systems
 {   

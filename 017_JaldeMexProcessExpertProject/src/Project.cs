@@ -26,6 +26,8 @@ namespace JaldeMex.ProcessExpert.Project
     using ExecutableBaseContract;
     using Core.Events;
     using System.Runtime.Serialization;
+    using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
+    using IExportable = JaldeMex.ProcessExpert.Project.Interfaces.IExportable;
 
     /// <summary>
     /// Base for every project type: persisted settings, linked services, instance-to-facet

@@ -1,4 +1,3 @@
-using JaldeMex.ProcessExpert.BaseLib;
 using JaldeMex.ProcessExpert.Core.Enums;
 
 namespace JaldeMex.ProcessExpert.Solver

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using JaldeMex.ProcessExpert.Core.Enums;
-using JaldeMex.ProcessExpert.Templatization.Elements;
 
 namespace JaldeMex.ProcessExpert.Solver
 {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using JaldeMex.ProcessExpert.Core.Enums;
-using JaldeMex.ProcessExpert.Solver.BudFunctions;
 using DirectionType = JaldeMex.ProcessExpert.Core.Enums.DirectionType;
 
 namespace JaldeMex.ProcessExpert.Solver

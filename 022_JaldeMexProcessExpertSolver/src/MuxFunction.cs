@@ -1,6 +1,5 @@
 using System.Linq;
 using JaldeMex.ProcessExpert.Core.Enums;
-using JaldeMex.ProcessExpert.Solver.BudFunctions;
 using DirectionType = JaldeMex.ProcessExpert.Core.Enums.DirectionType;
 
 namespace JaldeMex.ProcessExpert.Solver

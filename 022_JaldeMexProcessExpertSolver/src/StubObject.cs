@@ -7,10 +7,8 @@ namespace JaldeMex.ProcessExpert.Solver
     using System.Linq;
     using System.Text;
 
-    using JaldeMex.ProcessExpert.BaseTypes;
     using JaldeMex.ProcessExpert.FoundationEssentials;
     using JaldeMex.ProcessExpert.Templatization;
-    using JaldeMex.ProcessExpert.Logging;
     using JaldeMex.ProcessExpert.Core;
     using JaldeMex.ProcessExpert.Core.Enums;
 

@@ -13,6 +13,7 @@ using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using Function = JaldeMex.ProcessExpert.Templatization.Function;
 using Parameter = JaldeMex.ProcessExpert.Templatization.Parameter;
+using Template = JaldeMex.ProcessExpert.Solver.Template;
 
 namespace JaldeMex.ProcessExpert.SolverCodeGenerator
 {

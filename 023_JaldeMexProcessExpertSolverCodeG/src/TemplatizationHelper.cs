@@ -7,6 +7,7 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Transformations;
+using Interface = JaldeMex.ProcessExpert.Templatization.Interface;
 
 namespace JaldeMex.ProcessExpert.SolverCodeGenerator
 {

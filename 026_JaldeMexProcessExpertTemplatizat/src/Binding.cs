@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-using JaldeMex.ProcessExpert.BaseUtils.Resources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Externalization;
 

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.BaseUtils.Resources;
 
 namespace JaldeMex.ProcessExpert.Templatization
    {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
-using JaldeMex.ProcessExpert.BaseUtils.Resources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationUtils;

@@ -9,10 +9,7 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.Data.Query;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.FoundationUtils.Tasks;
-using JaldeMex.ProcessExpert.Templatization.Messaging;
 using JaldeMex.ProcessExpert.Templatization.Queries;
-using JaldeMex.ProcessExpert.Templatization.Services;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

@@ -14,7 +14,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using NLog;
-using JaldeMex.ProcessExpert.FoundationEssentials.Runtime;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

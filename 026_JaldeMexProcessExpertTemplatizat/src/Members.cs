@@ -13,7 +13,6 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.Data.Sql;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
-using JaldeMex.ProcessExpert.FoundationEssentials.ObjectContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices.ServicesExtensions;
 

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.CachingBase;
 using JaldeMex.ProcessExpert.Core.Enums;
 
 namespace JaldeMex.ProcessExpert.Templatization

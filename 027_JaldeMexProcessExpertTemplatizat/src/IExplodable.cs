@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.CachingBase;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

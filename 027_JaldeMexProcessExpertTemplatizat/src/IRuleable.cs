@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.CachingBase;
 using JaldeMex.ProcessExpert.Core.Enums;
 
 namespace JaldeMex.ProcessExpert.Templatization

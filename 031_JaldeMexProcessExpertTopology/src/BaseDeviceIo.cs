@@ -1,16 +1,12 @@
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Instantiation;
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.FoundationComponents;
-using JaldeMex.ProcessExpert.FoundationEssentials.Base;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using System.Globalization;
-using JaldeMex.ProcessExpert.FoundationEssentials.Extensions;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Data.Comparison;
 using JaldeMex.ProcessExpert.Data.Externalization;
 
 namespace JaldeMex.ProcessExpert.Topology

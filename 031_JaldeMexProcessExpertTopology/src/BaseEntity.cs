@@ -6,7 +6,6 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Data.Comparison;
 using JaldeMex.ProcessExpert.Data.Externalization;
 
 namespace JaldeMex.ProcessExpert.Topology

@@ -11,7 +11,6 @@ namespace JaldeMex.ProcessExpert.Topology
     using System.Security.Permissions;
     using System.Xml.Linq;
     using System.Xml.XPath;
-    using JaldeMex.ProcessExpert.Administration;
     using JaldeMex.ProcessExpert.Core;
     using JaldeMex.ProcessExpert.Data.Externalization;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;

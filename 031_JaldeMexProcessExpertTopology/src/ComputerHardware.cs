@@ -7,7 +7,6 @@ namespace JaldeMex.ProcessExpert.Topology
     using JaldeMex.ProcessExpert.Core;
     using JaldeMex.ProcessExpert.Core.ObjectContracts;
     using JaldeMex.ProcessExpert.Data.Attribute;
-    using JaldeMex.ProcessExpert.FoundationEssentials.Logging;
     using JaldeMex.ProcessExpert.Instantiation;
     using JaldeMex.ProcessExpert.Solver;
 

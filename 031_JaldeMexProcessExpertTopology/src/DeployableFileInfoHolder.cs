@@ -3,9 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Data.ChangeApplicator;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.FoundationComponents;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 
 namespace JaldeMex.ProcessExpert.Topology

@@ -5,9 +5,7 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Topology.Transient;
-using JaldeMex.ProcessExpert.FoundationComponents;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.Validation;
 using ActionData = JaldeMex.ProcessExpert.Data.ActionData;
 using System.Globalization;
 

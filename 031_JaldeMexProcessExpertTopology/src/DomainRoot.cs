@@ -33,7 +33,6 @@ namespace JaldeMex.ProcessExpert.Topology
     using JaldeMex.ProcessExpert.Systems;
     using JaldeMex.ProcessExpert.Templatization;
     using JaldeMex.ProcessExpert.Topology.Events;
-    using JaldeMex.ProcessExpert.Topology.Feedbacks;
     using JaldeMex.ProcessExpert.Topology.Queries;
     using JaldeMex.ProcessExpert.Topology.Source;
     using JaldeMex.ProcessExpert.Topology.Source.Commands.Feedbacks;

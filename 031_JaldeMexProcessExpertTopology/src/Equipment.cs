@@ -10,7 +10,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Topology.ConfigurationGeneration;
-using JaldeMex.ProcessExpert.Topology.Reference;
 using JaldeMex.ProcessExpert.Topology.Transient;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using JaldeMex.ProcessExpert.Topology.Transient;
 using JaldeMex.ProcessExpert.VmEssentials.Info;
 using JaldeMex.ProcessExpert.ExecutableBaseContract;
-using JaldeMex.ProcessExpert.FoundationUtils.Exceptions;
 
 namespace JaldeMex.ProcessExpert.Topology
 {

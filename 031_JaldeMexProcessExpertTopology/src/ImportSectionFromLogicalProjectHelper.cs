@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.FoundationComponents;
 using JaldeMex.ProcessExpert.FoundationEssentials;
-using JaldeMex.ProcessExpert.FoundationEssentials.Base;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.Security;
 using JaldeMex.ProcessExpert.Topology.Feedback;
 using DomainException = JaldeMex.ProcessExpert.FoundationEssentials.Exceptions.DomainException;
 using ActionData = JaldeMex.ProcessExpert.Data.ActionData;

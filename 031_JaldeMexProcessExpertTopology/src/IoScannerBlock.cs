@@ -3,22 +3,14 @@ using System.Linq.Expressions;
 
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Enums;
-using JaldeMex.ProcessExpert.Core.Info;
-using JaldeMex.ProcessExpert.Core.Templates;
-using JaldeMex.ProcessExpert.Core.Types.Function;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Exceptions;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.Data.Filtering;
-using JaldeMex.ProcessExpert.Framework.Base;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.Serialization;
 using JaldeMex.ProcessExpert.Solver;
-using JaldeMex.ProcessExpert.Templatization.XmlModel;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core.Exceptions;
-using JaldeMex.ProcessExpert.Core.Errors;
 
 namespace JaldeMex.ProcessExpert.Topology
 {

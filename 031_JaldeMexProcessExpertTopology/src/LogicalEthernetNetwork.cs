@@ -16,6 +16,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Topology.Queries;
+using Template = JaldeMex.ProcessExpert.Templatization.Template;
 
 
 namespace JaldeMex.ProcessExpert.Topology

@@ -11,7 +11,6 @@ namespace JaldeMex.ProcessExpert.Topology
     using JaldeMex.ProcessExpert.Data.Externalization;
     using JaldeMex.ProcessExpert.FoundationUtils;
     using JaldeMex.ProcessExpert.Templatization.Constituents;
-    using JaldeMex.ProcessExpert.Templatization.Constituents.Data;
 
     /// <summary>
     /// Server-side logical configuration that owns the I/O scanner blocks published by a Modbus TCP

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
-using JaldeMex.ProcessExpert.FoundationEssentials.Logging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 
 namespace JaldeMex.ProcessExpert.Topology

@@ -4,7 +4,6 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.FoundationEssentials.Information;
 
 namespace JaldeMex.ProcessExpert.Topology
 {
@@ -14,7 +13,6 @@ namespace JaldeMex.ProcessExpert.Topology
 
     using JaldeMex.ProcessExpert.Core;
     using JaldeMex.ProcessExpert.Core.Helper;
-    using JaldeMex.ProcessExpert.Core.Info.Notification;
     using JaldeMex.ProcessExpert.Instantiation;
     using JaldeMex.ProcessExpert.Templatization;
 

@@ -10,7 +10,6 @@ using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.Data.Query;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.FoundationEssentials.Information;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Topology;

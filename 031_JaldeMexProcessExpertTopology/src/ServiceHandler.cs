@@ -5,17 +5,14 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.Core.Globalization;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.Data.Query;
 using JaldeMex.ProcessExpert.FoundationEssentials;
-using JaldeMex.ProcessExpert.FoundationEssentials.Information;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
-using JaldeMex.ProcessExpert.Templatization.Information;
 
 namespace JaldeMex.ProcessExpert.Topology
 {

@@ -20,6 +20,7 @@ using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using DataTypes = JaldeMex.ProcessExpert.Solver.DataTypes;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
 using System.Runtime.Serialization;
+using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
 
 #endregion

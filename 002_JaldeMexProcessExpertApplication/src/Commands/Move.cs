@@ -20,6 +20,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 
 namespace JaldeMex.ProcessExpert.Application.Commands
 {

@@ -9,18 +9,13 @@ using JaldeMex.ProcessExpert.Application.Source.Transient;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.Data.Utilities;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Instantiation.Transient;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Source.Transient;
-using JaldeMex.ProcessExpert.Foundation.Services.EventTransaction;
-using JaldeMex.ProcessExpert.FoundationEssentials.Templatization;
-using JaldeMex.ProcessExpert.FoundationEssentials.Entities.Instantiation;
-using JaldeMex.ProcessExpert.Foundation.Entities.Events;
 using System.Text;
-using JaldeMex.ProcessExpert.Base;
+using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
 namespace JaldeMex.ProcessExpert.Application.Transient
 {

@@ -16,6 +16,7 @@ namespace JaldeMex.ProcessExpert.Application.Transient
     using Instantiation;
     using Instantiation.Transient;
     using Templatization;
+    using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 
     /// <summary>
     ///     Transient entity that represent instance record.

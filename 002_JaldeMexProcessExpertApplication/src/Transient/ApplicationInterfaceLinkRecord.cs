@@ -1,9 +1,7 @@
 namespace JaldeMex.ProcessExpert.Application.Transient
 {
-    using JaldeMex.ProcessExpert.Containers;
     using JaldeMex.ProcessExpert.Core;
     using JaldeMex.ProcessExpert.Data.Externalization;
-    using JaldeMex.ProcessExpert.Data.Services;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
     using JaldeMex.ProcessExpert.Instantiation;
     using JaldeMex.ProcessExpert.Instantiation.Transient;

@@ -1,10 +1,7 @@
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.BaseLibrary;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
-using JaldeMex.ProcessExpert.Core.Extensibility;
-using JaldeMex.ProcessExpert.Core.Extensibility.Instrumentation;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using System.Globalization;
 

@@ -1,14 +1,10 @@
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.BaseLibrary;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
-using JaldeMex.ProcessExpert.Core.Extensibility;
-using JaldeMex.ProcessExpert.Core.Extensibility.Instrumentation;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.StandardExtension.Properties;
 
 namespace JaldeMex.ProcessExpert.Executable.Commands
 {

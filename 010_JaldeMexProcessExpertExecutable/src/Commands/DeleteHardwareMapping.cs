@@ -2,26 +2,17 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.BaseLibrary;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.Core.Extensibility.Commands;
-using JaldeMex.ProcessExpert.Core.Extensibility.Delayed;
-using JaldeMex.ProcessExpert.Core.Extensibility.Instrumentation;
-using JaldeMex.ProcessExpert.Core.Extensibility.UserManagement;
 using JaldeMex.ProcessExpert.Core.Helper;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Data.Extensibility;
 using JaldeMex.ProcessExpert.Executable.Commands.Arguments;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Repository.Interfaces;
-using JaldeMex.ProcessExpert.StandardExtension;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.Core.Helper.LanguageServices;
 using JaldeMex.ProcessExpert.Templatization;
-using JaldeMex.ProcessExpert.StandardExtension.SystemSettings;
 using JaldeMex.ProcessExpert.Executable.Transient;
 
 namespace JaldeMex.ProcessExpert.Executable.Commands

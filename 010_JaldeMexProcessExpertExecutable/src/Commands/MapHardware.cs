@@ -3,14 +3,12 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.Core.Extensibility.Instrumentation;
 using JaldeMex.ProcessExpert.Core.Helper;
 using JaldeMex.ProcessExpert.Executable.Commands.Arguments;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.StandardExtension;
 
 namespace JaldeMex.ProcessExpert.Executable.Commands
 {

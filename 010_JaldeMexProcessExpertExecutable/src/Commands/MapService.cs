@@ -2,14 +2,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.Core.Extensibility.Instrumentation;
-using JaldeMex.ProcessExpert.Core.Extensibility.Paths;
 using JaldeMex.ProcessExpert.Core.Helper;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Project;
-using JaldeMex.ProcessExpert.StandardExtension;
 using JaldeMex.ProcessExpert.Topology;
 
 namespace JaldeMex.ProcessExpert.Executable.Commands

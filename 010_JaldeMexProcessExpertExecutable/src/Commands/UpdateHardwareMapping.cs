@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.Core.Extensibility.Instrumentation;
 using JaldeMex.ProcessExpert.Core.Helper;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Executable.Commands.Arguments;
@@ -11,8 +10,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Project;
-using JaldeMex.ProcessExpert.StandardExtension;
-using JaldeMex.ProcessExpert.StandardExtension.SystemSettings;
 
 namespace JaldeMex.ProcessExpert.Executable.Commands
 {

@@ -7,18 +7,14 @@ using System.Text;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.Data.Utility;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.Module;
 using JaldeMex.ProcessExpert.Project;
-using JaldeMex.ProcessExpert.ProjectMigration.Folder;
 using JaldeMex.ProcessExpert.Project.Commands;
 #endregion
 namespace JaldeMex.ProcessExpert.Executable.Transient
 {
     using JaldeMex.ProcessExpert.Project;
-    using JaldeMex.ProcessExpert.Identifiers;
     using JaldeMex.ProcessExpert.Topology.Transient;
 
     /// <summary>

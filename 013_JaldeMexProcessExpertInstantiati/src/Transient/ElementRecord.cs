@@ -11,7 +11,6 @@ namespace JaldeMex.ProcessExpert.Instantiation.Transient
     using JaldeMex.ProcessExpert.Data.Externalization;
     using JaldeMex.ProcessExpert.Solver;
     using JaldeMex.ProcessExpert.Templatization;
-    using JaldeMex.ProcessExpert.Utilities;
 
     /// <summary>
     /// Class that holds the element record 

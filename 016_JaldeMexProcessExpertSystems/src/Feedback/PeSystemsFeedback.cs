@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using FeedBack = JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-using JaldeMex.ProcessExpert.Systems.Logical;
 
 namespace JaldeMex.ProcessExpert.Systems.Feedback
 {

@@ -1,4 +1,3 @@
-using JaldeMex.ProcessExpert.FoundationEssentials.Configuration;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;

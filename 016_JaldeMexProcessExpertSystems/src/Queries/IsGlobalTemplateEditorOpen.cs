@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 
 using JaldeMex.ProcessExpert.FoundationEssentials;
-using JaldeMex.ProcessExpert.FoundationEssentials.ClientProxy;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Runtime.Serialization;
 
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.Core.Locking;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;

@@ -5,7 +5,6 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.FoundationEssentials.Versioning;
 
 namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 {

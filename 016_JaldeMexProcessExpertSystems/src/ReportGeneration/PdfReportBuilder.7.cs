@@ -5,7 +5,6 @@ using System.Linq;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.FoundationEssentials.Printing;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;

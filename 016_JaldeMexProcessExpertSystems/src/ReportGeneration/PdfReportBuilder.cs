@@ -5,7 +5,6 @@ using System.IO.Compression;
 using System.IO;
 using System.Linq;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.FoundationEssentials.CommonDataModel;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
 using JaldeMex.ProcessExpert.FoundationServices;

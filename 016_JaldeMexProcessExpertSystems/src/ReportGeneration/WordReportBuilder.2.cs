@@ -8,13 +8,8 @@ using Microsoft.Office.Interop.Word;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials;
-using JaldeMex.ProcessExpert.FoundationEssentials.Configuration;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.FoundationEssentials.AX;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
-using JaldeMex.ProcessExpert.FoundationEssentials.FileIO;
-using JaldeMex.ProcessExpert.FoundationEssentials.Graphics.ReportSheetMetrics;
-using JaldeMex.ProcessExpert.FoundationEssentials.License;
 using JaldeMex.ProcessExpert.FoundationServices.Environment;
 using JaldeMex.ProcessExpert.FoundationServices.License;
 

@@ -1,13 +1,7 @@
 using Microsoft.Office.Interop.Word;
 using JaldeMex.ProcessExpert.Branding;
-using JaldeMex.ProcessExpert.FoundationEssentials.Caches;
-using JaldeMex.ProcessExpert.FoundationEssentials.Common;
-using JaldeMex.ProcessExpert.FoundationEssentials.Configurations;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.FoundationEssentials.Logging;
-using JaldeMex.ProcessExpert.FoundationEssentials.Managers;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
-using JaldeMex.ProcessExpert.LanguageResource;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,11 +1,7 @@
 using Microsoft.Office.Interop.Word;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.Foundation.Utilities;
-using JaldeMex.ProcessExpert.FoundationEssentials.ContainerObjects;
-using JaldeMex.ProcessExpert.FoundationEssentials.Enums;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
-using JaldeMex.ProcessExpert.FoundationEssentials.Utilities;
 using JaldeMex.ProcessExpert.FoundationServices;
 using System;
 using System.Collections.Generic;

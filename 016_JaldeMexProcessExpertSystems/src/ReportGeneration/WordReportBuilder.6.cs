@@ -8,21 +8,10 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
 using JaldeMex.ProcessExpert.FoundationEssentials;
-using JaldeMex.ProcessExpert.FoundationEssentials.ASN;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.FoundationEssentials.Model;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
-using JaldeMex.ProcessExpert.FoundationEssentials.WorkspaceManagement;
 using JaldeMex.ProcessExpert.FoundationServices.Server;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.FoundationUtils.Logging;
-using JaldeMex.ProcessExpert.Systems.ComponentHandler;
-using JaldeMex.ProcessExpert.Systems.ControllerManagement;
-using JaldeMex.ProcessExpert.Systems.DeviceIntegrationManager;
-using JaldeMex.ProcessExpert.Systems.DeviceIntegrationManager.SDM;
-using JaldeMex.ProcessExpert.Systems.ETBManagement;
-using JaldeMex.ProcessExpert.Systems.Reporting;
-using JaldeMex.ProcessExpert.Systems.TemplateEngineInterface;
 using Branding.Resources;
 
 namespace JaldeMex.ProcessExpert.Systems.ReportGeneration

@@ -6,11 +6,8 @@ using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Word;
 using NLog;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.CustomComponents;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.FoundationEssentials.Common;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.FoundationEssentials.Logger;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
 
 namespace JaldeMex.ProcessExpert.Systems.ReportGeneration

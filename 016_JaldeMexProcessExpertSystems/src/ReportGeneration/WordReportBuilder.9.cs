@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.Word;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
-using JaldeMex.ProcessExpert.Systems.Logical;
 using System;
 using System.Collections.Generic;
 using System.IO;

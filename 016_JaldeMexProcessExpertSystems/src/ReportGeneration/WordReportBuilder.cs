@@ -12,13 +12,8 @@ using System.Threading.Tasks;
 using Task = System.Threading.Tasks.Task;
 
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.FoundationUtils.XML;
 
 using JaldeMex.ProcessExpert.FoundationEssentials;
-using JaldeMex.ProcessExpert.FoundationEssentials.Catalog;
-using JaldeMex.ProcessExpert.Epo.Common;
-using JaldeMex.ProcessExpert.FoundationEssentials.Enumerations;
-using JaldeMex.ProcessExpert.FoundationEssentials.Transactions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
@@ -27,8 +22,6 @@ using JaldeMex.ProcessExpert.FoundationServices.Authorization;
 using NLog;
 
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Data.EnvironmentDataLayer;
-using JaldeMex.ProcessExpert.Data.SystemDataLayer;
 using JaldeMex.ProcessExpert.Core;
 
 using JaldeMex.ProcessExpert.Systems;

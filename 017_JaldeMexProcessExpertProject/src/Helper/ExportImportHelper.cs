@@ -13,32 +13,21 @@ using System.Xml.XPath;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.Core.Feedbacks;
 using JaldeMex.ProcessExpert.Core.Helper;
-using JaldeMex.ProcessExpert.Core.Models;
-using JaldeMex.ProcessExpert.Discover;
-using JaldeMex.ProcessExpert.Discover.Helper;
-using JaldeMex.ProcessExpert.Discover.Source.Constants;
-using JaldeMex.ProcessExpert.Discover.Source.Data;
-using JaldeMex.ProcessExpert.Discover.Source.Helper;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
 using JaldeMex.ProcessExpert.Project.Commands;
 using JaldeMex.ProcessExpert.Project.Commands.Feedbacks;
 using JaldeMex.ProcessExpert.Project.Feedback;
-using JaldeMex.ProcessExpert.Project.Source.Data;
 using JaldeMex.ProcessExpert.Project.Source.Feedback;
 using JaldeMex.ProcessExpert.Project.Source.Helper;
-using JaldeMex.ProcessExpert.Project.Source.Models;
-using JaldeMex.ProcessExpert.Project.Source.Resources;
 using JaldeMex.ProcessExpert.Project.Source.Transient;
-using JaldeMex.ProcessExpert.Project.Support;
-using JaldeMex.ProcessExpert.Project.Supervision;
-using JaldeMex.ProcessExpert.Project.Supervision.Source.Data;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.Data.Externalization;
+using Formatter = JaldeMex.ProcessExpert.Data.Externalization.Formatter;
 
 namespace JaldeMex.ProcessExpert.Project.Helper
 {

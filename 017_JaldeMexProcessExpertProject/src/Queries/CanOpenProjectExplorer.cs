@@ -5,7 +5,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Licensing;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationEssentials.Utilities.ErrorReporting;
 using JaldeMex.ProcessExpert.FoundationServices;
 
 

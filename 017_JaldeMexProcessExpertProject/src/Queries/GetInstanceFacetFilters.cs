@@ -11,6 +11,7 @@ namespace JaldeMex.ProcessExpert.Project.Queries
     using JaldeMex.ProcessExpert.Data.Sql;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+    using Result = JaldeMex.ProcessExpert.FoundationEssentials.DataContracts.Result;
 
     /// <summary>
     ///     Retrieves the instance facet filter values.

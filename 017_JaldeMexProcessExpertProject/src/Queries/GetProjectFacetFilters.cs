@@ -4,15 +4,12 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
-using JaldeMex.ProcessExpert.Core.Application;
 using JaldeMex.ProcessExpert.Data.Sql;
 using JaldeMex.ProcessExpert.Core.Queries;
-using JaldeMex.ProcessExpert.Core.Services;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationEssentials.Utilities.ErrorReporting.ExceptionManagement;
 
 namespace JaldeMex.ProcessExpert.Project.Queries
 {

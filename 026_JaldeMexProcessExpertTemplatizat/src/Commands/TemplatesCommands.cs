@@ -5,7 +5,6 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
     using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.Data.Locking;
     using JaldeMex.ProcessExpert.FoundationEssentials;
-    using JaldeMex.ProcessExpert.FoundationEssentials.AuditContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;

@@ -7,7 +7,6 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Templatization.Transient;
-using JaldeMex.ProcessExpert.Templatization.Utilities;
 
 namespace JaldeMex.ProcessExpert.Templatization.Commands
 {

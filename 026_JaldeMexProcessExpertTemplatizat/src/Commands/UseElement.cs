@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 
 using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Templatization.Typing;
 
 namespace JaldeMex.ProcessExpert.Templatization.Commands
 {

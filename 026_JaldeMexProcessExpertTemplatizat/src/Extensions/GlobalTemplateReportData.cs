@@ -1,6 +1,5 @@
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Core.Security.Authorization;
 using JaldeMex.ProcessExpert.Systems.ReportGeneration;
 
 using System.Xml.Linq;

@@ -9,8 +9,6 @@ namespace JaldeMex.ProcessExpert.Templatization.Wizard
     using FoundationEssentials.Services;
     using JaldeMex.ProcessExpert.Core.Enums;
     using JaldeMex.ProcessExpert.Data;
-    using JaldeMex.ProcessExpert.Foundation.MessageBuses.Messages;
-    using JaldeMex.ProcessExpert.Foundation.Providers;
     using Templatization.Composites;
     using Templatization.Events;
     using Templatization.Feedbacks;

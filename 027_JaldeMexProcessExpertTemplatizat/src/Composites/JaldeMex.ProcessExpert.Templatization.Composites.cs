@@ -2,28 +2,16 @@ using System.Diagnostics.Contracts;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
-using JaldeMex.ProcessExpert.CachingBase;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials;
-using JaldeMex.ProcessExpert.FoundationEssentials.Checksums;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
-using JaldeMex.ProcessExpert.FoundationEssentials.Queries.Filters;
-using JaldeMex.ProcessExpert.FoundationEssentials.Utilities;
-using JaldeMex.ProcessExpert.PeSystems;
-using JaldeMex.ProcessExpert.PeSystems.Security;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Repository.Checksums;
 using JaldeMex.ProcessExpert.Repository.Queries;
 using JaldeMex.ProcessExpert.Repository.Utilities;
-using JaldeMex.ProcessExpert.Technology.Facets;
-using JaldeMex.ProcessExpert.Technology.Facets.Constraints;
-using JaldeMex.ProcessExpert.Technology.Facets.Modifications;
-using JaldeMex.ProcessExpert.Technology.Utilities;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.Technology.Facets.Throttle;
-using JaldeMex.ProcessExpert.FoundationEssentials.Queries.Projections;
 
 namespace JaldeMex.ProcessExpert.Templatization.Composites
 {

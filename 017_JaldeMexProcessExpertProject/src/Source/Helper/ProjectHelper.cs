@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Globalization;
-using JaldeMex.ProcessExpert.Project.TemplateForm.DataObjects;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Application;
 using JaldeMex.ProcessExpert.Project;
@@ -21,7 +20,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.Project.Interfaces;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Core.Source.Helper;
-using JaldeMex.ProcessExpert.Project.Source.Common;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 
 #endregion Using Directives

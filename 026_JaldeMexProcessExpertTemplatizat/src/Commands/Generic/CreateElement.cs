@@ -1,6 +1,5 @@
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Data.Rule;
 using JaldeMex.ProcessExpert.Templatization;
 using System;
 using System.Runtime.Serialization;

@@ -1,8 +1,6 @@
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Core.Helper;
-using JaldeMex.ProcessExpert.Core.ProjectDataSearch;
-using JaldeMex.ProcessExpert.Core.Security.Authorization;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Templatization.Commands.Generic;

@@ -1,6 +1,5 @@
 using JaldeMex.ProcessExpert.Core.Helper;
 using JaldeMex.ProcessExpert.Templatization.ViewModels;
-using JaldeMex.ProcessExpert.Templatization.Properties;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

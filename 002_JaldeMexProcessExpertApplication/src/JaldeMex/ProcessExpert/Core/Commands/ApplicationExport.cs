@@ -11,7 +11,6 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Application.Commands.Feedbacks;
 using JaldeMex.ProcessExpert.Application.Transient;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
-using JaldeMex.ProcessExpert.Core.Services;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;

@@ -3,11 +3,7 @@ using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
-using JaldeMex.ProcessExpert.Core.ServiceContracts;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Core.Logging;
-using JaldeMex.ProcessExpert.Core.Validation;
-using JaldeMex.ProcessExpert.Core.Security;
 using JaldeMex.ProcessExpert.Core.Enums;
 
 using JaldeMex.ProcessExpert.Instantiation.Transient;
