@@ -12,7 +12,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Project;
-using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Topology.Events;
 using Topology = JaldeMex.ProcessExpert.Topology;
 

@@ -1,7 +1,6 @@
 namespace JaldeMex.ProcessExpert.Instantiation
 {
     using FoundationEssentials.ClientNotification;
-    using FoundationEssentials.Diagnostics;
     using FoundationEssentials.Exceptions;
     using FoundationEssentials.Services;
     using FoundationUtils;
@@ -20,7 +19,6 @@ namespace JaldeMex.ProcessExpert.Instantiation
     using ProcessExpert.Core.ObjectContracts;
     using ProcessExpert.Data;
     using ProcessExpert.Data.Attribute;
-    using ProcessExpert.PeSystems.Logging;
     using ProcessExpert.Templatization;
 
     [Persistible]

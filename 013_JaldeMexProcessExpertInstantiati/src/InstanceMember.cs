@@ -4,7 +4,6 @@ namespace JaldeMex.ProcessExpert.Instantiation
 	using JaldeMex.ProcessExpert.Data.Attribute;
 	using JaldeMex.ProcessExpert.Solver;
     using System.Runtime.Serialization;
-    using JaldeMex.ProcessExpert.Repository;
 
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Instantiation")]

@@ -6,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationUtils;
+using ICollectable = JaldeMex.ProcessExpert.Systems.ICollectable;
 
 namespace JaldeMex.ProcessExpert.Templatization
    {

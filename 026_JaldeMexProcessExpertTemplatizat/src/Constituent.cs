@@ -9,7 +9,6 @@ using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.FoundationServices.ServicesExtensions;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

@@ -11,9 +11,8 @@ using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.Repository;
-using Attribute = JaldeMex.ProcessExpert.Data.Attribute.Persistible;
-using Index = JaldeMex.ProcessExpert.Data.Attribute.Persistible;
+using Attribute = JaldeMex.ProcessExpert.Data.Attribute.PersistibleAttribute;
+using Index = JaldeMex.ProcessExpert.Data.Attribute.PersistibleAttribute;
 using NLog;
 
 namespace JaldeMex.ProcessExpert.Templatization

@@ -17,7 +17,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Repository;
-using Index = JaldeMex.ProcessExpert.Data.Attribute.Persistible;
+using Index = JaldeMex.ProcessExpert.Data.Attribute.PersistibleAttribute;
 using NLog;
 
 namespace JaldeMex.ProcessExpert.Templatization

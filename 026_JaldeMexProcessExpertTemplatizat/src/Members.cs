@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using FoundationUtils;
+using JaldeMex.ProcessExpert.FoundationUtils;
 
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Core.Exceptions;
@@ -14,7 +14,6 @@ using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.Data.Sql;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationServices.ServicesExtensions;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

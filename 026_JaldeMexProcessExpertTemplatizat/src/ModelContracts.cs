@@ -21,6 +21,7 @@ namespace JaldeMex.ProcessExpert.Templatization
     public interface IConstituent : IBlock { }
     public interface ILeftRight { }
     public interface ITemplate { }
+    public interface IElement { }
     public interface ISignable { }
     public interface IVersionable { }
     public interface IParsable { }

@@ -15,6 +15,24 @@ namespace JaldeMex.ProcessExpert.Templatization
 	public sealed class Port : Block, IPort
 	{
 		[Persistent]
+		private RuleType always;
+		// The rule IRuleable asks of every ruleable element, kept as BasePort keeps it.
+		[DataMember]
+		[Persistent]
+		public RuleType Always
+		{
+			get { return this.always; }
+			internal set
+			{
+				if (this.always != value)
+				{
+					var before = this.always;
+					this.always = value;
+					this.OnModified("Always", value, before);
+				}
+			}
+		}
+		[Persistent]
 		private Cardinality pi;
 		[Persistent]
 		[DataMember]

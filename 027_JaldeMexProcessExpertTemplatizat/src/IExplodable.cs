@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using ICachable = JaldeMex.ProcessExpert.CachingBase.ICachable;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using JaldeMex.ProcessExpert.Core.Enums;
+using ICachable = JaldeMex.ProcessExpert.CachingBase.ICachable;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

@@ -6,7 +6,6 @@ namespace JaldeMex.ProcessExpert.Topology
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
     using JaldeMex.ProcessExpert.FoundationServices;
-    using JaldeMex.ProcessExpert.FoundationServices.Session;
 
     /// <summary>
     /// Helper class for deployment failure atomic execution.

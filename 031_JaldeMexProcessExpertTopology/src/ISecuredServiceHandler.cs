@@ -3,7 +3,6 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
-using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Topology.Commands;
 using System.Runtime.Serialization;
 using System.Security;

@@ -8,7 +8,6 @@ namespace JaldeMex.ProcessExpert.Application.KernelCommands
     using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
     using JaldeMex.ProcessExpert.FoundationServices;
-    using JaldeMex.ProcessExpert.FoundationServices.Session;
     using JaldeMex.ProcessExpert.Templatization;
 
     /// <summary>

@@ -6,7 +6,6 @@ namespace JaldeMex.ProcessExpert.Application.Transient
     using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.Data.Externalization;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-    using JaldeMex.ProcessExpert.FoundationServices.Data;
     using JaldeMex.ProcessExpert.Instantiation;
     using JaldeMex.ProcessExpert.Instantiation.Transient;
     using System;

@@ -10,7 +10,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Project;
-using JaldeMex.ProcessExpert.Repository.Interfaces;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Executable.Transient;

@@ -1,7 +1,6 @@
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.Repository;
 using System.Runtime.Serialization;
 
 #pragma warning disable SA1642 // Constructor summary documentation should begin with standard text.

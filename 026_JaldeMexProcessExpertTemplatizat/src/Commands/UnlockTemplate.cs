@@ -2,7 +2,6 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.Repository;
 
 #pragma warning disable SA1642 // Constructor summary documentation should begin with standard text.
 namespace JaldeMex.ProcessExpert.Templatization.Commands

@@ -8,7 +8,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices;
-using JaldeMex.ProcessExpert.FoundationServices.Session;
 using JaldeMex.ProcessExpert.FoundationUtils;
 
 namespace JaldeMex.ProcessExpert.Topology.Commands

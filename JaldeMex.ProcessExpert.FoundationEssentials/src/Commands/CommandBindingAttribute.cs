@@ -65,6 +65,16 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     {
         None = 0,
         ContextMenu = 1L << 0,
+        ApplicationCommandMenu = 1L << 1,
+        DragDrop = 1L << 2,
+        FacetDrop = 1L << 3,
+        IsMoveValid = 1L << 4,
+        Menu = 1L << 5,
+        ObjectCreation = 1L << 6,
+        PostDelete = 1L << 7,
+        PostReorder = 1L << 8,
+        PropertyChanged = 1L << 9,
+        RightClick = 1L << 10,
         All = ~0L
     }
 
@@ -74,6 +84,15 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         None = 0,
         Client = 1L << 0,
         Server = 1L << 1,
+        Design = 1L << 2,
+        DesignerCatalog = 1L << 3,
+        Explorer = 1L << 4,
+        NavigationControl = 1L << 5,
+        NavigationPane = 1L << 6,
+        PanelContext = 1L << 7,
+        ResourceFunction = 1L << 8,
+        STUDIO = 1L << 9,
+        WorkspaceControl = 1L << 10,
         All = ~0L
     }
 }
