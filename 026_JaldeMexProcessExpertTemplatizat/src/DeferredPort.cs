@@ -9,12 +9,10 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using NLog;
-using JaldeMex.ProcessExpert.FoundationEssentials.Runtime;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

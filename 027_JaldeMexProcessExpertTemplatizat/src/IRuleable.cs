@@ -1,8 +1,8 @@
 using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.CachingBase;
 using JaldeMex.ProcessExpert.Core.Enums;
+using ICachable = JaldeMex.ProcessExpert.CachingBase.ICachable;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {
