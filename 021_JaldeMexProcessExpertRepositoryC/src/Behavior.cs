@@ -23,6 +23,13 @@ namespace JaldeMex.ProcessExpert.RepositoryCache
         /// <summary>
         /// Save the work change to the remote server.
         /// </summary>
-        SaveAndContinue = 3
+        SaveAndContinue = 3,
+
+        /// <summary>
+        /// Names some commands use: Read keeps the copy without saving, ReadWrite saves it.
+        /// </summary>
+        Read = Continue,
+
+        ReadWrite = SaveAndContinue
     }
 }

@@ -77,7 +77,10 @@ namespace JaldeMex.ProcessExpert.RepositoryCache
         /// <summary>
         /// The file is deleted.
         /// </summary>
-        Deleted = 3
+        Deleted = 3,
+
+        // The name some commands use for Synced.
+        Unchanged = Synced
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
     /// <summary>
     /// The client's link to the server: channels to its services, the session, the notifications.
     /// </summary>
-    public interface ICommunicationService
+    public partial interface ICommunicationService
     {
         CommunicationSession Session { get; }
 
@@ -62,7 +62,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
     /// command service is duplex: its callbacks (notifications, feedback requests) reach
     /// <see cref="NotificationPublisher"/>.
     /// </summary>
-    public class CommunicationServiceObject : ICommunicationService, ICommandServiceCallback
+    public partial class CommunicationServiceObject : ICommunicationService, ICommandServiceCallback
     {
         private static readonly TimeSpan FeedbackTimeout = TimeSpan.FromMinutes(10);
         private readonly IConfiguration configuration;

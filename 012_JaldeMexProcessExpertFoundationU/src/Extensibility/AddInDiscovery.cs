@@ -74,7 +74,10 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Extensibility
         [EnumMember]
         ReadOnly,
         [EnumMember]
-        ReadWrite
+        ReadWrite,
+
+        // The name some contracts use for None.
+        NoDataAccess = None
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Net;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using JaldeMex.ProcessExpert.VmEssentials.Info;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.Repository.Provider;
+using JaldeMex.ProcessExpert.RepositoryCache;
 using JaldeMex.ProcessExpert.ServiceCommunication;
 using System.ServiceModel;
 using JaldeMex.ProcessExpert.Data;
