@@ -7,6 +7,8 @@ namespace JaldeMex.ProcessExpert.Branding
     public enum ProductVariant
     {
         HybridDCS,
-        HybridDCSLite
+        HybridDCSLite,
+        Bas,
+        PcDavCa
     }
 }

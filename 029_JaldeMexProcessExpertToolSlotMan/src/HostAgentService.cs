@@ -224,7 +224,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager {
       // is.
       var dataContextSetup = new InvocationInfo() { InMemoryLongEditionId = Guid.Empty, Database = "Global" };
       var contextInfo = new ContextInfo(
-        PlatformServiceHub.Instance.SessionManager.ActiveSessions.FirstOrDefault(x => x.ClientHostName == machineName && x.ClientType != FoundationEssentials.ClientType.ToolSlotManager && x.IsClientConnected)
+        PlatformServiceHub.Instance.SessionManager.ActiveSessions.FirstOrDefault(x => x.ClientHostName == machineName && x.ClientType != ClientType.ToolSlotManager && x.IsClientConnected)
         ?? PlatformServiceHub.Instance.SystemSession, "Global", "Global", dataContextSetup, Guid.Empty, Guid.Empty, machineName);
 
       return PlatformServiceHub.Instance.CreateNewExecutionContextScope("Global", contextInfo);

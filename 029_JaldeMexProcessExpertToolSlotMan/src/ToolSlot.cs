@@ -16,7 +16,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
     using FoundationEssentials.Resources;
     using FoundationEssentials.Services;
     using FoundationServices;
-    using Source.FoundationEssentials.DataContracts;
+    using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using VmEssentials;
     using VmEssentials.Commands;
     using VmEssentials.Exceptions;

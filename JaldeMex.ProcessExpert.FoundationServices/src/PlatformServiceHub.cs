@@ -8,7 +8,7 @@ namespace JaldeMex.ProcessExpert.FoundationServices
     /// The services of the system server that runs in this process: the one
     /// <see cref="ServiceHub.Instance"/> of the server, with what the server start fills in.
     /// </summary>
-    public class PlatformServiceHub : ServiceHub
+    public partial class PlatformServiceHub : ServiceHub
     {
         private IConfiguration configuration;
 

@@ -7,8 +7,6 @@ using System.Xml;
 using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationUtils.Installation;
-using JaldeMex.ProcessExpert.FoundationEssentials.Registry;
 
 namespace JaldeMex.ProcessExpert.ToolSlotManager.Config
 {

@@ -6,7 +6,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 {
 	using FoundationServices;
 	using FoundationEssentials.KernelCommands;
-	using Source.FoundationEssentials.DataContracts;
+	using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
     /// <summary>
     /// The list idle slots and their data

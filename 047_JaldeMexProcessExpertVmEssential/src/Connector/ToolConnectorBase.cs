@@ -14,7 +14,6 @@ using JaldeMex.ProcessExpert.ServiceCommunication;
 using JaldeMex.ProcessExpert.VmEssentials.Commands;
 using JaldeMex.ProcessExpert.VmEssentials.Info;
 using JaldeMex.ProcessExpert.VmEssentials.Services;
-using JaldeMex.ProcessExpert.VmEssentials.Utilities;
 using JaldeMex.ProcessExpert.VmEssentials.Vm;
 using JaldeMex.ProcessExpert.RepositoryCache;
 #endregion

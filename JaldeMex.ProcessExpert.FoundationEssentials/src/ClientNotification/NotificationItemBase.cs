@@ -21,6 +21,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification
 
         [DataMember]
         public int ClientSessionID { get; set; }
+
+        /// <summary>The job the notification comes from (server side only).</summary>
+        [IgnoreDataMember]
+        public Services.ContextInfo ContextInfo { get; set; }
     }
 
     /// <summary>A user's dashboards are to lock (or unlock).</summary>

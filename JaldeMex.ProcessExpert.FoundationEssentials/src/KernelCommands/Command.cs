@@ -10,14 +10,17 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     public enum Prerequisite
     {
         None,
-        NoPrerequisite
+        NoPrerequisite,
+        OnlyServiceHost,
+        Logged,
+        ServiceRunning
     }
 
     /// <summary>
     /// A command of the server console (exported through MEF as Command): it names its group,
     /// explains itself, proposes completions for its arguments and runs with them.
     /// </summary>
-    public abstract class Command
+    public abstract partial class Command
     {
         protected Command()
         {
@@ -51,7 +54,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     }
 
     /// <summary>Writes the console's output; a colour is a name or #rrggbb, kept for the display.</summary>
-    public class ConsoleWriter
+    public partial class ConsoleWriter
     {
         private readonly TextWriter output;
 
@@ -71,7 +74,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
         }
     }
 
-    public class HelpInfo
+    public partial class HelpInfo
     {
         public HelpInfo(string description, IList<string> arguments)
         {

@@ -1,8 +1,8 @@
-// Raised in mockup mode when a call into a tool's COM interface failed.
+// A call into a tool's COM interface failed.
 using System;
 using System.Runtime.Serialization;
 
-namespace JaldeMex.ProcessExpert.VmEssentials.Utilities
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Exceptions
 {
     [Serializable]
     public class COMInteropException : Exception
