@@ -7,6 +7,7 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationUtils;
+using ICollectable = JaldeMex.ProcessExpert.Systems.ICollectable;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.Data.Attribute;
+using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data.Externalization;

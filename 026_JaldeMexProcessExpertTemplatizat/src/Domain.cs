@@ -28,7 +28,6 @@ namespace JaldeMex.ProcessExpert.Templatization
     using FoundationUtils;
     using FoundationUtils.Configuration;
     using Repository;
-    using ServiceAgent;
     using Systems;
     using Transient;
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
 

@@ -11,6 +11,7 @@ using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Templatization.Commands;
 using JaldeMex.ProcessExpert.Templatization.Commands.Generic;
 using Context = JaldeMex.ProcessExpert.Data.Context;
+using ICollectable = JaldeMex.ProcessExpert.Systems.ICollectable;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using NLog;
 using JaldeMex.ProcessExpert.Data.Externalization;

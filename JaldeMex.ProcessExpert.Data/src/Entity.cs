@@ -197,9 +197,11 @@ namespace JaldeMex.ProcessExpert.Data
 
         /// <summary>
         /// Records a change of a persistent member: the entity is written at the next flush and
-        /// the change is reported to the context's listeners.
+        /// the change is reported to the context's listeners. keepDependents and
+        /// updatingDerivedProperty mark a change the member's own logic already carried to the
+        /// values that depend on it: it is recorded and reported the same way.
         /// </summary>
-        protected void OnModified(string name, object newValue, object oldValue, bool notify = true)
+        protected void OnModified(string name, object newValue, object oldValue, bool notify = true, bool keepDependents = false, bool updatingDerivedProperty = false)
         {
             if (this.context != null)
             {

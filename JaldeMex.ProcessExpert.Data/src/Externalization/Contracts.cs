@@ -132,6 +132,9 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         /// <summary>The entity matching the condition, else the one the fragment holds.</summary>
         T Open(string condition, params object[] args);
+
+        /// <summary>The entity whose Signature is the given one, else the one the fragment holds.</summary>
+        T OpenStream(string signature);
     }
 
     public interface IWriter : ISetting

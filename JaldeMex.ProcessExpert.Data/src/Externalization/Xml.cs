@@ -855,5 +855,11 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
             return this.Data;
         }
+
+        public T OpenStream(string signature)
+        {
+            Guid guid;
+            return Guid.TryParse(signature, out guid) ? this.Open("Signature = ?", guid) : this.Open("Signature = ?", signature);
+        }
     }
 }

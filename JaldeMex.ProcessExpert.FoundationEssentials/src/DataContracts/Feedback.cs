@@ -12,6 +12,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
     public class FeedbackRequest : NotificationItemBase
     {
+        /// <summary>A request whose source is not kept.</summary>
+        public FeedbackRequest()
+            : this(null)
+        {
+        }
+
         public FeedbackRequest(object source)
         {
             this.Source = source;

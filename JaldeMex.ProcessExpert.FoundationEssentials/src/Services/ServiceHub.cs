@@ -37,6 +37,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         Func<string, string> SystemNameResolver { get; }
 
+        ProcessSynchronizer ProcessSynchronizer { get; }
+
         ISvcExecutionContextScope CreateNewExecutionContextScope(string system, ContextInfo info = null);
 
         IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ContextInfo info);
@@ -105,6 +107,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public object AuthenticationService { get; set; }
 
         public Func<string, string> SystemNameResolver { get; set; }
+
+        public ProcessSynchronizer ProcessSynchronizer { get; } = new ProcessSynchronizer();
 
         public ISvcExecutionContextScope CreateNewExecutionContextScope(string system, ContextInfo info = null)
         {

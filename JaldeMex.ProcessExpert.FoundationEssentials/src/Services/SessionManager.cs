@@ -49,6 +49,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         object ReadData(string key);
 
         void WriteData(string key, object value);
+
+        void RemoveData(string key);
     }
 
     /// <summary>
@@ -92,6 +94,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public void WriteData(string key, object value)
         {
             this.data[key] = value;
+        }
+
+        public void RemoveData(string key)
+        {
+            object value;
+            this.data.TryRemove(key, out value);
         }
     }
 

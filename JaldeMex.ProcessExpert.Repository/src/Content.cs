@@ -1,0 +1,376 @@
+// The content repository: named, versioned sets of files (templates' private and shared content,
+// instances' data, deployed executables) kept as entities in folders; each content's files lie in
+// the data directory of its database under Repository/<content key>.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Attribute;
+
+namespace JaldeMex.ProcessExpert.Repository
+{
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public class Folder : Entity
+    {
+        [Persistent]
+        private string identifier;
+
+        [Persistent]
+        private Reference<Folder> parent;
+
+        public string Identifier
+        {
+            get { return this.identifier; }
+            set { var old = this.identifier; this.identifier = value; this.OnModified("Identifier", value, old); }
+        }
+
+        public Folder Parent
+        {
+            get { return this.parent; }
+            set { Folder old = this.parent; this.parent = value; this.OnModified("Parent", value, old); }
+        }
+
+        public IList<Content> Contents
+        {
+            get { return Context.Current.Where<Content>("Parent = ?", this.Key); }
+        }
+
+        public void RemoveContent(Content content)
+        {
+            if (content.Parent == this)
+            {
+                content.Parent = null;
+            }
+        }
+    }
+
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public abstract class Content : Entity, ICloneable
+    {
+        [Persistent]
+        private string identifier;
+
+        [Persistent]
+        private string version;
+
+        [Persistent]
+        private Guid signature = Guid.NewGuid();
+
+        [Persistent]
+        private Reference<Folder> parent;
+
+        [Persistent]
+        private List<string> files = new List<string>();
+
+        public string Identifier
+        {
+            get { return this.identifier; }
+            set { var old = this.identifier; this.identifier = value; this.OnModified("Identifier", value, old); }
+        }
+
+        public string Version
+        {
+            get { return this.version; }
+            set { var old = this.version; this.version = value; this.OnModified("Version", value, old); }
+        }
+
+        /// <summary>Changes whenever a file of the content changes.</summary>
+        public Guid Signature
+        {
+            get { return this.signature; }
+            set { var old = this.signature; this.signature = value; this.OnModified("Signature", value, old); }
+        }
+
+        public Folder Parent
+        {
+            get { return this.parent; }
+            set { Folder old = this.parent; this.parent = value; this.OnModified("Parent", value, old); }
+        }
+
+        public IList<string> Files
+        {
+            get { return this.files.AsReadOnly(); }
+        }
+
+        private string Location
+        {
+            get
+            {
+                var context = Context.Current;
+                var root = context == null ? Path.GetTempPath() : context.Directory(this.Database ?? context.Database);
+                var path = Path.Combine(root, "Repository", this.Key.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        private string PathOf(string file)
+        {
+            var name = Path.GetFileName(file);
+            if (string.IsNullOrEmpty(name) || name != file)
+            {
+                throw new ArgumentException("Invalid content file name: " + file);
+            }
+
+            return Path.Combine(this.Location, name);
+        }
+
+        public bool ContainFile(string file)
+        {
+            return this.files.Contains(file, StringComparer.OrdinalIgnoreCase);
+        }
+
+        public void AddFile(string file, Stream data)
+        {
+            using (var target = File.Create(this.PathOf(file)))
+            {
+                data.CopyTo(target);
+            }
+
+            this.Touch(file);
+        }
+
+        /// <summary>Copies the file at sourcePath into the content under the given name.</summary>
+        public void AddFile(string file, string sourcePath)
+        {
+            var target = this.PathOf(file);
+            if (!string.Equals(Path.GetFullPath(sourcePath), Path.GetFullPath(target), StringComparison.OrdinalIgnoreCase))
+            {
+                File.Copy(sourcePath, target, true);
+            }
+
+            this.Touch(file);
+        }
+
+        public void RemoveFile(string file)
+        {
+            File.Delete(this.PathOf(file));
+            var old = this.files.ToList();
+            this.files.RemoveAll(f => string.Equals(f, file, StringComparison.OrdinalIgnoreCase));
+            this.OnModified("Files", this.files, old);
+            this.Signature = Guid.NewGuid();
+        }
+
+        public FileInfo GetFile(string file)
+        {
+            if (!this.ContainFile(file))
+            {
+                throw new FileNotFoundException("The content " + this.identifier + " holds no file " + file, file);
+            }
+
+            return new FileInfo(this.PathOf(file));
+        }
+
+        public Stream GetStream(string file)
+        {
+            return this.GetFile(file).OpenRead();
+        }
+
+        /// <summary>Copies a file of the content into a stream without taking a lock on the content.</summary>
+        public void UnsafeCopyStream(string file, Stream target)
+        {
+            using (var source = this.GetStream(file))
+            {
+                source.CopyTo(target);
+            }
+        }
+
+        public void Clear()
+        {
+            foreach (var file in this.files.ToList())
+            {
+                this.RemoveFile(file);
+            }
+        }
+
+        /// <summary>A new content of the same class holding copies of the files.</summary>
+        public object Clone()
+        {
+            var copy = (Content)Activator.CreateInstance(this.GetType(), true);
+            copy.identifier = this.identifier;
+            copy.version = this.version;
+            copy.parent = this.parent;
+            foreach (var file in this.files)
+            {
+                copy.AddFile(file, this.PathOf(file));
+            }
+
+            return copy;
+        }
+
+        public override void Evict()
+        {
+            var location = this.Location;
+            base.Evict();
+            if (Directory.Exists(location))
+            {
+                Directory.Delete(location, true);
+            }
+        }
+
+        private void Touch(string file)
+        {
+            if (!this.ContainFile(file))
+            {
+                var old = this.files.ToList();
+                this.files.Add(file);
+                this.OnModified("Files", this.files, old);
+            }
+
+            this.Signature = Guid.NewGuid();
+        }
+    }
+
+    /// <summary>Content owned by one entity of a system.</summary>
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public class LocalContent : Content
+    {
+    }
+
+    /// <summary>Content shared through references (templates' contents).</summary>
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public class GlobalContent : Content
+    {
+    }
+
+    /// <summary>Content of a template being saved, kept until the save completes or is cancelled.</summary>
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public class GlobalSaveContent : GlobalContent
+    {
+    }
+
+    /// <summary>A use of a content by an entity (its User).</summary>
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public abstract class ContentReference : Entity
+    {
+        [Persistent]
+        private Reference<Content> content;
+
+        [Persistent]
+        private long user;
+
+        [Persistent]
+        private string userClass;
+
+        protected ContentReference()
+        {
+        }
+
+        protected ContentReference(Entity user, Content content)
+        {
+            this.content = content;
+            this.user = user.Key;
+            this.userClass = user.GetType().AssemblyQualifiedName;
+        }
+
+        protected Content Target
+        {
+            get { return this.content; }
+            set { Content old = this.content; this.content = value; this.OnModified("Content", value, old); }
+        }
+
+        /// <summary>The entity using the content; throws when it no longer exists.</summary>
+        public Entity User
+        {
+            get { return (Entity)Context.Current.Open(Type.GetType(this.userClass, true), this.user); }
+        }
+    }
+
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public class GlobalContentReference : ContentReference
+    {
+        public GlobalContentReference()
+        {
+        }
+
+        public GlobalContentReference(Entity user, GlobalContent content)
+            : base(user, content)
+        {
+        }
+
+        public GlobalContent Content
+        {
+            get { return (GlobalContent)this.Target; }
+            set { this.Target = value; }
+        }
+    }
+
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public class LocalContentReference : ContentReference
+    {
+        public LocalContentReference()
+        {
+        }
+
+        public LocalContentReference(Entity user, LocalContent content)
+            : base(user, content)
+        {
+        }
+
+        public LocalContent Content
+        {
+            get { return (LocalContent)this.Target; }
+            set { this.Target = value; }
+        }
+    }
+
+    /// <summary>Creates, finds and deletes contents in the current system's repository.</summary>
+    public static class DomainRoot
+    {
+        /// <summary>A content in no folder.</summary>
+        public static T CreateFloatingLocalContent<T>() where T : LocalContent, new()
+        {
+            return new T { Identifier = Guid.NewGuid().ToString(), Version = "0.0.0" };
+        }
+
+        /// <summary>A content in the folder the path names, its folders created as needed.</summary>
+        public static T CreateLocalContent<T>(string identifier, string version, IEnumerable<string> path) where T : LocalContent, new()
+        {
+            return new T { Identifier = identifier, Version = version, Parent = GetFolder(path) };
+        }
+
+        public static void DeleteLocalContent(LocalContent content)
+        {
+            if (content == null)
+            {
+                return;
+            }
+
+            foreach (var reference in Context.Current.Where<LocalContentReference>("Content = ?", content.Key))
+            {
+                reference.Evict();
+            }
+
+            content.Evict();
+        }
+
+        public static IEnumerable<T> Search<T>(string identifier, string version) where T : Content
+        {
+            return Context.Current.Where<T>("Identifier = ? AND Version = ?", identifier, version);
+        }
+
+        public static Folder GetFolder(IEnumerable<string> path)
+        {
+            Folder folder = null;
+            foreach (var name in path ?? Enumerable.Empty<string>())
+            {
+                var found = folder == null
+                    ? Context.Current.Where<Folder>("Identifier = ? AND Parent IS NULL", name).FirstOrDefault()
+                    : Context.Current.First<Folder>("Identifier = ? AND Parent = ?", name, folder.Key);
+                folder = found ?? new Folder { Identifier = name, Parent = folder };
+            }
+
+            return folder;
+        }
+    }
+}
