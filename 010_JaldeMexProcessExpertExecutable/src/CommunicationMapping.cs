@@ -4,6 +4,7 @@ namespace JaldeMex.ProcessExpert.Executable
 
    using System.Diagnostics.CodeAnalysis;
    using System.Runtime.Serialization;
+   using JaldeMex.ProcessExpert.Data;
    using JaldeMex.ProcessExpert.Data.Attribute;
    using JaldeMex.ProcessExpert.ExecutableBaseContract;
    using JaldeMex.ProcessExpert.Topology;

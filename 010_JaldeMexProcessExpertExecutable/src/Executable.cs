@@ -2917,6 +2917,11 @@ namespace JaldeMex.ProcessExpert.Executable
         /// </summary>
         string IDeployable.Identifier
         {
+            get
+            {
+                return this.Identifier;
+            }
+
             set
             {
                 this.Identifier = value;
@@ -2928,6 +2933,11 @@ namespace JaldeMex.ProcessExpert.Executable
         /// </summary>
         string IDeployable.Description
         {
+            get
+            {
+                return this.Description;
+            }
+
             set
             {
                 this.Description = value;

@@ -261,15 +261,15 @@ namespace JaldeMex.ProcessExpert.Executable
         /// variable, service and hardware mappings. Returns an empty list when the project has no
         /// group or the group has no executables.
         /// </summary>
-        public IList<ControlExecutable> GetControlExecutables(Project.Project project)
+        public IList<FoundationEssentials.Reporting.ControlExecutable> GetControlExecutables(Project.Project project)
         {
-            IList<ControlExecutable> listOfControlExecutables = new List<ControlExecutable>();
+            IList<FoundationEssentials.Reporting.ControlExecutable> listOfControlExecutables = new List<FoundationEssentials.Reporting.ControlExecutable>();
             var executable = SvcExecutionContext.Current.DataProvider.All<ExecutableGroup>().Where(x => x.TargetProject == project).FirstOrDefault();
             if (executable != null && executable.Executables != null && executable.Executables.Any())
             {
                 foreach (var topExecutable in executable.Executables)
                 {
-                    ControlExecutable controlExecutable = new ControlExecutable();
+                    FoundationEssentials.Reporting.ControlExecutable controlExecutable = new FoundationEssentials.Reporting.ControlExecutable();
                     controlExecutable.Identifier = topExecutable.Identifier;
                     if (topExecutable.CommunicationMappings != null && topExecutable.CommunicationMappings.Any())
                     {
@@ -477,15 +477,15 @@ namespace JaldeMex.ProcessExpert.Executable
         /// Builds the supervision summaries. Only IoDeviceCommunicationMapping entries are
         /// reported, and service engines are never tagged with a handler.
         /// </summary>
-        public IList<SupervisionExecutable> GetSupervisionExecutables(Project.Project project)
+        public IList<FoundationEssentials.Reporting.SupervisionExecutable> GetSupervisionExecutables(Project.Project project)
         {
-            IList<SupervisionExecutable> listOfSupervisionExecutables = new List<SupervisionExecutable>();
+            IList<FoundationEssentials.Reporting.SupervisionExecutable> listOfSupervisionExecutables = new List<FoundationEssentials.Reporting.SupervisionExecutable>();
             var executable = SvcExecutionContext.Current.DataProvider.All<ExecutableGroup>().Where(x => x.TargetProject == project).FirstOrDefault();
             if (executable != null && executable.Executables != null && executable.Executables.Any())
             {
                 foreach (var topExecutable in executable.Executables)
                 {
-                    SupervisionExecutable supervisionExecutable = new SupervisionExecutable();
+                    FoundationEssentials.Reporting.SupervisionExecutable supervisionExecutable = new FoundationEssentials.Reporting.SupervisionExecutable();
                     supervisionExecutable.Identifier = topExecutable.Identifier;
                     if (topExecutable.CommunicationMappings != null && topExecutable.CommunicationMappings.Any())
                     {

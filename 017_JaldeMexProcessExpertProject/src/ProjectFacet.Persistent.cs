@@ -31,6 +31,8 @@ using JaldeMex.ProcessExpert.Project.Notifications;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
+using Facet = JaldeMex.ProcessExpert.Solver.Facet;
+using Parameter = JaldeMex.ProcessExpert.Solver.Parameter;
     /// <summary>Persistent type ProjectFacet</summary>
 #line 24 "ProjectFacet.cs"
     

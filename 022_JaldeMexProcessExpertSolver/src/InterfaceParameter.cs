@@ -7,7 +7,6 @@ namespace JaldeMex.ProcessExpert.Solver
   using Core;
   using Core.Enums;
   using DataTypeUtils;
-  using Templatize;
 
   /// <summary>
   /// A directional parameter that can combine the values of its internal and external dependencies.

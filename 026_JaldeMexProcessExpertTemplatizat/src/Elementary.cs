@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Templatization
   /// </summary>
   [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
   [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
-  public sealed class Elementary : Pin, IElementary, IRuleable
+  public sealed class Elementary : Pin, IElementary, IRuleable, IBindable
   {
     [Persistent]
     private RuleType always;

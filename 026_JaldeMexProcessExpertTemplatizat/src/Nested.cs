@@ -8,7 +8,7 @@ using JaldeMex.ProcessExpert.Data.Externalization;
 namespace JaldeMex.ProcessExpert.Templatization
 {
     [Persistible(Global = true), DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
-    public sealed class Nested : Pin, INested, IExposed<Port>
+    public sealed class Nested : Pin, INested, IExposed<Port>, IRuleable, IBindable
     {
         [Persistent]
         RuleType always;

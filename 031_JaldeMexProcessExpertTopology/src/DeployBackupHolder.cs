@@ -105,7 +105,7 @@ namespace JaldeMex.ProcessExpert.Topology
             if (DeployTemporaryContent != null)
             {
                 // For Backup contents which will be available in DomainRoot.Temp
-                DomainRoot.DeleteLocalContent(DeployTemporaryContent);
+                Repository.DomainRoot.DeleteLocalContent(DeployTemporaryContent);
             }
 
             base.Evict();

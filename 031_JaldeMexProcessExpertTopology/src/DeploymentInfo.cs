@@ -422,7 +422,7 @@ namespace JaldeMex.ProcessExpert.Topology
             // Dependents are released first: the last executable, the deployed content, then the
             // metadata. Base eviction runs last.
             this.LastDeployed = null;
-            DomainRoot.DeleteLocalContent(this.DeployedContent);
+            Repository.DomainRoot.DeleteLocalContent(this.DeployedContent);
             this.Metadata.Evict();
             base.Evict();
         }

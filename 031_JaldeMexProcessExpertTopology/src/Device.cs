@@ -13,7 +13,6 @@ namespace JaldeMex.ProcessExpert.Topology
     using Data;
     using Data.Attribute;
     using Data.Externalization;
-    using ErrorManagement.ErrorTree;
     using FoundationUtils;
     using Instantiation;
 

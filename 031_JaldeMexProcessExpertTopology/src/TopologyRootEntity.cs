@@ -17,7 +17,6 @@ using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Topology.Interfaces;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
-using DataTypes = JaldeMex.ProcessExpert.Solver.DataTypes;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
 using System.Runtime.Serialization;
 using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;

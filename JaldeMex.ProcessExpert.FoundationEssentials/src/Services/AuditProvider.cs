@@ -80,6 +80,23 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             this.SetState(TrailSeverity.Error, Format(format, arguments));
         }
 
+        /// <summary>The job succeeded, with no message of its own.</summary>
+        public void Success()
+        {
+            this.SetState(TrailSeverity.INFORMATION, "Succeeded");
+        }
+
+        public void Warning()
+        {
+            this.SetState(TrailSeverity.WARNING, "Warning");
+        }
+
+        /// <summary>The job failed, with no message of its own.</summary>
+        public void Failed()
+        {
+            this.SetState(TrailSeverity.Error, "Failed");
+        }
+
         /// <summary>
         /// An event of the system or of the caller, written to the trail at once.
         /// </summary>
