@@ -1,3 +1,4 @@
+using System;
 using System.ServiceModel;
 
 namespace JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract
@@ -19,5 +20,20 @@ namespace JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract
 
         [OperationContract]
         bool IsServerBusy(ref string serverBusyMessage);
+
+        /// <summary>
+        /// Whether the server runs on a trial licence, and the name of the machine it runs on.
+        /// </summary>
+        [OperationContract]
+        Tuple<bool, string> IsServerUsingTrialLicense();
+
+        [OperationContract]
+        string GetActiveRootCertificateSerialNumber();
+
+        /// <summary>
+        /// Expiry of the server's entity certificate; DateTime.MinValue when it has none.
+        /// </summary>
+        [OperationContract]
+        DateTime GetServerEntityCertificateExpiryDate();
     }
 }

@@ -1,8 +1,11 @@
+using System;
 using System.Reflection;
 using System.ServiceModel;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
+using JaldeMex.ProcessExpert.FoundationServices;
+using JaldeMex.ProcessExpert.FoundationUtils;
 
 namespace JaldeMex.ProcessExpert.Kernel
 {
@@ -37,6 +40,33 @@ namespace JaldeMex.ProcessExpert.Kernel
         {
             serverBusyMessage = Handler.State.ToString();
             return Handler.State != ServerStatus.Started;
+        }
+
+        /// <summary>
+        /// Asks the licence manager whether the product runs on a trial licence on this machine.
+        /// </summary>
+        public Tuple<bool, string> IsServerUsingTrialLicense()
+        {
+            var licenseManager = PlatformServiceHub.Instance.LicenseManager;
+            bool trial = licenseManager != null
+                && licenseManager.IsTrialLicenseCheckedoutForFeature(BrandingResourceMapper.ProductName, this.GetServerVersion());
+            return Tuple.Create(trial, Environment.MachineName);
+        }
+
+        /// <summary>
+        /// The serial number of the root certificate the server's settings name as active.
+        /// </summary>
+        public string GetActiveRootCertificateSerialNumber()
+        {
+            var configuration = PlatformServiceHub.Instance.Configuration;
+            return configuration == null ? null : configuration.GetParameterValue(GlobalConstants.Security, GlobalConstants.ActiveRootKey, null);
+        }
+
+        public DateTime GetServerEntityCertificateExpiryDate()
+        {
+            var certificate = SecurityHelper.GetEntityCertificateForRootCertificateSerialNumber(
+                PlatformServiceHub.Instance.Configuration, this.GetActiveRootCertificateSerialNumber(), false);
+            return certificate == null ? DateTime.MinValue : certificate.NotAfter;
         }
     }
 }

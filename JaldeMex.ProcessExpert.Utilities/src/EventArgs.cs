@@ -39,3 +39,21 @@ namespace JaldeMex.ProcessExpert.Utilities
         public bool HasError { get; set; }
     }
 }
+
+namespace JaldeMex.ProcessExpert.Utilities
+{
+    /// <summary>
+    /// Data shown in a frame was locked (IsLocked) or unlocked.
+    /// </summary>
+    public class LockedEventArgs : EventArgs
+    {
+        public bool IsLocked { get; set; }
+    }
+
+    /// <summary>
+    /// The host window changed its state (normal, minimized, maximized).
+    /// </summary>
+    public class WindowStateChangedEventArgs : EventArgs
+    {
+    }
+}

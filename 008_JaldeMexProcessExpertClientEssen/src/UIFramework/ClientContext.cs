@@ -11,7 +11,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using FoundationEssentials.FaultContracts;
     using UIFramework.Notifications;
     using FoundationEssentials.ClientNotification;
-    using UIFramework.WorkSpaces;
+    // using UIFramework.WorkSpaces; (no such namespace; nothing of it is used)
     using FoundationUtils;
 
     /// <summary>

@@ -9,6 +9,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
     public sealed class CommandBindingAttribute : Attribute
     {
+        /// <summary>
+        /// Binding whose triggers and environments are given by ApplicableTriggers and ApplicableEnvironments.
+        /// </summary>
+        public CommandBindingAttribute(Type targetType)
+            : this(targetType, CommandTriggers.None, CommandInvokingEnvironments.All, null, true)
+        {
+        }
+
         public CommandBindingAttribute(Type targetType, CommandTriggers triggers)
             : this(targetType, triggers, CommandInvokingEnvironments.All, null, true)
         {
@@ -39,6 +47,20 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
 
         public CommandInvokingEnvironments Environments { get; private set; }
 
+        public CommandTriggers ApplicableTriggers
+        {
+            get { return this.Triggers; }
+            set { this.Triggers = value; }
+        }
+
+        public CommandInvokingEnvironments ApplicableEnvironments
+        {
+            get { return this.Environments; }
+            set { this.Environments = value; }
+        }
+
+        public string BehaviorSelectionHint { get; set; }
+
         public string Category { get; private set; }
 
         public bool RequireWrite { get; private set; }
@@ -65,6 +87,26 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     {
         None = 0,
         ContextMenu = 1L << 0,
+        ApplicationCommandMenu = 1L << 1,
+        DragDrop = 1L << 2,
+        FacetDrop = 1L << 3,
+        IsMoveValid = 1L << 4,
+        Menu = 1L << 5,
+        ObjectCreation = 1L << 6,
+        PostDelete = 1L << 7,
+        PostReorder = 1L << 8,
+        PropertyChanged = 1L << 9,
+        RightClick = 1L << 10,
+        Keyboard = 1L << 11,
+        UserInvoke = 1L << 12,
+        AllowUser = 1L << 13,
+        Double = 1L << 14,
+        DoubleClick = 1L << 15,
+        HandleClick = 1L << 16,
+        KeyInput = 1L << 17,
+        OnInvokeSync = 1L << 18,
+        SingleClick = 1L << 19,
+        KeyboardCombination = 1L << 20,
         All = ~0L
     }
 
@@ -74,6 +116,19 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         None = 0,
         Client = 1L << 0,
         Server = 1L << 1,
+        Design = 1L << 2,
+        DesignerCatalog = 1L << 3,
+        Explorer = 1L << 4,
+        NavigationControl = 1L << 5,
+        NavigationPane = 1L << 6,
+        PanelContext = 1L << 7,
+        ResourceFunction = 1L << 8,
+        STUDIO = 1L << 9,
+        WorkspaceControl = 1L << 10,
+        Desktop = 1L << 11,
+        ContextMenu = 1L << 12,
+        Context = 1L << 13,
+        ProcessModeOnly = 1L << 14,
         All = ~0L
     }
 }

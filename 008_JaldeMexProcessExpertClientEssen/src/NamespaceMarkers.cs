@@ -1,0 +1,128 @@
+// Namespaces the client code names in using directives without using any of their types yet;
+// each holds a marker so that the using directives resolve.
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Navigation
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.PresentationElements
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Projects
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Services
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ToolSlots
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ViewModelInterfaces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ViewModels
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.HelperClass
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.Services
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.EnvTasks
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.EnvTasks.ViewModels
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.ClientNotification
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.CommandAPI
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.ExtensibilityFramework
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.Commands.Action
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels.ViewContext
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser.VirtualCollection
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
