@@ -29,13 +29,6 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Services
     }
 }
 
-namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ToolSlots
 {
     internal static class NamespaceMarker

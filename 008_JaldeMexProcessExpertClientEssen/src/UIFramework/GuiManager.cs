@@ -20,6 +20,7 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.ExceptionHandler;
 using JaldeMex.ProcessExpert.ExceptionHandler.Settings;
 using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.FoundationEssentials.EventArgs;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;

@@ -1,5 +1,6 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
