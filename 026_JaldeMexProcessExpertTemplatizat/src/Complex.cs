@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
-using JaldeMex.ProcessExpert.BaseUtils.Resources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationUtils;
+using ICollectable = JaldeMex.ProcessExpert.Systems.ICollectable;
 
 namespace JaldeMex.ProcessExpert.Templatization
    {

@@ -1,7 +1,7 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.CachingBase;
 using JaldeMex.ProcessExpert.Core.Enums;
+using ICachable = JaldeMex.ProcessExpert.CachingBase.ICachable;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using JaldeMex.ProcessExpert.CachingBase;
+using ICachable = JaldeMex.ProcessExpert.CachingBase.ICachable;
 
 namespace JaldeMex.ProcessExpert.Templatization
 {
