@@ -119,3 +119,101 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser.VirtualCol
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.Commons
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.BaseLib.CommunicationContracts
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Communication
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.FoundationUtilities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.UtilitiesEssentials
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Collections.Extensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Core.Services
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Core.FileManagement
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Core.CoreModelService
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CommonControls
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.DomainObject
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.DataContract
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.IconTemplateLibrary
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.FoundationUtils.Binding
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -105,3 +105,25 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
         void OnDragDropAborted(DragDropInformation dragDropInformation);
     }
 }
+
+namespace JaldeMex.ProcessExpert.CommonDragDropServices
+{
+    /// <summary>
+    /// Feedback asked of the element under the mouse while dragging.
+    /// </summary>
+    public class FeedbackEventArgs : EventArgs
+    {
+        /// <summary>
+        /// The mouse position relative to the element the drag is over.
+        /// </summary>
+        public Point RelativePointToOriginalSource { get; set; }
+    }
+
+    /// <summary>
+    /// Tells what a drop at the current position would do, for display while dragging.
+    /// </summary>
+    public interface IFeedbackProvider
+    {
+        DragStatus GetDragOverInformation(FeedbackEventArgs feedback, DragDropInformation dragDropInformation);
+    }
+}

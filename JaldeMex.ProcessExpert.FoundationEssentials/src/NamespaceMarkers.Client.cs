@@ -56,3 +56,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Contracts
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.ClientData.NotAugmented
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

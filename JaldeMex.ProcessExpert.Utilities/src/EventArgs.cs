@@ -57,3 +57,45 @@ namespace JaldeMex.ProcessExpert.Utilities
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.Utilities
+{
+    /// <summary>
+    /// A routed event a handler may veto (Cancel).
+    /// </summary>
+    public class CancellableRoutedEventArgs : System.Windows.RoutedEventArgs
+    {
+        public CancellableRoutedEventArgs(System.Windows.RoutedEvent routedEvent)
+            : base(routedEvent)
+        {
+        }
+
+        public bool Cancel { get; set; }
+    }
+
+    /// <summary>
+    /// Routed event carrying the items selected when it was raised, and the command trigger arguments.
+    /// </summary>
+    public class SelectedItemsEventArgs : System.Windows.RoutedEventArgs
+    {
+        public SelectedItemsEventArgs(System.Windows.RoutedEvent routedEvent, System.Collections.Generic.IEnumerable<object> selectedItems)
+            : base(routedEvent)
+        {
+            this.SelectedItems = new System.Collections.Generic.List<object>(selectedItems ?? new object[0]);
+        }
+
+        public System.Collections.Generic.IList<object> SelectedItems { get; private set; }
+
+        public System.Windows.RoutedEventArgs Args { get; set; }
+    }
+
+    /// <summary>
+    /// Gives the size an element takes when nothing else decides it; zero leaves it to layout.
+    /// </summary>
+    public interface IDefaultSizeProvider
+    {
+        double Height { get; }
+
+        double Width { get; }
+    }
+}

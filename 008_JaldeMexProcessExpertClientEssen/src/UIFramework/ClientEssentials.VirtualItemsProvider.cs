@@ -4,7 +4,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik;
+// using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik; (no such namespace; it would hide Telerik inside UIFramework)
 using ILazyParentViewModel =
     JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ViewModelInterfaces.ILazyParentViewModel;
 

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik;
+// using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik; (no such namespace; it would hide Telerik inside UIFramework)
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;

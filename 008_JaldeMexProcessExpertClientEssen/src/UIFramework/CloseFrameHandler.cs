@@ -2,7 +2,7 @@ using Telerik.Windows.Controls;
 using System.Windows;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.PresentationElements;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.PresentationElements.Shell;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik;
+// using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik; (no such namespace; it would hide Telerik inside UIFramework)
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {

@@ -1,5 +1,5 @@
 using System.Runtime.Serialization;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik;
+// using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik; (no such namespace; it would hide Telerik inside UIFramework)
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;

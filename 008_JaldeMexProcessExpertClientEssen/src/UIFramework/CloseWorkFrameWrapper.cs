@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Windows.Controls;
 using System.Windows.Input;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik;
+// using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik; (no such namespace; it would hide Telerik inside UIFramework)
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;

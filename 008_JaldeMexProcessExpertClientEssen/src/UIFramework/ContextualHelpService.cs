@@ -10,6 +10,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using System.Windows;
     using System.Windows.Forms;
     using System.Windows.Input;
+    using ModifierKeys = System.Windows.Input.ModifierKeys;
     using System.Windows.Media;
     using Input = System.Windows.Input;
     using JaldeMex.ProcessExpert.Branding;

@@ -2,6 +2,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
     using System;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
+    using JaldeMex.ProcessExpert.CommandsCore;
     using JaldeMex.ProcessExpert.FoundationEssentials.EventArgs;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
     using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
@@ -32,6 +33,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         ITransactionManager TransactionManager { get; }
 
         IConfiguration Configuration { get; }
+
+        ICommandFactory CommandFactory { get; }
 
         ClientType ExecutionDomain { get; }
 

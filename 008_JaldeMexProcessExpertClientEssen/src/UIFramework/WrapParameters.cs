@@ -4,6 +4,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using System.Diagnostics.CodeAnalysis;
     using System.Collections.Generic;
     using System.Windows.Input;
+    using ModifierKeys = System.Windows.Input.ModifierKeys;
     using ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
     using ProcessExpert.FoundationEssentials.Commands;
     using ProcessExpert.FoundationEssentials.Queries;

@@ -12,7 +12,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.Commands")]
     [KnownType(nameof(KnownTypes))]
-    public abstract class CommandInfo
+    public abstract partial class CommandInfo
     {
         /// <summary>
         /// The commands, queries and results of the loaded assemblies, so that a derived one is known
@@ -77,7 +77,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
 
     /// <summary>A command on one target.</summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.Commands")]
-    public abstract class StaticTargetCommand : CommandInfo
+    public abstract class StaticTargetCommand : UserCommand
     {
     }
 
@@ -91,7 +91,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
 
     /// <summary>A command on all the selected targets (AllTargets).</summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.Commands")]
-    public abstract class StaticMultitargetCommand : CommandInfo
+    public abstract class StaticMultitargetCommand : UserCommand
     {
     }
 
