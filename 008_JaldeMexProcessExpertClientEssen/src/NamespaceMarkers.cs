@@ -217,3 +217,10 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Binding
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Projects.ViewModels
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -29,7 +29,7 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
     /// </summary>
     public class DragDropInformation
     {
-        public object DragSource { get; set; }
+        public IDragSource DragSource { get; set; }
 
         public IDragHandler DragHandler { get; set; }
 
@@ -125,5 +125,125 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
     public interface IFeedbackProvider
     {
         DragStatus GetDragOverInformation(FeedbackEventArgs feedback, DragDropInformation dragDropInformation);
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CommonDragDropServices
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// The drag in progress in this client, and the listeners told of every drag.
+    /// </summary>
+    public static class DragDropService
+    {
+        private static readonly List<IGlobalDragDropListener> Listeners = new List<IGlobalDragDropListener>();
+
+        public static event EventHandler DragFinished;
+
+        /// <summary>
+        /// The drag in progress, or null.
+        /// </summary>
+        public static DragDropInformation DragDropInformation { get; private set; }
+
+        /// <summary>
+        /// What a drop at the current position would do, as last reported by the target.
+        /// </summary>
+        public static DragStatus CurrentStatus { get; private set; }
+
+        public static bool IsContextMenuOpened { get; set; }
+
+        public static bool IsContextMenuClosed { get; set; }
+
+        public static void AddGlobalListener(IGlobalDragDropListener listener)
+        {
+            lock (Listeners)
+            {
+                if (listener != null && !Listeners.Contains(listener))
+                {
+                    Listeners.Add(listener);
+                }
+            }
+        }
+
+        public static void RemoveGlobalListener(IGlobalDragDropListener listener)
+        {
+            lock (Listeners)
+            {
+                Listeners.Remove(listener);
+            }
+        }
+
+        /// <summary>
+        /// A drag starts: the listeners are told.
+        /// </summary>
+        public static void StartDrag(DragDropInformation information)
+        {
+            DragDropInformation = information;
+            CurrentStatus = null;
+            foreach (var listener in Snapshot())
+            {
+                listener.OnDragStarted(information);
+            }
+        }
+
+        /// <summary>
+        /// The drag ended with a drop its handler took: the listeners are told, the drag is over.
+        /// </summary>
+        public static void DropHandled()
+        {
+            var information = DragDropInformation;
+            if (information != null)
+            {
+                foreach (var listener in Snapshot())
+                {
+                    listener.OnDropHandled(information);
+                }
+            }
+
+            Finish();
+        }
+
+        public static void UpdateDragStatusInformation(DragStatus status)
+        {
+            CurrentStatus = status;
+        }
+
+        /// <summary>
+        /// Ends the drag in progress, if any, as aborted.
+        /// </summary>
+        public static void Clean()
+        {
+            var information = DragDropInformation;
+            if (information != null)
+            {
+                foreach (var listener in Snapshot())
+                {
+                    listener.OnDragDropAborted(information);
+                }
+            }
+
+            Finish();
+        }
+
+        private static void Finish()
+        {
+            bool wasDragging = DragDropInformation != null;
+            DragDropInformation = null;
+            CurrentStatus = null;
+            var handler = DragFinished;
+            if (wasDragging && handler != null)
+            {
+                handler(null, EventArgs.Empty);
+            }
+        }
+
+        private static List<IGlobalDragDropListener> Snapshot()
+        {
+            lock (Listeners)
+            {
+                return new List<IGlobalDragDropListener>(Listeners);
+            }
+        }
     }
 }

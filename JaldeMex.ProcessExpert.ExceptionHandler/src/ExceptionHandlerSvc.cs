@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.ExceptionHandler
     /// </summary>
     public interface IExceptionHandler
     {
-        void Handle(Exception ex, ExceptionSeverity severity);
+        void Handle(Exception ex, ExceptionSeverity severity = ExceptionSeverity.Error);
 
         void IgnoreException(Type exception);
     }

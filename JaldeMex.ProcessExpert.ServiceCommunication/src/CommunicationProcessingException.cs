@@ -26,4 +26,23 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
         {
         }
     }
+
+    /// <summary>
+    /// The server can't be reached (not running, not listening, or too busy to accept the call).
+    /// </summary>
+    [Serializable]
+    public class ServiceNotAvailableException : CommunicationProcessingException
+    {
+        public ServiceNotAvailableException()
+        {
+        }
+
+        public ServiceNotAvailableException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+
+        protected ServiceNotAvailableException(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
+    }
 }

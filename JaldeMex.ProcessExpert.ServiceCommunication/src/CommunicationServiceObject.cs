@@ -329,6 +329,16 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                 this.key = key;
             }
 
+            /// <summary>
+            /// A server that can't be reached gives a <see cref="ServiceNotAvailableException"/>.
+            /// </summary>
+            private static CommunicationProcessingException Translate(Exception ex)
+            {
+                return ex is EndpointNotFoundException || ex is ServerTooBusyException
+                    ? new ServiceNotAvailableException(ex.Message, ex)
+                    : new CommunicationProcessingException(ex.Message, ex);
+            }
+
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
@@ -343,7 +353,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                     }
                     catch (Exception ex) when (ex is CommunicationException || ex is TimeoutException)
                     {
-                        throw new CommunicationProcessingException(ex.Message, ex);
+                        throw Translate(ex);
                     }
 
                     object result = method.Invoke(target, args);
@@ -355,7 +365,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                     if (!(inner is FaultException) && (inner is CommunicationException || inner is TimeoutException))
                     {
                         this.drop(this.key);
-                        inner = new CommunicationProcessingException(inner.Message, inner);
+                        inner = Translate(inner);
                     }
                     return new ReturnMessage(inner, call);
                 }

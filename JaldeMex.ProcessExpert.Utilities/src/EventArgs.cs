@@ -10,6 +10,11 @@ namespace JaldeMex.ProcessExpert.Utilities
         public bool Cancel { get; set; }
 
         public Action<CancellableEventArgs> ClosureTask { get; set; }
+
+        /// <summary>
+        /// Why the handler cancelled, for the user.
+        /// </summary>
+        public string Message { get; set; }
     }
 
     /// <summary>
@@ -17,6 +22,10 @@ namespace JaldeMex.ProcessExpert.Utilities
     /// </summary>
     public class ExpandedEventArgs : EventArgs
     {
+        public ExpandedEventArgs()
+        {
+        }
+
         public ExpandedEventArgs(object item)
         {
             this.Item = item;

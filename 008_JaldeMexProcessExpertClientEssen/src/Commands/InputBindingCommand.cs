@@ -38,7 +38,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.Commands
 
         #region Construction
 
-        public InputBindingCommand(IViewFrame frame, object sourceModel, object sourceViewModel, string execContext)
+        public InputBindingCommand(IViewFrame frame, object sourceModel, object sourceViewModel, string execContext = null)
         {
             this.ViewFrame = frame;
             this.SourceViewModel = sourceViewModel;

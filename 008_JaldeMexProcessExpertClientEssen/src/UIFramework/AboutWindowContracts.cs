@@ -20,7 +20,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     /// <summary>
     /// The About window figures of the types one extension supports.
     /// </summary>
-    public interface IAboutWindowFactoryExtension
+    public interface IAboutWindowFactoryExtension : IDisposable
     {
         IList<Tuple<string, int>> GetKeyValuePairs(Type type, IViewFrame frame);
 

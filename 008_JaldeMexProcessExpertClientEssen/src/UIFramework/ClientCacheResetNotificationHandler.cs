@@ -10,6 +10,8 @@ using JaldeMex.ProcessExpert.Utilities.WPF;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// After a cache reset that ended all sessions, tells the user, closes affected frames and
     /// reloads the rest.

@@ -9,7 +9,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     /// Tracks whether a closeable target has finished closing, including asynchronous work and
     /// inner results of child closures.
     /// </summary>
-    public class ClosureResult
+    public partial class ClosureResult
     {
         private bool isAsyncClosing;
         private bool isClosed;

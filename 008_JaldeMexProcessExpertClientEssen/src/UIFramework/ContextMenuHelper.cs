@@ -7,7 +7,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.Commands;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.HelperClass;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
-using JaldeMex.ProcessExpert.Repository;
+using JaldeMex.ProcessExpert.Instantiation;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {

@@ -36,6 +36,13 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     public interface IBusyIndicator
     {
         bool IsBusy { get; set; }
+
+        /// <summary>
+        /// Hides the busy indicator while IsBusy stays set (e.g. while a dialog is shown).
+        /// </summary>
+        void SuspendBusyIndicator();
+
+        void ResumeBusyIndicator();
     }
 
     /// <summary>

@@ -5,6 +5,8 @@ using System.Windows;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Tracks its view models so that disposing the collection unsubscribes and disposes every one,
     /// and removes an item when its model is deleted.

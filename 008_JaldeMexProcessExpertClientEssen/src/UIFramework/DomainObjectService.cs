@@ -324,7 +324,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         }
         
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "Reviewed. Suppression is OK here.")]
-        public IEnumerable<IContextMenuCommand> GetContextMenuCommands(object sourceModel, object sourceViewModel, object context, bool onlyClientCommands = false)
+        public IEnumerable<IContextMenuCommand> GetContextMenuCommands(object sourceModel, object sourceViewModel, object context = null, bool onlyClientCommands = false)
         {
             return this.GetCommandTriggersCommands(sourceModel, sourceViewModel, context, CommandTriggers.Menu, onlyClientCommands);
         }
@@ -339,7 +339,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <returns>IEnumerable with UserCommands.</returns>
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "Supression is OK here")]
         [SuppressMessage("Microsoft.Design", "CA1006:DoNotNestGenericTypesInMemberSignatures", Justification = "Supression is OK here")]
-        public IEnumerable<IContextMenuCommand> GetContextMenuCommandsForSelection(object sourceModel, object sourceViewModel, IList<KeyValuePair<object, object>> sourceModelAndViewModel, object context)
+        public IEnumerable<IContextMenuCommand> GetContextMenuCommandsForSelection(object sourceModel, object sourceViewModel, IList<KeyValuePair<object, object>> sourceModelAndViewModel, object context = null)
         {
             IEnumerable<IContextMenuCommand> result = null;
             try

@@ -10,6 +10,8 @@ using System.Windows;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Base class for modal feedback request dialogs.
     /// 

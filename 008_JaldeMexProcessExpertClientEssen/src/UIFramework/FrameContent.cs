@@ -19,6 +19,8 @@ using JaldeMex.ProcessExpert.ServiceCommunication;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// The base FrameContent class.
     /// </summary>

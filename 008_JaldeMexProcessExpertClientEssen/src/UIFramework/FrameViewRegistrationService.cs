@@ -7,6 +7,8 @@ using JaldeMex.ProcessExpert.Utilities;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Links frame views to frame ids through an attached property; setting FrameGuid on a control
     /// registers that control as the frame's view.

@@ -10,6 +10,8 @@ using System.Globalization;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Value converter that can return graphics (string literal and geometry) used by a control implementation.
     /// </summary>

@@ -29,6 +29,8 @@ using System.Diagnostics.CodeAnalysis;
 using Branding = JaldeMex.ProcessExpert.Branding;
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Owns every main window and its view model; the two lists are kept in matching order, and the
     /// first view model created is marked primary.

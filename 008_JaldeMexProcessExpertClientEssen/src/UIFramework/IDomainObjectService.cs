@@ -67,7 +67,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <param name="onlyClientCommands">if set to <c>true</c> [only client commands].</param>
         /// <returns>A list of commands supported by the domain/plugin for the given context</returns>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "Reviewed. Suppression is OK here")]
-        IEnumerable<IContextMenuCommand> GetContextMenuCommands(object sourceModel, object sourceViewModel, object context, bool onlyClientCommands = false);
+        IEnumerable<IContextMenuCommand> GetContextMenuCommands(object sourceModel, object sourceViewModel, object context = null, bool onlyClientCommands = false);
 
         /// <summary>
         /// Returns the server commands the domain supports for the given source and trigger; the
@@ -123,7 +123,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         IEnumerable<IContextMenuCommand> GetContextMenuCommandsForSelection(object sourceModel,
             object sourceViewModel,
             IList<KeyValuePair<object, object>> sourceModelAndViewModel,
-            object context);
+            object context = null);
 
         /// <summary>
         /// Returns the server commands supported for the whole selection of models under the given

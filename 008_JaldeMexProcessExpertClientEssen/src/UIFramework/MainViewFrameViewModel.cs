@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
 using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationEssentials.EventArgs;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework

@@ -13,6 +13,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <summary>
         /// The user preferences.
         /// </summary>
-        UserPreferences
+        UserPreferences,
+
+        /// <summary>
+        /// Searches kept per context (PersistenceProvider's name for them).
+        /// </summary>
+        Search
     }
 }

@@ -9,6 +9,8 @@ using System.Globalization;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Value converter that converts a string resource into a graphic design, in case a graphic design can be found in the graphic lookup.
     /// If not, the string is returned.

@@ -9,6 +9,8 @@ using JaldeMex.ProcessExpert.ServiceCommunication;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Picked up by the global subscription manager, which calls Subscribe at startup and
     /// Unsubscribe at shutdown.

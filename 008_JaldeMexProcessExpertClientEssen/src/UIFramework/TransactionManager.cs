@@ -9,7 +9,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using ServiceCommunication.Providers;
     using System.Threading;
     using FoundationUtilities;
-    using Client = ClientEssentials;
+    using Client = ClientEssentials.UIFramework;
     using Core = Core.Commands;
     using Contracts = BaseLib.CommunicationContracts;
     using FoundationEssentials.Queries;

@@ -22,6 +22,8 @@ using JaldeMex.ProcessExpert.Utilities.WPF.UIControlHelpers.UIContext;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Wraps one view's content with its session, its lock lifecycle, its nested workspaces and a
     /// closure that can be cancelled, including asynchronous tasks supplied by Closing handlers.

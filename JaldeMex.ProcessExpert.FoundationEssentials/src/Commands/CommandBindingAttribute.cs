@@ -107,6 +107,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         OnInvokeSync = 1L << 18,
         SingleClick = 1L << 19,
         KeyboardCombination = 1L << 20,
+        HandleDoubleClick = 1L << 21,
+        DragAndDrop = 1L << 22,
+        OnUpdateAsync = 1L << 23,
         All = ~0L
     }
 
@@ -129,6 +132,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         ContextMenu = 1L << 12,
         Context = 1L << 13,
         ProcessModeOnly = 1L << 14,
+        AnyNetworkLocation = 1L << 15,
+        UserInterface = 1L << 16,
         All = ~0L
     }
 }

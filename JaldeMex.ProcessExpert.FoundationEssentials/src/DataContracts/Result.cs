@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
     [KnownType(nameof(KnownTypes))]
-    public class Result
+    public partial class Result
     {
         /// <summary>
         /// The commands, queries and results of the loaded assemblies, so that a derived one is known

@@ -18,7 +18,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts
 
     /// <summary>The job met an object locked by someone else.</summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts")]
-    public class ConcurrentUsageFault : ServerInternalFault
+    public partial class ConcurrentUsageFault : ServerInternalFault
     {
         [DataMember]
         public LockDetails LockDetails { get; set; }

@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.BusyCursorSync
 {
     using JaldeMex.ProcessExpert.CommonResources;
     using JaldeMex.ProcessExpert.UtilitiesEssentials;
-    using CE = JaldeMex.ProcessExpert.ClientEssentials;
+    using CE = JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     /// <summary>
     /// The busy cursor synchronizer manager.
     /// </summary>

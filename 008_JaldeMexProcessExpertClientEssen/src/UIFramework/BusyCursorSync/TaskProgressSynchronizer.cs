@@ -6,10 +6,12 @@ using System.Windows;
 using System.Windows.Input;
 using JaldeMex.ProcessExpert.CommonResources;
 using JaldeMex.ProcessExpert.UtilitiesEssentials;
-using CE = JaldeMex.ProcessExpert.ClientEssentials;
+using CE = JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.BusyCursorSync
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// The task progress synchronizer.
     /// </summary>

@@ -10,6 +10,8 @@ using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions
 {
+    using Application = System.Windows.Application;
+
    /// <summary>
    /// Utility class used to retrieve the extensions and resources
    /// </summary>

@@ -8,6 +8,8 @@ using JaldeMex.ProcessExpert.Utilities.WPF;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels
 {
+    using Application = System.Windows.Application;
+
    using ProcessExpert.Utilities.Extensions;
 
    /// <summary>
