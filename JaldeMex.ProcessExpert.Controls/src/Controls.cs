@@ -1,0 +1,168 @@
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Xml.Linq;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
+
+namespace JaldeMex.ProcessExpert.Controls
+{
+    /// <summary>
+    /// The root of a work frame's view.
+    /// </summary>
+    public class WorkFrameControl : UserControl
+    {
+    }
+
+    /// <summary>
+    /// The area of a work frame that shows a workspace.
+    /// </summary>
+    public class WorkspaceControl : ContentControl
+    {
+    }
+
+    /// <summary>
+    /// A button drawn from a vector path.
+    /// </summary>
+    public class UCVectorButton : Button
+    {
+        public static readonly DependencyProperty PathDataProperty = DependencyProperty.Register(
+            "PathData", typeof(Geometry), typeof(UCVectorButton), new PropertyMetadata(null, OnPathDataChanged));
+
+        public Geometry PathData
+        {
+            get { return (Geometry)GetValue(PathDataProperty); }
+            set { SetValue(PathDataProperty, value); }
+        }
+
+        private static void OnPathDataChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var button = (UCVectorButton)d;
+            button.Content = e.NewValue == null ? null : new System.Windows.Shapes.Path
+            {
+                Data = (Geometry)e.NewValue,
+                Fill = button.Foreground,
+                Stretch = Stretch.Uniform
+            };
+        }
+    }
+
+    /// <summary>
+    /// A password entry whose text can be bound.
+    /// </summary>
+    public class PasswordBoxControl : ContentControl
+    {
+        public static readonly DependencyProperty PasswordTextProperty = DependencyProperty.Register(
+            "PasswordText", typeof(string), typeof(PasswordBoxControl),
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnPasswordTextChanged));
+
+        private readonly System.Windows.Controls.PasswordBox passwordBox = new System.Windows.Controls.PasswordBox();
+        private bool updating;
+
+        public PasswordBoxControl()
+        {
+            this.passwordBox.PasswordChanged += (sender, e) =>
+            {
+                if (!this.updating)
+                {
+                    this.updating = true;
+                    this.PasswordText = this.passwordBox.Password;
+                    this.updating = false;
+                }
+            };
+            this.Content = this.passwordBox;
+        }
+
+        public string PasswordText
+        {
+            get { return (string)GetValue(PasswordTextProperty); }
+            set { SetValue(PasswordTextProperty, value); }
+        }
+
+        private static void OnPasswordTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var control = (PasswordBoxControl)d;
+            if (!control.updating)
+            {
+                control.updating = true;
+                control.passwordBox.Password = (string)e.NewValue ?? string.Empty;
+                control.updating = false;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A combo box the user may also type into.
+    /// </summary>
+    public class EditableComboBox : ComboBox
+    {
+        public EditableComboBox()
+        {
+            this.IsEditable = true;
+        }
+    }
+
+    /// <summary>
+    /// The label of a name field.
+    /// </summary>
+    public class NameLabel : Label
+    {
+    }
+
+    /// <summary>
+    /// The label of a description field.
+    /// </summary>
+    public class DescriptionLabel : Label
+    {
+    }
+
+    /// <summary>
+    /// A label that names the control it describes.
+    /// </summary>
+    public class LabelForControl : Label
+    {
+    }
+
+    /// <summary>
+    /// Browses items as a grid or as a tree, each with its own columns.
+    /// </summary>
+    public class UcBrowser : UserControl
+    {
+        public static readonly DependencyProperty ScrollingSettingsBehaviorIsEnabledProperty = DependencyProperty.Register(
+            "ScrollingSettingsBehaviorIsEnabled", typeof(bool), typeof(UcBrowser), new PropertyMetadata(false));
+
+        public UcBrowser()
+        {
+            this.GridColumns = new ObservableCollection<GridViewColumn>();
+            this.TreeColumns = new ObservableCollection<GridViewColumn>();
+        }
+
+        public ObservableCollection<GridViewColumn> GridColumns { get; private set; }
+
+        public ObservableCollection<GridViewColumn> TreeColumns { get; private set; }
+
+        public bool ScrollingSettingsBehaviorIsEnabled
+        {
+            get { return (bool)GetValue(ScrollingSettingsBehaviorIsEnabledProperty); }
+            set { SetValue(ScrollingSettingsBehaviorIsEnabledProperty, value); }
+        }
+    }
+
+    /// <summary>
+    /// Shows the detailed summary of a move, an XML tree, read-only.
+    /// </summary>
+    public class MoveSummary : BaseModalDialog
+    {
+        private readonly TextBox summary = new TextBox { IsReadOnly = true, TextWrapping = TextWrapping.Wrap };
+
+        public MoveSummary()
+        {
+            this.Content = this.summary;
+            this.DataContextChanged += (sender, e) =>
+            {
+                var element = e.NewValue as XElement;
+                this.summary.Text = element == null ? string.Empty : element.ToString();
+            };
+        }
+    }
+}
