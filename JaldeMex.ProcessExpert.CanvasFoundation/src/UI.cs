@@ -1,0 +1,287 @@
+// The graph control of the editors: holds the canvas model through its managers and maps graph items back to it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Threading;
+using JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers;
+using JaldeMex.ProcessExpert.CanvasFoundation.Model;
+using JaldeMex.ProcessExpert.CanvasFoundation.Styles;
+using yWorks.Controls;
+using yWorks.Controls.Input;
+using yWorks.Geometry;
+using yWorks.Graph;
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.UI
+{
+    public interface IPortControlInOut
+    {
+    }
+
+    public interface IPortControlOut
+    {
+    }
+
+    /// <summary>Maps graph items to the canvas model items they draw.</summary>
+    public class GraphItemsMapper
+    {
+        private readonly Dictionary<INode, YNodeBase> nodes = new Dictionary<INode, YNodeBase>();
+        private readonly Dictionary<IPort, YPortBase> ports = new Dictionary<IPort, YPortBase>();
+        private readonly Dictionary<IEdge, YEdgeBase> edges = new Dictionary<IEdge, YEdgeBase>();
+
+        public YNodeBase GetNodeBase(INode node) => node != null && nodes.TryGetValue(node, out var n) ? n : null;
+        public YPortBase GetPortBase(IPort port) => port != null && ports.TryGetValue(port, out var p) ? p : null;
+        public YEdgeBase GetEdgeBase(IEdge edge) => edge != null && edges.TryGetValue(edge, out var e) ? e : null;
+
+        internal void Add(YNodeBase node) => nodes[node.Node] = node;
+        internal void Add(YPortBase port) => ports[port.Port] = port;
+        internal void Add(YEdgeBase edge) => edges[edge.Edge] = edge;
+
+        internal void Remove(YNodeBase node)
+        {
+            if (node.Node != null)
+            {
+                nodes.Remove(node.Node);
+            }
+        }
+
+        internal void Remove(YPortBase port)
+        {
+            if (port.Port != null)
+            {
+                ports.Remove(port.Port);
+            }
+        }
+
+        internal void Remove(YEdgeBase edge)
+        {
+            if (edge.Edge != null)
+            {
+                edges.Remove(edge.Edge);
+            }
+        }
+    }
+
+    public class YBaseGraph : GraphControl, IDisposable
+    {
+        public static readonly RoutedEvent SelectedItemsOperationEvent = EventManager.RegisterRoutedEvent("SelectedItemsOperation", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(YBaseGraph));
+        public static readonly RoutedEvent DeleteNodeEvent = EventManager.RegisterRoutedEvent("DeleteNode", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(YBaseGraph));
+
+        public YBaseGraph()
+        {
+            BaseGraphEditorInputMode = GetEditorInputMode();
+            InputMode = BaseGraphEditorInputMode;
+            BaseGraphEditorInputMode.ItemLeftClicked += (s, e) => LeftClickEvent?.Invoke(e.Item, e);
+            BaseGraphEditorInputMode.ItemRightClicked += (s, e) => RightClickEvent?.Invoke(e.Item, e);
+            BaseGraphEditorInputMode.ItemDoubleClicked += (s, e) => DoubleClickEvent?.Invoke(e.Item, e);
+            BaseGraphEditorInputMode.CanvasClicked += (s, e) =>
+            {
+                lastClick = e.Location;
+                CanvasLeftClickEvent?.Invoke(this, e);
+            };
+            InitializeManagers();
+        }
+
+        private PointD lastClick;
+
+        public event EventHandler LeftClickEvent;
+        public event EventHandler RightClickEvent;
+        public event EventHandler DoubleClickEvent;
+        public event EventHandler CanvasLeftClickEvent;
+        public event EventHandler CanvasRightClickEvent;
+
+        public GraphItemsMapper GraphItemsMapper { get; } = new GraphItemsMapper();
+        public ContentManagerBase ContentManager { get; protected set; }
+        public LayoutManagerBase LayoutManager { get; protected set; }
+        public PositionManagerBase PositionManager { get; protected set; }
+        public SelectionManagerBase SelectionManager { get; protected set; }
+        public GraphProcessManager GraphProcessManager { get; protected set; }
+        public GraphEditorInputMode BaseGraphEditorInputMode { get; private set; }
+        public FrameworkElement GraphCanvas => this;
+        public bool IsReadOnly { get; set; }
+        public bool IsScrolling { get; set; }
+        public bool SnapToRule { get; set; }
+        public bool AllowVisualUpdate { get; set; } = true;
+        public bool MultiselectionHandle { get; set; }
+        public object BendsDataProvider { get; set; }
+        public Action UserActionCompleted { get; set; }
+        public object GraphBinder { get; set; }
+        public virtual string Identifier => Name;
+        public virtual DispatcherPriority RenderPriority => DispatcherPriority.Render;
+
+        /// <summary>The zoom in percent.</summary>
+        public double ZoomValue
+        {
+            get => Zoom * 100;
+            set => Zoom = value / 100;
+        }
+
+        /// <summary>Where the canvas was last clicked, in world coordinates.</summary>
+        public Point GetCanvasClickPosition() => new Point(lastClick.X, lastClick.Y);
+
+        public bool AreMultipleNodesSelected() => Selection.SelectedNodes.Count > 1;
+        public bool AreMultipleEdgesSelected() => Selection.SelectedEdges.Count > 1;
+
+        public void UpdateGraphEditorInputMode()
+        {
+            BaseGraphEditorInputMode.Enabled = !IsReadOnly;
+            BaseGraphEditorInputMode.MoveInputMode.Enabled = !IsReadOnly && IsMoveViewportInputModeEnabled();
+        }
+
+        public virtual bool IsMoveViewportInputModeEnabled() => true;
+
+        internal YNodeControlBase CreateNodeControl(object viewModel) => null;
+
+        protected virtual void InitializeManagers()
+        {
+        }
+
+        protected virtual GraphEditorInputMode GetEditorInputMode() => new GraphEditorInputMode();
+
+        public virtual void Dispose()
+        {
+            ContentManager?.Dispose();
+            SelectionManager?.Dispose();
+        }
+    }
+
+    public class YBaseGraphEditor : YBaseGraph
+    {
+        public YBaseGraphEditor()
+        {
+            InitializeEditorEvents();
+        }
+
+        public virtual void SwitchView(bool simplifiedView)
+        {
+            if (ContentManager != null)
+            {
+                ContentManager.IsViewSimplified = simplifiedView;
+            }
+        }
+
+        public virtual object CreateDeepClone(object tag) => tag is ICloneable cloneable ? cloneable.Clone() : tag;
+
+        public virtual void DisposeCopy(object tag)
+        {
+            (tag as IDisposable)?.Dispose();
+        }
+
+        /// <summary>Shows the whole graph, zooming in no further than the given percent.</summary>
+        public virtual void FitGraphToViewPort(double minZoomIn)
+        {
+            FitContent();
+            if (ZoomValue > minZoomIn && minZoomIn > 0)
+            {
+                ZoomValue = minZoomIn;
+            }
+        }
+
+        public virtual double GetNodeInstersectionOffset() => 8;
+
+        /// <summary>Centres the node of a view model in the viewport, optionally selecting it.</summary>
+        public void BringNodeIntoView(object viewModel, Action postAction, bool select)
+        {
+            var node = ContentManager?.NodeCollection.Nodes.FirstOrDefault(n => n.ViewModel == viewModel)?.Node;
+            if (node != null)
+            {
+                ViewPoint = new PointD(node.Layout.X + node.Layout.Width / 2 - Viewport.Width / 2, node.Layout.Y + node.Layout.Height / 2 - Viewport.Height / 2);
+                if (select)
+                {
+                    SelectionManager?.SelectGraphItem(node, false);
+                }
+            }
+
+            postAction?.Invoke();
+        }
+
+        public void HandleZoomOperations(Key key)
+        {
+            if (Keyboard.Modifiers != ModifierKeys.Control)
+            {
+                return;
+            }
+
+            if (key == Key.Add || key == Key.OemPlus)
+            {
+                Zoom *= MouseWheelZoomFactor;
+            }
+            else if (key == Key.Subtract || key == Key.OemMinus)
+            {
+                Zoom /= MouseWheelZoomFactor;
+            }
+            else if (key == Key.D0 || key == Key.NumPad0)
+            {
+                Zoom = 1;
+            }
+        }
+
+        public void DefaultKeyboardHandle(KeyEventArgs e)
+        {
+            if (!IsReadOnly && e.Key == Key.A && Keyboard.Modifiers == ModifierKeys.Control)
+            {
+                SelectionManager?.SelectAllGraphItems();
+                e.Handled = true;
+            }
+        }
+
+        public void DeleteFromGraph(INode node)
+        {
+            var nodeBase = GraphItemsMapper.GetNodeBase(node);
+            if (nodeBase != null)
+            {
+                ContentManager?.NodeCollection.Nodes.Remove(nodeBase);
+                nodeBase.Dispose();
+            }
+            else if (Graph.Contains(node))
+            {
+                Graph.Remove(node);
+            }
+        }
+
+        protected virtual InsetsD GetNodeSelectionMargin(INode node) => new InsetsD(0);
+        protected virtual bool IsPortExpanded(object portViewModel) => true;
+        protected virtual bool CanSelectNodeCreated() => true;
+        protected virtual PortCandidateProvider GetPortCandidateProvider(INode node) => new PortCandidateProvider(node);
+        protected virtual EdgeReconnectionPortCandidateProvider GetEdgeReconnectionPortCandidateProvider(IEdge edge) => new EdgeReconnectionPortCandidateProvider();
+        protected virtual UnselectedNodesHitTestable GetEdgeHitTestable() => new UnselectedNodesHitTestable();
+        protected virtual NodeAlignmentPolicy GetNodeAlignmentPolicy() => NodeAlignmentPolicy.Center;
+        protected virtual Point GetMemberLocation(object memberViewModel, YNodeControlBase nodeControl) => nodeControl?.Position ?? new Point();
+        protected virtual bool CanUpdateBlockPosition() => !IsReadOnly;
+
+        protected virtual void SaveFile()
+        {
+        }
+
+        protected virtual void InitializeEditorEvents()
+        {
+        }
+
+        protected virtual void OnEditorBinderChanged()
+        {
+        }
+
+        protected virtual void OnNodesLoaded(IContentManager sender)
+        {
+        }
+
+        protected virtual void OnNodesResized(IContentManager sender, INode node, bool expanded)
+        {
+        }
+
+        protected virtual void OnEdgesLoaded(IContentManager contentManager)
+        {
+        }
+
+        protected virtual void OnEdgesCreated(IContentManager sender, List<IModelItem> items)
+        {
+            LayoutManager?.ApplyLayout(items, false);
+        }
+
+        protected virtual void OnLayoutLoaded()
+        {
+            GraphProcessManager?.LayoutLoaded();
+        }
+    }
+}
