@@ -99,13 +99,6 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.ExtensibilityFramework
     }
 }
 
-namespace JaldeMex.ProcessExpert.ClientEssentials.Commands.Action
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels.ViewContext
 {
     internal static class NamespaceMarker
@@ -114,41 +107,6 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
 }
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser.VirtualCollection
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.Commons
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.BaseLib.CommunicationContracts
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.Communication
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.FoundationUtilities
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.UtilitiesEssentials
 {
     internal static class NamespaceMarker
     {
@@ -177,34 +135,6 @@ namespace JaldeMex.ProcessExpert.Core.FileManagement
 }
 
 namespace JaldeMex.ProcessExpert.Core.CoreModelService
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.CommonControls
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.DomainObject
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.DataContract
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.IconTemplateLibrary
 {
     internal static class NamespaceMarker
     {

@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using Core.Commands;
     using Data;
     using FoundationEssentials.Commands;
-    using BaseLib.CommunicationContracts;
+    // using BaseLib.CommunicationContracts; (no such namespace; nothing of it is used)
 
     /// <summary>
     /// Service responsible for displaying context sensitive help machinery .

@@ -1,7 +1,7 @@
 using System;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
-using JaldeMex.ProcessExpert.Commons;
+// using JaldeMex.ProcessExpert.Commons; (no such namespace; nothing of it is used)
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {

@@ -1,4 +1,4 @@
-using JaldeMex.ProcessExpert.IconTemplateLibrary;
+// using JaldeMex.ProcessExpert.IconTemplateLibrary; (no such namespace; nothing of it is used)
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {

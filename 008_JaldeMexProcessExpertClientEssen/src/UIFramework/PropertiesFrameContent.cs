@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using CommonResources.Commands;
+// using CommonResources.Commands; (no such namespace; nothing of it is used)
 using JaldeMex.ProcessExpert.Core.CoreModelService.Model;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
 using JaldeMex.ProcessExpert.Utilities;

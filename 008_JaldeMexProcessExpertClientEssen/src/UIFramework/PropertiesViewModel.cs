@@ -1,5 +1,5 @@
 using JaldeMex.ProcessExpert.Core.Commands;
-using CommonResources.Help;
+// using CommonResources.Help; (no such namespace; nothing of it is used)
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {

@@ -5,13 +5,13 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using System.Diagnostics.CodeAnalysis;
     using FoundationEssentials.Commands;
     using FoundationEssentials.DataContracts;
-    using Communication;
+    // using Communication; (no such namespace; nothing of it is used)
     using ServiceCommunication.Providers;
     using System.Threading;
-    using FoundationUtilities;
+    // using FoundationUtilities; (no such namespace; nothing of it is used)
     using Client = ClientEssentials.UIFramework;
     using Core = Core.Commands;
-    using Contracts = BaseLib.CommunicationContracts;
+    // using Contracts = BaseLib.CommunicationContracts; (no such namespace; nothing of it is used)
     using FoundationEssentials.Queries;
 
     internal class Transaction : ITransaction

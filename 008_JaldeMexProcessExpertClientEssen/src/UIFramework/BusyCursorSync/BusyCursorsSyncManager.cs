@@ -9,7 +9,7 @@ using System.Windows.Input;
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.BusyCursorSync
 {
     using JaldeMex.ProcessExpert.CommonResources;
-    using JaldeMex.ProcessExpert.UtilitiesEssentials;
+    // using JaldeMex.ProcessExpert.UtilitiesEssentials; (no such namespace; nothing of it is used)
     using CE = JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     /// <summary>
     /// The busy cursor synchronizer manager.

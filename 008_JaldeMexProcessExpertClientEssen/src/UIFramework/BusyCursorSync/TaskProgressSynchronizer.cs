@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using JaldeMex.ProcessExpert.CommonResources;
-using JaldeMex.ProcessExpert.UtilitiesEssentials;
+// using JaldeMex.ProcessExpert.UtilitiesEssentials; (no such namespace; nothing of it is used)
 using CE = JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.BusyCursorSync

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
-using JaldeMex.ProcessExpert.DataContract;
+// using JaldeMex.ProcessExpert.DataContract; (no such namespace; nothing of it is used)
 using JaldeMex.ProcessExpert.FoundationEssentials.ExceptionHandling;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Utilities;

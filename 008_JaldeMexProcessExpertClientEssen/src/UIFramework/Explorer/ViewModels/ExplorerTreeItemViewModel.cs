@@ -23,7 +23,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
-using JaldeMex.ProcessExpert.UIFramework.ServiceHosting;
+// using JaldeMex.ProcessExpert.UIFramework.ServiceHosting; (no such namespace; nothing of it is used)
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;

@@ -5,6 +5,7 @@ using System.ComponentModel.DataAnnotations;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.EnvTasks.ViewModels;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
+using RelayCommand = JaldeMex.ProcessExpert.Utilities.MVVM.RelayCommand;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientData;
 using JaldeMex.ProcessExpert.FoundationEssentials.Contextualhelp;
 using System.Runtime.CompilerServices;

@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
     using System.Windows.Input;
     using System.Windows.Threading;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
-    using JaldeMex.ProcessExpert.ClientEssentials.Commands.Action;
+    // using JaldeMex.ProcessExpert.ClientEssentials.Commands.Action; (no such namespace; it would hide System.Action in Commands)
     using JaldeMex.ProcessExpert.DomainObject;
 
     /// <summary>
