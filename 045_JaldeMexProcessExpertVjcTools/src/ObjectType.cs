@@ -23,6 +23,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         /// <summary>
         /// Indicates an unspecified object
         /// </summary>
-        Undefined = 3
+        Undefined = 3,
+
+        Unknown = Undefined
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using Ionic.Zip;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.FoundationUtils.Win32;
 using System.IO;
 using JaldeMex.ProcessExpert.Vjc.Tools.Dbf;
 

@@ -13,7 +13,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
     /// <summary>
     /// Handles project compilation.
     /// </summary>
-    internal class ProjectCompiler
+    internal partial class ProjectCompiler
     {
         /// <summary>
         /// Cmpare 32 cancel compile message

@@ -1,6 +1,4 @@
 using System.Resources;
-using JaldeMex.ProcessExpert.Common.Services.Tracing;
-using JaldeMex.ProcessExpert.Vjc.Resources;
 
 namespace JaldeMex.ProcessExpert.Vjc.Tools
 {

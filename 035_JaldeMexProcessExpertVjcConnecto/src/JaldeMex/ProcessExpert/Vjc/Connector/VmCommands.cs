@@ -8,9 +8,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector
     using ProcessExpert.Vjc.Connector.VmCommands;
     using ProcessExpert.Vjc.Tools;
     using ProcessExpert.VmEssentials;
-    using ProcessExpert.VmEssentials.Agent;
     using ProcessExpert.VmEssentials.Connector;
-    using JaldeMex.ProcessExpert.Vjc.Connector.Logging;
 
     /// <summary>
     /// Project copy types.
