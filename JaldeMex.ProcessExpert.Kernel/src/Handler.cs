@@ -7,6 +7,7 @@ using System.IO;
 using System.Reflection;
 using System.Linq;
 using System.ServiceModel;
+using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices;
@@ -33,6 +34,11 @@ namespace JaldeMex.ProcessExpert.Kernel
         public static ServerStatus State { get; private set; }
 
         public static string LoggedInUser { get; set; }
+
+        /// <summary>
+        /// Where the server's state changes are written for the console's user, if anywhere.
+        /// </summary>
+        public static IWriter Writer { get; set; }
 
         /// <summary>
         /// The address the services listen under: net.tcp://serviceAddress:servicePort/ of the
@@ -148,7 +154,7 @@ namespace JaldeMex.ProcessExpert.Kernel
         /// The parts of the assemblies in the server's folder; a type that can't be loaded here (a
         /// client-only type, say) is left out rather than failing the whole assembly.
         /// </summary>
-        private static TypeCatalog LoadCatalog(string folder)
+        internal static TypeCatalog LoadCatalog(string folder)
         {
             var types = new List<Type>();
             foreach (var file in Directory.GetFiles(folder, "*.dll").Concat(Directory.GetFiles(folder, "*.exe")))
@@ -229,6 +235,7 @@ namespace JaldeMex.ProcessExpert.Kernel
             State = state;
             Loggers.Server.Info("Server {0}: {1}", state, message);
             Publish(state);
+            Writer?.WriteColorLine(state == ServerStatus.StoppedUnsuccessfully ? "OrangeRed" : "LightGray", "Server {0}: {1}", state, message);
             OnStateChanged?.Invoke(state, message);
         }
     }

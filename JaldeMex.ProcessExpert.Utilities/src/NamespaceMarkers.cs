@@ -77,3 +77,10 @@ namespace JaldeMex.ProcessExpert.Utilities.WPF.UIControlHelpers.UIContext
     }
 }
 
+
+namespace JaldeMex.ProcessExpert.Utilities.AsyncJobProcessor
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

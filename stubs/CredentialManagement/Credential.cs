@@ -39,6 +39,16 @@ namespace CredentialManagement
             return true;
         }
 
+        public bool Delete()
+        {
+            if (!File.Exists(FilePath))
+            {
+                return false;
+            }
+            File.Delete(FilePath);
+            return true;
+        }
+
         public bool Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));

@@ -17,7 +17,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Enumerators;
 using JaldeMex.ProcessExpert.FoundationEssentials.EventArgs;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices.Authentication;
-using JaldeMex.ProcessExpert.Kernel.Shell;
+using JaldeMex.ProcessExpert.Kernel;
 
 namespace JaldeMex.ProcessExpert.Dashboard.Services
 {

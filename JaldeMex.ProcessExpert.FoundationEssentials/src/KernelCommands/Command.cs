@@ -37,7 +37,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
         public abstract Prerequisite Condition { get; }
 
         /// <summary>Where the command writes; the console sets it.</summary>
-        public ConsoleWriter Writer { get; set; }
+        public IWriter Writer { get; set; }
 
         /// <summary>
         /// The completion of the argument being typed; <paramref name="currents"/> holds the command
@@ -54,7 +54,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     }
 
     /// <summary>Writes the console's output; a colour is a name or #rrggbb, kept for the display.</summary>
-    public partial class ConsoleWriter
+    public partial class ConsoleWriter : IWriter
     {
         private readonly TextWriter output;
 
@@ -136,10 +136,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     /// </summary>
     public class CompletionDate : ICompletion
     {
-        private readonly ConsoleWriter writer;
+        private readonly IWriter writer;
         private readonly string format;
 
-        public CompletionDate(ConsoleWriter writer, string format)
+        public CompletionDate(IWriter writer, string format)
         {
             this.writer = writer;
             this.format = format;

@@ -24,10 +24,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
 
     public abstract partial class Command
     {
-        private ConsoleReader reader;
+        private IReader reader;
 
         /// <summary>Where the command reads the user's input; the console may set it.</summary>
-        public ConsoleReader Reader
+        public IReader Reader
         {
             get { return this.reader ?? (this.reader = new ConsoleReader(System.Console.In)); }
             set { this.reader = value; }
@@ -89,7 +89,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     }
 
     /// <summary>Reads the user's lines; a password is read without echo from a real console.</summary>
-    public class ConsoleReader
+    public partial class ConsoleReader : IReader
     {
         private readonly TextReader input;
 

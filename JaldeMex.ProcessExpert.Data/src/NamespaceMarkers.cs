@@ -1,0 +1,8 @@
+// Namespaces the code names in using directives; each holds a marker so that the using directives resolve.
+namespace JaldeMex.ProcessExpert.Data.DataContracts
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
