@@ -6,7 +6,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
     /// <summary>
     /// Finds the certificates the program's secured communication relies on.
     /// </summary>
-    public static class SecurityHelper
+    public static partial class SecurityHelper
     {
         /// <summary>
         /// Returns the certificate with this serial number from the machine's store, or null.

@@ -41,5 +41,10 @@ namespace JaldeMex.ProcessExpert.Dashboard
       /// </summary>
       public const string SchedulingSystemBackupsASP = @"SchedulingSystemBackups-2FBF614A In LTGspg.chm";
       public const string HelpFileNotFound = "Help File Not Found";
+
+      /// <summary>
+      /// The product's registry key (the console's code finds it here rather than in CommonResources).
+      /// </summary>
+      public static readonly string RegistryKey = CommonResources.Constants.RegistryKey;
    }
 }

@@ -7,6 +7,7 @@ using System.IO;
 using System.Reflection;
 using System.Linq;
 using System.ServiceModel;
+using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
@@ -33,7 +34,10 @@ namespace JaldeMex.ProcessExpert.Kernel
 
         public static ServerStatus State { get; private set; }
 
-        public static string LoggedInUser { get; set; }
+        /// <summary>
+        /// The user the server runs for, if one logged on.
+        /// </summary>
+        public static IUser LoggedInUser { get; set; }
 
         /// <summary>
         /// Where the server's state changes are written for the console's user, if anywhere.
@@ -54,6 +58,11 @@ namespace JaldeMex.ProcessExpert.Kernel
         public static CompositionContainer Container { get; private set; }
 
         public static void Start(bool loadExtensions, bool openHosts, string user)
+        {
+            Start(loadExtensions, openHosts, user == null ? null : new LoggedInUser { LoginId = user, DisplayName = user });
+        }
+
+        public static void Start(bool loadExtensions, bool openHosts, IUser user)
         {
             lock (Sync)
             {

@@ -83,7 +83,7 @@ namespace JaldeMex.ProcessExpert.Dashboard.DataExchangeManager
         /// </summary>
         /// <param name="args">The arguments.</param>
         /// <returns>True if the command is executed successfully.</returns>
-        public static bool ExecuteCommand(string[] args)
+        public static bool ExecuteCommand(params string[] args)
         {
             return client.ExecuteCommand(args);
         }

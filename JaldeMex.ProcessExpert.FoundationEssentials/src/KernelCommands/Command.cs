@@ -13,7 +13,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
         NoPrerequisite,
         OnlyServiceHost,
         Logged,
-        ServiceRunning
+        ServiceRunning,
+        Controller,
+        Project,
+        Kernel
     }
 
     /// <summary>
@@ -113,6 +116,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     {
         public bool AllowNewFile { get; set; }
 
+        /// <summary>Only folders are proposed.</summary>
+        public bool OnlyFolder { get; set; }
+
         public IEnumerable<string> Complete(string typed)
         {
             typed = typed ?? string.Empty;
@@ -125,7 +131,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
 
             string start = Path.GetFileName(typed);
             return Directory.GetFileSystemEntries(folder)
-                .Where(p => Path.GetFileName(p).StartsWith(start, StringComparison.OrdinalIgnoreCase))
+                .Where(p => Path.GetFileName(p).StartsWith(start, StringComparison.OrdinalIgnoreCase) && (!this.OnlyFolder || Directory.Exists(p)))
                 .Select(p => folder == "." && !typed.StartsWith(".", StringComparison.Ordinal) ? Path.GetFileName(p) : p);
         }
     }
