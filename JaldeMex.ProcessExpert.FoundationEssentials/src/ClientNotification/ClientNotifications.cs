@@ -60,17 +60,6 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification
         public string Details { get; set; }
     }
 
-    /// <summary>A system was deleted.</summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification")]
-    public class SystemDeletionNotification : NotificationItemBase
-    {
-        [DataMember]
-        public string SystemNamespace { get; set; }
-
-        [DataMember]
-        public string SystemName { get; set; }
-    }
-
     /// <summary>A text for one frame of one client.</summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification")]
     public class SimpleTextNotification : NotificationItemBase
