@@ -1,7 +1,6 @@
 // A job the user or the server aborted: the transaction is rolled back and the client gets an
-// AbortFault, which it shows as an abort rather than a failure.
+// AbortFault (FaultContracts), which it shows as an abort rather than a failure.
 using System;
-using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Exceptions
@@ -26,13 +25,5 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Exceptions
         {
             return new AbortFault { Message = this.Message };
         }
-    }
-}
-
-namespace JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts
-{
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts")]
-    public class AbortFault : ServerInternalFault
-    {
     }
 }
