@@ -23,7 +23,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
     using Repository;
     using Repository.VmCommands;
     using Topology;
-    using Vjc.Executable.Server;
     using Vjc.Project;
     using Vjc.Project.Helpers;
     using Vjc.Project.Source.Helpers;

@@ -9,8 +9,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
    using Data.Notification;
    using ProcessExpert.Executable;
    using ProcessExpert.Topology;
-   using Vjc.Topology;
-   using Vjc.Topology.Events;
     using Project;
     using FoundationEssentials.Messaging;
     using FoundationEssentials.Services;

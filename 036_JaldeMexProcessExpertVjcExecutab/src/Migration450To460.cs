@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationUtils.Logging;
 using JaldeMex.ProcessExpert.Executable;
 
 namespace JaldeMex.ProcessExpert.Vjc.Executable

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationUtils.Logging;
 using JaldeMex.ProcessExpert.Executable;
 using System.Globalization;
 

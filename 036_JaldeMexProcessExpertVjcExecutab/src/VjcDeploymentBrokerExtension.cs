@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.Executable;
-using JaldeMex.ProcessExpert.FoundationEssentials.Data;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
-using JaldeMex.ProcessExpert.Vjc.Topology;
 
 namespace JaldeMex.ProcessExpert.Vjc.Executable
 {

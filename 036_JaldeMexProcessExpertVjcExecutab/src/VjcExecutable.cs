@@ -38,8 +38,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
     using JaldeMex.ProcessExpert.Vjc.Project.Events;
     using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
     using JaldeMex.ProcessExpert.Vjc.Repository;
-    using JaldeMex.ProcessExpert.Vjc.Topology;
-    using JaldeMex.ProcessExpert.Vjc.Topology.Events;
     using ToolSlotManager;
     #endregion
 

@@ -5,13 +5,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using System.Runtime.Serialization;
     using JaldeMex.ProcessExpert.Core;
     using JaldeMex.ProcessExpert.Core.Helper;
-    using JaldeMex.ProcessExpert.CrossCutting;
     using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.Data.Attribute;
-    using JaldeMex.ProcessExpert.Data.Repository.Validations;
     using JaldeMex.ProcessExpert.Project;
     using JaldeMex.ProcessExpert.Project.Commands;
-    using JaldeMex.ProcessExpert.Services;
     using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
 
     /// <summary>

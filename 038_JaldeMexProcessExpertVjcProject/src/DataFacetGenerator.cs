@@ -3,21 +3,16 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
-using JaldeMex.ProcessExpert.Foundation.Common.Collection;
 using JaldeMex.ProcessExpert.Instantiation.Notifications;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Helper;
-using JaldeMex.ProcessExpert.Project.Models;
 using JaldeMex.ProcessExpert.Vjc.Project.Generators;
 using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
 using JaldeMex.ProcessExpert.Vjc.Project.Source.Helpers;
-using JaldeMex.ProcessExpert.Vjc.Project.Validation;
 using JaldeMex.ProcessExpert.Vjc.Tools;
 using JaldeMex.ProcessExpert.Vjc.Tools.Dbf;
 using JaldeMex.ProcessExpert.Solver;
-using JaldeMex.ProcessExpert.Project.Helpers.Facets;
 using JaldeMex.ProcessExpert.RepositoryCache;
-using JaldeMex.ProcessExpert.Foundation.Container;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project
 {

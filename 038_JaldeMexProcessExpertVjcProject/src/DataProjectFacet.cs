@@ -8,7 +8,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using FoundationUtils;
     using Instantiation;
     using Solver;
-    using Solver.Converter;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
@@ -21,7 +20,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using Vjc.Common;
     using Vjc.Project.Helpers;
     using Vjc.Templatization;
-    using FoundationUtils.Notification;
     using ProcessExpert.Project;
     using ProcessExpert.Project.Helper;
 

@@ -4,7 +4,6 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Project;
-using JaldeMex.ProcessExpert.Repository.Events;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Vjc.Project.Events;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Log;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Helper;
 using JaldeMex.ProcessExpert.Solver;

@@ -3,7 +3,6 @@ using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Helper;
-using JaldeMex.ProcessExpert.Utility;
 using JaldeMex.ProcessExpert.Vjc.Project.EquipmentRules;
 using System.Collections.Generic;
 

@@ -5,7 +5,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using Data.Attribute;
     using Data.Notification;
     using Solver;
-    using Solver.Converter;
     using System.Collections.Generic;
     using System.Linq;
     using System.Runtime.Serialization;
@@ -13,16 +12,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using Tools;
     using Vjc.Common;
     using System;
-    using Core.FileSystem;
     using System.Xml.Serialization;
     using Repository;
     using FoundationUtils;
     using System.Diagnostics;
 
-    using FoundationUtils.Containers;
     using Vjc.Project.Helpers;
     using Vjc.Templatization;
-    using FoundationUtils.Notification;
     using ProcessExpert.Project;
     using ProcessExpert.Project.Helper;
     using System.Diagnostics.CodeAnalysis;

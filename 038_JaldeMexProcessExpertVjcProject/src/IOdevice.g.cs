@@ -13,10 +13,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 	using JaldeMex.ProcessExpert.Data;
 	using JaldeMex.ProcessExpert.Data.Externalization;
 	using JaldeMex.ProcessExpert.Data.Attribute;
-	using JaldeMex.ProcessExpert.LiveImageWrapper;
 	using JaldeMex.ProcessExpert.Project;
 	using JaldeMex.ProcessExpert.Repository;
-	using JaldeMex.ProcessExpert.ManagedTools.Vjc;
 	using JaldeMex.ProcessExpert.Vjc.Project;
 	using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
 	using JaldeMex.ProcessExpert.Vjc.Tools;
@@ -24,7 +22,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 	using System.Xml.Serialization;
 	using System.Globalization;
 	using System.ComponentModel.DataAnnotations;
-	using JaldeMex.ProcessExpert.Repository.Cache;
 	/// <summary>
 	/// IODevice Module
 	/// </summary>

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Project;
-using JaldeMex.ProcessExpert.Vjc.Project.Entities;
 using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
 using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
 using JaldeMex.ProcessExpert.Vjc.Tools;

@@ -6,8 +6,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
     using System.Diagnostics.CodeAnalysis;
     using FoundationEssentials.Services;
     using FoundationUtils.Extensibility;
-    using FoundationUtils.MultilingualSupport;
-    using FoundationServices.Session;
     using FoundationEssentials;
     using ProcessExpert.Repository;
     using Vjc.Project.Helpers;

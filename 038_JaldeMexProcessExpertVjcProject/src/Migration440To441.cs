@@ -7,7 +7,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using System.Linq;
     using FoundationEssentials.Services;
     using FoundationUtils.Extensibility;
-    using Vjc.Commands;
     using Vjc.Tools;
 
     /// <summary>

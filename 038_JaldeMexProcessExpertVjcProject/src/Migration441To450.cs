@@ -8,7 +8,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using FoundationEssentials.Services;
     using FoundationUtils.Extensibility;
     using ProcessExpert.Project;
-    using Vjc.Commands;
     using Vjc.Tools;
 
     /// <summary>

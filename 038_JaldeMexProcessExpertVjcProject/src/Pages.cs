@@ -7,7 +7,6 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Domain;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Commands;

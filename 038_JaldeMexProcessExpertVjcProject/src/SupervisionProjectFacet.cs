@@ -9,8 +9,6 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Notification;
-using JaldeMex.ProcessExpert.Foundation.Essentials;
-using JaldeMex.ProcessExpert.FoundationEssentials.Diagnostics;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;

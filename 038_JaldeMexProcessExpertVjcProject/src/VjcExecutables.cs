@@ -5,15 +5,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using System.ComponentModel.Composition;
     using System.ComponentModel.DataAnnotations;
     using System.Runtime.Serialization;
-    using JaldeMex.ProcessExpert.Constants;
     using JaldeMex.ProcessExpert.Core;
     using JaldeMex.ProcessExpert.Core.DataObjects;
     using JaldeMex.ProcessExpert.Data;
-    using JaldeMex.ProcessExpert.Data.Repository;
     using JaldeMex.ProcessExpert.Project.Helper;
     using JaldeMex.ProcessExpert.Project.Interfaces;
-    using JaldeMex.ProcessExpert.Security;
-    using JaldeMex.ProcessExpert.Services;
     using JaldeMex.ProcessExpert.Templatization;
     #endregion
 

@@ -23,7 +23,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using JaldeMex.ProcessExpert.Project.Interfaces;
     using JaldeMex.ProcessExpert.Repository;
     using JaldeMex.ProcessExpert.Solver;
-    using JaldeMex.ProcessExpert.Vjc.ObjectContracts;
     using JaldeMex.ProcessExpert.Vjc.Project.Events;
     using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
     using JaldeMex.ProcessExpert.Vjc.Repository;

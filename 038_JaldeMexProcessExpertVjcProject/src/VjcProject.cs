@@ -20,20 +20,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using JaldeMex.ProcessExpert.Core.ObjectContracts;
     using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.Data.Attribute;
-    using JaldeMex.ProcessExpert.Data.CodeContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
     using JaldeMex.ProcessExpert.Project;
-    using JaldeMex.ProcessExpert.Project.Enums;
     using JaldeMex.ProcessExpert.Project.Helper;
     using JaldeMex.ProcessExpert.Project.Interfaces;
     using JaldeMex.ProcessExpert.Repository;
     using JaldeMex.ProcessExpert.Vjc.Project.Events;
     using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
-    using JaldeMex.ProcessExpert.Vjc.Project.Helpers.Parameter;
     using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
     using JaldeMex.ProcessExpert.Vjc.Repository;
-    using JaldeMex.ProcessExpert.Vjc.RepositoryCache;
     using JaldeMex.ProcessExpert.Vjc.Tools;
 
     using VjcProjectFactoryTools = JaldeMex.ProcessExpert.Vjc.Tools.VjcProject;

@@ -18,7 +18,6 @@ using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
 using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
 using JaldeMex.ProcessExpert.Vjc.Tools;
 using JaldeMex.ProcessExpert.Vjc.Tools.Dbf;
-using JaldeMex.ProcessExpert.Vjc.Tools.Helpers;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project
 {

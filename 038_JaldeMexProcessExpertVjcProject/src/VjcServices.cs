@@ -1,6 +1,5 @@
 using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.CrossCutting;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Commands;
 using JaldeMex.ProcessExpert.Project.Interfaces;

@@ -52,7 +52,32 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Extensibility
         /// PE installation
         /// </summary>
         [EnumMember]
-        System
+        System,
+        // The domains the parts' migrations and protections name.
+        [EnumMember]
+        CtzFileMigration,
+        [EnumMember]
+        PlantSupervision,
+        [EnumMember]
+        Connections,
+        [EnumMember]
+        VjcProject,
+        [EnumMember]
+        Vjc,
+        [EnumMember]
+        Templatization,
+        [EnumMember]
+        ProjectMigration,
+        [EnumMember]
+        ProMan,
+        [EnumMember]
+        PeSystems,
+        [EnumMember]
+        ModelData,
+        [EnumMember]
+        CommonDomainImplementation,
+        [EnumMember]
+        ApplicationSchemata
 	}
 
 	/// <summary>
@@ -61,7 +86,22 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Extensibility
 	public enum SystemType
 	{
         Global,
-        System
+        System,
+        // The systems the parts' migrations and protections name.
+        Server,
+        Hc80,
+        Client,
+        Studio,
+        ControlExpert,
+        eExpert,
+        ZallanexCore,
+        ScadaProject,
+        Pes,
+        Mgmt,
+        Main,
+        DomainServer,
+        Data,
+        Any
 	}
 
     /// <summary>

@@ -12,7 +12,6 @@ using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Vjc.Executable.Transient;
 using JaldeMex.ProcessExpert.Vjc.Project;
 using JaldeMex.ProcessExpert.Vjc.Repository;
-using JaldeMex.ProcessExpert.Vjc.Topology;
 
 namespace JaldeMex.ProcessExpert.Vjc.Executable.Queries
 {

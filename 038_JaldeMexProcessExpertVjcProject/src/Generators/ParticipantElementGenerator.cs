@@ -3,16 +3,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Generators
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
-    using JaldeMex.ProcessExpert.Combinatorial.Managers;
     using JaldeMex.ProcessExpert.Project;
     using JaldeMex.ProcessExpert.Project.Helper;
-    using JaldeMex.ProcessExpert.Project.Helpers;
     using JaldeMex.ProcessExpert.Solver;
     using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
     using JaldeMex.ProcessExpert.Vjc.Project.Source.Helpers;
     using JaldeMex.ProcessExpert.Vjc.Tools;
     using JaldeMex.ProcessExpert.Vjc.Tools.Dbf;
-    using JaldeMex.ProcessExpert.Vm.Tag;
 
     /// <summary>
     /// Class which defines the strategies to generate the Participant Element into the VJC DBF files

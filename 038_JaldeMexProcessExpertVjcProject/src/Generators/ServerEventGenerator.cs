@@ -2,14 +2,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Generators
 {
     using System.Collections.Generic;
     using System.Linq;
-    using JaldeMex.ProcessExpert.Combinatorial.Managers;
     using JaldeMex.ProcessExpert.Project;
     using JaldeMex.ProcessExpert.Project.Helper;
-    using JaldeMex.ProcessExpert.Project.Helpers;
     using JaldeMex.ProcessExpert.Solver;
     using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
     using JaldeMex.ProcessExpert.Vjc.Project.Source.Helpers;
-    using JaldeMex.ProcessExpert.Vm.Data;
 
     /// <summary>
     /// Class which defines the strategies to generate the ServerEvent element into the VJC DBF files

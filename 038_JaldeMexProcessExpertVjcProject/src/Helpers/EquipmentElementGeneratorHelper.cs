@@ -1,6 +1,5 @@
 namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
 {
-    using JaldeMex.ProcessExpert.Foundation;
     using JaldeMex.ProcessExpert.Instantiation;
     using JaldeMex.ProcessExpert.Project;
     using JaldeMex.ProcessExpert.Solver;

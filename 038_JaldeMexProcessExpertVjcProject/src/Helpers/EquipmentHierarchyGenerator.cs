@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using JaldeMex.ProcessExpert.Core;
-using JaldeMex.ProcessExpert.Notifications;
 using JaldeMex.ProcessExpert.Project;
-using JaldeMex.ProcessExpert.Vjc.Project.Constants;
-using JaldeMex.ProcessExpert.Vjc.Project.Generation;
-using JaldeMex.ProcessExpert.Vjc.Project.LuaCommands;
-using JaldeMex.ProcessExpert.Vjc.Project.LuaCommands.AddEquimentHierarchyData;
-using JaldeMex.ProcessExpert.Vjc.Project.LuaCommands.ClearEquimentHierarchyData;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
 {

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using JaldeMex.ProcessExpert.Core.Exceptions;
-using JaldeMex.ProcessExpert.Licensing.Models;
-using JaldeMex.ProcessExpert.Notifications;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.RepositoryCache;
-using JaldeMex.ProcessExpert.Vjc.Project.Constants;
-using JaldeMex.ProcessExpert.Vjc.Project.Generation;
 using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
 using JaldeMex.ProcessExpert.Vjc.Repository;
 using Appl = JaldeMex.ProcessExpert.Application;

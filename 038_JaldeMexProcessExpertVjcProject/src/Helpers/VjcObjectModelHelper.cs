@@ -1,5 +1,4 @@
 using JaldeMex.ProcessExpert.Core.Exceptions;
-using JaldeMex.ProcessExpert.Vjc.Project.Generation;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -6,9 +6,7 @@ using System.Runtime.Serialization;
 
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Attribute;
-using JaldeMex.ProcessExpert.Data.Eventing;
 using JaldeMex.ProcessExpert.Data.Externalization;
-using JaldeMex.ProcessExpert.Engine;
 using JaldeMex.ProcessExpert.Templatization;
 
 namespace JaldeMex.ProcessExpert.Callenix.Templatization

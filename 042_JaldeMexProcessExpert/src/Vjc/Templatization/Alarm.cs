@@ -6,7 +6,6 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Vjc.Common;
-using JaldeMex.ProcessExpert.Vjc.Templatization.TemplateProvider;
 
 #endregion
 

@@ -6,10 +6,8 @@ using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.Services.Contracts;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Vjc.Common;
-using JaldeMex.ProcessExpert.Vjc.Templatization.TemplateProvider;
 using Event=JaldeMex.ProcessExpert.Templatization.Event;
 
 #endregion

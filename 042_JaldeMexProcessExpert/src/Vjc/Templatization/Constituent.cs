@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Templatization;
-using JaldeMex.ProcessExpert.Templatization.Exceptions;
 
 namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {

@@ -3,15 +3,10 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using JaldeMex.ProcessExpert.Core.Enums;
-using JaldeMex.ProcessExpert.Core.UnifiedFolderLocation;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-using JaldeMex.ProcessExpert.FoundationEssentials.Util;
-using JaldeMex.ProcessExpert.Foundations.Services.Enterprise;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
-using JaldeMex.ProcessExpert.FoundationUtils.Utils;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Vjc.Common;
-using JaldeMex.ProcessExpert.Vjc.Templatization.TemplateProvider;
 
 #endregion
 

@@ -6,7 +6,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Queries
 	using System.Runtime.Serialization;
 	using System.ServiceModel;
 
-	using JaldeMex.ProcessExpert.FoundationEssentials.Meta;
 	using JaldeMex.ProcessExpert.Repository;
 	using JaldeMex.ProcessExpert.Templatization.Queries;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using JaldeMex.ProcessExpert.Templatization;
-using JaldeMex.ProcessExpert.Templatization.Repository;
 using JaldeMex.ProcessExpert.Templatization.Source.Transient;
 using JaldeMex.ProcessExpert.Templatization.Wizard;
 

@@ -15,7 +15,6 @@ using JaldeMex.ProcessExpert.Project.Extensions;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
-using JaldeMex.ProcessExpert.Callenix.Repository;
 using JaldeMex.ProcessExpert.Callenix.Topology;
 
 namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
