@@ -10,13 +10,14 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using System.Windows;
     using System.Windows.Forms;
     using System.Windows.Input;
+    using ModifierKeys = System.Windows.Input.ModifierKeys;
     using System.Windows.Media;
     using Input = System.Windows.Input;
     using JaldeMex.ProcessExpert.Branding;
     using Core.Commands;
     using Data;
     using FoundationEssentials.Commands;
-    using BaseLib.CommunicationContracts;
+    // using BaseLib.CommunicationContracts; (no such namespace; nothing of it is used)
 
     /// <summary>
     /// Service responsible for displaying context sensitive help machinery .

@@ -9,6 +9,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
     public sealed class CommandBindingAttribute : Attribute
     {
+        /// <summary>
+        /// Binding whose triggers and environments are given by ApplicableTriggers and ApplicableEnvironments.
+        /// </summary>
+        public CommandBindingAttribute(Type targetType)
+            : this(targetType, CommandTriggers.None, CommandInvokingEnvironments.All, null, true)
+        {
+        }
+
         public CommandBindingAttribute(Type targetType, CommandTriggers triggers)
             : this(targetType, triggers, CommandInvokingEnvironments.All, null, true)
         {
@@ -38,6 +46,20 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         public CommandTriggers Triggers { get; private set; }
 
         public CommandInvokingEnvironments Environments { get; private set; }
+
+        public CommandTriggers ApplicableTriggers
+        {
+            get { return this.Triggers; }
+            set { this.Triggers = value; }
+        }
+
+        public CommandInvokingEnvironments ApplicableEnvironments
+        {
+            get { return this.Environments; }
+            set { this.Environments = value; }
+        }
+
+        public string BehaviorSelectionHint { get; set; }
 
         public string Category { get; private set; }
 
@@ -75,6 +97,19 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         PostReorder = 1L << 8,
         PropertyChanged = 1L << 9,
         RightClick = 1L << 10,
+        Keyboard = 1L << 11,
+        UserInvoke = 1L << 12,
+        AllowUser = 1L << 13,
+        Double = 1L << 14,
+        DoubleClick = 1L << 15,
+        HandleClick = 1L << 16,
+        KeyInput = 1L << 17,
+        OnInvokeSync = 1L << 18,
+        SingleClick = 1L << 19,
+        KeyboardCombination = 1L << 20,
+        HandleDoubleClick = 1L << 21,
+        DragAndDrop = 1L << 22,
+        OnUpdateAsync = 1L << 23,
         All = ~0L
     }
 
@@ -93,6 +128,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         ResourceFunction = 1L << 8,
         STUDIO = 1L << 9,
         WorkspaceControl = 1L << 10,
+        Desktop = 1L << 11,
+        ContextMenu = 1L << 12,
+        Context = 1L << 13,
+        ProcessModeOnly = 1L << 14,
+        AnyNetworkLocation = 1L << 15,
+        UserInterface = 1L << 16,
         All = ~0L
     }
 }
