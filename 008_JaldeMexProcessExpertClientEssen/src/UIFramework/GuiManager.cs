@@ -20,6 +20,7 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.ExceptionHandler;
 using JaldeMex.ProcessExpert.ExceptionHandler.Settings;
 using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.FoundationEssentials.EventArgs;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
@@ -28,6 +29,8 @@ using System.Diagnostics.CodeAnalysis;
 using Branding = JaldeMex.ProcessExpert.Branding;
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Owns every main window and its view model; the two lists are kept in matching order, and the
     /// first view model created is marked primary.
