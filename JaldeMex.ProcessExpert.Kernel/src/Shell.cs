@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Reflection;
@@ -48,9 +49,17 @@ namespace JaldeMex.ProcessExpert.Kernel
             lock (Sync)
             {
                 Commands.Clear();
-                foreach (var command in source.GetExportedValues<Command>())
+                foreach (var export in source.GetExports<Command>())
                 {
-                    Commands[command.FullName] = command;
+                    try
+                    {
+                        Commands[export.Value.FullName] = export.Value;
+                    }
+                    catch (Exception ex) when (ex is CompositionException || ex is TypeLoadException || ex is System.IO.FileNotFoundException)
+                    {
+                        // A command that can't be made here (a part it needs is missing) is left out.
+                        Loggers.Server.Warn(ex, "A console command could not be loaded");
+                    }
                 }
             }
         }
@@ -221,13 +230,14 @@ namespace JaldeMex.ProcessExpert.Kernel
             }
 
             var started = Handler.State == ServerStatus.Started;
-            if (command.Condition == Prerequisite.OnlyServiceHost && Handler.State != ServerStatus.Stopped)
+            if (command.Condition.HasFlag(Prerequisite.OnlyServiceHost) && Handler.State != ServerStatus.Stopped)
             {
                 Writer.WriteColorLine("Orange", "{0} needs server to be stopped", command.FullName);
                 return false;
             }
 
-            if ((command.Condition == Prerequisite.ServiceRunning || command.Condition == Prerequisite.Logged) && !started)
+            var needsServer = Prerequisite.ServiceRunning | Prerequisite.Logged | Prerequisite.Kernel | Prerequisite.DataProvider | Prerequisite.DatabaseRequired;
+            if ((command.Condition & needsServer) != Prerequisite.None && !started)
             {
                 Writer.WriteColorLine("Orange", "{0} needs server to be started", command.FullName);
                 return false;

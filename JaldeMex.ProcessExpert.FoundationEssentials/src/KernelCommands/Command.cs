@@ -6,17 +6,37 @@ using System.Linq;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
 {
-    /// <summary>What must hold before a console command may run.</summary>
+    /// <summary>What must hold before a console command may run (several may be combined).</summary>
+    [Flags]
     public enum Prerequisite
     {
-        None,
-        NoPrerequisite,
-        OnlyServiceHost,
-        Logged,
-        ServiceRunning,
-        Controller,
-        Project,
-        Kernel
+        None = 0,
+        NoPrerequisite = 0,
+        OnlyServiceHost = 1 << 0,
+        Logged = 1 << 1,
+        ServiceRunning = 1 << 2,
+        Controller = 1 << 3,
+        Project = 1 << 4,
+        Kernel = 1 << 5,
+        ApplicationRunning = 1 << 6,
+        ConnectedToSite = 1 << 7,
+        DataProvider = 1 << 8,
+        DataStorageNamespaceSelected = 1 << 9,
+        DatabaseRequired = 1 << 10,
+        Domain = 1 << 11,
+        InProject = 1 << 12,
+        Interactive = 1 << 13,
+        IsGlobalSystem = 1 << 14,
+        LocalConnectionOnly = 1 << 15,
+        ManagementToolAvailable = 1 << 16,
+        ManagerServiceExcluded = 1 << 17,
+        Online = 1 << 18,
+        Repository = 1 << 19,
+        ScadaServerExecution = 1 << 20,
+        SmartServerRunning = 1 << 21,
+        SolutionRequired = 1 << 22,
+        User = 1 << 23,
+        Workspace = 1 << 24
     }
 
     /// <summary>
