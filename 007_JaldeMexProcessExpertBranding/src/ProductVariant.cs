@@ -9,6 +9,8 @@ namespace JaldeMex.ProcessExpert.Branding
         HybridDCS,
         HybridDCSLite,
         Bas,
-        PcDavCa
+        PcDavCa,
+        ProcessExpert,
+        ProcessExpertLite
     }
 }

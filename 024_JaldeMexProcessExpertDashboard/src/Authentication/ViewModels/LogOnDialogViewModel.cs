@@ -8,6 +8,7 @@ namespace JaldeMex.ProcessExpert.Dashboard.Authentication.ViewModels
     using System.Windows.Controls;
     using System.Windows.Input;
     using CommonResources;
+    using Constants = JaldeMex.ProcessExpert.CommonResources.Constants;
     using FoundationServices.Authentication;
     using JaldeMex.ProcessExpert.Branding;
     using JaldeMex.ProcessExpert.FoundationEssentials;
