@@ -1,4 +1,4 @@
-using JaldeMex.ProcessExpert.GraphEditor.Model;
+using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using System.Windows;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls

@@ -1,6 +1,6 @@
 using JaldeMex.ProcessExpert.Base.UIFramework.ResourceHandlers;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port.Events;
-using JaldeMex.ProcessExpert.GraphEditor.UI;
+using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 using System.Windows;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 

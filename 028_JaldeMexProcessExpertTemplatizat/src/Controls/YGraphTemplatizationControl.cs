@@ -14,7 +14,7 @@ using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CanvasFoundation.Styles;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
-using JaldeMex.ProcessExpert.GraphEditor.UI;
+using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager;

@@ -9,7 +9,7 @@ using System.Windows.Media;
 using JaldeMex.ProcessExpert.CanvasFoundation.Interfaces;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CanvasFoundation.Resources; 
-using JaldeMex.ProcessExpert.GraphEditor.UI;
+using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Model;

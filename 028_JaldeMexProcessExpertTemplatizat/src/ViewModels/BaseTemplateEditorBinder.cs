@@ -6,7 +6,7 @@ using JaldeMex.ProcessExpert.CanvasFoundation.Helpers.Extensions.Edge;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.GraphEditor.Core.Binder;
+using JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager;
 using JaldeMex.ProcessExpert.Utilities.WPF;

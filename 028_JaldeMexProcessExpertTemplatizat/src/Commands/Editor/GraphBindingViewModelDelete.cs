@@ -9,7 +9,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;
-using JaldeMex.ProcessExpert.GraphEditor.UI;
+using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;

@@ -20,6 +20,7 @@ using System.Linq;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views
 {
+    using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
     /// <summary>
     /// Dialog for the DuplicateTemplate functionality.
     /// </summary>

@@ -1,7 +1,7 @@
-using JaldeMex.PelveLin.CanvasFoundation.Core.Port;
-using JaldeMex.PelveLin.TemplatizationWorkArea.Context;
+using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 
-namespace JaldeMex.PelveLin.TemplatizationWorkArea.ViewModels
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
     /// <summary>
     /// Represents a container class for all the required information about a new binding.

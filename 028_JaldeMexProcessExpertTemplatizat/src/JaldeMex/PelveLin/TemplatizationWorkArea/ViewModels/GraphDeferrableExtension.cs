@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using JaldeMex.PelveLin.CanvasFoundation.Core.Port;
-using JaldeMex.PelveLin.TemplatizationWorkArea.ViewModels.Contracts;
+using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts;
 
-namespace JaldeMex.PelveLin.TemplatizationWorkArea.ViewModels
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
     /// <summary>
     /// Represents a helper class that provides a set of static methods that allows to evaluate and obtain values associated with a StatefullPortViewModel and deferred bindings.

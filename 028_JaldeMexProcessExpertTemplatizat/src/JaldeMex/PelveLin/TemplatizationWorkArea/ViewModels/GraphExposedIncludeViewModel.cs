@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using JaldeMex.PelveLin.CanvasFoundation.Core.Port;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.Core.Enums;
-using JaldeMex.PelveLin.Templatization;
-using JaldeMex.PelveLin.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.Templatization;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 
-namespace JaldeMex.PelveLin.TemplatizationWorkArea.ViewModels
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
 
     /// <summary>

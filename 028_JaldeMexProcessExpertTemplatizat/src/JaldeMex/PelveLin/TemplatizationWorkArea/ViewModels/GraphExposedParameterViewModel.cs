@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using JaldeMex.PelveLin.CanvasFoundation.Core.Port;
-using JaldeMex.PelveLin.CanvasFoundation.Core.Port.Events;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.Core.Enums;
-using JaldeMex.PelveLin.Templatization;
-using JaldeMex.PelveLin.TemplatizationWorkArea.Context;
-using JaldeMex.PelveLin.TemplatizationWorkArea.Resources.Base;
-using JaldeMex.PelveLin.TemplatizationWorkArea.ViewModels.Contracts;
+using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
+using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port.Events;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.Templatization;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts;
 
-namespace JaldeMex.PelveLin.TemplatizationWorkArea.ViewModels
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
 
     /// <summary>
