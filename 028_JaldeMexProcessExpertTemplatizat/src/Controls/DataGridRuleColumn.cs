@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using JaldeMex.ProcessExpert.Base.UIFramework.ResourceHandlers;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Controls;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using JaldeMex.ProcessExpert.Base.UIFramework.ResourceHandlers;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CanvasFoundation.Styles;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;

@@ -1,5 +1,5 @@
 using System.Windows;
-using JaldeMex.ProcessExpert.Base.UIFramework.ResourceHandlers;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 

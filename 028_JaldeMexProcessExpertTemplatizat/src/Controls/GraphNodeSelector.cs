@@ -1,5 +1,5 @@
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Selector;
-using JaldeMex.ProcessExpert.Base.UIFramework.ResourceHandlers;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

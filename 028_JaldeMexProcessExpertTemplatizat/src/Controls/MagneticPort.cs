@@ -1,4 +1,4 @@
-using JaldeMex.ProcessExpert.Base.UIFramework.ResourceHandlers;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port.Events;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 using System.Windows;

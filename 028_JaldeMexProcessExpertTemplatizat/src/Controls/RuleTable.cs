@@ -4,7 +4,7 @@ using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using JaldeMex.ProcessExpert.Base.UIFramework.ResourceHandlers;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Utilities.Extensions;
 using JaldeMex.ProcessExpert.Utilities.WPF;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;

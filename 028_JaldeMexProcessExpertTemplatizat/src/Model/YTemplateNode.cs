@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
-using JaldeMex.ProcessExpert.CanvasFoundation.Enumerations;
+using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
 using JaldeMex.ProcessExpert.CanvasFoundation.Interfaces;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.Design;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels

@@ -1,7 +1,7 @@
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
     using System;
-    using Views;
+    using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views;
 
     /// <summary>
     /// Event args used to notify a change in the bindings between elements.

@@ -1,7 +1,7 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Commands;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.Base;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using yWorks.Algorithms;
