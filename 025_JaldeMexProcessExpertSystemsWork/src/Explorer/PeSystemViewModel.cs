@@ -501,7 +501,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
 
         public MessageBoxResult ShowSettingsDialogBlockingAll(BaseModalDialog dialog)
         {
-            dialog.IconPath = FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem");
+            dialog.IconPath = (System.Windows.UIElement)FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem");
             dialog.Title = string.Format(System.Globalization.CultureInfo.InvariantCulture, JaldeMex.ProcessExpert.SystemsWorkArea.Source.Resources.SystemsTextResources.DetailInformation, Identifier, JaldeMex.ProcessExpert.SystemsWorkArea.Source.Resources.SystemsTextResources.Settings);
             return ClientContext.Instance.Host.MessageService.ShowDialogBlockingAll(Frame, dialog, FrameViewRegistrationService.GetResources(Frame.FrameId), false, false);
         }
@@ -518,7 +518,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
 
         public MessageBoxResult ShowDialogBlockingAll(BaseModalDialog dialog)
         {
-            dialog.IconPath = FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem");
+            dialog.IconPath = (System.Windows.UIElement)FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem");
             dialog.Title = string.Format(System.Globalization.CultureInfo.InvariantCulture, JaldeMex.ProcessExpert.SystemsWorkArea.Source.Resources.SystemsTextResources.DetailInformation, Identifier, JaldeMex.ProcessExpert.SystemsWorkArea.Source.Resources.SystemsTextResources.Backup);
             return ClientContext.Instance.Host.MessageService.ShowDialogBlockingAll(Frame, dialog, FrameViewRegistrationService.GetResources(Frame.FrameId), false, false);
         }
@@ -710,7 +710,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
 
         public MessageBoxResult ShowReportDialogBlockingAll(BaseModalDialog dialog)
         {
-            dialog.IconPath = FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem");
+            dialog.IconPath = (System.Windows.UIElement)FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem");
             dialog.Title = string.Format(System.Globalization.CultureInfo.InvariantCulture, JaldeMex.ProcessExpert.SystemsWorkArea.Source.Resources.SystemsTextResources.DetailInformation, Identifier, JaldeMex.ProcessExpert.SystemsWorkArea.Source.Resources.SystemsTextResources.GenerateReport);
             return ClientContext.Instance.Host.MessageService.ShowDialogBlockingAll(Frame, dialog, FrameViewRegistrationService.GetResources(Frame.FrameId), false, false);
         }
@@ -774,7 +774,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                                 {
                                     DataContext = model,
                                     Title = string.Format(System.Globalization.CultureInfo.CurrentUICulture, "{0}: {1}", this.Identifier, TextResources.ForgotControlApplicationPassword),
-                                    IconPath = FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem")
+                                    IconPath = (System.Windows.UIElement)FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem")
                                 };
                                 // The busy flag is cleared before the blocking dialog opens, so
                                 // the indicator does not stay on behind the dialog.
@@ -841,7 +841,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                 var modalDialog = new SetModifyPassword
                 {
                     DataContext = model,
-                    IconPath = FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem"),
+                    IconPath = (System.Windows.UIElement)FrameViewRegistrationService.GetResource(Frame.FrameId, "IxSystem"),
                     Title = string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}: {1} ({2})", this.Identifier, isClearPassword ? TextResources.ClearPassword : TextResources.ManagePassword, "Control"),
                     SecurityPassword = isSecurityEnabled
                 };
