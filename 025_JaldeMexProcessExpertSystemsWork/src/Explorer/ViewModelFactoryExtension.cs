@@ -1,5 +1,5 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.ViewModel;
+using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer;
 using JaldeMex.ProcessExpert.Systems;
 
 namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer

@@ -42,7 +42,7 @@ using JaldeMex.ProcessExpert.Instantiation.Queries;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.LayoutManagement;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.SchedulingExtension;
 using JaldeMex.ProcessExpert.TopologyWorkArea.Explorer;
-using TopologyWorkArea;
+using JaldeMex.ProcessExpert.TopologyWorkArea;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

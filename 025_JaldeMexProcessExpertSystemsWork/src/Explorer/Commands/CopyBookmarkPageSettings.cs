@@ -6,7 +6,7 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Source;
-using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Dialogs.BookmarkPage;
+using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer;
 
 namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Commands
 {

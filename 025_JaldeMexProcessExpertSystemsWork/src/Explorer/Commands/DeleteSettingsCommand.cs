@@ -12,7 +12,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.System;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reflection;
 
 using JaldeMex.ProcessExpert.ClientEssentials.MessageBox;
-using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Dialogs.BookmarkPage;
+using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer;
 using Key = System.Windows.Input.Key;
 
 

@@ -11,7 +11,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.ViewModels;
 using JaldeMex.ProcessExpert.Controls.PasswordBox;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Helper;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Source;
-using JaldeMex.ProcessExpert.SystemsWorkArea.Source.Logging;
+using JaldeMex.ProcessExpert.SystemsWorkArea.Source;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
 using JaldeMex.ProcessExpert.Systems;

@@ -7,7 +7,7 @@ using JaldeMex.ProcessExpert.Controls.PasswordBox;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Source;
-using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Dialogs.BookmarkPage;
+using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer;
 using Key = System.Windows.Input.Key;
 
 namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Commands

@@ -1,6 +1,6 @@
 using JaldeMex.ProcessExpert.ClientEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
-using JaldeMex.ProcessExpert.TopologyWorkArea.Repository;
+using JaldeMex.ProcessExpert.TopologyWorkArea.Context;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
 {

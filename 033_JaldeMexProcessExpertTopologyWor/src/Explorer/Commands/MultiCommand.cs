@@ -2,7 +2,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.TopologyWorkArea.Context;
-using JaldeMex.ProcessExpert.TopologyWorkArea.Repository;
+using JaldeMex.ProcessExpert.TopologyWorkArea.Context;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
 {
