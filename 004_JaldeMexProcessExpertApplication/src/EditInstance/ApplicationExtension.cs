@@ -10,7 +10,6 @@ using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;

@@ -1,8 +1,4 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
-using JaldeMex.ProcessExpert.Instantiation.Extensions;
-using JaldeMex.ProcessExpert.Instantiation.Source.Presentations;
-using JaldeMex.ProcessExpert.Instantiation.Source.Services;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Source.EditInstance;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.EditInstance
 {

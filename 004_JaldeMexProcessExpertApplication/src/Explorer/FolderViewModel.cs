@@ -22,8 +22,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using JaldeMex.ProcessExpert.Utilities;
 
 

@@ -1,4 +1,3 @@
-using JaldeMex.ProcessExpert.Data.Contracts;
 using JaldeMex.ProcessExpert.Templatization;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer

@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
 using JaldeMex.ProcessExpert.Utilities.Extensions;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Interfaces;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;

@@ -15,8 +15,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Services;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using JaldeMex.ProcessExpert.Utilities;
 using ProcessExpert.Branding.Constants;
 using JaldeMex.ProcessExpert.Templatization;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using JaldeMex.ProcessExpert.DataTypeUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor

@@ -11,7 +11,6 @@ using System.Windows.Media;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
 using JaldeMex.ProcessExpert.Application.Commands;
 using JaldeMex.ProcessExpert.Application.Queries;
-using JaldeMex.ProcessExpert.ClientEssentials.Configuration;
 using JaldeMex.ProcessExpert.ClientEssentials.Exceptions;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
@@ -21,19 +20,12 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Controls;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Enums;
-using JaldeMex.ProcessExpert.DataTypeUtils;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-using JaldeMex.ProcessExpert.FoundationEssentials.Logging;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
-using JaldeMex.ProcessExpert.InstanceEditor.Source;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.RepositoryWorkArea.Source;
-using JaldeMex.ProcessExpert.RepositoryWorkArea.View;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Utilities;
-using JaldeMex.ProcessExpert.Utilities.Directory;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor

@@ -16,7 +16,6 @@ using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Views;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.Utilities;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
@@ -24,7 +23,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Application.Notifications;
 

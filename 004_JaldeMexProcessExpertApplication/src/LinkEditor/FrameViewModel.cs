@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Threading;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -33,14 +32,12 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using ExplorerInstanceViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.InstanceViewModel;
 using FolderViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.FolderViewModel;
 using Point = System.Windows.Point;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {

@@ -25,7 +25,6 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
 
 using Data = JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.Application.Interfaces;
 
 #endregion
 

@@ -4,9 +4,7 @@ using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Views;
 using JaldeMex.ProcessExpert.CanvasFoundation.Controls;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Edge;
-using JaldeMex.ProcessExpert.CanvasFoundation.Core.Node;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
-using JaldeMex.ProcessExpert.GraphEditor.Core.Binder;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {

@@ -5,7 +5,6 @@ using yWorks.Controls;
 using yWorks.Algorithms;
 using Point = System.Windows.Point;
 using yWorks.Controls.Input;
-using JaldeMex.ProcessExpert.GraphEditor.UI;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {

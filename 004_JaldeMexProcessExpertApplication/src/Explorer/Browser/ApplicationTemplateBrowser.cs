@@ -9,8 +9,6 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using JaldeMex.ProcessExpert.CommonDragDropServices;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.TemplateBrowser;
     using JaldeMex.ProcessExpert.Templatization;
     using JaldeMex.ProcessExpert.Utilities.Filtering;
     using JaldeMex.ProcessExpert.Utilities.WPF;

@@ -28,9 +28,6 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
     using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.Instantiation;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
     using JaldeMex.ProcessExpert.Utilities.Filtering;
     using JaldeMex.ProcessExpert.Utilities.WPF;
 

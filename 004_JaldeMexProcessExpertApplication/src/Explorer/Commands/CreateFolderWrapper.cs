@@ -1,5 +1,4 @@
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.ExplorerFramework;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search;
 using JaldeMex.ProcessExpert.Application.Commands;
 using JaldeMex.ProcessExpert.CommonResources.Resources;

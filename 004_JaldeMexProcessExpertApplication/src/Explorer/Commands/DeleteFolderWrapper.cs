@@ -1,9 +1,7 @@
 using System.Windows;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.ExplorerFramework;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.Commands;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ModelProviders;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;

@@ -3,7 +3,6 @@ using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search;
 using JaldeMex.ProcessExpert.ClientEssentials.Commands;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IconHelpers.ValueConverters;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;

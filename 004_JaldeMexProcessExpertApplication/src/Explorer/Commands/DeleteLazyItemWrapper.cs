@@ -1,5 +1,4 @@
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.Utilities;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.Commands;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
@@ -8,7 +7,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

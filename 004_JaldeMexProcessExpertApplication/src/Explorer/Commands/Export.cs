@@ -26,8 +26,6 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.CommonResources;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
-using JaldeMex.ProcessExpert.InstantiationWorkArea;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Systems;
 

@@ -23,7 +23,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Instantiation.Transient;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.ClientEssentials.Extensions;

@@ -1,15 +1,12 @@
 using System.Windows;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources.DataMapping;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.ViewModels;
 using JaldeMex.ProcessExpert.Instantiation.Queries;
 using WinApp = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search;
 

@@ -6,9 +6,6 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
     using JaldeMex.ProcessExpert.Core.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceInspector;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
     using System;
     using System.Linq;
     using System.Windows;

@@ -1,14 +1,10 @@
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Search.ViewModels;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.ViewModels;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

@@ -4,12 +4,10 @@ using System.Windows;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.AssetsLink;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.Properties;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Data;
-using JaldeMex.ProcessExpert.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using Telerik.Windows.Controls;
 

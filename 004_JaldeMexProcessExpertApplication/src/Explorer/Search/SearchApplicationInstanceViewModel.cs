@@ -4,8 +4,6 @@ using JaldeMex.ProcessExpert.Application;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.ViewModels;
 using JaldeMex.ProcessExpert.Systems;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search

@@ -7,8 +7,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceInspector;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
 using Result = JaldeMex.ProcessExpert.FoundationEssentials.DataContracts.Result;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
 

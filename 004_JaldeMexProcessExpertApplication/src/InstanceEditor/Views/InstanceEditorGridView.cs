@@ -1,7 +1,6 @@
 using System.Linq;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
 
-using JaldeMex.ProcessExpert.ClientEssentials.Globalization;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Controls.DataGrid;
 using System;

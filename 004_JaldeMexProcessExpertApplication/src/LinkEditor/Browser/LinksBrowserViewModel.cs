@@ -5,7 +5,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.Utilities.Filtering;
 using System;
 using System.Windows;

@@ -1,6 +1,5 @@
 using System.Linq;
 using JaldeMex.ProcessExpert.Branding;
-using JaldeMex.ProcessExpert.Branding.Resource;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;

@@ -7,7 +7,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
-using JaldeMex.ProcessExpert.Data.Utils;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
 {

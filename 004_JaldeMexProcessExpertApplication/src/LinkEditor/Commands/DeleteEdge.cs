@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.Application.Commands;
 using JaldeMex.ProcessExpert.Branding;
-using JaldeMex.ProcessExpert.Branding.Resource;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
-using JaldeMex.ProcessExpert.Checker.Validation;
-using JaldeMex.ProcessExpert.ClientEssentials.Behaviors;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Data;
@@ -16,7 +13,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.Binding;
 using yWorks.Controls;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands

@@ -1,5 +1,4 @@
 using JaldeMex.ProcessExpert.Branding;
-using JaldeMex.ProcessExpert.Branding.Resource;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.Templatization;

@@ -18,7 +18,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands

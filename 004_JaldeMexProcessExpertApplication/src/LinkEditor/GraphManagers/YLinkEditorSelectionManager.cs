@@ -64,7 +64,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.GraphManagers
                 IModelItem selectedItem = itemsAtLocation.OfType<INode>().FirstOrDefault();
 
                 selectedItem = selectedItem ??
-                    itemsAtLocation.OfType<IEdge>().FirstOrDefault() ??
+                    (IModelItem)itemsAtLocation.OfType<IEdge>().FirstOrDefault() ??
                     itemsAtLocation.OfType<IPort>().FirstOrDefault(item => !(item.Tag is IGraphicalMember));
 
                 if (selectedItem != null)

@@ -1,6 +1,5 @@
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.EventArguments;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.GraphManagers;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Utils;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.YGraph;
 using JaldeMex.ProcessExpert.ClientEssentials.Commands;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
@@ -11,7 +10,6 @@ using JaldeMex.ProcessExpert.CanvasFoundation.Styles;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
-using JaldeMex.ProcessExpert.GraphEditor.UI;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using System;

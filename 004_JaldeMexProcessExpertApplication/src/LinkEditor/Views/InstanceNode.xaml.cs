@@ -1,7 +1,6 @@
 using JaldeMex.ProcessExpert.CanvasFoundation.Controls;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.Utilities;
-using JaldeMex.ProcessExpert.Utilities.Converters;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;

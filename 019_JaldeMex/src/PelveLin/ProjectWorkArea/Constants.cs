@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Media;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea
+namespace JaldeMex.ProcessExpert.ProjectWorkArea
 {
     /// <summary>
     /// Static strings used in this namespace

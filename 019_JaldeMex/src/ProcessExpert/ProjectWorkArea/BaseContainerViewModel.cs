@@ -3,7 +3,6 @@ using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
-using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Core.Enums;

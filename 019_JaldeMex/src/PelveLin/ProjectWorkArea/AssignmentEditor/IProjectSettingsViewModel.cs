@@ -1,6 +1,6 @@
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.AssignmentEditor
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
 {
     /// <summary>
     /// Interface for project setting view model

@@ -1,7 +1,7 @@
 using System.Linq;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Explorer
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 {
     /// <summary>
     /// A delegate implement by this project <see cref="ProjectExplorerViewModelProvider"/>  that invokes when requested a child view model from a parent view model

@@ -1,9 +1,9 @@
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework.Extensions;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Explorer
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 {
     /// <summary>
     /// Extension interface which can be used to show feedback for automatic generation

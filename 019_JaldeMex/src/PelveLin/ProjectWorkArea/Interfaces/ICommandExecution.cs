@@ -1,7 +1,7 @@
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// Execution interface which will be implemented by the view models of the project file types.

@@ -1,4 +1,4 @@
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// Container Extension implements this interface which provides more information about the container

@@ -1,4 +1,4 @@
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// This interface identifies a content view model as a root node

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using JaldeMex.PelveLin.Core;
-using JaldeMex.PelveLin.Utilities;
+using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.Utilities;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// Provide Interface for ExecutablesInnerContent. This is used to communicate with Executable Inner Content.

@@ -1,6 +1,6 @@
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// Interface for export

@@ -1,8 +1,8 @@
-using JaldeMex.PelveLin.Project;
-using JaldeMex.PelveLin.ProjectWorkArea.Explorer;
-using JaldeMex.PelveLin.Utilities;
+using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
+using JaldeMex.ProcessExpert.Utilities;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// Interface for navigating to project facet.

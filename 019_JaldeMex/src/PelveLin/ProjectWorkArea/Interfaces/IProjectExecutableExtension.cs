@@ -1,9 +1,9 @@
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.ProjectWorkArea.Explorer;
-using JaldeMex.PelveLin.ProjectWorkArea.Source;
-using JaldeMex.PelveLin.Utilities;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Source;
+using JaldeMex.ProcessExpert.Utilities;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// An extension interface for loading executables

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using JaldeMex.PelveLin.Project;
-using JaldeMex.PelveLin.Templatization;
-using JaldeMex.PelveLin.Application;
+using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.Templatization;
+using JaldeMex.ProcessExpert.Application;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// Control Program Extension implements this interface which provides more information about the Control Program

@@ -1,6 +1,6 @@
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.Interfaces
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
 {
     /// <summary>
     /// A Marker Interface that identifies an view model as a root node for a Project.

@@ -1,4 +1,4 @@
-namespace JaldeMex.PelveLin.ProjectWorkArea.Source
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source
 {
     /// <summary>
     /// The Container Candidate state.

@@ -24,7 +24,6 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
     using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
     using JaldeMex.ProcessExpert.Project;
     using JaldeMex.ProcessExpert.Project.Commands;
     using JaldeMex.ProcessExpert.Project.Commands.InstanceHandler;

@@ -20,7 +20,6 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
     using JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces;
     using JaldeMex.ProcessExpert.ProjectWorkArea.Model;
     using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
-    using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
     using JaldeMex.ProcessExpert.Utilities;
 
     public class ContainerExplorerViewModel : ProjectTreeItemViewModel, IGeneratable, ICommandExecution

@@ -2,7 +2,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.ImportExportComponent;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Commands;
 using System.Globalization;

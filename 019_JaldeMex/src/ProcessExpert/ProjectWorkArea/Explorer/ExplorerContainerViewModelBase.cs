@@ -6,22 +6,17 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Xml.Serialization;
-using JaldeMex.ProcessExpert.Core.Annotations;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-using JaldeMex.ProcessExpert.FoundationEssentials.Modeling;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Commands;
-using JaldeMex.ProcessExpert.ProjectWorkArea.Common;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
-using JaldeMex.ProcessExpert.Data.Options;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer

@@ -4,8 +4,6 @@ using System.Text;
 using System.Windows;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
-using JaldeMex.ProcessExpert.Core.ModelContracts;
-using JaldeMex.ProcessExpert.Core.Options;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -15,13 +13,6 @@ using JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
-using JaldeMex.ProcessExpert.FoundationEssentials.Tasks;
-using JaldeMex.ProcessExpert.Data.Facets;
-using JaldeMex.ProcessExpert.ClientEssentials.Windows.Wrappers;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Tasks.ActionProvider;
-using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Tasks.CommandProxy;
-using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 {

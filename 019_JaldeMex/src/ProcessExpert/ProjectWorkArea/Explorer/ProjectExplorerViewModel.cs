@@ -10,7 +10,6 @@ using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Interfaces;
 using JaldeMex.ProcessExpert.Project.Queries;
 using JaldeMex.ProcessExpert.Systems;
-using JaldeMex.ProcessExpert.Project.Requests;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer;

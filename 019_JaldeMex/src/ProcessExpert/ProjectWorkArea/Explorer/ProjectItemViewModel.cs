@@ -23,7 +23,6 @@ using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Commands;
 using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
-using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
 
 // ReSharper disable once CheckNamespace
 

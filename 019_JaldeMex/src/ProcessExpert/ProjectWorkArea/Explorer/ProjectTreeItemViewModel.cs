@@ -23,8 +23,6 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
-using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
-using JaldeMex.ProcessExpert.Templatization.Integration;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;

@@ -9,19 +9,15 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
-using JaldeMex.ProcessExpert.FoundationEssentials.CommonDomainLogic;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-using JaldeMex.ProcessExpert.FoundationEssentials.ServiceContracts;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Commands;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
-using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
-using JaldeMex.ProcessExpert.Source.FoundationEssentials.Interfaces.ServiceContracts.FaultContracts;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 {

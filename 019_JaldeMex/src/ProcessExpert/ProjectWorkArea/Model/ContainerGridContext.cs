@@ -1,6 +1,5 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.Application;
-using JaldeMex.ProcessExpert.Application.Utilities;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Model
 {

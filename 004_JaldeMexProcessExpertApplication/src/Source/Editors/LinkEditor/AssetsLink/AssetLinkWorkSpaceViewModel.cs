@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Input;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink;
-using JaldeMex.ProcessExpert.ApplicationWorkArea.Source.Explorer.Links;
 using JaldeMex.ProcessExpert.ClientEssentials.Commands;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 

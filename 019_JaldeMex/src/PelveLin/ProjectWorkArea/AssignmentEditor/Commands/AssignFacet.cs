@@ -1,16 +1,15 @@
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.Core;
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
-using JaldeMex.PelveLin.Project;
-using JaldeMex.PelveLin.ProjectWorkArea.Containers;
-using JaldeMex.PelveLin.ProjectWorkArea.Explorer;
-using JaldeMex.PelveLin.ProjectWorkArea.Source.Editors.AssignmentEditor;
-using JaldeMex.PelveLin.ProjectWorkArea.Resources;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 
 
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.AssignmentEditor.Commands
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Commands
 {
     /// <summary>
     /// Command used to Assign Facets

@@ -1,17 +1,16 @@
 using System.Collections.Generic;
 using System.Windows;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.Core;
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
-using JaldeMex.PelveLin.ProjectWorkArea.Source.Editors.AssignmentEditor.ViewModels.InstanceManagement;
-using JaldeMex.PelveLin.Utilities.PelveLinConstants.Project;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework.MessageBox;
-using JaldeMex.PelveLin.Project;
-using JaldeMex.PelveLin.Application;
-using JaldeMex.PelveLin.Templatization;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor.ViewModels.InstanceManagement;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
+using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.Application;
+using JaldeMex.ProcessExpert.Templatization;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.AssignmentEditor.Commands
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Commands
 {
     /// <summary>
     /// Offered for container view models in the assignment editor; the menu entry shows only when
@@ -48,7 +47,7 @@ namespace JaldeMex.PelveLin.ProjectWorkArea.AssignmentEditor.Commands
                     // Both the owning project and the container itself must pass the modification
                     // lock check before the dialog opens.
                     var allTargets = new List<object>() { parentCurrentContainer.ParentProject, parentCurrentContainer };
-                    parentContainer.Frame.DomainObjectService.ExecuteCommand(new JaldeMex.PelveLin.Core.Commands.CheckItemsForModificationLock() { AllTargets = allTargets }).ProceedWith((result) =>
+                    parentContainer.Frame.DomainObjectService.ExecuteCommand(new JaldeMex.ProcessExpert.Core.Commands.CheckItemsForModificationLock() { AllTargets = allTargets }).ProceedWith((result) =>
                     {
                         // When the lock check fails no dialog is shown, yet Execute has already
                         // returned success.

@@ -2,18 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework.MessageBox;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework.Helpers;
-using JaldeMex.PelveLin.Core;
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
-using JaldeMex.PelveLin.Project;
-using JaldeMex.PelveLin.ProjectWorkArea.Containers;
-using JaldeMex.PelveLin.CommonResources.Resources;
-using JaldeMex.PelveLin.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
+using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.CommonResources.Resources;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 
-namespace JaldeMex.PelveLin.ProjectWorkArea.AssignmentEditor.Commands
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Commands
 {
     [CommandBinding(typeof(BaseContainerViewModel), CommandTriggers.Click | CommandTriggers.Mouse2Click, CommandInvokingEnvironments.AssignmentEditor, "AssignmentEditor", DisplayOrder = 1, DisplayCategory = 4, SharedBehaviorGroup = "DeleteContainer")]
     [KeyInputGestureBinding(KeyData.Delete)]
@@ -87,7 +86,7 @@ namespace JaldeMex.PelveLin.ProjectWorkArea.AssignmentEditor.Commands
             // ValidateVisibility and Execute all use it without a null check.
             if (((IViewModel)Target).Model is Container)
             {
-                InnerCommand = new JaldeMex.PelveLin.Project.Commands.DeleteMultiContainer { AllTargets = allselectedItems, ContainerKey = (((IViewModel)Target).Model as Container).Key };
+                InnerCommand = new JaldeMex.ProcessExpert.Project.Commands.DeleteMultiContainer { AllTargets = allselectedItems, ContainerKey = (((IViewModel)Target).Model as Container).Key };
             }
 
             IconResourceKey = "IxDelete";
@@ -117,7 +116,7 @@ namespace JaldeMex.PelveLin.ProjectWorkArea.AssignmentEditor.Commands
                 var cmdInvocation = viewModel.Frame.DomainObjectService.ExecuteCommand(InnerCommand);
                 cmdInvocation.ProceedWith((res) =>
                 {
-                    var resultobj = res as ResultObject<JaldeMex.PelveLin.Core.ResultSummary>;
+                    var resultobj = res as ResultObject<JaldeMex.ProcessExpert.Core.ResultSummary>;
                     // A message is shown only for a ResultSummary result with non-empty text;
                     // CompletedWithWarnings picks warning over error.
                     if (resultobj != null && !string.IsNullOrEmpty(resultobj.Result.Message))

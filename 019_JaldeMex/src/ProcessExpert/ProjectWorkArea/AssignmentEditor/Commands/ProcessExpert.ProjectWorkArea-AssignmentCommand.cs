@@ -13,7 +13,6 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Commands
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.UndoRedo;

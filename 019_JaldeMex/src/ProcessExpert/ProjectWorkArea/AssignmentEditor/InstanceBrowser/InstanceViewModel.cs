@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using JaldeMex.ProcessExpert.Application;
-using JaldeMex.ProcessExpert.InstantiationWorkArea;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.InstanceBrowser
 {

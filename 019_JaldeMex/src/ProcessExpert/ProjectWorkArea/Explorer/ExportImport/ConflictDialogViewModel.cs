@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.FoundationEssentials.CommonDomainLogic;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Utilities.MVVM;

@@ -6,27 +6,26 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using JaldeMex.PelveLin.ApplicationWorkArea.Explorer.AssetsLink;
-using JaldeMex.PelveLin.InstantiationWorkArea.Helper;
-using JaldeMex.PelveLin.Application;
-using JaldeMex.PelveLin.ApplicationWorkArea.Resources;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework.Helpers;
-using JaldeMex.PelveLin.Collections;
-using JaldeMex.PelveLin.Core.DataObjects;
-using JaldeMex.PelveLin.Core.Commands;
-using JaldeMex.PelveLin.Data;
-using JaldeMex.PelveLin.FoundationEssentials;
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
-using JaldeMex.PelveLin.Instantiation;
-using JaldeMex.PelveLin.Systems;
-using ViewModels = JaldeMex.PelveLin.ApplicationWorkArea.Source.Editors.LinkEditor.ViewModels;
+using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.AssetsLink;
+using JaldeMex.ProcessExpert.Application;
+using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
+using JaldeMex.ProcessExpert.Collections;
+using JaldeMex.ProcessExpert.Core.DataObjects;
+using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.Instantiation;
+using JaldeMex.ProcessExpert.Systems;
+using ViewModels = JaldeMex.ProcessExpert.ApplicationWorkArea.Source.Editors.LinkEditor.ViewModels;
 
 #endregion
 
 
-namespace JaldeMex.PelveLin.ApplicationWorkArea.LinkEditor.AssetsLink
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink
 {
     /// <summary>
     /// Root View Model class for Hierarchical Asset Work Spaces

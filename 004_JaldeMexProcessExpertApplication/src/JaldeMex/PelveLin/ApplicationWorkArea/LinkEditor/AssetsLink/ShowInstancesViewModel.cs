@@ -1,17 +1,11 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using JaldeMex.PelveLin.ApplicationWorkArea.Explorer.AssetsLink;
-using JaldeMex.PelveLin.ApplicationWorkArea.Repository;
-using JaldeMex.PelveLin.ApplicationWorkArea.Source.Editors.LinkEditor.ViewModels;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.DataTypes;
-using JaldeMex.PelveLin.DataTypes.Contract;
-using JaldeMex.PelveLin.DataTypes.Contract.AspectDataType;
-using JaldeMex.PelveLin.DataTypes.Contract.AssetLinkDataType;
-using JaldeMex.PelveLin.DataTypes.Contract.CategoryDataType;
-using JaldeMex.PelveLin.Utilities.MVVM;
+using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.AssetsLink;
+using JaldeMex.ProcessExpert.ApplicationWorkArea.Source.Editors.LinkEditor.ViewModels;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.Utilities.MVVM;
 
-namespace JaldeMex.PelveLin.ApplicationWorkArea.LinkEditor.AssetsLink
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink
 {
     /// <summary>
     /// Dialog model listing the application instances of one asset workspace; navigating selects

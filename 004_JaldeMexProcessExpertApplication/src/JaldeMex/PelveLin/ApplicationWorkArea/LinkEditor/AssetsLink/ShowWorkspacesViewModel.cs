@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using JaldeMex.PelveLin.ApplicationWorkArea.Explorer.AssetsLink;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.Collections;
-using JaldeMex.PelveLin.Utilities.MVVM;
+using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.AssetsLink;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.Collections;
+using JaldeMex.ProcessExpert.Utilities.MVVM;
 
-namespace JaldeMex.PelveLin.ApplicationWorkArea.LinkEditor.AssetsLink
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink
 {
     /// <summary>
     /// Dialog model listing the workspaces that contain one instance. Navigating opens the chosen

@@ -1,12 +1,12 @@
 using System.ComponentModel;
-using JaldeMex.PelveLin.ApplicationWorkArea.Explorer;
-using JaldeMex.PelveLin.ClientEssentials.UIFramework;
-using JaldeMex.PelveLin.Collections;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
-using Commands = JaldeMex.PelveLin.Application.Commands;
-using Feedbacks = JaldeMex.PelveLin.Application.Commands.Feedbacks;
+using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.Collections;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using Commands = JaldeMex.ProcessExpert.Application.Commands;
+using Feedbacks = JaldeMex.ProcessExpert.Application.Commands.Feedbacks;
 
-namespace JaldeMex.PelveLin.ApplicationWorkArea.LinkEditor.AssetsLink
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink
 {
     /// <summary>
     ///  View Model Class for Assets and Work Space heirarchical display

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using JaldeMex.PelveLin.ApplicationWorkArea.Resources;
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
-namespace JaldeMex.PelveLin.ApplicationWorkArea.LinkEditor.Commands
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
 {
     /// <summary>
     /// Bound to the Delete key with no modifier, and grouped with the other delete commands.

@@ -1,5 +1,4 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.Source.EditInstance;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor.Extensions;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor

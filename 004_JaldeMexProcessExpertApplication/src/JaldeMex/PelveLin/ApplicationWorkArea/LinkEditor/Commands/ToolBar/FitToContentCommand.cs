@@ -1,8 +1,7 @@
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
-using JaldeMex.PelveLin.GraphEditor.UI;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
-namespace JaldeMex.PelveLin.ApplicationWorkArea.LinkEditor.Commands.ToolBar
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands.ToolBar
 {
     /// <summary>
     /// Offered only from the context menu; no key gesture is bound.

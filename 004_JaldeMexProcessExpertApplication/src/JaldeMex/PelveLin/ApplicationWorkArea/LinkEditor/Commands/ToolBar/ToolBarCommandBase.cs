@@ -1,7 +1,7 @@
-using JaldeMex.PelveLin.CanvasFoundation.UI;
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.CanvasFoundation.UI;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 
-namespace JaldeMex.PelveLin.ApplicationWorkArea.LinkEditor.Commands.ToolBar
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands.ToolBar
 {
     /// <summary>
     /// Base for link editor toolbar commands. Target must be a FrameViewModel whose graph binder

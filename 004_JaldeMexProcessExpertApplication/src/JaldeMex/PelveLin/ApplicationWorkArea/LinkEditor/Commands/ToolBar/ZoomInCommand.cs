@@ -1,7 +1,7 @@
-using JaldeMex.PelveLin.FoundationEssentials.Commands;
-using JaldeMex.PelveLin.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
-namespace JaldeMex.PelveLin.ApplicationWorkArea.LinkEditor.Commands.ToolBar
+namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands.ToolBar
 {
     /// <summary>
     /// Bound to the keypad plus key, and also offered from the context menu.

@@ -29,7 +29,6 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor
     using JaldeMex.ProcessExpert.Utilities.MVVM;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
-    using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 
     #endregion
 

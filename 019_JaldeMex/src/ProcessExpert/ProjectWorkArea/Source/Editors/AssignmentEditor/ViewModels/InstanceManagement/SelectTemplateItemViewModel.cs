@@ -4,7 +4,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Instantiation;
-using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.Templatization;
