@@ -12,6 +12,9 @@ namespace JaldeMex.ProcessExpert.Data
     public interface IEntity
     {
         long Key { get; }
+
+        /// <summary>The database (system) that holds the entity.</summary>
+        string Database { get; }
     }
 
     /// <summary>

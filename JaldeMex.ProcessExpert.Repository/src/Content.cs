@@ -354,6 +354,21 @@ namespace JaldeMex.ProcessExpert.Repository
             content.Evict();
         }
 
+        public static void DeleteGlobalContent(GlobalContent content)
+        {
+            if (content == null)
+            {
+                return;
+            }
+
+            foreach (var reference in Context.Current.Where<GlobalContentReference>("Content = ?", content.Key))
+            {
+                reference.Evict();
+            }
+
+            content.Evict();
+        }
+
         public static IEnumerable<T> Search<T>(string identifier, string version) where T : Content
         {
             return Context.Current.Where<T>("Identifier = ? AND Version = ?", identifier, version);

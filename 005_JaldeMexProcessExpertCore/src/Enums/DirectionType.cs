@@ -33,6 +33,16 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         /// InOut direction
         /// </summary>
         [EnumMember]
-        InOut = 0x03
+        InOut = 0x03,
+
+        // Other names the parts give the same directions.
+        In = Input,
+        IN = Input,
+        INPUT = Input,
+        TheIn = Input,
+        Out = Output,
+        OUT = Output,
+        OUTPUT = Output,
+        Inout = InOut
     }
 }

@@ -6,7 +6,7 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 {
     public static class Value
     {
-        public static string Format(object value)
+        public static string Format(this object value)
         {
             if (value == null)
             {
