@@ -157,6 +157,11 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         /// <summary>
+        /// Raised when the entity is deleted (evicted), so what shows it can let go of it.
+        /// </summary>
+        public event EventHandler Deleted;
+
+        /// <summary>
         /// Removes the entity from its database at the next write.
         /// </summary>
         public virtual void Evict()
@@ -168,6 +173,12 @@ namespace JaldeMex.ProcessExpert.Data
             else
             {
                 this.status = EntityState.Deleted;
+            }
+
+            var handler = this.Deleted;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
             }
         }
 
