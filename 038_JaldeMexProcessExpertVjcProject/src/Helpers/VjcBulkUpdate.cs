@@ -21,7 +21,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Entity.Utilities;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
