@@ -13,7 +13,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
         NoPrerequisite,
         OnlyServiceHost,
         Logged,
-        ServiceRunning
+        ServiceRunning,
+        Controller,
+        Project,
+        Kernel
     }
 
     /// <summary>
@@ -37,7 +40,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
         public abstract Prerequisite Condition { get; }
 
         /// <summary>Where the command writes; the console sets it.</summary>
-        public ConsoleWriter Writer { get; set; }
+        public IWriter Writer { get; set; }
 
         /// <summary>
         /// The completion of the argument being typed; <paramref name="currents"/> holds the command
@@ -54,7 +57,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     }
 
     /// <summary>Writes the console's output; a colour is a name or #rrggbb, kept for the display.</summary>
-    public partial class ConsoleWriter
+    public partial class ConsoleWriter : IWriter
     {
         private readonly TextWriter output;
 
@@ -113,6 +116,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     {
         public bool AllowNewFile { get; set; }
 
+        /// <summary>Only folders are proposed.</summary>
+        public bool OnlyFolder { get; set; }
+
         public IEnumerable<string> Complete(string typed)
         {
             typed = typed ?? string.Empty;
@@ -125,7 +131,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
 
             string start = Path.GetFileName(typed);
             return Directory.GetFileSystemEntries(folder)
-                .Where(p => Path.GetFileName(p).StartsWith(start, StringComparison.OrdinalIgnoreCase))
+                .Where(p => Path.GetFileName(p).StartsWith(start, StringComparison.OrdinalIgnoreCase) && (!this.OnlyFolder || Directory.Exists(p)))
                 .Select(p => folder == "." && !typed.StartsWith(".", StringComparison.Ordinal) ? Path.GetFileName(p) : p);
         }
     }
@@ -136,10 +142,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     /// </summary>
     public class CompletionDate : ICompletion
     {
-        private readonly ConsoleWriter writer;
+        private readonly IWriter writer;
         private readonly string format;
 
-        public CompletionDate(ConsoleWriter writer, string format)
+        public CompletionDate(IWriter writer, string format)
         {
             this.writer = writer;
             this.format = format;
