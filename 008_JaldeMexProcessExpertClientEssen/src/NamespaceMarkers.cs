@@ -113,12 +113,6 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser.VirtualCol
     }
 }
 
-namespace JaldeMex.ProcessExpert.Collections.Extensions
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
 
 namespace JaldeMex.ProcessExpert.Core.Services
 {
@@ -149,6 +143,34 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Binding
 }
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Projects.ViewModels
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.PresentationElements.Shell
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Core.CoreModelService.Model
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CommonControls.Notifications
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.FoundationUtils.Binding.ObjectBinder
 {
     internal static class NamespaceMarker
     {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
+using JaldeMex.ProcessExpert.Utilities;
 
 namespace JaldeMex.ProcessExpert.Controls
 {
@@ -10,7 +12,7 @@ namespace JaldeMex.ProcessExpert.Controls
     /// The content of a modal dialog: it carries the dialog's title, icon and result, and closes
     /// the window that hosts it.
     /// </summary>
-    public class BaseModalDialog : UserControl
+    public class BaseModalDialog : UserControl, IModalDialog
     {
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
             "Title", typeof(string), typeof(BaseModalDialog), new PropertyMetadata(string.Empty));
@@ -29,10 +31,20 @@ namespace JaldeMex.ProcessExpert.Controls
             this.ResizeMode = ResizeMode.NoResize;
         }
 
+        public static readonly RoutedEvent ClosingEvent = EventManager.RegisterRoutedEvent(
+            "Closing", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(BaseModalDialog));
+
         /// <summary>
         /// Raised once the dialog has closed and its result is set.
         /// </summary>
         public event EventHandler Closed;
+
+        /// <summary>
+        /// Raised before the dialog closes; a handler that sets Cancel keeps it open.
+        /// </summary>
+        public event EventHandler<CancellableRoutedEventArgs> Closing;
+
+        public ModalDialogBlockingMode BlockingMode { get; set; }
 
         public string Title
         {
@@ -103,6 +115,13 @@ namespace JaldeMex.ProcessExpert.Controls
         protected virtual void OnDialogClosed()
         {
             if (this.closed)
+            {
+                return;
+            }
+
+            var closing = new CancellableRoutedEventArgs(ClosingEvent);
+            this.Closing?.Invoke(this, closing);
+            if (closing.Cancel)
             {
                 return;
             }

@@ -131,15 +131,21 @@ namespace JaldeMex.ProcessExpert.Controls
         public static readonly DependencyProperty ScrollingSettingsBehaviorIsEnabledProperty = DependencyProperty.Register(
             "ScrollingSettingsBehaviorIsEnabled", typeof(bool), typeof(UcBrowser), new PropertyMetadata(false));
 
-        public UcBrowser()
+        private readonly ObservableCollection<GridViewColumn> gridColumns = new ObservableCollection<GridViewColumn>();
+        private readonly ObservableCollection<GridViewColumn> treeColumns = new ObservableCollection<GridViewColumn>();
+
+        /// <summary>
+        /// The columns of the grid view; get-only, so that XAML fills the collection.
+        /// </summary>
+        public ObservableCollection<GridViewColumn> GridColumns
         {
-            this.GridColumns = new ObservableCollection<GridViewColumn>();
-            this.TreeColumns = new ObservableCollection<GridViewColumn>();
+            get { return this.gridColumns; }
         }
 
-        public ObservableCollection<GridViewColumn> GridColumns { get; private set; }
-
-        public ObservableCollection<GridViewColumn> TreeColumns { get; private set; }
+        public ObservableCollection<GridViewColumn> TreeColumns
+        {
+            get { return this.treeColumns; }
+        }
 
         public bool ScrollingSettingsBehaviorIsEnabled
         {

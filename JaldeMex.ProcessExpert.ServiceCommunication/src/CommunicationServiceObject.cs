@@ -28,6 +28,9 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
     {
         CommunicationSession Session { get; }
 
+        /// <summary>The server objects this client received, by identity.</summary>
+        ObjectStore ObjectStore { get; }
+
         NotificationPublisher NotificationPublisher { get; }
 
         CommunicationState State { get; }
@@ -79,10 +82,13 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             this.configuration = configuration;
             this.NotificationPublisher = new NotificationPublisher(dispatcher);
             this.Session = new CommunicationSession(this);
+            this.ObjectStore = new ObjectStore();
             this.State = CommunicationState.Created;
         }
 
         public CommunicationSession Session { get; private set; }
+
+        public ObjectStore ObjectStore { get; private set; }
 
         public NotificationPublisher NotificationPublisher { get; private set; }
 
@@ -155,7 +161,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                 throw new CommunicationProcessingException("The communication with the server is not initialized.");
             }
 
-            return (T)new TranslatingProxy(typeof(T), () => this.Channel<T>(system, domain, editingSessionId), key => this.Drop(key), Key(typeof(T), system, editingSessionId)).GetTransparentProxy();
+            return (T)new TranslatingProxy(typeof(T), () => this.Channel<T>(system, domain, editingSessionId), key => this.Drop(key), Key(typeof(T), system, editingSessionId), answer => this.ObjectStore.Register(answer, editingSessionId)).GetTransparentProxy();
         }
 
         public IDisposable CreateInvocationContextScope(object proxy)
@@ -321,12 +327,14 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             private readonly Func<object> channel;
             private readonly Action<string> drop;
             private readonly string key;
+            private readonly Action<object> received;
 
-            public TranslatingProxy(Type contract, Func<object> channel, Action<string> drop, string key) : base(contract)
+            public TranslatingProxy(Type contract, Func<object> channel, Action<string> drop, string key, Action<object> received) : base(contract)
             {
                 this.channel = channel;
                 this.drop = drop;
                 this.key = key;
+                this.received = received;
             }
 
             /// <summary>
@@ -357,6 +365,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                     }
 
                     object result = method.Invoke(target, args);
+                    this.received(result);
                     return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
                 }
                 catch (TargetInvocationException ex)

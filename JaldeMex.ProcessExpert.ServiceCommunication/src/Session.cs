@@ -28,7 +28,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
     /// The client's session with the server: its ids and user, which every call sends in its
     /// headers (the server opens its side of the session on the first command it receives).
     /// </summary>
-    public class CommunicationSession
+    public partial class CommunicationSession
     {
         private readonly CommunicationServiceObject owner;
         private readonly Dictionary<Guid, string> viewFrames = new Dictionary<Guid, string>();

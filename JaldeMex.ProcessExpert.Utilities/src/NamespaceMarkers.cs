@@ -1,12 +1,5 @@
 // Namespaces the client code names in using directives without using any of their types yet;
 // each holds a marker so that the using directives resolve.
-namespace JaldeMex.ProcessExpert.Utilities.AttachedBehaviors
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.Utilities.CodeContract
 {
     internal static class NamespaceMarker
@@ -28,21 +21,7 @@ namespace JaldeMex.ProcessExpert.Utilities.ExceptionHandling
     }
 }
 
-namespace JaldeMex.ProcessExpert.Utilities.Extensions
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.Utilities.Extensions.CollectionExtensions
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.Utilities.Filtering
 {
     internal static class NamespaceMarker
     {
@@ -57,13 +36,6 @@ namespace JaldeMex.ProcessExpert.Utilities.Internal
 }
 
 namespace JaldeMex.ProcessExpert.Utilities.PropertyNotificationCommon
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.Utilities.WPF
 {
     internal static class NamespaceMarker
     {

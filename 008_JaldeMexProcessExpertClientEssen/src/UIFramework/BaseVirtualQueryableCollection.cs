@@ -23,7 +23,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     public abstract class BaseVirtualQueryableCollection<TViewModel, TModel>
         : VirtualQueryableCollectionView<TViewModel>, IVirtualQueryableCollectionView, INotifiable
         where TViewModel : class
-        where TModel : class
+        where TModel : class, IEntity
     {
         #region Private Constants
         /// <summary>
@@ -373,7 +373,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     }
 
                 // Defer this to the UI thread so that the VirtualQueryableCollectionView has a clean state to work with: That's very important
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, new Action(() =>
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, new Action(() =>
                 {
                     this.SetFacetSelection();
                 }));
@@ -481,7 +481,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             if (!this.Requesting)
             {
                 this.RefreshTimer.Stop();
-                Application.Current.Dispatcher.Invoke(new Action(this.RefreshCurrentView));
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(this.RefreshCurrentView));
             }
         }
 

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading;
 // using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Telerik; (no such namespace; it would hide Telerik inside UIFramework)
 using ILazyParentViewModel =
-    JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ViewModelInterfaces.ILazyParentViewModel;
+    JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ILazyParentViewModel;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {

@@ -11,7 +11,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     /// <remarks>
     /// This drop handler provides generic support for dragging/dropping of WorkFrames, WorkAreas or generic objects form various sources - the navigator, search list, etc.
     /// </remarks>
-    internal class DropHandler : IDropHandler, IGlobalDragDropListener
+    internal partial class DropHandler : IDropHandler, IGlobalDragDropListener
     {
         /// <summary>
         /// The target workspace.

@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     /// <summary>
     /// Interface for any view model which acts as the parent for the <see cref="ILazyItemViewModelWithParentContext"/>
     /// </summary>
-    public interface ILazyParentViewModel : ILazyItemViewModel
+    public partial interface ILazyParentViewModel : ILazyItemViewModel
     {
         /// <summary>
         /// Event is fired when the collection of children contained within this view model is updated (refreshed)

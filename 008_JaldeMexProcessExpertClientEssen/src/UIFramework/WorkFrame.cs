@@ -462,7 +462,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 }
                 else
                 {
-                    ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(null, result.ReasonForFailure);
+                    ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(null, result.ReasonForFailure, (string)null);
                 }
 
                 ForceClose();

@@ -642,7 +642,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser
         /// </summary>
         private void ItemsCollectionUpdated(object sender, NotifyCollectionChangedEventArgs e)
         {
-            DispatchHelper.MarshalIfNeeded(Application.Current.Dispatcher, () =>
+            DispatchHelper.MarshalIfNeeded(System.Windows.Application.Current.Dispatcher, () =>
             {
                 lock (LockedUpdate)
                 {
@@ -783,7 +783,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser
             {
                 return;
             }
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => RefreshSortAndFilters(viewModel, propertyChangedEventArgs.PropertyName)));
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => RefreshSortAndFilters(viewModel, propertyChangedEventArgs.PropertyName)));
         }
 
         /// <summary>
@@ -908,7 +908,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser
         {
             if (TreeRoot.IsExpanded)
             {
-                Application.Current.Dispatcher.Invoke(() => TreeCollectionView.View.Refresh());
+                System.Windows.Application.Current.Dispatcher.Invoke(() => TreeCollectionView.View.Refresh());
             }
             else
             {
@@ -967,7 +967,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser
                 }
             }
             List<FilterItem> filtersToEvaulate = new List<FilterItem>();
-            DispatchHelper.MarshalIfNeeded(Application.Current.Dispatcher, () =>
+            DispatchHelper.MarshalIfNeeded(System.Windows.Application.Current.Dispatcher, () =>
                 filtersToEvaulate = filtersToRun.Where(value => value.IsSelected.Value).ToList(), false);
 
             return filtersToEvaulate.Aggregate(true, (current, filter) => current && filter.Evaluate(item));

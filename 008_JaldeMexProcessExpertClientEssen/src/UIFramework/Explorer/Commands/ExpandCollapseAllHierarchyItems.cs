@@ -49,8 +49,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.Commands
         {
             var s = Target as IExpandable;
             // The label is set once at initialization from the expanded state at that moment.
-            DisplayName = s.IsExpanded ? CommonResources.TextResources.ActionCollapseAll : CommonResources.TextResources.ActionExpandAll;
-            AdditionalInfo = s.IsExpanded ? CommonResources.TextResources.ActionCollapseAll : CommonResources.TextResources.ActionExpandAll;
+            DisplayName = s.IsExpanded ? CommonResources.Resources.TextResources.ActionCollapseAll : CommonResources.Resources.TextResources.ActionExpandAll;
+            AdditionalInfo = s.IsExpanded ? CommonResources.Resources.TextResources.ActionCollapseAll : CommonResources.Resources.TextResources.ActionExpandAll;
         }
     }
 }

@@ -876,7 +876,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
             busyIndicator.ProceedWith(
                  res =>
                  {
-                     AfterPasteCompleted(res, pasteArgs.PasteDataItems, null, false);
+                     AfterPasteCompleted(res, pasteArgs.PasteDataItems.ToList(), null, false);
                  });
 
             busyIndicator.HandleFaults(ProcessFault);

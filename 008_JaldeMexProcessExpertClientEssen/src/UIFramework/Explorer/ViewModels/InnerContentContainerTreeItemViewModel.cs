@@ -345,7 +345,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
             {
                 // The notifier callback may run off the UI thread, so the expansion is run on the
                 // application dispatcher.
-                Application.Current.Dispatcher.Invoke(new Action(ExpandInnerContent));
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(ExpandInnerContent));
             }
 
             // A null result means the notifier fired before the server callback, so no rename is
@@ -407,7 +407,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
             command.Subscribe(ProcessCommandFeedback);
             // The message box is shown on the UI dispatcher because faults may be reported on
             // another thread.
-            command.HandleFaults(res => Application.Current.Dispatcher.Invoke(new Action(() => 
+            command.HandleFaults(res => System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => 
                 ViewModelMessageServiceHelper.ShowMessageBlockingAll(this, res.Fault.Message, errorCaption, 
                     errorTitle, MessageBoxButton.OK, MessageBoxImage.Asterisk, MessageBoxResult.OK, false))));
 
