@@ -72,9 +72,21 @@ namespace JaldeMex.ProcessExpert.CommandsCore
             }
 
             var keyContext = context as KeyInputCommandContext;
-            foreach (var command in this.registry.GetCommands(target, context))
+            var bound = this.registry.GetCommands(target, context).ToList();
+            var antiCommands = bound.OfType<AntiCommand>().Where(a =>
+            {
+                a.Target = target;
+                a.Initialize();
+                return a.CanExecute();
+            }).ToList();
+            foreach (var command in bound)
             {
                 var type = command.GetType();
+                if (command is AntiCommand || antiCommands.Any(a => a.Voids(type)))
+                {
+                    continue;
+                }
+
                 bool multi = command is StaticMultitargetCommand;
                 if ((selectedItems != null) != multi
                     || (keyContext != null && keyContext.Hotkey != null && !IsBoundToGesture(type, keyContext.Hotkey)))

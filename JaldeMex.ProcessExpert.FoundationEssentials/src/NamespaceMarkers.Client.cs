@@ -29,13 +29,6 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.ClientData
     }
 }
 
-namespace JaldeMex.ProcessExpert.FoundationEssentials.FileTransfer
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Diagnostics
 {
     internal static class NamespaceMarker

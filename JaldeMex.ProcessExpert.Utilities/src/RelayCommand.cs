@@ -78,3 +78,17 @@ namespace JaldeMex.ProcessExpert.Utilities.MVVM
         }
     }
 }
+
+namespace JaldeMex.ProcessExpert.Utilities.MVVM
+{
+    /// <summary>
+    /// A relay command a client dialog lists among its actions (the file management buttons).
+    /// </summary>
+    public class ClientRelayCommand : RelayCommand
+    {
+        public ClientRelayCommand(System.Action execute, System.Func<bool> canExecute)
+            : base(execute, canExecute)
+        {
+        }
+    }
+}
