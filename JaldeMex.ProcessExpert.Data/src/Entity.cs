@@ -1,11 +1,16 @@
 // Entity: the base of every [Persistible] class. An entity built while a Context is current
 // (Context.Current) joins that context as new and gets its key at once; OnModified marks it
 // modified, Evict/Delete mark it deleted; the context writes all of it at the next query or Commit.
+// A client's cached copy is refreshed by Reload and UpdateOneToOneRelationship: its setters queue
+// their change events (OnPropertyChanged) and FlushEventsQueue raises them once the copy is current.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Reflection;
 using System.Diagnostics;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data.Externalization;
+using JaldeMex.ProcessExpert.FoundationEssentials;
 
 namespace JaldeMex.ProcessExpert.Data
 {
@@ -56,6 +61,9 @@ namespace JaldeMex.ProcessExpert.Data
         [NonSerialized]
         private EntityState status;
 
+        [NonSerialized]
+        private List<string> eventsQueue;
+
         protected Entity()
             : this(true)
         {
@@ -98,6 +106,14 @@ namespace JaldeMex.ProcessExpert.Data
         public string Database
         {
             get { return this.context == null ? null : this.context.DatabaseOf(this.GetType()); }
+        }
+
+        /// <summary>
+        /// Names the entity across systems: its system, type and key.
+        /// </summary>
+        public ObjUid UId
+        {
+            get { return new ObjUid(this.Database, this.GetType(), this.Key); }
         }
 
         internal Context BoundContext
@@ -162,15 +178,30 @@ namespace JaldeMex.ProcessExpert.Data
         public event EventHandler Deleted;
 
         /// <summary>
-        /// Removes the entity from its database at the next write.
+        /// Removes the entity from its database at the next write, then runs OnDelete.
         /// </summary>
         public virtual void Evict()
         {
             if (this.context != null)
             {
+                if (this.status == EntityState.Deleted)
+                {
+                    return;
+                }
+
                 this.context.MarkDeleted(this);
             }
-            else
+
+            this.OnDelete();
+        }
+
+        /// <summary>
+        /// Runs when the entity is deleted (or a cached copy learns of its deletion): overrides let
+        /// go of their references first; the base marks it deleted and raises Deleted.
+        /// </summary>
+        public virtual void OnDelete()
+        {
+            if (this.context == null)
             {
                 this.status = EntityState.Deleted;
             }
@@ -179,6 +210,76 @@ namespace JaldeMex.ProcessExpert.Data
             if (handler != null)
             {
                 handler(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Brings this copy up to date with a newer copy of the same entity; overrides copy their
+        /// members after the base, whose setters queue the change events.
+        /// </summary>
+        public virtual void Reload(object newValue)
+        {
+            var entity = newValue as Entity;
+            if (entity != null && entity.key != 0 && entity.key != this.key)
+            {
+                this.key = entity.key;
+                this.OnPropertyChanged(new PropertyChangedEventArgs("Key"));
+            }
+        }
+
+        /// <summary>
+        /// Points the one-to-one relationship (a Reference field named "_" + relationship, any
+        /// case) at another key; the change event is queued when the key changed. Overrides handle
+        /// their own relationships and pass the rest here.
+        /// </summary>
+        public virtual void UpdateOneToOneRelationship(string relationship, long relatedObjectId)
+        {
+            if (string.IsNullOrEmpty(relationship))
+            {
+                return;
+            }
+
+            for (var type = this.GetType(); type != null && type != typeof(Entity); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    if (!string.Equals(field.Name.TrimStart('_'), relationship, StringComparison.OrdinalIgnoreCase)
+                        || !field.FieldType.IsGenericType || field.FieldType.GetGenericTypeDefinition() != typeof(Reference<>))
+                    {
+                        continue;
+                    }
+
+                    var reference = field.GetValue(this);
+                    if (reference == null)
+                    {
+                        field.SetValue(this, Activator.CreateInstance(field.FieldType, relatedObjectId));
+                        this.OnPropertyChanged(new PropertyChangedEventArgs(relationship));
+                    }
+                    else if ((bool)field.FieldType.GetMethod("Update").Invoke(reference, new object[] { relatedObjectId }))
+                    {
+                        this.OnPropertyChanged(new PropertyChangedEventArgs(relationship));
+                    }
+
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Raises the change events queued since the last flush, each name once, in order.
+        /// </summary>
+        public virtual void FlushEventsQueue()
+        {
+            var queued = this.eventsQueue;
+            if (queued == null || queued.Count == 0)
+            {
+                return;
+            }
+
+            this.eventsQueue = null;
+            foreach (var name in queued)
+            {
+                this.RaisePropertyChanged(new PropertyChangedEventArgs(name));
             }
         }
 
@@ -226,10 +327,26 @@ namespace JaldeMex.ProcessExpert.Data
                 this.status = EntityState.Modified;
             }
 
-            this.OnPropertyChanged(new PropertyChangedEventArgs(name));
+            this.RaisePropertyChanged(new PropertyChangedEventArgs(name));
         }
 
+        /// <summary>
+        /// Queues a change event; FlushEventsQueue raises it.
+        /// </summary>
         protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            if (this.eventsQueue == null)
+            {
+                this.eventsQueue = new List<string>();
+            }
+
+            if (!this.eventsQueue.Contains(e.PropertyName))
+            {
+                this.eventsQueue.Add(e.PropertyName);
+            }
+        }
+
+        private void RaisePropertyChanged(PropertyChangedEventArgs e)
         {
             var handler = this.PropertyChanged;
             if (handler != null)

@@ -6,3 +6,24 @@ namespace JaldeMex.ProcessExpert.Data.DataContracts
     }
 }
 
+
+namespace JaldeMex.ProcessExpert.Data.Search
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Data.Operators
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Data.Events.Entity
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,9 +1,12 @@
 // Reference<T> and References<T>: a persistent member pointing at one or many entities by key.
 // The key is what the database column and the wire hold; the target is opened lazily, through the
-// context that loaded the owner (else the current one).
+// context that loaded the owner (else the current one). A list edited by its owner's code reports
+// each change at once (CollectionChanged); one refreshed as a client's cached copy (ApplyChanges,
+// ClearReferences) queues its change until FlushEventsQueue.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Runtime.Serialization;
 
@@ -184,7 +187,7 @@ namespace JaldeMex.ProcessExpert.Data
     /// modified under the member's name.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
-    public sealed class References<T> : IList<T>, IList, IReferencesMember where T : class
+    public sealed class References<T> : IList<T>, IList, IReferencesMember, INotifyCollectionChanged where T : class
     {
         [DataMember(Name = "Keys")]
         private List<long> keys = new List<long>();
@@ -203,6 +206,11 @@ namespace JaldeMex.ProcessExpert.Data
 
         [NonSerialized]
         private Context loader;
+
+        [NonSerialized]
+        private bool resetQueued;
+
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         public References()
         {
@@ -302,8 +310,10 @@ namespace JaldeMex.ProcessExpert.Data
 
             set
             {
+                var old = this.Items[index];
                 this.Items[index] = value;
                 this.Changed();
+                this.Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, value, old, index));
             }
         }
 
@@ -331,31 +341,34 @@ namespace JaldeMex.ProcessExpert.Data
 
         public void Add(T item)
         {
-            this.Items.Add(item);
-            this.Changed();
+            this.Insert(this.Items.Count, item);
         }
 
         public void Insert(int index, T item)
         {
             this.Items.Insert(index, item);
             this.Changed();
+            this.Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
         }
 
         public bool Remove(T item)
         {
-            bool removed = this.Items.Remove(item);
-            if (removed)
+            int index = this.Items.IndexOf(item);
+            if (index < 0)
             {
-                this.Changed();
+                return false;
             }
 
-            return removed;
+            this.RemoveAt(index);
+            return true;
         }
 
         public void RemoveAt(int index)
         {
+            var item = this.Items[index];
             this.Items.RemoveAt(index);
             this.Changed();
+            this.Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
         }
 
         public void Clear()
@@ -364,6 +377,64 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 this.Items.Clear();
                 this.Changed();
+                this.Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            }
+        }
+
+        /// <summary>
+        /// Takes the entries of a newer copy of the list (a cached copy being reloaded); the change
+        /// is reported at the next FlushEventsQueue. The owner is not marked modified.
+        /// </summary>
+        public void ApplyChanges(References<T> newValue)
+        {
+            var newKeys = newValue == null ? new List<long>() : ((IReferencesMember)newValue).Keys.ToList();
+            if (((IReferencesMember)this).Keys.SequenceEqual(newKeys))
+            {
+                return;
+            }
+
+            this.keys = newKeys;
+            this.items = newValue != null && newValue.items != null ? newValue.items.ToList() : null;
+            if (this.loader == null && newValue != null)
+            {
+                this.loader = newValue.loader;
+            }
+
+            this.resetQueued = true;
+        }
+
+        /// <summary>
+        /// Lets go of every entry (the owner is being deleted); the change is reported at the next
+        /// FlushEventsQueue. The owner is not marked modified.
+        /// </summary>
+        public void ClearReferences()
+        {
+            if (this.Count > 0)
+            {
+                this.keys = new List<long>();
+                this.items = new List<T>();
+                this.resetQueued = true;
+            }
+        }
+
+        /// <summary>
+        /// Reports the change queued by ApplyChanges or ClearReferences.
+        /// </summary>
+        public void FlushEventsQueue()
+        {
+            if (this.resetQueued)
+            {
+                this.resetQueued = false;
+                this.Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            }
+        }
+
+        private void Raise(NotifyCollectionChangedEventArgs e)
+        {
+            var handler = this.CollectionChanged;
+            if (handler != null)
+            {
+                handler(this, e);
             }
         }
 
