@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.Systems
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Systems")]
     [Persistible( Global = true )]
-    public class BackupSchedule:Data.Entity
+    public partial class BackupSchedule:Data.Entity
     {
         #region Constants
         /// <summary>

@@ -128,6 +128,8 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Extensibility
     {
         Error,
         Warning,
-        Info
+        Info,
+        // The plain message the systems' migration reports.
+        Normal
     }
 }

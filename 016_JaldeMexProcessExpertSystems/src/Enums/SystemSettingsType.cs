@@ -24,6 +24,12 @@ namespace JaldeMex.ProcessExpert.Systems.Enums
         /// Both DocumentViewer and FilesPathSettings type
         /// </summary>
         [EnumMember]
-        All
+        All,
+
+        // The names the settings commands and dialog also use (not in the contract: they serialize as the members above).
+        BookMarkPageSettings = DocumentViewer,
+        DocumentViewerSettings = DocumentViewer,
+        PathSettings = FilesPathSettings,
+        AllSettings = All
     }
 }
