@@ -205,7 +205,7 @@ namespace JaldeMex.ProcessExpert.Core
         /// <summary>
         /// frameId is used as the lock owner. Each resource appears once because of Distinct.
         /// </summary>
-        internal static void UpdateEntityIsLockedProperty(string frameId)
+        internal static void UpdateEntityIsLockedProperty(this string frameId)
         {
             var lockedEntities = GetLocksByOwner(frameId).ToList().Select(x => x.Resource).Distinct();
             var committedChanges = new CommittedChanges { Database = SvcExecutionContext.Current.DataProvider.Database, Changes = new List<DataChange>() };

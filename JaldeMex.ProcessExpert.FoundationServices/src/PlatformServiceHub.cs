@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.FoundationServices
 
         static PlatformServiceHub()
         {
-            Instance = new PlatformServiceHub();
+            Instance = new PlatformServiceHub { AuthenticationService = new Authentication.UserAuthenticationService() };
             ServiceHub.Instance = Instance;
         }
 

@@ -20,6 +20,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Enumerators
         InvalidCredentails,
         NoAccessUser,
         UnhandlerAuthAccountLogOut,
-        UnhandlerAuthInitializeError
+        UnhandlerAuthInitializeError,
+        AUTHENTICATION_FAILED,
+        SERVER_SYNC_FAIL
     }
 }

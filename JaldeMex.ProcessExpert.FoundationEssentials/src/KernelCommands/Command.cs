@@ -55,7 +55,18 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
             get { return this.GetType().Name; }
         }
 
-        public abstract string GroupName { get; }
+        /// <summary>
+        /// The group the command is listed under: by default the part its namespace names
+        /// (JaldeMex.ProcessExpert.Systems.KernelCommands: "Systems").
+        /// </summary>
+        public virtual string GroupName
+        {
+            get
+            {
+                string[] names = (this.GetType().Namespace ?? string.Empty).Split('.');
+                return names.Length > 2 ? names[2] : names[names.Length - 1];
+            }
+        }
 
         public abstract Prerequisite Condition { get; }
 
