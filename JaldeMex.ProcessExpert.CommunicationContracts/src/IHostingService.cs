@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 
 namespace JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract
@@ -35,5 +36,41 @@ namespace JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract
         /// </summary>
         [OperationContract]
         DateTime GetServerEntityCertificateExpiryDate();
+
+        /// <summary>
+        /// Opens the client's session (its id, user, kind of client, machine and terminal
+        /// session) when the server is ready, its licence allows it and the user may use it.
+        /// </summary>
+        [OperationContract]
+        SessionStartResult StartSession(Guid sessionId, Guid clientId, string userId, int clientType, string machineName, int terminalSessionId);
+
+        [OperationContract]
+        void EndSession(Guid sessionId);
+
+        /// <summary>Tells the server which tab (view frame) of the session is open on which system.</summary>
+        [OperationContract]
+        void RegisterViewFrameSession(Guid sessionId, Guid frameId, string system, string name);
+
+        [OperationContract]
+        void UnregisterViewFrameSession(Guid sessionId, Guid frameId);
+    }
+
+    public enum SessionStartStatus
+    {
+        Ok,
+        ServerLicenseError,
+        UserAccessDeniedError,
+        ServerNotReady
+    }
+
+    /// <summary>How a session start ended, and why when refused.</summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.CommunicationContracts")]
+    public class SessionStartResult
+    {
+        [DataMember]
+        public SessionStartStatus Status { get; set; }
+
+        [DataMember]
+        public string Message { get; set; }
     }
 }

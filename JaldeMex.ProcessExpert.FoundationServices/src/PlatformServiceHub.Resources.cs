@@ -53,7 +53,7 @@ namespace JaldeMex.ProcessExpert.FoundationServices
             {
                 if (this.systemSession == null)
                 {
-                    this.systemSession = new ClientSession(Guid.Empty, new UserInfo { LoginId = "System", DisplayName = "System" }, ClientType.Service, Environment.MachineName, Process.GetCurrentProcess().SessionId);
+                    this.systemSession = new ClientSession(Guid.Empty, new UserInfo { LoginId = "System", DisplayName = "System" }, ClientType.Service, System.Environment.MachineName, Process.GetCurrentProcess().SessionId);
                 }
 
                 return this.systemSession;

@@ -4,6 +4,8 @@ using System.ServiceModel;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.FoundationServices.Authentication;
 using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.FoundationUtils;
 
@@ -60,6 +62,55 @@ namespace JaldeMex.ProcessExpert.Kernel
         {
             var configuration = PlatformServiceHub.Instance.Configuration;
             return configuration == null ? null : configuration.GetParameterValue(GlobalConstants.Security, GlobalConstants.ActiveRootKey, null);
+        }
+
+        /// <summary>
+        /// Opens the client's session once the server has started, the licence manager grants the
+        /// log-on feature and the user has a role; the session is then one of the server's.
+        /// </summary>
+        public SessionStartResult StartSession(Guid sessionId, Guid clientId, string userId, int clientType, string machineName, int terminalSessionId)
+        {
+            string busy = null;
+            if (this.IsServerBusy(ref busy))
+            {
+                return new SessionStartResult { Status = SessionStartStatus.ServerNotReady, Message = busy };
+            }
+
+            var licence = UserAuthenticationService.CheckOutLogOnFeature(userId, machineName);
+            if (!licence.IsSuccess)
+            {
+                return new SessionStartResult { Status = SessionStartStatus.ServerLicenseError, Message = licence.ReasonForFailure };
+            }
+
+            if (sessionId == Guid.Empty || UserAuthenticationService.RolesOf(userId).Count == 0)
+            {
+                return new SessionStartResult { Status = SessionStartStatus.UserAccessDeniedError, Message = string.Format("{0} may not use {1}.", userId, BrandingResourceMapper.ProductName) };
+            }
+
+            var session = new ClientSession(sessionId, new UserInfo { LoginId = userId, DisplayName = userId }, (ClientType)clientType, machineName, terminalSessionId);
+            session.ClientId = clientId == Guid.Empty ? sessionId : clientId;
+            PlatformServiceHub.Instance.SessionManager.Add(session);
+            return new SessionStartResult { Status = SessionStartStatus.Ok };
+        }
+
+        public void EndSession(Guid sessionId)
+        {
+            var session = PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) as ClientSession;
+            if (session != null)
+            {
+                session.IsClientConnected = false;
+                PlatformServiceHub.Instance.SessionManager.Remove(sessionId);
+            }
+        }
+
+        public void RegisterViewFrameSession(Guid sessionId, Guid frameId, string system, string name)
+        {
+            (PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) as ClientSession)?.OpenFrame(new FrameSession(frameId, system, name));
+        }
+
+        public void UnregisterViewFrameSession(Guid sessionId, Guid frameId)
+        {
+            (PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) as ClientSession)?.CloseFrame(frameId);
         }
 
         public DateTime GetServerEntityCertificateExpiryDate()

@@ -99,7 +99,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                 command.SetReaderWriter(Reader ?? new ConsoleReader(Console.In), Writer);
                 try
                 {
-                    return command.Execute(args.Skip(used).ToArray());
+                    return Run(command, args.Skip(used).ToArray());
                 }
                 catch (Exception ex)
                 {
@@ -192,6 +192,25 @@ namespace JaldeMex.ProcessExpert.Kernel
 
             MaintenanceUser = TerminalUserRoles.Support;
             return true;
+        }
+
+        /// <summary>
+        /// Runs the command; one that works on the data store (online, on the domain, a database)
+        /// runs in a transaction of the global system of the started server, committed when the
+        /// command succeeds.
+        /// </summary>
+        private static bool Run(Command command, string[] args)
+        {
+            var onData = Prerequisite.Online | Prerequisite.DataProvider | Prerequisite.DatabaseRequired | Prerequisite.Domain | Prerequisite.InProject | Prerequisite.Repository;
+            var hub = FoundationServices.PlatformServiceHub.Instance;
+            if ((command.Condition & onData) == Prerequisite.None || hub.DataProviderFactory == null)
+            {
+                return command.Execute(args);
+            }
+
+            bool done = false;
+            hub.Run(Data.Context.GlobalName, null, context => done = command.Execute(args));
+            return done;
         }
 
         private static Command Find(string[] args, out int used)

@@ -1,5 +1,7 @@
 using System.Linq;
+using JaldeMex.ProcessExpert.Core.Authentication;
 using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Locking;
 using Xunit;
@@ -35,6 +37,17 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.False(result.IsSuccess);
             Assert.Equal("Command Target is null", result.ReasonForFailure);
+        }
+
+        [Fact]
+        public void ACommandThatThrowsComesBackFailedWithItsFault()
+        {
+            var result = server.Send("Global", s => s.ExecuteCommand(new CanLogOffUser { TokenTarget = "localhost" }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal(ExecutionStatus.Failure, result.ExecutionStatus);
+            Assert.NotNull(result.Fault);
+            Assert.Equal("Not implemented", result.Fault.Message);
         }
     }
 }

@@ -29,6 +29,22 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
 
         [DataMember]
         public bool CompletedWithWarnings { get; set; }
+
+        /// <summary>How the job ended; the command service fills it in when the job left it unset.</summary>
+        [DataMember]
+        public ExecutionStatus ExecutionStatus { get; set; }
+    }
+
+    public enum ExecutionStatus
+    {
+        None,
+        Success,
+        Completed,
+        Failure,
+        Failed,
+        Abort,
+        Cancelled,
+        UserCancelled
     }
 
     [DataContract(Name = "ResultObjectOf{0}", Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]

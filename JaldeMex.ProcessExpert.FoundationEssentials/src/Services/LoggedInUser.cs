@@ -1,5 +1,7 @@
 // The user logged on to a console or client: who, on which server, and what the user's roles allow.
+using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials
 {
@@ -19,19 +21,27 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials
         IList<string> RoleDescription { get; }
     }
 
+    [Serializable]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials")]
     public class LoggedInUser : IUser
     {
+        [DataMember]
         public string LoginId { get; set; }
 
+        [DataMember]
         public string DisplayName { get; set; }
 
+        [DataMember]
         public string ServerName { get; set; }
 
-        public IList<string> Actions { get; } = new List<string>();
+        [DataMember]
+        public IList<string> Actions { get; private set; } = new List<string>();
 
-        public IList<string> Roles { get; } = new List<string>();
+        [DataMember]
+        public IList<string> Roles { get; private set; } = new List<string>();
 
-        public IList<string> RoleDescription { get; } = new List<string>();
+        [DataMember]
+        public IList<string> RoleDescription { get; private set; } = new List<string>();
 
         public override string ToString()
         {

@@ -35,7 +35,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         object AuthenticationService { get; }
 
-        Func<string, string> SystemNameResolver { get; }
+        Func<string, string> SystemNameResolver { get; set; }
 
         ProcessSynchronizer ProcessSynchronizer { get; }
 

@@ -13,7 +13,37 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         Service,
         ToolSlotManager,
         ProcessExpertClient,
-        OperationClient
+        OperationClient,
+        MainClient,
+        SystemServerClient,
+        ObjectServer,
+        Webclient
+    }
+
+    /// <summary>A tab (view frame) a client has open on a system (database).</summary>
+    public interface IFrameSession
+    {
+        Guid FrameId { get; }
+
+        string Database { get; }
+
+        string Name { get; }
+    }
+
+    public class FrameSession : IFrameSession
+    {
+        public FrameSession(Guid frameId, string database, string name)
+        {
+            this.FrameId = frameId;
+            this.Database = database;
+            this.Name = name;
+        }
+
+        public Guid FrameId { get; private set; }
+
+        public string Database { get; private set; }
+
+        public string Name { get; private set; }
     }
 
     /// <summary>The user logged on in a client session.</summary>
@@ -46,6 +76,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         string ClientHostName { get; }
 
+        List<IFrameSession> ActiveFrameSessions { get; }
+
         object ReadData(string key);
 
         void WriteData(string key, object value);
@@ -59,6 +91,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     public class ClientSession : IClientSession
     {
         private readonly ConcurrentDictionary<string, object> data = new ConcurrentDictionary<string, object>();
+        private readonly Dictionary<Guid, IFrameSession> frames = new Dictionary<Guid, IFrameSession>();
 
         public ClientSession(Guid sessionId, UserInfo user, ClientType clientType, string clientHostName, int terminalSessionId)
         {
@@ -68,6 +101,23 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             this.ClientHostName = clientHostName;
             this.TerminalSessionId = terminalSessionId;
             this.IsClientConnected = true;
+            this.ClientId = sessionId;
+        }
+
+        public void OpenFrame(IFrameSession frame)
+        {
+            lock (this.frames)
+            {
+                this.frames[frame.FrameId] = frame;
+            }
+        }
+
+        public void CloseFrame(Guid frameId)
+        {
+            lock (this.frames)
+            {
+                this.frames.Remove(frameId);
+            }
         }
 
         public Guid SessionId { get; private set; }
@@ -81,6 +131,21 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public bool IsClientConnected { get; set; }
 
         public string ClientHostName { get; private set; }
+
+        /// <summary>The client program's id (the session's id unless the client gave its own).</summary>
+        public Guid ClientId { get; set; }
+
+        /// <summary>The tabs the client has open, a copy.</summary>
+        public List<IFrameSession> ActiveFrameSessions
+        {
+            get
+            {
+                lock (this.frames)
+                {
+                    return this.frames.Values.ToList();
+                }
+            }
+        }
 
         /// <summary>Sends a notification to this client; set when the client listens for them.</summary>
         public Action<Guid, object> Callback { get; set; }

@@ -148,6 +148,19 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         }
 
         /// <summary>
+        /// Drops what the job did so far on <paramref name="database"/> (this context's system) and
+        /// goes on in a fresh transaction; the notifications it had queued are dropped too.
+        /// </summary>
+        public void RollbackServiceTransaction(string database, Guid callerId)
+        {
+            if (string.IsNullOrEmpty(database) || string.Equals(database, this.DataProvider.Database, StringComparison.OrdinalIgnoreCase))
+            {
+                this.DataProvider.Rollback();
+                this.pending.Clear();
+            }
+        }
+
+        /// <summary>
         /// Ends the transaction: commits it, or rolls it back when <paramref name="commit"/> is false
         /// or DoNotCommit was called, then runs the registered end actions and publishes the
         /// client notifications of a committed transaction. Returns true when it committed.

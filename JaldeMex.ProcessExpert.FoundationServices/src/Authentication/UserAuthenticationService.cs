@@ -42,10 +42,8 @@ namespace JaldeMex.ProcessExpert.FoundationServices.Authentication
         public AuthenticationInfo LogOn(string userId, SecureString password)
         {
             var hub = ServiceHub.Instance;
-            Result licence = hub.LicenseManager.CheckoutFeature(new CheckoutFeatureDescription { FeatureName = LogOnFeature, FeatureVersion = LogOnFeatureVersion });
-            if (licence == null || !licence.IsSuccess)
+            if (!CheckOutLogOnFeature(userId, this.ClientHostName).IsSuccess)
             {
-                hub.Logger.Warn("Log-on of {0} from {1} refused: {2}", userId, this.ClientHostName, licence == null ? null : licence.ReasonForFailure);
                 return null;
             }
 
@@ -60,8 +58,8 @@ namespace JaldeMex.ProcessExpert.FoundationServices.Authentication
                 return null;
             }
 
-            var user = new LoggedInUser { LoginId = userId, DisplayName = userId, ServerName = Environment.MachineName };
-            foreach (string role in (Setting("authentication/roles", userId) ?? string.Empty).Split(',').Select(r => r.Trim()).Where(r => r.Length > 0))
+            var user = new LoggedInUser { LoginId = userId, DisplayName = userId, ServerName = System.Environment.MachineName };
+            foreach (string role in RolesOf(userId))
             {
                 user.Roles.Add(role);
             }
@@ -70,10 +68,40 @@ namespace JaldeMex.ProcessExpert.FoundationServices.Authentication
             return new AuthenticationInfo { Token = Guid.NewGuid().ToString("N"), User = user, IsPesUser = user.Roles.Count > 0 };
         }
 
+        /// <summary>
+        /// Asks the licence manager for the log-on feature, for a log-on or a client session of
+        /// <paramref name="userId"/> from <paramref name="host"/>; a refusal is logged.
+        /// </summary>
+        public static Result CheckOutLogOnFeature(string userId, string host)
+        {
+            var hub = ServiceHub.Instance;
+            Result licence = hub.LicenseManager.CheckoutFeature(new CheckoutFeatureDescription { FeatureName = LogOnFeature, FeatureVersion = LogOnFeatureVersion })
+                ?? new Result { IsSuccess = false, ReasonForFailure = "The licence manager did not answer." };
+            if (!licence.IsSuccess)
+            {
+                hub.Logger.Warn("Log-on of {0} from {1} refused: {2}", userId, host, licence.ReasonForFailure);
+            }
+
+            return licence;
+        }
+
+        /// <summary>The roles the server's settings give the user; none for an unknown user.</summary>
+        public static IList<string> RolesOf(string userId)
+        {
+            return (Setting("authentication/roles", userId ?? string.Empty) ?? string.Empty).Split(',').Select(r => r.Trim()).Where(r => r.Length > 0).ToList();
+        }
+
         private static string Setting(string path, string name)
         {
             IServiceConfiguration configuration = ServiceHub.Instance.Configuration;
-            return configuration == null ? null : configuration.GetParameterValue(path, name);
+            try
+            {
+                return configuration == null ? null : configuration.GetParameterValue(path, name);
+            }
+            catch (KeyNotFoundException)
+            {
+                return null;
+            }
         }
 
         private static string Plain(SecureString password)
