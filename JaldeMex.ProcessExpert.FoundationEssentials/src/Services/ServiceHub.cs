@@ -166,33 +166,58 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                 throw new InvalidOperationException("The server's data store is not opened.");
             }
 
-            IDataProvider dataProvider = this.DataProviderFactory(system);
             info = info ?? new ContextInfo { System = system };
+            EditingSession edition = EditingSession.Find(info.InvocationInfo.InMemoryLongEditionId);
+            if (edition != null && string.Equals(edition.System, system, StringComparison.OrdinalIgnoreCase))
+            {
+                return edition.Run(this, info, this.LockProviderFactory == null ? null : this.LockProviderFactory(edition.DataProvider, info), job);
+            }
+
+            IDataProvider dataProvider = this.DataProviderFactory(system);
             ILockProvider lockProvider = this.LockProviderFactory == null ? null : this.LockProviderFactory(dataProvider, info);
             var context = new SvcExecutionContext(this, dataProvider, lockProvider, info);
-            SvcExecutionContext previous = SvcExecutionContext.SetCurrent(context);
-            Context previousData = Context.Current;
-            Context.Current = dataProvider as Context;
             try
             {
-                bool commit;
-                try
+                return this.Within(context, () =>
                 {
-                    commit = job(context);
-                }
-                catch
-                {
-                    context.EndTransaction(false);
-                    throw;
-                }
+                    bool commit;
+                    try
+                    {
+                        commit = job(context);
+                    }
+                    catch
+                    {
+                        context.EndTransaction(false);
+                        throw;
+                    }
 
-                return context.EndTransaction(commit);
+                    return context.EndTransaction(commit);
+                });
+            }
+            finally
+            {
+                (dataProvider as IDisposable)?.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Runs <paramref name="job"/> with <paramref name="context"/> as the current execution
+        /// context (and its data provider as the current data context) of this thread; the
+        /// previous ones are restored afterwards.
+        /// </summary>
+        public T Within<T>(SvcExecutionContext context, Func<T> job)
+        {
+            SvcExecutionContext previous = SvcExecutionContext.SetCurrent(context);
+            Context previousData = Context.Current;
+            Context.Current = context.DataProvider as Context;
+            try
+            {
+                return job();
             }
             finally
             {
                 SvcExecutionContext.SetCurrent(previous);
                 Context.Current = previousData;
-                (dataProvider as IDisposable)?.Dispose();
             }
         }
     }

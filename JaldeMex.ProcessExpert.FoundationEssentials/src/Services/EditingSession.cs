@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Concurrent;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Locking;
+using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
+{
+    /// <summary>
+    /// A client's editing session (in-memory long edition) on a system: one transaction of the
+    /// data store kept open across the calls that name it (header InMemoryLongEditionID). What
+    /// its commands do stays uncommitted until the client commits it (or saves and goes on); a
+    /// command that fails, or a rollback, drops the whole edition's changes. Each end is published
+    /// as a <see cref="ServiceExecutionCompletionNotification"/> on the message bus.
+    /// </summary>
+    public sealed class EditingSession
+    {
+        private static readonly ConcurrentDictionary<Guid, EditingSession> Open = new ConcurrentDictionary<Guid, EditingSession>();
+
+        private EditingSession(Guid id, string system, IDataProvider dataProvider)
+        {
+            this.Id = id;
+            this.System = system;
+            this.DataProvider = dataProvider;
+        }
+
+        public Guid Id { get; private set; }
+
+        public string System { get; private set; }
+
+        public IDataProvider DataProvider { get; private set; }
+
+        public static EditingSession Start(ServiceHub hub, string system)
+        {
+            var session = new EditingSession(Guid.NewGuid(), system, hub.DataProviderFactory(system));
+            Open[session.Id] = session;
+            return session;
+        }
+
+        public static EditingSession Find(Guid id)
+        {
+            EditingSession session;
+            return id != Guid.Empty && Open.TryGetValue(id, out session) ? session : null;
+        }
+
+        /// <summary>
+        /// Runs a job of the edition: what it did is kept (uncommitted) when it returns true; when
+        /// it returns false or throws, the edition's changes so far are rolled back and it goes
+        /// on empty. Jobs of one edition run one at a time.
+        /// </summary>
+        public bool Run(ServiceHub hub, ContextInfo info, ILockProvider lockProvider, Func<SvcExecutionContext, bool> job)
+        {
+            lock (this)
+            {
+                var context = new SvcExecutionContext(hub, this.DataProvider, lockProvider, info);
+                bool kept = false;
+                try
+                {
+                    kept = hub.Within(context, () => job(context) && !context.CommitSuppressed);
+                }
+                finally
+                {
+                    if (!kept)
+                    {
+                        this.End(hub, info, TransactionStatus.Abort, true);
+                    }
+                }
+
+                if (!kept)
+                {
+                    return false;
+                }
+
+                hub.Within(context, () =>
+                {
+                    hub.MessageBus.Publish<object, ServiceExecutionCompletionNotification>(hub, new ServiceExecutionCompletionNotification(this.Id, TransactionStatus.Success));
+                    return true;
+                });
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Commits (<paramref name="commit"/>) or rolls back what the edition did; it stays open
+        /// when <paramref name="keepOpen"/>.
+        /// </summary>
+        public void End(ServiceHub hub, ContextInfo info, TransactionStatus status, bool keepOpen)
+        {
+            lock (this)
+            {
+                var context = new SvcExecutionContext(hub, this.DataProvider, null, info);
+                hub.Within(context, () =>
+                {
+                    context.EndTransaction(status == TransactionStatus.Commit);
+                    hub.MessageBus.Publish<object, ServiceExecutionCompletionNotification>(hub, new ServiceExecutionCompletionNotification(this.Id, status));
+                    return true;
+                });
+                if (!keepOpen)
+                {
+                    EditingSession removed;
+                    Open.TryRemove(this.Id, out removed);
+                    (this.DataProvider as IDisposable)?.Dispose();
+                }
+            }
+        }
+    }
+}

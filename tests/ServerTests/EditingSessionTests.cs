@@ -1,0 +1,60 @@
+using JaldeMex.ProcessExpert.Core.DataObjects;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    /// <summary>
+    /// An editing session keeps what its jobs write uncommitted until the client commits it.
+    /// </summary>
+    public class EditingSessionTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture server;
+
+        public EditingSessionTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        private static bool Stored(string description)
+        {
+            using (var context = new Context(ServerFixture.ConnectionString, Context.GlobalName))
+            {
+                return context.Any<UsageContainer>("UsageDescription = ?", description);
+            }
+        }
+
+        private static void Write(System.Guid edition, string description)
+        {
+            var info = new ContextInfo { System = Context.GlobalName };
+            info.InvocationInfo.InMemoryLongEditionId = edition;
+            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, info, context =>
+            {
+                new UsageContainer(null, null, description);
+                return true;
+            }));
+        }
+
+        [Fact]
+        public void WhatAnEditingSessionWroteIsStoredOnlyOnceCommitted()
+        {
+            var edition = server.Send("Global", s => s.InitInMemoryLongEdition("Global"));
+            Write(edition, "edited");
+            Assert.False(Stored("edited"));
+
+            server.Send("Global", s => { s.CommitInMemoryLongEdition(edition); return true; });
+            Assert.True(Stored("edited"));
+        }
+
+        [Fact]
+        public void ARolledBackEditingSessionLeavesNothing()
+        {
+            var edition = server.Send("Global", s => s.InitInMemoryLongEdition("Global"));
+            Write(edition, "dropped");
+
+            server.Send("Global", s => { s.RollbackInMemoryLongEdition(edition); return true; });
+            Assert.False(Stored("dropped"));
+        }
+    }
+}
