@@ -3,7 +3,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
     /// <summary>
     /// Constants.
     /// </summary>
-    public static class Constants
+    public static partial class Constants
     {
         /// <summary>
         /// Represent the unique Name of Template.

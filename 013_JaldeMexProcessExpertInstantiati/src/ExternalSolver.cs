@@ -4,6 +4,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using Parameter = JaldeMex.ProcessExpert.Solver.Parameter;
+using Template = JaldeMex.ProcessExpert.Solver.Template;
 
 namespace JaldeMex.ProcessExpert.Instantiation
 {

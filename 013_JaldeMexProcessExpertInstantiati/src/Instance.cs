@@ -14,6 +14,7 @@ using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using SolverTemplate = JaldeMex.ProcessExpert.Solver.Template;
 using Template = JaldeMex.ProcessExpert.Templatization.Template;
+using Composite = JaldeMex.ProcessExpert.Solver.Composite;
 
 namespace JaldeMex.ProcessExpert.Instantiation
 {

@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.Project
 	/// This class contains abstraction of the object at System Architect.
 	/// </summary>
 	[DataContract(Namespace = "JaldeMex.ProcessExpert.Project")]
-	public abstract class AssignmentMember : ProjectItem
+	public abstract partial class AssignmentMember : ProjectItem
 	{
 		[Persistent]
 		private bool innerIsParentEnabled;

@@ -144,7 +144,7 @@ namespace JaldeMex.ProcessExpert.Solver
         {
             foreach (var output in Outputs)
             {
-                output.SetValue(null);
+                output.SetValue((string)null);
             }
         }
     }

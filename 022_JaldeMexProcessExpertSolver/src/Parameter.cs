@@ -358,7 +358,7 @@ namespace JaldeMex.ProcessExpert.Solver
         /// Gets the parameter value with right data type.
         /// </summary>
         /// <returns>Parameter value.</returns>
-        public object GetValue()
+        public dynamic GetValue()
         {
             return DataTypeConverter.Convert(this.stringValue, this.Type, false);
         }
@@ -368,7 +368,7 @@ namespace JaldeMex.ProcessExpert.Solver
         /// </summary>
         /// <param name="convertNullToDefaultValue">If true, value for NULL will be default of type. otherwise null.</param>
         /// <returns>Parameter value.</returns>
-        public object GetValue(bool convertNullToDefaultValue)
+        public dynamic GetValue(bool convertNullToDefaultValue)
         {
             return DataTypeConverter.Convert(this.stringValue, this.Type, convertNullToDefaultValue);
         }

@@ -22,5 +22,10 @@ namespace JaldeMex.ProcessExpert.Solver
         /// The rule is in the Element included in the Interface
         /// </summary>
         InterfaceElement,
+
+        // Other names the parts give the template's (element) rule table.
+        Functional = Element,
+
+        Template = Element,
     }
 }

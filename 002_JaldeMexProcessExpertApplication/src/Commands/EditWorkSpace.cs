@@ -6,7 +6,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
     /// <summary>
     /// Display-only command; it adds no Execute logic of its own.
     /// </summary>
-    public class EditWorkSpace : StaticTargetCommand
+    public partial class EditWorkSpace : StaticTargetCommand
     {
         public override bool CanExecute()
         {

@@ -8,7 +8,6 @@ namespace JaldeMex.ProcessExpert.Application.FaultContracts
 
     using Instantiation;
 
-    using Resources;
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Application.FaultContracts")]
     public class AreaNotUpdatedFault : ServerInternalFault

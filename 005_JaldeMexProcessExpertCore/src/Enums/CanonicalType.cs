@@ -160,5 +160,36 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         /// </summary>
         [EnumMember]
         Undefined,
+
+        // Kinds the solver's converter tells apart (kept as text or as the raw date).
+        [EnumMember]
+        Unknown,
+
+        [EnumMember]
+        Reference,
+
+        [EnumMember]
+        XML,
+
+        [EnumMember]
+        HTML,
+
+        [EnumMember]
+        EventTime,
+
+        // Other names the parts give the same types.
+        Int = Integer,
+        INT = Integer,
+        Int32 = Integer,
+        STRING = String,
+        Bool = Boolean,
+        BOOL = Boolean,
+        Enumeration = Enum,
+        UnsignedInteger = UnsignedInt,
+        Num = Double,
+        Any = Variant,
+        Varies = Variant,
+        None = Undefined,
+        Unspecified = Undefined
     }
 }

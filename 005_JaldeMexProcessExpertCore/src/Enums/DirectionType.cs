@@ -35,6 +35,12 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         [EnumMember]
         InOut = 0x03,
 
+        /// <summary>
+        /// A pin run after the execution.
+        /// </summary>
+        [EnumMember]
+        PostExec = 0x04,
+
         // Other names the parts give the same directions.
         In = Input,
         IN = Input,

@@ -31,5 +31,27 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         /// </summary>
         [EnumMember]
         Mapping,
+
+        // Kinds of interface the solver, the code generator and the instances tell apart.
+        [EnumMember]
+        Abstract,
+
+        [EnumMember]
+        Optional,
+
+        [EnumMember]
+        Equipment,
+
+        [EnumMember]
+        Group,
+
+        [EnumMember]
+        Build,
+
+        [EnumMember]
+        Materials,
+
+        [EnumMember]
+        Unknown
     }
 }

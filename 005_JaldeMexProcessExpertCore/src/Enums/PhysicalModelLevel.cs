@@ -22,5 +22,13 @@ namespace JaldeMex.ProcessExpert.Core.Enums
 
         [EnumMember]
         EquipmentModule ,
+
+        // Other names the parts give the same levels.
+        Default = None,
+        Folder = None,
+        Instance = None,
+        SWSite = Site,
+        SWArea = Area,
+        SWUnit = Unit
     }
 }

@@ -19,5 +19,20 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         /// </summary>
         [EnumMember]
         B,
+
+        /// <summary>
+        /// No role (an unreadable role).
+        /// </summary>
+        [EnumMember]
+        Null,
+
+        // Other names the parts give the same roles.
+        RoleA = A,
+        Producer = A,
+        InlineA = A,
+        RoleB = B,
+        Consumer = B,
+        OutLineA = B,
+        Out = B
     }
 }

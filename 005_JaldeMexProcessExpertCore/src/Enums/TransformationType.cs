@@ -54,6 +54,20 @@ namespace JaldeMex.ProcessExpert.Core.Enums
 		/// Undefined.
 		/// </summary>
 		[EnumMember]
-		Undefined
+		Undefined,
+
+		// Transformations the solver's interface parameters compute.
+		[EnumMember]
+		InstanceCount,
+
+		[EnumMember]
+		InterfaceCount,
+
+		[EnumMember]
+		InputlessInterface,
+
+		// Other names the parts give the same transformations.
+		None = Undefined,
+		Vectorization = List
 	}
 }

@@ -8,7 +8,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 namespace JaldeMex.ProcessExpert.Core.Queries
 {
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Core.Queries")]
-    public class QueryPage<T> : QueryInfo where T : class, IEntity
+    public partial class QueryPage<T> : QueryInfo where T : class, IEntity
     {
         /// <summary>
         /// Gets or sets the item in list to start

@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.Instantiation.Transient
     /// Carries one instance parameter through XML or CSV import/export; Identifier uses "." where
     /// the platform path uses "|".
     /// </summary>
-    public class ParameterRecord: IExternalizable, IMultiExternalizable
+    public partial class ParameterRecord: IExternalizable, IMultiExternalizable
     {
         internal const string XmlPathSeperator = ".";
 

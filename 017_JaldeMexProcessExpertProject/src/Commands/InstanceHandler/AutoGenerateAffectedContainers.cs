@@ -4,11 +4,9 @@ namespace JaldeMex.ProcessExpert.Project.Commands.InstanceHandler
     using System.Globalization;
     using System.Linq;
     using System.Runtime.Serialization;
-    using Commands.ProjectHandler;
     using FoundationEssentials.Commands;
     using FoundationEssentials.DataContracts;
     using FoundationEssentials.Services;
-    using FoundationUtils.Exceptions;
     using Helper;
     using Core;
     using Source.Helper;
