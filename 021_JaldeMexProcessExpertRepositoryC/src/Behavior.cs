@@ -30,6 +30,35 @@ namespace JaldeMex.ProcessExpert.RepositoryCache
         /// </summary>
         Read = Continue,
 
-        ReadWrite = SaveAndContinue
+        ReadWrite = SaveAndContinue,
+
+        /// <summary>
+        /// Names the supervision connector's commands use, each the release it asks for: the copy
+        /// is kept without saving (None, Cache, CacheOnly, Unknown, MarkRetained, and a release
+        /// that must not count as a change: IgnoreDatabaseCounter, IgnoreContentCounter), saved
+        /// (RemoveAll, DeclareDeleteFolderContent, OverrideExisting) or dropped (RemoveAndRevert).
+        /// Names of one release share its value, so combining them keeps that release.
+        /// </summary>
+        None = Continue,
+
+        Cache = Continue,
+
+        CacheOnly = Continue,
+
+        Unknown = Continue,
+
+        MarkRetained = Continue,
+
+        IgnoreDatabaseCounter = Continue,
+
+        IgnoreContentCounter = Continue,
+
+        RemoveAll = SaveAndContinue,
+
+        DeclareDeleteFolderContent = SaveAndContinue,
+
+        OverrideExisting = SaveAndContinue,
+
+        RemoveAndRevert = Abort
     }
 }

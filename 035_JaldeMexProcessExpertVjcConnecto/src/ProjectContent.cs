@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     /// <summary>
     /// Holds methods for extracting project content.
     /// </summary>
-    internal static class ProjectContent
+    internal static partial class ProjectContent
     {
         #region Fields
         /// <summary>
@@ -107,7 +107,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
 
             // Path.GetTempFileName returns a full path and creates an empty file, so Path.Combine
             // yields that path and the Temporary folder is ignored.
-            string temporaryFilePath = Path.Combine(Configuration.Folders.Temporary, Path.GetTempFileName());
+            string temporaryFilePath = Path.Combine(FoundationUtils.Configuration.Folders.Temporary, Path.GetTempFileName());
             try
             {
                 VjcProject proj;
@@ -202,7 +202,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             VjcProject proj = new VjcProject(name, projectLocation);
             // Clear is only called when the project reports some state, so a missing folder is a
             // no-op.
-            if (proj.State != VjcProjectState.None)
+            if (proj.State != ProjectState.NotCreated)
             {
                 proj.Clear();
             }

@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     /// Result from the Save Page operation.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Connector.VmCommands")]
-    public class SavePageResult : AccessContentResult
+    public partial class SavePageResult : AccessContentResult
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="SavePageResult"/> class.

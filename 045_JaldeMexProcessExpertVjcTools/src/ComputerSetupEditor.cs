@@ -12,7 +12,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
     /// Starts the external setup editor on one file, tracks whether it has unsaved or newer
     /// changes, and kills it on close.
     /// </summary>
-    public class ComputerSetupEditor
+    public partial class ComputerSetupEditor
     {
         private const string SetupEditorExecutableName = "ComputerSetupEditor.exe";
         private const string SaveModalWindowTitle = "Computer Setup Editor";

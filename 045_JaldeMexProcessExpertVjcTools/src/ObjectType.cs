@@ -25,6 +25,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         /// </summary>
         Undefined = 3,
 
-        Unknown = Undefined
+        Unknown = Undefined,
+
+        /// <summary>
+        /// The animation objects of a page, which are its genies.
+        /// </summary>
+        Animation = Genie
     }
 }

@@ -19,5 +19,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         /// A page is currently open.
         /// </summary>
         Open = 2,
+
+        /// <summary>
+        /// The page file does not exist.
+        /// </summary>
+        DoesNotExist = NotCreated,
     }
 }

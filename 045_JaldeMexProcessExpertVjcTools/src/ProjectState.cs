@@ -20,6 +20,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         /// <summary>
         /// The project is a .ctz file.
         /// </summary>
-        Ctz   = 2
+        Ctz   = 2,
+
+        /// <summary>
+        /// No project could be read at the location, so one may be created there.
+        /// </summary>
+        Creatable = NotCreated,
+
+        Unknown = NotCreated
     }
 }
