@@ -12,7 +12,7 @@ using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;
 using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Views.Wizard;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Views.Wizard;
 
 namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
 {

@@ -3,7 +3,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Converters
     using System;
     using System.Windows;
     using System.Windows.Data;
-    using JaldeMex.ProcessExpert.Vjc.Templatization.Contract;
+    using JaldeMex.ProcessExpert.Vjc.Templatization;
 
     /// <summary>
     /// Converts to radio button selections

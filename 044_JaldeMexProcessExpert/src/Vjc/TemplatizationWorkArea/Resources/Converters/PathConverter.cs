@@ -4,7 +4,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Converters
     using System.Windows;
     using System.Windows.Data;
     using System.Windows.Media;
-    using JaldeMex.ProcessExpert.Vjc.Templatization.Contract;
+    using JaldeMex.ProcessExpert.Vjc.Templatization;
     using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels;
 
     /// <summary>
