@@ -1,7 +1,7 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
-using JaldeMex.ProcessExpert.Callenix.Client.Source.Editors.PageEdit.ViewModels;
+using JaldeMex.ProcessExpert.Vjc.Client.Source.Editors.PageEdit.ViewModels;
 
 namespace JaldeMex.ProcessExpert.Callenix.Client
 {

@@ -13,7 +13,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Callenix.Client.Resources;
 using JaldeMex.ProcessExpert.Callenix.Project;
-using JaldeMex.ProcessExpert.Callenix.Project.Commands;
+using JaldeMex.ProcessExpert.Vjc.Project.Commands;
 
 namespace JaldeMex.ProcessExpert.Callenix.Client
 {

@@ -7,7 +7,7 @@ using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Callenix.Client.Resources;
-using JaldeMex.ProcessExpert.Callenix.Client.Source.Helpers;
+using JaldeMex.ProcessExpert.Vjc.Client.Source.Helpers;
 using JaldeMex.ProcessExpert.Callenix.Project;
 using ReportServer = JaldeMex.ProcessExpert.Callenix.Project.ReportServer;
 
