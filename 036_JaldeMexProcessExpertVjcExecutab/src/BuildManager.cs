@@ -263,9 +263,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                 // signature file. The content stores it under the fixed name
                 // Executable_Signature.xml.
                 string signatureFile = Guid.NewGuid().ToString() + ".txt";
-                File.WriteAllText(Path.Combine(Configuration.Folders.Temporary, signatureFile), this.executable.ExecutableGuid.ToString());
-                this.executable.Content.AddFile("Executable_Signature.xml", Path.Combine(Configuration.Folders.Temporary, signatureFile));
-                File.Delete(Path.Combine(Configuration.Folders.Temporary, signatureFile));
+                File.WriteAllText(Path.Combine(FoundationUtils.Configuration.Folders.Temporary, signatureFile), this.executable.ExecutableGuid.ToString());
+                this.executable.Content.AddFile("Executable_Signature.xml", Path.Combine(FoundationUtils.Configuration.Folders.Temporary, signatureFile));
+                File.Delete(Path.Combine(FoundationUtils.Configuration.Folders.Temporary, signatureFile));
             }
             catch (Exception exception)
             {
@@ -507,7 +507,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             foreach (var nodeMapping in stationNodeDict.Keys)
             {
                 var filePathList = new List<FileInfo>();
-                var errors = ofsGenerator.Generate(nodeMapping, stationNodeDict[nodeMapping], Configuration.Folders.Temporary, out filePathList);
+                var errors = ofsGenerator.Generate(nodeMapping, stationNodeDict[nodeMapping], FoundationUtils.Configuration.Folders.Temporary, out filePathList);
                 // A node with any error has none of its generated files added. Errors from all
                 // nodes are collected and returned.
                 if (errors.Any())

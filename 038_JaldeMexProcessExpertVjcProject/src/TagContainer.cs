@@ -835,23 +835,5 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         }
     }
 
-    #region Mode
-
-    /// <summary>
-    /// Enumerations for the Mode.
-    /// </summary>
-    public enum Mode
-    {
-        /// <summary>
-        /// Primary Mode.
-        /// </summary>
-        Primary,
-
-        /// <summary>
-        /// StandBy Mode.
-        /// </summary>
-        Standby,
-    }
-
-    #endregion Enum
+    // Mode is declared once, in VjcConstants.cs (None, Primary, Standby, StandbyWrite).
 }

@@ -4,6 +4,7 @@ using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.RepositoryCache;
+using Content = JaldeMex.ProcessExpert.Repository.Content;
 using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
 using JaldeMex.ProcessExpert.Vjc.Repository;
 using Appl = JaldeMex.ProcessExpert.Application;

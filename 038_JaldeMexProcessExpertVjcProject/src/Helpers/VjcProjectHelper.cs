@@ -205,7 +205,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             var defaultIncludeParentVjcProject = new Tools.VjcProject(defaultIncludeParentFromIdentifier, targetFolderPath);
 
             // Copy updated page files to a new temporary directory
-            string tempContent = Path.Combine(Configuration.Folders.Temporary, Guid.NewGuid().ToString());
+            string tempContent = Path.Combine(FoundationUtils.Configuration.Folders.Temporary, Guid.NewGuid().ToString());
 
             try
             {
