@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.Controls
     /// The content of a modal dialog: it carries the dialog's title, icon and result, and closes
     /// the window that hosts it.
     /// </summary>
-    public class BaseModalDialog : UserControl
+    public partial class BaseModalDialog : UserControl
     {
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
             "Title", typeof(string), typeof(BaseModalDialog), new PropertyMetadata(string.Empty));

@@ -63,4 +63,8 @@ namespace Telerik.Windows.Controls
 
 namespace Telerik.Windows.Controls.GridView.Cells
 {
+    /// <summary>Keeps the namespace present for the using directives that name it; no member of it is called.</summary>
+    internal static class NamespaceMarker
+    {
+    }
 }

@@ -8,7 +8,7 @@ using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CanvasFoundation.Styles;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.Localization;
+using JaldeMex.ProcessExpert.Controls.Localization;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using yWorks.Geometry;
 

@@ -43,9 +43,28 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
 
         public Type TargetType { get; private set; }
 
-        public CommandTriggers Triggers { get; private set; }
+        public CommandTriggers Triggers { get; set; }
 
         public CommandInvokingEnvironments Environments { get; private set; }
+
+        /// <summary>
+        /// The environments, as named arguments of the attribute give them.
+        /// </summary>
+        public CommandInvokingEnvironments InvokingEnvironment
+        {
+            get { return this.Environments; }
+            set { this.Environments = value; }
+        }
+
+        /// <summary>
+        /// The command group the command is shown in.
+        /// </summary>
+        public Type GroupType { get; set; }
+
+        /// <summary>
+        /// The menu segment the command is shown in.
+        /// </summary>
+        public string Segment { get; set; }
 
         public CommandTriggers ApplicableTriggers
         {
@@ -110,6 +129,43 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         HandleDoubleClick = 1L << 21,
         DragAndDrop = 1L << 22,
         OnUpdateAsync = 1L << 23,
+        // Triggers the work areas name; synonyms share the value of the trigger they name.
+        Toolbar = 1L << 24,
+        Click = 1L << 25,
+        ViewMenu = 1L << 26,
+        Enter = 1L << 27,
+        Default = 1L << 28,
+        Explorer = 1L << 29,
+        Control = 1L << 30,
+        SecondaryLeftClick = 1L << 31,
+        Programmatic = 1L << 32,
+        Move = 1L << 33,
+        Editor = 1L << 34,
+        Provide = 1L << 35,
+        ToolBar = Toolbar, ToolStrip = Toolbar, ToolbarTag = Toolbar, Ribbon = Toolbar,
+        Clicked = Click, Button = Click, ButtonClick = Click, ExecuteButtonClick = Click, ButtonOrMenuClick = Click, Mouse = Click,
+        MenuItem = Menu, MenuOpen = Menu, MenuStrip = ApplicationCommandMenu, MainMenu = ApplicationCommandMenu, CommandMenu = ApplicationCommandMenu,
+        Etri_ViewMenuItem = ViewMenu, Header = ViewMenu,
+        Etri_ContextMenu = ContextMenu, OnContextMenu = ContextMenu, ContextualMenu = ContextMenu, ContextMenuOpened = ContextMenu,
+        InvokedFromContextMenu = ContextMenu, ViewModelContextMenu = ContextMenu, ContextItemClicked = ContextMenu, Context = ContextMenu,
+        Popup = ContextMenu, SecondaryMenu = ContextMenu, RightClickTrigger = RightClick,
+        KeyGesture = KeyInput, Shortcut = KeyInput, ShortCut = KeyInput, KeyShortcut = KeyInput, KeyInputGesture = KeyInput,
+        InputGesture = KeyInput, KeyboardAccelerator = KeyInput, KeyBinding = KeyInput, CommandKey = KeyInput,
+        ShortcutKeyPressed = KeyInput, VisibleKeyboardTrigger = KeyInput,
+        KeyBoard = Keyboard, KeyDown = Keyboard, KeyPressed = Keyboard, EnterKey = Enter,
+        PrimaryLeftClick = SingleClick, Etri_MouseLeftButtonDown = SingleClick, ListItemSelected = SingleClick,
+        DoubleClicked = DoubleClick, LeftDoubleClick = DoubleClick,
+        HierarchyTree = Explorer, CatalogTree = Explorer, TemplateComponentList = Explorer, WithinList = Explorer, InstanceBrowserInstance = Explorer,
+        Creation = ObjectCreation, Etri_Initialized = ObjectCreation,
+        Test = Programmatic, Internal = Programmatic, Query = Programmatic, QueryState = Programmatic, DoInvoke = Programmatic,
+        Execute = Programmatic, InvokedFromSource = Programmatic, UserNonIterating = Programmatic, OpenCommand = Programmatic,
+        FirstTimeExecutionOfAppStarted = Programmatic, SecurityTrail = Programmatic, VisibilityActivity = Programmatic,
+        Property = PropertyChanged, UpdateParameter = PropertyChanged, UpdateInstanceByIdentifier = PropertyChanged,
+        TryUpdatePropertyOnEntity = PropertyChanged, EntityModificationInGrid = PropertyChanged, ContainerDataChanged = PropertyChanged,
+        ApplicationInstanceRenameCommit = PropertyChanged,
+        MoveItems = Move, FacetsMove = Move,
+        ImportFromCatalog = DragDrop, LinkCreationOnEmptyInterface = DragDrop,
+        GraphEditor = Editor, GraphCommandsOnApplicationLinkEditor = Editor,
         All = ~0L
     }
 
@@ -134,6 +190,32 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         ProcessModeOnly = 1L << 14,
         AnyNetworkLocation = 1L << 15,
         UserInterface = 1L << 16,
+        // Environments the work areas name; synonyms share the value of the environment they name.
+        Editor = 1L << 17,
+        Template = 1L << 18,
+        Tool = 1L << 19,
+        CommandManager = 1L << 20,
+        Text = 1L << 21,
+        MainMenu = 1L << 22,
+        Save = 1L << 23,
+        EditorWindow = Editor, GraphEditor = Editor, Graphical = Editor, Canvas = Editor, ModelDesigner = Editor,
+        ExternalLibraryGraphEditor = Editor, LinkEditor = Editor, AssignmentEditor = Editor, ProjectExplorerEditor = Editor,
+        ProjectExplorerAssignmentEditor = Editor, AssignmentViewer = Editor,
+        TemplateManager = Template, Etenv_Tool = Tool,
+        ProjectExplorer = Explorer, TopologyExplorer = Explorer, NavigationExplorer = Explorer, TreeList = Explorer,
+        Topology = Explorer, VerticalNavigationTree = NavigationControl,
+        ExplorerContextMenu = ContextMenu, ContextMenuInstanceBrowser = ContextMenu, ContextMenuItemInstance = ContextMenu,
+        Silverlight = UserInterface, Wpf = UserInterface, Ui = UserInterface, UI = UserInterface, WinformUI = UserInterface,
+        WindowsApplication = UserInterface, App = UserInterface, InUIContext = UserInterface, InForeGround = UserInterface,
+        UiThread = UserInterface, View = UserInterface, Visual = UserInterface, Tile = UserInterface, FrameContent = UserInterface,
+        ViewModel = UserInterface, RadGridView = UserInterface, CatalogTab = UserInterface, Browser = UserInterface,
+        SelectedItem = UserInterface, ProcessPanel = UserInterface, InteractiveUser = UserInterface, UserAction = UserInterface,
+        Keyboard = UserInterface,
+        ProgramAction = CommandManager, UndoableCommands = CommandManager, Etenv_AutomaticInvoke = CommandManager,
+        Normal = CommandManager, Global = CommandManager, Undefined = None, TextUpdate = Text,
+        Backend = Server, ServerForUserInteraction = Server, ClientAndServer = Client | Server, FullDuplex = Client | Server,
+        ClientValidationOnly = Client, ClientFacade = Client, ClientASync = Client,
+        WorkArea = WorkspaceControl, DifferentWorkArea = WorkspaceControl, OutOfContainer = WorkspaceControl, Model = Design,
         All = ~0L
     }
 }

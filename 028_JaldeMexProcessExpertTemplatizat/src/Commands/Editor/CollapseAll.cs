@@ -8,7 +8,6 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using CommandInvokingEnvironments = JaldeMex.ProcessExpert.FoundationEssentials.Commands.CommandInvokingEnvironments;
 using CommandTriggers = JaldeMex.ProcessExpert.FoundationEssentials.Commands.CommandTriggers;
 using KeyData = JaldeMex.ProcessExpert.FoundationEssentials.Commands.KeyData;
-using CommandBinding = JaldeMex.ProcessExpert.FoundationEssentials.Commands.CommandBindingAttribute;
 using KeyInputGestureBinding = JaldeMex.ProcessExpert.FoundationEssentials.Commands.KeyInputGestureBindingAttribute;
 using ModifierKeys = JaldeMex.ProcessExpert.FoundationEssentials.Commands.ModifierKeys;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
+using JaldeMex.ProcessExpert.Controls;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.Utilities.WPF;

@@ -1,0 +1,42 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+using JaldeMex.ProcessExpert.Utilities;
+
+namespace JaldeMex.ProcessExpert.Controls
+{
+    /// <summary>
+    /// The closing notice of a modal dialog: raised when the window hosting the dialog is about to
+    /// close; a handler that cancels it keeps the window open.
+    /// </summary>
+    public partial class BaseModalDialog
+    {
+        public static readonly RoutedEvent ClosingEvent = EventManager.RegisterRoutedEvent(
+            "Closing", RoutingStrategy.Direct, typeof(EventHandler<CancellableRoutedEventArgs>), typeof(BaseModalDialog));
+
+        static BaseModalDialog()
+        {
+            EventManager.RegisterClassHandler(typeof(BaseModalDialog), LoadedEvent, new RoutedEventHandler(OnDialogLoaded));
+        }
+
+        public event EventHandler<CancellableRoutedEventArgs> Closing;
+
+        private static void OnDialogLoaded(object sender, RoutedEventArgs e)
+        {
+            var dialog = (BaseModalDialog)sender;
+            var window = Window.GetWindow(dialog);
+            if (window != null)
+            {
+                window.Closing -= dialog.OnWindowClosing;
+                window.Closing += dialog.OnWindowClosing;
+            }
+        }
+
+        private void OnWindowClosing(object sender, CancelEventArgs e)
+        {
+            var args = new CancellableRoutedEventArgs(ClosingEvent);
+            this.Closing?.Invoke(this, args);
+            e.Cancel |= args.Cancel;
+        }
+    }
+}
