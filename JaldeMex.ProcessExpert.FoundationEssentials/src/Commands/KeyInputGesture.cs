@@ -42,6 +42,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         None = 0,
         Alt = 1,
         Control = 2,
+        Ctrl = Control,
         Shift = 4,
         Windows = 8
     }
@@ -63,7 +64,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
 
         public override string ToString()
         {
-            var parts = Enum.GetValues(typeof(ModifierKeys)).Cast<ModifierKeys>()
+            var parts = Enum.GetValues(typeof(ModifierKeys)).Cast<ModifierKeys>().Distinct()
                 .Where(m => m != ModifierKeys.None && (this.Modifiers & m) == m)
                 .Select(m => m == ModifierKeys.Control ? "Ctrl" : m.ToString())
                 .Concat(this.Keys.Select(k => k.ToString()));
