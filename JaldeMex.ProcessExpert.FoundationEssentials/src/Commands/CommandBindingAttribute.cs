@@ -175,7 +175,6 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         None = 0,
         Client = 1L << 0,
         Server = 1L << 1,
-        ClientAndServer = Client | Server,
         Design = 1L << 2,
         DesignerCatalog = 1L << 3,
         Explorer = 1L << 4,
