@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Source.Extensibility.AboutDataA
     /// A system's backup schedule, copied out of the data store.
     /// </summary>
     [Serializable]
-    public class BackupScheduleWrapper
+    public partial class BackupScheduleWrapper
     {
         public long SystemKey { get; set; }
         public string BackupPath { get; set; }
