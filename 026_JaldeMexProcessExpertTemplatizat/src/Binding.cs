@@ -25,15 +25,15 @@ namespace JaldeMex.ProcessExpert.Templatization
       [Data.Attribute.Persistent]
       public IBindable Source
          {
-         get { return xa; }
+         get { return xa?.Value; }
          internal set
             {
             // Setting the same reference again raises no modification notice; only real changes
             // reach OnModified.
-            if (xa != value)
+            if (xa?.Value != value)
                {
-               IBindable _EValue = xa;
-               xa = value;
+               IBindable _EValue = xa?.Value;
+               xa = value == null ? null : new Reference<IBindable>(value);
 
                OnModified("Source", value, _EValue);
                }
@@ -43,13 +43,13 @@ namespace JaldeMex.ProcessExpert.Templatization
       [Data.Attribute.Persistent]
       public IBindable Destination
          {
-         get { return xb; }
+         get { return xb?.Value; }
          internal set
             {
-            if (xb != value)
+            if (xb?.Value != value)
                {
-               IBindable _EValue = xb;
-               xb = value;
+               IBindable _EValue = xb?.Value;
+               xb = value == null ? null : new Reference<IBindable>(value);
 
                OnModified("Destination", value, _EValue);
                }

@@ -16,7 +16,7 @@ namespace JaldeMex.ProcessExpert.Templatization
     /// Category pointed back here, and removal clears it.
     /// </summary>
     [Persistible(Global = true), DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
-    public class Category : Entity, ICollectable, IIdentifiable
+    public partial class Category : Entity, ICollectable, IIdentifiable
     {
         [Persistent]
         string identifier;

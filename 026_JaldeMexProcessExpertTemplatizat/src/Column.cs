@@ -17,15 +17,15 @@ namespace JaldeMex.ProcessExpert.Templatization
         [Persistent]
         public IRuleable Member
         {
-            get { return member; }
+            get { return member?.Value; }
             internal set
             {
                 // Reference comparison; modification is raised only when a different member is
                 // assigned.
-                if (member != value)
+                if (member?.Value != value)
                 {
-                    var oldValue = (IRuleable)member;
-                    member = value;
+                    var oldValue = member?.Value;
+                    member = value == null ? null : new Reference<IRuleable>(value);
                     OnModified("Member", value, oldValue);
                 }
             }

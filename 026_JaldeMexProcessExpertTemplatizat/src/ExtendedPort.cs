@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Templatization
   /// </summary>
   [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
   [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
-  public sealed class ExtendedPort : IncludedPort
+  public sealed class ExtendedPort : IncludedPort, IBindable
   {
     [DataMember]
     public DirectionType Direction

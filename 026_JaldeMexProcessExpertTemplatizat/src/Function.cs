@@ -16,13 +16,13 @@ namespace JaldeMex.ProcessExpert.Templatization
 	[DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
 	public abstract class Function : Block, IFunction
 	{
-		protected const string Arguments = "Arguments";
-		protected const string Results = "Results";
+		protected string Arguments => "Arguments";
+		protected string Results => "Results";
 
 		/// <summary>
 		/// Identifies extension compartments applied to a function.
 		/// </summary>
-		public const string Extension = "Extension";
+		public string Extension => "Extension";
 
 		[DataMember]
 		public bool IsExtensible 

@@ -1,21 +1,24 @@
 // Contracts of the template model: each names a kind of template element, implemented by the class
-// of that name; the exposed, deferred and included kinds name the element they stand for.
+// of that name; the exposed, deferred and included kinds name the element they stand for. Pins,
+// selections, parameters, constants and exposed elements are what bindings join (IBindable);
+// blocks and members are named (IIdentifiable).
 namespace JaldeMex.ProcessExpert.Templatization
 {
     using System.Collections.Generic;
+    using JaldeMex.ProcessExpert.Core.ObjectContracts;
 
-    public interface IMember { }
-    public interface IPin : IMember { }
+    public interface IMember : IIdentifiable { }
+    public interface IPin : IMember, IBindable { }
     public interface IVariable : IPin { }
     public interface IProperty : IPin { }
     public interface INested : IPin { }
     public interface IElementary : IPin { }
     public interface IArgument : IPin { }
-    public interface ISelection : IMember { }
-    public interface IParameter { }
-    public interface IConstant { }
+    public interface ISelection : IMember, IBindable { }
+    public interface IParameter : IBindable { }
+    public interface IConstant : IBindable { }
     public interface IAttribute { }
-    public interface IBlock { }
+    public interface IBlock : IIdentifiable { }
     public interface IFunction : IBlock { }
     public interface ITransform : IBlock { }
     public interface IConstituent : IBlock { }
@@ -27,7 +30,7 @@ namespace JaldeMex.ProcessExpert.Templatization
     public interface IParsable { }
 
     /// <summary>An element that shows another one outside its template.</summary>
-    public interface IExposed<out T>
+    public interface IExposed<out T> : IBindable
     {
         T Target { get; }
     }

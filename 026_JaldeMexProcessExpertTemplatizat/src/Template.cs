@@ -19,7 +19,7 @@ namespace JaldeMex.ProcessExpert.Templatization
     [SuppressMessage("PESRules.PESStyleRules", "SE3000:MaxClassPublicMethods", Justification = "Reviewed. Suppression is OK here.")]
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
     [Persistible(Global = true)]
-    public abstract class Template : BaseTemplate
+    public abstract partial class Template : BaseTemplate
     {
         [Persistent]
         [DataMember(Name = "Attributes")]

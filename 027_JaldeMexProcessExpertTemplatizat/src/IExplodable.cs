@@ -12,5 +12,9 @@ namespace JaldeMex.ProcessExpert.Templatization
         /// </summary>
         [DataMember( Name = "IsExploded" )]
         bool IsExploded { get; }
+
+        void Explode();
+
+        void Implode();
     }
 }

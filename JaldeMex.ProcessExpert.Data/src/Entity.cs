@@ -149,6 +149,36 @@ namespace JaldeMex.ProcessExpert.Data
                 var state = this.CommitState;
                 return state == EntityState.Added || state == EntityState.Modified ? state : EntityState.Unchanged;
             }
+
+            set
+            {
+                switch (value)
+                {
+                    case EntityState.Modified:
+                    case EntityState.Updated:
+                        // Written again at the next flush, though no member changed.
+                        if (this.context != null)
+                        {
+                            this.context.MarkModified(this, null, null, null, false);
+                        }
+                        else if (this.status == EntityState.Unchanged)
+                        {
+                            this.status = EntityState.Modified;
+                        }
+
+                        break;
+                    case EntityState.Deleted:
+                    case EntityState.Delete:
+                    case EntityState.Evicted:
+                    case EntityState.Removed:
+                        this.Evict();
+                        break;
+                    case EntityState.Unchanged:
+                        break;
+                    default:
+                        throw new ArgumentOutOfRangeException("value", value, "An entity is added when it is built.");
+                }
+            }
         }
 
         /// <summary>

@@ -22,6 +22,31 @@ namespace JaldeMex.ProcessExpert.Data
         private static readonly ConcurrentDictionary<string, Type> TypesBySqlName = new ConcurrentDictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
+        /// The concrete entity classes of the loaded assemblies that derive from (or implement)
+        /// the type: the kinds of element a template may hold, for instance.
+        /// </summary>
+        public static IEnumerable<Type> Realizes(Type type)
+        {
+            var found = new List<Type>();
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(t => t != null).ToArray();
+                }
+
+                found.AddRange(types.Where(t => t.IsClass && !t.IsAbstract && t != type && type.IsAssignableFrom(t) && typeof(Entity).IsAssignableFrom(t)));
+            }
+
+            return found;
+        }
+
+        /// <summary>
         /// The SQL name of a class ("Schema.Table"), or "ID" for Entity.__id.
         /// </summary>
         public static string GetSqlName(Type type)

@@ -13,7 +13,7 @@ namespace JaldeMex.ProcessExpert.Repository
 {
     [Persistible]
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
-    public class Folder : Entity
+    public partial class Folder : Entity
     {
         [Persistent]
         private string identifier;
@@ -49,7 +49,7 @@ namespace JaldeMex.ProcessExpert.Repository
 
     [Persistible]
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
-    public abstract class Content : Entity, ICloneable
+    public abstract partial class Content : Entity, ICloneable
     {
         [Persistent]
         private string identifier;
@@ -325,7 +325,7 @@ namespace JaldeMex.ProcessExpert.Repository
     }
 
     /// <summary>Creates, finds and deletes contents in the current system's repository.</summary>
-    public static class DomainRoot
+    public static partial class DomainRoot
     {
         /// <summary>A content in no folder.</summary>
         public static T CreateFloatingLocalContent<T>() where T : LocalContent, new()

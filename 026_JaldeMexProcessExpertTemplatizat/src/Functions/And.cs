@@ -14,9 +14,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal And()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Boolean, "In");
-			Function.CreateArgument(this.Extension, DirectionType.In, CanonicalType.Boolean, "In");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Boolean, "In");
+			this.CreateArgument(this.Extension, DirectionType.In, CanonicalType.Boolean, "In");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
 		}
 	}
 }

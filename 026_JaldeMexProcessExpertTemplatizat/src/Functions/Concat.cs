@@ -14,9 +14,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal Concat()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In");
-			Function.CreateArgument(this.Extension, DirectionType.In, CanonicalType.String, "In");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In");
+			this.CreateArgument(this.Extension, DirectionType.In, CanonicalType.String, "In");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "Out");
 		}
 	}
 }

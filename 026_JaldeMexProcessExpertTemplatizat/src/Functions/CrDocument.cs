@@ -15,10 +15,10 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal CrDocument()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Name");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Path");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "PageNumber");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Bookmark");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Name");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Path");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "PageNumber");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Bookmark");
 		}
 	}
 }

@@ -15,9 +15,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal Equal()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In1");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In2");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In1");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In2");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
 		}
 	}
 }

@@ -15,10 +15,10 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal If()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Boolean, "Condition");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Then");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Else");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Boolean, "Condition");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Then");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Else");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "Out");
 		}
 	}
 }

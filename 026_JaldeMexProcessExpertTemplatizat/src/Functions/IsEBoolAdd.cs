@@ -14,8 +14,8 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal IsEBoolAdd()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Address");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Address");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
 		}
 	}
 }

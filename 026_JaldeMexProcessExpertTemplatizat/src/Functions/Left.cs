@@ -14,9 +14,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal Left()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "String");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Length");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "String");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Length");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "Out");
 		}
 	}
 }

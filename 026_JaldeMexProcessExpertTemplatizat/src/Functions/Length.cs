@@ -14,8 +14,8 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal Length()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Int, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "In");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Int, "Out");
 		}
 	}
 }

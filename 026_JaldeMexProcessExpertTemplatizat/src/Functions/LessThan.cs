@@ -14,9 +14,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal LessThan()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Double, "In1");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Double, "In2");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Double, "In1");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Double, "In2");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Boolean, "Out");
 		}
 	}
 }

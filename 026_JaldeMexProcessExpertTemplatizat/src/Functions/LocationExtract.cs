@@ -15,11 +15,11 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal LocationExtract()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Path");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.DInt, "StartIndex");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.DInt, "Levels");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Separator");
-			Function.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "Extract");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Path");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.DInt, "StartIndex");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.DInt, "Levels");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Separator");
+			this.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "Extract");
 		}
 	}
 }

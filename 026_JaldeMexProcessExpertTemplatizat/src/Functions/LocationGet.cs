@@ -15,12 +15,12 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal LocationGet()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "FullPath");
-			Function.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "Path");
-			Function.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "ParentFolder");
-			Function.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "RootInstance");
+			this.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "FullPath");
+			this.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "Path");
+			this.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "ParentFolder");
+			this.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.String, "RootInstance");
 			// HierarchyDepth is the only numeric output; the other four are strings.
-			Function.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.DInt, "HierarchyDepth");
+			this.CreateArgument(this.Arguments, DirectionType.Out, CanonicalType.DInt, "HierarchyDepth");
 		}
 	}
 }

@@ -15,9 +15,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal MConcat()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Prefix");
-			Function.CreateArgument(this.Extension, DirectionType.In, CanonicalType.String, "In");
-			Function.CreateArgument(this.Extension, DirectionType.Out, CanonicalType.String, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Prefix");
+			this.CreateArgument(this.Extension, DirectionType.In, CanonicalType.String, "In");
+			this.CreateArgument(this.Extension, DirectionType.Out, CanonicalType.String, "Out");
 		}
 	}
 }

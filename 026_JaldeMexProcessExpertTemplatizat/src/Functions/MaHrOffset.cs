@@ -15,9 +15,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal MaHrOffset()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "StartMemoryAddress");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "OffSet");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "MemoryAddress");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "StartMemoryAddress");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "OffSet");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "MemoryAddress");
 		}
 	}
 }

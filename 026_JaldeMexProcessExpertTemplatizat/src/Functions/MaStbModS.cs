@@ -14,10 +14,10 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal MaStbModS()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "ASModuleDiagnostic");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Segment");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Slot");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "ErrAdd");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "ASModuleDiagnostic");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Segment");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Slot");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "ErrAdd");
 		}
 	}
 }

@@ -15,9 +15,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal Max()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Double, "In");
-			Function.CreateArgument(this.Extension, DirectionType.In, CanonicalType.Double, "In");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Double, "Out");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Double, "In");
+			this.CreateArgument(this.Extension, DirectionType.In, CanonicalType.Double, "In");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.Double, "Out");
 		}
 	}
 }

@@ -16,21 +16,21 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 		/// </summary>
 		internal TaQDoVvi()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Bus");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Drop");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Rack");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Module");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Channel");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "FlatAddress");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "FlatAddressType");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "StatusOffset");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "ValueBitOffset");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "ErrorBitOffset");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "ErrorAddress");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "ErrorAddressType");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Bus");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Drop");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Rack");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Module");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "Channel");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "FlatAddress");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "FlatAddressType");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "StatusOffset");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "ValueBitOffset");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.Int, "ErrorBitOffset");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "ErrorAddress");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "ErrorAddressType");
 			// ValueAdd and ErrAdd are the two string results produced from the inputs above.
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "ValueAdd");
-			Function.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "ErrAdd");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "ValueAdd");
+			this.CreateArgument(this.Results, DirectionType.Out, CanonicalType.String, "ErrAdd");
 		}
 	}
 }

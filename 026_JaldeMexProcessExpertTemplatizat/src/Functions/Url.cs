@@ -14,8 +14,8 @@ namespace JaldeMex.ProcessExpert.Templatization.Functions
 	{
 		internal Url()
 		{
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Name");
-			Function.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Path");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Name");
+			this.CreateArgument(this.Arguments, DirectionType.In, CanonicalType.String, "Path");
 		}
 	}
 }

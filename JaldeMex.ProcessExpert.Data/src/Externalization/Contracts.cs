@@ -128,7 +128,8 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         string Identifier { get; }
 
-        T Data { get; }
+        /// <summary>What a composed signature names inside the object (see Fragment.Compose), or null.</summary>
+        string Data { get; }
 
         /// <summary>The entity matching the condition, else the one the fragment holds.</summary>
         T Open(string condition, params object[] args);
@@ -148,6 +149,9 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         void WriteFragment<T>(string name, string signature, T value);
 
         void WriteFragmentCollection<T>(string name, IEnumerable<T> values);
+
+        /// <summary>Writes values[i] as the fragment signatures[i] names.</summary>
+        void WriteFragmentCollection<T>(string name, IList<string> signatures, IList<T> values);
     }
 
     public interface IReader : ISetting

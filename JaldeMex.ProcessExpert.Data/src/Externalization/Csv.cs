@@ -57,6 +57,11 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
             this.WriteCell(name, values);
         }
 
+        public void WriteFragmentCollection<T>(string name, IList<string> signatures, IList<T> values)
+        {
+            this.WriteCell(name, values);
+        }
+
         /// <summary>
         /// Writes one object as a line: its header line first when IsHeader is set.
         /// </summary>

@@ -350,7 +350,7 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
             this.current.Add(element);
             if (this.FragmentSink != null && signature != null)
             {
-                element.SetAttributeValue("part", this.FragmentSink(signature, value));
+                element.SetAttributeValue("part", this.FragmentSink(Fragment<T>.SignatureOf(signature), value));
                 return;
             }
 
@@ -359,15 +359,22 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         public void WriteFragmentCollection<T>(string name, IEnumerable<T> values)
         {
+            var list = (values ?? Enumerable.Empty<T>()).ToList();
+            this.WriteFragmentCollection(name, list.Select(v => Externals.Signature(v)).ToList(), list);
+        }
+
+        public void WriteFragmentCollection<T>(string name, IList<string> signatures, IList<T> values)
+        {
             var element = new XElement(XmlConvert.EncodeLocalName(name));
             this.current.Add(element);
             var saved = this.current;
             this.current = element;
             try
             {
-                foreach (var value in values ?? Enumerable.Empty<T>())
+                for (int i = 0; values != null && i < values.Count; i++)
                 {
-                    this.WriteFragment("Item", Externals.Signature(value), value);
+                    var signature = signatures != null && i < signatures.Count ? signatures[i] : null;
+                    this.WriteFragment("Item", signature ?? Externals.Signature(values[i]), values[i]);
                 }
             }
             finally
@@ -802,42 +809,63 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         }
     }
 
-    internal sealed class Fragment<T> : IFragment<T>
+    /// <summary>
+    /// A part written apart: the object it holds is opened by its signature. A composed signature
+    /// ("signature#data") also names something inside the object (an include's identifier, a
+    /// port's side): Signature gives the first part, Data the second.
+    /// </summary>
+    public sealed class Fragment<T> : IFragment<T>
     {
+        private const char Separator = '#';
+
         private readonly Func<object> load;
         private bool loaded;
-        private T data;
+        private T value;
 
-        public Fragment(string signature, Func<object> load)
+        internal Fragment(string signature, Func<object> load)
         {
-            this.Signature = signature;
+            this.Signature = SignatureOf(signature);
+            this.Data = signature == null || signature.IndexOf(Separator) < 0 ? null : signature.Substring(signature.IndexOf(Separator) + 1);
             this.load = load;
         }
 
         public string Signature { get; private set; }
 
+        public string Data { get; private set; }
+
         public string Identifier
         {
             get
             {
-                var property = this.Data == null ? null : this.Data.GetType().GetProperty("Identifier");
-                return property == null ? null : property.GetValue(this.Data, null) as string;
+                var property = this.Value == null ? null : this.Value.GetType().GetProperty("Identifier");
+                return property == null ? null : property.GetValue(this.Value, null) as string;
             }
         }
 
-        public T Data
+        private T Value
         {
             get
             {
                 if (!this.loaded)
                 {
                     this.loaded = true;
-                    var value = this.load();
-                    this.data = value is T ? (T)value : default(T);
+                    var read = this.load();
+                    this.value = read is T ? (T)read : default(T);
                 }
 
-                return this.data;
+                return this.value;
             }
+        }
+
+        /// <summary>The signature naming the object, with what it names inside it.</summary>
+        public static string Compose(object signature, object data)
+        {
+            return Externalization.Value.Format(signature) + Separator + Externalization.Value.Format(data);
+        }
+
+        internal static string SignatureOf(string composed)
+        {
+            return composed == null || composed.IndexOf(Separator) < 0 ? composed : composed.Substring(0, composed.IndexOf(Separator));
         }
 
         public T Open(string condition, params object[] args)
@@ -853,7 +881,7 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
                 }
             }
 
-            return this.Data;
+            return this.Value;
         }
 
         public T OpenStream(string signature)
