@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.Templatization
 {
 	[Persistible(Global = true)]
 	[DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
-	public sealed class ExposedElementary : ExposedPortMember, IExposed<Elementary>
+	public sealed class ExposedElementary : ExposedPortMember, IExposed<Elementary>, IBindable
 	{
 		[Persistent]
 		[DataMember(Name = "Target")]

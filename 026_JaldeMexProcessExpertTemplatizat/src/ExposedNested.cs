@@ -8,7 +8,7 @@ using JaldeMex.ProcessExpert.Data.Externalization;
 namespace JaldeMex.ProcessExpert.Templatization
 {
     [Persistible(Global = true), DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
-    public sealed class ExposedNested : ExposedPortMember, IExposed<Nested>, IExplodable
+    public sealed class ExposedNested : ExposedPortMember, IExposed<Nested>, IExplodable, IBindable
     {
         [Persistent]
         bool exploded;

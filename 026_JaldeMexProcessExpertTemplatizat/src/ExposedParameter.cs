@@ -15,7 +15,7 @@ namespace JaldeMex.ProcessExpert.Templatization
    /// </summary>
    [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
    [Persistible(Global = true)]
-   public sealed class ExposedParameter : Member, IExposed<BaseParameter>
+   public sealed class ExposedParameter : Member, IExposed<BaseParameter>, IBindable
    {
       public override string Identifier
       {

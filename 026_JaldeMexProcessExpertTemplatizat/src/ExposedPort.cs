@@ -16,7 +16,7 @@ namespace JaldeMex.ProcessExpert.Templatization
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
     [Persistible(Global = true)]
-    public sealed class ExposedPort : Complex, IExposed<BasePort>, IExplodable
+    public sealed class ExposedPort : Complex, IExposed<BasePort>, IExplodable, IBindable
     {
         [Persistent]
         private bool _is_exploded;

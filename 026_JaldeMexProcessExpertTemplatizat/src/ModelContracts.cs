@@ -30,7 +30,7 @@ namespace JaldeMex.ProcessExpert.Templatization
     public interface IParsable { }
 
     /// <summary>An element that shows another one outside its template.</summary>
-    public interface IExposed<out T> : IBindable
+    public interface IExposed<out T>
     {
         T Target { get; }
     }

@@ -16,6 +16,8 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Deprecated,
         [EnumMember]
-        Obsolete
+        Obsolete,
+        [EnumMember]
+        Standard
     }
 }

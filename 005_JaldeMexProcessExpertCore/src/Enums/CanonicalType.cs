@@ -190,6 +190,43 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Any = Variant,
         Varies = Variant,
         None = Undefined,
-        Unspecified = Undefined
+        Unspecified = Undefined,
+
+        // The templates' pin types: the controller types and the type names the parameter forms use.
+        [EnumMember]
+        Identifier,
+
+        [EnumMember]
+        Port,
+
+        [EnumMember]
+        SignedByte,
+
+        [EnumMember]
+        UnsignedString,
+
+        Dword = UnsignedInt,
+        DInt = Integer,
+        Real = Float,
+        Ref = Reference,
+        BooleanType = Boolean,
+        ByteType = Byte,
+        DateTimeType = DateTime,
+        DateType = Date,
+        DecimalType = Decimal,
+        DoubleType = Double,
+        DurationType = Duration,
+        FloatType = Float,
+        IntegerType = Integer,
+        LongIntegerType = Long,
+        ShortType = Short,
+        SignedByteType = SignedByte,
+        StringType = String,
+        TimeType = Time,
+        UnsignedIntegerType = UnsignedInt,
+        UnsignedLongType = UnsignedLong,
+        UnsignedShortType = UnsignedShort,
+        UnsignedStringType = UnsignedString,
+        VarintType = Variant
     }
 }

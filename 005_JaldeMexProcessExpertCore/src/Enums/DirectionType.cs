@@ -49,6 +49,14 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Out = Output,
         OUT = Output,
         OUTPUT = Output,
-        Inout = InOut
+        Inout = InOut,
+        Both = InOut,
+
+        // What the templates' pins carry besides values: parameters and signals.
+        [EnumMember]
+        Parameter = 0x08,
+
+        [EnumMember]
+        Signal = 0x10
     }
 }

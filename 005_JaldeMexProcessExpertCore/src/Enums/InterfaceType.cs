@@ -52,6 +52,30 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Materials,
 
         [EnumMember]
-        Unknown
+        Unknown,
+
+        // The kinds the templates give their interfaces and facets.
+        [EnumMember]
+        Electrical,
+
+        [EnumMember]
+        Extension,
+
+        [EnumMember]
+        Link,
+
+        [EnumMember]
+        Logic,
+
+        [EnumMember]
+        NetworkElectrical,
+
+        [EnumMember]
+        NetworkMechanical,
+
+        [EnumMember]
+        Setting,
+
+        None = Unknown
     }
 }

@@ -33,6 +33,16 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         RoleB = B,
         Consumer = B,
         OutLineA = B,
-        Out = B
+        Out = B,
+
+        // The templates' names for an interface's sides, and the role of a port's materialization.
+        First = A,
+        Left = A,
+        PortA = A,
+        PortB = B,
+        None = Null,
+
+        [EnumMember]
+        Materialization
     }
 }

@@ -31,6 +31,31 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         /// the prohibited binding relations allows only one ends of the binding to have the attribute (tag or path).
         /// </summary>
         [EnumMember]
-        Prohibited
+        Prohibited,
+
+        // The templates' own rules: when an element shows or fires, and the sides of a rule table.
+        [EnumMember]
+        None,
+
+        [EnumMember]
+        Always,
+
+        [EnumMember]
+        Fired,
+
+        [EnumMember]
+        Defer,
+
+        [EnumMember]
+        Visible,
+
+        [EnumMember]
+        DefaultNO,
+
+        [EnumMember]
+        A,
+
+        [EnumMember]
+        B
     }
 }

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
-using Core = JaldeMex.ProcessExpert.Core.Enums;
 namespace JaldeMex.ProcessExpert.Templatization.Functions {
+using Core = JaldeMex.ProcessExpert.Core.Enums;
     /// <summary>
     /// Mid [String | Pos | Length --> Out] - Copies a specified number of characters from a string.
     /// </summary>

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
-using Core = JaldeMex.ProcessExpert.Core.Enums;
 namespace JaldeMex.ProcessExpert.Templatization.Functions {
+using Core = JaldeMex.ProcessExpert.Core.Enums;
     /// <summary>
     /// Min [In1/In2...InN --> Out] - Min block function.
     /// </summary>

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
-using Core = JaldeMex.ProcessExpert.Core.Enums;
 namespace JaldeMex.ProcessExpert.Templatization.Functions {
+using Core = JaldeMex.ProcessExpert.Core.Enums;
     /// <summary>
     /// Mux [Sel/In1/In2...InN --> Out] - Mux block function.
     /// </summary>

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
-using Core = JaldeMex.ProcessExpert.Core.Enums;
 namespace JaldeMex.ProcessExpert.Templatization.Functions {
+using Core = JaldeMex.ProcessExpert.Core.Enums;
     /// <summary>
     /// Or [In1/In2...InN --> Out].
     /// </summary>

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
-using Core = JaldeMex.ProcessExpert.Core.Enums;
 namespace JaldeMex.ProcessExpert.Templatization.Functions {
+using Core = JaldeMex.ProcessExpert.Core.Enums;
     /// <summary>
     /// Sub [In1/In2 --> Out] - Sub block function.
     /// </summary>
