@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Task = JaldeMex.ProcessExpert.FoundationEssentials.Managers.Task;
 using static Microsoft.Office.Interop.Word.WdBreakType;
 
 namespace JaldeMex.ProcessExpert.Systems.ReportGeneration

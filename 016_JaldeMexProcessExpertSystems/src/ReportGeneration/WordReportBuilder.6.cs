@@ -12,7 +12,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
 using JaldeMex.ProcessExpert.FoundationServices.Server;
 using JaldeMex.ProcessExpert.FoundationUtils;
-using Branding.Resources;
+using JaldeMex.ProcessExpert.Branding;
 
 namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 {

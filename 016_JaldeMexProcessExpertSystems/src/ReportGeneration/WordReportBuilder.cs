@@ -26,7 +26,7 @@ using JaldeMex.ProcessExpert.Core;
 
 using JaldeMex.ProcessExpert.Systems;
 
-using Branding = JaldeMex.ProcessExpert.FoundationUtils.Branding;
+using Branding = JaldeMex.ProcessExpert.Branding;
 using Microsoft.Office.Interop.Word;
 #endregion
 namespace JaldeMex.ProcessExpert.Systems.ReportGeneration

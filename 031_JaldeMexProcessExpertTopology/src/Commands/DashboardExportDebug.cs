@@ -6,8 +6,8 @@ using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 
 namespace JaldeMex.ProcessExpert.Topology.Commands
 {
-    [Export(typeof(Command))]
-    public class DashboardExportDebug : Command
+    [Export(typeof(FoundationEssentials.KernelCommands.Command))]
+    public class DashboardExportDebug : FoundationEssentials.KernelCommands.Command
     {
         public override string GroupName
         {

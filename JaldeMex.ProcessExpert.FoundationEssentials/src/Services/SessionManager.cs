@@ -47,7 +47,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     }
 
     /// <summary>The user logged on in a client session.</summary>
-    public class UserInfo
+    public partial class UserInfo
     {
         public string LoginId { get; set; }
 

@@ -1,0 +1,14 @@
+using System.IO;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
+{
+    /// <summary>Reads the server's settings as the configuration file does.</summary>
+    public static class ServiceConfigurationExtensions
+    {
+        /// <summary>The setting at path/name taken as a path, made absolute.</summary>
+        public static string GetParameterValuePath(this IServiceConfiguration configuration, string path, string name)
+        {
+            return Path.GetFullPath(configuration.GetParameterValue(path, name));
+        }
+    }
+}
