@@ -26,6 +26,7 @@ using JaldeMex.ProcessExpert.FoundationServices.Session;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Locking;
 using JaldeMex.ProcessExpert.Data.Sql;
+using Result = JaldeMex.ProcessExpert.Data.Sql.Result;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.Core.Helper;
@@ -279,7 +280,7 @@ namespace JaldeMex.ProcessExpert.Systems
         /// <param name="description">The back up description.</param>
         /// <returns>System export file path with the extension ".sbf".</returns>
         /// <example>If back up was successful then export will return c:\temp\mysystem.sbf.</example>
-        public static string Backup(PeSystem system, string description)
+        public static string Backup(PeSystem system, string description = null)
         {
             // This resets the per-invocation flag. The getter throws for an invocation that has no
             // entry, and a flag left over from an earlier call must not cancel this one.

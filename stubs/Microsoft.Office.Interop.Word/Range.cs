@@ -172,7 +172,7 @@ namespace Microsoft.Office.Interop.Word
             this.story = story;
         }
 
-        public Paragraph Add(ref object range)
+        public Paragraph Add<T>(ref T range)
         {
             return story.AddParagraph();
         }
@@ -246,7 +246,7 @@ namespace Microsoft.Office.Interop.Word
             this.holder = holder;
         }
 
-        public InlineShape AddPicture(string fileName, ref object linkToFile, ref object saveWithDocument, ref object range)
+        public InlineShape AddPicture<T>(string fileName, ref T linkToFile, ref T saveWithDocument, ref T range)
         {
             holder.Text += "[" + Path.GetFileName(fileName) + "]";
             return new InlineShape { ScaleWidth = 100, ScaleHeight = 100 };

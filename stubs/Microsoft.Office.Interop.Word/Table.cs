@@ -19,7 +19,7 @@ namespace Microsoft.Office.Interop.Word
         /// A table in place of the range's paragraph (whose text goes to the first cell), or at the
         /// end of the range's header, footer or body.
         /// </summary>
-        public Table Add(Range range, int numRows, int numColumns, ref object defaultTableBehavior, ref object autoFitBehavior)
+        public Table Add<T>(Range range, int numRows, int numColumns, ref T defaultTableBehavior, ref T autoFitBehavior)
         {
             var table = new Table(numRows, numColumns);
             var paragraph = range.Holder as Paragraph;

@@ -24,13 +24,13 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         {
             if (ControlProjectRecords != null && ControlProjectRecords.Any())
             {
-                Application wordApp = null;
+                Microsoft.Office.Interop.Word.Application wordApp = null;
                 Document document = null;
                 try
                 {
                     // Create a new instance of Word and start a new document
                     object missingValue = Missing.Value;
-                    wordApp = new Application();
+                    wordApp = new Microsoft.Office.Interop.Word.Application();
                     // This Document object is replaced by the one returned from Documents.Add, so
                     // only the added document is saved, closed and released below.
                     document = new Document();

@@ -88,7 +88,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     && this.Reply.CatalogReply.SelectedBaseTemplateRecords != null
                     && this.Reply.CatalogReply.SelectedBaseTemplateRecords.Any())
             {
-                Application wordApplication = null;
+                Microsoft.Office.Interop.Word.Application wordApplication = null;
                 Document document = null;
 
                 try
@@ -251,7 +251,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                     // SaveWordDocument may hand back a replacement for the missing-value
                     // placeholder, and that value is passed on to Quit.
-                    oMissing = this.SaveWordDocument(document, filePath, oMissing);
+                    oMissing = SaveWordDocument(document, filePath, oMissing);
 
                     // The document is closed and Word is quit before the COM references are
                     // released in finally, so no hidden Word process is left running.
@@ -292,7 +292,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         {
             if (this.ChangeHistoryRecords != null && this.ChangeHistoryRecords.Any())
             {
-                Application wordApplication = null;
+                Microsoft.Office.Interop.Word.Application wordApplication = null;
                 Document document = null;
 
                 try
@@ -349,7 +349,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                     this.TemplateNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Added global template change history to the report"));
 
-                    oMissing = this.SaveWordDocument(document, filePath, oMissing);
+                    oMissing = SaveWordDocument(document, filePath, oMissing);
 
                     document.Close(Missing.Value, Missing.Value, Missing.Value);
                     wordApplication.Application.Quit(ref oMissing, ref oMissing, ref oMissing);

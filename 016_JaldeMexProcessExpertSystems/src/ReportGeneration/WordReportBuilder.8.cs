@@ -32,7 +32,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 application.Visible = false;
                 document = application.Documents.Add(ref missing, ref missing, ref missing, ref missing);
                 this.SetPageSizeAndOrientation(document);
-                base.SetPageMargins(document, 0.0f, 20f, 20f, 0.0f);
+                SetPageMargins(document, 0.0f, 20f, 20f, 0.0f);
                 // The page break and "Topology Domain" title go in only when no earlier topology
                 // section (Ethernet networks, controllers, station nodes) has records. Otherwise
                 // that earlier section's file already opens the domain, and the merged report
@@ -53,7 +53,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 this.PrintPRMProperties(document);
                 // The value returned by SaveWordDocument is passed on as the optional arguments of
                 // Quit below.
-                missing = base.SaveWordDocument(document, filePath, missing);
+                missing = SaveWordDocument(document, filePath, missing);
                 document.Close();
                 application.Application.Quit(ref missing, ref missing, ref missing);
             }
@@ -92,10 +92,10 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// </summary>
         private void PrintPRMDetails(Microsoft.Office.Interop.Word.Document document)
         {
-            base.SetTitle(document, "PRM Devices");
-            Microsoft.Office.Interop.Word.Table table = base.GetTable(document, 5);
+            SetTitle(document, "PRM Devices");
+            Microsoft.Office.Interop.Word.Table table = GetTable(document, 5);
             List<string> headers = new List<string> { "Instance", "Template", "Version", "State", "Description" };
-            base.AddHeaderRow(table, headers);
+            AddHeaderRow(table, headers);
             // Row 1 holds the headers, so data rows start at 2. Each row is appended with Rows.Add
             // before its cells are filled by index.
             int rowIndex = 2;
@@ -109,11 +109,11 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         {
                             object missing = Type.Missing;
                             table.Rows.Add(ref missing);
-                            base.AddCell(table, rowIndex, 1, record2.Instance);
-                            base.AddCell(table, rowIndex, 2, record2.Template);
-                            base.AddCell(table, rowIndex, 3, record2.Version);
-                            base.AddCell(table, rowIndex, 4, record2.State);
-                            base.AddCell(table, rowIndex, 5, record2.Description);
+                            AddCell(table, rowIndex, 1, record2.Instance);
+                            AddCell(table, rowIndex, 2, record2.Template);
+                            AddCell(table, rowIndex, 3, record2.Version);
+                            AddCell(table, rowIndex, 4, record2.State);
+                            AddCell(table, rowIndex, 5, record2.Description);
                             rowIndex++;
                         }
                         this.PRMNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Added details of prm [{0}] to the report", new object[] { record.Identifier }));
@@ -132,7 +132,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             // -1 is Word's true value; it marks the header row to repeat at the top of every page
             // the table spans.
             table.Rows[1].HeadingFormat = -1;
-            base.AddNewLine(document);
+            AddNewLine(document);
         }
 
         /// <summary>
@@ -141,10 +141,10 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// </summary>
         private void PrintPRMProperties(Microsoft.Office.Interop.Word.Document document)
         {
-            base.SetTitle(document, "PRM Device Properties");
-            Microsoft.Office.Interop.Word.Table table = base.GetTable(document, 4);
+            SetTitle(document, "PRM Device Properties");
+            Microsoft.Office.Interop.Word.Table table = GetTable(document, 4);
             List<string> headers = new List<string> { "Instance", "Description", "Area", "Controller Family" };
-            base.AddHeaderRow(table, headers);
+            AddHeaderRow(table, headers);
             int rowIndex = 2;
             foreach (TopologyEntityRecord record in this.PRMRecords)
             {
@@ -154,10 +154,10 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     {
                         object missing = Type.Missing;
                         table.Rows.Add(ref missing);
-                        base.AddCell(table, rowIndex, 1, record.Properties.Identifier);
-                        base.AddCell(table, rowIndex, 2, record.Properties.Description);
-                        base.AddCell(table, rowIndex, 3, record.Properties.Area);
-                        base.AddCell(table, rowIndex, 4, record.Properties.ControllerFamily);
+                        AddCell(table, rowIndex, 1, record.Properties.Identifier);
+                        AddCell(table, rowIndex, 2, record.Properties.Description);
+                        AddCell(table, rowIndex, 3, record.Properties.Area);
+                        AddCell(table, rowIndex, 4, record.Properties.ControllerFamily);
                         rowIndex++;
                         this.PRMNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Added properties of prm [{0}] to the report", new object[] { record.Identifier }));
                     }
@@ -191,7 +191,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 application.Visible = false;
                 document = application.Documents.Add(ref missing, ref missing, ref missing, ref missing);
                 this.SetPageSizeAndOrientation(document);
-                base.SetPageMargins(document, 0.0f, 20f, 20f, 0.0f);
+                SetPageMargins(document, 0.0f, 20f, 20f, 0.0f);
                 // The chain of checks grows with each section. Device IO opens the domain only if
                 // Ethernet, controller, station node and PRM sections are all empty. A new section
                 // placed earlier must be added to this check and to the one in PrintSTBIsland.
@@ -205,7 +205,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 // record gives exactly one row.
                 this.PrintDeviceIODetails(document);
                 this.PrintDeviceIOProperties(document);
-                missing = base.SaveWordDocument(document, filePath, missing);
+                missing = SaveWordDocument(document, filePath, missing);
                 document.Close();
                 application.Application.Quit(ref missing, ref missing, ref missing);
             }
@@ -233,10 +233,10 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
         private void PrintDeviceIODetails(Microsoft.Office.Interop.Word.Document document)
         {
-            base.SetTitle(document, "DeviceIOs");
-            Microsoft.Office.Interop.Word.Table table = base.GetTable(document, 5);
+            SetTitle(document, "DeviceIOs");
+            Microsoft.Office.Interop.Word.Table table = GetTable(document, 5);
             List<string> headers = new List<string> { "Instance", "Template", "Version", "State", "Description" };
-            base.AddHeaderRow(table, headers);
+            AddHeaderRow(table, headers);
             int rowIndex = 2;
             // A failure on one record is logged and the loop continues. No row is counted for the
             // failed record.
@@ -246,11 +246,11 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 {
                     object missing = Type.Missing;
                     table.Rows.Add(ref missing);
-                    base.AddCell(table, rowIndex, 1, record.Instance);
-                    base.AddCell(table, rowIndex, 2, record.Template);
-                    base.AddCell(table, rowIndex, 3, record.Version);
-                    base.AddCell(table, rowIndex, 4, record.State);
-                    base.AddCell(table, rowIndex, 5, record.Description);
+                    AddCell(table, rowIndex, 1, record.Instance);
+                    AddCell(table, rowIndex, 2, record.Template);
+                    AddCell(table, rowIndex, 3, record.Version);
+                    AddCell(table, rowIndex, 4, record.State);
+                    AddCell(table, rowIndex, 5, record.Description);
                     rowIndex++;
                     this.DeviceIONotifications.Add(string.Format(CultureInfo.InvariantCulture, "Added details of device IO [{0}] to the report", new object[] { record.Identifier }));
                 }
@@ -265,15 +265,15 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
             }
             table.Rows[1].HeadingFormat = -1;
-            base.AddNewLine(document);
+            AddNewLine(document);
         }
 
         private void PrintDeviceIOProperties(Microsoft.Office.Interop.Word.Document document)
         {
-            base.SetTitle(document, "DeviceIO Properties");
-            Microsoft.Office.Interop.Word.Table oTable = base.GetTable(document, 5);
+            SetTitle(document, "DeviceIO Properties");
+            Microsoft.Office.Interop.Word.Table oTable = GetTable(document, 5);
             List<string> headers = new List<string> { "Instance", "Description", "Area", "IP Address", "Subnet Mask" };
-            base.AddHeaderRow(oTable, headers);
+            AddHeaderRow(oTable, headers);
             int rowIndex = 2;
             foreach (DeviceIORecord record in this.DeviceIORecords)
             {
@@ -285,11 +285,11 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         oTable.Rows.Add(ref missing);
                         // The first column takes Properties.Name here, where the PRM and STB
                         // island tables use Properties.Identifier.
-                        base.AddCell(oTable, rowIndex, 1, record.Properties.Name);
-                        base.AddCell(oTable, rowIndex, 2, record.Properties.Description);
-                        base.AddCell(oTable, rowIndex, 3, record.Properties.Area);
-                        base.AddCell(oTable, rowIndex, 4, record.Properties.IPAddress);
-                        base.AddCell(oTable, rowIndex, 5, record.Properties.SubnetMask);
+                        AddCell(oTable, rowIndex, 1, record.Properties.Name);
+                        AddCell(oTable, rowIndex, 2, record.Properties.Description);
+                        AddCell(oTable, rowIndex, 3, record.Properties.Area);
+                        AddCell(oTable, rowIndex, 4, record.Properties.IPAddress);
+                        AddCell(oTable, rowIndex, 5, record.Properties.SubnetMask);
                         rowIndex++;
                         this.DeviceIONotifications.Add(string.Format(CultureInfo.InvariantCulture, "Added properties of device IO [{0}] to the report", new object[] { record.Identifier }));
                     }
@@ -323,7 +323,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 application.Visible = false;
                 document = application.Documents.Add(ref missing, ref missing, ref missing, ref missing);
                 this.SetPageSizeAndOrientation(document);
-                base.SetPageMargins(document, 0.0f, 20f, 20f, 0.0f);
+                SetPageMargins(document, 0.0f, 20f, 20f, 0.0f);
                 // STB islands come last in the topology order, so the domain title goes here only
                 // when all five earlier sections are empty.
                 if (((this.EthernetNetworkRecords == null) || !this.EthernetNetworkRecords.Any<EthernetNetworkRecord>()) && 
@@ -347,7 +347,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     }
                     this.PrintSTBIslandProperties(document, record);
                 }
-                missing = base.SaveWordDocument(document, filePath, missing);
+                missing = SaveWordDocument(document, filePath, missing);
                 document.Close();
                 application.Application.Quit(ref missing, ref missing, ref missing);
             }
@@ -375,10 +375,10 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
         private void PrintSTBIslandDetails(Microsoft.Office.Interop.Word.Document document, TopologyEntityRecord stbIslandRecord)
         {
-            base.SetTitle(document, "STB Islands: " + stbIslandRecord.Identifier);
-            Microsoft.Office.Interop.Word.Table table = base.GetTable(document, 5);
+            SetTitle(document, "STB Islands: " + stbIslandRecord.Identifier);
+            Microsoft.Office.Interop.Word.Table table = GetTable(document, 5);
             List<string> headers = new List<string> { "Instance", "Template", "Version", "State", "Description" };
-            base.AddHeaderRow(table, headers);
+            AddHeaderRow(table, headers);
             int rowIndex = 2;
             // A single try wraps the whole island, so a failure on one equipment row skips the
             // rest of that island's rows. The header repeat and trailing line are still applied
@@ -391,11 +391,11 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     {
                         object missing = Type.Missing;
                         table.Rows.Add(ref missing);
-                        base.AddCell(table, rowIndex, 1, record.Instance);
-                        base.AddCell(table, rowIndex, 2, record.Template);
-                        base.AddCell(table, rowIndex, 3, record.Version);
-                        base.AddCell(table, rowIndex, 4, record.State);
-                        base.AddCell(table, rowIndex, 5, record.Description);
+                        AddCell(table, rowIndex, 1, record.Instance);
+                        AddCell(table, rowIndex, 2, record.Template);
+                        AddCell(table, rowIndex, 3, record.Version);
+                        AddCell(table, rowIndex, 4, record.State);
+                        AddCell(table, rowIndex, 5, record.Description);
                         rowIndex++;
                     }
                     this.STBIslandNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Added details of STB island [{0}] to the report", new object[] { stbIslandRecord.Identifier }));
@@ -411,15 +411,15 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 this.STBIslandNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding details of STB island [{0}] to the report", new object[] { stbIslandRecord.Identifier }));
             }
             table.Rows[1].HeadingFormat = -1;
-            base.AddNewLine(document);
+            AddNewLine(document);
         }
 
         private void PrintSTBIslandProperties(Microsoft.Office.Interop.Word.Document document, TopologyEntityRecord stbIslandRecord)
         {
-            base.SetTitle(document, "STB Island Properties: " + stbIslandRecord.Identifier);
-            Microsoft.Office.Interop.Word.Table oTable = base.GetTable(document, 5);
+            SetTitle(document, "STB Island Properties: " + stbIslandRecord.Identifier);
+            Microsoft.Office.Interop.Word.Table oTable = GetTable(document, 5);
             List<string> headers = new List<string> { "Instance", "Description", "Area", "IP Address", "Subnet Mask" };
-            base.AddHeaderRow(oTable, headers);
+            AddHeaderRow(oTable, headers);
             int rowIndex = 2;
             try
             {
@@ -429,11 +429,11 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 {
                     object missing = Type.Missing;
                     oTable.Rows.Add(ref missing);
-                    base.AddCell(oTable, rowIndex, 1, stbIslandRecord.Properties.Identifier);
-                    base.AddCell(oTable, rowIndex, 2, stbIslandRecord.Properties.Description);
-                    base.AddCell(oTable, rowIndex, 3, stbIslandRecord.Properties.Area);
-                    base.AddCell(oTable, rowIndex, 4, stbIslandRecord.Properties.IPAddress);
-                    base.AddCell(oTable, rowIndex, 5, stbIslandRecord.Properties.SubnetMask);
+                    AddCell(oTable, rowIndex, 1, stbIslandRecord.Properties.Identifier);
+                    AddCell(oTable, rowIndex, 2, stbIslandRecord.Properties.Description);
+                    AddCell(oTable, rowIndex, 3, stbIslandRecord.Properties.Area);
+                    AddCell(oTable, rowIndex, 4, stbIslandRecord.Properties.IPAddress);
+                    AddCell(oTable, rowIndex, 5, stbIslandRecord.Properties.SubnetMask);
                     rowIndex++;
                     this.STBIslandNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Added properties of STB island [{0}] to the report", new object[] { stbIslandRecord.Identifier }));
                 }
@@ -448,7 +448,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 this.STBIslandNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding properties of STB island [{0}] to the report", new object[] { stbIslandRecord.Identifier }));
             }
             oTable.Rows[1].HeadingFormat = -1;
-            base.AddNewLine(document);
+            AddNewLine(document);
         }
 
         /// <summary>
@@ -570,10 +570,10 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 application.Visible = false;
                 document = application.Documents.Add(ref missing, ref missing, ref missing, ref missing);
                 this.SetPageSizeAndOrientation(document);
-                base.SetPageMargins(document, 0.0f, 20f, 20f, 0.0f);
+                SetPageMargins(document, 0.0f, 20f, 20f, 0.0f);
                 // The header is added before any insertion, so it belongs to the section that the
                 // inserted content flows into.
-                base.AddHeader(document, this.Reply.SystemReportDetails.Header, this.Reply.SystemReportDetails.ImageLogo);
+                AddHeader(document, this.Reply.SystemReportDetails.Header, this.Reply.SystemReportDetails.ImageLogo);
                 // InsertFile puts each file at the selection and moves the selection past it, so
                 // the files end up in the same order as filesToMerge.
                 Microsoft.Office.Interop.Word.Selection selection = application.Selection;
@@ -584,8 +584,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         selection.InsertFile(str, ref missing, ref missing, ref missing, ref missing);
                     }
                 }
-                base.AddFooter(document, this.Reply.SystemReportDetails.Footer);
-                missing = base.SaveWordDocument(document, outputFilename, missing);
+                AddFooter(document, this.Reply.SystemReportDetails.Footer);
+                missing = SaveWordDocument(document, outputFilename, missing);
                 document.Close();
                 application.Application.Quit(ref missing, ref missing, ref missing);
             }
