@@ -1,8 +1,13 @@
+using System.Collections.Generic;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Locking;
+
 namespace JaldeMex.ProcessExpert.Core
 {
     /// <summary>
-    /// A lock's owner (a session Guid) read as the user and the client host holding the lock, as the
-    /// lock messages name them.
+    /// The locking helpers the parts call as extension methods: a lock's owner (a session Guid) read
+    /// as the user and the client host holding the lock, as the lock messages name them; an entity's
+    /// locks.
     /// </summary>
     public static class LockOwnerExtensions
     {
@@ -14,6 +19,12 @@ namespace JaldeMex.ProcessExpert.Core
         public static string GetClientHostForLock(this string owner)
         {
             return LockingExtension.GetClientHostForLock(owner);
+        }
+
+        /// <summary>Every lock held on the entity.</summary>
+        public static IEnumerable<ILock> GetMultipleLockInfo(this Entity source)
+        {
+            return LockingExtension.GetMultipleLockInfo(source);
         }
     }
 }
