@@ -49,6 +49,8 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Out = Output,
         OUT = Output,
         OUTPUT = Output,
-        Inout = InOut
+        Inout = InOut,
+        Both = InOut,
+        Undefined = None
     }
 }
