@@ -28,7 +28,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
 		[Persistent]
 		private string m_Value;
 		[Persistent]
-		private Reference<IFolder> m_Parent;
+		private IFolder m_Parent;
 
 		/// <summary>
 		/// Setting Identifier here runs OnIdentifierChanging, so an empty or invalid identifier

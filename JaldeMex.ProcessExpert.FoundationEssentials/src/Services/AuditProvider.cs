@@ -12,7 +12,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     /// Progress/Success/Warning/Failed calls update). They join the audit trail when the job's
     /// transaction commits; events are written at once.
     /// </summary>
-    public class AuditProvider
+    public partial class AuditProvider
     {
         private readonly SvcExecutionContext context;
         private readonly List<AuditEntry> entries = new List<AuditEntry>();
