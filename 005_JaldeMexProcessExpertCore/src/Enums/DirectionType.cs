@@ -57,6 +57,7 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Parameter = 0x08,
 
         [EnumMember]
-        Signal = 0x10
+        Signal = 0x10,
+        Undefined = None
     }
 }
