@@ -1,5 +1,6 @@
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.Templatization.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
