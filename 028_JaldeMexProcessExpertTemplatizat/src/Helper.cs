@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Windows;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder;
 using JaldeMex.ProcessExpert.CanvasFoundation.Helpers.Drag;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using Microsoft.Win32;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
@@ -69,6 +71,43 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
                 OverwritePrompt = true
             };
             return dialog.ShowDialog() == true ? dialog.FileName : null;
+        }
+        /// <summary>
+        /// A template's identifier may not hold a "$" (names starting with it are the system's own);
+        /// false with the reason when it does, true with no message otherwise.
+        /// </summary>
+        public static bool CanUseDollarWithTemplate(string identifier, out string message)
+        {
+            if (identifier != null && identifier.Contains("$"))
+            {
+                message = Strings.TemplateCannotContainDollar;
+                return false;
+            }
+
+            message = null;
+            return true;
+        }
+
+        /// <summary>
+        /// Sets the value kept for the key, adding the key when it is new.
+        /// </summary>
+        public static void UpdateValue<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            if (dictionary != null && key != null)
+            {
+                dictionary[key] = value;
+            }
+        }
+
+        /// <summary>
+        /// Forgets the key and its value, if kept.
+        /// </summary>
+        public static void DeleteValue<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            if (dictionary != null && key != null)
+            {
+                dictionary.Remove(key);
+            }
         }
     }
 }
