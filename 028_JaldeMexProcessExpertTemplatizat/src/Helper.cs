@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder;
 using JaldeMex.ProcessExpert.CanvasFoundation.Helpers.Drag;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using Microsoft.Win32;
@@ -72,6 +73,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
             };
             return dialog.ShowDialog() == true ? dialog.FileName : null;
         }
+
         /// <summary>
         /// A template's identifier may not hold a "$" (names starting with it are the system's own);
         /// false with the reason when it does, true with no message otherwise.
@@ -108,6 +110,16 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
             {
                 dictionary.Remove(key);
             }
+        }
+        /// <summary>
+        /// Whether elements included in a template are deferred automatically: the user's global
+        /// setting (the settings dialog stores it), on when never set.
+        /// </summary>
+        public static bool GetAutoDeferredSettings()
+        {
+            bool value;
+            var stored = new PersistenceProvider().GetValue(PersistenceType.UserPreferences, "GT_AutoDeferredSettings", "GT_AutoDeferredSettingsKey");
+            return !bool.TryParse(stored, out value) || value;
         }
     }
 }
