@@ -1,10 +1,13 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder;
 using JaldeMex.ProcessExpert.CanvasFoundation.Helpers.Drag;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
+using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using Microsoft.Win32;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
@@ -120,6 +123,39 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
             bool value;
             var stored = new PersistenceProvider().GetValue(PersistenceType.UserPreferences, "GT_AutoDeferredSettings", "GT_AutoDeferredSettingsKey");
             return !bool.TryParse(stored, out value) || value;
+        }
+        /// <summary>
+        /// The position of an element that has none (not placed on the graph).
+        /// </summary>
+        public static Position NaNPosition
+        {
+            get { return Position.NaN; }
+        }
+
+        /// <summary>
+        /// A point of the graph as a model position.
+        /// </summary>
+        public static Position ToPosition(Point point)
+        {
+            return new Position(point.X, point.Y);
+        }
+
+        /// <summary>
+        /// The offset from the origin to the point, as a model position.
+        /// </summary>
+        public static Position Subtraction(Point point, Point origin)
+        {
+            return new Position(point.X - origin.X, point.Y - origin.Y);
+        }
+
+        /// <summary>
+        /// The top left corner of the elements on the graph: the smallest X and the smallest Y of
+        /// their positions (the origin when there are none).
+        /// </summary>
+        public static Point GetLeftCorner(IEnumerable<IGraphicalPosition> elements)
+        {
+            var points = elements == null ? new List<Point>() : elements.Where(e => e != null).Select(e => e.GraphicalPosition).ToList();
+            return points.Count == 0 ? new Point() : new Point(points.Min(p => p.X), points.Min(p => p.Y));
         }
     }
 }
