@@ -157,5 +157,13 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
             var points = elements == null ? new List<Point>() : elements.Where(e => e != null).Select(e => e.GraphicalPosition).ToList();
             return points.Count == 0 ? new Point() : new Point(points.Min(p => p.X), points.Min(p => p.Y));
         }
+        /// <summary>
+        /// True for a deferred element of a template (a deferred parameter, port or selection): its
+        /// model is deferred to another element.
+        /// </summary>
+        public static bool IsDeferred(object model)
+        {
+            return model != null && model.GetType().GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IDeferred<>));
+        }
     }
 }
