@@ -37,5 +37,22 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
         {
             return groups == null ? string.Empty : string.Join(", ", groups.Where(g => g != null).Select(CalculatePath));
         }
+        /// <summary>
+        /// Pushes the node and then its ancestors up to the given root (left out) or, without one, up
+        /// to the tree's root (left out too), so that popping the stack walks down from the root to the
+        /// node.
+        /// </summary>
+        public static void GetRootStack(Node node, ref Stack<Node> stack, Group root = null)
+        {
+            if (stack == null)
+            {
+                stack = new Stack<Node>();
+            }
+
+            for (var current = node; current != null && !current.Equals(root) && current.Parent != null; current = current.Parent)
+            {
+                stack.Push(current);
+            }
+        }
     }
 }
