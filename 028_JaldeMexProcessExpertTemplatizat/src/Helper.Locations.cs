@@ -37,6 +37,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
         {
             return groups == null ? string.Empty : string.Join(", ", groups.Where(g => g != null).Select(CalculatePath));
         }
+
         /// <summary>
         /// Pushes the node and then its ancestors up to the given root (left out) or, without one, up
         /// to the tree's root (left out too), so that popping the stack walks down from the root to the

@@ -114,6 +114,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
                 dictionary.Remove(key);
             }
         }
+
         /// <summary>
         /// Whether elements included in a template are deferred automatically: the user's global
         /// setting (the settings dialog stores it), on when never set.
@@ -124,6 +125,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
             var stored = new PersistenceProvider().GetValue(PersistenceType.UserPreferences, "GT_AutoDeferredSettings", "GT_AutoDeferredSettingsKey");
             return !bool.TryParse(stored, out value) || value;
         }
+
         /// <summary>
         /// The position of an element that has none (not placed on the graph).
         /// </summary>
@@ -157,6 +159,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
             var points = elements == null ? new List<Point>() : elements.Where(e => e != null).Select(e => e.GraphicalPosition).ToList();
             return points.Count == 0 ? new Point() : new Point(points.Min(p => p.X), points.Min(p => p.Y));
         }
+
         /// <summary>
         /// True for a deferred element of a template (a deferred parameter, port or selection): its
         /// model is deferred to another element.
