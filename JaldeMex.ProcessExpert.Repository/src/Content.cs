@@ -49,7 +49,7 @@ namespace JaldeMex.ProcessExpert.Repository
 
     [Persistible]
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
-    public abstract class Content : Entity, ICloneable
+    public abstract partial class Content : Entity, ICloneable
     {
         [Persistent]
         private string identifier;
