@@ -72,7 +72,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         {
         }
 
-        public abstract Result Execute();
+        /// <summary>
+        /// The command's job on the server. A command shown to the user without a job of its own
+        /// (one the client carries out) fails when sent.
+        /// </summary>
+        public virtual Result Execute()
+        {
+            return new Result { IsSuccess = false, ReasonForFailure = this.GetType().Name + " has no server job." };
+        }
     }
 
     /// <summary>A command on one target.</summary>

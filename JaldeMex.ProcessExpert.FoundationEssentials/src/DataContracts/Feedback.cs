@@ -34,6 +34,13 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
 
         [DataMember]
         public Guid InvocationId { get; set; }
+
+        /// <summary>The request's id, as the parts name it.</summary>
+        public Guid RequestGuid
+        {
+            get { return this.RequestId; }
+            set { this.RequestId = value; }
+        }
     }
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
@@ -41,5 +48,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
     {
         [DataMember]
         public Guid RequestId { get; set; }
+
+        /// <summary>The id of the request answered, as the parts name it.</summary>
+        public Guid RequestGuid
+        {
+            get { return this.RequestId; }
+            set { this.RequestId = value; }
+        }
     }
 }

@@ -20,7 +20,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public AuditProvider(SvcExecutionContext context)
         {
             this.context = context;
+            this.QueueNotifications = true;
         }
+
+        /// <summary>
+        /// Whether the entries wait for the commit (the default); when false, each entry recorded
+        /// from then on goes to the trail at once.
+        /// </summary>
+        public bool QueueNotifications { get; set; }
 
         public ActionData RootData { get; private set; }
 
@@ -151,7 +158,15 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         private void Add(TrailSeverity severity, ActionData data, string state = null)
         {
-            this.entries.Add(new AuditEntry(severity, this.User, data, state));
+            var entry = new AuditEntry(severity, this.User, data, state);
+            if (this.QueueNotifications)
+            {
+                this.entries.Add(entry);
+            }
+            else
+            {
+                AuditTrail.Write(entry);
+            }
         }
 
         private static string Format(string format, object[] arguments)
