@@ -1,8 +1,12 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.ServiceModel;
 using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Locking;
+using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices.Authentication;
@@ -93,14 +97,28 @@ namespace JaldeMex.ProcessExpert.Kernel
             return new SessionStartResult { Status = SessionStartStatus.Ok };
         }
 
+        /// <summary>
+        /// Ends the client's session: the locks it holds are released and the server's parts are
+        /// told (SessionTerminationNotification of a user session).
+        /// </summary>
         public void EndSession(Guid sessionId)
         {
-            var session = PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) as ClientSession;
-            if (session != null)
+            var hub = PlatformServiceHub.Instance;
+            var session = hub.SessionManager.GetOwner(sessionId) as ClientSession;
+            if (session == null)
             {
-                session.IsClientConnected = false;
-                PlatformServiceHub.Instance.SessionManager.Remove(sessionId);
+                return;
             }
+
+            session.IsClientConnected = false;
+            Terminate(session, Context.GlobalName, sessionId, SessionType.User, context =>
+            {
+                foreach (var held in context.DataProvider.Where<Lock>("Owner = ?", sessionId.ToString()).ToList())
+                {
+                    context.LockProvider.Unlock(held.Resource, held.Scope, LockMode.Any);
+                }
+            });
+            hub.SessionManager.Remove(sessionId);
         }
 
         public void RegisterViewFrameSession(Guid sessionId, Guid frameId, string system, string name)
@@ -108,9 +126,36 @@ namespace JaldeMex.ProcessExpert.Kernel
             (PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) as ClientSession)?.OpenFrame(new FrameSession(frameId, system, name));
         }
 
+        /// <summary>
+        /// The tab is closed: the server's parts are told (SessionTerminationNotification of a
+        /// frame session) in a transaction of the tab's system.
+        /// </summary>
         public void UnregisterViewFrameSession(Guid sessionId, Guid frameId)
         {
-            (PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) as ClientSession)?.CloseFrame(frameId);
+            var session = PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) as ClientSession;
+            var frame = session?.ActiveFrameSessions.FirstOrDefault(f => f.FrameId == frameId);
+            if (frame != null)
+            {
+                session.CloseFrame(frameId);
+                Terminate(session, frame.Database, frameId, SessionType.Frame, null);
+            }
+        }
+
+        private static void Terminate(ClientSession session, string system, Guid terminated, SessionType type, Action<SvcExecutionContext> release)
+        {
+            var hub = PlatformServiceHub.Instance;
+            if (hub.DataProviderFactory == null)
+            {
+                return;
+            }
+
+            var info = new ContextInfo(session, system, null, null, session.ClientId, Guid.Empty, session.ClientHostName);
+            hub.Run(system, info, context =>
+            {
+                release?.Invoke(context);
+                hub.MessageBus.Publish<object, SessionTerminationNotification>(hub, new SessionTerminationNotification(terminated, type));
+                return true;
+            });
         }
 
         public DateTime GetServerEntityCertificateExpiryDate()

@@ -2,6 +2,7 @@ using System;
 using System.ServiceModel;
 using JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract;
 using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Kernel;
@@ -29,6 +30,31 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.False(result.IsSuccess);
             Assert.Equal("AUTHENTICATION_FAILED", result.ReasonForFailure);
+        }
+
+        [Fact]
+        public void AnEndedSessionNoLongerHoldsItsLocks()
+        {
+            var sessionId = Guid.NewGuid();
+            var result = server.Send(sessionId, server.Commands, "Global", s => s.ExecuteCommand(new AcquireViewLock { Target = "Template.Valve", Purpose = "review" }));
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+
+            var factory = new ChannelFactory<IHostingService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new EndpointAddress(Handler.Addresses[typeof(IHostingService)]));
+            try
+            {
+                factory.CreateChannel().EndSession(sessionId);
+            }
+            finally
+            {
+                factory.Abort();
+            }
+
+            using (var context = new Context(ServerFixture.ConnectionString, "Global"))
+            {
+                Assert.Empty(context.GetLocks("Template.Valve"));
+            }
+
+            Assert.Null(ServiceHub.Instance.SessionManager.GetOwner(sessionId));
         }
 
         [Fact]

@@ -60,10 +60,15 @@ namespace JaldeMex.ProcessExpert.Tests
 
         public T Send<TService, T>(TService channel, string system, Func<TService, T> call)
         {
+            return Send(SessionId, channel, system, call);
+        }
+
+        public T Send<TService, T>(Guid sessionId, TService channel, string system, Func<TService, T> call)
+        {
             using (new OperationContextScope((IContextChannel)channel))
             {
                 var headers = OperationContext.Current.OutgoingMessageHeaders;
-                headers.Add(MessageHeader.CreateHeader("SessionID", "urn:pe", SessionId));
+                headers.Add(MessageHeader.CreateHeader("SessionID", "urn:pe", sessionId));
                 headers.Add(MessageHeader.CreateHeader("CallerName", "urn:pe", "tester"));
                 headers.Add(MessageHeader.CreateHeader("System", "urn:pe", system));
                 return call(channel);
