@@ -31,6 +31,18 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AViewFrameLockKeepsOtherSessionsOutUntilReleased()
+        {
+            var other = System.Guid.NewGuid();
+            Assert.True(server.Send("Global", s => s.ExecuteCommand(new SetViewFrameLock { Target = "Folder.Pumps", Purpose = "Template Creation Wizard" })).IsSuccess);
+            Assert.False(server.Send(other, server.Commands, "Global", s => s.ExecuteCommand(new SetViewFrameLock { Target = "Folder.Pumps" })).IsSuccess);
+
+            Assert.True(server.Send("Global", s => s.ExecuteCommand(new ReleaseViewFrameLock { Target = "Folder.Pumps" })).IsSuccess);
+            Assert.Empty(new Context(ServerFixture.ConnectionString, "Global").GetLocks("Folder.Pumps"));
+            Assert.True(server.Send(other, server.Commands, "Global", s => s.ExecuteCommand(new SetViewFrameLock { Target = "Folder.Pumps" })).IsSuccess);
+        }
+
+        [Fact]
         public void ACommandWithoutItsTargetComesBackFailed()
         {
             var result = server.Send("Global", s => s.ExecuteCommand(new AcquireViewLock { Purpose = "review" }));
