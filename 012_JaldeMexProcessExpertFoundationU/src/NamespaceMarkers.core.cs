@@ -5,3 +5,10 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Exceptions
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.FoundationUtils.Branding
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
