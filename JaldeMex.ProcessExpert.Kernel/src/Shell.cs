@@ -255,7 +255,8 @@ namespace JaldeMex.ProcessExpert.Kernel
                 return false;
             }
 
-            var needsServer = Prerequisite.ServiceRunning | Prerequisite.Logged | Prerequisite.Kernel | Prerequisite.DataProvider | Prerequisite.DatabaseRequired;
+            var needsServer = Prerequisite.ServiceRunning | Prerequisite.Logged | Prerequisite.Kernel | Prerequisite.DataProvider | Prerequisite.DatabaseRequired
+                | Prerequisite.Online | Prerequisite.Domain | Prerequisite.InProject | Prerequisite.Repository;
             if ((command.Condition & needsServer) != Prerequisite.None && !started)
             {
                 Writer.WriteColorLine("Orange", "{0} needs server to be started", command.FullName);
