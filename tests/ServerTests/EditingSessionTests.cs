@@ -1,5 +1,10 @@
+using System.Linq;
+using System.Threading;
+using JaldeMex.ProcessExpert.Core.Authentication;
+using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Notification;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using Xunit;
 
@@ -45,6 +50,21 @@ namespace JaldeMex.ProcessExpert.Tests
 
             server.Send("Global", s => { s.CommitInMemoryLongEdition(edition); return true; });
             Assert.True(Stored("edited"));
+            Assert.True(SpinWait.SpinUntil(() => server.Notifications.OfType<CommittedChanges>().Any(), 5000), "the client is told what was committed");
+        }
+
+        [Fact]
+        public void AFailedCommandDropsTheEditionsChangesAndACommandThatCannotRunKeepsThem()
+        {
+            var edition = server.Send("Global", s => s.InitInMemoryLongEdition("Global"));
+            Write(edition, "lost");
+            Assert.False(server.Send(server.SessionId, server.Commands, "Global", s => s.ExecuteCommand(new CanLogOffUser { TokenTarget = "localhost" }), edition).IsSuccess);
+            Write(edition, "kept");
+            Assert.False(server.Send(server.SessionId, server.Commands, "Global", s => s.ExecuteCommand(new AcquireViewLock()), edition).IsSuccess);
+
+            server.Send("Global", s => { s.CommitInMemoryLongEdition(edition); return true; });
+            Assert.False(Stored("lost"));
+            Assert.True(Stored("kept"));
         }
 
         [Fact]

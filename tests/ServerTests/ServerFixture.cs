@@ -48,6 +48,9 @@ namespace JaldeMex.ProcessExpert.Tests
 
         public ICommandService Commands { get; }
 
+        /// <summary>The notifications the server sent this client.</summary>
+        public System.Collections.Concurrent.ConcurrentBag<object> Notifications { get; } = new System.Collections.Concurrent.ConcurrentBag<object>();
+
         public IQueryService Queries { get; }
 
         /// <summary>
@@ -63,7 +66,7 @@ namespace JaldeMex.ProcessExpert.Tests
             return Send(SessionId, channel, system, call);
         }
 
-        public T Send<TService, T>(Guid sessionId, TService channel, string system, Func<TService, T> call)
+        public T Send<TService, T>(Guid sessionId, TService channel, string system, Func<TService, T> call, Guid edition = default(Guid))
         {
             using (new OperationContextScope((IContextChannel)channel))
             {
@@ -71,6 +74,7 @@ namespace JaldeMex.ProcessExpert.Tests
                 headers.Add(MessageHeader.CreateHeader("SessionID", "urn:pe", sessionId));
                 headers.Add(MessageHeader.CreateHeader("CallerName", "urn:pe", "tester"));
                 headers.Add(MessageHeader.CreateHeader("System", "urn:pe", system));
+                headers.Add(MessageHeader.CreateHeader("InMemoryLongEditionID", "urn:pe", edition));
                 return call(channel);
             }
         }
@@ -82,6 +86,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
         public void Notify(Guid originClient, object notification)
         {
+            Notifications.Add(ClientNotificationPublisher.Unpack(notification));
         }
 
         public void Dispose()

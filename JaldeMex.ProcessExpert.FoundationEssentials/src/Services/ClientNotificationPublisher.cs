@@ -1,5 +1,9 @@
 using System;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Xml;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
@@ -10,6 +14,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     /// </summary>
     public class ClientNotificationPublisher
     {
+        private const string Packed = "urn:pe:notification:";
+
         private readonly SessionManager sessions;
 
         public ClientNotificationPublisher(SessionManager sessions)
@@ -17,8 +23,50 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             this.sessions = sessions;
         }
 
+        /// <summary>
+        /// The notification as the text of its data contract (with the known types of the loaded
+        /// assemblies), so that it crosses a callback that knows no types; a notification that
+        /// can't be written fails here, before anything is sent.
+        /// </summary>
+        public static string Pack(object notification)
+        {
+            var text = new StringWriter(CultureInfo.InvariantCulture);
+            using (XmlWriter writer = XmlWriter.Create(text))
+            {
+                new DataContractSerializer(typeof(object), KnownTypesProvider.GetKnownTypes(null)).WriteObject(writer, notification);
+            }
+
+            return Packed + text;
+        }
+
+        /// <summary>The notification a callback brought: unpacked when packed, else as it came.</summary>
+        public static object Unpack(object received)
+        {
+            var text = received as string;
+            if (text == null || !text.StartsWith(Packed, StringComparison.Ordinal))
+            {
+                return received;
+            }
+
+            using (XmlReader reader = XmlReader.Create(new StringReader(text.Substring(Packed.Length))))
+            {
+                return new DataContractSerializer(typeof(object), KnownTypesProvider.GetKnownTypes(null)).ReadObject(reader);
+            }
+        }
+
         public void PushNotification(Guid originClient, object notification)
         {
+            string packed;
+            try
+            {
+                packed = Pack(notification);
+            }
+            catch (SerializationException ex)
+            {
+                ServiceHub.Instance.Logger.Error(ex, "The notification {0} can't be sent", notification.GetType().Name);
+                return;
+            }
+
             var item = notification as NotificationItemBase;
             bool toAll = item == null || item.IsToAll || originClient == Guid.Empty;
             foreach (ClientSession session in this.sessions.ActiveSessions.OfType<ClientSession>())
@@ -30,7 +78,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
                 try
                 {
-                    session.Callback(originClient, notification);
+                    session.Callback(originClient, packed);
                 }
                 catch (Exception ex)
                 {

@@ -44,39 +44,44 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         }
 
         /// <summary>
-        /// Runs a job of the edition: what it did is kept (uncommitted) when it returns true; when
-        /// it returns false or throws, the edition's changes so far are rolled back and it goes
-        /// on empty. Jobs of one edition run one at a time.
+        /// Runs a job of the edition: what it did stays (uncommitted) in the edition. A job that
+        /// throws or asks not to commit (DoNotCommit, as a failed command does) rolls back the
+        /// edition's changes so far, which goes on empty; a job that only answers false (a query,
+        /// a command that can't execute) leaves the edition as it was. Jobs of one edition run one
+        /// at a time.
         /// </summary>
         public bool Run(ServiceHub hub, ContextInfo info, ILockProvider lockProvider, Func<SvcExecutionContext, bool> job)
         {
             lock (this)
             {
                 var context = new SvcExecutionContext(hub, this.DataProvider, lockProvider, info);
-                bool kept = false;
+                bool done;
                 try
                 {
-                    kept = hub.Within(context, () => job(context) && !context.CommitSuppressed);
+                    done = hub.Within(context, () => job(context));
                 }
-                finally
+                catch
                 {
-                    if (!kept)
-                    {
-                        this.End(hub, info, TransactionStatus.Abort, true);
-                    }
+                    this.End(hub, info, TransactionStatus.Abort, true);
+                    throw;
                 }
 
-                if (!kept)
+                if (context.CommitSuppressed)
                 {
+                    this.End(hub, info, TransactionStatus.Abort, true);
                     return false;
                 }
 
-                hub.Within(context, () =>
+                if (done)
                 {
-                    hub.MessageBus.Publish<object, ServiceExecutionCompletionNotification>(hub, new ServiceExecutionCompletionNotification(this.Id, TransactionStatus.Success));
-                    return true;
-                });
-                return true;
+                    hub.Within(context, () =>
+                    {
+                        hub.MessageBus.Publish<object, ServiceExecutionCompletionNotification>(hub, new ServiceExecutionCompletionNotification(this.Id, TransactionStatus.Success));
+                        return true;
+                    });
+                }
+
+                return done;
             }
         }
 
