@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
 
 namespace JaldeMex.ProcessExpert.Controls
 {
@@ -10,7 +11,7 @@ namespace JaldeMex.ProcessExpert.Controls
     /// The content of a modal dialog: it carries the dialog's title, icon and result, and closes
     /// the window that hosts it.
     /// </summary>
-    public class BaseModalDialog : UserControl
+    public partial class BaseModalDialog : UserControl, IModalDialog
     {
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
             "Title", typeof(string), typeof(BaseModalDialog), new PropertyMetadata(string.Empty));
@@ -33,6 +34,8 @@ namespace JaldeMex.ProcessExpert.Controls
         /// Raised once the dialog has closed and its result is set.
         /// </summary>
         public event EventHandler Closed;
+
+        public ModalDialogBlockingMode BlockingMode { get; set; }
 
         public string Title
         {

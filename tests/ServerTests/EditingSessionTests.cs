@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading;
 using JaldeMex.ProcessExpert.Core.Authentication;
@@ -44,36 +45,36 @@ namespace JaldeMex.ProcessExpert.Tests
         [Fact]
         public void WhatAnEditingSessionWroteIsStoredOnlyOnceCommitted()
         {
-            var edition = server.Send("Global", s => s.InitInMemoryLongEdition("Global"));
+            var edition = server.EditingSessions.InitInMemoryLongEdition("Global");
             Write(edition, "edited");
             Assert.False(Stored("edited"));
 
-            server.Send("Global", s => { s.CommitInMemoryLongEdition(edition); return true; });
+            server.EditingSessions.CommitInMemoryLongEdition("Global", null, edition, Guid.Empty);
             Assert.True(Stored("edited"));
-            Assert.True(SpinWait.SpinUntil(() => server.Notifications.OfType<CommittedChanges>().Any(), 5000), "the client is told what was committed");
         }
 
         [Fact]
         public void AFailedCommandDropsTheEditionsChangesAndACommandThatCannotRunKeepsThem()
         {
-            var edition = server.Send("Global", s => s.InitInMemoryLongEdition("Global"));
+            var edition = server.EditingSessions.InitInMemoryLongEdition("Global");
             Write(edition, "lost");
             Assert.False(server.Send(server.SessionId, server.Commands, "Global", s => s.ExecuteCommand(new CanLogOffUser { TokenTarget = "localhost" }), edition).IsSuccess);
             Write(edition, "kept");
             Assert.False(server.Send(server.SessionId, server.Commands, "Global", s => s.ExecuteCommand(new AcquireViewLock()), edition).IsSuccess);
 
-            server.Send("Global", s => { s.CommitInMemoryLongEdition(edition); return true; });
+            server.EditingSessions.CommitInMemoryLongEdition("Global", null, edition, Guid.Empty);
             Assert.False(Stored("lost"));
             Assert.True(Stored("kept"));
+            Assert.True(SpinWait.SpinUntil(() => server.Notifications.OfType<CommittedChanges>().Any(), 5000), "the client is told what was committed");
         }
 
         [Fact]
         public void ARolledBackEditingSessionLeavesNothing()
         {
-            var edition = server.Send("Global", s => s.InitInMemoryLongEdition("Global"));
+            var edition = server.EditingSessions.InitInMemoryLongEdition("Global");
             Write(edition, "dropped");
 
-            server.Send("Global", s => { s.RollbackInMemoryLongEdition(edition); return true; });
+            server.EditingSessions.RollbackInMemoryLongEdition("Global", edition);
             Assert.False(Stored("dropped"));
         }
     }
