@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     using System;
     using System.Collections.Generic;
@@ -7,7 +7,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
     using ClientEssentials.UIFramework.Explorer.ViewModels;
     using ClientEssentials.UIFramework.Helpers;
     using ProjectWorkArea.Explorer;
-    using Callenix.Project;
+    using Vjc.Project;
     using Collections; using System.Windows.Media; using System.Linq;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ProgressStatus;
 
@@ -74,7 +74,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
             // BoardCollectionChanged.
             Children.AddRange(Boards);
 
-            IconResourceKey = "Callenix_Comunications";
+            IconResourceKey = "Vjc_Comunications";
             IconBrushKey = "BR_SE_Honeysuckle_orange";
             BackgroundBrushKey = "ContainerGray";
 

@@ -2,14 +2,14 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     /// <summary>
     /// ViewModel associated with the ExecutablesFolder.
     /// </summary>
-    public class CallenixExecutablesViewModel : ExecutablesViewModel
+    public class VjcExecutablesViewModel : ExecutablesViewModel
     {
-        public CallenixExecutablesViewModel(ITreeListViewItemViewModel parent, IViewFrame viewFrame) :
+        public VjcExecutablesViewModel(ITreeListViewItemViewModel parent, IViewFrame viewFrame) :
             base(parent, viewFrame)
         {
 

@@ -3,14 +3,14 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Vjc.Client.Source.Editors.PageEdit.ViewModels;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     /// <summary>
     /// Represents an exemple of implementation of a Project Edit view model.
     /// To use this view model to edit your content, one must override the WrapContainerViewModel.Execute and WrapContainerViewModel.ResetClosingStatus methods
     /// to define the behavior.
     /// </summary>
-    public class CallenixProjectEditViewModel : WrapContainerViewModel
+    public class VjcProjectEditViewModel : WrapContainerViewModel
     {
         protected override void ExecuteCommand()
         {

@@ -2,12 +2,12 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
-    public class CallenixProjectFacetViewModel : ProjectFacetViewModel
+    public class VjcProjectFacetViewModel : ProjectFacetViewModel
     {
         private bool allowReorder;
-        public CallenixProjectFacetViewModel(ProjectFacet projectFacet, IViewFrame frame, IViewModel parentViewModel) :
+        public VjcProjectFacetViewModel(ProjectFacet projectFacet, IViewFrame frame, IViewModel parentViewModel) :
             base(projectFacet, frame, parentViewModel)
         {
             // Sets the backing field that the overridden AllowReorder reads, so facets cannot be

@@ -3,20 +3,20 @@ using System.ComponentModel;
 using System.Globalization;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.Callenix.Project;
+using JaldeMex.ProcessExpert.Vjc.Project;
 
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
-    public class CallenixProjectPropertiesFrameContent : PropertiesFrameContent, IContextualHelpProvider
+    public class VjcProjectPropertiesFrameContent : PropertiesFrameContent, IContextualHelpProvider
     {
-        private CallenixProjectViewModel projectViewModel;
-        public CallenixProjectPropertiesFrameContent(CallenixProjectViewModel viewModel) : base(viewModel)
+        private VjcProjectViewModel projectViewModel;
+        public VjcProjectPropertiesFrameContent(VjcProjectViewModel viewModel) : base(viewModel)
         {
             projectViewModel = viewModel;
             PropertiesTitle = string.Format(CultureInfo.CurrentCulture, TextResources.LabelPropertiesWithParam,
-                               (viewModel.Model as CallenixProject).Identifier);
-            (viewModel.Model as CallenixProject).PropertyChanged += OnProjectPropertiesChanged;
+                               (viewModel.Model as VjcProject).Identifier);
+            (viewModel.Model as VjcProject).PropertyChanged += OnProjectPropertiesChanged;
         }
 
         void OnProjectPropertiesChanged(object sender, PropertyChangedEventArgs e)
@@ -25,7 +25,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
             {
                 // Reads the name from the model rather than the sender, so the title always
                 // reflects the project this panel was built for.
-                string projectName = (projectViewModel.Model as CallenixProject).Identifier;
+                string projectName = (projectViewModel.Model as VjcProject).Identifier;
 
                 PropertiesTitle = string.Format(CultureInfo.CurrentCulture, TextResources.LabelPropertiesWithParam,
                                projectName);
@@ -47,7 +47,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
         /// </summary>
         protected override void CleanUpmanagedResources()
         {
-            (projectViewModel.Model as CallenixProject).PropertyChanged -= OnProjectPropertiesChanged;
+            (projectViewModel.Model as VjcProject).PropertyChanged -= OnProjectPropertiesChanged;
             base.CleanUpmanagedResources();
         }
 

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
   using ClientEssentials.UIFramework.Extensions;
   using ProjectWorkArea.Explorer;
@@ -6,8 +6,8 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
   /// <summary>
   /// CALLENIX resource provider.
   /// </summary>
-  [ClientExtensionProvider("CallenixResourceProvider", "Projects", typeof(ProjectExplorerViewModel))]
-  public class CallenixResourceProvider : IExtensionProvider
+  [ClientExtensionProvider("VjcResourceProvider", "Projects", typeof(ProjectExplorerViewModel))]
+  public class VjcResourceProvider : IExtensionProvider
   {
     /// <summary>
     /// Gets the extension instance.

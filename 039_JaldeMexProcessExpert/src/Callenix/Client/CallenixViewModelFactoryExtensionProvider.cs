@@ -1,20 +1,20 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
   using System.Diagnostics.CodeAnalysis;
   using ClientEssentials.UIFramework.Extensions;
   using ProjectWorkArea.Explorer;
 
   /// <summary>
-  /// CallenixViewModelFactoryExtension
+  /// VjcViewModelFactoryExtension
   /// </summary>
   [SuppressMessage("Microsoft.Performance", "CA1812:AvoidUninstantiatedInternalClasses", Justification = "file will be initialized using MEF")]
-  [ClientExtensionProvider("CallenixViewModelFactoryExtensionProvider", "Projects", typeof(ProjectExplorerViewModel))]
-  internal class CallenixViewModelFactoryExtensionProvider : ViewModelExtensionProvider<CallenixViewModelFactoryExtension>
+  [ClientExtensionProvider("VjcViewModelFactoryExtensionProvider", "Projects", typeof(ProjectExplorerViewModel))]
+  internal class VjcViewModelFactoryExtensionProvider : ViewModelExtensionProvider<VjcViewModelFactoryExtension>
   {
     /// <summary>
-    /// Initializes a new instance of the <see cref="CallenixViewModelFactoryExtensionProvider" /> class.
+    /// Initializes a new instance of the <see cref="VjcViewModelFactoryExtensionProvider" /> class.
     /// </summary>
-    public CallenixViewModelFactoryExtensionProvider()
+    public VjcViewModelFactoryExtensionProvider()
     {
     }
   }

@@ -4,7 +4,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     /// <summary>
     /// Details view for an event container; the help topic is chosen by container type.

@@ -5,8 +5,8 @@ using JaldeMex.ProcessExpert.Controls;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 using JaldeMex.ProcessExpert.Utilities;
-using JaldeMex.ProcessExpert.Callenix.Client.Resources;
-using JaldeMex.ProcessExpert.Callenix.Project;
+using JaldeMex.ProcessExpert.Vjc.Client.Resources;
+using JaldeMex.ProcessExpert.Vjc.Project;
 using Telerik.Windows.Controls.Data.PropertyGrid;
 using System;
 using System.Collections.Specialized;
@@ -15,7 +15,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     /// <summary>
     /// IoDevice view-model
@@ -198,7 +198,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
         {
             get
             {
-                return CallenixTextResources.IODevice;
+                return VjcTextResources.IODevice;
             }
         }
         #endregion
@@ -302,9 +302,9 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
         private DataTemplate GetAddressPropertyTemplate()
         {
             ResourceDictionary dataTemplateDictionary = new ResourceDictionary();
-            // The template is loaded from the Callenix.Project.Client assembly's resource
+            // The template is loaded from the Vjc.Project.Client assembly's resource
             // dictionary, and each call builds a new dictionary.
-            dataTemplateDictionary.Source = new Uri(string.Format(CultureInfo.InvariantCulture, "/{0};component/{1}", "Callenix.Project.Client", @"Source/Themes/ResDictionary.xaml"), UriKind.RelativeOrAbsolute);
+            dataTemplateDictionary.Source = new Uri(string.Format(CultureInfo.InvariantCulture, "/{0};component/{1}", "Vjc.Project.Client", @"Source/Themes/ResDictionary.xaml"), UriKind.RelativeOrAbsolute);
             return (DataTemplate)dataTemplateDictionary["AddressProperty"];
         }
 
@@ -321,7 +321,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
             {
                 // With an OPC UA protocol the address is made read-only. It can only be edited for
                 // other protocols or when there is no tag container.
-                if (this.device.TagContainer.Protocol.Equals(CallenixTextResources.OPCUAProtocol) || this.device.TagContainer.Protocol.Equals(CallenixTextResources.OPCUAEmbeeded))
+                if (this.device.TagContainer.Protocol.Equals(VjcTextResources.OPCUAProtocol) || this.device.TagContainer.Protocol.Equals(VjcTextResources.OPCUAEmbeeded))
                 {
                     this.AddressTextReadOnly = true;
                 }

@@ -1,8 +1,8 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
-using JaldeMex.ProcessExpert.Callenix.Client.Resources;
+using JaldeMex.ProcessExpert.Vjc.Client.Resources;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     /// <summary>
     /// Class to provide Help context for PageProperties

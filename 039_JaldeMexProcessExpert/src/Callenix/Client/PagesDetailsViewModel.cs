@@ -1,10 +1,10 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     using ClientEssentials.UIFramework;
     using ClientEssentials.UIFramework.Explorer.ViewModels;
     using ClientEssentials.UIFramework.Helpers;
     using ProjectWorkArea.Explorer;
-    using Callenix.Project;
+    using Vjc.Project;
 
     /// <summary>
     /// The PagesDetailsViewModel.
@@ -17,14 +17,14 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
         /// <param name="project">The project.</param>
         /// <param name="parent">The parent.</param>
         /// <param name="frame">The view frame.</param>
-        public PagesDetailsViewModel(CallenixProject project, ITreeListViewItemViewModel parent, IViewFrame frame)
+        public PagesDetailsViewModel(VjcProject project, ITreeListViewItemViewModel parent, IViewFrame frame)
             : base(frame)
         {
             // Pages are wrapped with the parent as owner so each container view model sits under
             // the explorer node that created this view.
             Containers = project.Pages.AsViewModelCollection<Page, ExplorerContainerViewModelBase>((IViewModel)parent);
 
-            IconResourceKey = "Callenix_Pages";
+            IconResourceKey = "Vjc_Pages";
             HeaderBrushKey = "BR_SE_Honeysuckle_orange";
             // Reordering is allowed, so the visible order of containers can be changed by the user
             // in this view.

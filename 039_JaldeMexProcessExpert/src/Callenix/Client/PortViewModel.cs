@@ -11,11 +11,11 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.Utilities;
-using JaldeMex.ProcessExpert.Callenix.Client.Resources;
-using JaldeMex.ProcessExpert.Callenix.Project;
+using JaldeMex.ProcessExpert.Vjc.Client.Resources;
+using JaldeMex.ProcessExpert.Vjc.Project;
 using JaldeMex.ProcessExpert.Vjc.Project.Commands;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     /// <summary>
     /// View model for a communication port in the property grid, adding port number, special
@@ -193,7 +193,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
 
         public override string DisplayTypeName
         {
-            get { return CallenixTextResources.Port; }
+            get { return VjcTextResources.Port; }
         }
 
         public override HelpContext GetHelpContext(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)

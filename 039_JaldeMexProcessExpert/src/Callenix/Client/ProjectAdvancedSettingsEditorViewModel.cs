@@ -5,7 +5,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Vjc.Client.Source.Editors.PageEdit.ViewModels;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     internal class ProjectAdvancedSettingsEditorViewModel : WrapContainerViewModel
     {

@@ -6,12 +6,12 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 using JaldeMex.ProcessExpert.Utilities;
-using JaldeMex.ProcessExpert.Callenix.Client.Resources;
+using JaldeMex.ProcessExpert.Vjc.Client.Resources;
 using JaldeMex.ProcessExpert.Vjc.Client.Source.Helpers;
-using JaldeMex.ProcessExpert.Callenix.Project;
-using ReportServer = JaldeMex.ProcessExpert.Callenix.Project.ReportServer;
+using JaldeMex.ProcessExpert.Vjc.Project;
+using ReportServer = JaldeMex.ProcessExpert.Vjc.Project.ReportServer;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     /// <summary>
     /// Report server node showing a Mode attribute in the property grid.
@@ -49,7 +49,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
 
         public override string DisplayTypeName
         {
-            get { return CallenixTextResources.ReportServer; }
+            get { return VjcTextResources.ReportServer; }
         }
 
         public void GetReportProperties()

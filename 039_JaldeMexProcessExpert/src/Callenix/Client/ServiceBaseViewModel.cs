@@ -13,7 +13,7 @@ using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 using JaldeMex.ProcessExpert.Utilities;
 using Telerik.Windows.Controls.Data.PropertyGrid;
 
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     /// <summary>
     /// Base for service nodes: holds the property grid definitions and builds the expanded

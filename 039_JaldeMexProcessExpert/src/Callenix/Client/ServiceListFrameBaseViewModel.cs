@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     using System.Collections.Specialized;
     using System.Windows.Media;

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     using System.Globalization;
     using System.Windows.Media;
@@ -8,7 +8,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
     using ProjectWorkArea.Explorer;
     using ProjectWorkArea.Resources;
     using CommonResources.Resources;
-    using Callenix.Project;
+    using Vjc.Project;
 
     /// <summary>
     /// Service list frame view model.
@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
         {
             // The as cast gives null if the resource key is missing, leaving the title without an
             // icon rather than failing.
-            FrameTitleIcon = parentViewModel.Frame.GetNamedResource("Callenix_Services") as Geometry;
+            FrameTitleIcon = parentViewModel.Frame.GetNamedResource("Vjc_Services") as Geometry;
             // Walks three levels up the tree; e.g. identifiers A, B, C give "A : Project 'B' : C"
             // followed by the path separator and Services.
             FrameTitle = string.Format(CultureInfo.CurrentUICulture, "{0} : {1} '{2}' : {3}", ((ProjectTreeItemViewModel)parentViewModel).Parent.Parent.Parent.Identifier, ProjectTextResources.Project, ((ProjectTreeItemViewModel)parentViewModel).Parent.Parent.Identifier, ((ProjectTreeItemViewModel)parentViewModel).Parent.Identifier + TextResources.PathSeparator + "Services");

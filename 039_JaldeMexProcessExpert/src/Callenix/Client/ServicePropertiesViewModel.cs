@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     using CommonResources.Resources;
     using ClientEssentials.UIFramework;
@@ -57,4 +57,4 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
             return new HelpContext("PE.ServiceEntity", false);
         }
     } // class ServicePropertiesViewModel
-} // namespace JaldeMex.ProcessExpert.Callenix.Client
+} // namespace JaldeMex.ProcessExpert.Vjc.Client

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     using ClientEssentials.UIFramework;
     using CommonResources.Resources;
@@ -8,7 +8,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
     using ProjectWorkArea.Explorer;
     using Resources;
     using Telerik.Windows.Controls.Data.PropertyGrid;
-    using Callenix.Project;
+    using Vjc.Project;
 
     /// <summary>
     /// The ServiceViewModel.
@@ -18,7 +18,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
         /// <summary>
         /// The service model.
         /// </summary>
-        private readonly CallenixService service;
+        private readonly VjcService service;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ServiceViewModel" /> class.
@@ -32,9 +32,9 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
             IViewFrame viewFrame)
             : base(projectItem, parent, viewFrame)
         {
-            // The as cast yields null for a non-CallenixService item, and the Port and LegacyPort
+            // The as cast yields null for a non-VjcService item, and the Port and LegacyPort
             // getters would then throw on first access.
-            this.service = projectItem as CallenixService;
+            this.service = projectItem as VjcService;
 
             // Called from the constructor so the property grid definitions exist before the view
             // first binds to Properties.
@@ -93,8 +93,8 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
             // name exactly or the row shows no value.
             this.Properties.Add(new BasePropertyDefinition()
             {
-                Binding = new System.Windows.Data.Binding(CallenixTextResources.Port) { Source = this },
-                DisplayName = CallenixTextResources.Port,
+                Binding = new System.Windows.Data.Binding(VjcTextResources.Port) { Source = this },
+                DisplayName = VjcTextResources.Port,
                 GroupName = TextResources.SWAttributes
             });
 
@@ -102,8 +102,8 @@ namespace JaldeMex.ProcessExpert.Callenix.Client
             // to LegacyPort, while the label can be localised freely.
             this.Properties.Add(new BasePropertyDefinition()
             {
-                Binding = new System.Windows.Data.Binding(CallenixTextResources.SwLegacyPort) { Source = this },
-                DisplayName = CallenixTextResources.LegacyPortDisplayName,
+                Binding = new System.Windows.Data.Binding(VjcTextResources.SwLegacyPort) { Source = this },
+                DisplayName = VjcTextResources.LegacyPortDisplayName,
                 GroupName = TextResources.SWAttributes
             });
         }

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Client
+namespace JaldeMex.ProcessExpert.Vjc.Client
 {
     using ClientEssentials.UIFramework;
     using ProjectWorkArea.Explorer;

@@ -3,15 +3,15 @@ using System.Runtime.Serialization;
 
 using JaldeMex.ProcessExpert.Data.Attribute;
 
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
-    /// Base facet for Callenix templates. It keeps genie elements from being adopted or copied
+    /// Base facet for Vjc templates. It keeps genie elements from being adopted or copied
     /// between members.
     /// </summary>
     [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization")]
-    public abstract class CallenixFacet : JaldeMex.ProcessExpert.Templatization.Facet
+    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
+    public abstract class VjcFacet : JaldeMex.ProcessExpert.Templatization.Facet
     {
         /// <summary>
         /// Determines whether the specified element, belonging to a member with this aspect, is adoptable to an element of the template under consideration.

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
     /// Constants definition.

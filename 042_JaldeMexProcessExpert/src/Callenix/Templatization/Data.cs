@@ -4,15 +4,15 @@ using System.Runtime.Serialization;
 
 using JaldeMex.ProcessExpert.Data.Attribute;
 
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
     /// Equipment facet for data templates. It lists the variable, alarm, trend and message blocks a
     /// data template may contain.
     /// </summary>
     [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization")]
-    public class Data : CallenixFacet
+    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
+    public class Data : VjcFacet
     {
         #region properties
 
@@ -44,7 +44,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization
             supportedTypes.Add(typeof(Trend).FullName);
             supportedTypes.Add(typeof(Variable).FullName);
 
-            // These Callenix-specific block types follow the general ones.
+            // These Vjc-specific block types follow the general ones.
             supportedTypes.Add(typeof(TimeStampedDigitalAlarm).FullName);
             supportedTypes.Add(typeof(LocalVariable).FullName);
             supportedTypes.Add(typeof(Equipment).FullName);

@@ -4,13 +4,13 @@ using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Templatization;
 
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
     /// Digital alarm block. Its parameters come on top of whatever Alarm defines.
     /// </summary>
     [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
     public class Digital : Alarm
     {
         #region constructors

@@ -2,7 +2,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using JaldeMex.ProcessExpert.Templatization.Events;
 using System;
 
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     public static class DomainHandler
     {
@@ -13,7 +13,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization
         [Subscribe(Source = typeof(Version), Message = typeof(TemplateCreatedEvent))]
         public static void UpdateTemplatesAfterImport(Version domainVersion, TemplateCreatedEvent importedTemplates)
         {
-            CallenixHelper.AddItemNamePinToImportedTemplates();
+            VjcHelper.AddItemNamePinToImportedTemplates();
         }
     }
 }

@@ -4,14 +4,14 @@ using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Templatization;
 
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
     /// Report block. Its fields are name, time, period, trigger and comment, plus the disable flag.
     /// </summary>
     [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization")]
-    public class Event : CallenixConstituent
+    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
+    public class Event : VjcConstituent
     {
         #region constructors
 

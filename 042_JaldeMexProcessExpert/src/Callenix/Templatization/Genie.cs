@@ -7,15 +7,15 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Templatization;
 using System.Runtime.Serialization;
 
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
     /// Equipment facet that wraps one graphic symbol (genie) element and manages the visibility of
     /// its parameters.
     /// </summary>
     [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization")]
-    public class Genie : CallenixFacet
+    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
+    public class Genie : VjcFacet
     {
         #region properties
 

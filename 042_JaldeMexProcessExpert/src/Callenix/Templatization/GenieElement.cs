@@ -9,15 +9,15 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.Templatization;
 
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
     /// Constituent for one graphic symbol. Type stores "catalog/library/genie", and the parameter
     /// list is kept in ci.
     /// </summary>
     [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization")]
-    public class GenieElement : CallenixConstituent
+    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
+    public class GenieElement : VjcConstituent
     {
         /// <summary>
         /// This is the backing store for GenieParameters. It is persisted and serialized under that
@@ -152,13 +152,13 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization
         /// </summary>
         [JaldeMex.ProcessExpert.Data.Attribute.ExposeAsReadOnly()]
         [JaldeMex.ProcessExpert.Data.Attribute.Persistent()]
-        public System.Collections.Generic.IList<JaldeMex.ProcessExpert.Callenix.Templatization.GenieParameter> GenieParameters
+        public System.Collections.Generic.IList<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter> GenieParameters
         {
             get
             {
                 // Returns a read-only view over ci. Callers add or remove parameters through the
                 // methods of this class.
-                return new System.Collections.ObjectModel.ReadOnlyCollection<JaldeMex.ProcessExpert.Callenix.Templatization.GenieParameter>(this.ci);
+                return new System.Collections.ObjectModel.ReadOnlyCollection<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter>(this.ci);
             }
             private set
             {
@@ -166,10 +166,10 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization
                 // modification.
                 if (this.ci != value)
                 {
-                    System.Collections.Generic.IList<JaldeMex.ProcessExpert.Callenix.Templatization.GenieParameter> old = this.ci;
+                    System.Collections.Generic.IList<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter> old = this.ci;
                     // Wraps the list in a References owned by this element under the name
                     // "GenieParameters", then reports the change.
-                    this.ci = new JaldeMex.ProcessExpert.Data.References<JaldeMex.ProcessExpert.Callenix.Templatization.GenieParameter>(value, this, "GenieParameters", false);
+                    this.ci = new JaldeMex.ProcessExpert.Data.References<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter>(value, this, "GenieParameters", false);
                     // BEGIN Custom Property Property Changed code
                     this.OnModified("GenieParameters", value, old, true);
                     // END Custom Property Property Changed code
@@ -190,7 +190,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization
             base.Read(reader);
 
             // BEGIN Custom Reader Property Read code
-            var referenceList = reader.Read<System.Collections.Generic.IList<JaldeMex.ProcessExpert.Callenix.Templatization.GenieParameter>>("GenieParameters");
+            var referenceList = reader.Read<System.Collections.Generic.IList<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter>>("GenieParameters");
             // A missing list in the stream becomes empty, so ci stays non-null.
             if (referenceList == null)
             {

@@ -4,15 +4,15 @@ using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Templatization;
 
-namespace JaldeMex.ProcessExpert.Callenix.Templatization
+namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
     /// Template block for a local variable tag, holding only the fields listed in the constructor.
-    /// It is persisted globally and serialized under the Callenix templatization namespace.
+    /// It is persisted globally and serialized under the Vjc templatization namespace.
     /// </summary>
     [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization")]
-    public class LocalVariable : CallenixConstituent
+    [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
+    public class LocalVariable : VjcConstituent
     {
         #region constructors
 

@@ -2,7 +2,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     using Core;
     using Core.Exceptions;
-    using Data;
+    using JaldeMex.ProcessExpert.Data;
     using FoundationEssentials;
     using FoundationEssentials.DataContracts;
     using FoundationEssentials.FaultContracts;

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
     using System.Collections.Generic;
 
@@ -11,7 +11,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
     /// Command that retrieve all visible template type names. This command knows implicitely what are the visible candidates.
     /// </summary>
     [CommandBinding(typeof(Group), CommandTriggers.Provide, CommandInvokingEnvironments.Client, "Templatization")]
-    public class CallenixTemplateProvider : BaseTemplateTypesProvider
+    public class VjcTemplateProvider : BaseTemplateTypesProvider
     {
         /// <summary>
         /// Gets the template types.

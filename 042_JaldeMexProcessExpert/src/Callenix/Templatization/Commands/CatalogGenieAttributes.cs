@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
     using System.Collections.Generic;
     using System.Xml.Linq;

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.Templatization;

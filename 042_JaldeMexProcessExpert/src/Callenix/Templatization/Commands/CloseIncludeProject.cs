@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
     using System.Globalization;
     using System.Runtime.Serialization;
@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
     /// <summary>
     /// Close the include project editor.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Commands")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Commands")]
     public class CloseIncludeProject : Command
     {
         /// <summary>

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
     using System.Collections.Generic;
     using System.Xml.Linq;
@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
     /// <summary>
     /// Embodies supervision genie project and conflicting content catalog.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Commands")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Commands")]
     public class ContentCatalogConflictItem
     {
         /// <summary>
@@ -72,7 +72,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
     /// <summary>
     /// Represents the fault occurs at content catalog verification.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Commands")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Commands")]
     public class ContentCatalogConflict : ServerInternalFault
     {
         /// <summary>

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
     using JaldeMex.ProcessExpert.Templatization;
     using JaldeMex.ProcessExpert.Templatization.Commands;
@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
     /// <summary>
     /// Saves the supervision include project to disk.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Commands")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Commands")]
     public class SaveIncludeProject : Command<Content>
     {
         /// <summary>

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
     using System;
     using System.Collections.Generic;
@@ -15,7 +15,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Commands
     /// <summary>
     /// Command that saves genie element representation in xml file.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Commands")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Commands")]
     public class SetGenieElement : Command<ExpectedObjectsResult>
     {
         /// <summary>

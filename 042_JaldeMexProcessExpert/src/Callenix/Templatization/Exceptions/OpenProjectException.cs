@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Exceptions
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Exceptions
 {
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Exceptions
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Exceptions
 {
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
@@ -36,7 +36,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Exceptions
     /// <summary>
     /// This exception is thrown when attempt to save project that is deleted.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Exceptions")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Exceptions")]
     public class ProjectDeletedFault : ServerInternalFault
     {
     }

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Migration
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Migration
 {
     using System;
     using System.Collections.Generic;
@@ -38,7 +38,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Migration
         {
             // The version pair is not passed on, so the helper's work is the same for whatever
             // pair CanMigrate accepted.
-            return CallenixHelper.MigrateData();
+            return VjcHelper.MigrateData();
         }
     }
 }

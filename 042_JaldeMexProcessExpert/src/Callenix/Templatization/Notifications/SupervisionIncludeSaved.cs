@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Notifications
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Notifications
 {
     using System.Runtime.Serialization;
 
@@ -8,7 +8,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Notifications
     /// <summary>
     /// Represents supervision include has been saved.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Notifications")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Notifications")]
     public class SupervisionIncludeSaved : NotificationItemBase
     {
     }

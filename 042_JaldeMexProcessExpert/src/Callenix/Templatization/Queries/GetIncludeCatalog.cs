@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Queries
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Queries
 {
     using System.IO;
     using System.Runtime.Serialization;
@@ -11,7 +11,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Queries
     /// <summary>
     ///  Defines a query that returns the Supervision include genie catalog.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Queries")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Queries")]
     public class GetIncludeCatalog : Query<Stream>
     {
         /// <summary>

@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.Templatization.Queries
+namespace JaldeMex.ProcessExpert.Vjc.Templatization.Queries
 {
     using System.Collections.Generic;
     using System.Runtime.Serialization;
@@ -10,7 +10,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Templatization.Queries
     /// <summary>
     ///  Defines a query that returns a list of Supervision include project contents.
     /// </summary>
-    [DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Templatization.Queries")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization.Queries")]
     public class GetIncludeProjects : Query<IEnumerable<Content>>
     {
         /// <summary>

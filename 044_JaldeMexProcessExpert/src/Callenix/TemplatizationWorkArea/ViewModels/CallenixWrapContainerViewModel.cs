@@ -1,12 +1,12 @@
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 {
     using Resources.Views.Templatizer;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
-    using JaldeMex.ProcessExpert.Callenix.Templatization.Commands;
-    using JaldeMex.ProcessExpert.Callenix.Templatization.Exceptions;
+    using JaldeMex.ProcessExpert.Vjc.Templatization.Commands;
+    using JaldeMex.ProcessExpert.Vjc.Templatization.Exceptions;
     using JaldeMex.ProcessExpert.ClientEssentials.Commands;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using System;
@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
     /// <summary>
     /// This class is used for Save Include Project view
     /// </summary>
-    public class CallenixWrapContainerViewModel : WrapContainerViewModel
+    public class VjcWrapContainerViewModel : WrapContainerViewModel
     {
         /// <summary>
         /// Gets or sets parent viewModel.

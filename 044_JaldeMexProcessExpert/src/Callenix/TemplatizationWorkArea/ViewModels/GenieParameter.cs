@@ -1,4 +1,4 @@
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 {
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 

@@ -30,14 +30,14 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;
-using JaldeMex.ProcessExpert.Callenix.Templatization;
-using JaldeMex.ProcessExpert.Callenix.Templatization.Commands;
-using JaldeMex.ProcessExpert.Callenix.Templatization.Notifications;
-using JaldeMex.ProcessExpert.Callenix.Templatization.Queries;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Components;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.Templatization;
+using JaldeMex.ProcessExpert.Vjc.Templatization.Commands;
+using JaldeMex.ProcessExpert.Vjc.Templatization.Notifications;
+using JaldeMex.ProcessExpert.Vjc.Templatization.Queries;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Components;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 {
     public class TemplatizerViewModel : FrameContent, IContextualHelpProvider, ITemplatizable
     {
@@ -50,7 +50,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
         /// </summary>
         private const string Expression = "//Library[@Identifier='{0}']/Genie[@Identifier='{1}']//Property/@Identifier";
         private TemplatizerNodeViewModel masterSelected;
-        private CallenixTemplatizerViewModel callenixTemplatizerViewModel;
+        private VjcTemplatizerViewModel callenixTemplatizerViewModel;
         private WrapParameters wrapInfo;
         private bool isLoading;
         private bool isLoadingCatalog;
@@ -88,7 +88,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
         private List<IContextMenuCommand> menuToolBarCommands = new List<IContextMenuCommand>();
 
         private bool isInWrapMode;
-        private CallenixWrapContainerViewModel callenixWrapViewModel;
+        private VjcWrapContainerViewModel callenixWrapViewModel;
         private TemplatizerDetailCollectionViewModel detailCollectionViewModel;
        
         private string facetEditorTitle;
@@ -116,7 +116,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
             Frame = frame;
             IsForWizard = true;
 
-            callenixTemplatizerViewModel = new CallenixTemplatizerViewModel(frame, this);
+            callenixTemplatizerViewModel = new VjcTemplatizerViewModel(frame, this);
             DetailCollectionViewModel = new TemplatizerDetailCollectionViewModel(frame) { IsForWizard = true };
 
             IsLoading = true;
@@ -136,7 +136,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
         /// <param name="target">Facet Editor</param>
         public TemplatizerViewModel(FacetEditorViewModel target, bool loadRoot)
         {
-            callenixTemplatizerViewModel = new CallenixTemplatizerViewModel(target.Owner, this);
+            callenixTemplatizerViewModel = new VjcTemplatizerViewModel(target.Owner, this);
             DetailCollectionViewModel = new TemplatizerDetailCollectionViewModel(target.Owner);
 
             this.Frame = target.Owner;
@@ -183,7 +183,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
         {
             // Closing is blocked while the templatizer is shown or while the wrap container is
             // extracted, so the template cannot close under an open include editor.
-            if (this.OwnerFrameViewModel.IsTemplatizerMode || (this.CallenixWrapViewModel != null && this.CallenixWrapViewModel.Extracted))
+            if (this.OwnerFrameViewModel.IsTemplatizerMode || (this.VjcWrapViewModel != null && this.VjcWrapViewModel.Extracted))
             {
                 (e as CancellableEventArgs).Cancel = true;
             }
@@ -216,13 +216,13 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
 
         public void CloseWrapContainer()
         {
-            if (this.CallenixWrapViewModel != null)
+            if (this.VjcWrapViewModel != null)
             {
                 // The parent link is cut before disposal so the container cannot call back into
                 // this view model. SwitchMode then toggles the mode without checking it first.
-                this.CallenixWrapViewModel.ParentViewModel = null;
-                this.CallenixWrapViewModel.Dispose();
-                this.CallenixWrapViewModel = null;
+                this.VjcWrapViewModel.ParentViewModel = null;
+                this.VjcWrapViewModel.Dispose();
+                this.VjcWrapViewModel = null;
             }
 
             this.SwitchMode();
@@ -245,7 +245,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
             }
         }
 
-        public CallenixWrapContainerViewModel CallenixWrapViewModel
+        public VjcWrapContainerViewModel VjcWrapViewModel
         {
             get
             {
@@ -257,7 +257,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
                 if (this.callenixWrapViewModel != value)
                 {
                     this.callenixWrapViewModel = value;
-                    RaiseViewModelPropertyChanged("CallenixWrapViewModel");
+                    RaiseViewModelPropertyChanged("VjcWrapViewModel");
                 }
             }
         }
@@ -640,7 +640,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
             if (nodeViewModel != null)
             {
                 IsLoading = true;
-                LoadingInformation = CallenixTemplatizationTexts.LoadingCatalog;
+                LoadingInformation = VjcTemplatizationTexts.LoadingCatalog;
 
                 Context.Query(new GetIncludeCatalog { Content = nodeViewModel.Model as Content }, (Stream stream, object[] arguments) => this.OnLoadCatalog(stream, nodeViewModel));
             }
@@ -649,7 +649,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
         public virtual void StartLoading()
         {
             IsLoading = true;
-            this.TooltipCloseButton = CallenixTemplatizationTexts.DisabledButton;
+            this.TooltipCloseButton = VjcTemplatizationTexts.DisabledButton;
         }
 
         public virtual void StopLoading()
@@ -847,8 +847,8 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
             {
                 // If there is such genie, show the message that this replace the current.
                 if (((BaseTemplateEditorContext)this.Context).ShowMessageBlockingAll(
-                        CallenixTemplatizationTexts.GenieFound, 
-                        new MessageDialog { CommandHeader = CallenixTemplatizationTexts.ReplaceGenieTitle, AssociatedTargets = new List<object> { this.Context.Editor.Original } }, 
+                        VjcTemplatizationTexts.GenieFound, 
+                        new MessageDialog { CommandHeader = VjcTemplatizationTexts.ReplaceGenieTitle, AssociatedTargets = new List<object> { this.Context.Editor.Original } }, 
                         System.Windows.MessageBoxButton.YesNo, 
                         MessageBoxImage.Exclamation, 
                         MessageBoxResult.No) == MessageBoxResult.No)
@@ -1030,7 +1030,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
                 // no container yet, so a second entry reuses the existing container.
                 this.IsInWrapMode = !this.IsInWrapMode;
 
-                if (this.IsInWrapMode && this.CallenixWrapViewModel == null)
+                if (this.IsInWrapMode && this.VjcWrapViewModel == null)
                 {
                     WrapParameters wrapParameters = new WrapParameters();
 
@@ -1080,7 +1080,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
             {
                 // Example: "{GlobalTemplate} : 'T1 (3)' {SelectElementsTitle}" for aggregate T1 at
                 // version 3.
-                return string.Format(CultureInfo.InvariantCulture, "{0} : '{1} ({2})' {3}", CallenixTemplatizationTexts.GlobalTemplate, OwnerFrameViewModel.Aggregate.Identifier, OwnerFrameViewModel.Original.Version, CallenixTemplatizationTexts.SelectElementsTitle);
+                return string.Format(CultureInfo.InvariantCulture, "{0} : '{1} ({2})' {3}", VjcTemplatizationTexts.GlobalTemplate, OwnerFrameViewModel.Aggregate.Identifier, OwnerFrameViewModel.Original.Version, VjcTemplatizationTexts.SelectElementsTitle);
             }
         }
 
@@ -1094,7 +1094,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
                 // flagged to terminate.
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(Frame, CallenixTemplatizationTexts.ErrorOnSaveRefinement, result.Fault.Message, caption, this.wrapInfo.IconResourceKey, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None, true);
+                        ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(Frame, VjcTemplatizationTexts.ErrorOnSaveRefinement, result.Fault.Message, caption, this.wrapInfo.IconResourceKey, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None, true);
                     }));
 
                 // After a failed save the close command is dropped, so the include is not closed
@@ -1151,11 +1151,11 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels
 
         private void ResetWrapContainer()
         {
-            if (this.CallenixWrapViewModel != null)
+            if (this.VjcWrapViewModel != null)
             {
-                this.CallenixWrapViewModel.ParentViewModel = null;
-                this.CallenixWrapViewModel.Dispose();
-                this.CallenixWrapViewModel = null;
+                this.VjcWrapViewModel.ParentViewModel = null;
+                this.VjcWrapViewModel.Dispose();
+                this.VjcWrapViewModel = null;
             }
 
             // SwitchMode toggles, so it is called only when wrap mode is on, to leave it.

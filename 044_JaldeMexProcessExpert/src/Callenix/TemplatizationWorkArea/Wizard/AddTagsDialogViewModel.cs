@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     /// <summary>
     /// Dialog model for picking one tag from a fixed list; OK is enabled only while an item is

@@ -1,14 +1,14 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     /// <summary>
     /// Hidden second step of the data facet wizard, where connections of the supervision data
     /// elements are configured.
     /// </summary>
-    public class CallenixConfigureDataElementConnectionsWizardPageViewModel : ConfigureElementWizardPageViewModel
+    public class VjcConfigureDataElementConnectionsWizardPageViewModel : ConfigureElementWizardPageViewModel
     {
         private IViewFrame frame;
 
@@ -20,7 +20,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             }
         }
 
-        public CallenixConfigureDataElementConnectionsWizardPageViewModel(IViewFrame frame)
+        public VjcConfigureDataElementConnectionsWizardPageViewModel(IViewFrame frame)
             : base(frame)
         {
             // Comes after the data page, which uses tab number 50.
@@ -35,8 +35,8 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         {
             // Built from the data page's state, so it must be recreated whenever that page's
             // selection changes.
-            this.ConfigureElementViewModel = new CallenixDataWizardConfigureElementViewModel(this.frame, this.PreviousPageViewModel);
-            (this.ConfigureElementViewModel as CallenixDataWizardConfigureElementViewModel).LoadSelectedWizardConfigureElements(false);
+            this.ConfigureElementViewModel = new VjcDataWizardConfigureElementViewModel(this.frame, this.PreviousPageViewModel);
+            (this.ConfigureElementViewModel as VjcDataWizardConfigureElementViewModel).LoadSelectedWizardConfigureElements(false);
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             {
                 // Labels the parent data page as step 2 while this page is shown. The data page
                 // restores "(1 of 2)" in its own LoadPage.
-                this.PreviousPageViewModel.DisplayName = CallenixTemplatizationTexts.WizardSupervisionDataFacet + " (2 of 2)";
+                this.PreviousPageViewModel.DisplayName = VjcTemplatizationTexts.WizardSupervisionDataFacet + " (2 of 2)";
             }
         }
 
@@ -78,7 +78,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                     }
                     else
                     {
-                        (this.ConfigureElementViewModel as CallenixDataWizardConfigureElementViewModel).RetainSelectionsAndRefresh();
+                        (this.ConfigureElementViewModel as VjcDataWizardConfigureElementViewModel).RetainSelectionsAndRefresh();
                     }
                 }
             }

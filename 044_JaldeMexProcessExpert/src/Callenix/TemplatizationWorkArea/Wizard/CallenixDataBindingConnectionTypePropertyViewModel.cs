@@ -3,14 +3,14 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using System;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     /// <summary>
     /// Class to handle the display of DataBinding connection types in the Property Panel
     /// </summary>
-    public class CallenixDataBindingConnectionTypePropertyViewModel : BindingConnectionTypePropertyViewModel
+    public class VjcDataBindingConnectionTypePropertyViewModel : BindingConnectionTypePropertyViewModel
     {
-        public CallenixDataBindingConnectionTypePropertyViewModel(IViewFrame frame)
+        public VjcDataBindingConnectionTypePropertyViewModel(IViewFrame frame)
             : base(frame)
         {
         }

@@ -1,7 +1,7 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     using System;
     using System.Collections.Generic;
@@ -9,17 +9,17 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
     /// <summary>
     /// Root of the data element tree. It can hold variable tags and Equipment tags.
     /// </summary>
-    public class CallenixDataFacetElementRootViewModel : CallenixDataFacetElementViewModelBase
+    public class VjcDataFacetElementRootViewModel : VjcDataFacetElementViewModelBase
     {
         /// <summary>
         /// Tags offered when no Equipment tag exists yet.
         /// </summary>
         private List<string> supportedTags = new List<string>()
         {
-            CallenixTemplatizationTexts.VariableTag, CallenixTemplatizationTexts.Equipment
+            VjcTemplatizationTexts.VariableTag, VjcTemplatizationTexts.Equipment
         };
 
-        public CallenixDataFacetElementRootViewModel(string name, string type, bool isDefaultAdd, DataFacetWizardPageViewModel owner, CallenixDataFacetElementViewModelBase parent, IViewFrame frame)
+        public VjcDataFacetElementRootViewModel(string name, string type, bool isDefaultAdd, DataFacetWizardPageViewModel owner, VjcDataFacetElementViewModelBase parent, IViewFrame frame)
             : base(name, type, isDefaultAdd, owner, parent, frame)
         {
         }
@@ -33,7 +33,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             // Equipment tag cannot be added through this dialog.
             if (this.IsEquipmentTagExists(this))
             {
-                this.ShowAddTagDialog(new List<string>() { CallenixTemplatizationTexts.VariableTag });
+                this.ShowAddTagDialog(new List<string>() { VjcTemplatizationTexts.VariableTag });
             }
             else
             {
@@ -46,12 +46,12 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// </summary>
         /// <param name="dataFacetItem">The data facet item to check</param>
         /// <returns>True if an equipment tag exists</returns>
-        private bool IsEquipmentTagExists(CallenixDataFacetElementViewModelBase dataFacetItem)
+        private bool IsEquipmentTagExists(VjcDataFacetElementViewModelBase dataFacetItem)
         {
             bool isEquipmentExists = false;
-            foreach (CallenixDataFacetElementViewModelBase viewModel in dataFacetItem.DataFacetsCollection)
+            foreach (VjcDataFacetElementViewModelBase viewModel in dataFacetItem.DataFacetsCollection)
             {
-                if (!string.IsNullOrWhiteSpace(viewModel.Type)  && viewModel.Type.Equals(CallenixTemplatizationTexts.Equipment))
+                if (!string.IsNullOrWhiteSpace(viewModel.Type)  && viewModel.Type.Equals(VjcTemplatizationTexts.Equipment))
                 {
                     isEquipmentExists = true;
                     break;

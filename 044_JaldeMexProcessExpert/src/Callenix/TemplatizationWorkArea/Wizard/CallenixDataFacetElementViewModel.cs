@@ -1,25 +1,25 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
 using System.Collections.Generic;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     /// <summary>
     /// Non-root tree element, such as a group node or a variable. Through this dialog it can only
     /// receive alarm and trend tags.
     /// </summary>
-    public class CallenixDataFacetElementViewModel : CallenixDataFacetElementViewModelBase
+    public class VjcDataFacetElementViewModel : VjcDataFacetElementViewModelBase
     {
         /// <summary>
         /// The supported tags
         /// </summary>
         private List<string> supportedTags = new List<string>()
         {
-            CallenixTemplatizationTexts.AdvancedAlarm, CallenixTemplatizationTexts.DigitalAlarm, CallenixTemplatizationTexts.TrendTag
+            VjcTemplatizationTexts.AdvancedAlarm, VjcTemplatizationTexts.DigitalAlarm, VjcTemplatizationTexts.TrendTag
         };
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="CallenixDataFacetElementViewModel" /> class.
+        /// Initializes a new instance of the <see cref="VjcDataFacetElementViewModel" /> class.
         /// </summary>
         /// <param name="name">The name of the data element.</param>
         /// <param name="type">The type of the data element.</param>
@@ -27,7 +27,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// <param name="owner">The view model.</param>
         /// <param name="parent">The parent data element.</param>
         /// <param name="frame">The ViewFrame.</param>
-        public CallenixDataFacetElementViewModel(string name, string type, bool isDefaultAdd, DataFacetWizardPageViewModel owner, CallenixDataFacetElementViewModelBase parent, IViewFrame frame)
+        public VjcDataFacetElementViewModel(string name, string type, bool isDefaultAdd, DataFacetWizardPageViewModel owner, VjcDataFacetElementViewModelBase parent, IViewFrame frame)
             : base(name, type, isDefaultAdd, owner, parent, frame)
         {
         }

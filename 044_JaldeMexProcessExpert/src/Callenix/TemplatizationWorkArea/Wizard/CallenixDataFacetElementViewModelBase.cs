@@ -11,16 +11,16 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Views.Wizard;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     /// <summary>
     /// View model for one node in the data facet tag tree; it tracks the last valid name so a
     /// failed rename can be rolled back.
     /// </summary>
-    public class CallenixDataFacetElementViewModelBase : InteractiveViewModelBase, IRenamable
+    public class VjcDataFacetElementViewModelBase : InteractiveViewModelBase, IRenamable
     {
         #region Members
 
@@ -205,11 +205,11 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             }
         }
 
-        public ObservableCollection<CallenixDataFacetElementViewModelBase> DataFacetsCollection { get; private set; }
+        public ObservableCollection<VjcDataFacetElementViewModelBase> DataFacetsCollection { get; private set; }
 
         public DataFacetWizardPageViewModel Owner { get; set; }
 
-        public CallenixDataFacetElementViewModelBase Parent { get; set; }
+        public VjcDataFacetElementViewModelBase Parent { get; set; }
 
         [RaisePropertyChanged]
         public bool IsEditing
@@ -245,7 +245,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// ElementName is assigned while IsEditing is false and before Owner is set, so the initial
         /// name skips validation and becomes the first restore point.
         /// </summary>
-        public CallenixDataFacetElementViewModelBase(string name, string type, bool isDefaultAdd, DataFacetWizardPageViewModel owner, CallenixDataFacetElementViewModelBase parent, IViewFrame frame)
+        public VjcDataFacetElementViewModelBase(string name, string type, bool isDefaultAdd, DataFacetWizardPageViewModel owner, VjcDataFacetElementViewModelBase parent, IViewFrame frame)
             : base(frame)
         {
             this.ElementName = name;
@@ -254,7 +254,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             this.frame = frame;
             this.Owner = owner;
             this.Parent = parent;
-            DataFacetsCollection = new ObservableCollection<CallenixDataFacetElementViewModelBase>();
+            DataFacetsCollection = new ObservableCollection<VjcDataFacetElementViewModelBase>();
         }
         #endregion
 
@@ -402,7 +402,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         protected void ShowAddTagDialog(List<string> tagsList)
         {
             AddTagsDialog tagWindow = new AddTagsDialog();
-            tagWindow.Title = CallenixTemplatizationTexts.AddTagTitle;
+            tagWindow.Title = VjcTemplatizationTexts.AddTagTitle;
             AddTagsDialogViewModel vm = new AddTagsDialogViewModel(tagsList, tagWindow);
             tagWindow.DataContext = vm;
             if (ClientContext.Instance.Host.MessageService.ShowDialogBlockingAll(this.Frame, tagWindow) == MessageBoxResult.OK)
@@ -415,9 +415,9 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                     // The owner makes the stripped name unique among existing tags before the node
                     // is created.
                     var updatedName = Owner.GenerateUniqueIdentifier(tagName);
-                    var tagViewModel = new CallenixDataFacetElementViewModel(updatedName, vm.SelectedItem, false, this.Owner, this, frame)
+                    var tagViewModel = new VjcDataFacetElementViewModel(updatedName, vm.SelectedItem, false, this.Owner, this, frame)
                     {
-                        CanAddTag = vm.SelectedItem.Equals(CallenixTemplatizationTexts.VariableTag),
+                        CanAddTag = vm.SelectedItem.Equals(VjcTemplatizationTexts.VariableTag),
                         CanDeleteTag = true
                     };
                     DataFacetsCollection.Add(tagViewModel);

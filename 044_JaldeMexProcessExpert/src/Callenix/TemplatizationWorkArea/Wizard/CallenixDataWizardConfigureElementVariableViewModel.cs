@@ -8,13 +8,13 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views.BreadCrumb;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Wizard;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     /// <summary>
     /// Element variable view model for the data wizard; it builds connection type properties and
     /// links HMI interface identifiers to control interface identifiers.
     /// </summary>
-    public class CallenixDataWizardConfigureElementVariableViewModel : WizardConfigureElementVariableViewModel
+    public class VjcDataWizardConfigureElementVariableViewModel : WizardConfigureElementVariableViewModel
     {
         #region Members
 
@@ -38,7 +38,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         #region Constructor
 
         /// <summary>
-        /// Initializes a new instance of the CallenixDataWizardConfigureElementVariableViewModel class.
+        /// Initializes a new instance of the VjcDataWizardConfigureElementVariableViewModel class.
         /// </summary>
         /// <param name="name">Name variable</param>
         /// <param name="type">Type variable</param>
@@ -47,7 +47,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// <param name="frame">View frame view model</param>
         /// <param name="originalName">Original Name</param>
         /// <param name="pinDirectionType">Pin direction type IN, Out or invalid. This is used to populate the options in the connection type cobo box.</param>
-        public CallenixDataWizardConfigureElementVariableViewModel(
+        public VjcDataWizardConfigureElementVariableViewModel(
             string name,
             string type,
             WizardConfigureElementViewModel ownerFrameViewModel,
@@ -121,7 +121,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                 }
                 else if (this.SelectedConnectionType.Equals(Strings.ConnectionTypeBinding))
                 {
-                    connectionTypeProperty = new CallenixDataBindingConnectionTypePropertyViewModel(this.frame) {AttributeName = attribute, ParentVariableIdentifier = this.Name};
+                    connectionTypeProperty = new VjcDataBindingConnectionTypePropertyViewModel(this.frame) {AttributeName = attribute, ParentVariableIdentifier = this.Name};
                 }
                 else
                 {
@@ -134,14 +134,14 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                 this.VariableConnectionTypePropertyViewModels.Add(connectionTypeProperty);
             }
 
-            // The owner is refreshed only after the new properties are in place, and Callenix
+            // The owner is refreshed only after the new properties are in place, and Vjc
             // defaults are applied last so they are not overwritten by the rebuild.
             this.ownerFrameViewModel.UpdateConnectionTypes();
 
-            CallenixDataWizardConfigureElementViewModel callenixElementViewModel = this.ownerFrameViewModel as CallenixDataWizardConfigureElementViewModel;
+            VjcDataWizardConfigureElementViewModel callenixElementViewModel = this.ownerFrameViewModel as VjcDataWizardConfigureElementViewModel;
             if (callenixElementViewModel != null)
             {
-                callenixElementViewModel.SetDefaultValueOnConnectionTypeChange(this.Parent as CallenixDataWizardConfigureElementVariableViewModel, this, this.ControlInterfaceViewmodel);
+                callenixElementViewModel.SetDefaultValueOnConnectionTypeChange(this.Parent as VjcDataWizardConfigureElementVariableViewModel, this, this.ControlInterfaceViewmodel);
             }
         }
 

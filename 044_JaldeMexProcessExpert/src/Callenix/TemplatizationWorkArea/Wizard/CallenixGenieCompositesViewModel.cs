@@ -7,9 +7,9 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using JaldeMex.ProcessExpert.Templatization.Queries;
 using JaldeMex.ProcessExpert.Utilities.WPF;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Entities;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Entities;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -18,25 +18,25 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     /// <summary>
     /// Drop handler and data for the composites wizard page. The collection holds only the root
     /// node; created facets are the root's children.
     /// </summary>
-    public class CallenixGenieCompositesViewModel : InteractiveViewModelBase, IDropHandler, IDropTarget
+    public class VjcGenieCompositesViewModel : InteractiveViewModelBase, IDropHandler, IDropTarget
     {
         private IViewFrame frame;
-        private CallenixGenieFacetNodeViewModel rootComposite;
-        private CallenixGenieFacetNodeViewModel selectedGenieFacet;
-		public ObservableCollection<CallenixGenieFacetNodeViewModel> GenieComposites
+        private VjcGenieFacetNodeViewModel rootComposite;
+        private VjcGenieFacetNodeViewModel selectedGenieFacet;
+		public ObservableCollection<VjcGenieFacetNodeViewModel> GenieComposites
 		{
 			get;
 			private set;
 		}
 
 		[RaisePropertyChanged]
-		public CallenixGenieFacetNodeViewModel SelectedGenieFacet
+		public VjcGenieFacetNodeViewModel SelectedGenieFacet
 		{
 			get
 			{
@@ -58,12 +58,12 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
 			private set;
 		}
 
-		public CallenixGenieCompositesViewModel(GenieFacetWizardPageViewModel owner, IViewFrame frame) : base(frame)
+		public VjcGenieCompositesViewModel(GenieFacetWizardPageViewModel owner, IViewFrame frame) : base(frame)
 		{
             this.frame = frame;
             this.Owner = owner;
-            this.GenieComposites = new ObservableCollection<CallenixGenieFacetNodeViewModel>();
-            this.rootComposite = new CallenixGenieFacetNodeViewModel(owner.FacetItemViewModel.Identifier, this, frame)
+            this.GenieComposites = new ObservableCollection<VjcGenieFacetNodeViewModel>();
+            this.rootComposite = new VjcGenieFacetNodeViewModel(owner.FacetItemViewModel.Identifier, this, frame)
             {
                 IsRoot = true,
                 IsTreeViewExpanded = true,
@@ -113,7 +113,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             this.Owner.EnableNext = false;
         }
 
-        public void RemoveGenie(CallenixGenieFacetNodeViewModel genieFacet)
+        public void RemoveGenie(VjcGenieFacetNodeViewModel genieFacet)
         {
             this.rootComposite.GenieFacetsCollection.Remove(genieFacet);
         }
@@ -154,7 +154,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                 var parentCabinetTemplatizerDetailCollectionViewModel = dragDropInformation.DragSource as TemplatizerDetailCollectionViewModel;
                 if (templatizerDetailCollectionViewModel != null && parentCabinetTemplatizerDetailCollectionViewModel != null)
                 {
-                    var target = dragDropInformation.DropTarget as CallenixGenieFacetNodeViewModel;
+                    var target = dragDropInformation.DropTarget as VjcGenieFacetNodeViewModel;
                     if (target != null)
                     {
                         // Check target is root, if it is root create else ask for update
@@ -166,7 +166,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                         {
                             // Show Genie icon
                             string icon;
-                            Helper.TypeNameToIconResourceKey.TryGetValue(CallenixTemplatizationTexts.Genie, out icon);
+                            Helper.TypeNameToIconResourceKey.TryGetValue(VjcTemplatizationTexts.Genie, out icon);
 
                             var messageBoxDetail = new MessageBoxDetail(
                                 valueStatement: new List<string>()
@@ -179,7 +179,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
 
                             string updateAssociatedSymbol = string.Format(
                                                 CultureInfo.CurrentUICulture,
-                                                CallenixTemplatizationTexts.UpdateAssociatedSymbolConfirmation,
+                                                VjcTemplatizationTexts.UpdateAssociatedSymbolConfirmation,
                                                 target.SelectedGenie,
                                                 viewModel.Identifier);
                             var title = string.Format(CultureInfo.InvariantCulture, "{0}: {1}", target.Identifier, TextResources.Update);
@@ -236,7 +236,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                 var invocation = this.frame.DomainObjectService.ExecuteQuery(query);
                 invocation.ProceedWith(() =>
                 {
-                    var item = new CallenixGenieFacetNodeViewModel(((ResultObject<string>)invocation.Result).Result, this, this.frame)
+                    var item = new VjcGenieFacetNodeViewModel(((ResultObject<string>)invocation.Result).Result, this, this.frame)
                     {
                         AssociatedGenie = viewModel,      
                         CanDeleteGenie = true,
@@ -294,7 +294,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                 var source = dragDropInformation.DragSource as TemplatizerDetailCollectionViewModel;
                 if (source != null)
                 {
-                    var target = dragDropInformation.DropTarget as CallenixGenieFacetNodeViewModel;
+                    var target = dragDropInformation.DropTarget as VjcGenieFacetNodeViewModel;
                     if (target != null)
                     {
                         // Check if any of the items has errors
@@ -315,7 +315,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                         {
                             result.Information = string.Format(
                                 CultureInfo.CurrentUICulture,
-                                CallenixTemplatizationTexts.DropTargetExists,
+                                VjcTemplatizationTexts.DropTargetExists,
                                 source.SelectedGenie.Identifier,
                                 target.Identifier);
                             result.ShowInformation = true;
@@ -332,7 +332,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
 
                         result.Information = string.Format(
                                 CultureInfo.CurrentUICulture,
-                                CallenixTemplatizationTexts.DropToUpdateGenieFacet,
+                                VjcTemplatizationTexts.DropToUpdateGenieFacet,
                                 source.SelectedGenie.Identifier,
                                 target.Identifier);
                         result.ShowInformation = true;
@@ -351,7 +351,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         {
             result.Information = string.Format(
                                 CultureInfo.CurrentUICulture,
-                                CallenixTemplatizationTexts.DropToCreateGenieFacet,
+                                VjcTemplatizationTexts.DropToCreateGenieFacet,
                                 templatizerDetailCollectionViewModel.SelectedGenie.Identifier);
             result.ShowInformation = true;
             result.DragDropValid = true;

@@ -14,21 +14,21 @@ using System.Linq;
 using System.Windows;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Utilities.WPF;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.ViewModels;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels;
 using TemplatizationHelper = JaldeMex.ProcessExpert.TemplatizationWorkArea.Helper;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
 	/// <summary>
 	/// One node of the composite tree. The root stands for the facet item itself and cannot be
 	/// renamed; its children are the composite facets made by dropping symbols on it.
 	/// </summary>
-	public class CallenixGenieFacetNodeViewModel : InteractiveViewModelBase, IRenamable, IDropTarget
+	public class VjcGenieFacetNodeViewModel : InteractiveViewModelBase, IRenamable, IDropTarget
     {
         private IViewFrame frame;
-        private CallenixGenieCompositesViewModel parentViewModel;
-        private ObservableCollection<CallenixGenieFacetNodeViewModel> genieFacetsCollection;
+        private VjcGenieCompositesViewModel parentViewModel;
+        private ObservableCollection<VjcGenieFacetNodeViewModel> genieFacetsCollection;
         private bool isSelected;
         private bool canDeleteGenie;
         private RelayCommand deleteGenieFacetCommand;
@@ -40,7 +40,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         private bool isTreeViewExpanded;
 
 		[RaisePropertyChanged]
-		public ObservableCollection<CallenixGenieFacetNodeViewModel> GenieFacetsCollection
+		public ObservableCollection<VjcGenieFacetNodeViewModel> GenieFacetsCollection
 		{
 			get
 			{
@@ -285,9 +285,9 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
 		/// IsEditing is still false here, so the name given is stored without the uniqueness or
 		/// format check; ValidateIdentifier is called afterwards for that.
 		/// </summary>
-		public CallenixGenieFacetNodeViewModel(string name, CallenixGenieCompositesViewModel callenixGenieFacetsViewModel, IViewFrame frame) : base(frame)
+		public VjcGenieFacetNodeViewModel(string name, VjcGenieCompositesViewModel callenixGenieFacetsViewModel, IViewFrame frame) : base(frame)
         {
-            this.GenieFacetsCollection = new ObservableCollection<CallenixGenieFacetNodeViewModel>();
+            this.GenieFacetsCollection = new ObservableCollection<VjcGenieFacetNodeViewModel>();
             this.parentViewModel = callenixGenieFacetsViewModel;
             this.frame = frame;
             this.Identifier = name;
@@ -375,7 +375,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             if (!HasErrors)
             {
                 string icon;
-                Helper.TypeNameToIconResourceKey.TryGetValue(CallenixTemplatizationTexts.Genie, out icon);
+                Helper.TypeNameToIconResourceKey.TryGetValue(VjcTemplatizationTexts.Genie, out icon);
 
                 var messageBoxDetail = new MessageBoxDetail(
                     valueStatement: new List<string>()

@@ -11,12 +11,12 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using System;
 using System.Windows;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard {
     /// <summary>
     /// Variable row of a facet's pin tree whose connection-type choice also refreshes the
     /// connection types held by the owning configure-element page.
     /// </summary>
-    public class CallenixGenieWizardConfigureElementVariableViewModel : WizardConfigureElementVariableViewModel {
+    public class VjcGenieWizardConfigureElementVariableViewModel : WizardConfigureElementVariableViewModel {
         #region Private Member
 
         private IViewFrame frame;
@@ -26,7 +26,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
         #endregion Private Member
 
         #region Constructor
-        public CallenixGenieWizardConfigureElementVariableViewModel(string name, string type, WizardItemViewModel parent, WizardConfigureElementViewModel ownerFrameViewModel, IViewFrame frame)
+        public VjcGenieWizardConfigureElementVariableViewModel(string name, string type, WizardItemViewModel parent, WizardConfigureElementViewModel ownerFrameViewModel, IViewFrame frame)
             : base(name, type, parent, frame, DirectionType.undefined) {
             this.frame = frame;
             this.ownerFrameViewModel = ownerFrameViewModel;

@@ -7,12 +7,12 @@ using System.Linq;
 using System;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard {
     /// <summary>
     /// Configure-elements page that builds a variable tree for the single facet chosen on the
     /// previous Genie facet page.
     /// </summary>
-    public class CallenixGenieWizardConfigureElementViewModel : WizardConfigureElementViewModel {
+    public class VjcGenieWizardConfigureElementViewModel : WizardConfigureElementViewModel {
 
         #region Private Member
         private IViewFrame frame;
@@ -35,7 +35,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
         #endregion Private Member
 
         #region Constructor
-        public CallenixGenieWizardConfigureElementViewModel(IViewFrame frame, TemplateWizardPageBaseViewModel previousPageViewModel)
+        public VjcGenieWizardConfigureElementViewModel(IViewFrame frame, TemplateWizardPageBaseViewModel previousPageViewModel)
             : base(frame) {
             this.frame = frame;
             // The cast yields null for any other page type, and the load and title logic then do
@@ -103,11 +103,11 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
         /// <summary>
         /// Create the Variable Viewmodels for the selected GenieFacets Pins
         /// </summary>
-        private void LoadVariables(CallenixGenieCompositesViewModel genieFacetsViewModel, WizardItemViewModel parentWizardItemViewModel, bool isRefreshSelection = false) {
+        private void LoadVariables(VjcGenieCompositesViewModel genieFacetsViewModel, WizardItemViewModel parentWizardItemViewModel, bool isRefreshSelection = false) {
 
             // Only the first composite node is read; when there is none, nothing is added, and on
             // refresh the removal step still runs with a null node.
-            CallenixGenieFacetNodeViewModel genieFacets = genieFacetsViewModel.GenieComposites.FirstOrDefault();
+            VjcGenieFacetNodeViewModel genieFacets = genieFacetsViewModel.GenieComposites.FirstOrDefault();
             if (genieFacets != null) {
                 foreach (var genieFacet in genieFacets.GenieFacetsCollection) {
 
@@ -129,7 +129,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
                             }
 
                             // Set the Name ViewModel explicitly with connectiontype Interface and Element as Name.
-                            CallenixGenieWizardConfigureElementVariableViewModel nameVariableViewModel = genieViewModel.VariablesCollection.FirstOrDefault(x => x.Name.Equals("Name", StringComparison.OrdinalIgnoreCase)) as CallenixGenieWizardConfigureElementVariableViewModel;
+                            VjcGenieWizardConfigureElementVariableViewModel nameVariableViewModel = genieViewModel.VariablesCollection.FirstOrDefault(x => x.Name.Equals("Name", StringComparison.OrdinalIgnoreCase)) as VjcGenieWizardConfigureElementVariableViewModel;
                             // The "Name" pin is matched case-insensitively and gets the $String
                             // interface connection by default.
                             if (nameVariableViewModel != null) {
@@ -165,7 +165,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
             }
         }
 
-        private void SetNameConnection(CallenixGenieWizardConfigureElementVariableViewModel nameVariableViewModel) {
+        private void SetNameConnection(VjcGenieWizardConfigureElementVariableViewModel nameVariableViewModel) {
             // The query completes asynchronously; the connection is only applied inside the
             // continuation and is skipped when no $String interface is found.
             var getInterfaceQuery = frame.DomainObjectService.ExecuteQuery(new GetLatestInterface { Identifier = "$String" });
@@ -206,14 +206,14 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
         /// </summary>
         /// <param name="rootComposite"></param>
         /// <param name="parentWizardItemViewModel"></param>
-        private void RemoveUnUsedGeniesVariables(CallenixGenieFacetNodeViewModel rootComposite, WizardItemViewModel parentWizardItemViewModel) {
+        private void RemoveUnUsedGeniesVariables(VjcGenieFacetNodeViewModel rootComposite, WizardItemViewModel parentWizardItemViewModel) {
             // Facet names here are compared case-insensitively, unlike the case-sensitive lookups
             // in LoadVariables.
             const StringComparison comparison = StringComparison.OrdinalIgnoreCase;
             List<WizardItemViewModel> viewModelsToRemove = new List<WizardItemViewModel>();
-            // Only Callenix variable nodes are checked, so entries of other types are never removed
+            // Only Vjc variable nodes are checked, so entries of other types are never removed
             // here.
-            foreach (var existingViewModel in parentWizardItemViewModel.VariablesCollection.OfType<CallenixGenieWizardConfigureElementVariableViewModel>()) {
+            foreach (var existingViewModel in parentWizardItemViewModel.VariablesCollection.OfType<VjcGenieWizardConfigureElementVariableViewModel>()) {
                 if (!rootComposite.GenieFacetsCollection.Any(x => x.Identifier.Equals(existingViewModel.Name, comparison))) {
                     viewModelsToRemove.Add(existingViewModel);
                 }
@@ -243,7 +243,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard {
         /// Creates the Variables viewmodel and adds it to the parent view model
         /// </summary>
         private WizardItemViewModel CreateGenieVariableViewModelAndAddToParent(string name, string type, WizardItemViewModel parentWizardItemViewModel, bool isConnectionTypeHidden) {
-            var newWizardItemViewModel = new CallenixGenieWizardConfigureElementVariableViewModel(name, type, parentWizardItemViewModel, this, frame);
+            var newWizardItemViewModel = new VjcGenieWizardConfigureElementVariableViewModel(name, type, parentWizardItemViewModel, this, frame);
             newWizardItemViewModel.IsConnectionTypeHidden = isConnectionTypeHidden;
             parentWizardItemViewModel.VariablesCollection.Add(newWizardItemViewModel);
             // A visible pin starts with the first available connection type so it always has

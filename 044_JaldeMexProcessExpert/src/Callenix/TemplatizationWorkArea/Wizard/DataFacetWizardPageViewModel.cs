@@ -5,7 +5,7 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Explorer.WizardViewModels;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.WizardViewModels;
-using JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -13,7 +13,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
+namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {
     /// <summary>
     /// Wizard page that builds the supervision data element tree from variables connected to the
@@ -51,16 +51,16 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             }
         }
 
-        public List<CallenixDataFacetElementViewModelBase> DataFacetElements
+        public List<VjcDataFacetElementViewModelBase> DataFacetElements
         {
             get;
             private set;
         }
 
-        private CallenixDataFacetElementViewModelBase selectedDataFacetItem;
+        private VjcDataFacetElementViewModelBase selectedDataFacetItem;
 
         [RaisePropertyChanged()]
-        public CallenixDataFacetElementViewModelBase SelectedDataFacetItem
+        public VjcDataFacetElementViewModelBase SelectedDataFacetItem
         {
             get
             {
@@ -86,14 +86,14 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         {
             // The "(1 of 2)" suffix is reset in LoadPage because the sub-page rewrites this title
             // to "(2 of 2)" while it is shown.
-            this.DisplayName = CallenixTemplatizationTexts.WizardSupervisionDataFacet + " (1 of 2)";
+            this.DisplayName = VjcTemplatizationTexts.WizardSupervisionDataFacet + " (1 of 2)";
             this.parentFrame = frame;
             // The sub-page added below uses tab number 55.
             this.TabNumber = 50;
-            this.DataFacetElements = new List<CallenixDataFacetElementViewModelBase>();
+            this.DataFacetElements = new List<VjcDataFacetElementViewModelBase>();
             // The connection sub-page has no tab of its own. Its ParentPage points back here so it
             // can reach this page's tree.
-            this.SubPages.Add(new CallenixConfigureDataElementConnectionsWizardPageViewModel(frame)
+            this.SubPages.Add(new VjcConfigureDataElementConnectionsWizardPageViewModel(frame)
             { ParentPage = this, IsTabHidden = true });
         }
 
@@ -111,7 +111,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                 // and GetDisconnectedItems skip untyped items, so the root never counts as an
                 // identifier and is never pruned. CanDeleteTag false keeps the user from deleting
                 // it.
-                CallenixDataFacetElementRootViewModel rootItem = new CallenixDataFacetElementRootViewModel(this.FacetItemViewModel.Identifier, null, true, this, null, this.parentFrame) { CanAddTag = true, CanDeleteTag = false };
+                VjcDataFacetElementRootViewModel rootItem = new VjcDataFacetElementRootViewModel(this.FacetItemViewModel.Identifier, null, true, this, null, this.parentFrame) { CanAddTag = true, CanDeleteTag = false };
                 this.DataFacetElements.Add(rootItem);
                 rootItem.IsExpanded = true;
 
@@ -123,7 +123,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                     if (facetItem != null)
                     {
                         // Change the name of root element equipment
-                        CallenixDataFacetElementViewModelBase rootElement = this.DataFacetElements.FirstOrDefault();
+                        VjcDataFacetElementViewModelBase rootElement = this.DataFacetElements.FirstOrDefault();
                         if (rootElement != null)
                         {
                             rootElement.ElementName = facetItem.Identifier;
@@ -133,7 +133,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                         ConfigureElementWizardPageViewModel configureElementsPage = this.SubPages.FirstOrDefault() as ConfigureElementWizardPageViewModel;
                         if (configureElementsPage != null)
                         {
-                            CallenixDataWizardConfigureElementViewModel parameterProvider = configureElementsPage.ConfigureElementViewModel as CallenixDataWizardConfigureElementViewModel;
+                            VjcDataWizardConfigureElementViewModel parameterProvider = configureElementsPage.ConfigureElementViewModel as VjcDataWizardConfigureElementViewModel;
                             if (parameterProvider != null)
                             {
                                 WizardConfigureElementVariableGroupViewModel variableTags = parameterProvider.ElementVariableGroups.FirstOrDefault();
@@ -158,7 +158,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             ConfigureElementWizardPageViewModel configElementsViewModel = this.PreviousPageViewModel as ConfigureElementWizardPageViewModel;
             if (configElementsViewModel != null && configElementsViewModel.ConfigureElementViewModel != null)
             {
-                CallenixDataFacetElementViewModelBase rootFacetElement = this.DataFacetElements.FirstOrDefault();
+                VjcDataFacetElementViewModelBase rootFacetElement = this.DataFacetElements.FirstOrDefault();
                 if (rootFacetElement != null)
                 {
                     // Only variables connected through the operator interface connection type are
@@ -177,13 +177,13 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                             // variable item, but that item is named from item.Name, not from the
                             // segment.
                             string[] tags = item.GetCalculatedPinName(item, "\\", string.Empty).Split('\\');
-                            CallenixDataFacetElementViewModelBase parentTreeItem = rootFacetElement;
+                            VjcDataFacetElementViewModelBase parentTreeItem = rootFacetElement;
                             for (int index = 0; index < tags.Length; index++)
                             {
                                 // Last tag, create facet variable and add configured element variable to this item
                                 if (index == tags.Length - 1)
                                 {
-                                    CreateFacetElementViewModel(item.Name, CallenixTemplatizationTexts.VariableTag, parentTreeItem, true, false, item);
+                                    CreateFacetElementViewModel(item.Name, VjcTemplatizationTexts.VariableTag, parentTreeItem, true, false, item);
                                 }
                                 else
                                 {
@@ -211,11 +211,11 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         {
             // Removals are collected first and applied afterwards, so no collection is modified
             // while the recursive walk enumerates it.
-            var itemsToRemove = new List<CallenixDataFacetElementViewModelBase>();
+            var itemsToRemove = new List<VjcDataFacetElementViewModelBase>();
             // First() throws on an empty tree. This method is called only after the root has been
             // found.
             this.GetDisconnectedItems(connectedItems, itemsToRemove, this.DataFacetElements.First().DataFacetsCollection);
-            foreach (CallenixDataFacetElementViewModelBase item in itemsToRemove)
+            foreach (VjcDataFacetElementViewModelBase item in itemsToRemove)
             {
                 item.Parent.DataFacetsCollection.Remove(item);
                 // After a variable is removed, its ancestors are removed as well if they are left
@@ -228,14 +228,14 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// Removes the item if it has no children, then climbs toward the root. The walk stops
         /// below the root, and the root itself is never removed because it has no parent.
         /// </summary>
-        private void RemoveParentItems(CallenixDataFacetElementViewModelBase item)
+        private void RemoveParentItems(VjcDataFacetElementViewModelBase item)
         {
             if (item.Parent != null && item.DataFacetsCollection.Count == 0)
             {
                 item.Parent.DataFacetsCollection.Remove(item);
             }
 
-            if (item.Parent != null && !(item.Parent is CallenixDataFacetElementRootViewModel))
+            if (item.Parent != null && !(item.Parent is VjcDataFacetElementRootViewModel))
             {
                 this.RemoveParentItems(item.Parent);
             }
@@ -247,7 +247,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// <param name="connectedItems">The collection of connected item</param>
         /// <param name="toRemove">The collection of FacetElements to be removed</param>
         /// <param name="collection">The collection of Facet elements</param>
-        private void GetDisconnectedItems(IEnumerable<WizardConfigureElementVariableViewModel> connectedItems, List<CallenixDataFacetElementViewModelBase> toRemove, IEnumerable<CallenixDataFacetElementViewModelBase> collection)
+        private void GetDisconnectedItems(IEnumerable<WizardConfigureElementVariableViewModel> connectedItems, List<VjcDataFacetElementViewModelBase> toRemove, IEnumerable<VjcDataFacetElementViewModelBase> collection)
         {
             foreach (var dataFacetElement in collection)
             {
@@ -309,12 +309,12 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// <param name="canDeleteTag">Gets or sets a value indicating whether the tag can be deleted</param>
         /// <param name="controlInterfaceViewmodel">The control interface viewmodel</param>
         /// <returns>The facet element</returns>
-        private CallenixDataFacetElementViewModel CreateFacetElementViewModel(string name, string type, CallenixDataFacetElementViewModelBase parent, bool canAddTag, bool canDeleteTag, WizardConfigureElementVariableViewModel controlInterfaceViewmodel = null)
+        private VjcDataFacetElementViewModel CreateFacetElementViewModel(string name, string type, VjcDataFacetElementViewModelBase parent, bool canAddTag, bool canDeleteTag, WizardConfigureElementVariableViewModel controlInterfaceViewmodel = null)
         {
             // Matches on OriginalName or ElementName, so a variable renamed on an earlier load is
             // still found and not added twice. && binds tighter than ||, so the blank check guards
             // only the OriginalName comparison.
-            CallenixDataFacetElementViewModelBase dataFacetItem = parent.DataFacetsCollection.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x.OriginalName) && x.OriginalName.Equals(name) || x.ElementName.Equals(name));
+            VjcDataFacetElementViewModelBase dataFacetItem = parent.DataFacetsCollection.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x.OriginalName) && x.OriginalName.Equals(name) || x.ElementName.Equals(name));
             if (dataFacetItem == null)
             {
                 string validatedName = name;
@@ -325,13 +325,13 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                     validatedName = this.ValidateIdentifier(name);
                 }
 
-                dataFacetItem = new CallenixDataFacetElementViewModel(validatedName, type, false, this, parent, this.parentFrame) { CanAddTag = canAddTag, CanDeleteTag = canDeleteTag };
-                (dataFacetItem as CallenixDataFacetElementViewModel).ControlInterfaceViewmodel = controlInterfaceViewmodel;
+                dataFacetItem = new VjcDataFacetElementViewModel(validatedName, type, false, this, parent, this.parentFrame) { CanAddTag = canAddTag, CanDeleteTag = canDeleteTag };
+                (dataFacetItem as VjcDataFacetElementViewModel).ControlInterfaceViewmodel = controlInterfaceViewmodel;
                 // OriginalName is set only when validation changed the name. GetDisconnectedItems
                 // and the lookup above rely on it being blank otherwise.
                 if (!validatedName.Equals(name)) // populates only invalid names of variable tags, this will remain null for Control and Equipments
                 {
-                    (dataFacetItem as CallenixDataFacetElementViewModel).OriginalName = name;
+                    (dataFacetItem as VjcDataFacetElementViewModel).OriginalName = name;
                 }
 
                 // The new item is added only when no existing child matched, so an existing item
@@ -339,7 +339,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                 parent.DataFacetsCollection.Add(dataFacetItem);
             }
 
-            return dataFacetItem as CallenixDataFacetElementViewModel;
+            return dataFacetItem as VjcDataFacetElementViewModel;
         }
 
         /// <summary>
@@ -363,7 +363,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         public List<string> GetAllTagIdentifiersExceptSelected()
         {
             List<string> inputList = new List<string>();
-            CallenixDataFacetElementViewModelBase dataFacetItem = this.DataFacetElements.FirstOrDefault();
+            VjcDataFacetElementViewModelBase dataFacetItem = this.DataFacetElements.FirstOrDefault();
             if (dataFacetItem != null)
             {
                 this.AddIdentifiers(inputList, dataFacetItem, true);
@@ -378,7 +378,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// <param name="inputList">The input list</param>
         private void GetAllIdentifiers(List<string> inputList)
         {
-            CallenixDataFacetElementViewModelBase dataFacetItem = this.DataFacetElements.FirstOrDefault();
+            VjcDataFacetElementViewModelBase dataFacetItem = this.DataFacetElements.FirstOrDefault();
             if (dataFacetItem != null)
             {
                 this.AddIdentifiers(inputList, dataFacetItem);
@@ -391,11 +391,11 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// <param name="inputList">The identifier list</param>
         /// <param name="item">The item to add</param>
         /// <param name="ignoreSelected">Ignore selected item</param>
-        private void AddIdentifiers(List<string> inputList, CallenixDataFacetElementViewModelBase item, bool ignoreSelected = false)
+        private void AddIdentifiers(List<string> inputList, VjcDataFacetElementViewModelBase item, bool ignoreSelected = false)
         {
             // Only typed items contribute names, but the walk still descends through untyped
             // groups to reach the variables beneath them.
-            foreach (CallenixDataFacetElementViewModelBase facetItem in item.DataFacetsCollection)
+            foreach (VjcDataFacetElementViewModelBase facetItem in item.DataFacetsCollection)
             {
                 if (!string.IsNullOrWhiteSpace(facetItem.Type))
                 {
@@ -421,11 +421,11 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// </summary>
         public override void LoadPage()
         {
-            this.DisplayName = CallenixTemplatizationTexts.WizardSupervisionDataFacet + " (1 of 2)";
+            this.DisplayName = VjcTemplatizationTexts.WizardSupervisionDataFacet + " (1 of 2)";
             // When coming back from the connection sub-page, the tree is left as the user edited
             // it. In any other case, the connected variables are merged in again and stale ones
             // are pruned.
-            if (!(this.PreviousPageViewModel is CallenixConfigureDataElementConnectionsWizardPageViewModel))
+            if (!(this.PreviousPageViewModel is VjcConfigureDataElementConnectionsWizardPageViewModel))
             {
                 this.AddRoot();
                 this.LoadDataFacets();
@@ -447,7 +447,7 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
             // plus "Supervision Services\Supervision Data".
             this.FacetItemViewModel = new TemplateWizardFacetItemViewModel(this, this.parentFrame)
             {
-                Type = CallenixTemplatizationTexts.WizardSupervisionDataFacet,
+                Type = VjcTemplatizationTexts.WizardSupervisionDataFacet,
                 Identifier = (string.IsNullOrWhiteSpace(identifier)) ? identifier : identifier + "_CD",
                 Version = version,
                 Location = Path.Combine(location, "Supervision Services\\Supervision Data"),
@@ -468,19 +468,19 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
                 return (null);
             }
 
-            Callenix.Templatization.Wizard.CallenixDataFacetCreationParameter parameter = new Callenix.Templatization.Wizard.CallenixDataFacetCreationParameter()
+            Vjc.Templatization.Wizard.VjcDataFacetCreationParameter parameter = new Vjc.Templatization.Wizard.VjcDataFacetCreationParameter()
             {
                 ConfiguredVariableGroupElements = new List<ConfiguredElementGroupInformation>(),
             };
-            CallenixDataFacetElementViewModelBase dataFacetItem = this.DataFacetElements.FirstOrDefault();
+            VjcDataFacetElementViewModelBase dataFacetItem = this.DataFacetElements.FirstOrDefault();
             if (dataFacetItem != null)
             {
                 // The tag configuration comes from the first variable group of the connection
                 // sub-page. Without that group, the parameter has an empty element list.
-                TemplateWizardPageBaseViewModel tagAssignmentPage = this.SubPages.FirstOrDefault(x => x is CallenixConfigureDataElementConnectionsWizardPageViewModel);
+                TemplateWizardPageBaseViewModel tagAssignmentPage = this.SubPages.FirstOrDefault(x => x is VjcConfigureDataElementConnectionsWizardPageViewModel);
                 if (tagAssignmentPage != null)
                 {
-                    var configuredTagVariablesCollection = (tagAssignmentPage as CallenixConfigureDataElementConnectionsWizardPageViewModel).ConfigureElementViewModel.ElementVariableGroups.FirstOrDefault();
+                    var configuredTagVariablesCollection = (tagAssignmentPage as VjcConfigureDataElementConnectionsWizardPageViewModel).ConfigureElementViewModel.ElementVariableGroups.FirstOrDefault();
                     if (configuredTagVariablesCollection != null)
                     {
                         this.AddTagConfiguration(parameter, dataFacetItem, configuredTagVariablesCollection);
@@ -497,11 +497,11 @@ namespace JaldeMex.ProcessExpert.Callenix.TemplatizationWorkArea.Wizard
         /// <param name="facetCreationParameter">The facet creation parameters</param>
         /// <param name="tagElementViewModel">The tag element view model</param>
         /// <param name="configuredTagVariablesCollection">The configured variable collection</param>
-        private void AddTagConfiguration(Callenix.Templatization.Wizard.CallenixDataFacetCreationParameter facetCreationParameter, CallenixDataFacetElementViewModelBase tagElementViewModel, WizardConfigureElementVariableGroupViewModel configuredTagVariablesCollection)
+        private void AddTagConfiguration(Vjc.Templatization.Wizard.VjcDataFacetCreationParameter facetCreationParameter, VjcDataFacetElementViewModelBase tagElementViewModel, WizardConfigureElementVariableGroupViewModel configuredTagVariablesCollection)
         {
             // Walks the whole tree depth-first. Each typed item is looked up by both name and type
             // among the configured variables.
-            foreach (CallenixDataFacetElementViewModelBase item in tagElementViewModel.DataFacetsCollection)
+            foreach (VjcDataFacetElementViewModelBase item in tagElementViewModel.DataFacetsCollection)
             {
                 // Variables of configured elements collection
                 if (!string.IsNullOrWhiteSpace(item.Type))

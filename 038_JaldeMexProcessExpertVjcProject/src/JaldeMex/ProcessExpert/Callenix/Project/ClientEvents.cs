@@ -8,15 +8,15 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Project;
 
-using ClientEvent = JaldeMex.ProcessExpert.Callenix.Templatization.ClientEvent;
+using ClientEvent = JaldeMex.ProcessExpert.Vjc.Templatization.ClientEvent;
 
-namespace JaldeMex.ProcessExpert.Callenix.Project
+namespace JaldeMex.ProcessExpert.Vjc.Project
 {
     /// <summary>
     /// Persisted through data-contract serialization under this namespace.
     /// </summary>
-    [Persistible, DataContract(Namespace = "JaldeMex.ProcessExpert.Callenix.Project")]
-    public class ClientEvents : CallenixRecordContainer
+    [Persistible, DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Project")]
+    public class ClientEvents : VjcRecordContainer
     {
         #region Constructors...
 

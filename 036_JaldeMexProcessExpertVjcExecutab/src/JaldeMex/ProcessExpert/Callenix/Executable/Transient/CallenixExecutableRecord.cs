@@ -17,9 +17,9 @@ using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
 using JaldeMex.ProcessExpert.Callenix.Topology;
 
-namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
+namespace JaldeMex.ProcessExpert.Vjc.Executable.Transient
 {
-   public class CallenixExecutableRecord : ExecutableRecord
+   public class VjcExecutableRecord : ExecutableRecord
    {
       #region Data Members
 
@@ -48,7 +48,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
 
       #region Constructor
 
-      public CallenixExecutableRecord(CallenixExecutable executable)
+      public VjcExecutableRecord(VjcExecutable executable)
          : base(executable)
       {
          // Both the executable and its content are locked for modification from the moment this
@@ -60,7 +60,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
          OfsContent = executable.OfsContent;
       }
 
-      public CallenixExecutableRecord(CallenixExecutable executable, NodeItem executableNode)
+      public VjcExecutableRecord(VjcExecutable executable, NodeItem executableNode)
          : base(executable, executableNode)
       {
          // Content is written out either when there is no node, which means a full export, or when
@@ -239,7 +239,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
          var communicationMappings = new List<CommunicationMappingRecord>();
          foreach (var communicationMapping in Executable.CommunicationMappings)
          {
-            communicationMappings.Add(new CallenixCommunicationMappingRecord(communicationMapping));
+            communicationMappings.Add(new VjcCommunicationMappingRecord(communicationMapping));
          }
          return communicationMappings;
       }
@@ -262,7 +262,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
             Comment = !isValid ? string.Format(CultureInfo.InvariantCulture, "{0} is already exist", Identifier) : string.Empty,
             Validity = isValid ? Validity.Valid : Validity.Invalid,
             IsSelected = isValid,
-            TypeId = TypeCache.Current.GetEntityTypeId(typeof(CallenixExecutable))
+            TypeId = TypeCache.Current.GetEntityTypeId(typeof(VjcExecutable))
          };
 
          if (ServiceMappings.Any())
@@ -340,7 +340,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
             {
                Identifier = "Built Participant Project",
                IsSelectionEnable = executableNode.Validity == Validity.Valid,
-               TypeId = TypeCache.Current.GetEntityTypeId(typeof(CallenixExecutable))
+               TypeId = TypeCache.Current.GetEntityTypeId(typeof(VjcExecutable))
             });
          }
       }
@@ -350,7 +350,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
       {
          var identifiers = new List<string>();
 
-         foreach (var communicationMappingRecord in communicationMappingRecords.OfType<CallenixCommunicationMappingRecord>())
+         foreach (var communicationMappingRecord in communicationMappingRecords.OfType<VjcCommunicationMappingRecord>())
          {
             identifiers.AddRange(communicationMappingRecord.Import(Executable));
             Executable.ManageCommunicationMapping(communicationMappingRecord.MappingInformation);
@@ -476,13 +476,13 @@ namespace JaldeMex.ProcessExpert.Callenix.Executable.Transient
                Content = contentFragment.OpenStream(
                  JaldeMex.ProcessExpert.Data.Externalization.Value.Parse<Guid>(contentFragment.Signature).ToString());
 
-               ((CallenixExecutable)Executable).Content.MoveContent(Content);
+               ((VjcExecutable)Executable).Content.MoveContent(Content);
 
                if (ofsContentFragment != null)
                {
                   OfsContent = ofsContentFragment.OpenStream(
                     JaldeMex.ProcessExpert.Data.Externalization.Value.Parse<Guid>(ofsContentFragment.Signature).ToString());
-                  ((CallenixExecutable)Executable).OfsContent.MoveContent(OfsContent);
+                  ((VjcExecutable)Executable).OfsContent.MoveContent(OfsContent);
                }
             }
             else

@@ -5,7 +5,7 @@ using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Data;
 using System.Globalization;
-namespace JaldeMex.ProcessExpert.Callenix.Project.Helpers
+namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
 {
     /// <summary>
     /// Keeps, per equipment name, the item names used by facet elements, and reports an item name
@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Project.Helpers
     public static class ValidItemNameHelper
     {
         [SuppressMessage("PESRules.PESStyleRules", "SE4000:MaxMethodParameters", Justification = "Reviewed. Suppression is OK here.Want windows like message box API")]
-        public static bool CheckForValidItemName(Cluster cluster, string equipmentName, CallenixBulkUpdate update, ParticipantElement element, SupervisionProjectFacet facet, ref ValidationResult validationResult)
+        public static bool CheckForValidItemName(Cluster cluster, string equipmentName, VjcBulkUpdate update, ParticipantElement element, SupervisionProjectFacet facet, ref ValidationResult validationResult)
         {
             return true;
         }
@@ -62,7 +62,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Project.Helpers
 
         private static void UpdateEquipmentName(string equipmentName, SupervisionProjectFacet facet)
         {
-            IDictionary<string, List<EquipItemParameters>> equipItemMap = CallenixProjectHelper.GetEquipItemDictionary(facet);
+            IDictionary<string, List<EquipItemParameters>> equipItemMap = VjcProjectHelper.GetEquipItemDictionary(facet);
             List<EquipItemParameters> itemParams = null;
             string oldName = string.Empty;
             // Only entries belonging to this facet are gathered, and only when the facet's
@@ -103,7 +103,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Project.Helpers
 
         private static bool ValidateItemName(ValidationResult validationResult, string equipName, bool isDuplicateItemName, ParticipantElement element, SupervisionProjectFacet facet)
         {
-            var equipItemDictionary = CallenixProjectHelper.GetEquipItemDictionary(facet);
+            var equipItemDictionary = VjcProjectHelper.GetEquipItemDictionary(facet);
             // An element that has no ItemName parameter, or whose value is null or empty, is never
             // reported as a duplicate and is not added here.
             Parameter itemNameParameter = element.Parameters.FirstOrDefault(p => p.Identifier == "ItemName");
@@ -166,7 +166,7 @@ namespace JaldeMex.ProcessExpert.Callenix.Project.Helpers
 
         private static void UpdateEquipParamList(string equipName, ParticipantElement element, SupervisionProjectFacet facet)
         {
-            IDictionary<string, List<EquipItemParameters>> equipItemDictionary = CallenixProjectHelper.GetEquipItemDictionary(facet);
+            IDictionary<string, List<EquipItemParameters>> equipItemDictionary = VjcProjectHelper.GetEquipItemDictionary(facet);
             var equipParm = element.Parameters.FirstOrDefault(p => p.Identifier == "ItemName");
             if(equipParm != null)
             {
