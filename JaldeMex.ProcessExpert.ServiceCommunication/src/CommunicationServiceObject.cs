@@ -216,7 +216,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
 
         void ICommandServiceCallback.Notify(Guid originClient, object notification)
         {
-            var item = notification as NotificationItemBase;
+            var item = ClientNotificationPublisher.Unpack(notification) as NotificationItemBase;
             if (item != null)
             {
                 this.NotificationPublisher.Publish(item);
@@ -254,6 +254,10 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             if (contract == typeof(ICommandService))
             {
                 port += 1;
+            }
+            else if (contract == typeof(IEditingSessionService))
+            {
+                port += 3;
             }
             else if (contract != typeof(IHostingService))
             {

@@ -26,7 +26,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
 
     /// <summary>
     /// The client's session with the server: its ids and user, which every call sends in its
-    /// headers (the server opens its side of the session on the first command it receives).
+    /// headers; the server opens its side when the session starts (StartSession).
     /// </summary>
     public partial class CommunicationSession
     {
@@ -55,20 +55,29 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
         public int TerminalSessionId { get; private set; }
 
         /// <summary>
-        /// Opens the session for <paramref name="userId"/>: the server must answer and not be
-        /// busy; the session then gets its id, sent with every later call.
+        /// Opens the session for <paramref name="userId"/>: the server must answer, not be busy
+        /// and accept the session (its licence and the user); the session then keeps its id,
+        /// sent with every later call.
         /// </summary>
         public InitSessionResult Connect(string userId)
         {
             string message = string.Empty;
-            if (this.owner.GetService<IHostingService>(null, null, Guid.Empty).IsServerBusy(ref message))
+            var hosting = this.owner.GetService<IHostingService>(null, null, Guid.Empty);
+            if (hosting.IsServerBusy(ref message))
             {
                 return new InitSessionResult { Status = InitSessionStatus.ServerNotReady, Message = message };
             }
 
-            this.User = new UserInfo { LoginId = userId };
-            this.SessionId = Guid.NewGuid();
-            return new InitSessionResult { Status = InitSessionStatus.Ok };
+            var sessionId = Guid.NewGuid();
+            var started = hosting.StartSession(sessionId, this.ClientId, userId, (int)this.ClientType, Environment.MachineName, this.TerminalSessionId);
+            var status = (InitSessionStatus)Enum.Parse(typeof(InitSessionStatus), started.Status.ToString());
+            if (status == InitSessionStatus.Ok)
+            {
+                this.User = new UserInfo { LoginId = userId };
+                this.SessionId = sessionId;
+            }
+
+            return new InitSessionResult { Status = status, Message = started.Message };
         }
 
         /// <summary>
@@ -115,6 +124,8 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             {
                 this.viewFrames[frameId] = system;
             }
+
+            this.owner.GetService<IHostingService>(null, null, Guid.Empty).RegisterViewFrameSession(this.SessionId, frameId, system, executionContextName);
         }
 
         public void UnregisterViewFrameSession(Guid frameId)
@@ -123,6 +134,8 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             {
                 this.viewFrames.Remove(frameId);
             }
+
+            this.owner.GetService<IHostingService>(null, null, Guid.Empty).UnregisterViewFrameSession(this.SessionId, frameId);
         }
     }
 }
