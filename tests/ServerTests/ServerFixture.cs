@@ -23,6 +23,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
         private readonly DuplexChannelFactory<ICommandService> factory;
         private readonly ChannelFactory<IQueryService> queryFactory;
+        private readonly ChannelFactory<IEditingSessionService> editingFactory;
 
         public ServerFixture()
         {
@@ -34,6 +35,9 @@ namespace JaldeMex.ProcessExpert.Tests
             queryFactory = new ChannelFactory<IQueryService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(IQueryService)]));
             Queries = queryFactory.CreateChannel();
+            editingFactory = new ChannelFactory<IEditingSessionService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
+                new EndpointAddress(Handler.Addresses[typeof(IEditingSessionService)]));
+            EditingSessions = editingFactory.CreateChannel();
         }
 
         /// <summary>
@@ -52,6 +56,8 @@ namespace JaldeMex.ProcessExpert.Tests
         public System.Collections.Concurrent.ConcurrentBag<object> Notifications { get; } = new System.Collections.Concurrent.ConcurrentBag<object>();
 
         public IQueryService Queries { get; }
+
+        public IEditingSessionService EditingSessions { get; }
 
         /// <summary>
         /// Sends a call as a client does: with its session, name and system in the message headers.
@@ -93,6 +99,7 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             factory.Abort();
             queryFactory.Abort();
+            editingFactory.Abort();
             ServiceManager.Stop();
             new Context(ConnectionString, Context.GlobalName).DeleteDatabase(Context.GlobalName);
         }
