@@ -23,6 +23,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
         private readonly DuplexChannelFactory<ICommandService> factory;
         private readonly ChannelFactory<IQueryService> queryFactory;
+        private readonly ChannelFactory<IEditingSessionService> editingFactory;
 
         public ServerFixture()
         {
@@ -34,6 +35,9 @@ namespace JaldeMex.ProcessExpert.Tests
             queryFactory = new ChannelFactory<IQueryService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(IQueryService)]));
             Queries = queryFactory.CreateChannel();
+            editingFactory = new ChannelFactory<IEditingSessionService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
+                new EndpointAddress(Handler.Addresses[typeof(IEditingSessionService)]));
+            EditingSessions = editingFactory.CreateChannel();
         }
 
         /// <summary>
@@ -48,7 +52,12 @@ namespace JaldeMex.ProcessExpert.Tests
 
         public ICommandService Commands { get; }
 
+        /// <summary>The notifications the server sent this client.</summary>
+        public System.Collections.Concurrent.ConcurrentBag<object> Notifications { get; } = new System.Collections.Concurrent.ConcurrentBag<object>();
+
         public IQueryService Queries { get; }
+
+        public IEditingSessionService EditingSessions { get; }
 
         /// <summary>
         /// Sends a call as a client does: with its session, name and system in the message headers.
@@ -63,7 +72,7 @@ namespace JaldeMex.ProcessExpert.Tests
             return Send(SessionId, channel, system, call);
         }
 
-        public T Send<TService, T>(Guid sessionId, TService channel, string system, Func<TService, T> call)
+        public T Send<TService, T>(Guid sessionId, TService channel, string system, Func<TService, T> call, Guid edition = default(Guid))
         {
             using (new OperationContextScope((IContextChannel)channel))
             {
@@ -71,6 +80,7 @@ namespace JaldeMex.ProcessExpert.Tests
                 headers.Add(MessageHeader.CreateHeader("SessionID", "urn:pe", sessionId));
                 headers.Add(MessageHeader.CreateHeader("CallerName", "urn:pe", "tester"));
                 headers.Add(MessageHeader.CreateHeader("System", "urn:pe", system));
+                headers.Add(MessageHeader.CreateHeader("InMemoryLongEditionID", "urn:pe", edition));
                 return call(channel);
             }
         }
@@ -82,12 +92,14 @@ namespace JaldeMex.ProcessExpert.Tests
 
         public void Notify(Guid originClient, object notification)
         {
+            Notifications.Add(ClientNotificationPublisher.Unpack(notification));
         }
 
         public void Dispose()
         {
             factory.Abort();
             queryFactory.Abort();
+            editingFactory.Abort();
             ServiceManager.Stop();
             new Context(ConnectionString, Context.GlobalName).DeleteDatabase(Context.GlobalName);
         }
