@@ -39,6 +39,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         ProcessSynchronizer ProcessSynchronizer { get; }
 
+        UndoRedoServiceProvider UndoRedoServiceProvider { get; }
+
         ISvcExecutionContextScope CreateNewExecutionContextScope(string system, ContextInfo info = null);
 
         IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ContextInfo info);
@@ -109,6 +111,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public Func<string, string> SystemNameResolver { get; set; }
 
         public ProcessSynchronizer ProcessSynchronizer { get; } = new ProcessSynchronizer();
+
+        public UndoRedoServiceProvider UndoRedoServiceProvider { get; } = new UndoRedoServiceProvider();
 
         public ISvcExecutionContextScope CreateNewExecutionContextScope(string system, ContextInfo info = null)
         {

@@ -92,6 +92,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     {
         private readonly ConcurrentDictionary<string, object> data = new ConcurrentDictionary<string, object>();
         private readonly Dictionary<Guid, IFrameSession> frames = new Dictionary<Guid, IFrameSession>();
+        private readonly ConcurrentDictionary<Guid, string> invocations = new ConcurrentDictionary<Guid, string>();
 
         public ClientSession(Guid sessionId, UserInfo user, ClientType clientType, string clientHostName, int terminalSessionId)
         {
@@ -118,6 +119,23 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             {
                 this.frames.Remove(frameId);
             }
+        }
+
+        /// <summary>The commands of the session running now, each with the system it runs on.</summary>
+        public IList<KeyValuePair<Guid, string>> GetActiveInvocations()
+        {
+            return this.invocations.ToList();
+        }
+
+        internal void BeginInvocation(Guid invocation, string system)
+        {
+            this.invocations[invocation] = system;
+        }
+
+        internal void EndInvocation(Guid invocation)
+        {
+            string system;
+            this.invocations.TryRemove(invocation, out system);
         }
 
         public Guid SessionId { get; private set; }

@@ -45,7 +45,31 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         [ThreadStatic]
         private static SvcExecutionContext current;
 
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> suspended = new System.Collections.Concurrent.ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
         private readonly List<Action> onEnd = new List<Action>();
+
+        /// <summary>
+        /// Stops the commands on <paramref name="database"/> (a backup or restore works on its files):
+        /// until ResumeDatabaseActions, a command sent for it fails with <paramref name="reason"/>.
+        /// </summary>
+        public static void SuspendDatabaseActions(string database, string reason)
+        {
+            suspended[database] = reason;
+        }
+
+        public static void ResumeDatabaseActions(string database)
+        {
+            string reason;
+            suspended.TryRemove(database, out reason);
+        }
+
+        /// <summary>Why commands on <paramref name="database"/> are suspended; null when they are not.</summary>
+        public static string SuspensionOf(string database)
+        {
+            string reason;
+            return database != null && suspended.TryGetValue(database, out reason) ? reason : null;
+        }
         private readonly List<Action> onCommit = new List<Action>();
         private readonly List<Action> onAbort = new List<Action>();
         private readonly List<NotificationItemBase> pending = new List<NotificationItemBase>();

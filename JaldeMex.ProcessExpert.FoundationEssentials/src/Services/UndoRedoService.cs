@@ -1,0 +1,141 @@
+// The undo logs of the systems: per system, a stack of steps per caller (client frame). A step holds
+// how to undo and redo one change; the pointer is the last step done, the steps after it can be redone.
+using System;
+using System.Collections.Generic;
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
+{
+    public class UndoRedoStep
+    {
+        public UndoRedoStep(Action undo, Action redo)
+        {
+            this.UndoAction = undo;
+            this.RedoAction = redo;
+        }
+
+        public Action UndoAction { get; private set; }
+
+        public Action RedoAction { get; private set; }
+    }
+
+    public class UndoRedoStack
+    {
+        private readonly List<UndoRedoStep> steps = new List<UndoRedoStep>();
+
+        /// <summary>The last step done; null when nothing is left to undo.</summary>
+        public UndoRedoStep Pointer { get; private set; }
+
+        /// <summary>The step after <paramref name="step"/> (the first one when null); null at the end.</summary>
+        public UndoRedoStep NextTo(UndoRedoStep step)
+        {
+            int next = step == null ? 0 : this.steps.IndexOf(step) + 1;
+            return next < this.steps.Count ? this.steps[next] : null;
+        }
+
+        /// <summary>Adds a step done now: the steps that could be redone are dropped.</summary>
+        public void Push(UndoRedoStep step)
+        {
+            int next = this.Pointer == null ? 0 : this.steps.IndexOf(this.Pointer) + 1;
+            this.steps.RemoveRange(next, this.steps.Count - next);
+            this.steps.Add(step);
+            this.Pointer = step;
+        }
+
+        internal void Undo()
+        {
+            if (this.Pointer != null)
+            {
+                this.Pointer.UndoAction();
+                int index = this.steps.IndexOf(this.Pointer);
+                this.Pointer = index > 0 ? this.steps[index - 1] : null;
+            }
+        }
+
+        internal void Redo()
+        {
+            var next = this.NextTo(this.Pointer);
+            if (next != null)
+            {
+                next.RedoAction();
+                this.Pointer = next;
+            }
+        }
+    }
+
+    /// <summary>The undo log of one system: a stack per caller.</summary>
+    public class UndoRedoData
+    {
+        public IDictionary<Guid, UndoRedoStack> FrameStackMapping { get; } = new Dictionary<Guid, UndoRedoStack>();
+
+        public void Record(Guid callerId, UndoRedoStep step)
+        {
+            UndoRedoStack stack;
+            if (!this.FrameStackMapping.TryGetValue(callerId, out stack))
+            {
+                this.FrameStackMapping[callerId] = stack = new UndoRedoStack();
+            }
+
+            stack.Push(step);
+        }
+
+        public void Undo(Guid callerId)
+        {
+            UndoRedoStack stack;
+            if (this.FrameStackMapping.TryGetValue(callerId, out stack))
+            {
+                stack.Undo();
+            }
+        }
+
+        public void Redo(Guid callerId)
+        {
+            UndoRedoStack stack;
+            if (this.FrameStackMapping.TryGetValue(callerId, out stack))
+            {
+                stack.Redo();
+            }
+        }
+
+        /// <summary>Forgets the caller's steps (its frame saved or closed); removeFrame drops its stack too.</summary>
+        public void ClearStackForFrame(Guid callerId, bool removeFrame)
+        {
+            if (removeFrame)
+            {
+                this.FrameStackMapping.Remove(callerId);
+            }
+            else if (this.FrameStackMapping.ContainsKey(callerId))
+            {
+                this.FrameStackMapping[callerId] = new UndoRedoStack();
+            }
+        }
+    }
+
+    /// <summary>The undo logs by system; a system has one once a step of it is recorded.</summary>
+    public class UndoRedoServiceProvider
+    {
+        private readonly Dictionary<string, UndoRedoData> logs = new Dictionary<string, UndoRedoData>(StringComparer.OrdinalIgnoreCase);
+
+        public UndoRedoData Get(string database)
+        {
+            UndoRedoData data;
+            lock (this.logs)
+            {
+                return database != null && this.logs.TryGetValue(database, out data) ? data : null;
+            }
+        }
+
+        public UndoRedoData GetOrCreate(string database)
+        {
+            lock (this.logs)
+            {
+                UndoRedoData data;
+                if (!this.logs.TryGetValue(database, out data))
+                {
+                    this.logs[database] = data = new UndoRedoData();
+                }
+
+                return data;
+            }
+        }
+    }
+}
