@@ -16,6 +16,9 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
     using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
     using JaldeMex.ProcessExpert.Systems;
+    using Domain = JaldeMex.ProcessExpert.Templatization.Domain;
+    using Helper = JaldeMex.ProcessExpert.Templatization.Helper;
+    using Root = JaldeMex.ProcessExpert.Templatization.Root;
     using JaldeMex.ProcessExpert.Systems.Commands;
     using JaldeMex.ProcessExpert.Templatization.Commands.Generic;
     using JaldeMex.ProcessExpert.Templatization.Resources;

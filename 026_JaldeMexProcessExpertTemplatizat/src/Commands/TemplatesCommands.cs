@@ -389,7 +389,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
             try
             {
                 // Only CatalogValidationException becomes a fault; other exceptions propagate.
-                JaldeMex.ProcessExpert.Templatization.Commands.Domain.VerifyCatalog(this.Catalog);
+                JaldeMex.ProcessExpert.Templatization.Domain.VerifyCatalog(this.Catalog);
             }
             catch (CatalogValidationException exception)
             {

@@ -42,7 +42,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands.Generic
 				// null and none is shown.
 				if (base.Aggregate is Group)
 				{
-					return new TransientNotification("Paste", Helper.Format(base.Aggregate), Domain.ActionMessage("Paste {0}", new object[] { (this.CopyResult == null ? string.Empty : this.CopyResult.EntityType) }), (this.CopyResult == null ? string.Empty : this.CopyResult.EntityType));
+					return new TransientNotification("Paste", Helper.Format(base.Aggregate), Domain.ActionMessage("Paste {0}", this.CopyResult == null ? string.Empty : this.CopyResult.EntityType), (this.CopyResult == null ? string.Empty : this.CopyResult.EntityType));
 				}
 				return null;
 			}
