@@ -34,6 +34,10 @@ namespace JaldeMex.ProcessExpert.Dashboard
 
         public Func<string[], string> DelegateRequestCompletion { get; set; }
 
+        public Func<string, System.CodeDom.Compiler.CompilerResults> DelegateCompileCode { get; set; }
+
+        public Func<System.CodeDom.Compiler.CompilerResults, bool> DelegateExecuteCode { get; set; }
+
         public bool DebugMode { get; set; }
 
         public bool MaintenanceMode { get; set; }

@@ -28,6 +28,8 @@ using JaldeMex.ProcessExpert.Kernel.Database;
 
 namespace JaldeMex.ProcessExpert.Dashboard
 {
+    using Application = System.Windows.Application;
+
     public class UiCommands
     {
         /// <summary>
@@ -274,7 +276,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
 
                 // The registered product picks the list of configuration sections. The PE variant
                 // edits cache and toolAgent, and others edit cacheMockupVm and mockupVm.
-                if (BrandingResourceMapper.RegisteredProduct.Equals(ProductVariant.PE.ToString()))
+                if (BrandingResourceMapper.RegisteredProduct.Equals(ProductVariant.ProcessExpert.ToString()))
                 {
                     wizard.Sections =
                   new List<string>

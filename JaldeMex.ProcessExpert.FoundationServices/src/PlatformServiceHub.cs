@@ -43,6 +43,11 @@ namespace JaldeMex.ProcessExpert.FoundationServices
         /// </summary>
         public IApplicationDetails AboutBoxManagement { get; set; }
 
+        /// <summary>
+        /// How many times the server started in this process.
+        /// </summary>
+        public static long ServerStartCount { get; set; }
+
         private sealed class ServiceConfiguration : IServiceConfiguration
         {
             private readonly IConfiguration configuration;

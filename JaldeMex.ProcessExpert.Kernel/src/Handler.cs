@@ -110,6 +110,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                             Open(ReflectionModelServices.GetPartType(part).Value);
                         }
                     }
+                    PlatformServiceHub.ServerStartCount++;
                     SetState(ServerStatus.Started, "Started");
                 }
                 catch (Exception ex)

@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.Kernel
     /// <see cref="Command"/> in the server's folder) and runs them for the console's user, who is an
     /// Operator until logged on for maintenance.
     /// </summary>
-    public static class Shell
+    public static partial class Shell
     {
         private static readonly object Sync = new object();
         private static readonly SortedDictionary<string, Command> Commands = new SortedDictionary<string, Command>(StringComparer.OrdinalIgnoreCase);
@@ -197,20 +197,28 @@ namespace JaldeMex.ProcessExpert.Kernel
         /// <summary>
         /// Runs the command; one that works on the data store (online, on the domain, a database)
         /// runs in a transaction of the global system of the started server, committed when the
-        /// command succeeds.
+        /// command succeeds. Its live trail runs meanwhile and ends Completed or Error.
         /// </summary>
         private static bool Run(Command command, string[] args)
         {
             var onData = Prerequisite.Online | Prerequisite.DataProvider | Prerequisite.DatabaseRequired | Prerequisite.Domain | Prerequisite.InProject | Prerequisite.Repository;
             var hub = FoundationServices.PlatformServiceHub.Instance;
-            if ((command.Condition & onData) == Prerequisite.None || hub.DataProviderFactory == null)
-            {
-                return command.Execute(args);
-            }
-
             bool done = false;
-            hub.Run(Data.Context.GlobalName, null, context => done = command.Execute(args));
-            return done;
+            var trail = Data.Context.StartLiveTrail(Guid.NewGuid(), command.FullName);
+            try
+            {
+                if ((command.Condition & onData) == Prerequisite.None || hub.DataProviderFactory == null)
+                {
+                    return done = command.Execute(args);
+                }
+
+                hub.Run(Data.Context.GlobalName, null, context => done = command.Execute(args));
+                return done;
+            }
+            finally
+            {
+                Data.Context.UpdateLiveTrail(trail, done ? Data.TrailState.Completed : Data.TrailState.Error);
+            }
         }
 
         private static Command Find(string[] args, out int used)

@@ -21,6 +21,8 @@ using JaldeMex.ProcessExpert.Kernel;
 
 namespace JaldeMex.ProcessExpert.Dashboard.Services
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Centralized services logon
     /// </summary>

@@ -25,6 +25,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
     {
         public TerminalUserRoles Allow { get; set; }
 
+        public TerminalUserRoles Deny { get; set; }
+
         /// <summary>
         /// Whether a user of the given role may run the command.
         /// </summary>
