@@ -79,6 +79,13 @@ namespace JaldeMex.ProcessExpert.Data
 
                     Store.EnsureDatabase(connectionString, DatabasePrefix + name, KeyStart(name));
                     PgTool("pg_restore", connectionString, "--clean --if-exists --no-owner -d " + DatabasePrefix + name + " \"" + dump + "\"");
+
+                    // The restore made its types (citext) anew: the layer's connections learn them again.
+                    using (var connection = new NpgsqlConnection(Store.WithDatabase(connectionString, DatabasePrefix + name)))
+                    {
+                        connection.Open();
+                        connection.ReloadTypes();
+                    }
                 }
             }
             finally
