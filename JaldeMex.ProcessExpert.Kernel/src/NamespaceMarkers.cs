@@ -1,8 +1,0 @@
-// Namespaces the code names in using directives; each holds a marker so that the using directives resolve.
-namespace JaldeMex.ProcessExpert.Kernel.Database
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
