@@ -71,7 +71,7 @@ namespace JaldeMex.ProcessExpert.Migration
 
         private static void Validate(FieldInfo field)
         {
-            if (field.GetCustomAttributes(typeof (Persistent), true).Length == 0) 
+            if (field.GetCustomAttributes(typeof (PersistentAttribute), true).Length == 0) 
                 return;
 
             // For a generic field type only the first type argument is taken as the referenced

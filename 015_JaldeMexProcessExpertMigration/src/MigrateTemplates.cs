@@ -60,7 +60,7 @@ namespace JaldeMex.ProcessExpert.Migration
                     if (composite != null)
                         composite.ReorderDeferredColumns();
 
-                    var folder = Root.GetOrCreateRoot();
+                    Group folder = Root.GetOrCreateRoot();
                     // A null Path leaves no tokens, so the template is referenced directly under
                     // the root.
                     var path = template.Path ?? string.Empty;

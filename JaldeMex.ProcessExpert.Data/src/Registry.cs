@@ -16,7 +16,7 @@ using JaldeMex.ProcessExpert.Data.ObjectModel;
 
 namespace JaldeMex.ProcessExpert.Data
 {
-    public static class Registry
+    public static partial class Registry
     {
         private static readonly ConcurrentDictionary<Type, ClassMap> Maps = new ConcurrentDictionary<Type, ClassMap>();
         private static readonly ConcurrentDictionary<string, Type> TypesBySqlName = new ConcurrentDictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
