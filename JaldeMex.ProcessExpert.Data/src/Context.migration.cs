@@ -28,11 +28,18 @@ namespace JaldeMex.ProcessExpert.Data
     {
         /// <summary>
         /// Whether instances of the type are kept in the data store: an entity class or interface
-        /// below <see cref="Entity"/>.
+        /// below <see cref="Entity"/>; a type that can't be loaded here (a client-only one) is not.
         /// </summary>
         public static bool IsPersistable(Type type)
         {
-            return type != typeof(Entity) && typeof(Entity).IsAssignableFrom(type);
+            try
+            {
+                return type != typeof(Entity) && typeof(Entity).IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         /// <summary>

@@ -55,6 +55,23 @@ namespace JaldeMex.ProcessExpert.Repository
 
     public abstract partial class Content
     {
+        /// <summary>A content's name, version and signature, as an export (a migration's parts) holds them.</summary>
+        public override void Write(Data.Externalization.IWriter writer)
+        {
+            base.Write(writer);
+            writer.Write("Identifier", this.Identifier);
+            writer.Write("Version", this.Version);
+            writer.Write("Signature", this.Signature);
+        }
+
+        public override void Read(Data.Externalization.IReader reader)
+        {
+            base.Read(reader);
+            this.Identifier = reader.Read<string>("Identifier");
+            this.Version = reader.Read<string>("Version");
+            this.Signature = reader.Read<Guid>("Signature");
+        }
+
         /// <summary>
         /// Replaces this content's files by copies of the other's and takes its signature, so
         /// what refers to the other's signature finds this content.

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Externalization;
+using JaldeMex.ProcessExpert.FoundationServices;
+using JaldeMex.ProcessExpert.Migration;
+using JaldeMex.ProcessExpert.Repository;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    /// <summary>
+    /// The console's migration commands on the started server, run as the shell runs a command on
+    /// the data store: the schema check, and a library export migrated into the global system.
+    /// </summary>
+    public class MigrationTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        private readonly string export = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+        public MigrationTests(ServerFixture server)
+        {
+            Directory.CreateDirectory(Path.Combine(export, "Repository"));
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(export, true);
+        }
+
+        private static bool Run(FoundationEssentials.KernelCommands.Command command, params string[] args)
+        {
+            return PlatformServiceHub.Instance.Run(Context.GlobalName, null, context => command.Execute(args));
+        }
+
+        private static bool Migrate(params string[] args)
+        {
+            return Run(new MigrateLibrary(), args);
+        }
+
+        [Fact]
+        public void CheckSchemaRunsAndMigrateLibraryStoresTheExportedContents()
+        {
+            Assert.True(Run(new CheckSchema()));
+
+            var signature = Guid.NewGuid();
+            var zip = export + ".zip";
+            using (var formatter = new Formatter(zip))
+            {
+                formatter.Serialize(signature.ToString(), new GlobalContent { Identifier = "Pump.Faceplate", Version = "1.0", Signature = signature });
+            }
+            ZipFile.ExtractToDirectory(zip, Path.Combine(export, "Repository"));
+            File.Delete(zip);
+
+            Assert.True(Migrate(export, "-fast"));
+            var stored = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<GlobalContent>("Signature = ?", signature);
+            Assert.Equal("Pump.Faceplate", stored.Identifier);
+            Assert.Equal("GlobalContent", stored.Parent.Identifier);
+            Assert.True(Migrate(export));
+            Assert.Single(new Context(ServerFixture.ConnectionString, Context.GlobalName).Where<GlobalContent>("Signature = ?", signature));
+        }
+
+        [Fact]
+        public void APartNotNamedByASignatureFailsTheMigration()
+        {
+            File.WriteAllText(Path.Combine(export, "Repository", "readme.part"), "<Part />");
+
+            Assert.Throws<FormatException>(() => Migrate(export));
+        }
+    }
+}
