@@ -1,0 +1,43 @@
+// Stand-in for the file transfer between a virtual machine and the server: both are this machine
+// here, so files are copied. A "$Absolute" path is the server's own path; any other known folder is
+// a folder of that name under the temporary folder.
+using System;
+using System.IO;
+using JaldeMex.ProcessExpert.ServiceCommunication;
+
+namespace JaldeMex.VmHost
+{
+    public class FileTransfer : IFileTransferClient
+    {
+        public event EventHandler<FileTransferEventArgs> FileTransferEvent;
+
+        private static string ServerPath(string knownFolder, string relativePath)
+        {
+            return knownFolder == "$Absolute" ? relativePath : Path.Combine(Path.GetTempPath(), knownFolder ?? string.Empty, relativePath ?? string.Empty);
+        }
+
+        public void GetFile(string clientFilePath, string knownFolder, string relativePath)
+        {
+            File.Copy(ServerPath(knownFolder, relativePath), clientFilePath, true);
+        }
+
+        public Stream GetStream(string knownFolder, string relativePath) => File.OpenRead(ServerPath(knownFolder, relativePath));
+
+        public string PutFile(string clientFilePath, string knownFolder, string relativePath)
+        {
+            var target = ServerPath(knownFolder, relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(clientFilePath, target, true);
+            return target;
+        }
+
+        public string PutFileNewName(string clientFilePath, string knownFolder, string relativeFolder, string extension)
+        {
+            return PutFile(clientFilePath, knownFolder, Path.Combine(relativeFolder ?? string.Empty, Guid.NewGuid() + extension));
+        }
+
+        public bool FileExists(string knownFolder, string relativePath) => File.Exists(ServerPath(knownFolder, relativePath));
+
+        public void DeleteFile(string knownFolder, string relativePath) => File.Delete(ServerPath(knownFolder, relativePath));
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
+using JaldeMex.ProcessExpert.Kernel;
+using JaldeMex.ProcessExpert.Repository.VmCommands;
+using JaldeMex.ProcessExpert.RepositoryCache;
+using JaldeMex.ProcessExpert.ToolSlotManager;
+using JaldeMex.ProcessExpert.VmEssentials.Commands;
+using JaldeMex.ProcessExpert.VmEssentials.Info;
+using JaldeMex.ProcessExpert.VmEssentials.Services;
+using JaldeMex.VmHost;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    /// <summary>
+    /// The repository's tool commands, run by a tool connector (the VM's, stubs/VmHost) that has
+    /// registered with the started server's tool connector service: the server's tool slot
+    /// manager hands the command over and gets the result back through that service.
+    /// </summary>
+    public sealed class RepositoryTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly Guid program = Guid.NewGuid();
+        private readonly ToolConnector connector;
+
+        public RepositoryTests(ServerFixture server)
+        {
+            Directory.CreateDirectory(Path.Combine(root, "server"));
+            File.WriteAllText(Path.Combine(root, "server", program.ToString()), "rung 1");
+            connector = new ToolConnector(new VmEssentials.Connector.ConstructorInfo { ToolInfo = new ToolInfo("ControlExpert"), VmInfo = new VmInfo("MockupVm.4.4"), Logger = NLog.LogManager.GetLogger("Vm"), TerminalSessionId = 3 });
+            // The connector looks for the tool connector service two ports above the address it is given.
+            var service = Handler.Addresses[typeof(IToolConnectorService)];
+            connector.Connect("Server", new UriBuilder(service) { Port = service.Port - 2, Path = "/" }.Uri.ToString(), "localhost", 0, 5);
+            var transfer = new FileTransfer();
+            connector.Assign(transfer, new Provider(transfer, new ReadOnlyConfiguration()), new WindowManager(), null);
+        }
+
+        public void Dispose()
+        {
+            connector.Disconnect();
+            Directory.Delete(root, true);
+        }
+
+        /// <summary>The command as the server sends it: its content's database, key, server folder and files.</summary>
+        private T Sent<T>(T command) where T : AccessContent
+        {
+            var values = new Dictionary<string, object> { { "Database", "Plant" }, { "Key", 42L }, { "ServerContentFolder", Path.Combine(root, "server") }, { "ServerContentInfo", new Dictionary<string, Guid> { { "main.st", program } } } };
+            foreach (var value in values)
+            {
+                typeof(AccessContent).GetProperty(value.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, value.Value);
+            }
+            return command;
+        }
+
+        private T Run<T>(ToolCommandBase command) where T : ToolCommandResultBase
+        {
+            return Assert.IsType<T>(Extension.Instance.Execute(connector.Identity, () => connector.Execute(command), () => false, () => true));
+        }
+
+        [Fact]
+        public void IsModifiedTellsWhetherTheToolWroteAFileOfTheCachedContent()
+        {
+            var unchanged = Run<ModifiedResult>(Sent(new IsModified()));
+            Assert.True(unchanged.HasSucceeded, unchanged.Error);
+            Assert.False(unchanged.Modified);
+
+            var written = Run<ModifiedResult>(Sent(new EditProgram()));
+            Assert.True(written.HasSucceeded, written.Error);
+            Assert.True(written.Modified);
+        }
+
+        [Fact]
+        public void AFileExportedFromTheMachineIsImportedBack()
+        {
+            var exported = Run<ExportResult>(new ExportProgram());
+            Assert.True(exported.HasSucceeded, exported.Error);
+            Assert.Equal("rung 9", File.ReadAllText(exported.ServerFilepath));
+
+            var imported = Run<ExportResult>(new ImportProgram { ServerFilepath = exported.ServerFilepath });
+            Assert.True(imported.HasSucceeded, imported.Error);
+            Assert.Equal("rung 9 checked", File.ReadAllText(imported.ServerFilepath));
+        }
+
+        [Fact]
+        public void RemovingAFileTheContentDoesNotHoldFailsTheCommand()
+        {
+            var result = Run<AccessContentResult>(Sent(new RemoveProgram()));
+
+            Assert.False(result.HasSucceeded);
+            Assert.Contains("The content doesn't have a file with identifier missing.st", result.Error);
+        }
+
+        /// <summary>A tool's command that writes the content's program, then asks whether it changed.</summary>
+        private class EditProgram : IsModified
+        {
+            protected override ToolCommandResultBase Execute()
+            {
+                File.WriteAllText(Path.Combine(LocalPath, "main.st"), "rung 2");
+                File.SetLastWriteTime(Path.Combine(LocalPath, "main.st"), DateTime.Now.AddMinutes(1));
+                return base.Execute();
+            }
+        }
+
+        private class RemoveProgram : AccessContent
+        {
+            protected override ToolCommandResultBase Execute()
+            {
+                Remove("missing.st");
+                return new AccessContentResult { HasSucceeded = true };
+            }
+        }
+
+        private class ExportProgram : ExportFile
+        {
+            protected override ToolCommandResultBase Execute()
+            {
+                LocalFilepath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".st");
+                File.WriteAllText(LocalFilepath, "rung 9");
+                return new ExportResult { HasSucceeded = true };
+            }
+        }
+
+        private class ImportProgram : ImportExportFile
+        {
+            protected override ToolCommandResultBase Execute()
+            {
+                File.AppendAllText(LocalFilepath, " checked");
+                return new ExportResult { HasSucceeded = true };
+            }
+        }
+    }
+}
