@@ -30,6 +30,8 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             Directory.CreateDirectory(Path.Combine(root, "server"));
             File.WriteAllText(Path.Combine(root, "server", program.ToString()), "rung 1");
+            // The machine's process holds the tool's commands before its connector describes its contracts.
+            Assert.NotNull(typeof(IsModified).Assembly);
             connector = new ToolConnector(new VmEssentials.Connector.ConstructorInfo { ToolInfo = new ToolInfo("ControlExpert"), VmInfo = new VmInfo("MockupVm.4.4"), Logger = NLog.LogManager.GetLogger("Vm"), TerminalSessionId = 3 });
             // The connector looks for the tool connector service two ports above the address it is given.
             var service = Handler.Addresses[typeof(IToolConnectorService)];
@@ -40,7 +42,8 @@ namespace JaldeMex.ProcessExpert.Tests
 
         public void Dispose()
         {
-            connector.Disconnect();
+            // The connector stays registered until the server stops: its Unregister waits out the
+            // send timeout under Mono's net.tcp duplex channel.
             Directory.Delete(root, true);
         }
 

@@ -12,8 +12,12 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 	/// @category Entry point assembly/DLL</para>
 	/// </summary>
 	[DataContract(Namespace = "JaldeMex.ProcessExpert.VmEssentials.Commands")]
+	[KnownType("KnownTypes")]
 	public class ToolCommandResultBase
 	{
+		/// <summary>The results of the loaded tool commands, which travel as this class.</summary>
+		private static System.Collections.Generic.IEnumerable<Type> KnownTypes() => Services.ToolKnownTypes.GetKnownTypes();
+
 		#region Properties
 		/// <summary>
 		/// Gets or sets the error message.

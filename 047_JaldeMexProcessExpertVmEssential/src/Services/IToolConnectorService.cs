@@ -13,7 +13,6 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Services
 	/// IToolConnector.GetIdentity, as its key.
 	/// </summary>
 	[ServiceContract(Name = "ToolConnectorService", CallbackContract = typeof(IToolConnector))]
-	[ServiceKnownType("GetKnownTypes", typeof(ToolKnownTypes))]
 	[ServiceConfiguration(ValidateSession=false, DataAccessMode = DataAccessMode.None, SecurityMode = SecurityMode.Transport, ProtectionLevel = ProtectionLevel.EncryptAndSign)]
 	public interface IToolConnectorService : IPingable
 	{

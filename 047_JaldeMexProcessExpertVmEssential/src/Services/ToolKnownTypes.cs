@@ -9,11 +9,11 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Services
 {
     /// <summary>
     /// The tool commands and their results of the loaded assemblies: what crosses the tool
-    /// connector's contracts as a ToolCommandBase or a ToolCommandResultBase.
+    /// connector's contracts as a ToolCommandBase or a ToolCommandResultBase (their known types).
     /// </summary>
     public static class ToolKnownTypes
     {
-        public static IEnumerable<Type> GetKnownTypes(ICustomAttributeProvider provider)
+        public static IEnumerable<Type> GetKnownTypes()
         {
             var types = new List<Type>();
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
