@@ -5,6 +5,7 @@ using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands;
 using JaldeMex.ProcessExpert.ToolSlotManager;
+using JaldeMex.ProcessExpert.ToolSlotManager.Commands;
 using JaldeMex.ProcessExpert.VmEssentials.Services;
 using JaldeMex.VmHost;
 using Xunit;
@@ -19,6 +20,13 @@ namespace JaldeMex.ProcessExpert.Tests
     /// </summary>
     public class ToolSlotTests : IClassFixture<ServerFixture>
     {
+        private readonly ServerFixture server;
+
+        public ToolSlotTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
         /// <summary>Runs a Vm command of the console (they are not MEF exports, so the shell doesn't list them).</summary>
         private static string Console(Command command, params string[] args)
         {
@@ -43,6 +51,15 @@ namespace JaldeMex.ProcessExpert.Tests
 
             host.Service.Unregister("Server", host.HostAgentInfo, 7);
             Assert.Empty(PlatformServiceHub.Instance.ResourceManager.AvailableResources.OfType<ToolSlot>());
+        }
+
+        [Fact]
+        public void CollectingTheLogsOfAMachineWithoutToolSlotsComesBackFailed()
+        {
+            var result = server.Send("Global", s => s.ExecuteCommand(new CollectVMLogs { MachineName = "nowhere", TempDestinationVmLogPath = Path.GetTempPath() }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Null(result.Fault);
         }
     }
 }
