@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Xml;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.Repository.VmCommands;
 using JaldeMex.ProcessExpert.RepositoryCache;
 using JaldeMex.ProcessExpert.ToolSlotManager;
+using JaldeMex.ProcessExpert.Vjc.Repository;
 using JaldeMex.ProcessExpert.VmEssentials.Commands;
 using JaldeMex.ProcessExpert.VmEssentials.Info;
 using JaldeMex.ProcessExpert.VmEssentials.Services;
@@ -94,6 +97,24 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.False(result.HasSucceeded);
             Assert.Contains("The content doesn't have a file with identifier missing.st", result.Error);
+        }
+
+        [Fact]
+        public void AClientsCopyOfASupervisionProjectContentTakesTheFlagTheServerSentOnReload()
+        {
+            var xml = "<LocalProjectContent xmlns=\"JaldeMex.ProcessExpert.Vjc.Repository\"><IsSubProjectInclude>true</IsSubProjectInclude></LocalProjectContent>";
+            var sent = (LocalProjectContent)new DataContractSerializer(typeof(LocalProjectContent)).ReadObject(XmlReader.Create(new StringReader(xml)));
+            var copy = new LocalProjectContent();
+            var changed = new List<string>();
+            copy.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+            copy.Reload(sent);
+            copy.FlushEventsQueue();
+            copy.Reload(sent);
+            copy.FlushEventsQueue();
+
+            Assert.True(copy.IsSubProjectInclude);
+            Assert.Equal(new[] { "IsSubProjectInclude" }, changed);
         }
 
         /// <summary>A tool's command that writes the content's program, then asks whether it changed.</summary>
