@@ -26,7 +26,7 @@ namespace JaldeMex.ProcessExpert.Application.Source.Helpers
     using Instantiation.Transient;
     using Templatization;
 
-    using Transient;
+    using Application.Transient;
 
     public class ImportHelper
     {
