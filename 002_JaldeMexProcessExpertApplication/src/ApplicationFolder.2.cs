@@ -21,6 +21,9 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
+using Node = JaldeMex.ProcessExpert.Systems.Node;
+using Helper = JaldeMex.ProcessExpert.Systems.Helper;
+using ImportHelper = JaldeMex.ProcessExpert.Application.Source.Helpers.ImportHelper;
 
 namespace JaldeMex.ProcessExpert.Application
 {
@@ -672,7 +675,7 @@ namespace JaldeMex.ProcessExpert.Application
                 // the export record. If the lock fails, a notification and a failed audit entry
                 // are sent and the exception is rethrown, so the caller decides whether the export
                 // stops.
-                LockForModification(Identifier, "export", true);
+                this.LockForModification(Identifier, "export", true);
                 LockHierarchyWithoutTemplateLock(this);
             }
             catch (ConcurrentUsageException)

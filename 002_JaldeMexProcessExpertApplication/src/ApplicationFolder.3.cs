@@ -16,6 +16,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using Svc = JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using Configuration = JaldeMex.ProcessExpert.FoundationUtils.Configuration;
 
 
 namespace JaldeMex.ProcessExpert.Application

@@ -22,6 +22,7 @@ using System.Linq;
 using ApplicationFolderRecord = JaldeMex.ProcessExpert.Application.Transient.ApplicationFolderRecord;
 using ApplicationInstanceRecord = JaldeMex.ProcessExpert.Application.Transient.ApplicationInstanceRecord;
 using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
+using ImportHelper = JaldeMex.ProcessExpert.Application.Source.Helpers.ImportHelper;
 
 namespace JaldeMex.ProcessExpert.Application
 {

@@ -24,6 +24,7 @@ using JaldeMex.ProcessExpert.Instantiation.Transient;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Source;
 using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
+using ImportHelper = JaldeMex.ProcessExpert.Application.Source.Helpers.ImportHelper;
 
 namespace JaldeMex.ProcessExpert.Application
 {
@@ -60,11 +61,11 @@ namespace JaldeMex.ProcessExpert.Application
                     // Instance records are added and the folder is validated before subfolders are
                     // built. ValidateParentFolder then runs once the subfolder list is complete.
                     GetInstanceRecord(applicationSubFoldersRecord, isCsv).ForEach(instance => folderInfo.InstanceRecords.Add(instance));
-                    this.ValidateFolder(folderInfo);
+                    ValidateFolder(folderInfo);
                     // This recursion follows the nesting of the records and stops when
                     // ApplicationSubfoldersRecords is null.
                     GetSubfolder(applicationSubFoldersRecord.ApplicationSubfoldersRecords, isCsv).ForEach(folder => folderInfo.SubfolderInfo.Add(folder));
-                    this.ValidateParentFolder(folderInfo);
+                    ValidateParentFolder(folderInfo);
                     folderList.Add(folderInfo);
                 }
             }
@@ -88,7 +89,7 @@ namespace JaldeMex.ProcessExpert.Application
                     // Each record gets a new UniqueId every time this runs. The record and its
                     // info share that id, so the two can be matched later.
                     instanceRecord.UniqueId = Guid.NewGuid();
-                    ApplicationInstanceInfo applicationInstanceInfo = this.CreateApplicationInstanceInfo(instanceRecord, isCsv);
+                    ApplicationInstanceInfo applicationInstanceInfo = CreateApplicationInstanceInfo(instanceRecord, isCsv);
                     this.CheckTemplateExists(instanceRecord, applicationInstanceInfo);
                     applicationInstanceInfo.UniqueId = instanceRecord.UniqueId;
                     // The parent folder's ParentNotExists flag is copied to both the info and the
@@ -325,7 +326,7 @@ namespace JaldeMex.ProcessExpert.Application
                     {
                         scope.ExecuteTransaction(() =>
                         {
-                            this.NotifyIdentifierNotProvided(info, this.IsCsv);
+                            NotifyIdentifierNotProvided(info, this.IsCsv);
                         });
                     }
                     else if (string.IsNullOrEmpty(record.Location))

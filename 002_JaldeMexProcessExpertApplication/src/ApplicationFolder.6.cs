@@ -498,6 +498,8 @@ namespace JaldeMex.ProcessExpert.Application
         /// </summary>
         public static Object LockObject { get { return lockObject; } }
 
+        private int kx;
+
         /// <summary>
         /// Gets or sets the graphical location.
         /// </summary>

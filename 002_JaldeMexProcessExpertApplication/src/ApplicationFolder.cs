@@ -46,7 +46,7 @@ namespace JaldeMex.ProcessExpert.Application
         /// <param name="createNewFolder">CreateNewFolder</param>
         /// <returns>FolderInsertIndex</returns>
         [SuppressMessage("StyleCop.CSharp.CsParser", "SA0102:SyntaxException", Justification = "StyleCop does not support c#6 syntax")]
-        public static int GetFolderInsertIndex(Folder parentFolder, int graphicalLocation, int oldGraphicalLocation, bool createNewFolder)
+        public static int GetFolderInsertIndex(Folder parentFolder, int graphicalLocation, int oldGraphicalLocation, bool createNewFolder = false)
         {
             var folderInsertIndex = 0;
 
@@ -337,11 +337,11 @@ namespace JaldeMex.ProcessExpert.Application
                 {
                     // First throws when every folder at this location has a child of the checked
                     // type. nextFolder is not used afterwards.
-                    var nextFolder = existingLocation.Where(folder => !(folder.Folders.Any(x => x.GetType().BaseType.BaseType == typeof(Transient.Folder)))).OrderBy(folder => folder.Folders.Count()).First();
+                    var nextFolder = existingLocation.Where(folder => !(folder.Folders.Any(x => x.GetType().BaseType.BaseType == typeof(Folder)))).OrderBy(folder => folder.Folders.Count()).First();
 
-                    // Only folders whose children derive from Transient.Folder two levels up are
+                    // Only folders whose children derive from Folder two levels up are
                     // moved into the freed location.
-                    foreach (var item in existingLocation.Where(folder => folder.Folders.Any(x => x.GetType().BaseType.BaseType == typeof(Transient.Folder))).ToList())
+                    foreach (var item in existingLocation.Where(folder => folder.Folders.Any(x => x.GetType().BaseType.BaseType == typeof(Folder))).ToList())
                     {
                         if (item.TryLockForModification("Locked for graphical location update", true))
                         {
@@ -393,7 +393,7 @@ namespace JaldeMex.ProcessExpert.Application
         }
 
         /// <inheritdoc/>
-        public Result SerializeToTemporary(IFormatter formatter, IList<CopyPasteDataItem> copyPasteDataItems, bool move)
+        public Result SerializeToTemporary(IFormatter formatter, IList<CopyPasteDataItem> copyPasteDataItems, bool move = false)
         {
             var conflictingItems = new List<CopyPasteDataItem>();
             var errorItem = new List<CopyPasteDataItem>();
@@ -604,7 +604,7 @@ namespace JaldeMex.ProcessExpert.Application
                 var folders = targetKeys.Select(targetKey => SvcExecutionContext.Current.DataProvider.Open<ApplicationFolder>(targetKey));
                 foreach (var folder in folders)
                 {
-                    this.PasteOnTargetFolder(folder, pasteRootRecords, moveRecords, conflictedFolders);
+                    PasteOnTargetFolder(folder, pasteRootRecords, moveRecords, conflictedFolders);
                 }
             }
             else

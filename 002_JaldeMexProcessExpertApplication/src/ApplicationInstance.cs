@@ -32,6 +32,10 @@ namespace JaldeMex.ProcessExpert.Application
     using JaldeMex.ProcessExpert.Systems;
     using JaldeMex.ProcessExpert.Templatization;
     using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
+    using Parameter = JaldeMex.ProcessExpert.Solver.Parameter;
+    using Helper = JaldeMex.ProcessExpert.Systems.Helper;
+    using Utils = JaldeMex.ProcessExpert.Solver.Utils;
+    using Facet = JaldeMex.ProcessExpert.Solver.Facet;
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Application")]
     [Persistible]
@@ -820,8 +824,8 @@ namespace JaldeMex.ProcessExpert.Application
 
                         // Both values are converted to invariant-culture format after the set, so
                         // notifications and audit data do not depend on the platform culture.
-                        newValue = Domain.ConvertFromPlatformToInvariantCultureFormat(parameter, newValue);
-                        oldValue = Domain.ConvertFromPlatformToInvariantCultureFormat(parameter, oldValue);
+                        newValue = Instantiation.Domain.ConvertFromPlatformToInvariantCultureFormat(parameter, newValue);
+                        oldValue = Instantiation.Domain.ConvertFromPlatformToInvariantCultureFormat(parameter, oldValue);
 
                         // Edits from the explorer are recorded as an "Update" transaction with a
                         // property-change notification. Other edits queue an in-memory change

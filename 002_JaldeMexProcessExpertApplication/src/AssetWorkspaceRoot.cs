@@ -25,6 +25,7 @@ namespace JaldeMex.ProcessExpert.Application
 	using JaldeMex.ProcessExpert.Instantiation.Transient;
 	using AssetWorkSpaceList = JaldeMex.ProcessExpert.Data.References<AssetWorkSpace>;
 	using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
+	using ImportHelper = JaldeMex.ProcessExpert.Application.Source.Helpers.ImportHelper;
 
 	/// <summary>
 	/// Represents a System entity.
@@ -367,7 +368,7 @@ namespace JaldeMex.ProcessExpert.Application
 					workspace.AddExportables(exportable, writer, exportInstances);
 					if (exportInstances)
 					{
-						foreach (var applicationInstance in workspace.ApplicationInstances)
+						foreach (ApplicationInstance applicationInstance in workspace.ApplicationInstances)
 						{
 							// An instance shared by several workspaces is exported once. Contains
 							// on a list makes this quadratic in the number of instances.

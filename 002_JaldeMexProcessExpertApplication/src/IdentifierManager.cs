@@ -530,7 +530,7 @@ namespace JaldeMex.ProcessExpert.Application
         /// <param name="templateIdentifier">Template Identifier of the instance</param>
         /// <param name="instanceKey">Instance Key</param>
         /// <returns>True if it is unique</returns>
-        public static bool IsInstanceIdentifierUnique(string identifier, string templateIdentifier, long instanceKey)
+        public static bool IsInstanceIdentifierUnique(string identifier, string templateIdentifier, long instanceKey = -1L)
         {
             IdentifierPool pool = GetIdentifierPool(SvcExecutionContext.Current.DataProvider.Database);
             lock (pool)

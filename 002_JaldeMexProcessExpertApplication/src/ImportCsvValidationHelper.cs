@@ -596,7 +596,7 @@ namespace JaldeMex.ProcessExpert.Application
 
             // May also return null when no template matches; the caller handles null the same way
             // as a parse failure.
-            return Domain.GetTemplate(templateIdentifier, version);
+            return Templatization.Domain.GetTemplate(templateIdentifier, version);
         }
 
         /// <summary>

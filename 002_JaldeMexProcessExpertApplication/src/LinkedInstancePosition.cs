@@ -30,6 +30,11 @@ namespace JaldeMex.ProcessExpert.Application
         /// Each assignment goes through a setter. Any argument that differs from its field default,
         /// including a non-null position, raises OnModified while the object is being built.
         /// </summary>
+        public LinkedInstancePosition(Int64 key, Position position)
+            : this(key, position, false, false)
+        {
+        }
+
         public LinkedInstancePosition(Int64 key, Position position, bool isDisabledFiltered, bool isUnlinkedFiltered)
         {
             this.InstanceKey = key;

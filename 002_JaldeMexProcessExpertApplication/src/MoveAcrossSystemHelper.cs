@@ -18,6 +18,7 @@ namespace JaldeMex.ProcessExpert.Application
     using FoundationUtils;
     using Instantiation;
     using Systems;
+    using Configuration = JaldeMex.ProcessExpert.FoundationUtils.Configuration;
 
     /// <summary>
     /// Helper for moving folders and instances across systems.

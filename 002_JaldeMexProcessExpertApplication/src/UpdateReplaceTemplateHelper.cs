@@ -261,7 +261,7 @@ namespace JaldeMex.ProcessExpert.Application
 						// are collected so they can be restored once every instance has been
 						// updated.
 						instance.UpdateTemplate(updateReplaceTemplateItem.TemplateIdentifier, updateReplaceTemplateItem.TemplateVersion,
-												ref removedInterfaceLinks);
+												out removedInterfaceLinks);
 
 						if (!updatedInstances.Contains(instance.Key))
 						{

@@ -119,7 +119,7 @@ namespace JaldeMex.ProcessExpert.Core
             }
         }
 
-        public static void LockForViewingWithinTransactionScope(this Entity source, string identifier, string remarks)
+        public static void LockForViewingWithinTransactionScope(this Entity source, string identifier, string remarks = null)
         {
             if (!SvcExecutionContext.Current.LockProvider.Lock(source, LockScope.Database, LockMode.View, LockType.Shared, remarks))
             {
@@ -128,9 +128,10 @@ namespace JaldeMex.ProcessExpert.Core
         }
 
         /// <summary>
-        /// Passes a null remark, so the lock message falls back to the generic text.
+        /// Passes a null remark, so the lock message falls back to the generic text. isForChildDeletion:
+        /// the entity goes as the child of one being deleted; it is locked the same way.
         /// </summary>
-        public static void LockForDeletion(this Entity source, string identifier, bool notifyClient = true)
+        public static void LockForDeletion(this Entity source, string identifier, bool notifyClient = true, bool isForChildDeletion = false)
         {
             LockForDeletion(source, identifier, null, notifyClient);
         }
@@ -143,7 +144,10 @@ namespace JaldeMex.ProcessExpert.Core
             }
         }
 
-        public static void LockForModification(this Entity source, string identifier, string remark, bool notifyClient = true)
+        /// <summary>
+        /// isMultipleLock: the lock is one of several the command takes together; each is taken the same way.
+        /// </summary>
+        public static void LockForModification(this Entity source, string identifier, string remark, bool notifyClient = true, bool isMultipleLock = false)
         {
             if (!SvcExecutionContext.Current.LockProvider.Lock(source, LockScope.Database, LockMode.ExclusiveWrite, LockType.Exclusive, remark, notifyClient))
             {

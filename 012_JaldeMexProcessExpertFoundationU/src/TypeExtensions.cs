@@ -24,5 +24,13 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
                 return new Type[] { };
             }
         }
+
+        /// <summary>
+        /// Creates an object of the type through its constructor taking the three arguments.
+        /// </summary>
+        public static object GetInstance<T1, T2, T3>(Type type, T1 arg1, T2 arg2, T3 arg3)
+        {
+            return Activator.CreateInstance(type, arg1, arg2, arg3);
+        }
     }
 }

@@ -132,7 +132,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
 
             var solverLink = sourceInstance.SolverInstance.GetObject<Role>(sourceInterface.FullPath);
             var solverExposed = destinationInstance.SolverInstance.GetObject<Role>(destinationInterface.FullPath);
-            return Solver.Interface.CanCreateLink(solverLink, solverExposed, ref reasonForFailure, newLink);
+            return Solver.Interface.CanCreateLink(solverLink, solverExposed, out reasonForFailure, newLink);
         }
 
         [SuppressMessage("StyleCop.CSharp.CsParser", "SE4000:SyntaxException", Justification = "Contains more than 5 parameters")]

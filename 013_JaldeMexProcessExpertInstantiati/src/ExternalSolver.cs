@@ -5,6 +5,7 @@ using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using Parameter = JaldeMex.ProcessExpert.Solver.Parameter;
 using Template = JaldeMex.ProcessExpert.Solver.Template;
+using Interface = JaldeMex.ProcessExpert.Solver.Interface;
 
 namespace JaldeMex.ProcessExpert.Instantiation
 {

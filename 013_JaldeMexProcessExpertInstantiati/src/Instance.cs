@@ -15,6 +15,7 @@ using JaldeMex.ProcessExpert.Templatization;
 using SolverTemplate = JaldeMex.ProcessExpert.Solver.Template;
 using Template = JaldeMex.ProcessExpert.Templatization.Template;
 using Composite = JaldeMex.ProcessExpert.Solver.Composite;
+using Parameter = JaldeMex.ProcessExpert.Solver.Parameter;
 
 namespace JaldeMex.ProcessExpert.Instantiation
 {

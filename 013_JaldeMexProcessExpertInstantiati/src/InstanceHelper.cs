@@ -16,14 +16,14 @@ namespace JaldeMex.ProcessExpert.Instantiation
         /// </summary>
         public static Solver.Template LoadSolverInstance(ExternalSolver solver, string identifier, long key, Templatization.Template template)
         {
-            var comptemplate = Domain.GetCompiledTemplate(template.Key);
+            var comptemplate = SolverCodeGenerator.Domain.GetCompiledTemplate(template.Key);
 
             var asm = Assembly.LoadFrom(comptemplate.AssemblyPath);
             Type type = asm.GetType(comptemplate.FullClassName);
 
             // The "as" cast gives null rather than throwing when the created object is not a
             // Solver.Template.
-            return (TypeExtensions.GetInstance<Solver.ExternalSolver, string, long>(type, solver, identifier, key) as Solver.Template);
+            return (TypeExtensions.GetInstance<ExternalSolver, string, long>(type, solver, identifier, key) as Solver.Template);
         }
 
         /// <summary>

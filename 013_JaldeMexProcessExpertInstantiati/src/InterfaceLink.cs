@@ -10,6 +10,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
     using Solver;
 
     using Templatization;
+    using Interface = JaldeMex.ProcessExpert.Solver.Interface;
 
     /// <summary>
     /// Represents a link between two interfaces (at instance level).

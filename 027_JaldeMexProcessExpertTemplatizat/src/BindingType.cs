@@ -11,6 +11,12 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         GraphicalLine, 
         [EnumMember]
-        Connector
+        Connector,
+        [EnumMember]
+        Structural,
+        [EnumMember]
+        ConnectorWithContainment,
+        [EnumMember]
+        OneToOne
     }
 }

@@ -18,6 +18,12 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Obsolete,
         [EnumMember]
-        Standard
+        Standard,
+        [EnumMember]
+        Active,
+        [EnumMember]
+        DeprecatedControlled,
+        [EnumMember]
+        Deferred
     }
 }

@@ -11,6 +11,10 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Application,
         [EnumMember]
-        Topological
+        Topological,
+        [EnumMember]
+        Equipment,
+        [EnumMember]
+        Instance
     }
 }

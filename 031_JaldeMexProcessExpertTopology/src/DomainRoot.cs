@@ -40,6 +40,7 @@ namespace JaldeMex.ProcessExpert.Topology
 
     using Formatter = JaldeMex.ProcessExpert.Data.Externalization.Formatter;
     using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
+    using Configuration = JaldeMex.ProcessExpert.FoundationUtils.Configuration;
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Topology")]
     [Persistible]

@@ -37,7 +37,7 @@ namespace JaldeMex.ProcessExpert.Data
 {
     public interface IDataProvider
     {
-        string Database { get; }
+        string Database { get; set; }
 
         T Open<T>(long key) where T : class;
 
@@ -86,6 +86,7 @@ namespace JaldeMex.ProcessExpert.Data
         private readonly Dictionary<Entity, EntityChange> changes = new Dictionary<Entity, EntityChange>();
         private readonly Dictionary<string, Store> stores = new Dictionary<string, Store>(StringComparer.OrdinalIgnoreCase);
         private readonly string connectionString;
+        private string database;
         private bool flushing;
 
         static Context()
@@ -99,7 +100,7 @@ namespace JaldeMex.ProcessExpert.Data
         public Context(string connectionString, string database)
         {
             this.connectionString = connectionString;
-            this.Database = string.IsNullOrEmpty(database) || string.Equals(database, GlobalName, StringComparison.OrdinalIgnoreCase) ? GlobalName : database;
+            this.Database = database;
             this.Id = Guid.NewGuid().ToString();
         }
 
@@ -121,7 +122,16 @@ namespace JaldeMex.ProcessExpert.Data
             set { current = value; }
         }
 
-        public string Database { get; private set; }
+        public string Database
+        {
+            get { return this.database; }
+            set
+            {
+                // what is pending was made in the database used so far: write it there first
+                this.Flush();
+                this.database = string.IsNullOrEmpty(value) || string.Equals(value, GlobalName, StringComparison.OrdinalIgnoreCase) ? GlobalName : value;
+            }
+        }
 
         public string Id { get; private set; }
 

@@ -8,6 +8,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Application.Transient;
 using System.IO;
+using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
 namespace JaldeMex.ProcessExpert.Application.Commands
 {

@@ -70,7 +70,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
                         assetWorkSpace.InstancesPostionData.Remove(instancePosition);
                     }
 
-                    ApplicationInstance instance = assetWorkSpace.ApplicationInstances.FirstOrDefault(assetInstance => assetInstance.Key.Equals(instanceItem.Key));
+                    ApplicationInstance instance = (ApplicationInstance)assetWorkSpace.ApplicationInstances.FirstOrDefault(assetInstance => assetInstance.Key.Equals(instanceItem.Key));
 
                     if (instance != null)
                     {

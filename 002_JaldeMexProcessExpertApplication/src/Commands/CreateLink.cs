@@ -61,7 +61,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
             {
                 // Only link creation failures are handled; other exceptions propagate with the
                 // audit left "In-Progress".
-                interfaceLink = Domain.CreateInterfaceLink(createLinkArgs.SourceInstance, createLinkArgs.SourceInterface,
+                interfaceLink = Instantiation.Domain.CreateInterfaceLink(createLinkArgs.SourceInstance, createLinkArgs.SourceInterface,
                                                            createLinkArgs.DestinationInstance,
                                                            createLinkArgs.DestinationInterface);
             }

@@ -20,7 +20,7 @@ namespace JaldeMex.ProcessExpert.Application.Queries
          var listErrorEntities = new ResultObject<object>();
          // The helper fills and returns the result; success is forced true so that the outcome
          // travels in the returned content.
-         var result = ApplicationFolder.CheckHierarchicalAssignedInstances(this.Target, listErrorEntities);
+         var result = ApplicationFolder.CheckHierarchicalAssignedInstances((System.Collections.Generic.IList<BaseEntity>)this.Target, listErrorEntities);
             
          result.IsSuccess = true;
          return result;

@@ -19,7 +19,7 @@ namespace JaldeMex.ProcessExpert.Application.Queries
       public override IList<ApplicationNodePath> Handle()
       {
          // The search target is passed on unchanged to the application root.
-         return ApplicationRoot.SearchNodes(this.Target);
+         return ApplicationRoot.SearchNodes((string)this.Target);
       }
    }
 }

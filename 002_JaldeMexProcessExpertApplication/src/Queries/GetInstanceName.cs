@@ -19,7 +19,7 @@ namespace JaldeMex.ProcessExpert.Application.Queries
       {
          // The target is assigned straight to an ApplicationInstance variable, so the query
          // applies only to application instances.
-         ApplicationInstance applicationInstance = this.Target;
+         ApplicationInstance applicationInstance = (ApplicationInstance)this.Target;
          return new ResultObject<string>
                    {
                       IsSuccess = true,

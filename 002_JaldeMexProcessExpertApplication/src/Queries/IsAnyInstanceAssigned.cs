@@ -20,7 +20,7 @@ namespace JaldeMex.ProcessExpert.Application.Queries
       {
          var listErrorEntities = new ResultObject<object>();
          // Success is set true regardless, so callers judge assignment from the returned content.
-         var result = ApplicationRoot.CheckInstanceIsAssigned(this.Target, listErrorEntities);
+         var result = ApplicationRoot.CheckInstanceIsAssigned((System.Collections.Generic.IList<BaseEntity>)this.Target, listErrorEntities);
          result.IsSuccess = true;
          return result;
       }

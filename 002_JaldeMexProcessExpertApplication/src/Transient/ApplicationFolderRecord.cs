@@ -14,6 +14,7 @@ namespace JaldeMex.ProcessExpert.Application.Transient
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Linq;
+    using InstanceHelper = JaldeMex.ProcessExpert.Application.InstanceHelper;
 #pragma warning restore SA1200 // Using directives should be placed correctly
 #pragma warning restore SA1649
     /// <summary>
@@ -649,7 +650,7 @@ namespace JaldeMex.ProcessExpert.Application.Transient
                         // detected afterwards.
                         var oldAlias = folderToImport.Alias;
 
-                        var valuesUpdated = this.UpdateValues(folderToImport, importResult, ref missingParameterIdentifierExistsInImportFile);
+                        var valuesUpdated = this.UpdateValues(folderToImport, importResult, out missingParameterIdentifierExistsInImportFile);
                         var alisaUpdated = oldAlias != folderToImport.Alias;
 
                         // This is evaluated before the warning check so the position is always

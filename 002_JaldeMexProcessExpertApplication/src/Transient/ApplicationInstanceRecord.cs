@@ -17,6 +17,8 @@ namespace JaldeMex.ProcessExpert.Application.Transient
     using Instantiation.Transient;
     using Templatization;
     using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
+    using Domain = JaldeMex.ProcessExpert.Templatization.Domain;
+    using InstanceHelper = JaldeMex.ProcessExpert.Application.InstanceHelper;
 
     /// <summary>
     ///     Transient entity that represent instance record.

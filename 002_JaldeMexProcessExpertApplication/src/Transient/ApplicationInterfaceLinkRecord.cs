@@ -10,6 +10,7 @@ namespace JaldeMex.ProcessExpert.Application.Transient
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
+    using Domain = JaldeMex.ProcessExpert.Instantiation.Domain;
 
     /// <summary>
     /// Contains members to maintain interface link information for import service.

@@ -205,6 +205,10 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         [EnumMember]
         UnsignedString,
 
+        // The type of a parameter that holds no value.
+        [EnumMember]
+        Null,
+
         Dword = UnsignedInt,
         DInt = Integer,
         Real = Float,

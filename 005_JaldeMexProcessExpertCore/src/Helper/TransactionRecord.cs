@@ -27,8 +27,9 @@ namespace JaldeMex.ProcessExpert.Core.Helper
         /// <param name="message">The message</param>
         /// <param name="entityType">The entity type</param>
         /// <param name="longOperation">Long operation flag maintained for back compatibility, no impact(Obsolete)</param>
+        /// <param name="isPersistent">Kept for the callers that pass it; the record is kept the same way</param>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "OK")]
-        public TransactionRecord(string action, string entity, string message, string entityType, bool longOperation = false)
+        public TransactionRecord(string action, string entity, string message, string entityType, bool longOperation = false, bool isPersistent = true)
         {           
             // Creating the object sends the notification and records "In-Progress". Set Complete
             // or CompleteWithWarnings before disposing.

@@ -130,6 +130,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Extensibility
         Warning,
         Info,
         // The plain message the systems' migration reports.
-        Normal
+        Normal,
+        Information = Info
     }
 }

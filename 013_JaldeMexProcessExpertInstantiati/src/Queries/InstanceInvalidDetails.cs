@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.Instantiation.Queries
       var details = new InstanceInvalidDataFetch();
       // The cast throws when Target is not an Instance.
       IList<BaseRule> result = details.GetInstanceInvalidData((Instance)Target);
-      return new ResultObjectList<BaseRule> { IsSuccess = true, Result = result };
+      return new ResultObjectList<BaseRule> { IsSuccess = true, Result = new List<BaseRule>(result) };
     }
   }
 }

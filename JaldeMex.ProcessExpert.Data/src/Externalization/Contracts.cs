@@ -174,6 +174,9 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         /// <summary>The name of the next value to read, or null at the end.</summary>
         string PeekName();
+
+        /// <summary>Passes over the next value without reading it.</summary>
+        void Skip();
     }
 
     /// <summary>

@@ -213,6 +213,22 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
             }
         }
 
+        /// <summary>The version column's value in the current row.</summary>
+        public string TemplateVersion
+        {
+            get
+            {
+                int column = Array.FindIndex(this.Headers, h => h.IndexOf("Version", StringComparison.OrdinalIgnoreCase) >= 0);
+                return column >= 0 && column < this.RowItem.Length ? this.RowItem[column] : string.Empty;
+            }
+        }
+
+        /// <summary>True on the first row under the current header row.</summary>
+        public bool HeaderChanged { get; private set; }
+
+        /// <summary>The template the reader's caller found for the current header.</summary>
+        public object Template { get; set; }
+
         /// <summary>
         /// Moves to the next data row; its text, or null at the end.
         /// </summary>
@@ -226,6 +242,7 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
             }
 
             this.index++;
+            this.HeaderChanged = this.index == 1;
             this.RowItem = this.rows[this.index];
             return string.Join(",", this.RowItem.Select(CsvSerializer.Escape));
         }
@@ -296,6 +313,11 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         public IList<IFragment<T>> ReadFragmentCollection<T>(string name)
         {
             return new List<IFragment<T>>();
+        }
+
+        /// <summary>A row holds its values side by side: there is no next value to pass over.</summary>
+        public void Skip()
+        {
         }
 
         public string PeekName()

@@ -319,6 +319,12 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
             this.Write(string.Empty, value);
         }
 
+        /// <summary>Writes a comment at the current place of the document.</summary>
+        public void WriteComment(string text)
+        {
+            this.current.Add(new XComment(text));
+        }
+
         public void Write<T>(string name, T value)
         {
             this.WriteValue(this.current, name, value, ValueMode.None, false);
@@ -635,6 +641,15 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         {
             var element = this.current.Elements().FirstOrDefault(e => !this.consumed.Contains(e));
             return element == null ? null : XmlConvert.DecodeName(element.Name.LocalName);
+        }
+
+        public void Skip()
+        {
+            var element = this.current.Elements().FirstOrDefault(e => !this.consumed.Contains(e));
+            if (element != null)
+            {
+                this.consumed.Add(element);
+            }
         }
 
         public virtual void Dispose()

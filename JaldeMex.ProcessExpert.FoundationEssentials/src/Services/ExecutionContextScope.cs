@@ -17,6 +17,11 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         /// Runs <paramref name="transaction"/> and commits it; the next call starts a new transaction.
         /// </summary>
         void ExecuteTransaction(Action transaction);
+
+        /// <summary>
+        /// Runs, in a transaction of its own, when a transaction of the scope fails.
+        /// </summary>
+        Action AbortAction { get; set; }
     }
 
     /// <summary>
@@ -41,13 +46,32 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             this.ExecuteTransaction(request);
         }
 
+        public Action AbortAction { get; set; }
+
         public void ExecuteTransaction(Action transaction)
         {
-            this.hub.Run(this.system, this.info, context =>
+            try
             {
-                transaction();
-                return true;
-            });
+                this.hub.Run(this.system, this.info, context =>
+                {
+                    transaction();
+                    return true;
+                });
+            }
+            catch
+            {
+                Action abort = this.AbortAction;
+                if (abort != null)
+                {
+                    this.hub.Run(this.system, this.info, context =>
+                    {
+                        abort();
+                        return true;
+                    });
+                }
+
+                throw;
+            }
         }
 
         public void Dispose()

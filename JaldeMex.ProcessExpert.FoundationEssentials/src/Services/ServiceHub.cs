@@ -43,7 +43,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         ISvcExecutionContextScope CreateNewExecutionContextScope(string system, ContextInfo info = null);
 
-        IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ContextInfo info);
+        IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, IContextInfo info);
     }
 
     /// <summary>
@@ -119,9 +119,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             return new ExecutionContextScope(this, system, info);
         }
 
-        public IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, ContextInfo info)
+        public IMultiCommitContextScope CreateNewMultiCommitContextScope(string system, IContextInfo info)
         {
-            return new ExecutionContextScope(this, system, info);
+            return new ExecutionContextScope(this, system, (ContextInfo)info);
         }
 
         /// <summary>

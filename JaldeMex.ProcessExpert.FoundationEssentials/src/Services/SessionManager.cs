@@ -105,6 +105,33 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             this.ClientId = sessionId;
         }
 
+        /// <summary>A session the server opens for its own work (no client behind it).</summary>
+        public ClientSession(Guid sessionId, UserInfo user, bool isServerSession)
+            : this(sessionId, user, isServerSession, ClientType.Service, System.Diagnostics.Process.GetCurrentProcess().SessionId)
+        {
+        }
+
+        public ClientSession(Guid sessionId, UserInfo user, bool isServerSession, ClientType clientType, int terminalSessionId)
+            : this(sessionId, user, clientType, Environment.MachineName, terminalSessionId)
+        {
+            this.IsServerSession = isServerSession;
+        }
+
+        /// <summary>The session ends: its client counts as gone and its tabs close; clearData drops the data kept for it.</summary>
+        public void Terminate(bool clearData)
+        {
+            this.IsClientConnected = false;
+            lock (this.frames)
+            {
+                this.frames.Clear();
+            }
+
+            if (clearData)
+            {
+                this.data.Clear();
+            }
+        }
+
         public void OpenFrame(IFrameSession frame)
         {
             lock (this.frames)
@@ -139,6 +166,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         }
 
         public Guid SessionId { get; private set; }
+
+        /// <summary>Opened by the server itself rather than for a client.</summary>
+        public bool IsServerSession { get; private set; }
 
         public UserInfo User { get; private set; }
 

@@ -73,6 +73,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         private readonly List<Action> onCommit = new List<Action>();
         private readonly List<Action> onAbort = new List<Action>();
         private readonly List<NotificationItemBase> pending = new List<NotificationItemBase>();
+        private readonly List<Action> preCommit = new List<Action>();
 
         public SvcExecutionContext(IServiceHub serviceHub, IDataProvider dataProvider, ILockProvider lockProvider, ContextInfo info)
         {
@@ -152,6 +153,15 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             this.onAbort.Add(action);
         }
 
+        /// <summary>
+        /// Publishes <paramref name="message"/> on the message bus just before the transaction commits
+        /// (not at all when it is rolled back).
+        /// </summary>
+        public void RaisePreCommitEvent<TSource, TMessage>(TSource source, TMessage message)
+        {
+            this.preCommit.Add(() => this.ServiceHub.MessageBus.Publish(source, message));
+        }
+
         public void DoNotCommit()
         {
             this.CommitSuppressed = true;
@@ -162,6 +172,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         /// </summary>
         public void CommitServiceTransaction(string action, string message, Guid callerId, bool notifyClients)
         {
+            this.RunPreCommit();
             this.DataProvider.Commit();
             if (!string.IsNullOrEmpty(message))
             {
@@ -196,11 +207,13 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             {
                 if (commit)
                 {
+                    this.RunPreCommit();
                     this.DataProvider.Commit();
                     this.AuditProvider.Flush();
                 }
                 else
                 {
+                    this.preCommit.Clear();
                     this.DataProvider.Rollback();
                     this.pending.Clear();
                 }
@@ -219,6 +232,16 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
             this.Publish(true);
             return commit;
+        }
+
+        private void RunPreCommit()
+        {
+            while (this.preCommit.Count > 0)
+            {
+                Action raise = this.preCommit[0];
+                this.preCommit.RemoveAt(0);
+                raise();
+            }
         }
 
         private void Publish(bool notifyClients)
@@ -253,9 +276,23 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     }
 
     /// <summary>
+    /// Who called and for what, as a job hands it on to the scopes it opens.
+    /// </summary>
+    public interface IContextInfo
+    {
+        IClientSession Session { get; }
+
+        InvocationInfo InvocationInfo { get; }
+
+        Guid ClientId { get; }
+
+        string System { get; }
+    }
+
+    /// <summary>
     /// Who called and for what: the client session, the system (database) and the invocation.
     /// </summary>
-    public class ContextInfo
+    public class ContextInfo : IContextInfo
     {
         public ContextInfo()
         {

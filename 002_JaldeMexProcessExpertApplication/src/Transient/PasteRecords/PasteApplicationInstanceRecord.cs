@@ -7,6 +7,7 @@ namespace JaldeMex.ProcessExpert.Application.Transient.PasteRecords
    using JaldeMex.ProcessExpert.FoundationEssentials.Services;
    using JaldeMex.ProcessExpert.Instantiation;
    using JaldeMex.ProcessExpert.Instantiation.Transient.PasteRecords;
+   using InstanceHelper = JaldeMex.ProcessExpert.Application.InstanceHelper;
 
    /// <summary>
    /// Represents a PasteRecord for application instance

@@ -21,6 +21,7 @@ using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Application.Source.Model;
 using JaldeMex.ProcessExpert.FoundationServices;
+using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
 namespace JaldeMex.ProcessExpert.Core.Commands
 {
@@ -91,7 +92,7 @@ namespace JaldeMex.ProcessExpert.Core.Commands
             // stored details. For example, system "S1", project "P1" and executable "E1" give
             // "S1_P1_E1.xml".
             string exportFileName = string.Format("{0}_{1}_{2}{3}", exportMessage.SystemName, exportMessage.ProjectName, exportMessage.ExecutableName, ".xml");
-            var generatedFilesPath = Helper.GetGeneratedFilesPath(exportMessage.SystemName);
+            var generatedFilesPath = Systems.Helper.GetGeneratedFilesPath(exportMessage.SystemName);
             string exportFilePath = Path.Combine(generatedFilesPath, exportFileName);
 
             // A missing target folder is recorded as a failed export and reported later by

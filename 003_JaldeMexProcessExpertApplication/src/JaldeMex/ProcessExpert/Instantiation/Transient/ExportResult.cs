@@ -15,8 +15,22 @@ namespace JaldeMex.ProcessExpert.Instantiation.Transient
 	/// Represents a result for export operation.
 	/// </summary>
 	[DataContract(Name="ExportResult", Namespace="JaldeMex.ProcessExpert.Instantiation.Transient")]
-	public class ExportResult : ResultSummary
+	public partial class ExportResult : ResultSummary
 	{
+		/// <summary>
+		/// Counts one exported item of that kind.
+		/// </summary>
+		public void Add(ExportedItem item)
+		{
+			switch (item)
+			{
+				case ExportedItem.Folder: this.FoldersExported++; break;
+				case ExportedItem.Instance: this.InstancesExported++; break;
+				case ExportedItem.Link: this.LinksExported++; break;
+				case ExportedItem.WorkSpace: this.WorkspaceExported++; break;
+			}
+		}
+
 		/// <summary>
 		/// Gets and sets the number of folders exported.
 		/// </summary>

@@ -2,6 +2,8 @@ using System.Runtime.Serialization;
 
 namespace JaldeMex.ProcessExpert.Instantiation.Transient
 {
+    public partial class ExportResult
+    {
     /// <summary>
     /// Has no DataContract attribute; values are implicit, 0 to 3, by declaration order.
     /// </summary>
@@ -16,4 +18,5 @@ namespace JaldeMex.ProcessExpert.Instantiation.Transient
         [EnumMember]
         WorkSpace
     }
+}
 }
