@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.DataTypeUtils
         public static bool ValidateBool(string value, out string convertedValue)
         {
             object flag;
-            if (CultureSpecificDataConverter.TryParse(value, CanonicalType.Boolean, CultureInfo.InvariantCulture, null, false, out flag))
+            if (ValueFormat.TryParse(value, CanonicalType.Boolean, CultureInfo.InvariantCulture, null, false, out flag))
             {
                 convertedValue = ((bool)flag).ToString(CultureInfo.InvariantCulture);
                 return true;

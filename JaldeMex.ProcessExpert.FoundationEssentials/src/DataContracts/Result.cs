@@ -47,14 +47,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
         UserCancelled
     }
 
-    [DataContract(Name = "ResultObjectOf{0}", Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
+    [DataContract(Name = "ResultObjectOf{0}{#}", Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
     public class ResultObject<T> : Result
     {
         [DataMember]
         public T Result { get; set; }
     }
 
-    [DataContract(Name = "ResultObjectListOf{0}", Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
+    [DataContract(Name = "ResultObjectListOf{0}{#}", Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
     public class ResultObjectList<T> : Result
     {
         [DataMember]
@@ -62,7 +62,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
     }
 
     /// <summary>A result carrying a value (a flag, a number).</summary>
-    [DataContract(Name = "ResultValueOf{0}", Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
+    [DataContract(Name = "ResultValueOf{0}{#}", Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
     public class ResultValue<T> : Result
     {
         [DataMember]

@@ -1,6 +1,7 @@
-// A job's step that waited longer than it may (for a client's answer, for a lock): the job's
-// callers catch it to end what they were doing.
+// A request to the client (a feedback) that got no answer in time: the job fails and the client
+// gets an OperationTimedOutFault (FaultContracts).
 using System;
+using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Exceptions
 {
@@ -18,6 +19,11 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Exceptions
         public OperationTimedOutException(string message, Exception innerException)
             : base(message, innerException)
         {
+        }
+
+        public override ServerInternalFault GenerateFault()
+        {
+            return new OperationTimedOutFault { Message = this.Message };
         }
     }
 }

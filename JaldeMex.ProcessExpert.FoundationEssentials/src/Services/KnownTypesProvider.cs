@@ -54,9 +54,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
                 var carried = types.Where(t => !typeof(Result).IsAssignableFrom(t)).Concat(Values).ToList();
                 carried.AddRange(Values.Select(v => typeof(List<>).MakeGenericType(v)).ToList());
-                // A closed result is named after the short name of what it carries: one type a name.
-                var names = new HashSet<string>();
-                foreach (Type type in carried.Where(t => names.Add(t.IsGenericType ? t.ToString() : t.GetCustomAttribute<DataContractAttribute>(false)?.Name ?? t.Name)))
+                // A closed result is named after what it carries and a hash of its namespace ({#}), so
+                // the classes of one name in several namespaces each have theirs.
+                foreach (Type type in carried)
                 {
                     types.Add(typeof(ResultObject<>).MakeGenericType(type));
                     types.Add(typeof(ResultObjectList<>).MakeGenericType(type));
