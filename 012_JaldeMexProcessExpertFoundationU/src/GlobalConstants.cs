@@ -199,5 +199,50 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         /// Secure Content tag in config file
         /// </summary>
         public const string SecureContent = "secureContent";
+
+        /// <summary>
+        /// Project category of the notifications and audit records.
+        /// </summary>
+        public const string Project = "Project";
+
+        /// <summary>
+        /// Export operation.
+        /// </summary>
+        public const string Export = "Export";
+
+        /// <summary>
+        /// Generate operation.
+        /// </summary>
+        public const string Generate = "Generate";
+
+        /// <summary>
+        /// Regenerate operation.
+        /// </summary>
+        public const string ReGenerate = "Regenerate";
+
+        /// <summary>
+        /// Relink operation.
+        /// </summary>
+        public const string Relink = "Relink";
+
+        /// <summary>
+        /// Reassign operation.
+        /// </summary>
+        public const string Reassign = "Reassign";
+
+        /// <summary>
+        /// Delete operation.
+        /// </summary>
+        public const string Delete = "Delete";
+
+        /// <summary>
+        /// Facet entity name.
+        /// </summary>
+        public const string Facet = "Facet";
+
+        /// <summary>
+        /// Entity name of an operation on several entities.
+        /// </summary>
+        public const string MultipleEntities = "Multiple Entities";
     }
 }

@@ -33,6 +33,8 @@ using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using Facet = JaldeMex.ProcessExpert.Solver.Facet;
 using Parameter = JaldeMex.ProcessExpert.Solver.Parameter;
+using Domain = JaldeMex.ProcessExpert.Templatization.Domain;
+using Composite = JaldeMex.ProcessExpert.Solver.Composite;
     /// <summary>Persistent type ProjectFacet</summary>
 #line 24 "ProjectFacet.cs"
     

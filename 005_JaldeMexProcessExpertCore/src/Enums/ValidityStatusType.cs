@@ -12,6 +12,20 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Error,
 
         [EnumMember]
-        Warning
+        Warning,
+
+        // A project whose validity is not reckoned; a container whose children are invalid.
+        [EnumMember]
+        NotApplicable,
+
+        [EnumMember]
+        InvalidByChildren,
+
+        // Other names the parts give the same states.
+        None = Default,
+        Normal = Default,
+        Valid = Default,
+        ERROR = Error,
+        WARNING = Warning
     }
 }

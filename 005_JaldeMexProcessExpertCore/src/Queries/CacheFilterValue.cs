@@ -34,5 +34,10 @@ namespace JaldeMex.ProcessExpert.Core.Queries
         /// </summary>
         [DataMember]
         public LogicalOperator LogicalCondition { get; set; }
+
+        /// <summary>
+        /// Gets or sets the operator of a <see cref="CacheFilterDescriptor"/>'s value.
+        /// </summary>
+        public CacheFilterOperator FilterOperator { get; set; }
     }
 }

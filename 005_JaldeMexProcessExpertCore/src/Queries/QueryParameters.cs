@@ -39,5 +39,15 @@ namespace JaldeMex.ProcessExpert.Core.Queries
         [DataMember]
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly", Justification = "Suppression is OK")]
         public Dictionary<string, ListSortDirection> SortDescriptors { get; set; }
+
+        /// <summary>
+        /// Gets the filters the query itself sets on its columns.
+        /// </summary>
+        public IList<CacheFilterDescriptor> Filters
+        {
+            get { return this.filters ?? (this.filters = new List<CacheFilterDescriptor>()); }
+        }
+
+        private IList<CacheFilterDescriptor> filters;
     }
 }

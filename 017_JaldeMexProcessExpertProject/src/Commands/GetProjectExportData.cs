@@ -13,6 +13,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
     using FoundationUtils;
     using Systems;
     using JaldeMex.ProcessExpert.Project.Helper;
+    using JaldeMex.ProcessExpert.Project.Interfaces;
 
     /// <summary>
     /// Command to read project metadata for export to XML 
@@ -47,7 +48,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
             {
                 entityFolderPath = project.EntityFullPath;
                 // Supervision projects are classed as SCADA and every other project as Control.
-                rootNode.ProjectCategory = project is SupervisionProject ? ProjectType.SCADA : ProjectType.Control;
+                rootNode.ProjectCategory = project is SupervisionProject ? ProjectType.SupervisionProject : ProjectType.ControlProject;
                 rootNode.TypeId = TypeCache.Current.GetEntityTypeId(project.GetType());
 
             }

@@ -9,6 +9,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
     using FoundationEssentials.Commands;
     using FoundationEssentials.DataContracts;
     using FoundationEssentials.Services;
+    using FoundationUtils;
     using Interfaces;
 
     /// <summary>

@@ -8,6 +8,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+    using JaldeMex.ProcessExpert.FoundationUtils;
     using JaldeMex.ProcessExpert.Project.Interfaces;
     
     /// <summary>

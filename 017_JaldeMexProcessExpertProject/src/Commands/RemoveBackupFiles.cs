@@ -10,6 +10,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
     using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+    using JaldeMex.ProcessExpert.FoundationUtils;
 
     /// <summary>
     /// Removes backup data files of a project.

@@ -299,7 +299,7 @@ namespace JaldeMex.ProcessExpert.Project.Helper
             {
                 // The format argument has no placeholder, so the version passed in never appears
                 // in the message.
-                throw new Core.Exceptions.InvalidXmlFileException(string.Format(CultureInfo.InvariantCulture, "Unable to import the file because it was created with a different version of Process Expert.", JaldeMex.ProcessExpert.FoundationEssentials.PesVersion.AssemblyVersion()));
+                throw new Core.Exceptions.InvalidXmlFileException(string.Format(CultureInfo.InvariantCulture, "Unable to import the file because it was created with a different version of Process Expert.", JaldeMex.ProcessExpert.PesVersion.AssemblyVersion()));
             }
         }
 

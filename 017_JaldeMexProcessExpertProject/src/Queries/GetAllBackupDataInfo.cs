@@ -21,7 +21,7 @@ namespace JaldeMex.ProcessExpert.Project.Queries
             // the project Target.
             return new ResultObjectList<BackupEngineDataInfo>
             {
-                Result = ((Project)this.Target).FindAllBackupDataInfo()
+                Result = new System.Collections.Generic.List<BackupEngineDataInfo>(((Project)this.Target).FindAllBackupDataInfo())
             };
         }
     }

@@ -44,7 +44,7 @@ namespace JaldeMex.ProcessExpert.Project.Queries
                 projectsList.Remove(project);
             }
 
-            return new ResultObjectList<Project>() { Result = projectsList, IsSuccess = true };
+            return new ResultObjectList<Project>() { Result = projectsList.ToList(), IsSuccess = true };
         }
     }
 }

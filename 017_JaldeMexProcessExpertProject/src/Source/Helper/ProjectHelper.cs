@@ -21,6 +21,7 @@ using JaldeMex.ProcessExpert.Project.Interfaces;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Core.Source.Helper;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 
 #endregion Using Directives
 

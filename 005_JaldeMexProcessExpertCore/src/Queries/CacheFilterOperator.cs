@@ -1,0 +1,12 @@
+namespace JaldeMex.ProcessExpert.Core.Queries
+{
+    /// <summary>
+    /// The operators of a <see cref="CacheFilterDescriptor"/>'s values.
+    /// </summary>
+    public enum CacheFilterOperator
+    {
+        In,
+
+        NotIn
+    }
+}
