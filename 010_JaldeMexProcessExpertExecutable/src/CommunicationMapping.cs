@@ -71,15 +71,15 @@ namespace JaldeMex.ProcessExpert.Executable
       {
          get
          {
-            return this.client;
+            return this.client?.Value;
          }
 
          set
          {
-            if (this.client != (Reference<ICommunicationMappingClient>)value)
+            if (this.client != new Reference<ICommunicationMappingClient>(value))
             {
-               ICommunicationMappingClient oldData = this.client;
-               this.client = (Reference<ICommunicationMappingClient>)value;
+               ICommunicationMappingClient oldData = this.client?.Value;
+               this.client = new Reference<ICommunicationMappingClient>(value);
                this.OnModified("Client", value, oldData);
             }
          }
@@ -93,15 +93,15 @@ namespace JaldeMex.ProcessExpert.Executable
       {
          get
          {
-            return this.server;
+            return this.server?.Value;
          }
 
          set
          {
-            if (this.server != (Reference<ICommunicationMappingServer>)value)
+            if (this.server != new Reference<ICommunicationMappingServer>(value))
             {
-               ICommunicationMappingServer oldData = this.server;
-               this.server = (Reference<ICommunicationMappingServer>)value;
+               ICommunicationMappingServer oldData = this.server?.Value;
+               this.server = new Reference<ICommunicationMappingServer>(value);
                this.OnModified("Server", value, oldData);
             }
          }
@@ -114,12 +114,10 @@ namespace JaldeMex.ProcessExpert.Executable
       public virtual void UpdateCommunicationConfiguration(CommunicationMappingInfo mappingInfo)
       {
          // The cast means any info that is not MbTcpMappingInfo throws here. Actions other than
-         // the three create actions are ignored.
+         // Add are ignored.
          switch (((MbTcpMappingInfo)mappingInfo).Action)
          {
-            case MappingAction.Create:
-            case MappingAction.CreateWithUpdateLogicalConfiguration:
-            case MappingAction.CreateWithUpdateConfigurationExclusive:
+            case MappingAction.Add:
                ((ClientResource)mappingInfo.Client).UpdateCommunicationConfiguration(mappingInfo);
                break;
          }

@@ -292,7 +292,7 @@ namespace JaldeMex.ProcessExpert.Executable
 
                         var item = new MbTcpMappingInfo
                         {
-                            Action = MappingAction.Create,
+                            Action = MappingAction.Add,
                             Client = client,
                             Server = server,
                             ServerIoScannerItem = serverIo,
@@ -394,7 +394,7 @@ namespace JaldeMex.ProcessExpert.Executable
                         var item = new MbTcpMappingInfo
                         {
                             IsPeerToPeer = true,
-                            Action = MappingAction.Create,
+                            Action = MappingAction.Add,
                             Client = mapping.Client == oldMappingArgs.Resource ? (ICommunicationMappingClient)newMappingArgs.Resource : mapping.Client,
                             ClientExecutableKey = mapping.Parent.Key,
                             Server = mapping.Server == oldMappingArgs.Resource ? (ICommunicationMappingServer)newMappingArgs.Resource : mapping.Server,

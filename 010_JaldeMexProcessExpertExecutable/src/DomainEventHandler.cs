@@ -137,7 +137,7 @@ namespace JaldeMex.ProcessExpert.Executable
             }
             foreach (var executable in supervisionCommunicationMappedExecutables)
             {
-                executable.SetBuiltState(BuiltState.RequiresRebuild, true);
+                executable.SetBuiltState(BuiltState.OutOfDate, true);
             }
         }
 
@@ -207,7 +207,7 @@ namespace JaldeMex.ProcessExpert.Executable
                 var exe = communicationMapping.Parent;
                 exe.LockForModification(exe.Identifier);
                 communicationMapping.UnitId = serverResource.UnitId;
-                exe.SetBuiltState(BuiltState.RequiresRebuild, true);
+                exe.SetBuiltState(BuiltState.OutOfDate, true);
             }
         }
 
@@ -272,7 +272,7 @@ namespace JaldeMex.ProcessExpert.Executable
             // The changed entity is read back from the change notification as the logical
             // connection point. Every device on that point's network is visited, not only the
             // device that raised the event.
-            var devices = ((LogicalConnectionPoint)((DataChange)changeInfo).Entity).Network.ConnectionPoints.Select(point => ((Topology.CommunicationSocket)point.CommunicationSocket).Parent);
+            var devices = ((LogicalConnectionPoint)changeInfo.Entity).Network.ConnectionPoints.Select(point => ((Topology.CommunicationSocket)point.CommunicationSocket).Parent);
             foreach (var device in devices)
             {
                 // A controller loses hardware mappings to I/O devices only where the mapping's
@@ -425,7 +425,7 @@ namespace JaldeMex.ProcessExpert.Executable
             // when the interface is deleted, or when it is modified and disabled. Newly added
             // interfaces are ignored.
             if (!(@interface.Instance is TopologyInstance) ||
-                @interface.InterfaceType != Core.Enums.InterfaceType.Hardware ||
+                @interface.InterfaceType != Core.Enums.InterfaceType.Mapping ||
                 changeInfo.State == EntityState.Added ||
                 (changeInfo.State != EntityState.Deleted && @interface.IsEnabled))
             {
@@ -469,7 +469,7 @@ namespace JaldeMex.ProcessExpert.Executable
                     foreach (Executable executable in
                         SvcExecutionContext.Current.DataProvider.All<ExecutableGroup>().Where(p => p.TargetProject.Key == project.Key).FirstOrDefault().Executables)
                     {
-                        executable.SetBuiltState(BuiltState.RequiresRebuild);
+                        executable.SetBuiltState(BuiltState.OutOfDate);
                     }
                 }
             }
@@ -517,7 +517,7 @@ namespace JaldeMex.ProcessExpert.Executable
                             // An executable with several mappings shows up once for each mapping.
                             Executable parent = cm.Parent;
                             parent.LockForModification(parent.Identifier);
-                            cm.Parent.SetBuiltState(BuiltState.RequiresRebuild, true);
+                            cm.Parent.SetBuiltState(BuiltState.OutOfDate, true);
                         }
 
                         SvcExecutionContext.Current.ServiceHub.MessageBus.Publish
@@ -561,7 +561,7 @@ namespace JaldeMex.ProcessExpert.Executable
             var serviceMappings = SvcExecutionContext.Current.DataProvider.Where<ServiceMapping>("Engine = ?", engine).ToList();
             foreach (var serviceMapping in serviceMappings)
             {
-                serviceMapping.Parent.SetBuiltState(BuiltState.RequiresRebuild);
+                serviceMapping.Parent.SetBuiltState(BuiltState.OutOfDate);
             }
         }
 
@@ -594,7 +594,7 @@ namespace JaldeMex.ProcessExpert.Executable
             Dictionary<long, bool> isFolderAssociatedWithDictionary = new Dictionary<long, bool>();
             foreach (var executable in executables)
             {
-                if (executable.BuiltState == BuiltState.OutOfSync)
+                if (executable.BuiltState == BuiltState.OutOfDate)
                 {
                     if (executable.ProgressState.Equals(ExecutableProgressState.Built.ToString()))
                     {

@@ -1587,7 +1587,7 @@ namespace JaldeMex.ProcessExpert.Executable
             // Precedence runs Built, OutOfDate, hardware or communication mapped, service mapped,
             // Created. An executable that has hardware mappings but is still NotBuilt therefore
             // reports HardwareOrCommunicationMapped.
-            if (this.BuiltState == BuiltState.BuiltSuccessfully)
+            if (this.BuiltState == BuiltState.Built)
             {
                 this.ProgressState = ExecutableProgressState.Built.ToString();
             }

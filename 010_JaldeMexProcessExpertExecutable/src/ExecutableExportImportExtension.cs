@@ -19,6 +19,7 @@ using JaldeMex.ProcessExpert.Project.Commands;
 using JaldeMex.ProcessExpert.Project.Interfaces;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
+using BaseEntity = JaldeMex.ProcessExpert.Topology.BaseEntity;
 using Device = JaldeMex.ProcessExpert.Topology.Device;
 using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;
 
@@ -437,7 +438,7 @@ namespace JaldeMex.ProcessExpert.Executable
                         {
                             // Lists every enabled IO interface of each mappable device, whether
                             // mapped or not. Unmapped interfaces get empty application fields.
-                            foreach (InstanceInterface hardwareInterface in ((Instance)device.ReferenceInstance).ExposedInterfaces.Where(m => m.IsEnabled && m.Port.Interface.Type == InterfaceType.IoInterface))
+                            foreach (InstanceInterface hardwareInterface in ((Instance)device.ReferenceInstance).ExposedInterfaces.Where(m => m.IsEnabled && m.Port.Interface.Type == InterfaceType.Mapping))
                             {
                                 ControlHardwareMapping currentControlHardwareMapping = new ControlHardwareMapping();
                                 // Matches by reference equality on device and interface, so a

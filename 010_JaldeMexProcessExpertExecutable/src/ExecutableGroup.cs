@@ -312,30 +312,30 @@ namespace JaldeMex.ProcessExpert.Executable
             if (group != null && System.Linq.Enumerable.Any(group.Executables))
             {
                 // These checks run in sequence and the last matching one wins. If even one
-                // executable built, the result is Build_Complete, so "in progress" holds only when
-                // none built. Example: states {Succeeded, Failed} give Build_Complete.
-                if (System.Linq.Enumerable.Any(group.Executables, x => x.BuiltState != BuiltState.BuildSucceeded))
+                // executable built, the result is ExecutableBuilt, so "in progress" holds only when
+                // none built. Example: states {Built, NotBuilt} give ExecutableBuilt.
+                if (System.Linq.Enumerable.Any(group.Executables, x => x.BuiltState != BuiltState.Built))
                 {
-                    project.ProgressState = ProjectProgressState.Build_Inprogress.ToString();
+                    project.ProgressState = ProjectProgressState.ExecutableNotBuilt.ToString();
                 }
 
-                bool buildComponentExists = group.Executables.Any(x => x.BuiltState == BuiltState.BuildSucceeded);
+                bool buildComponentExists = group.Executables.Any(x => x.BuiltState == BuiltState.Built);
                 var executable = info.Entity as Executable;
                 
                 if (buildComponentExists)
                 {
-                    project.ProgressState = ProjectProgressState.Build_Complete.ToString();
+                    project.ProgressState = ProjectProgressState.ExecutableBuilt.ToString();
                 }
 
-                if (executable != null && executable.BuiltState == BuiltState.BuildSucceeded)
+                if (executable != null && executable.BuiltState == BuiltState.Built)
                 {
-                    project.ProgressState = ProjectProgressState.Build_Complete.ToString();
+                    project.ProgressState = ProjectProgressState.ExecutableBuilt.ToString();
                 }
             }
             else
             {
                 // Reached when the project has no group or its group has no executables.
-                project.ProgressState = ProjectProgressState.Information_Required_for_Build.ToString();
+                project.ProgressState = ProjectProgressState.AllContainersGeneratedWithNoExecutables.ToString();
             }
         }
 
@@ -376,32 +376,32 @@ namespace JaldeMex.ProcessExpert.Executable
 
             // Progress is managed only while the project is in one of these three build states;
             // any other state is left untouched.
-            if (TargetProject.ProgressState == ProjectProgressState.Information_Required_for_Build.ToString() ||
-                TargetProject.ProgressState == ProjectProgressState.Build_Inprogress.ToString() ||
-                TargetProject.ProgressState == ProjectProgressState.Build_Complete.ToString())
+            if (TargetProject.ProgressState == ProjectProgressState.AllContainersGeneratedWithNoExecutables.ToString() ||
+                TargetProject.ProgressState == ProjectProgressState.ExecutableNotBuilt.ToString() ||
+                TargetProject.ProgressState == ProjectProgressState.ExecutableBuilt.ToString())
             {
                 // An empty list skips both Any checks below, so it ends as
-                // Information_Required_for_Build.
+                // AllContainersGeneratedWithNoExecutables.
                 if (!System.Linq.Enumerable.Any(_executables))
                 {
-                    TargetProject.ProgressState = ProjectProgressState.Information_Required_for_Build.ToString();
+                    TargetProject.ProgressState = ProjectProgressState.AllContainersGeneratedWithNoExecutables.ToString();
                 }
-                if (System.Linq.Enumerable.Any(_executables, x => x.BuiltState != BuiltState.BuildSucceeded))
+                if (System.Linq.Enumerable.Any(_executables, x => x.BuiltState != BuiltState.Built))
                 {
-                    TargetProject.ProgressState = ProjectProgressState.Build_Inprogress.ToString();
+                    TargetProject.ProgressState = ProjectProgressState.ExecutableNotBuilt.ToString();
                 }
 
 
-                // Same last-wins order as the handler: any built executable gives Build_Complete,
+                // Same last-wins order as the handler: any built executable gives ExecutableBuilt,
                 // overriding the in-progress result above.
-                if (System.Linq.Enumerable.Any(_executables, x => x.BuiltState == BuiltState.BuildSucceeded))
+                if (System.Linq.Enumerable.Any(_executables, x => x.BuiltState == BuiltState.Built))
                 {
-                    TargetProject.ProgressState = ProjectProgressState.Build_Complete.ToString();
+                    TargetProject.ProgressState = ProjectProgressState.ExecutableBuilt.ToString();
                 }
 
-                if (executable != null && executable.BuiltState == BuiltState.BuildSucceeded)
+                if (executable != null && executable.BuiltState == BuiltState.Built)
                 {
-                    TargetProject.ProgressState = ProjectProgressState.Build_Complete.ToString();
+                    TargetProject.ProgressState = ProjectProgressState.ExecutableBuilt.ToString();
                 }
             }
         }

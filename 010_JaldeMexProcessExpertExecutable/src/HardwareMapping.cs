@@ -152,7 +152,7 @@ namespace JaldeMex.ProcessExpert.Executable
             // The root entity is found from its identifier and its runtime type name, as Write
             // stores them. A root of another type with the same identifier is therefore not
             // matched.
-            TopologyRootEntity lRootEntity = DomainRoot.GetTopologyRootEntityBy(lDeviceRootEntityIdentifier, lDeviceRootEntityType, lDeviceTemplateIdentifier);
+            TopologyRootEntity lRootEntity = Topology.DomainRoot.GetTopologyRootEntityBy(lDeviceRootEntityIdentifier, lDeviceRootEntityType, lDeviceTemplateIdentifier);
             // The cast assumes the equipment found under this identifier is a Device. Any other
             // kind of equipment throws an InvalidCastException.
             this.Device = (Device)lRootEntity.GetEquipment(lDeviceIdentifier);

@@ -309,10 +309,10 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             foreach (var device in orderList)
             {
-                // Only enabled interfaces of the Asset type can be mapped. Each one becomes its
+                // Only enabled interfaces of the Mapping type can be mapped. Each one becomes its
                 // own HardwareData entry, which holds its device.
                 this.allHardwareDevices.AddRange(device.ReferenceInstance.ExposedInterfaces
-                    .Where(m => m.InterfaceType == InterfaceType.Asset && m.IsEnabled)
+                    .Where(m => m.InterfaceType == InterfaceType.Mapping && m.IsEnabled)
                     .Select(hardwareInterface => new HardwareData { Device = device, InstanceInterface = hardwareInterface }));
             }
         }
@@ -878,7 +878,7 @@ namespace JaldeMex.ProcessExpert.Executable
             context = (Context)SvcExecutionContext.Current.DataProvider;
             var executableId = this.importHardwareMappingArgs.ExecutableId;
             // Notifications are sent immediately rather than queued.
-            SvcExecutionContext.Current.AuditProvider.QueueNotifications = new bool?(false);
+            SvcExecutionContext.Current.AuditProvider.QueueNotifications = false;
             this.executable = SvcExecutionContext.Current.DataProvider.Open<Executable>(executableId.ToLong());
             // Locks the executable against other changes for the whole import.
             this.executable.LockForModification(this.executable.Identifier);
@@ -952,18 +952,18 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 var record = new ImportHardwareMappingData
                 {
-                    KeyID = Convert.ToInt32(result[0]),
-                    ExecutableId = result[1].ToString(),
-                    FacetInterface = result[2].ToString(),
-                    FacetInterfaceType = result[3].ToString(),
-                    FailedReason = result[4].ToString(),
-                    HardwareInstance = result[5].ToString(),
-                    HardwareMappingIf = result[6].ToString(),
-                    HardwareMappingType = result[7].ToString(),
-                    HardwareTemplate = result[8].ToString(),
-                    ProjectFacet = result[9].ToString(),
-                    ProjectFacetInstance = result[10].ToString(),
-                    ProjectFacetType = result[11].ToString()
+                    KeyID = Convert.ToInt32(result.Get(0)),
+                    ExecutableId = result.Get(1).ToString(),
+                    FacetInterface = result.Get(2).ToString(),
+                    FacetInterfaceType = result.Get(3).ToString(),
+                    FailedReason = result.Get(4).ToString(),
+                    HardwareInstance = result.Get(5).ToString(),
+                    HardwareMappingIf = result.Get(6).ToString(),
+                    HardwareMappingType = result.Get(7).ToString(),
+                    HardwareTemplate = result.Get(8).ToString(),
+                    ProjectFacet = result.Get(9).ToString(),
+                    ProjectFacetInstance = result.Get(10).ToString(),
+                    ProjectFacetType = result.Get(11).ToString()
                 };
 
                 if (!string.IsNullOrEmpty(record.FailedReason))
@@ -1000,10 +1000,10 @@ namespace JaldeMex.ProcessExpert.Executable
         private void GetProjectInformation()
         {
             this.projectFacets = new Dictionary<AssignmentInterface, ProjectFacet>();
-            // Only facets of the target project that are Approved or Reported can be mapped.
-            foreach (var projContent in SvcExecutionContext.Current.DataProvider.All<ProjectFacet>().Where(p => p.ProjectKey == this.executable.TargetProject.Key).Where(p => p.AssignmentState == AssignmentState.Approved || p.AssignmentState == AssignmentState.Reported))
+            // Only facets of the target project that are Assigned or OutOfDate can be mapped.
+            foreach (var projContent in SvcExecutionContext.Current.DataProvider.All<ProjectFacet>().Where(p => p.ProjectKey == this.executable.TargetProject.Key).Where(p => p.AssignmentState == AssignmentState.Assigned || p.AssignmentState == AssignmentState.OutOfDate))
             {
-                foreach (var mapInterface in projContent.MappingInterfaces.Where(p => p.IsEnabled && p.Type == InterfaceType.Asset))
+                foreach (var mapInterface in projContent.MappingInterfaces.Where(p => p.IsEnabled && p.Type == InterfaceType.Mapping))
                 {
                     // Dictionary.Add throws if the same interface appears twice.
                     this.projectFacets.Add(mapInterface, projContent);

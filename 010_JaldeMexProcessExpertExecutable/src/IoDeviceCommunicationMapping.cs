@@ -107,7 +107,7 @@ namespace JaldeMex.ProcessExpert.Executable
             get
             {
                 Contract.AcceptAlways();
-                return secondaryServer;
+                return secondaryServer?.Value;
             }
 
             set
@@ -116,12 +116,12 @@ namespace JaldeMex.ProcessExpert.Executable
                 // ServerResource, so a value of another type would otherwise be silently stored as
                 // null.
                 Contract.Requires(value is ServerResource);
-                if (secondaryServer != value)
+                if (secondaryServer != new Reference<ICommunicationMappingServer>(value))
                 {
                     // The old value is captured before the field is overwritten, because
                     // OnModified receives both the new and the previous value.
-                    var current = (ICommunicationMappingServer)secondaryServer;
-                    secondaryServer = (value as ServerResource);
+                    var current = secondaryServer?.Value;
+                    secondaryServer = new Reference<ICommunicationMappingServer>(value as ServerResource);
                     OnModified("SecondaryServer", value, current);
                 }
             }

@@ -96,7 +96,7 @@ namespace JaldeMex.ProcessExpert.Executable
         public override void UpdateCommunicationConfiguration(CommunicationMappingInfo mappingInfo)
         {
             // The argument must be an MbTcpMappingInfo; any other type throws
-            // InvalidCastException. Any Action other than Add, Modify or Delete does nothing.
+            // InvalidCastException. Any Action other than Add, Update or Remove does nothing.
             var mbTcpInfo = (MbTcpMappingInfo)mappingInfo;
 
             switch (mbTcpInfo.Action)
@@ -104,7 +104,7 @@ namespace JaldeMex.ProcessExpert.Executable
                 case MappingAction.Add:
                     CreateIoScannerItem(mbTcpInfo);
                     break;
-                case MappingAction.Modify:
+                case MappingAction.Update:
                     ((ClientResource)mappingInfo.Client).UpdateCommunicationConfiguration(mappingInfo);
                     // Variable space and variable mappings exist only for peer to peer mappings.
                     // Plain Modbus mappings skip this step.
@@ -120,7 +120,7 @@ namespace JaldeMex.ProcessExpert.Executable
                     }
 
                     break;
-                case MappingAction.Delete:
+                case MappingAction.Remove:
                     DeleteIoScannerItem(mbTcpInfo);
                     break;
             }
@@ -161,8 +161,8 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 // A new peer to peer block gets empty variable space for both the Input and Output
                 // directions.
-                peerToPeer.AddEmptyVariableSpace(scannerBlock, VariableUsage.Input);
-                peerToPeer.AddEmptyVariableSpace(scannerBlock, VariableUsage.Output);
+                peerToPeer.AddEmptyVariableSpace(scannerBlock, VariableUsage.Read);
+                peerToPeer.AddEmptyVariableSpace(scannerBlock, VariableUsage.Write);
             }
         }
 
@@ -193,8 +193,8 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 // Index 0 is passed for both directions, so the removal starts from the first
                 // variable of each.
-                peerToPeer.RemoveVariableFromIndex(ioScannerItem, 0, VariableUsage.Input);
-                peerToPeer.RemoveVariableFromIndex(ioScannerItem, 0, VariableUsage.Output);
+                peerToPeer.RemoveVariableFromIndex(ioScannerItem, 0, VariableUsage.Read);
+                peerToPeer.RemoveVariableFromIndex(ioScannerItem, 0, VariableUsage.Write);
             }
         }
 

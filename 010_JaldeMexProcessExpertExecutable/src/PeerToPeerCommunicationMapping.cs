@@ -269,12 +269,12 @@ namespace JaldeMex.ProcessExpert.Executable
          if (this.Parent.BuiltState == BuiltState.Built)
          {
             // Only fully built programs are downgraded; any other state is left unchanged.
-            this.Parent.SetBuiltState(BuiltState.BuiltOutOfDate, true); 
+            this.Parent.SetBuiltState(BuiltState.OutOfDate, true); 
          }
 
          if (this.PartnerExecutable.BuiltState == BuiltState.Built)
          {
-            this.PartnerExecutable.SetBuiltState(BuiltState.BuiltOutOfDate, true);
+            this.PartnerExecutable.SetBuiltState(BuiltState.OutOfDate, true);
          }
       }
 

@@ -84,15 +84,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.rz;
+                return this.rz?.Value;
             }
 
             set
             {
-                if (this.rz != value)
+                if (this.rz != new Reference<IEngine>(value))
                 {
-                    IEngine oldValue = this.rz;
-                    this.rz = value;
+                    IEngine oldValue = this.rz?.Value;
+                    this.rz = new Reference<IEngine>(value);
                     this.OnModified("Engine", value, oldValue, true);
                 }
             }

@@ -64,8 +64,8 @@ namespace JaldeMex.ProcessExpert.Executable
                 // Client, server and topology usages are registered whenever no mapping matched,
                 // even when the info was not an IoDeviceCommunicationMappingInfo and nothing was
                 // added.
-                info.Client.RegisterUsage(this, "Communication Mapping");
-                info.Server.RegisterUsage(this, "Communication Mapping");
+                ((Data.Entity)info.Client).RegisterUsage(this, "Communication Mapping");
+                ((Data.Entity)info.Server).RegisterUsage(this, "Communication Mapping");
                 topo.RegisterUsage("Communication Mapping");
             }
             else if (executableMapping.SecondaryServer == null)
@@ -77,7 +77,7 @@ namespace JaldeMex.ProcessExpert.Executable
                 executableMapping.SecondaryServer = ioDeviceCommunicationInfo.SecondaryServer;
                 // If the info has no secondary server, SecondaryServer stays null and this call
                 // throws.
-                executableMapping.SecondaryServer.RegisterUsage(this, "Communication Mapping");
+                ((Data.Entity)executableMapping.SecondaryServer).RegisterUsage(this, "Communication Mapping");
 
                 if (!string.IsNullOrWhiteSpace(ioDeviceCommunicationInfo.TargetAddressB))
                 {

@@ -53,12 +53,12 @@ namespace JaldeMex.ProcessExpert.Solver
             // Nothing is published when the function has no root parent or the root is not an
             // instance yet (id zero or below); ParentFolder is cleared first so it never keeps a
             // value from an earlier run.
-            if (RootParent == null || RootParent.InstanceId <= 0)
+            if (RootParent == null || ((Template)RootParent).InstanceId <= 0)
                 return;
 
             base.Execute(parameter);
 
-            var path = RootParent.Solver.GetFolderHierarchy(RootParent.InstanceId);
+            var path = ((Template)RootParent).Solver.GetFolderHierarchy(((Template)RootParent).InstanceId);
             if (path != null)
             {
                 // The first segment of the folder hierarchy is dropped, so a hierarchy "A\B\C"

@@ -432,7 +432,7 @@ namespace JaldeMex.ProcessExpert.Solver
             {
                 // IsConnectedParameter overrides may compute a value from null; ones already
                 // holding a value are left alone.
-                parameter.SetValue(null);
+                parameter.SetValue((string)null);
             }
         }
 
@@ -526,7 +526,7 @@ namespace JaldeMex.ProcessExpert.Solver
                     {
                         // Disabling clears the interface parameter values; with the parent
                         // disabled, CalculateValue returns null anyway.
-                        parameter.SetValue(null);
+                        parameter.SetValue((string)null);
                     }
 
                     foreach (Role role in this.Objects.OfType<Role>())

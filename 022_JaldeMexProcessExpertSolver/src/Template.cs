@@ -175,13 +175,13 @@ namespace JaldeMex.ProcessExpert.Solver
                 // Expose the null roles.
                 var roleA = new NullInterfaceRoleA("NullInterfaceRoleA")
                 {
-                    Orientation = OrientationType.InOut
+                    Orientation = OrientationType.Left
                 };
                 exposedInterfaces.Add(roleA);
 
                 var roleB = new NullInterfaceRoleB("NullInterfaceRoleB")
                 {
-                    Orientation = OrientationType.Out
+                    Orientation = OrientationType.Right
                 };
                 exposedInterfaces.Add(roleB);
 

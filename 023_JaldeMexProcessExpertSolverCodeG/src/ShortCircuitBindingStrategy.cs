@@ -127,7 +127,7 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
             // The search continues upstream only through bidirectional members. Parameters and
             // input values end the search where they stand.
             if (!(destination is Parameter || destination is InputValue) &&
-                destination.Direction == DirectionType.BiDirectional)
+                destination.Direction == DirectionType.InOut)
 			{
                 // Only the first binding that targets this destination is followed.
                 Binding sourceBinding = Template.Bindings.FirstOrDefault(b => b.Destination == destination);

@@ -13,7 +13,8 @@ using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using Function = JaldeMex.ProcessExpert.Templatization.Function;
 using Parameter = JaldeMex.ProcessExpert.Templatization.Parameter;
-using Template = JaldeMex.ProcessExpert.Solver.Template;
+using Template = JaldeMex.ProcessExpert.Templatization.Template;
+using Interface = JaldeMex.ProcessExpert.Solver.Interface;
 
 namespace JaldeMex.ProcessExpert.SolverCodeGenerator
 {
@@ -224,10 +225,10 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
         private static string ConvertDefaultValue(dynamic parameter)
         {
             string defaultValue;
-            // BaseEnumeration defaults are passed through unchanged. Every other type goes through
+            // Enumeration defaults are passed through unchanged. Every other type goes through
             // the platform converter with the invariant culture, so the generated literal does not
             // depend on the machine's culture.
-            if (parameter.Type == CanonicalType.BaseEnumeration)
+            if (parameter.Type == CanonicalType.Enumeration)
             {
                 defaultValue = parameter.DefaultValue;
             }
@@ -405,8 +406,8 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
         private void GenerateCodeForPortBinding(Binding binding, string sourceOwnerVariableName, string destinationOwnerVariableName, string sourcePath, string destinationPath)
         {
             CodeExpression[] expressions;
-            dynamic sourceRole = binding.Source.Role;
-            dynamic destinationRole = binding.Destination.Role;
+            dynamic sourceRole = ((dynamic)binding.Source).Role;
+            dynamic destinationRole = ((dynamic)binding.Destination).Role;
             // The roles are compared as dynamic, so the == resolved at run time decides whether
             // this counts as an extension or a connection.
             if (sourceRole == destinationRole)
@@ -882,8 +883,8 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
         {
             foreach (var template in this.CodeGeneratorTemplate.Elements.OfType<Include>())
             {
-                // Only a Default of Show counts as shown. Every other rule type becomes false.
-                var show = template.Default == RuleType.Show;
+                // Only a Default of Always counts as shown. Every other rule type becomes false.
+                var show = template.Default == RuleType.Always;
                 var expressions = new CodeExpression[]
                 {
                     new CodeVariableReferenceExpression(this.variableDeclarationMapping[template.Key]), new CodePrimitiveExpression(show)
@@ -895,8 +896,8 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
 
         private void GenerateCodeForPortOrientation(IncludedPort includedPort)
         {
-            // A LeftRight value of Show means Right orientation, and any other value means Left.
-            var orientation = includedPort.LeftRight == RuleType.Show ? OrientationType.Right : OrientationType.Left;
+            // A LeftRight value of Always means Right orientation, and any other value means Left.
+            var orientation = includedPort.LeftRight == RuleType.Always ? OrientationType.Right : OrientationType.Left;
 
             this.constructor.Statements.Add(
                 new CodeAssignStatement(

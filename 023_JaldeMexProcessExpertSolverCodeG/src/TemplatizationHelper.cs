@@ -8,6 +8,7 @@ using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Transformations;
 using Interface = JaldeMex.ProcessExpert.Templatization.Interface;
+using Function = JaldeMex.ProcessExpert.Templatization.Function;
 
 namespace JaldeMex.ProcessExpert.SolverCodeGenerator
 {

@@ -39,7 +39,10 @@ namespace JaldeMex.ProcessExpert.Templatization
     public interface IDeferred<out T> { }
 
     /// <summary>An element that brings another template's element in.</summary>
-    public interface IIncluded<out T> { }
+    public interface IIncluded<out T>
+    {
+        T Target { get; }
+    }
 
     public interface ISupportedTypesProvider
     {

@@ -336,6 +336,11 @@ namespace JaldeMex.ProcessExpert.Templatization
             return CreateParameter(position, category, type, identifier, description, "Parameter");
         }
 
+        public Parameter CreateParameter(Position position, string category, CanonicalType type, string identifier)
+        {
+            return CreateParameter(position, category, type, identifier, null, "Parameter", true);
+        }
+
         public Parameter CreateBoundedParameter(IBindable destination)
         {
             if (!CanCreateBinding(null, destination))

@@ -13,5 +13,7 @@ namespace JaldeMex.ProcessExpert.Templatization
         /// </summary>
         [DataMember(Name = "Direction")]
         DirectionType Direction { get; }
+
+        long Key { get; }
     }
 }

@@ -46,7 +46,7 @@ namespace JaldeMex.ProcessExpert.Executable.Commands
             if (MappingInfo.Any())
             {
                 clientName = MappingInfo[0].Client.ClientResourceIdentifier;
-                serverName = MappingInfo[0].Server.Parent.Identifier;
+                serverName = ((Topology.ServerResource)MappingInfo[0].Server).Parent.Identifier;
             }
 
             // With no entries, or when either name is empty, the update still happens but no
@@ -131,7 +131,7 @@ namespace JaldeMex.ProcessExpert.Executable.Commands
                 }
 
                 clientName = MappingInfo[0].Client.ClientResourceIdentifier;
-                serverName = MappingInfo[0].Server.Parent.Identifier;
+                serverName = ((Topology.ServerResource)MappingInfo[0].Server).Parent.Identifier;
                 var ioDeviceInfo = MappingInfo[0] as IoDeviceCommunicationMappingInfo;
                 if (ioDeviceInfo != null)
                 {
@@ -139,7 +139,7 @@ namespace JaldeMex.ProcessExpert.Executable.Commands
                     // server's name.
                     if (ioDeviceInfo.SecondaryServer != null && !string.IsNullOrWhiteSpace(ioDeviceInfo.TargetAddressB))
                     {
-                        serverName = ioDeviceInfo.SecondaryServer.Parent.Identifier;
+                        serverName = ((Topology.ServerResource)ioDeviceInfo.SecondaryServer).Parent.Identifier;
                         serverName = string.Format("{0} [{1}]", serverName, ioDeviceInfo.TargetAddressB);
                     }
                     else if (MappingInfo[0].Server != null && !string.IsNullOrWhiteSpace(ioDeviceInfo.TargetAddress))
@@ -152,9 +152,9 @@ namespace JaldeMex.ProcessExpert.Executable.Commands
             var modbusInfo = MappingInfo.FirstOrDefault() as MbTcpMappingInfo;
             if (!string.IsNullOrEmpty(serverName) && !string.IsNullOrEmpty(clientName))
             {
-                // Modbus entries notify only for the Create action; entries of any other type
+                // Modbus entries notify only for the Add action; entries of any other type
                 // always notify.
-                if (modbusInfo == null || modbusInfo.Action.ToString() == MappingAction.Create.ToString())
+                if (modbusInfo == null || modbusInfo.Action.ToString() == MappingAction.Add.ToString())
                 {
                     NotificationHelper.SendNotification(
                         "Create",

@@ -36,7 +36,7 @@ namespace JaldeMex.ProcessExpert.Executable.Commands
 				// is kept.
 				if (currentSelectedExecutable != null && currentSelectedExecutable.BuiltState == BuiltState.Built)
 				{
-					currentSelectedExecutable.SetBuiltState(BuiltState.OutofDate);
+					currentSelectedExecutable.SetBuiltState(BuiltState.OutOfDate);
 				}
 			}
 

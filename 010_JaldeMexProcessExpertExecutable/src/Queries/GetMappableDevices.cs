@@ -23,7 +23,7 @@ namespace JaldeMex.ProcessExpert.Executable.Queries
     {
       var collectedDevices = ((IHardwareMappableDevice)Device.RootEntity).MappableDevices;
 
-      return new ResultObjectList<Device>() { IsSuccess = true, Result = collectedDevices };
+      return new ResultObjectList<Device>() { IsSuccess = true, Result = new System.Collections.Generic.List<Device>(collectedDevices) };
     }
   }
 }

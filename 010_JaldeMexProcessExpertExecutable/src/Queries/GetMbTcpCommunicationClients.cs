@@ -26,7 +26,7 @@ namespace JaldeMex.ProcessExpert.Executable.Queries
       return (new ResultObjectList<MbTcpClient>()
       {
         IsSuccess = true,
-        Result = Executable.GetCommunicationClients<MbTcpClient>()
+        Result = new System.Collections.Generic.List<MbTcpClient>(Executable.GetCommunicationClients<MbTcpClient>())
       });
     }
   }

@@ -31,7 +31,7 @@ namespace JaldeMex.ProcessExpert.Executable.Queries
       return (new ResultObjectList<MbTcpServer>()
       {
         IsSuccess = true,
-        Result = Executable.GetCommunicationServers<MbTcpServer>(CommunicationClient)
+        Result = new System.Collections.Generic.List<MbTcpServer>(Executable.GetCommunicationServers<MbTcpServer>(CommunicationClient))
       });
     }
   }

@@ -165,7 +165,7 @@ namespace JaldeMex.ProcessExpert.Executable.Transient
                 // Any invalid child makes the whole group only partially valid rather than
                 // invalid, so valid executables can still be chosen.
                 executableNode.Validity = executableNode.Children
-                                            .Any(s => s.Validity == Validity.Invalid) ? Validity.PartiallyValid : Validity.Valid;
+                                            .Any(s => s.Validity == Validity.Invalid) ? Validity.PartialValid : Validity.Valid;
             }
             return executableNode;
         }
