@@ -548,7 +548,7 @@ namespace JaldeMex.ProcessExpert.Templatization
         public static GetTemplateResult GetBaseTemplate(BaseTemplate template, bool edit)
         {
             // A lock failure is returned inside the result and never thrown, as the summary says.
-            return new GetTemplateResult(template.Lock(edit ? LockMode.Exclusive : LockMode.Shared));
+            return new GetTemplateResult(template.Lock(edit ? LockMode.Write : LockMode.Read));
         }
 
         /// <summary>
@@ -989,7 +989,7 @@ namespace JaldeMex.ProcessExpert.Templatization
 
                 // The replica is locked exclusively for the sender before the publish, so the
                 // compile triggered by the event sees it held by the editor.
-                newBaseTemplate.Lock(LockMode.Exclusive, sender);
+                newBaseTemplate.Lock(LockMode.Write, sender);
                 try
                 {
                     SvcExecutionContext.Current.ServiceHub.MessageBus.Publish(
@@ -1081,7 +1081,7 @@ namespace JaldeMex.ProcessExpert.Templatization
                 // The original is unlocked and deleted before the publish below, so a cancelled
                 // save still leaves every reference moved to the replica and the original gone.
                 original.Unlock();
-                newBaseTemplate.Lock(LockMode.Exclusive, sender);
+                newBaseTemplate.Lock(LockMode.Write, sender);
                 DeleteBaseTemplate(original);
                 try
                 {
@@ -1162,7 +1162,7 @@ namespace JaldeMex.ProcessExpert.Templatization
                     // - This allows us to keep the change log details if some scenario may repeatedly fail to complete this operation
                     // - Help preserve the solver plan
                     // Until the change log is saved, the generation of the solver plan will fail
-                    newBaseTemplate.Lock(LockMode.Exclusive, sender);
+                    newBaseTemplate.Lock(LockMode.Write, sender);
                 }
 
                 // Create references for the new version in all locations

@@ -2,6 +2,7 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using System.Runtime.Serialization;
 
 #pragma warning disable SA1642 // Constructor summary documentation should begin with standard text.
 namespace JaldeMex.ProcessExpert.Templatization.Commands
@@ -12,6 +13,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
     /// Note: To prevent that the MVC undo stack will be emptied, this command has the skip undo attribute.
     /// The ChangeTracker still works fine.
     /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization.Commands")]
     [SkipUndo]
     public class UnlockTemplate : Command
     {
