@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.Solver;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    /// <summary>
+    /// A template's functions solved for given values, the template built as the code generator
+    /// writes one (a Composite holding its objects).
+    /// </summary>
+    public class SolverTests
+    {
+        private sealed class Pump : Composite
+        {
+            public Pump() : base("Pump") { }
+            public override IList<Solver.Template> Facets => new List<Solver.Template>();
+            public override string TemplateDescription => string.Empty;
+            public override long TemplateId => 1;
+            public override string TemplateIdentifier => "Pump";
+            public override string TemplateType => "Application";
+            public override string TemplateVersion => "1.0";
+        }
+
+        private static AddFunction AddIn(Pump pump)
+        {
+            var add = new AddFunction("Add", 1);
+            pump.AddObject(add);
+            return add;
+        }
+
+        [Fact]
+        public void AnAddFunctionSumsItsInputsAndTakesABooleanAsANumber()
+        {
+            var add = AddIn(new Pump());
+
+            add.SetParameterValue("In", "2");
+            add.SetParameterValue("In.1", "true", CanonicalType.Boolean);
+
+            Assert.Equal("3", add.Output.GetStringValue());
+        }
+
+        [Fact]
+        public void AnOutputFedBackToItsInputOverflowsTheSolverStackWithTheLoopsPath()
+        {
+            var add = AddIn(new Pump());
+            add.Output.AddDependent(add.GetParameter("In"));
+
+            var overflow = Assert.Throws<SolverStackOverflowException>(() => add.SetParameterValue("In.1", "1"));
+
+            Assert.Equal(1000, overflow.ParameterStackInfo.Count);
+            Assert.Equal("Pump|Add|Out", overflow.ParameterStackInfo[0]);
+        }
+    }
+}
