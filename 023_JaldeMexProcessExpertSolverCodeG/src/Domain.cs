@@ -118,8 +118,8 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
 
                 string assemblyLocation = AppDomain.CurrentDomain.BaseDirectory;
                 compilerOptions.ReferencedAssemblies.Add("System.dll");
-                compilerOptions.ReferencedAssemblies.Add(Path.Combine(assemblyLocation, "BaseLib.dll"));
-                compilerOptions.ReferencedAssemblies.Add(Path.Combine(assemblyLocation, "Solver.dll"));
+                // The solver and the core types it uses are built into this domain assembly.
+                compilerOptions.ReferencedAssemblies.Add(typeof(Solver.Template).Assembly.Location);
                 // Every earlier assembly that still exists on disk is referenced, so new code can
                 // use classes from those assemblies.
                 var allAssemblies = SvcExecutionContext.Current.DataProvider.All<CompiledAssembly>();
