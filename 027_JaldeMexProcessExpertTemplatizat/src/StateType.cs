@@ -18,6 +18,10 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Obsolete,
         [EnumMember]
-        Standard
+        Standard,
+
+        // The topology's names for an approved template.
+        ApprovedForProduction = Approved,
+        ApprovedForEngineering = Approved
     }
 }

@@ -18,6 +18,7 @@ namespace JaldeMex.ProcessExpert.Topology
     using JaldeMex.ProcessExpert.Templatization;
     using JaldeMex.ProcessExpert.Topology.Commands;
     using JaldeMex.ProcessExpert.Topology.Commands.ExportImport;
+    using Helper = JaldeMex.ProcessExpert.Systems.Helper;
 
     /// <summary>
     /// Class Cataloger.

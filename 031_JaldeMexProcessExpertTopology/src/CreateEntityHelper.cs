@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.Topology
         /// chooses, defaulting to the newest. Returns false only if the user cancels, and template
         /// is null when none match.
         /// </summary>
-        public static bool GetTemplates(NodeEntity entity, string attributeIdentifier, string attributeValue, out Template template)
+        public static bool GetTemplates(this NodeEntity entity, string attributeIdentifier, string attributeValue, out Template template)
         {    
             // Highest version first, so FirstOrDefault gives the newest as the default.
             var templates =  Domain.GetTemplatesFromAttribute(attributeIdentifier, attributeValue).OrderByDescending(temp => temp.Version).ToList();

@@ -134,7 +134,7 @@ namespace JaldeMex.ProcessExpert.Topology
                 // Write collected the folders from the nearest parent up to the root, so the split
                 // segments arrive leaf-first. For example, "B//A" splits into B then A, and
                 // CreateHierarchy receives them in that order.
-                DomainRoot.GetRoot(Scope.Temporary).CreateHierarchy(lastBackupContentPath.Split(new string[] { "//" }, StringSplitOptions.None)).Add(DeployTemporaryContent);
+                Repository.DomainRoot.GetRoot(Scope.Temporary).CreateHierarchy(lastBackupContentPath.Split(new string[] { "//" }, StringSplitOptions.None)).Add(DeployTemporaryContent);
             }
         }
 

@@ -141,15 +141,15 @@ namespace JaldeMex.ProcessExpert.Topology
         {
             get
             {
-                return this.lastDeployedReference;
+                return this.lastDeployedReference?.Value;
             }
 
             set
             {
-                if (this.lastDeployedReference != value)
+                if (this.lastDeployedReference?.Value != value)
                 {
                     var oldValue = this.lastDeployedReference;
-                    this.lastDeployedReference = value;
+                    this.lastDeployedReference = value == null ? null : new Reference<IDeployable>(value);
                     this.OnModified("LastDeployed", value, oldValue);
                 }
             }
@@ -636,7 +636,7 @@ namespace JaldeMex.ProcessExpert.Topology
             if (this.DeployedContent != null && !string.IsNullOrWhiteSpace(lastDeployedPath))
             {
                 // The split separator must match the one used by string.Join in Write.
-                DomainRoot.GetRoot(Scope.Local).CreateHierarchy(lastDeployedPath.Split(new[] { "//" }, StringSplitOptions.None)).Add(this.DeployedContent);
+                Repository.DomainRoot.GetRoot(Scope.Local).CreateHierarchy(lastDeployedPath.Split(new[] { "//" }, StringSplitOptions.None)).Add(this.DeployedContent);
             }
         }
 

@@ -37,6 +37,7 @@ namespace JaldeMex.ProcessExpert.Topology
     using JaldeMex.ProcessExpert.Topology.Source;
     using JaldeMex.ProcessExpert.Topology.Source.Commands.Feedbacks;
     using JaldeMex.ProcessExpert.Topology.Transient;
+    using RealExecutionContext = JaldeMex.ProcessExpert.FoundationEssentials.Services.SvcExecutionContext;
 
     using Formatter = JaldeMex.ProcessExpert.Data.Externalization.Formatter;
     using IFormatter = JaldeMex.ProcessExpert.Data.Externalization.IFormatter;

@@ -11,6 +11,8 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.Core.Helper;
 using JaldeMex.ProcessExpert.Topology.Commands.Arguments;
+using Template = JaldeMex.ProcessExpert.Templatization.Template;
+using Utils = JaldeMex.ProcessExpert.Solver.Utils;
 
 namespace JaldeMex.ProcessExpert.Topology
 {
@@ -130,9 +132,8 @@ namespace JaldeMex.ProcessExpert.Topology
                 // resolved template is a different object from the current one.
                 if (!ReferenceEquals(template, entity.ReferenceInstance.Template))
                 {
-                    // interfaceLinks is passed by ref, so the instance may fill it or replace the
-                    // list that is returned.
-                    entity.ReferenceInstance.UpdateTemplate(template.Identifier, template.Version.ToString(), ref interfaceLinks);
+                    // interfaceLinks is passed out, so the instance gives the list that is returned.
+                    entity.ReferenceInstance.UpdateTemplate(template.Identifier, template.Version.ToString(), out interfaceLinks);
                     if (postUpdateHandler != null)
                     {
                         postUpdateHandler();

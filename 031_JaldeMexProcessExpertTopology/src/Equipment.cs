@@ -212,7 +212,7 @@ namespace JaldeMex.ProcessExpert.Topology
                     Equipment previous = this.parent;
                     this.parent = value;
                     // This passes false to OnModified, unlike the other setters.
-                    this.OnModified(value, previous, false);
+                    this.OnModified("ParentEquipment", value, previous, false);
                 }
             }
         }

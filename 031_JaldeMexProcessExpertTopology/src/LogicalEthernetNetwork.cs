@@ -17,6 +17,7 @@ using JaldeMex.ProcessExpert.Solver;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Topology.Queries;
 using Template = JaldeMex.ProcessExpert.Templatization.Template;
+using Domain = JaldeMex.ProcessExpert.Templatization.Domain;
 
 
 namespace JaldeMex.ProcessExpert.Topology
@@ -249,7 +250,7 @@ namespace JaldeMex.ProcessExpert.Topology
                 if (sourceNetworkInstanceInterface != null)
                 {
                     string identifier = InterfaceLinkHelper.CreatePhysicalLinkIdentifier(this.ReferenceInstance, sourceInstance);
-                    Domain.CreateInterfaceLink(networkInstance, networkInstanceInterface, sourceInstance, sourceNetworkInstanceInterface)
+                    Instantiation.Domain.CreateInterfaceLink(networkInstance, networkInstanceInterface, sourceInstance, sourceNetworkInstanceInterface)
                         .Identifier = identifier;
                 }
 
@@ -292,7 +293,7 @@ namespace JaldeMex.ProcessExpert.Topology
                     // collection being enumerated.
                     foreach (InterfaceLink interfaceLink in sourceNetworkInstanceInterface.InterfaceLinks.ToList())
                     {
-                        Domain.DeleteInterfaceLink(interfaceLink);
+                        Instantiation.Domain.DeleteInterfaceLink(interfaceLink);
                     }
                 }
             }
@@ -391,7 +392,7 @@ namespace JaldeMex.ProcessExpert.Topology
                 // would still trigger the update.
                 if (latestTemplate.Version != ReferenceInstance.Template.Version)
                 {
-                    ReferenceInstance.UpdateTemplate(latestTemplate.Identifier, latestTemplate.Version.ToString(), ref deletedInterfaceLinks);
+                    ReferenceInstance.UpdateTemplate(latestTemplate.Identifier, latestTemplate.Version.ToString(), out deletedInterfaceLinks);
                 }
             }
         }
@@ -419,7 +420,7 @@ namespace JaldeMex.ProcessExpert.Topology
                 // have been removed.
                 foreach (InterfaceLink interfaceLink in ReferenceInstance.InterfaceLinks.ToList())
                 {
-                    Domain.DeleteInterfaceLink(interfaceLink);
+                    Instantiation.Domain.DeleteInterfaceLink(interfaceLink);
                 }
 
                 ReferenceInstance.Evict();

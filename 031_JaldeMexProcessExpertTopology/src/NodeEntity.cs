@@ -17,6 +17,7 @@ namespace JaldeMex.ProcessExpert.Topology
     using JaldeMex.ProcessExpert.Templatization;
 
     using Attribute = JaldeMex.ProcessExpert.Data.Attribute;
+    using MethodUtils = JaldeMex.ProcessExpert.Data.Entity;
 
     /// <summary>
     /// Provides access to <see cref="TopologyFolder"/> referential integrity and to

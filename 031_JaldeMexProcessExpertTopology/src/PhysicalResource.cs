@@ -7,6 +7,7 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
+using MethodUtils = JaldeMex.ProcessExpert.Data.Entity;
 
 namespace JaldeMex.ProcessExpert.Topology
 {

@@ -13,6 +13,7 @@ using JaldeMex.ProcessExpert.Data.Query;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
+using MethodUtils = JaldeMex.ProcessExpert.Data.Entity;
 
 namespace JaldeMex.ProcessExpert.Topology
 {

@@ -26,7 +26,7 @@ namespace JaldeMex.ProcessExpert.Topology
         [SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "Suppression is ok , it is reviewed")]
         public static void StoreSystemSessionPassword(PeSystem system, SecureString password)
         {
-            var key = system.Key;
+            var key = system.Key.ToString(System.Globalization.CultureInfo.InvariantCulture);
             SvcExecutionContext.Current.Info.Session.WriteData(key, password);
         }
 

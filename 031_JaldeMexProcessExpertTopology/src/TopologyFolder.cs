@@ -585,7 +585,7 @@ namespace JaldeMex.ProcessExpert.Topology
         {
             cannotReason = string.Empty;
             // A missing handler means creation is always allowed.
-            return (canCreateHandler == null) || (canCreateHandler(this, ref cannotReason));
+            return (canCreateHandler == null) || (canCreateHandler(this, out cannotReason));
         }
 
         /// <summary>

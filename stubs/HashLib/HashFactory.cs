@@ -1,6 +1,6 @@
 // Stand-in for the HashLib library's hash factory, for the one hash the code asks for: Snefru with
 // 4 rounds and a 128-bit result. Snefru's published S-box tables are not available here, so this
-// stand-in computes its 128-bit digest with MD5 over the UTF-8 bytes of the text: the same text
+// stand-in computes its 128-bit digest with MD5 over the UTF-8 bytes of the text (or over a stream's bytes): the same text
 // always gives the same digest and different texts practically never share one, which is what a
 // signature needs, but the values differ from a real Snefru digest.
 namespace HashLib
@@ -21,6 +21,8 @@ namespace HashLib
     public interface IHash
     {
         HashResult ComputeString(string value);
+
+        HashResult ComputeStream(System.IO.Stream stream);
     }
 
     public static class HashFactory
@@ -40,6 +42,14 @@ namespace HashLib
                 using (var md5 = MD5.Create())
                 {
                     return new HashResult(md5.ComputeHash(Encoding.UTF8.GetBytes(value)));
+                }
+            }
+
+            public HashResult ComputeStream(System.IO.Stream stream)
+            {
+                using (var md5 = MD5.Create())
+                {
+                    return new HashResult(md5.ComputeHash(stream));
                 }
             }
         }

@@ -76,6 +76,10 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         [EnumMember]
         Setting,
 
+        // The kind of a device's Modbus TCP interfaces (topology).
+        [EnumMember]
+        TcpIpModbus,
+
         None = Unknown
     }
 }

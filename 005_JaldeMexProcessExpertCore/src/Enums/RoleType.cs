@@ -42,6 +42,10 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         PortB = B,
         None = Null,
 
+        // The serving side of a service interface (topology's Modbus TCP service).
+        Server = A,
+        Provided = A,
+
         [EnumMember]
         Materialization
     }

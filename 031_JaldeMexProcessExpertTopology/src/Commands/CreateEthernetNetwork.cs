@@ -32,7 +32,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
                 // succeed; an exception leaves it incomplete.
                 using (var tranRecord = new TransactionRecord("Create", parentFolder.FullPath, string.Format(CultureInfo.InvariantCulture, "{0} {1}", "Create", "Ethernet Network"), "Ethernet Network", isPersistent: false))
                 {
-                    result.Result = parentFolder.Create<NodeEntity>((TopologyFolder f) => LogicalEthernetNetwork.Create(selectedLogicalNetworkTemplate));
+                    result.Result = parentFolder.Create((TopologyFolder f) => LogicalEthernetNetwork.Create(selectedLogicalNetworkTemplate));
                     result.IsSuccess = true;
                     NotificationHelper.SendNotification("Create", parentFolder.FullPath, string.Format(CultureInfo.InvariantCulture, "{0} ({1} [{2}]) is created", result.Result.Identifier, selectedLogicalNetworkTemplate.Identifier, selectedLogicalNetworkTemplate.Version), "Ethernet Network", false);
                     tranRecord.Complete = true;

@@ -38,7 +38,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
         {
             ComputerHardware target = (ComputerHardware)Target;
             // TemplateInfo must be a BaseTemplate here, or the cast throws.
-            return target.Create<ServiceHandler>((ComputerHardware hardware) => OfsService.Create(target, ((BaseTemplate)TemplateInfo).Identifier, ((BaseTemplate)TemplateInfo).Version.Format()));
+            return target.Create((ComputerHardware hardware) => OfsService.Create(target, ((BaseTemplate)TemplateInfo).Identifier, ((BaseTemplate)TemplateInfo).Version.Format()));
         }
     }
 }

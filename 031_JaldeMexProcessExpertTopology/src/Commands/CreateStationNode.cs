@@ -42,7 +42,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
             {
                 StationNode createdStation = StationNode.Create();
                 NotificationHelper.SendNotification("Create", aggregate.FullPath, string.Format(CultureInfo.InvariantCulture, "{0} is created", createdStation.Identifier), "Station Node", false);
-                createdStation.Create<NetworkInterfaceCard>((StationNode parentStationNode) => NetworkInterfaceCard.Create(parentStationNode, this.template.Identifier, this.template.Version.Format()))
+                createdStation.Create((StationNode parentStationNode) => NetworkInterfaceCard.Create(parentStationNode, this.template.Identifier, this.template.Version.Format()))
                               .ConfigureInstanceParameter("IPAddress", string.Format(CultureInfo.InvariantCulture, "{0}.{1}.{2}.{3}", 127, 0, 0, 1));
                 // Completes the transaction only once both the station and its card exist.
                 tranRecord.Complete = true;

@@ -47,7 +47,7 @@ namespace JaldeMex.ProcessExpert.Topology.Queries
             return new ResultObjectList<BackupEngineDataInfo>
             {
                 IsSuccess = true,
-                Result = engineList
+                Result = engineList.ToList()
             };
         }
     }

@@ -21,7 +21,7 @@ namespace JaldeMex.ProcessExpert.Topology.Queries
             // InvalidCastException.
             var communicationSocket = (EthernetBaseEntity)Target;
             // The entity's own resource collection is returned as it stands.
-            return new ResultObjectList<CommunicationResource> { IsSuccess = true, Result = communicationSocket.CommunicationResources };
+            return new ResultObjectList<CommunicationResource> { IsSuccess = true, Result = new System.Collections.Generic.List<CommunicationResource>(communicationSocket.CommunicationResources) };
         }
     }
 }

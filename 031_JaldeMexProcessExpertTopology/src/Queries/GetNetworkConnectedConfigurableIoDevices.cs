@@ -38,7 +38,7 @@ namespace JaldeMex.ProcessExpert.Topology.Queries
             {
                 allConnectedializableDevices.AddRange(logicalEthernetNetwork.ConnectedConfigurableIoDevices);
             }
-            return new ResultObjectList<TopologyRootEntity> { IsSuccess = true, Result = allConnectedializableDevices };
+            return new ResultObjectList<TopologyRootEntity> { IsSuccess = true, Result = allConnectedializableDevices.ToList() };
         }
     }
 }

@@ -21,7 +21,7 @@ namespace JaldeMex.ProcessExpert.Topology.Queries
             // InvalidCastException.
             var logicalEthernetNetwork = (LogicalEthernetNetwork)Target;
             // The network's connected device list is returned as it stands.
-            return new ResultObjectList<Device> { IsSuccess = true, Result = logicalEthernetNetwork.ConnectedDevices };
+            return new ResultObjectList<Device> { IsSuccess = true, Result = new System.Collections.Generic.List<Device>(logicalEthernetNetwork.ConnectedDevices) };
         }
     }
 }

@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Topology.Queries
             var ethernetBaseEntity = (EthernetBaseEntity)Target;
             // The entity's mappable device list is returned as it stands.
             var mappedDevices = ethernetBaseEntity.MappableDevices;
-            return new ResultObjectList<Device> { IsSuccess = true, Result = mappedDevices };
+            return new ResultObjectList<Device> { IsSuccess = true, Result = new System.Collections.Generic.List<Device>(mappedDevices) };
         }
     }
 }

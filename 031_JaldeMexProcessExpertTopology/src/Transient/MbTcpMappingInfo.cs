@@ -210,7 +210,7 @@ namespace JaldeMex.ProcessExpert.Topology.Transient
          writer.Write<string>("ServerCommunicationService", ServerCommunicationService);
 
          // Write Path
-         writer.Write<string>("IoScannerFullPath", ((BaseEntity)ServerIoScannerItem.IoScannerElement).FullPath);
+         writer.Write<string>("IoScannerFullPath", ((Instantiation.BaseEntity)ServerIoScannerItem.IoScannerElement).FullPath);
          // The owner device, its template and its root are taken from the owner's Target.Parent,
          // so ServerIoScannerItem, its Owner, Target and Parent must all be set before Write is
          // called or this throws.

@@ -60,7 +60,7 @@ namespace JaldeMex.ProcessExpert.Topology.Transient
       [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic", Justification = "suppression is ok ")]
       public IList<T> GetAgents<T>() where T : class
       {
-         return SvcExecutionContext.Current.ServiceHub.ExtensionManager.GetExtension<T>(GetType());
+         return SvcExecutionContext.Current.ServiceHub.ExtensionManager.GetExtension<T>(GetType()).ToList();
       }
    }
 }

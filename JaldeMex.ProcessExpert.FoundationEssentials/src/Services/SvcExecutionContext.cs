@@ -92,6 +92,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         public AuditProvider AuditProvider { get; private set; }
 
+        /// <summary>Puts <paramref name="auditProvider"/> in place of the job's audit (for instance a NullAuditProvider, then the one it replaced).</summary>
+        public void SetAuditProvider(IAuditProvider auditProvider)
+        {
+            this.AuditProvider = (AuditProvider)auditProvider;
+        }
+
         public IServiceHub ServiceHub { get; private set; }
 
         public ContextInfo Info { get; private set; }

@@ -76,12 +76,12 @@ namespace JaldeMex.ProcessExpert.Topology.Source.Commands.TopologyEntity
                                         if (isModbusTemplate)
                                         {
                                             deviceIoRootEntity = ModbusRootEntity.Create(deviceInfo.Name, supportedTemplate.Identifier,
-                                                                                                        Data.Externalization.Value.Format<Version>(supportedTemplate.Version));
+                                                                                                        Data.Externalization.Value.Format(supportedTemplate.Version));
                                         }
                                         else
                                         {
                                             deviceIoRootEntity = EthernetIpDeviceRootEntity.Create(deviceInfo.Name, supportedTemplate.Identifier,
-                                                                                                                    Data.Externalization.Value.Format<Version>(supportedTemplate.Version));
+                                                                                                                    Data.Externalization.Value.Format(supportedTemplate.Version));
                                         }
 
                                         if (deviceIoRootEntity != null)
