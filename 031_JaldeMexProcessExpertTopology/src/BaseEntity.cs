@@ -119,8 +119,9 @@ namespace JaldeMex.ProcessExpert.Topology
 			get
 			{
 				// The value is computed from the current exclusive write lock, not stored. The
-				// setter ignores assignments, so serializers and bindings cannot change it.
-				return this.IsWriteLockedExclusively();
+				// setter ignores assignments, so serializers and bindings cannot change it. A
+				// client's copy (no execution context) has no locks to look at.
+				return FoundationEssentials.Services.SvcExecutionContext.Current != null && this.IsWriteLockedExclusively();
 			}
 			set
 			{

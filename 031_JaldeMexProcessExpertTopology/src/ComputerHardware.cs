@@ -13,7 +13,7 @@ namespace JaldeMex.ProcessExpert.Topology
     /// <summary>
     /// Computer Type Equipment
     /// </summary>
-    [DataContract(IsReference = true, Namespace = "JaldeMex.ProcessExpert.Topology")]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Topology")]
     [Persistible]
     public class ComputerHardware : Equipment, ICreatorEx<ServiceHandler, ComputerHardware>
     {

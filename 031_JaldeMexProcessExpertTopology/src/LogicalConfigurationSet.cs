@@ -10,12 +10,12 @@ namespace JaldeMex.ProcessExpert.Topology
     using JaldeMex.ProcessExpert.FoundationUtils;
 
     /// <summary>
-    /// IsReference = true keeps one shared instance when several entries refer to the same set
-    /// during serialization.
+    /// A set of logical configurations. Its serialization follows its base entity's (a derived
+    /// data contract can't keep object references when its base doesn't).
     /// </summary>
     [
         Persistible,
-        DataContract(IsReference = true, Namespace = "JaldeMex.ProcessExpert.Topology")
+        DataContract(Namespace = "JaldeMex.ProcessExpert.Topology")
     ]
     public class LogicalConfigurationSet : BaseEntity
     {

@@ -21,7 +21,7 @@ namespace JaldeMex.ProcessExpert.Topology
    /// station node entity
    /// </summary>
    [Persistible]
-   [DataContract(IsReference = true, Namespace = "JaldeMex.ProcessExpert.Topology")]
+   [DataContract(Namespace = "JaldeMex.ProcessExpert.Topology")]
    public class StationNode : EthernetBaseEntity, IEngine, ICreatorEx<NetworkInterfaceCard, StationNode>, IDeletable<StationNode>, IDeletor<NetworkInterfaceCard>
    {
       #region Fields

@@ -16,7 +16,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     {
         private static readonly string[] Foundations = { "FoundationEssentials", "JaldeMex.ProcessExpert.Data" };
 
-        private static readonly Type[] Values = { typeof(string), typeof(int), typeof(long), typeof(bool), typeof(double), typeof(Guid), typeof(DateTime), typeof(object) };
+        private static readonly Type[] Values = { typeof(string), typeof(int), typeof(long), typeof(bool), typeof(double), typeof(Guid), typeof(DateTime), typeof(object), typeof(System.Xml.Linq.XElement) };
         private static List<Type> cached = new List<Type>();
         private static int cachedAssemblies;
 
