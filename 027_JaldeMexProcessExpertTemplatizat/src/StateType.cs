@@ -13,15 +13,14 @@ namespace JaldeMex.ProcessExpert.Templatization
         NotApproved,
         [EnumMember]
         Approved,
+        // The topology's names for an approved template.
+        ApprovedForProduction = Approved,
+        ApprovedForEngineering = Approved,
         [EnumMember]
         Deprecated,
         [EnumMember]
         Obsolete,
         [EnumMember]
-        Standard,
-
-        // The topology's names for an approved template.
-        ApprovedForProduction = Approved,
-        ApprovedForEngineering = Approved
+        Standard
     }
 }
