@@ -13,6 +13,9 @@ namespace JaldeMex.ProcessExpert.Templatization
         NotApproved,
         [EnumMember]
         Approved,
+        // The topology's names for an approved template.
+        ApprovedForProduction = Approved,
+        ApprovedForEngineering = Approved,
         [EnumMember]
         Deprecated,
         [EnumMember]
