@@ -94,7 +94,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
                     facetState.Unassign();
                     // GenerationState is read after Unassign(), so this tests the state the facet
                     // has been left in.
-                    if (facetState.GenerationState == GenerationState.NotGenerated)
+                    if (facetState.GenerationState == GenerationState.NonGenerated)
                     {
                         if (!notifiedInstance.Contains(facetState.InstanceKey))
                         {
@@ -114,7 +114,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
 
                     // Facets still generated after unassigning mark their container for the result
                     // list.
-                    if (facetState.GenerationState != GenerationState.NotGenerated)
+                    if (facetState.GenerationState != GenerationState.NonGenerated)
                     {
                         if (!containers.Contains(currContainer))
                         {
