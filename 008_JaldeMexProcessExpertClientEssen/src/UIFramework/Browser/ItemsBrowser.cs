@@ -112,7 +112,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser
             // Notifications stay suspended during the initial load. LoadComplete resumes them, and
             // ApplyFiltersAndSort also resumes them once the threshold is passed.
             FilteredItems.SuspendNotification();
-            IsExpandedPath = PropertyNameExtractor.GetPropertyName<ILazyItemViewModel>(vm => vm.IsExpanded);
+            IsExpandedPath = PropertyNameExtractor.GetPropertyName<ILazyParentViewModel>(vm => vm.IsExpanded);
             BrowserItemsMode = BrowserItemsControlMode.Tree;
             DeferredSortDescriptions = new SuspendableObservableCollection<SortDescription>();
             VirtualCollectionFilteringStrategy = new VirtualCollectionFilteringStrategy(this, this);
