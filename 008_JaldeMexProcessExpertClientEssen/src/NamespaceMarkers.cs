@@ -176,3 +176,10 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Binding.ObjectBinder
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.CommandAPI.ManageOfflineSecurityPassword.Command
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -57,6 +57,14 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         #region Constructors
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="DomainObjectService" /> class for the Global system, outside any frame.
+        /// </summary>
+        public DomainObjectService()
+            : this("Global", "Global", Guid.Empty, string.Empty, CommandInvokingEnvironments.Server)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="DomainObjectService" /> class.
         /// </summary>
         /// <param name="frame">View frame</param>
