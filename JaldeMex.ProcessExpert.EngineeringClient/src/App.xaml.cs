@@ -22,6 +22,8 @@ namespace JaldeMex.ProcessExpert.EngineeringClient
         private void ApplicationStartup(object sender, StartupEventArgs e)
         {
             this.host = new ClientHost { ExecutionDomain = ClientType.ProcessExpertClient };
+            var logonService = new ClientLogonService(this.host);
+            this.host.LogonService = logonService;
             this.host.LicenseValidationFailed += message => MessageBox.Show(message, "EngineeringClient", MessageBoxButton.OK, MessageBoxImage.Error);
             this.host.LoginFailed += (s, a) =>
             {
@@ -34,6 +36,7 @@ namespace JaldeMex.ProcessExpert.EngineeringClient
             {
                 this.host.UiManager.Initialize();
                 this.MainWindow.Closed += (w, c) => this.End(0);
+                logonService.OnLoggedOn(a);
                 this.host.PostInitialize();
             };
 
