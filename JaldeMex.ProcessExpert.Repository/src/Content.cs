@@ -45,6 +45,37 @@ namespace JaldeMex.ProcessExpert.Repository
                 content.Parent = null;
             }
         }
+
+        /// <summary>The folders whose parent this one is.</summary>
+        public IList<Folder> Children
+        {
+            get { return Context.Current.Where<Folder>("Parent = ?", this.Key); }
+        }
+
+        /// <summary>Deletes a content of this folder.</summary>
+        public void Delete(Content content)
+        {
+            this.RemoveContent(content);
+            content.Delete();
+        }
+
+        /// <summary>Deletes a child folder of this folder.</summary>
+        public void Delete(Folder folder)
+        {
+            if (folder.Parent == this)
+            {
+                folder.Parent = null;
+            }
+
+            folder.Delete();
+        }
+    }
+
+    /// <summary>A folder of the contents owned by the entities of one system.</summary>
+    [Persistible]
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Repository")]
+    public class LocalFolder : Folder
+    {
     }
 
     [Persistible]
