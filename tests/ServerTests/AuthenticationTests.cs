@@ -35,7 +35,7 @@ namespace JaldeMex.ProcessExpert.Tests
         [Fact]
         public void AnEndedSessionNoLongerHoldsItsLocks()
         {
-            var sessionId = Guid.NewGuid();
+            var sessionId = ServerFixture.Register(Guid.NewGuid());
             var result = server.Send(sessionId, server.Commands, "Global", s => s.ExecuteCommand(new AcquireViewLock { Target = "Template.Valve", Purpose = "review" }));
             Assert.True(result.IsSuccess, result.ReasonForFailure);
 

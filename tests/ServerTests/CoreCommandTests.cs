@@ -33,7 +33,7 @@ namespace JaldeMex.ProcessExpert.Tests
         [Fact]
         public void AViewFrameLockKeepsOtherSessionsOutUntilReleased()
         {
-            var other = System.Guid.NewGuid();
+            var other = ServerFixture.Register(System.Guid.NewGuid());
             Assert.True(server.Send("Global", s => s.ExecuteCommand(new SetViewFrameLock { Target = "Folder.Pumps", Purpose = "Template Creation Wizard" })).IsSuccess);
             Assert.False(server.Send(other, server.Commands, "Global", s => s.ExecuteCommand(new SetViewFrameLock { Target = "Folder.Pumps" })).IsSuccess);
 

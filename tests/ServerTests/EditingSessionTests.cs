@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.ServiceModel;
 using System.Threading;
 using JaldeMex.ProcessExpert.Core.Authentication;
 using JaldeMex.ProcessExpert.Core.Commands;
@@ -7,6 +8,7 @@ using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Notification;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.FoundationUtils;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -45,36 +47,49 @@ namespace JaldeMex.ProcessExpert.Tests
         [Fact]
         public void WhatAnEditingSessionWroteIsStoredOnlyOnceCommitted()
         {
-            var edition = server.EditingSessions.InitInMemoryLongEdition("Global");
+            var edition = server.Editing(e => e.InitInMemoryLongEdition("Global"));
             Write(edition, "edited");
             Assert.False(Stored("edited"));
 
-            server.EditingSessions.CommitInMemoryLongEdition("Global", null, edition, Guid.Empty);
+            server.Editing(e => e.CommitInMemoryLongEdition("Global", null, edition, Guid.Empty));
             Assert.True(Stored("edited"));
         }
 
         [Fact]
         public void AFailedCommandDropsTheEditionsChangesAndACommandThatCannotRunKeepsThem()
         {
-            var edition = server.EditingSessions.InitInMemoryLongEdition("Global");
+            var edition = server.Editing(e => e.InitInMemoryLongEdition("Global"));
             Write(edition, "lost");
             Assert.False(server.Send(server.SessionId, server.Commands, "Global", s => s.ExecuteCommand(new CanLogOffUser { TokenTarget = "localhost" }), edition).IsSuccess);
             Write(edition, "kept");
             Assert.False(server.Send(server.SessionId, server.Commands, "Global", s => s.ExecuteCommand(new AcquireViewLock()), edition).IsSuccess);
 
-            server.EditingSessions.CommitInMemoryLongEdition("Global", null, edition, Guid.Empty);
+            server.Editing(e => e.CommitInMemoryLongEdition("Global", null, edition, Guid.Empty));
             Assert.False(Stored("lost"));
             Assert.True(Stored("kept"));
             Assert.True(SpinWait.SpinUntil(() => server.Notifications.OfType<CommittedChanges>().Any(), 5000), "the client is told what was committed");
         }
 
         [Fact]
+        public void ACallFromASessionNeverStartedIsRefusedAndChangesNothing()
+        {
+            var edition = server.Editing(e => e.InitInMemoryLongEdition("Global"));
+            Write(edition, "stranger's");
+
+            var fault = Assert.ThrowsAny<FaultException>(() => server.Send(Guid.NewGuid(), server.EditingSessions, "Global",
+                e => { e.CommitInMemoryLongEdition("Global", null, edition, Guid.Empty); return true; }));
+            Assert.Equal(WcfFaultReasons.InvalidSession, fault.Reason.ToString());
+            Assert.Equal(GlobalConstants.InvalidSessionFaultReason, fault.Code.SubCode.Name);
+            Assert.False(Stored("stranger's"));
+        }
+
+        [Fact]
         public void ARolledBackEditingSessionLeavesNothing()
         {
-            var edition = server.EditingSessions.InitInMemoryLongEdition("Global");
+            var edition = server.Editing(e => e.InitInMemoryLongEdition("Global"));
             Write(edition, "dropped");
 
-            server.EditingSessions.RollbackInMemoryLongEdition("Global", edition);
+            server.Editing(e => e.RollbackInMemoryLongEdition("Global", edition));
             Assert.False(Stored("dropped"));
         }
     }

@@ -29,6 +29,7 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             UseDatabasesOfItsOwn();
             ServiceManager.Start(null);
+            Register(SessionId);
             factory = new DuplexChannelFactory<ICommandService>(new InstanceContext(this), WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(ICommandService)]));
             Commands = factory.CreateChannel();
@@ -49,6 +50,15 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         public Guid SessionId { get; } = Guid.NewGuid();
+
+        /// <summary>
+        /// Adds a session to the server's sessions, as StartSession does after the licence answer.
+        /// </summary>
+        public static Guid Register(Guid sessionId)
+        {
+            ServiceHub.Instance.SessionManager.Add(new ClientSession(sessionId, new UserInfo { LoginId = "tester" }, ClientType.Engineering, "localhost", 0));
+            return sessionId;
+        }
 
         public ICommandService Commands { get; }
 
@@ -83,6 +93,17 @@ namespace JaldeMex.ProcessExpert.Tests
                 headers.Add(MessageHeader.CreateHeader("InMemoryLongEditionID", "urn:pe", edition));
                 return call(channel);
             }
+        }
+
+        /// <summary>Calls the editing-session service as this client does, on the global system.</summary>
+        public T Editing<T>(Func<IEditingSessionService, T> call)
+        {
+            return Send(EditingSessions, Context.GlobalName, call);
+        }
+
+        public void Editing(Action<IEditingSessionService> call)
+        {
+            Editing(e => { call(e); return true; });
         }
 
         public FeedbackReply GetFeedback(FeedbackRequest request)

@@ -15,6 +15,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             Guid id = Guid.Empty;
             CommandService.Fault(() =>
             {
+                CommandService.CallerInfo();
                 id = EditingSession.Start(ServiceHub.Instance, system).Id;
                 return null;
             }, r => r);
@@ -40,7 +41,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         {
             CommandService.Fault(() =>
             {
-                EditingSession.Find(editingSessionId)?.End(ServiceHub.Instance, CommandService.CallerInfo(), status, keepOpen);
+                ContextInfo info = CommandService.CallerInfo();
+                EditingSession.Find(editingSessionId)?.End(ServiceHub.Instance, info, status, keepOpen);
                 return null;
             }, r => r);
         }
