@@ -727,17 +727,16 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         /// <summary>
-        /// An entity of a class to fill from a row: built by its constructor (the one with fewest
-        /// parameters, given defaults) so that field initializers run, with entities it builds
-        /// kept out of any store; without a usable constructor, an uninitialized object.
+        /// An entity of a class to fill from a row: built by its parameterless constructor so that
+        /// field initializers run, with entities it builds kept out of any store; without one (a
+        /// constructor with parameters creates, as PeSystem's creates its database), an
+        /// uninitialized object.
         /// </summary>
         private static Entity Create(Type type)
         {
             if (!type.IsAbstract)
             {
-                var constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .OrderBy(c => c.GetParameters().Length)
-                    .FirstOrDefault();
+                var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                 if (constructor != null)
                 {
                     var saved = current;

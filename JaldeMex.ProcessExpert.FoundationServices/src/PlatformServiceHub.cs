@@ -52,9 +52,10 @@ namespace JaldeMex.ProcessExpert.FoundationServices
                 this.configuration = configuration;
             }
 
+            /// <summary>The parameter's value, or null where the settings don't give it.</summary>
             public string GetParameterValue(string path, string name)
             {
-                return configuration.GetParameterValue(path, name);
+                return configuration.GetParameterValue(path, name, null);
             }
         }
     }

@@ -97,6 +97,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                         }
                         PlatformServiceHub.Instance.AboutBoxManagement = Container.GetExportedValues<IApplicationDetails>().FirstOrDefault();
                         SetState(ServerStatus.PluginsLoaded, ExtensionProviders.Count + " server extensions");
+                        SetState(ServerStatus.ProductStartingStage2, "Preparing the product");
                     }
                     if (openHosts)
                     {

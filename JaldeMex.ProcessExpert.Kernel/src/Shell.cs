@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
 
@@ -14,8 +15,8 @@ namespace JaldeMex.ProcessExpert.Kernel
 {
     /// <summary>
     /// The server console's shell: learns the console commands (the MEF exports of
-    /// <see cref="Command"/> in the server's folder) and runs them for the console's user, who is an
-    /// Operator until logged on for maintenance.
+    /// <see cref="Command"/> in the server's folder) and runs them for the console's user, who is
+    /// a plain terminal user (User) until logged on for maintenance.
     /// </summary>
     public static class Shell
     {
@@ -32,7 +33,7 @@ namespace JaldeMex.ProcessExpert.Kernel
             set { writer = value; }
         }
 
-        public static TerminalUserRoles MaintenanceUser { get; private set; } = TerminalUserRoles.Operator;
+        public static TerminalUserRoles MaintenanceUser { get; private set; } = TerminalUserRoles.User;
 
         /// <summary>
         /// Collects the commands: those of the started server's extensions, or, before it starts,
@@ -175,7 +176,7 @@ namespace JaldeMex.ProcessExpert.Kernel
 
         public static void LogOffCurrentUser()
         {
-            MaintenanceUser = TerminalUserRoles.Operator;
+            MaintenanceUser = TerminalUserRoles.User;
         }
 
         /// <summary>
@@ -197,7 +198,7 @@ namespace JaldeMex.ProcessExpert.Kernel
         /// <summary>
         /// Runs the command; one that works on the data store (online, on the domain, a database)
         /// runs in a transaction of the global system of the started server, committed when the
-        /// command succeeds.
+        /// command succeeds, under the server's own session.
         /// </summary>
         private static bool Run(Command command, string[] args)
         {
@@ -209,7 +210,8 @@ namespace JaldeMex.ProcessExpert.Kernel
             }
 
             bool done = false;
-            hub.Run(Data.Context.GlobalName, null, context => done = command.Execute(args));
+            var info = new ContextInfo(hub.SystemSession, Data.Context.GlobalName, null, new FoundationEssentials.DataContracts.InvocationInfo { InvocationId = Guid.NewGuid() }, Guid.Empty, Guid.Empty, Environment.MachineName);
+            hub.Run(Data.Context.GlobalName, info, context => done = command.Execute(args));
             return done;
         }
 

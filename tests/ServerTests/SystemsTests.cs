@@ -1,0 +1,54 @@
+using System.IO;
+using System.Linq;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
+using JaldeMex.ProcessExpert.Kernel;
+using JaldeMex.ProcessExpert.Systems;
+using Npgsql;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    public class SystemsTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture server;
+
+        public SystemsTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        /// <summary>Runs a console command as the system server's console does; what it wrote.</summary>
+        internal static string Console(params string[] words)
+        {
+            var output = new StringWriter();
+            Shell.Writer = new ConsoleWriter(output);
+            Shell.LearnCommands();
+            Assert.True(Shell.Execute(words, null, false), output.ToString());
+            return output.ToString();
+        }
+
+        internal static bool DatabaseExists(string name)
+        {
+            using (var connection = new NpgsqlConnection(ServerFixture.ConnectionString + ";Database=postgres"))
+            using (var command = new NpgsqlCommand("SELECT count(*) FROM pg_database WHERE datname = @n", connection))
+            {
+                connection.Open();
+                command.Parameters.AddWithValue("n", name);
+                return (long)command.ExecuteScalar() == 1;
+            }
+        }
+
+        [Fact]
+        public void TheConsoleCreatesListsAndDeletesSystemsEachADatabase()
+        {
+            var created = Console("Systems", "Create").Split(':')[1].Trim();
+            Assert.Contains("System's name: " + created, Console("Systems", "List"));
+            string database = Context.SqlDatabaseName(new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", created).Namespace);
+            Assert.True(DatabaseExists(database));
+
+            Console("Systems", "Delete", created);
+            Assert.DoesNotContain(created, Console("Systems", "List"));
+        }
+    }
+}
