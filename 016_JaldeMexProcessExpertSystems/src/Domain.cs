@@ -553,7 +553,7 @@ namespace JaldeMex.ProcessExpert.Systems
                 // the invocation-keyed cancel flag belong to this backup.
                 zipped.SaveProgress += OnSaveProgress;
                 zipped.Password = "PES";
-                zipped.Comment = string.Join(Environment.NewLine, comments);
+                zipped.Comment = string.Join("\r\n", comments);
 
                 zipped.CompressionLevel = CompressionLevel.Default;
 

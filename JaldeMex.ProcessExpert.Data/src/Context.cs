@@ -99,6 +99,7 @@ namespace JaldeMex.ProcessExpert.Data
         public Context(string connectionString, string database)
         {
             this.connectionString = connectionString;
+            server = connectionString ?? server;
             this.Database = string.IsNullOrEmpty(database) || string.Equals(database, GlobalName, StringComparison.OrdinalIgnoreCase) ? GlobalName : database;
             this.Id = Guid.NewGuid().ToString();
         }
@@ -141,6 +142,8 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 Dismounted.Add(name);
             }
+
+            Dump(name);
         }
 
         public static void MountDatabase(string name)
@@ -149,6 +152,8 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 Dismounted.Remove(name);
             }
+
+            Load(name);
         }
 
         public static string SqlDatabaseName(string name)

@@ -250,7 +250,9 @@ namespace JaldeMex.ProcessExpert.Data
                         return true;
                     }
 
-                    if (!held.Any(l => l.Owner != owner && Conflicts(l.Mode, mode)))
+                    // The caller's own locks (its transaction's and its frame's) never keep it out.
+                    var mine = new[] { owner, this.OwnerOf(LockScope.Database), this.OwnerOf(LockScope.Frame) };
+                    if (!held.Any(l => !mine.Contains(l.Owner) && Conflicts(l.Mode, mode)))
                     {
                         var map = Registry.Map(typeof(Lock));
                         var created = new Lock(owner, resource, scope, mode, type, remarks, DateTime.UtcNow);

@@ -47,7 +47,10 @@ namespace JaldeMex.ProcessExpert.Data.Sql
             }
 
             var values = new List<object>();
+            SqlDialect.Referenced = new List<ObjectModel.ClassMap>();
             var sql = SqlDialect.Translate(this.text, parameters ?? new object[0], values, null);
+            SqlDialect.Referenced.ForEach(store.EnsureTable);
+            SqlDialect.Referenced = null;
             return new Result(store.Run(sql, values.ToArray()));
         }
 
@@ -124,6 +127,10 @@ namespace JaldeMex.ProcessExpert.Data.Query
 
     internal static class SqlDialect
     {
+        /// <summary>While set, the tables that translated arrows read (Statement makes them).</summary>
+        [ThreadStatic]
+        internal static List<ObjectModel.ClassMap> Referenced;
+
         private static readonly Regex TokenPattern = new Regex(
             @"'(?:[^']|'')*'|""[^""]*""|\s+|->|<>|!=|<=|>=|\|\||%?[A-Za-z_][A-Za-z0-9_]*|\d+(?:\.\d+)?|.",
             RegexOptions.Compiled);
@@ -344,6 +351,7 @@ namespace JaldeMex.ProcessExpert.Data.Query
 
             var sqlMember = member.StartsWith("%", StringComparison.Ordinal) ? "id" : "\"" + (column == null ? member.ToLowerInvariant() : column.SqlName) + "\"";
             var target = column != null && column.Target != null ? column.Target : null;
+            Referenced?.Add(map);
             var sub = "(SELECT r_." + sqlMember + " FROM " + map.QualifiedName + " r_ WHERE r_.id = " + left + ")";
             if (target != null)
             {

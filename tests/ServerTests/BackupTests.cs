@@ -1,0 +1,66 @@
+using JaldeMex.ProcessExpert.Core.DataObjects;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.Systems;
+using JaldeMex.ProcessExpert.Systems.Commands;
+using JaldeMex.ProcessExpert.Systems.Feedback;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    public class BackupTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture server;
+
+        public BackupTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        private static T Global<T>(string condition, params object[] args) where T : class
+        {
+            return new Context(ServerFixture.ConnectionString, Context.GlobalName).First<T>(condition, args);
+        }
+
+        private Result Run(FoundationEssentials.Commands.CommandInfo command, string system)
+        {
+            var session = ServiceHub.Instance.SessionManager.GetOwner(server.SessionId);
+            var invocation = System.Guid.NewGuid();
+            var info = new InvocationInfo { InvocationId = invocation, CallerId = invocation };
+            return CommandService.Run(command, new ContextInfo(session, system, null, info, server.SessionId, invocation, "localhost"), false);
+        }
+
+        [Fact]
+        public void ABackupRestoresIntoANewSystemWithItsData()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var system = Global<PeSystem>("Identifier = ?", name);
+            Assert.True(ServiceHub.Instance.Run(system.Namespace, null, c => { new UsageContainer(null, null, "backed up"); return true; }));
+
+            string file = null;
+            ClientFeedbackProvider.Channel = request =>
+            {
+                var transfer = (RestoreBackupFeedback)request;
+                if (transfer.PathInfo == null)
+                {
+                    return new RestoreBackupFeedBackReply { IsSuccess = true, PathInfo = file };
+                }
+
+                file = transfer.PathInfo;
+                return new RestoreBackupFeedBackReply { IsSuccess = true };
+            };
+
+            // Run as the command service runs a client's command; Mono's duplex channel can't carry the
+            // client's answer to the server's question, so the answer is given here.
+            var backup = Run(new Backup { Target = system, Description = "before the change" }, system.Namespace);
+            Assert.True(backup.IsSuccess, backup.ReasonForFailure);
+            Assert.True(System.IO.File.Exists(file));
+
+            var restore = Run(new Restore { Target = Global<Root>(null), Identifier = "Restored" }, Context.GlobalName);
+            Assert.True(restore.IsSuccess, restore.ReasonForFailure);
+            var restored = Global<PeSystem>("Identifier = ?", "Restored");
+            Assert.True(new Context(ServerFixture.ConnectionString, restored.Namespace).Any<UsageContainer>("UsageDescription = ?", "backed up"));
+        }
+    }
+}
