@@ -23,7 +23,11 @@ namespace JaldeMex.ProcessExpert.Tests
             return new Context(ServerFixture.ConnectionString, Context.GlobalName).First<T>(condition, args);
         }
 
-        private Result Run(FoundationEssentials.Commands.CommandInfo command, string system)
+        /// <summary>
+        /// Runs a command as the command service runs a client's; Mono's duplex channel can't carry
+        /// the client's answer to the server's question, so the test answers it here.
+        /// </summary>
+        internal static Result Run(ServerFixture server, FoundationEssentials.Commands.CommandInfo command, string system)
         {
             var session = ServiceHub.Instance.SessionManager.GetOwner(server.SessionId);
             var invocation = System.Guid.NewGuid();
@@ -51,13 +55,11 @@ namespace JaldeMex.ProcessExpert.Tests
                 return new RestoreBackupFeedBackReply { IsSuccess = true };
             };
 
-            // Run as the command service runs a client's command; Mono's duplex channel can't carry the
-            // client's answer to the server's question, so the answer is given here.
-            var backup = Run(new Backup { Target = system, Description = "before the change" }, system.Namespace);
+            var backup = Run(server, new Backup { Target = system, Description = "before the change" }, system.Namespace);
             Assert.True(backup.IsSuccess, backup.ReasonForFailure);
             Assert.True(System.IO.File.Exists(file));
 
-            var restore = Run(new Restore { Target = Global<Root>(null), Identifier = "Restored" }, Context.GlobalName);
+            var restore = Run(server, new Restore { Target = Global<Root>(null), Identifier = "Restored" }, Context.GlobalName);
             Assert.True(restore.IsSuccess, restore.ReasonForFailure);
             var restored = Global<PeSystem>("Identifier = ?", "Restored");
             Assert.True(new Context(ServerFixture.ConnectionString, restored.Namespace).Any<UsageContainer>("UsageDescription = ?", "backed up"));
