@@ -5,6 +5,8 @@ using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.Systems;
 using Npgsql;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.Systems.Commands;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -49,6 +51,19 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Console("Systems", "Delete", created);
             Assert.DoesNotContain(created, Console("Systems", "List"));
+        }
+
+        [Fact]
+        public void AClientCreatesAGroupAndASystemInIt()
+        {
+            var root = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Root>();
+            var group = ((ResultObject<Group>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new CreateGroup { Target = root }))).Result;
+            var created = server.Send(Context.GlobalName, s => s.ExecuteCommand(new CreateSystem { Target = group }));
+            Assert.True(created.IsSuccess, created.ReasonForFailure);
+
+            var system = ((ResultObject<PeSystem>)created).Result;
+            Assert.Equal(group.Key, new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", system.Identifier).Parent.Key);
+            Assert.True(DatabaseExists(Context.SqlDatabaseName(system.Namespace)));
         }
     }
 }
