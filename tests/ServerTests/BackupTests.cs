@@ -1,4 +1,5 @@
 using JaldeMex.ProcessExpert.Core.DataObjects;
+using JaldeMex.ProcessExpert.Core.Queries;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
@@ -63,6 +64,22 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(restore.IsSuccess, restore.ReasonForFailure);
             var restored = Global<PeSystem>("Identifier = ?", "Restored");
             Assert.True(new Context(ServerFixture.ConnectionString, restored.Namespace).Any<UsageContainer>("UsageDescription = ?", "backed up"));
+        }
+
+        [Fact]
+        public void ACommandOnASystemUnderBackupIsRefused()
+        {
+            SvcExecutionContext.SuspendDatabaseActions("Suspended", "Back up");
+            try
+            {
+                var result = server.Send(server.Queries, "Suspended", q => q.ExecuteQuery(new FetchCrossDomainUsage()));
+                Assert.False(result.IsSuccess);
+                Assert.Equal("Suspended is busy: Back up", result.ReasonForFailure);
+            }
+            finally
+            {
+                SvcExecutionContext.ResumeDatabaseActions("Suspended");
+            }
         }
     }
 }
