@@ -923,7 +923,7 @@ namespace JaldeMex.ProcessExpert.Systems
             using (ZipFile zipped = ZipFile.Read(file))
             {
                 zipped.Password = "PES";
-                // Backup joins the comment lines with Environment.NewLine, and the second line is
+                // Backup joins the comment lines with "\r\n", and the second line is
                 // "PES Version: <version>". After removing that prefix and splitting on '\r',
                 // index 1 holds "\n<version>", and dropping the '\n' leaves the bare version. So
                 // the value returned as "description" is that second line, not the Description
