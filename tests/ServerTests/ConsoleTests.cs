@@ -81,10 +81,10 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void ACommandItsPermissionDoesNotAllowTheOperatorIsRefused()
+        public void ACommandItsPermissionDoesNotAllowTheConsoleUserIsRefused()
         {
-            Assert.False(Run("Systems", "List"));
-            Assert.Contains("You do not have enough permissions to execute Systems List", output.ToString());
+            Assert.False(Run("Migration", "RestoreMigratedDatabase"));
+            Assert.Contains("You do not have enough permissions to execute Migration RestoreMigratedDatabase", output.ToString());
         }
     }
 }

@@ -47,7 +47,7 @@ namespace JaldeMex.ProcessExpert.Tests
         public void ATemplateLockedForEditingRefusesAnotherSessionsEditUntilUnlocked()
         {
             var template = NewTemplate();
-            var other = Guid.NewGuid();
+            var other = ServerFixture.Register(Guid.NewGuid());
             Func<Guid, Result> edit = session => server.Send(session, server.Commands, "Global", s => s.ExecuteCommand(new GetAndLockTemplate { Target = template, Edit = true }));
 
             Assert.True(edit(server.SessionId).IsSuccess);
