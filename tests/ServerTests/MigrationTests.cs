@@ -39,7 +39,7 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void CheckSchemaRunsAndMigrateLibraryStoresTheExportedContents()
+        public void CheckSchemaRunsAndMigrateLibraryThenMigrateAllStoreTheExportedContentsOnce()
         {
             Assert.True(Run(new CheckSchema()));
 
@@ -56,16 +56,17 @@ namespace JaldeMex.ProcessExpert.Tests
             var stored = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<GlobalContent>("Signature = ?", signature);
             Assert.Equal("Pump.Faceplate", stored.Identifier);
             Assert.Equal("GlobalContent", stored.Parent.Identifier);
-            Assert.True(Migrate(export));
+            Assert.True(Run(new MigrateAll(), export));
             Assert.Single(new Context(ServerFixture.ConnectionString, Context.GlobalName).Where<GlobalContent>("Signature = ?", signature));
         }
 
         [Fact]
-        public void APartNotNamedByASignatureFailsTheMigration()
+        public void APartNotNamedByASignatureFailsTheMigrationAndTheDatabaseIsRepairedAfter()
         {
             File.WriteAllText(Path.Combine(export, "Repository", "readme.part"), "<Part />");
 
             Assert.Throws<FormatException>(() => Migrate(export));
+            Assert.True(Run(new RestoreMigratedDatabase()));
         }
     }
 }
