@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
 
@@ -7,11 +8,15 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
     /// <summary>
     /// A question the server asks the client that sent the running command; the client answers
     /// with a <see cref="FeedbackReply"/>. The client hands it to its subscribers like a
-    /// notification; InvocationId names the call that asks.
+    /// notification; InvocationId names the call that asks. Mono's WCF gives the callbacks no
+    /// known types, so the request and the reply name theirs here.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
+    [KnownType(nameof(KnownTypes))]
     public class FeedbackRequest : NotificationItemBase
     {
+        internal static IEnumerable<Type> KnownTypes() => Services.KnownTypesProvider.GetKnownTypes(null);
+
         /// <summary>A request whose source is not kept.</summary>
         public FeedbackRequest()
             : this(null)
@@ -44,8 +49,11 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts
     }
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
+    [KnownType(nameof(KnownTypes))]
     public class FeedbackReply
     {
+        private static IEnumerable<Type> KnownTypes() => FeedbackRequest.KnownTypes();
+
         [DataMember]
         public Guid RequestId { get; set; }
 
