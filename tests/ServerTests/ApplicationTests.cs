@@ -1,5 +1,15 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.ServiceModel;
+using JaldeMex.ProcessExpert.Application.Commands.Feedbacks;
+using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationUtils;
+using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
+using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.Application;
 using JaldeMex.ProcessExpert.Application.Commands;
 using JaldeMex.ProcessExpert.Application.Transient;
@@ -23,6 +33,35 @@ namespace JaldeMex.ProcessExpert.Tests
 
         private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
 
+        /// <summary>A client whose callback answers the server's feedback requests with <paramref name="answer"/>.</summary>
+        private T SendAnswering<T>(string system, Func<FeedbackRequest, FeedbackReply> answer, Func<ICommandService, T> call)
+        {
+            var factory = new DuplexChannelFactory<ICommandService>(new InstanceContext(new Answering { Answer = answer }),
+                WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new EndpointAddress(Handler.Addresses[typeof(ICommandService)]));
+            try
+            {
+                return server.Send(server.SessionId, factory.CreateChannel(), system, call);
+            }
+            finally
+            {
+                factory.Abort();
+            }
+        }
+
+        private sealed class Answering : ICommandServiceCallback
+        {
+            public Func<FeedbackRequest, FeedbackReply> Answer;
+
+            public FeedbackReply GetFeedback(FeedbackRequest request) => Answer(request);
+
+            public void Notify(Guid originClient, object notification)
+            {
+            }
+        }
+
+        private static ApplicationFolder Folder(string system, string identifier) =>
+            new Context(ServerFixture.ConnectionString, system).All<ApplicationFolder>().Single(f => f.Identifier == identifier);
+
         [Fact]
         public void CreateFolderAddsTheFolderUnderTheRootAndRefusesASecondOfThatName()
         {
@@ -33,8 +72,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(created.IsSuccess, created.ReasonForFailure);
             Assert.False(again.IsSuccess);
             Assert.Contains("Cannot create folder.", again.ReasonForFailure);
-            var folder = Assert.Single(Store.All<ApplicationFolder>().Where(f => !(f is ApplicationRoot)));
-            Assert.Equal("Pumps", folder.Identifier);
+            Assert.Single(Store.All<ApplicationFolder>().Where(f => f.Identifier == "Pumps"));
         }
 
         [Fact]
@@ -46,6 +84,67 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(result.IsSuccess);
             Assert.StartsWith("Aborting operation, license limit has reached or license not available.", result.ReasonForFailure);
             Assert.Empty(Store.All<ApplicationInstance>());
+        }
+    
+        [Fact]
+        public void FoldersNestUnderTheirParentAndADeleteReachesTheStore()
+        {
+            var root = Store.First<ApplicationRoot>();
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = root, DefaultFolderPath = "Area1" })).IsSuccess);
+            var area = Folder(Sys, "Area1");
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = area, DefaultFolderPath = "Tanks" })).IsSuccess);
+            Assert.Equal("Area1", Folder(Sys, "Tanks").Parent.Identifier);
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new Delete { Target = Folder(Sys, "Tanks") })).IsSuccess);
+            Assert.DoesNotContain(Store.All<ApplicationFolder>(), f => f.Identifier == "Tanks");
+        }
+
+        [Fact]
+        public void TheRootCannotBeDeleted()
+        {
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Delete { Target = Store.First<ApplicationRoot>() }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Single(Store.All<ApplicationRoot>());
+        }
+
+        [Fact]
+        public void AnExportIsWrittenOnceTheClientAnswersItHasAPath()
+        {
+            server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = Store.First<ApplicationRoot>(), DefaultFolderPath = "Exported" }));
+            var refused = SendAnswering(Sys, r => new ExportApplicationFeedbackReply { IsPathAvailable = false },
+                s => s.ExecuteCommand(new ApplicationExport { Target = Store.First<ApplicationRoot>(), FileExtension = ".xml" }));
+            var exported = SendAnswering(Sys, r => new ExportApplicationFeedbackReply { IsPathAvailable = r is ExportApplicationFeedback },
+                s => s.ExecuteCommand(new ApplicationExport { Target = Store.First<ApplicationRoot>(), FileExtension = ".xml" }));
+
+            Assert.False(refused.IsSuccess);
+            Assert.True(exported.IsSuccess, exported.ReasonForFailure);
+            Assert.Contains("Exported", File.ReadAllText(Path.Combine(Folders.Temporary, ((ResultObjectList<string>)exported).Result[0])));
+        }
+
+        [Fact]
+        public void AnImportShowsTheClientItsFoldersAndTheLicenceRefusesWhatTheClientConfirms()
+        {
+            var root = Store.First<ApplicationRoot>();
+            server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = root, DefaultFolderPath = "Shipped" }));
+            var exported = SendAnswering(Sys, r => new ExportApplicationFeedbackReply(), s => s.ExecuteCommand(new ApplicationExport { Target = Store.First<ApplicationRoot>(), FileExtension = ".xml" }));
+            string file = Path.Combine(Folders.Temporary, ((ResultObjectList<string>)exported).Result[0]);
+            const string other = "AppTestImport";
+            ServiceHub.Instance.Run(other, new ContextInfo { System = other }, c => { ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
+            Func<bool, Result> import = confirm => SendAnswering(other, r => new ImportFeedbackReply { Confirmed = confirm, ImportableObjectInfo = ((ImportFeedback)r).ImportableObjectInfo },
+                s => s.ExecuteCommand(new ApplicationImport { Target = new Context(ServerFixture.ConnectionString, other).First<ApplicationRoot>(), Filepath = file, ActualFilepath = "app.xml" }));
+
+            Assert.Equal(ExecutionStatus.Cancelled, import(false).ExecutionStatus);
+            Assert.StartsWith("Aborting operation, license limit has reached or license not available.", import(true).ReasonForFailure);
+            Assert.DoesNotContain(new Context(ServerFixture.ConnectionString, other).All<ApplicationFolder>(), f => f.Identifier == "Shipped");
+        }
+
+        [Fact]
+        public void CreateWorkSpaceAddsAnAssetWorkspaceOfAFreeName()
+        {
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateWorkSpace { Target = Store.First<AssetWorkspaceRoot>() }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal("AssetWorkspace_1", Assert.Single(Store.First<AssetWorkspaceRoot>().AssetWorkSpaces).Identifier);
         }
     }
 }

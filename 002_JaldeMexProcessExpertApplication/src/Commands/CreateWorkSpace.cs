@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using System;
@@ -12,6 +13,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
     /// Asks the workspace root in Target to create a new workspace; Target must be an
     /// AssetWorkspaceRoot, or the cast throws.
     /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Application.Commands")]
     public class CreateWorkSpace : StaticTargetCommand
     {
         public override Result Execute()

@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
@@ -6,6 +7,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
     /// <summary>
     /// Display-only command; it adds no Execute logic of its own.
     /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Application.Commands")]
     public partial class EditWorkSpace : StaticTargetCommand
     {
         public override bool CanExecute()

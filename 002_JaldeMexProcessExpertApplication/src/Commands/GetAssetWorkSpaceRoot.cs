@@ -1,9 +1,11 @@
+using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 
 namespace JaldeMex.ProcessExpert.Application.Commands
 {
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Application.Commands")]
     public class GetAssetWorkSpaceRoot : QueryInfo
     {
         public override Result Execute()
