@@ -6,6 +6,7 @@ using System.ServiceModel;
 using JaldeMex.ProcessExpert.Application.Commands.Feedbacks;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
@@ -145,6 +146,29 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Equal("AssetWorkspace_1", Assert.Single(Store.First<AssetWorkspaceRoot>().AssetWorkSpaces).Identifier);
+        }
+    
+        private Result NewFolder(ApplicationFolder parent, string identifier) =>
+            server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = parent, DefaultFolderPath = identifier }));
+
+        private static SingleTargetPasteArgs Copied(ApplicationFolder folder) => new SingleTargetPasteArgs
+        {
+            PasteDataItems = new List<CopyPasteDataItem> { new CopyPasteDataItem { Key = folder.Key, Identifier = folder.Identifier, System = Sys, Type = typeof(ApplicationFolder).FullName } }
+        };
+
+        [Fact]
+        public void APasteUnderTheCopiedFoldersChildIsRefusedAndElsewhereTheLicenceRefusesIt()
+        {
+            NewFolder(Store.First<ApplicationRoot>(), "Copied");
+            NewFolder(Folder(Sys, "Copied"), "Inner");
+            NewFolder(Store.First<ApplicationRoot>(), "PasteHere");
+
+            var underChild = server.Send(Sys, s => s.ExecuteCommand(new SingleTargetPaste { Target = Folder(Sys, "Inner"), Arguments = Copied(Folder(Sys, "Copied")) }));
+            var elsewhere = server.Send(Sys, s => s.ExecuteCommand(new SingleTargetPaste { Target = Folder(Sys, "PasteHere"), Arguments = Copied(Folder(Sys, "Copied")) }));
+
+            Assert.Contains("Parent cannot be pasted under the child of its hierarchy.", underChild.ReasonForFailure);
+            Assert.StartsWith("Aborting operation, license limit has reached or license not available.", elsewhere.ReasonForFailure);
+            Assert.Single(Store.All<ApplicationFolder>().Where(f => f.Identifier == "Copied"));
         }
     }
 }
