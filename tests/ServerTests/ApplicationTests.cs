@@ -131,10 +131,14 @@ namespace JaldeMex.ProcessExpert.Tests
             string file = Path.Combine(Folders.Temporary, ((ResultObjectList<string>)exported).Result[0]);
             const string other = "AppTestImport";
             ServiceHub.Instance.Run(other, new ContextInfo { System = other }, c => { ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
-            Func<bool, Result> import = confirm => SendAnswering(other, r => new ImportFeedbackReply { Confirmed = confirm, ImportableObjectInfo = ((ImportFeedback)r).ImportableObjectInfo },
+            ImportFeedback asked = null;
+            Func<bool, Result> import = confirm => SendAnswering(other, r => new ImportFeedbackReply { Confirmed = confirm, ImportableObjectInfo = (asked = (ImportFeedback)r).ImportableObjectInfo },
                 s => s.ExecuteCommand(new ApplicationImport { Target = new Context(ServerFixture.ConnectionString, other).First<ApplicationRoot>(), Filepath = file, ActualFilepath = "app.xml" }));
 
             Assert.Equal(ExecutionStatus.Cancelled, import(false).ExecutionStatus);
+            Func<IEnumerable<FolderInfo>, IEnumerable<FolderInfo>> folders = null;
+            folders = fs => fs.Concat(fs.SelectMany(f => folders(f.SubfolderInfo)));
+            Assert.Contains(folders(asked.ImportableObjectInfo.FolderRecords), f => f.Identifier == "Shipped");
             Assert.StartsWith("Aborting operation, license limit has reached or license not available.", import(true).ReasonForFailure);
             Assert.DoesNotContain(new Context(ServerFixture.ConnectionString, other).All<ApplicationFolder>(), f => f.Identifier == "Shipped");
         }
