@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -5,6 +6,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 namespace JaldeMex.ProcessExpert.Core.Commands
 {
     [CommandBinding(typeof(IUpdatable), CommandTriggers.ContextMenu)]
+    [DataContract(Name = "Update", Namespace = "JaldeMex.ProcessExpert.Core.Commands")]
     public class Update : StaticTargetCommandWithArgs
     {
         public override Result Execute()
