@@ -2,6 +2,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
 {
     using System;
     using System.Linq;
+    using System.Runtime.Serialization;
     using Core;
     using Core.Helper;
     using Data;
@@ -12,6 +13,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
     /// <summary>
     /// Facet move to target container
     /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.Project.Commands")]
     [CommandBinding(typeof(Container), CommandTriggers.FacetDrop, CommandInvokingEnvironments.NavigationPane, "Project")]
     public class MoveFacet : StaticTargetCommandWithArgs
     {
