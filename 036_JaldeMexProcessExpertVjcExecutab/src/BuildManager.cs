@@ -11,8 +11,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
     using System.Text;
     using Core;
     using Data;
-    using Executable;
-    using Executable.Commands;
+    using ProcessExpert.Executable;
+    using ProcessExpert.Executable.Commands;
     using ExecutableBaseContract;
     using FoundationEssentials;
     using FoundationEssentials.Services;
@@ -21,7 +21,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
     using OfsGenerator;
     using OPCCommon;
     using Repository;
-    using Repository.VmCommands;
+    using ProcessExpert.Repository.VmCommands;
     using Topology;
     using Vjc.Project;
     using Vjc.Project.Helpers;

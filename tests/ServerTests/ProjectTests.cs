@@ -41,6 +41,7 @@ namespace JaldeMex.ProcessExpert.Tests
             var result = server.Send(Sys, s => s.ExecuteCommand(new MoveFacet { Target = "Project.Naming", Arguments = args }));
 
             Assert.False(result.IsSuccess);
+            Assert.Null(result.ReasonForFailure);
         }
 
         [Fact]

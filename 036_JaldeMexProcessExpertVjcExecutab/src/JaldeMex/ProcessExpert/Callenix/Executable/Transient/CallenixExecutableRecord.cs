@@ -13,6 +13,7 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Extensions;
 using JaldeMex.ProcessExpert.Repository;
+using JaldeMex.ProcessExpert.Vjc.Repository;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
 using JaldeMex.ProcessExpert.Callenix.Topology;
