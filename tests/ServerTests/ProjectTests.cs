@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void TheProjectRootIsMadeOnceAndListsTheProjectsTheExtensionsMake()
+        public void TheProjectRootIsMadeOnceAndHoldsNoProjectUntilOneIsCreated()
         {
             ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
             var root = (ResultObject<ProjectDomainRoot>)server.Send(server.Queries, Sys, q => q.ExecuteQuery(new GetProjectRoot()));
