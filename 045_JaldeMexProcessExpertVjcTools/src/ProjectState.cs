@@ -27,6 +27,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         /// </summary>
         Creatable = NotCreated,
 
-        Unknown = NotCreated
+        Unknown = NotCreated,
+
+        Opened = Ctz
     }
 }

@@ -14,5 +14,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
     [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
     public abstract class VjcConstituent : JaldeMex.ProcessExpert.Templatization.Constituent
     {
+        /// <summary>
+        /// Called once the constituent is loaded; constituents rebuild their wrappers here.
+        /// </summary>
+        public virtual void Loaded()
+        {
+        }
     }
 }

@@ -11,6 +11,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         public const string SupervisionServices = "Supervision Services";
 
         /// <summary>
+        /// The message when an include project can't be opened ({0}: its identifier).
+        /// </summary>
+        public const string OpenProjectFailed = "The include project {0} could not be opened.";
+
+        /// <summary>
         /// The group of Supervision genie.
         /// </summary>
         public const string SupervisionGenie = "Supervision Genie";

@@ -8,7 +8,7 @@ using JaldeMex.ProcessExpert.Data.Attribute;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Vjc.Common;
-using Event=JaldeMex.ProcessExpert.Templatization.Event;
+using Event=JaldeMex.ProcessExpert.Vjc.Templatization.Event;
 
 #endregion
 

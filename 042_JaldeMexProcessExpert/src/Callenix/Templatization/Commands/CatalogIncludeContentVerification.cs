@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
+    using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
     using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
     using JaldeMex.ProcessExpert.Templatization;
     using JaldeMex.ProcessExpert.Templatization.Commands;
@@ -17,7 +18,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
         {
             // Verification and cleanup of invalid catalog entries both happen in the domain. This
             // command only passes on the catalog it was given.
-            this.Domain.VerifyCatalog(this.Catalog);
+            Domain.VerifyCatalog(this.Catalog);
         }
     }
 }

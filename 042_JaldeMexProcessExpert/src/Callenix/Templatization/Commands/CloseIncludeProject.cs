@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
+    using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
     using System.Globalization;
     using System.Runtime.Serialization;
 
@@ -39,7 +40,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
         {
             // The domain closes the project identified here. No lookup or validation happens in
             // this command.
-            this.Domain.CloseIncludeProject(this.Identifier);
+            Domain.CloseIncludeProject(this.Identifier);
         }
     }
 }

@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
+    using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
     using System.Globalization;
     using System.Runtime.Serialization;
 
@@ -63,7 +64,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
         {
             // This overrides ExecuteResult rather than Handle, so the domain's Result is returned
             // to the client as is.
-            return this.Domain.OpenIncludeProject(this.Identifier, this.LibraryName, this.GenieName, this.IsNewInclude);
+            return Domain.OpenIncludeProject(this.Identifier, this.LibraryName, this.GenieName, this.IsNewInclude);
         }
     }
 }

@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
+    using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
     using JaldeMex.ProcessExpert.Templatization;
     using JaldeMex.ProcessExpert.Templatization.Commands;
     using JaldeMex.ProcessExpert.Core;

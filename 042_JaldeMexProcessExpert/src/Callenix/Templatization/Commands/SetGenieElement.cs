@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Templatization.Commands
 {
+    using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
     using System;
     using System.Collections.Generic;
     using System.Linq;

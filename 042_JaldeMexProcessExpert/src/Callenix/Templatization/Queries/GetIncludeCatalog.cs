@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Templatization.Queries
 {
+    using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
     using System.IO;
     using System.Runtime.Serialization;
     using System.ServiceModel;
@@ -31,7 +32,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Queries
         {
             /* WCF requirement: Subscribing the operation complete event to close
              * streams resources, resulting from the transfer, properly. */
-            var stream = this.Domain.GetIncludeCatalog(this.Content);
+            var stream = Domain.GetIncludeCatalog(this.Content);
             // The stream must stay open until the reply has been sent, so it is closed only when
             // the operation completes. Disposing it here, or with a using block, would cut off the
             // transfer.

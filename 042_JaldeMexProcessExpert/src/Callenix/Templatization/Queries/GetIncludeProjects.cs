@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Templatization.Queries
 {
+    using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 

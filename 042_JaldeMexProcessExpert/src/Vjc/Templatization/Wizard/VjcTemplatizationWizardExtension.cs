@@ -1,5 +1,7 @@
 namespace JaldeMex.ProcessExpert.Vjc.Templatization.Wizard
 {
+	using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
+	using Helper = JaldeMex.ProcessExpert.Templatization.Helper;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -121,7 +123,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Wizard
 					// Runs after all bindings exist, so only the parameters still unbound get
 					// deferred. Every block here comes from CreateInclude, so the cast to Include
 					// must hold.
-					instantiateBlocks.ForEach(b => supervisionComposite.DeferUnboundDeferrables((Include)b));
+					instantiateBlocks.ForEach(b => supervisionComposite.DeferUnboundDeferrables((Include)b, true, true));
 
 					// Apply the nodes positions. This must be done when all the nodes and elements are created.
 					TemplatizationWizard.SetNodePositions(supervisionComposite);
@@ -230,7 +232,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Wizard
 				ConnectElement(this.genieComposite, include, "$Description");
 			}
 
-			instantiateBlocks.ForEach(b => this.genieComposite.DeferUnboundDeferrables((Include)b));
+			instantiateBlocks.ForEach(b => this.genieComposite.DeferUnboundDeferrables((Include)b, true, true));
 
 			// Apply the nodes positions. This must be done when all the nodes and elements are created.
 			TemplatizationWizard.SetNodePositions(this.genieComposite);

@@ -16,7 +16,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
         [SuppressMessage("PESRules.PESStyleRules", "SE4000:MaxMethodParameters", Justification = "Reviewed. Suppression is OK here.Want windows like message box API")]
         public static bool CheckForValidItemName(Cluster cluster, string equipmentName, VjcBulkUpdate update, ParticipantElement element, SupervisionProjectFacet facet, ref ValidationResult validationResult)
         {
-            return true;
+            bool isDuplicateItemName = ValidateUniqueItemName(element, equipmentName, cluster, validationResult, false, facet);
+            return !isDuplicateItemName;
         }
 
         [SuppressMessage("PESRules.PESStyleRules", "SE4000:MaxMethodParameters", Justification = "Reviewed. Suppression is OK here.Want windows like message box API")]
