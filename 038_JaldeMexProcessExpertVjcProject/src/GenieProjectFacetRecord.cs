@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.Data.Externalization;
+using JaldeMex.ProcessExpert.Project;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project
 {

@@ -4,6 +4,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using System.Linq;
     using JaldeMex.ProcessExpert.Project;
     using JaldeMex.ProcessExpert.Project.Helper;
+    using JaldeMex.ProcessExpert.Vjc.Project.Generators;
     using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
 
     /// <summary>

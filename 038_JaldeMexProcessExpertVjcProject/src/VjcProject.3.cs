@@ -20,6 +20,7 @@ using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
 using JaldeMex.ProcessExpert.Vjc.Repository;
 using JaldeMex.ProcessExpert.Vjc.Templatization;
 using JaldeMex.ProcessExpert.Vjc.Tools;
+using Container = JaldeMex.ProcessExpert.Project.Container;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project
 {

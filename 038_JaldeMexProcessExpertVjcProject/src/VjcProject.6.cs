@@ -25,6 +25,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using JaldeMex.ProcessExpert.Solver;
     using JaldeMex.ProcessExpert.Vjc.Project.Events;
     using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
+    using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
     using JaldeMex.ProcessExpert.Vjc.Repository;
     using JaldeMex.ProcessExpert.Vjc.Templatization;
     using JaldeMex.ProcessExpert.Vjc.Tools;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
+using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;

@@ -20,6 +20,7 @@ using JaldeMex.ProcessExpert.Vjc.Templatization;
 using JaldeMex.ProcessExpert.Vjc.Repository;
 using System.Diagnostics.CodeAnalysis;
 using JaldeMex.ProcessExpert.Project.Extensions;
+using ImportResult = JaldeMex.ProcessExpert.Project.Commands.ImportResult;
 
 
 namespace JaldeMex.ProcessExpert.Vjc.Project

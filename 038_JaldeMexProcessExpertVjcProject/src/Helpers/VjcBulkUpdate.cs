@@ -17,6 +17,7 @@ using JaldeMex.ProcessExpert.Vjc.Project.Events;
 using JaldeMex.ProcessExpert.Vjc.Project.Source.Helpers;
 using JaldeMex.ProcessExpert.Vjc.Repository;
 using JaldeMex.ProcessExpert.Vjc.Tools;
+using JaldeMex.ProcessExpert.VmEssentials.Commands;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

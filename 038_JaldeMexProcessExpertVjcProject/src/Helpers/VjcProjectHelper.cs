@@ -12,6 +12,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
     using Connector.VmCommands;
     using Data;
     using FoundationEssentials;
+    using FoundationEssentials.Services;
     using FoundationUtils;
     using Generators;
     using Instantiation;

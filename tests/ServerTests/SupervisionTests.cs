@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JaldeMex.ProcessExpert.Vjc.Tools;
+using Xunit;
+
+namespace JaldeMex.ProcessExpert.Tests
+{
+    /// <summary>
+    /// The supervision system's tools (part 045) as the server side runs them, on project folders the
+    /// test writes.
+    /// </summary>
+    public sealed class SupervisionTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        private readonly ServerFixture server;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "vjc_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+
+        public SupervisionTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>A supervision project in directory form: a folder holding its PROJECT.CIT.</summary>
+        private VjcProject Project(string name)
+        {
+            var location = Path.Combine(folder, name);
+            Directory.CreateDirectory(location);
+            File.WriteAllBytes(Path.Combine(location, VjcProject.ProjectCitFileName), new byte[0]);
+            var project = new VjcProject(name, location);
+            Assert.Equal(ProjectState.Directory, project.State);
+            return project;
+        }
+
+        private static UpdateTable Table(string name, string key, params string[][] rows)
+        {
+            var table = new UpdateTable(name) { TableKey = key };
+            foreach (var row in rows)
+            {
+                table.UpdateRecords.Add(new Dictionary<string, string> { { key, row[0] }, { "TITLE", row[1] } });
+            }
+            return table;
+        }
+
+        [Fact]
+        public void AProjectTableUpdateReplacesTheRowsOfTheSameKeyAndAddsTheOthers()
+        {
+            var project = Project("Plant");
+            project.UpdateProject(new[] { Table("equip", "SOCOID", new[] { "1", "Pump" }, new[] { "2", "Valve" }) });
+            project.UpdateProject(new[] { Table("equip", "SOCOID", new[] { "1", "Pump_A" }, new[] { "3", "Tank" }) });
+
+            var rows = project.ListRecords("equip").OrderBy(r => r["SOCOID"]).Select(r => r["SOCOID"] + "=" + r["TITLE"]);
+            Assert.Equal(new[] { "1=Pump_A", "2=Valve", "3=Tank" }, rows);
+        }
+
+        [Fact]
+        public void APageIsRenamedWithItsFilesAndItsRows()
+        {
+            var project = Project("Plant");
+            File.WriteAllText(Path.Combine(project.Location, "Main.ctg"), "page");
+            project.UpdateProject(new[] { Table("pages", "NAME", new[] { "Main", "Main page" }) });
+
+            new Page(project, "Main").Rename("Overview");
+
+            Assert.Equal(new[] { "Overview" }, project.EnumeratePages().Select(p => p.Name));
+            Assert.Equal(new[] { "Overview:Overview page" }, project.ListRecords("pages").Select(r => r["NAME"] + ":" + r["TITLE"]));
+        }
+
+        [Fact]
+        public void APageCannotBeRenamedOverAnotherPage()
+        {
+            var project = Project("Plant");
+            File.WriteAllText(Path.Combine(project.Location, "Main.ctg"), "page");
+            File.WriteAllText(Path.Combine(project.Location, "Overview.ctg"), "page");
+
+            Assert.ThrowsAny<Exception>(() => new Page(project, "Main").Rename("Overview"));
+            Assert.Equal("page", File.ReadAllText(Path.Combine(project.Location, "Main.ctg")));
+        }
+    }
+}
