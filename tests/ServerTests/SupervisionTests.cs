@@ -75,6 +75,21 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnImportedPageBringsItsFilesAndReplacesOnlyItsOwnRows()
+        {
+            var source = Project("Library");
+            File.WriteAllText(Path.Combine(source.Location, "Main.ctg"), "new page");
+            source.UpdateProject(new[] { Table("pages", "NAME", new[] { "Main", "New main" }, new[] { "Other", "Other page" }) });
+            var target = Project("Plant");
+            target.UpdateProject(new[] { Table("pages", "NAME", new[] { "Main", "Old main" }) });
+
+            target.ImportPage(new Page(source, "Main"));
+
+            Assert.Equal("new page", File.ReadAllText(Path.Combine(target.Location, "Main.ctg")));
+            Assert.Equal(new[] { "Main:New main" }, target.ListRecords("pages").Select(r => r["NAME"] + ":" + r["TITLE"]));
+        }
+
+        [Fact]
         public void APageCannotBeRenamedOverAnotherPage()
         {
             var project = Project("Plant");
