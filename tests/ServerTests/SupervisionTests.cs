@@ -8,18 +8,12 @@ using Xunit;
 namespace JaldeMex.ProcessExpert.Tests
 {
     /// <summary>
-    /// The supervision system's tools (part 045) as the server side runs them, on project folders the
-    /// test writes.
+    /// The supervision system's tools (part 045) as the server side runs them (the server started with
+    /// its extensions), on project folders the test writes.
     /// </summary>
     public sealed class SupervisionTests : IClassFixture<ServerFixture>, IDisposable
     {
-        private readonly ServerFixture server;
         private readonly string folder = Path.Combine(Path.GetTempPath(), "vjc_" + Guid.NewGuid().ToString("N").Substring(0, 8));
-
-        public SupervisionTests(ServerFixture server)
-        {
-            this.server = server;
-        }
 
         public void Dispose()
         {
