@@ -156,6 +156,27 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         }
 
         /// <summary>
+        /// Gets the thumbnails of the genies of a library, by genie name
+        /// </summary>
+        /// <param name="content">The content of the project</param>
+        /// <param name="library">The library name</param>
+        /// <returns>The thumbnail of each genie the catalog lists in the library</returns>
+        public static IDictionary<string, Stream> GetThumbnails(Repository.Content content, string library)
+        {
+            using (var stream = Domain.GetIncludeCatalog(content))
+            {
+                XDocument xml = XDocument.Load(stream);
+                // The images are the files the genie extraction added beside the catalog:
+                // resources\<library>\<genie>.png.
+                return xml.Descendants("Library")
+                    .Where(l => (string)l.Attribute("Identifier") == library)
+                    .Elements("Genie")
+                    .Select(g => (string)g.Attribute("Identifier"))
+                    .ToDictionary(g => g, g => content.GetMemoryStream(string.Format(CultureInfo.InvariantCulture, "resources\\{0}\\{1}.png", library, g)));
+            }
+        }
+
+        /// <summary>
         /// Converts to memory stream
         /// </summary>
         /// <param name="content">The content of the project</param>
