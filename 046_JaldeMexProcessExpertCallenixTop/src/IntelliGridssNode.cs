@@ -12,6 +12,13 @@ namespace JaldeMex.ProcessExpert.Callenix.Topology
     public class SupervisionService: JaldeMex.ProcessExpert.Topology.ServiceHandler, JaldeMex.ProcessExpert.Topology.ITemplatizedTopologyEntity
     {
 
+        internal SupervisionService(JaldeMex.ProcessExpert.Topology.Equipment parent, string identifier)
+            : base(parent)
+        {
+            Identifier = identifier;
+            DisplayName = identifier;
+        }
+
         private string _displayname;
         [DataMember(Name = "DisplayName")]
         public string DisplayName
@@ -99,5 +106,37 @@ namespace JaldeMex.ProcessExpert.Callenix.Topology
         private JaldeMex.ProcessExpert.Topology.IDeploymentExecutionService _standbyservicehandler;
         [DataMember(Name = "StandbyServiceHandler")]
         public virtual JaldeMex.ProcessExpert.Topology.IDeploymentExecutionService StandbyServiceHandler { get => _standbyservicehandler; set => _standbyservicehandler = value; }
+
+        // The station itself is the stand-in of stubs/CallenixStation: it keeps what it is sent.
+        public void Deploy(JaldeMex.ProcessExpert.Topology.IDeployable deployable, JaldeMex.ProcessExpert.Topology.Transient.DeploymentInformationHolder deploymentInformationHolder)
+        {
+            var station = CallenixStation.Station.At(deploymentInformationHolder.ConnectionIpAddress);
+            station.Deployed.Add(deployable.Identifier);
+            station.Running = deploymentInformationHolder.StartEngineAfterDeployment;
+        }
+
+        public void ReDeploy(string connectionAddress, bool startEngineAfterDeployment)
+        {
+            var station = CallenixStation.Station.At(connectionAddress);
+            station.Deployed.Add(station.Deployed.Count > 0 ? station.Deployed[station.Deployed.Count - 1] : null);
+            station.Running = startEngineAfterDeployment;
+        }
+
+        public Result DeployChanges(JaldeMex.ProcessExpert.Topology.IDeployable deployable, JaldeMex.ProcessExpert.Topology.IDeployableChanges selectedChanges, JaldeMex.ProcessExpert.Topology.Transient.EngineInformation engineInformation)
+        {
+            CallenixStation.Station.At(engineInformation.ConnectionIpAddress).Changes.Add(deployable.Identifier);
+            return new Result { IsSuccess = true };
+        }
+
+        public JaldeMex.ProcessExpert.Topology.Transient.EngineInformation GetEngineInfo(string hardwareAddress, bool isNotificationRequired)
+        {
+            var station = CallenixStation.Station.At(hardwareAddress);
+            return new JaldeMex.ProcessExpert.Topology.Transient.EngineInformation { ConnectionIpAddress = hardwareAddress, PrimaryEngineStatus = station.Running ? JaldeMex.ProcessExpert.Topology.Transient.EngineStatus.Start : JaldeMex.ProcessExpert.Topology.Transient.EngineStatus.Stop };
+        }
+
+        public bool CompareAndUpdateApxFile(string hardwareAddress, string engineOperation)
+        {
+            return CallenixStation.Station.At(hardwareAddress).Deployed.Count > 0;
+        }
     }
 }

@@ -10,5 +10,14 @@ namespace JaldeMex.ProcessExpert.Callenix.Topology.Commands
     [DataContract(Name = "CreateSupervisionService", Namespace = "JaldeMex.ProcessExpert.Callenix.Topology.Commands")]
     public class CreateSupervisionService : CreateServiceHandler
     {
+        public override string HardwareFamilyValue => "Supervision";
+
+        public override string UserCanceledMsg => "Create Supervision Service cancelled";
+
+        public override JaldeMex.ProcessExpert.Topology.ServiceHandler Create()
+        {
+            var target = (JaldeMex.ProcessExpert.Topology.Equipment)Target;
+            return new SupervisionService(target, TemplateInfo.Identifier);
+        }
     }
 }
