@@ -4,6 +4,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
     /// Supplies the Modbus TCP device type, hardware family and factory for the shared device
     /// creation flow.
     /// </summary>
+    [System.Runtime.Serialization.DataContract(Namespace = "JaldeMex.ProcessExpert.Topology.Commands")]
     public class CreateModbusTcpDevice : CreateDeviceIoRoot
     {
         protected override string DeviceType
