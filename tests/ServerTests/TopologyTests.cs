@@ -1,8 +1,11 @@
 using System;
 using System.Linq;
+using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Commands;
@@ -50,6 +53,141 @@ namespace JaldeMex.ProcessExpert.Tests
             var result = server.Send(system, s => s.ExecuteCommand(new CreateFolder { Target = parent }));
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             return (TopologyFolder)((ResultObject<NodeEntity>)result).Result;
+        }
+
+        /// <summary>
+        /// Approved templates carrying the attribute the create commands look for, made in the system
+        /// by the templatization domain's own code, as a session's template commands would.
+        /// </summary>
+        private void Templates(string attribute, params string[] values)
+        {
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
+            {
+                Templatization.Root.GetOrCreateRoot();
+                foreach (var value in values.Where(v => !Templatization.Domain.GetTemplatesFromAttribute(attribute, v).Any()))
+                {
+                    var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + value.Replace(" ", ""), new Version(1, 0, 0), StateType.Approved, "Create", value);
+                    template.CreateAttribute(attribute, value);
+                    context.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new BaseTemplate[] { template }, TemplateAction.Create) { Compile = true });
+                }
+                return true;
+            }));
+        }
+
+        private ContextInfo Info()
+        {
+            return new ContextInfo { System = system, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) };
+        }
+
+        /// <summary>
+        /// Station nodes as CreateStationNode lays them out before their first card.
+        /// </summary>
+        private StationNode[] Stations(int count)
+        {
+            var stations = new StationNode[count];
+            ServiceHub.Instance.Run(system, Info(), context =>
+            {
+                for (int i = 0; i < count; i++)
+                {
+                    stations[i] = (StationNode)DomainRoot.Instance.Create(folder => StationNode.Create());
+                }
+                return true;
+            });
+            return stations;
+        }
+
+        private T Create<T>(FoundationEssentials.Commands.StaticTargetCommand command)
+        {
+            var result = server.Send(system, s => s.ExecuteCommand(command));
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.IsType<ResultObject<T>>(result);
+            return ((ResultObject<T>)result).Result;
+        }
+
+        private StationNode Station()
+        {
+            Templates("Hardware Family", "NIC", "OFS");
+            return (StationNode)Create<NodeEntity>(new CreateStationNode { Target = root });
+        }
+
+        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        public void AStationNodeIsCreatedWithItsFirstNicOnLoopback()
+        {
+            var station = Store().Open<StationNode>(Station().Key);
+
+            Assert.Equal("ComputerHardware1", station.ComputerHardware.Identifier);
+            var nic = Assert.Single(station.Equipments.OfType<NetworkInterfaceCard>());
+            Assert.Equal("NIC_1", nic.Identifier);
+        }
+
+        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        public void ANicIsAddedToAStationUnderTheNextFreeName()
+        {
+            var nic = Create<NetworkInterfaceCard>(new CreateNic { Target = Station() });
+
+            Assert.Equal("NIC_2", nic.Identifier);
+            Assert.Equal(2, Store().All<NetworkInterfaceCard>().Count());
+        }
+
+        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        public void AnOfsServiceIsCreatedOncePerStation()
+        {
+            var hardware = Station().ComputerHardware;
+            var ofs = Create<ServiceHandler>(new CreateOfsService { Target = hardware });
+            var again = server.Send(system, s => s.ExecuteCommand(new CreateOfsService { Target = hardware }));
+
+            Assert.IsType<OfsService>(ofs);
+            Assert.False(again.IsSuccess);
+            Assert.Single(Store().All<OfsService>());
+        }
+
+        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        public void AnEthernetNetworkIsCreatedFromTheEthernetNetworkTemplate()
+        {
+            Templates("Network Type", "Ethernet");
+            var network = Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
+
+            Assert.Equal("EthernetNetwork_1", Store().Open<LogicalEthernetNetwork>(network.Key).Identifier);
+        }
+
+        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        public void EthernetIpAndModbusTcpDevicesAreCreatedAsDeviceIoRoots()
+        {
+            Templates("Hardware Family", "Ethernet IP Device", "Modbus TCP Device");
+            var ethernetIp = Create<NodeEntity>(new CreateEthernetIpDevice { Target = root });
+            var modbus = Create<NodeEntity>(new CreateModbusTcpDevice { Target = root });
+
+            Assert.IsType<EthernetIpDeviceRootEntity>(Store().Open<DeviceIoRootEntity>(ethernetIp.Key));
+            Assert.Equal(2, Store().All<DeviceIoRootEntity>().Count());
+            Assert.NotEqual(ethernetIp.Identifier, modbus.Identifier);
+        }
+
+        [Fact(Skip = "Waits on part 005: Core's Update command is no data contract, so a client can't send it")]
+        public void AStationNodeIsRenamedAndRefusesTheNameOfAnotherStation()
+        {
+            var stations = Stations(2);
+            Func<string, Result> rename = name => server.Send(system, s => s.ExecuteCommand(new Update { Target = stations[1], Arguments = new UpdateArgs { Expression = "Identifier", NewValue = name } }));
+
+            Assert.False(rename("StationNode_1").IsSuccess);
+            Assert.True(rename("Boiler").IsSuccess);
+            Assert.Equal(new[] { "Boiler", "StationNode_1" }, Store().All<StationNode>().Select(s => s.Identifier).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void AStationNodeIsExportedWithTheCatalogOfTheExport()
+        {
+            Stations(1);
+            System.Xml.Linq.XElement catalog = null;
+            // The catalog as the GetCatalog query answers it (its XElement reply waits on attach).
+            ServiceHub.Instance.Run(system, Info(), context => { catalog = DomainRoot.GetCatalog(null); return true; });
+            var export = server.Send(system, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Export { Catalog = catalog }));
+            Assert.True(export.IsSuccess, export.ReasonForFailure);
+
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), ((ResultObject<string>)export).Result);
+            using (var formatter = new Data.Externalization.Formatter(file))
+            {
+                Assert.Contains("StationNode_1", System.Xml.Linq.XDocument.Load(formatter.OpenStream("Catalog.xml")).ToString());
+            }
         }
 
         [Fact]
