@@ -85,14 +85,14 @@ namespace JaldeMex.ProcessExpert.Tests
         private StationNode[] Stations(int count)
         {
             var stations = new StationNode[count];
-            ServiceHub.Instance.Run(system, Info(), context =>
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
             {
                 for (int i = 0; i < count; i++)
                 {
                     stations[i] = (StationNode)DomainRoot.Instance.Create(folder => StationNode.Create());
                 }
                 return true;
-            });
+            }));
             return stations;
         }
 
@@ -188,6 +188,16 @@ namespace JaldeMex.ProcessExpert.Tests
             {
                 Assert.Contains("StationNode_1", System.Xml.Linq.XDocument.Load(formatter.OpenStream("Catalog.xml")).ToString());
             }
+        }
+
+        [Fact]
+        public void AStationNodeIsDeletedWithItsComputerHardware()
+        {
+            var station = Stations(1)[0];
+
+            Assert.True(server.Send(system, s => s.ExecuteCommand(new Delete { Target = station })).IsSuccess);
+            Assert.Empty(Store().All<StationNode>());
+            Assert.Empty(Store().All<ComputerHardware>());
         }
 
         [Fact]
