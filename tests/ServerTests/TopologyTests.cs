@@ -111,7 +111,7 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
-        public void AStationNodeIsCreatedWithItsFirstNicOnLoopback()
+        public void AStationNodeIsCreatedWithItsFirstNic()
         {
             var station = Store().Open<StationNode>(Station().Key);
 
