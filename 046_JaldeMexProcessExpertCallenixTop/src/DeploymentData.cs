@@ -4,10 +4,9 @@ using JaldeMex.ProcessExpert.Data;
 namespace JaldeMex.ProcessExpert.Callenix.Topology
 {
     /// <summary>
-    /// IsReference makes the serializer keep object identity, so one instance referenced twice is
-    /// written once and shared again on read.
+    /// Serialized as its Entity base is (a derived contract must match the base's IsReference).
     /// </summary>
-    [DataContract(Name = "DeploymentData", Namespace = "JaldeMex.ProcessExpert.Callenix.Topology", IsReference = true)]
+    [DataContract(Name = "DeploymentData", Namespace = "JaldeMex.ProcessExpert.Callenix.Topology")]
     public class DeploymentData : Entity
     {
         /// <summary>
