@@ -162,7 +162,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.NotEqual(ethernetIp.Identifier, modbus.Identifier);
         }
 
-        [Fact(Skip = "Waits on part 005: Core's Update command is no data contract, so a client can't send it")]
+        [Fact]
         public void AStationNodeIsRenamedAndRefusesTheNameOfAnotherStation()
         {
             var stations = Stations(2);
@@ -171,6 +171,18 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(rename("StationNode_1").IsSuccess);
             Assert.True(rename("Boiler").IsSuccess);
             Assert.Equal(new[] { "Boiler", "StationNode_1" }, Store().All<StationNode>().Select(s => s.Identifier).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void AStationIsRedeployedThroughTheSupervisionSystemsAgentAndStarted()
+        {
+            var station = Stations(1)[0];
+            var redeploy = new Deploy { IsReDeploy = true, ConnectionIpAddress = "127.0.0.1", StartEngineAfterDeployment = true, DeploymentContext = new Topology.Transient.DeploymentContext { Engine = station, DeploymentService = new Callenix.Topology.CallenixDeploymentAgent() } };
+
+            var result = server.Send(system, s => s.ExecuteCommand(redeploy));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.True(CallenixStation.Station.At("127.0.0.1").Running);
         }
 
         [Fact]
