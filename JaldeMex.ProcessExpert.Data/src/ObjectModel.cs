@@ -214,6 +214,13 @@ namespace JaldeMex.ProcessExpert.Data.ObjectModel
         private static Column MakeColumn(string name, FieldInfo field)
         {
             var column = new Column { Name = name, SqlName = name.ToLowerInvariant(), Field = field };
+            if (column.SqlName == "id" || column.SqlName == "class")
+            {
+                // The entity table's own columns keep their names; a member named so (a compiled
+                // template's Class) gets a column of its own.
+                column.SqlName += "_";
+            }
+
             var type = Nullable.GetUnderlyingType(field.FieldType) ?? field.FieldType;
             column.Kind = ColumnKind.Plain;
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Reference<>))

@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.Data;
 
 #pragma warning disable SA1642 // Constructor summary documentation should begin with standard text.
@@ -6,6 +7,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
   /// <summary>
   /// Create the rule for the given table.
   /// </summary>
+  [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization.Commands")]
   public class CreateRule : Command
   {
     /// <summary>

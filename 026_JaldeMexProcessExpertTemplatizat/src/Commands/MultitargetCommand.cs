@@ -13,6 +13,6 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
     /// Gets or sets all the targets like multiple selections.
     /// </summary>
     [DataMember]
-    public List<object> Targets { get; internal set; }
+    public List<object> Targets { get; set; }
   }
 }

@@ -19,7 +19,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
                         : new TransientNotification("Save as", Helper.Format(this.NewIdentifier, this.NewVersion.ToString()), "Save as");
 
       [DataMember]
-      public IList<Entity> Locations { get; internal set; }
+      public IList<Entity> Locations { get; set; }
 
       [DataMember]
       public BaseTemplate Original { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,6 +55,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
                 var carried = types.Where(t => !typeof(Result).IsAssignableFrom(t)).Concat(Values).ToList();
                 carried.AddRange(Values.Select(v => typeof(List<>).MakeGenericType(v)).ToList());
+                // A command or query of the loaded assemblies that answers a collection
+                // (Query<IList<GetUsagesResult>>) carries it as it declares it.
+                carried.AddRange(LoadedTypes().Where(t => typeof(CommandInfo).IsAssignableFrom(t)).SelectMany(Declared)
+                    .Where(c => c.GetGenericArguments().All(a => types.Contains(a) || Values.Contains(a))).Distinct().ToList());
                 // A closed result is named after what it carries and a hash of its namespace ({#}), so
                 // the classes of one name in several namespaces each have theirs.
                 foreach (Type type in carried)
@@ -65,6 +70,21 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
                 cachedAssemblies = loaded;
                 return cached = types;
+            }
+        }
+
+        /// <summary>The collections a command's generic bases name (the T of Query&lt;T&gt;).</summary>
+        private static IEnumerable<Type> Declared(Type command)
+        {
+            for (Type type = command.BaseType; type != null; type = type.BaseType)
+            {
+                if (type.IsGenericType && !type.ContainsGenericParameters)
+                {
+                    foreach (Type argument in type.GetGenericArguments().Where(a => a.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(a)))
+                    {
+                        yield return argument;
+                    }
+                }
             }
         }
 

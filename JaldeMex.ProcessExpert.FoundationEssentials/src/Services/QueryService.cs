@@ -79,6 +79,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                     {
                         command.Target = CommandService.Resolve(context.DataProvider, command.Target);
                         command.AllTargets = (selection ?? command.AllTargets)?.Select(t => CommandService.Resolve(context.DataProvider, t)).ToList();
+                        CommandService.ResolveMembers(context.DataProvider, command);
                         command.Initialize();
                         command.IsEnabled = command.CanExecute();
                         command.ValidateVisibility();
