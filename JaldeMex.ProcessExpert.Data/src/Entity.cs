@@ -71,6 +71,16 @@ namespace JaldeMex.ProcessExpert.Data
 
         internal Entity(bool attach)
         {
+            // A reference member starts empty (no target), as the members that compare it
+            // (targetReference.Equals(value)) expect; an empty reference equals null.
+            foreach (var column in Registry.Map(this.GetType()).Columns)
+            {
+                if (column.Kind == ObjectModel.ColumnKind.Reference && column.Field.GetValue(this) == null)
+                {
+                    column.Field.SetValue(this, Activator.CreateInstance(column.Field.FieldType, new object[] { 0L }));
+                }
+            }
+
             var current = attach ? Context.Current : null;
             if (current != null)
             {

@@ -51,5 +51,31 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(1000, overflow.ParameterStackInfo.Count);
             Assert.Equal("Pump|Add|Out", overflow.ParameterStackInfo[0]);
         }
+    
+        [Fact]
+        public void ANumericFunctionTakesTextThatIsNoNumberAsZero()
+        {
+            var add = AddIn(new Pump());
+
+            add.SetParameterValue("In", "2");
+            add.SetParameterValue("In.1", "pump", CanonicalType.String);
+
+            Assert.Equal("2", add.Output.GetStringValue());
+        }
+
+        [Fact]
+        public void ARuleRequiringAFunctionsOutputHoldsOnlyWhileTheOutputIsSet()
+        {
+            var add = AddIn(new Pump());
+            var row = new RuleRow("Rule");
+            row.AddCell(new RuleCell("Out", RuleType.Required, add.Output));
+            var table = new RuleTable("Rules", RuleTableType.Template);
+            table.AddRow(row);
+
+            add.SetParameterValue("In", "0");
+            Assert.False(table.Validate(false));
+            add.SetParameterValue("In", "1");
+            Assert.True(table.Validate(false));
+        }
     }
 }

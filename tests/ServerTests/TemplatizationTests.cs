@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
+using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Commands;
+using JaldeMex.ProcessExpert.Templatization.Queries;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -22,12 +28,70 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>A new template at the root of the global system, whose root the server keeps.</summary>
-        private BaseTemplate NewTemplate()
+        private BaseTemplate NewTemplate(Type type = null)
         {
             Assert.True(ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, context => Root.GetOrCreateRoot() != null));
-            var result = server.Send("Global", s => s.ExecuteCommand(new CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }));
+            return Run<BaseTemplate>(new CreateTemplate { Type = (type ?? typeof(Templatization.Composites.Application)).FullName });
+        }
+
+        private T Run<T>(CommandInfo command)
+        {
+            var result = command is QueryInfo ? server.Send<IQueryService, Result>(server.Queries, "Global", q => q.ExecuteQuery((QueryInfo)command)) : server.Send("Global", s => s.ExecuteCommand(command));
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            return ((ResultObject<BaseTemplate>)result).Result;
+            return result is ResultObject<T> ? ((ResultObject<T>)result).Result : default(T);
+        }
+
+        /// <summary>What the data store holds now, read through a context left open (as a client's copy reads its members).</summary>
+        private static T Stored<T>(Entity entity, string condition = "%ID = ?") where T : class
+        {
+            return new Context(ServerFixture.ConnectionString, "Global").First<T>(condition, entity.Key);
+        }
+
+        [Fact]
+        public void AnIncludedTemplateHasTheTemplateIncludingItAsItsUsageAndBothAreInTheCatalog()
+        {
+            var used = NewTemplate();
+            var user = NewTemplate();
+            Run<Element>(new CreateInclude { Aggregate = user, BaseTemplate = used, Position = new Position(100, 100) });
+
+            Assert.Equal(user.Key, Assert.Single(Run<IList<GetUsagesResult>>(new GetUsages { Target = used })).BaseTemplate.Key);
+            Assert.Equal(Run<Root>(new GetOrCreateRoot()).Key, Stored<Root>(Run<Root>(new GetOrCreateRoot())).Key);
+            Assert.Contains(used.Identifier, Run<XElement>(new GetCatalog()).ToString());
+        }
+
+        [Fact]
+        public void ASavedTemplateIsStoredUnderItsNewVersionAndCompiled()
+        {
+            var template = NewTemplate();
+            var saved = Run<SaveTemplateResult>(new SaveTemplate { Target = template, Original = template, Locations = new List<Entity>(), NewIdentifier = "Pump", NewVersion = new Version(1, 1, 0), NewState = template.State, OldState = template.State }).BaseTemplate;
+
+            Assert.Equal("Pump 1.1.0", Stored<BaseTemplate>(saved).Identifier + " " + Stored<BaseTemplate>(saved).Version);
+            Assert.True(System.IO.File.Exists(Stored<SolverCodeGenerator.CompiledTemplate>(saved, "TemplateKey = ?").AssemblyPath));
+        }
+
+        [Fact]
+        public void ParametersAttributesAndARuleEditedOverTheServiceAreStored()
+        {
+            var template = Stored<Template>(NewTemplate());
+            var parameter = (Parameter)Run<Element>(new CreateParameter { Aggregate = template, Identifier = "Speed", Position = new Position(30, 120) });
+            Run<object>(new CreateRule { Aggregate = template, Target = template.Rules[0] });
+
+            var stored = Stored<Template>(template);
+            Assert.Contains(stored.Elements.OfType<Parameter>(), p => p.Key == parameter.Key);
+            Assert.Single(stored.Rules[0].Rows);
+        }
+
+        [Fact]
+        public void AnInterfacesElementaryAndNestedMembersAreStoredOnItsPortsWithTheirBindings()
+        {
+            var inner = Stored<Interface>(NewTemplate(typeof(Interface)));
+            var outer = Stored<Interface>(NewTemplate(typeof(Interface)));
+            Run<object>(new CreateElementary { Aggregate = outer, Flow = FlowType.A2B, Type = CanonicalType.Integer, Identifier = "Level" });
+            Run<object>(new CreateNested { Aggregate = outer, Flow = FlowType.A2B, Type = inner, Identifier = "Inner" });
+
+            var stored = Stored<Interface>(outer);
+            Assert.Equal(new[] { "Level", "Inner" }, stored.A.Members.Select(m => m.Identifier));
+            Assert.Equal(2, stored.Bindings.Count);
         }
 
         [Fact]
