@@ -16,7 +16,7 @@ using Xunit;
 namespace JaldeMex.ProcessExpert.Tests
 {
     /// <summary>
-    /// Templates created and locked as the templatization work area sends its commands.
+    /// Templates created, edited, saved and locked as the templatization work area sends its commands.
     /// </summary>
     public class TemplatizationTests : IClassFixture<ServerFixture>
     {
@@ -70,7 +70,18 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void ParametersAttributesAndARuleEditedOverTheServiceAreStored()
+        public void ABindingIntoAMemberAlreadyBoundIsNotCreated()
+        {
+            var outer = Stored<Interface>(NewTemplate(typeof(Interface)));
+            Run<object>(new CreateElementary { Aggregate = outer, Flow = FlowType.A2B, Type = CanonicalType.Integer, Identifier = "Level" });
+            var stored = Stored<Interface>(outer);
+
+            Assert.Null(Run<Binding>(new CreateBinding { Aggregate = stored, Source = (IBindable)stored.A.Members[0], Destination = (IBindable)stored.B.Members[0] }));
+            Assert.Single(Stored<Interface>(outer).Bindings);
+        }
+
+        [Fact]
+        public void AParameterAndARuleRowEditedOverTheServiceAreStored()
         {
             var template = Stored<Template>(NewTemplate());
             var parameter = (Parameter)Run<Element>(new CreateParameter { Aggregate = template, Identifier = "Speed", Position = new Position(30, 120) });
@@ -119,6 +130,31 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.True(server.Send("Global", s => s.ExecuteCommand(new UnlockTemplate { Target = template })).IsSuccess);
             Assert.True(edit(other).IsSuccess);
+        }
+    }
+
+    /// <summary>The template library protected by its offline password (a fixture of its own: the password stays).</summary>
+    public class TemplateProtectionTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture server;
+
+        public TemplateProtectionTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void AProtectedTemplateLibraryVerifiesOnlyItsOwnPassword()
+        {
+            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, context =>
+            {
+                Root.GetOrCreateRoot().StoreTemplateOfflineSecurityPassword("Pump#2024a");
+                return true;
+            }));
+            Func<string, bool> verify = password => ((ResultValue<bool>)server.Send("Global", s => s.ExecuteCommand(new VerifyTemplateOfflinePassword { Password = password }))).Result;
+
+            Assert.False(verify("Wrong#2024a"));
+            Assert.True(verify("Pump#2024a"));
         }
     }
 }

@@ -55,10 +55,12 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
                 var carried = types.Where(t => !typeof(Result).IsAssignableFrom(t)).Concat(Values).ToList();
                 carried.AddRange(Values.Select(v => typeof(List<>).MakeGenericType(v)).ToList());
-                // A command or query of the loaded assemblies that answers a collection
-                // (Query<IList<GetUsagesResult>>) carries it as it declares it.
+                // A command or query of the loaded assemblies that answers a collection of contracts
+                // (Query<IList<GetUsagesResult>>) carries it as it declares it: one collection per
+                // element type, as they share their contract's name.
                 carried.AddRange(LoadedTypes().Where(t => typeof(CommandInfo).IsAssignableFrom(t)).SelectMany(Declared)
-                    .Where(c => c.GetGenericArguments().All(a => types.Contains(a) || Values.Contains(a))).Distinct().ToList());
+                    .Where(c => c.GetGenericArguments().All(types.Contains))
+                    .GroupBy(c => string.Join(",", c.GetGenericArguments().Select(a => a.FullName))).Select(g => g.First()).ToList());
                 // A closed result is named after what it carries and a hash of its namespace ({#}), so
                 // the classes of one name in several namespaces each have theirs.
                 foreach (Type type in carried)
