@@ -81,6 +81,22 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnExportOfATemplateWritesItsFileOnTheServer()
+        {
+            var template = NewTemplate();
+            var catalog = Run<XElement>(new GetCatalog { Targets = new List<object> { template } });
+            foreach (var reference in catalog.Descendants("Reference"))
+            {
+                // The work area's catalog names each reference's template by its signature (CatalogReferenceViewModel).
+                reference.SetAttributeValue("Fragment", catalog.Element("Templates").Elements("Template").First(t => t.Attribute("ID").Value == reference.Element("Target").Value).Element("Signature").Value);
+            }
+
+            var file = Run<string>(new Export { Catalog = catalog });
+
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(FoundationUtils.Configuration.Folders.Temporary, file)));
+        }
+
+        [Fact]
         public void AParameterAndARuleRowEditedOverTheServiceAreStored()
         {
             var template = Stored<Template>(NewTemplate());
