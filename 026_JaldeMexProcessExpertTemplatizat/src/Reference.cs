@@ -30,8 +30,9 @@ namespace JaldeMex.ProcessExpert.Templatization
             }
             internal set
             {
-                // The name always follows Target, so any attempt to set it throws.
-                throw new InvalidOperationException();
+                // The name always follows Target: a value set (as the data contract deserializes
+                // the member) is dropped.
+                Helper.Drain(value);
             }
         }
 

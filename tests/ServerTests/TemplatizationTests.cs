@@ -97,6 +97,17 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void DeletingATemplatesOnlyReferenceDeletesTheTemplate()
+        {
+            var template = NewTemplate();
+            var reference = Run<Reference>(new GetDefaultReference { Target = template });
+
+            Run<object>(new DeleteReferences { Targets = new List<object> { reference } });
+
+            Assert.Null(Stored<BaseTemplate>(template));
+        }
+
+        [Fact]
         public void AParameterAndARuleRowEditedOverTheServiceAreStored()
         {
             var template = Stored<Template>(NewTemplate());
