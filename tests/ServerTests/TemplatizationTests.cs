@@ -108,15 +108,17 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void AParameterAndARuleRowEditedOverTheServiceAreStored()
+        public void AParameterARuleRowAndAnAttributesValuesEditedOverTheServiceAreStored()
         {
             var template = Stored<Template>(NewTemplate());
             var parameter = (Parameter)Run<Element>(new CreateParameter { Aggregate = template, Identifier = "Speed", Position = new Position(30, 120) });
             Run<object>(new CreateRule { Aggregate = template, Target = template.Rules[0] });
+            Run<object>(new UpdateAttribute { Aggregate = template, Target = template.Attributes[0], Values = new List<string> { " Ethernet " } });
 
             var stored = Stored<Template>(template);
             Assert.Contains(stored.Elements.OfType<Parameter>(), p => p.Key == parameter.Key);
             Assert.Single(stored.Rules[0].Rows);
+            Assert.Equal("Ethernet", Assert.Single(stored.Attributes[0].Values));
         }
 
         [Fact]
