@@ -1,16 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
+using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Commands;
+using JaldeMex.ProcessExpert.Templatization.Queries;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
 {
     /// <summary>
-    /// Templates created and locked as the templatization work area sends its commands.
+    /// Templates created, edited, saved and locked as the templatization work area sends its commands.
     /// </summary>
     public class TemplatizationTests : IClassFixture<ServerFixture>
     {
@@ -22,12 +28,110 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>A new template at the root of the global system, whose root the server keeps.</summary>
-        private BaseTemplate NewTemplate()
+        private BaseTemplate NewTemplate(Type type = null)
         {
             Assert.True(ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, context => Root.GetOrCreateRoot() != null));
-            var result = server.Send("Global", s => s.ExecuteCommand(new CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }));
+            return Run<BaseTemplate>(new CreateTemplate { Type = (type ?? typeof(Templatization.Composites.Application)).FullName });
+        }
+
+        private T Run<T>(CommandInfo command)
+        {
+            var result = command is QueryInfo ? server.Send<IQueryService, Result>(server.Queries, "Global", q => q.ExecuteQuery((QueryInfo)command)) : server.Send("Global", s => s.ExecuteCommand(command));
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            return ((ResultObject<BaseTemplate>)result).Result;
+            return result is ResultObject<T> ? ((ResultObject<T>)result).Result : default(T);
+        }
+
+        /// <summary>What the data store holds now, read through a context left open (as a client's copy reads its members).</summary>
+        private static T Stored<T>(Entity entity, string condition = "%ID = ?") where T : class
+        {
+            return new Context(ServerFixture.ConnectionString, "Global").First<T>(condition, entity.Key);
+        }
+
+        [Fact]
+        public void AnIncludedTemplateHasTheTemplateIncludingItAsItsUsageAndBothAreInTheCatalog()
+        {
+            var used = NewTemplate();
+            var user = NewTemplate();
+            Run<Element>(new CreateInclude { Aggregate = user, BaseTemplate = used, Position = new Position(100, 100) });
+
+            Assert.Equal(user.Key, Assert.Single(Run<IList<GetUsagesResult>>(new GetUsages { Target = used })).BaseTemplate.Key);
+            Assert.Equal(Run<Root>(new GetOrCreateRoot()).Key, Stored<Root>(Run<Root>(new GetOrCreateRoot())).Key);
+            Assert.Contains(used.Identifier, Run<XElement>(new GetCatalog()).ToString());
+        }
+
+        [Fact]
+        public void ASavedTemplateIsStoredUnderItsNewVersionAndCompiled()
+        {
+            var template = NewTemplate();
+            var saved = Run<SaveTemplateResult>(new SaveTemplate { Target = template, Original = template, Locations = new List<Entity>(), NewIdentifier = "Pump", NewVersion = new Version(1, 1, 0), NewState = template.State, OldState = template.State }).BaseTemplate;
+
+            Assert.Equal("Pump 1.1.0", Stored<BaseTemplate>(saved).Identifier + " " + Stored<BaseTemplate>(saved).Version);
+            Assert.True(System.IO.File.Exists(Stored<SolverCodeGenerator.CompiledTemplate>(saved, "TemplateKey = ?").AssemblyPath));
+        }
+
+        [Fact]
+        public void ABindingIntoAMemberAlreadyBoundIsNotCreated()
+        {
+            var outer = Stored<Interface>(NewTemplate(typeof(Interface)));
+            Run<object>(new CreateElementary { Aggregate = outer, Flow = FlowType.A2B, Type = CanonicalType.Integer, Identifier = "Level" });
+            var stored = Stored<Interface>(outer);
+
+            Assert.Null(Run<Binding>(new CreateBinding { Aggregate = stored, Source = (IBindable)stored.A.Members[0], Destination = (IBindable)stored.B.Members[0] }));
+            Assert.Single(Stored<Interface>(outer).Bindings);
+        }
+
+        [Fact]
+        public void AnExportOfATemplateWritesItsFileOnTheServer()
+        {
+            var template = NewTemplate();
+            var catalog = Run<XElement>(new GetCatalog { Targets = new List<object> { template } });
+            foreach (var reference in catalog.Descendants("Reference"))
+            {
+                // The work area's catalog names each reference's template by its signature (CatalogReferenceViewModel).
+                reference.SetAttributeValue("Fragment", catalog.Element("Templates").Elements("Template").First(t => t.Attribute("ID").Value == reference.Element("Target").Value).Element("Signature").Value);
+            }
+
+            var file = Run<string>(new Export { Catalog = catalog });
+
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(FoundationUtils.Configuration.Folders.Temporary, file)));
+        }
+
+        [Fact]
+        public void DeletingATemplatesOnlyReferenceDeletesTheTemplate()
+        {
+            var template = NewTemplate();
+            var reference = Run<Reference>(new GetDefaultReference { Target = template });
+
+            Run<object>(new DeleteReferences { Targets = new List<object> { reference } });
+
+            Assert.Null(Stored<BaseTemplate>(template));
+        }
+
+        [Fact]
+        public void AParameterARuleRowAndAnAttributesValuesEditedOverTheServiceAreStored()
+        {
+            var template = Stored<Template>(NewTemplate());
+            var parameter = (Parameter)Run<Element>(new CreateParameter { Aggregate = template, Identifier = "Speed", Position = new Position(30, 120) });
+            Run<object>(new CreateRule { Aggregate = template, Target = template.Rules[0] });
+            Run<object>(new UpdateAttribute { Aggregate = template, Target = template.Attributes[0], Values = new List<string> { " Ethernet " } });
+
+            var stored = Stored<Template>(template);
+            Assert.Contains(stored.Elements.OfType<Parameter>(), p => p.Key == parameter.Key);
+            Assert.Single(stored.Rules[0].Rows);
+            Assert.Equal("Ethernet", Assert.Single(stored.Attributes[0].Values));
+        }
+
+        [Fact]
+        public void AnInterfacesElementaryAndNestedMembersAreStoredOnItsPortsWithTheirBindings()
+        {
+            var inner = Stored<Interface>(NewTemplate(typeof(Interface)));
+            var outer = Stored<Interface>(NewTemplate(typeof(Interface)));
+            Run<object>(new CreateElementary { Aggregate = outer, Flow = FlowType.A2B, Type = CanonicalType.Integer, Identifier = "Level" });
+            Run<object>(new CreateNested { Aggregate = outer, Flow = FlowType.A2B, Type = inner, Identifier = "Inner" });
+
+            var stored = Stored<Interface>(outer);
+            Assert.Equal(new[] { "Level", "Inner" }, stored.A.Members.Select(m => m.Identifier));
+            Assert.Equal(2, stored.Bindings.Count);
         }
 
         [Fact]
@@ -55,6 +159,31 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.True(server.Send("Global", s => s.ExecuteCommand(new UnlockTemplate { Target = template })).IsSuccess);
             Assert.True(edit(other).IsSuccess);
+        }
+    }
+
+    /// <summary>The template library protected by its offline password (a fixture of its own: the password stays).</summary>
+    public class TemplateProtectionTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture server;
+
+        public TemplateProtectionTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void AProtectedTemplateLibraryVerifiesOnlyItsOwnPassword()
+        {
+            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, context =>
+            {
+                Root.GetOrCreateRoot().StoreTemplateOfflineSecurityPassword("Pump#2024a");
+                return true;
+            }));
+            Func<string, bool> verify = password => ((ResultValue<bool>)server.Send("Global", s => s.ExecuteCommand(new VerifyTemplateOfflinePassword { Password = password }))).Result;
+
+            Assert.False(verify("Wrong#2024a"));
+            Assert.True(verify("Pump#2024a"));
         }
     }
 }
