@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.RepositoryCache;
 using JaldeMex.ProcessExpert.VmEssentials.Commands;
@@ -39,6 +40,21 @@ namespace JaldeMex.ProcessExpert.Repository.VmCommands
         
         [DataMember]
         internal Dictionary<string, Guid> ServerContentInfo { get; set; }
+
+        /// <summary>
+        /// The repository content the command works on: the server hands on its database, key,
+        /// folder and files.
+        /// </summary>
+        public JaldeMex.ProcessExpert.Repository.Content Content
+        {
+            set
+            {
+                Database = value.Database;
+                Key = value.Key;
+                ServerContentFolder = value.StorageFolder;
+                ServerContentInfo = value.Files.ToDictionary(file => file, JaldeMex.ProcessExpert.Repository.Content.FileId);
+            }
+        }
 
         [DataMember]
         internal string ServerContentFolder { get; set; }

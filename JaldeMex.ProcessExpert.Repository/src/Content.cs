@@ -1,6 +1,6 @@
 // The content repository: named, versioned sets of files (templates' private and shared content,
 // instances' data, deployed executables) kept as entities in folders; each content's files lie in
-// the data directory of its database under Repository/<content key>.
+// the data directory of its database under Repository/<content key>, each named by its file id.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -139,6 +139,21 @@ namespace JaldeMex.ProcessExpert.Repository
             }
         }
 
+        /// <summary>The folder of the content's files, each named by its file id (as a tool's cache reads them).</summary>
+        public string StorageFolder
+        {
+            get { return this.Location; }
+        }
+
+        /// <summary>The id a file of a content is stored under: the same for a name in any case.</summary>
+        public static Guid FileId(string file)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(file.ToUpperInvariant())));
+            }
+        }
+
         private string PathOf(string file)
         {
             var name = Path.GetFileName(file);
@@ -147,7 +162,7 @@ namespace JaldeMex.ProcessExpert.Repository
                 throw new ArgumentException("Invalid content file name: " + file);
             }
 
-            return Path.Combine(this.Location, name);
+            return Path.Combine(this.Location, FileId(name).ToString());
         }
 
         public bool ContainFile(string file)

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
+using System.Text;
 using System.Xml;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Kernel;
+using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Repository.VmCommands;
 using JaldeMex.ProcessExpert.RepositoryCache;
 using JaldeMex.ProcessExpert.ToolSlotManager;
@@ -23,16 +25,12 @@ namespace JaldeMex.ProcessExpert.Tests
     /// registered with the started server's tool connector service: the server's tool slot
     /// manager hands the command over and gets the result back through that service.
     /// </summary>
-    public sealed class RepositoryTests : IClassFixture<ServerFixture>, IDisposable
+    public sealed class RepositoryTests : IClassFixture<ServerFixture>
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        private readonly Guid program = Guid.NewGuid();
         private readonly ToolConnector connector;
 
         public RepositoryTests(ServerFixture server)
         {
-            Directory.CreateDirectory(Path.Combine(root, "server"));
-            File.WriteAllText(Path.Combine(root, "server", program.ToString()), "rung 1");
             // The machine's process holds the tool's commands before its connector describes its contracts.
             Assert.NotNull(typeof(IsModified).Assembly);
             connector = new ToolConnector(new VmEssentials.Connector.ConstructorInfo { ToolInfo = new ToolInfo("ControlExpert"), VmInfo = new VmInfo("MockupVm.4.4"), Logger = NLog.LogManager.GetLogger("Vm"), TerminalSessionId = 3 });
@@ -43,21 +41,19 @@ namespace JaldeMex.ProcessExpert.Tests
             connector.Assign(transfer, new Provider(transfer, new ReadOnlyConfiguration()), new WindowManager(), null);
         }
 
-        public void Dispose()
-        {
-            // The connector stays registered until the server stops: its Unregister waits out the
-            // send timeout under Mono's net.tcp duplex channel.
-            Directory.Delete(root, true);
-        }
+        // The connector stays registered until the server stops: its Unregister waits out the
+        // send timeout under Mono's net.tcp duplex channel.
 
-        /// <summary>The command as the server sends it: its content's database, key, server folder and files.</summary>
-        private T Sent<T>(T command) where T : AccessContent
+        /// <summary>The command as the server sends it: a content of the system's repository with the program in it.</summary>
+        private static T Sent<T>(T command) where T : AccessContent
         {
-            var values = new Dictionary<string, object> { { "Database", "Plant" }, { "Key", 42L }, { "ServerContentFolder", Path.Combine(root, "server") }, { "ServerContentInfo", new Dictionary<string, Guid> { { "main.st", program } } } };
-            foreach (var value in values)
+            ServiceHub.Instance.Run("RepoTest", new ContextInfo { System = "RepoTest" }, c =>
             {
-                typeof(AccessContent).GetProperty(value.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, value.Value);
-            }
+                var content = DomainRoot.CreateFloatingLocalContent<LocalContent>();
+                content.AddFile("main.st", new MemoryStream(Encoding.UTF8.GetBytes("rung 1")));
+                command.Content = content;
+                return true;
+            });
             return command;
         }
 
