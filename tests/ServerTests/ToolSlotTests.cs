@@ -27,10 +27,19 @@ namespace JaldeMex.ProcessExpert.Tests
             this.server = server;
         }
 
-        /// <summary>Runs a Vm command of the console (they are not MEF exports, so the shell doesn't list them).</summary>
+        /// <summary>What a Vm command of the console writes, run by itself (<paramref name="command"/>) or as the shell finds it.</summary>
         private static string Console(Command command, params string[] args)
         {
             var output = new StringWriter();
+            if (command == null)
+            {
+                Shell.Writer = new ConsoleWriter(output);
+                Shell.LearnCommands();
+                Shell.Execute(new[] { "Vm" }.Concat(args).ToArray(), null, false);
+                Shell.Writer = null;
+                return output.ToString();
+            }
+
             command.SetReaderWriter(null, new ConsoleWriter(output));
             command.Execute(args);
             return output.ToString();
@@ -47,7 +56,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(FoundationEssentials.Resources.ResourcePriority.Normal, slot.ResourcePriority);
 
             Assert.Contains("This Vm doesn't support Wrap protocol", Console(new Display(), slot.VmIdentity));
-            Assert.Contains("nowhere not found", Console(new Status(), "nowhere"));
+            Assert.Contains("nowhere not found", Console(null, "Status", "nowhere"));
 
             host.Service.Unregister("Server", host.HostAgentInfo, 7);
             Assert.Empty(PlatformServiceHub.Instance.ResourceManager.AvailableResources.OfType<ToolSlot>());

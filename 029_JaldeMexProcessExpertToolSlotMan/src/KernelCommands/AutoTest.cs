@@ -1,6 +1,7 @@
 namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 {
     using System;
+    using System.ComponentModel.Composition;
     using System.Collections.Generic;
     using FoundationEssentials.KernelCommands;
     using FoundationServices;
@@ -8,6 +9,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
     /// <summary>
     /// The Vm auto test command
     /// </summary>
+    [Export(typeof(Command))]
     public class AutoTest : Command
     {
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 using System.Collections.Generic;
 
 namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
@@ -10,6 +11,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 	/// Reuses the edit workflow of Edit.Execute (start, open the display, ask to save, stop) but
 	/// swaps in the clone start and stop calls, which are sealed here.
 	/// </summary>
+	[Export(typeof(Command))]
 	public class Clone : Edit
 	{
 		/// <summary>

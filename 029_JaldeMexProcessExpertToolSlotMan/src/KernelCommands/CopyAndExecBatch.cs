@@ -13,6 +13,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 	/// Copies the contents of a host folder, including its subfolders, into a started Vm and runs
 	/// the Batch.bat found at the folder's root.
 	/// </summary>
+	[Export(typeof(Command))]
 	public class CopyAndExecBatch : Command
 	{
 		public override string GroupName => "Vm";

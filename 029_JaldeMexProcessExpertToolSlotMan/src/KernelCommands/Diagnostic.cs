@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.ToolSlotManager.Commands;
@@ -10,6 +11,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
     /// Diagnostic command to start or stop the collection of VM metrics.
     /// </summary>
     [KernelCommandPermission(Allow = TerminalUserRoles.AllRoles)]
+    [Export(typeof(Command))]
     public class Diagnostic : Command
     {
         public override string GroupName

@@ -17,6 +17,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 	/// Opens the screen viewer of a started Vm through the Wrap display executable placed next to
 	/// this assembly.
 	/// </summary>
+	[Export(typeof(Command))]
 	public class Display : Command
 	{
 		public override string GroupName => "Vm";

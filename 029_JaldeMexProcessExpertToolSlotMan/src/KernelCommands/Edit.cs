@@ -17,6 +17,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 	/// save, closes the display and then stops the Vm. Subclasses change only the start and stop
 	/// steps.
 	/// </summary>
+	[Export(typeof(Command))]
 	public class Edit : Command
 	{
 		public override string GroupName => "Vm";

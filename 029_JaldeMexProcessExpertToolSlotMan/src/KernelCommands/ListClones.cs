@@ -1,4 +1,5 @@
 using System.Linq;
+using System.ComponentModel.Composition;
 using System.Collections.Generic;
 
 namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
@@ -10,6 +11,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 	/// <summary>
 	/// For each clone of a Vm, prints only the parameters whose values differ from the parent Vm's.
 	/// </summary>
+	[Export(typeof(Command))]
 	public class ListClones : Command
 	{
 		public override string GroupName => "Vm";

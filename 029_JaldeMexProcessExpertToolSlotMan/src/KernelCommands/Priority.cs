@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 
 namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 {
@@ -11,6 +12,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 	/// Turns the process priority watcher on every host agent on or off. The default period is
 	/// 30000.
 	/// </summary>
+	[Export(typeof(Command))]
 	public class Priority : Command
 	{
 		public override string GroupName => "Vm";

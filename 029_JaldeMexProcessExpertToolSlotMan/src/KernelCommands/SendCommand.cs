@@ -1,4 +1,5 @@
 using System.Linq;
+using System.ComponentModel.Composition;
 using System.Collections.Generic;
 
 namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
@@ -10,6 +11,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 	/// Forwards every argument after the Vm name, as one command, to a started Vm and prints the
 	/// reply.
 	/// </summary>
+	[Export(typeof(Command))]
 	public class SendCommand : Command
 	{
 		public override string GroupName => "Vm";

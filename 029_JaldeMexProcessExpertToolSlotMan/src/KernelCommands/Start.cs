@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 
 namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 {
@@ -10,6 +11,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 	/// Starts a Vm. Optional key/value pairs after the name select a clone and set the Vm
 	/// parameters before the start.
 	/// </summary>
+	[Export(typeof(Command))]
 	public class Start : Command
 	{
 		public override string GroupName => "Vm";

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.Linq;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationServices;
@@ -12,6 +13,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
     /// Console command that prints the host-reported status of a VM, whether it is started, and the
     /// state of every tool slot on that VM.
     /// </summary>
+    [Export(typeof(Command))]
     public class Status : JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands.Command
     {
         public override string GroupName

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationServices;
 
@@ -8,6 +9,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
     /// Console command that stops the VM associated with a name and flags it as failed when the
     /// stop does not succeed.
     /// </summary>
+    [Export(typeof(Command))]
     public class Stop : JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands.Command
     {
         public override string GroupName
