@@ -15,8 +15,9 @@ namespace JaldeMex.ProcessExpert.Tests
     /// <summary>
     /// The tool slots of the started server: a host agent (the stand-in) registers through the host
     /// agent service the server hosts, and the console's Vm commands read its slots. (What asks the
-    /// agent back, such as Status of a registered machine, waits out the send timeout: Mono's
-    /// net.tcp duplex channel loses the replies of calls back to the client.)
+    /// agent back, such as Status of a registered machine, waits out the send timeout: when no call
+    /// of the agent is in progress, Mono's server side of the net.tcp duplex channel reads the
+    /// agent's reply as a new request, "DispatchOperation '*' ... requires Invoker".)
     /// </summary>
     public class ToolSlotTests : IClassFixture<ServerFixture>
     {

@@ -6,6 +6,8 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Info
     /// Provides an abstraction for all possible methods of displaying VM
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.VmEssentials.Info")]
+    [KnownType(typeof(WrapInfo))]
+    [KnownType(typeof(EmbedInfo))]
     public abstract class DisplayInfo
     {
         /// <summary>

@@ -1,5 +1,8 @@
+using System.Runtime.Serialization;
+
 namespace JaldeMex.ProcessExpert.VmEssentials.Info
 {
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.VmEssentials.Info")]
     public class EmbedInfo : DisplayInfo
     {
         /// <summary>
