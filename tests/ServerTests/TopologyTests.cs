@@ -110,7 +110,7 @@ namespace JaldeMex.ProcessExpert.Tests
             return (StationNode)Create<NodeEntity>(new CreateStationNode { Target = root });
         }
 
-        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        [Fact]
         public void AStationNodeIsCreatedWithItsFirstNic()
         {
             var station = Store().Open<StationNode>(Station().Key);
@@ -120,7 +120,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("NIC_1", nic.Identifier);
         }
 
-        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        [Fact]
         public void ANicIsAddedToAStationUnderTheNextFreeName()
         {
             var nic = Create<NetworkInterfaceCard>(new CreateNic { Target = Station() });
@@ -129,7 +129,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(2, Store().All<NetworkInterfaceCard>().Count());
         }
 
-        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        [Fact]
         public void AnOfsServiceIsCreatedOncePerStation()
         {
             var hardware = Station().ComputerHardware;
@@ -141,7 +141,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Single(Store().All<OfsService>());
         }
 
-        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        [Fact]
         public void AnEthernetNetworkIsCreatedFromTheEthernetNetworkTemplate()
         {
             Templates("Network Type", "Ethernet");
@@ -150,7 +150,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("EthernetNetwork_1", Store().Open<LogicalEthernetNetwork>(network.Key).Identifier);
         }
 
-        [Fact(Skip = "Waits on attach: compiling the template (CompiledTemplate.Class vs the store's class column, 42701)")]
+        [Fact]
         public void EthernetIpAndModbusTcpDevicesAreCreatedAsDeviceIoRoots()
         {
             Templates("Hardware Family", "Ethernet IP Device", "Modbus TCP Device");
