@@ -52,5 +52,10 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Resources
         {
             get { return ResourceManager.GetString("InstanceInspectorLock", Culture); }
         }
+
+        public static string InvalidParameterValue
+        {
+            get { return ResourceManager.GetString("InvalidParameterValue", Culture); }
+        }
     }
 }
