@@ -5,6 +5,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
     using JaldeMex.ProcessExpert.FoundationEssentials;
     using JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands;
+    using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 
     /// <summary>
     /// The class <see cref="EngineeringClientTemplateStartPageProvider"/> defines the EngineeringClientTemplateStartPageProvider.

@@ -311,6 +311,8 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
                 BaseGraph.UpdateGraphEditorInputMode();
             }
         }
+
+        public virtual void UpdateControlMode(Graph.Enums.ControlMode mode) => UpdateControlMode(mode == Graph.Enums.ControlMode.ReadOnly);
     }
 }
 

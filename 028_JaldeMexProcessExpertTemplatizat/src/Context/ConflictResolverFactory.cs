@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.Utilities;
 using System;
 using System.Windows;
 

@@ -26,6 +26,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
     using ClientEssentials.UIFramework.MessageBox;
     using CommonResources.Resources;
     using Controls;
+    using JaldeMex.ProcessExpert.Controls;
     using Data;
     using TemplatizationWorkArea.Resources.Base;
     using ViewModels;

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
+using yWorks.Geometry;
 using Shapes = System.Windows.Shapes;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls

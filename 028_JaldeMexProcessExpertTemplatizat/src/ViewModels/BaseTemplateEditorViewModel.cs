@@ -54,7 +54,6 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
 	using FoundationUtils;
 
-	using Repository.Contract;
 
 	using Resources.Base;
 	using Resources.Converters;
@@ -77,8 +76,6 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
 	using Action = System.Action;
 	using ConstraintCondition = CanvasFoundation.Core.Commands.ConstraintCondition;
-	using DragEndPort = JaldeMex.ProcessExpert.CommonResources.Controls.DragEndPort.DragEndPort;
-	using FrameworkIcon = ClientEssentials.UIFramework.FrameworkIcon;
 	using ICloseable = ClientEssentials.UIFramework.ICloseable;
 	using IGraphicalTool = ClientEssentials.UIFramework.Extensions.IGraphicalTool;
 	using SaveDialog = JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views.SaveDialog;

@@ -41,8 +41,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 	using Utilities;
 	using Utilities.MVVM;
 	using Utilities.WPF;
+	using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 	using EditorGraphChangeEvent = JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder.EditorGraphChangeEvent;
-    using UnityInstance = JaldeMex.ProcessExpert.CanvasFoundation.Core.Unity.UnityInstance;
 
     /// <summary>
     /// Menu commands functions

@@ -228,7 +228,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// <param name="bindingType">
         /// Type of the binding.
         /// </param>
-        public void CreateBinding(ViewModelBase source, ViewModelBase destination, BindingType bindingType = BindingType.NONE)
+        public void CreateBinding(ViewModelBase source, ViewModelBase destination, BindingType bindingType = default(BindingType))
         {
             // Both models must implement IBindable, or the cast throws.
             this.CreateBinding((IBindable)source.Model, (IBindable)destination.Model, bindingType);

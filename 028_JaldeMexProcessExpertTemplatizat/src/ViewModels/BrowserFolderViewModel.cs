@@ -2,7 +2,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Components;
-using JaldeMex.ProcessExpert.DataModel.Presentation;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Editors.InterfaceEditor;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Editors.FacetEditor;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views;

@@ -15,7 +15,6 @@ using JaldeMex.ProcessExpert.Utilities.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Dialogs;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Entities;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.Utilities;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Views;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Queries;

@@ -9,7 +9,6 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.Managers;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Toolbox;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.SubHelpService.SubModel;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.Utilities;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels

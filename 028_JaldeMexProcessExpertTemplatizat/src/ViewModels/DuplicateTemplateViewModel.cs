@@ -29,6 +29,7 @@ using JaldeMex.ProcessExpert.Utilities.AttachedBehaviors;
 using JaldeMex.ProcessExpert.Utilities.Tree;
 using JaldeMex.ProcessExpert.ClientEssentials.UiFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.TreeViewHelpers;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {

@@ -14,7 +14,6 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.Helpers;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Dialogs;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts;
 using JaldeMex.ProcessExpert.Templatization.Rules;
 

@@ -10,7 +10,6 @@ using JaldeMex.ProcessExpert.Templatization.Services;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Comparers;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Commands;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.WPF;

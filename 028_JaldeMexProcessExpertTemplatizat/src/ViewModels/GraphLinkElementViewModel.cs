@@ -5,7 +5,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Services;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Components;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels

@@ -18,7 +18,6 @@ using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.AuxillaryViews;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Components;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.FrameContent;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Views.Controls;
 using JaldeMex.ProcessExpert.Utilities.Attributes;

@@ -9,6 +9,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Queries;
 

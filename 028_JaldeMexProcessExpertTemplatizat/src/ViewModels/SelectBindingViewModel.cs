@@ -30,6 +30,7 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.CategoryItems;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Views;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {

@@ -3,7 +3,6 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
-using JaldeMex.ProcessExpert.DataModel.Operations.Templatization.Repository;
 using System.Collections.Generic;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using System.Linq;

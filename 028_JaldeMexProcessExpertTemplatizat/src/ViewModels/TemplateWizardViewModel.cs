@@ -15,7 +15,6 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Explorer.WizardViewModels;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.WizardViewModels;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Commands;

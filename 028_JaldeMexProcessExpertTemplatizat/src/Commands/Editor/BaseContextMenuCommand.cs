@@ -3,6 +3,8 @@ using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
 using System.Collections.Generic;
 using JaldeMex.ProcessExpert.ClientEssentials.Commands;
 using System.Windows.Input;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 {
@@ -38,6 +40,20 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
         public string ToolTip { get; set; }
 
         public string ReasonIfDisabled { get; set; }
+
+        public bool IsDefault { get; set; }
+
+        public bool IsChecked { get; set; }
+
+        public string IconResource { get; set; }
+
+        public string IconFill { get; }
+
+        public UserCommand UserCommand { get; }
+
+        public IFeedbackHandler CommandFeedbackHandler { get; }
+
+        public IViewFrame Frame { get; }
 
         /// <summary>
         /// Never assigned here, so it stays null unless a derived class sets it.

@@ -33,7 +33,6 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Errors;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.ExternalReferences;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Inspector.RepositoryNavigator;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Search;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Tools.SearchAndReplace;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Xaml;
 
 using JaldeMex.ProcessExpert.TemplatizationWorkArea;

@@ -11,6 +11,7 @@ using KeyData = JaldeMex.ProcessExpert.FoundationEssentials.Commands.KeyData;
 using KeyInputGestureBinding = JaldeMex.ProcessExpert.FoundationEssentials.Commands.KeyInputGestureBindingAttribute;
 using ModifierKeys = JaldeMex.ProcessExpert.FoundationEssentials.Commands.ModifierKeys;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 {

@@ -4,6 +4,7 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 {

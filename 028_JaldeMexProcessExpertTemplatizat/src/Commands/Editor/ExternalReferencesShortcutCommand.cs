@@ -21,7 +21,6 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.ExternalReferences;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Tools;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 {

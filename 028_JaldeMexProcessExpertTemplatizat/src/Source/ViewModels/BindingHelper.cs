@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels
 {

@@ -1,6 +1,6 @@
 using JaldeMex.ProcessExpert.Templatization;
 
-namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts
+namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
     /// <summary>
     /// A view model of an element that includes another base template (an include, an included or
