@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows;
-using Frame = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Frame;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
