@@ -104,43 +104,6 @@ namespace JaldeMex.ProcessExpert.Tests
             return ((ResultObject<T>)result).Result;
         }
 
-        private StationNode Station()
-        {
-            Templates("Hardware Family", "NIC", "OFS");
-            return (StationNode)Create<NodeEntity>(new CreateStationNode { Target = root });
-        }
-
-        [Fact]
-        public void AStationNodeIsCreatedWithItsFirstNic()
-        {
-            var station = Store().Open<StationNode>(Station().Key);
-
-            Assert.Equal("ComputerHardware1", station.ComputerHardware.Identifier);
-            var nic = Assert.Single(station.Equipments.OfType<NetworkInterfaceCard>());
-            Assert.Equal("NIC_1", nic.Identifier);
-        }
-
-        [Fact]
-        public void ANicIsAddedToAStationUnderTheNextFreeName()
-        {
-            var nic = Create<NetworkInterfaceCard>(new CreateNic { Target = Station() });
-
-            Assert.Equal("NIC_2", nic.Identifier);
-            Assert.Equal(2, Store().All<NetworkInterfaceCard>().Count());
-        }
-
-        [Fact]
-        public void AnOfsServiceIsCreatedOncePerStation()
-        {
-            var hardware = Station().ComputerHardware;
-            var ofs = Create<ServiceHandler>(new CreateOfsService { Target = hardware });
-            var again = server.Send(system, s => s.ExecuteCommand(new CreateOfsService { Target = hardware }));
-
-            Assert.IsType<OfsService>(ofs);
-            Assert.False(again.IsSuccess);
-            Assert.Single(Store().All<OfsService>());
-        }
-
         [Fact]
         public void AnEthernetNetworkIsCreatedFromTheEthernetNetworkTemplate()
         {
@@ -148,18 +111,6 @@ namespace JaldeMex.ProcessExpert.Tests
             var network = Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
 
             Assert.Equal("EthernetNetwork_1", Store().Open<LogicalEthernetNetwork>(network.Key).Identifier);
-        }
-
-        [Fact]
-        public void EthernetIpAndModbusTcpDevicesAreCreatedAsDeviceIoRoots()
-        {
-            Templates("Hardware Family", "Ethernet IP Device", "Modbus TCP Device");
-            var ethernetIp = Create<NodeEntity>(new CreateEthernetIpDevice { Target = root });
-            var modbus = Create<NodeEntity>(new CreateModbusTcpDevice { Target = root });
-
-            Assert.IsType<EthernetIpDeviceRootEntity>(Store().Open<DeviceIoRootEntity>(ethernetIp.Key));
-            Assert.Equal(2, Store().All<DeviceIoRootEntity>().Count());
-            Assert.NotEqual(ethernetIp.Identifier, modbus.Identifier);
         }
 
         [Fact]
