@@ -183,3 +183,59 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.CommandAPI.ManageOfflineSecuri
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.DataContract.Library
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.UtilitiesEssentials.Collections
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.DomainObject
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.Workbench.Tooling
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Data.LibraryModel
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Data.Runtime.ContainerRoot
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.GraphExplorerControl
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.GraphExplorerControl.Core.DefaultVVMBinder
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

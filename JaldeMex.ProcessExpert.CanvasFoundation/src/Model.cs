@@ -475,3 +475,38 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         public BasePort Target { get; set; }
     }
 }
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
+{
+    /// <summary>An edge of a canvas drawn along its bend line; the editor can select it.</summary>
+    public class Edge : Core.Selector.ISelectable
+    {
+        public BendLine BendLine { get; set; } = new BendLine();
+    }
+
+    /// <summary>The points an edge passes through, from its source to its target.</summary>
+    public class BendLine
+    {
+        public List<Point> Points { get; set; } = new List<Point>();
+
+        public BendLine Clone()
+        {
+            return new BendLine { Points = new List<Point>(this.Points) };
+        }
+
+        public System.Windows.Media.Geometry GetVisual()
+        {
+            var geometry = new System.Windows.Media.StreamGeometry();
+            using (var context = geometry.Open())
+            {
+                if (this.Points.Count > 0)
+                {
+                    context.BeginFigure(this.Points[0], false, false);
+                    context.PolyLineTo(this.Points.Skip(1).ToList(), true, false);
+                }
+            }
+
+            return geometry;
+        }
+    }
+}

@@ -27,3 +27,59 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Controls.Resources.Commands.Ca
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Command
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Control
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Actions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Graphic
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.History
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Strategy
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Tree
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CanvasFoundation.Model.Enum
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -26,6 +26,20 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification
         public List<string> RemovedSystems { get; set; } = new List<string>();
     }
 
+    /// <summary>A change of one entity, as the client's lists follow it.</summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification")]
+    public class EntityChangeItem : NotificationItemBase
+    {
+        [DataMember]
+        public Data.Notification.DataChange Change { get; set; }
+    }
+
+    /// <summary>The changes of a long edition, summed up once it ends.</summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification")]
+    public class LongEditionChangeSummary : NotificationItemBase
+    {
+    }
+
     /// <summary>What the licence check found, for the user.</summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification")]
     public class LicensePollingNotification : NotificationItemBase
@@ -81,6 +95,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Enumerators
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.Enumerators")]
     public enum LicensePollingNotificationType
     {
+        /// <summary>A warning with its details (the default).</summary>
+        [EnumMember]
+        ShowWarning,
         [EnumMember]
         ShowDetails,
         [EnumMember]

@@ -7,7 +7,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.EventArgs
     /// </summary>
     public class LogOnEventArgs : System.EventArgs
     {
-        public UserInfo User { get; set; }
+        public IUser User { get; set; }
     }
 
     /// <summary>

@@ -30,3 +30,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts
+{
+    /// <summary>A call into a tool through COM interop failed (Message tells the user).</summary>
+    [System.Runtime.Serialization.DataContract(Namespace = "JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts")]
+    public class COMInteropFault
+    {
+        [System.Runtime.Serialization.DataMember]
+        public string Message { get; set; }
+    }
+}
