@@ -328,3 +328,19 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Graph.Events
         public object Target { get; }
     }
 }
+
+namespace JaldeMex.ProcessExpert.GraphExplorerControl.Core.DefaultVVMBinder
+{
+    using System;
+    using JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder;
+
+    /// <summary>The binder of an explorer's graph tree: brings its nodes into view and lays the tree out.</summary>
+    public class DefaultGraphTreeBinder : YDefaultGraphBinder
+    {
+        public void BringIntoView(object sender, Action postAction) => this.BringIntoView(sender, postAction, false);
+
+        public void NodeFitToSize(object sender) => this.BringIntoView(sender, this.DoLayout, false);
+
+        public void DoLayout() => this.BaseGraph?.LayoutManager?.ApplyLayout(this.BaseGraph.Graph.Nodes, true);
+    }
+}

@@ -32,6 +32,10 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.Commands
         {
         }
 
+        public MultiItemsInputBindingCommand(IViewFrame frame, object sourceModel = null, object sourceViewModel = null) : this(frame, sourceModel, sourceViewModel, null)
+        {
+        }
+
         #endregion
 
         #region Private methods
