@@ -28,3 +28,66 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.MessageBox
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.FrameworkService
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.CommonResources.Resources.KeyboardStatusHandler
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.ApplicationInstanceBase
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.DataContracts.DataContractExtensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Domain
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.Reflection
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.ViewModels
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.GraphExplorerControl.Controls
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
