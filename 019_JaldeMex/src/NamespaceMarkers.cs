@@ -77,3 +77,101 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Work.Visitor
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.Foundation
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ExpressionExtensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.UndoRedo
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Views
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Core.Diagnostics
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Instantiation.ContainerFacet
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Instantiation.TypeSystem
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces.Validation
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.AssignmentEditor
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Helper
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Interfaces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Utilities.Interfaces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Utilities.TreeNode
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.WorkAreaFramework
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
