@@ -6,6 +6,9 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.Systems.Commands;
 using JaldeMex.ProcessExpert.Systems.Feedback;
+using JaldeMex.ProcessExpert.Systems.Source;
+using JaldeMex.ProcessExpert.Systems.Source.Messages;
+using System.Reflection;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -64,6 +67,29 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(restore.IsSuccess, restore.ReasonForFailure);
             var restored = Global<PeSystem>("Identifier = ?", "Restored");
             Assert.True(new Context(ServerFixture.ConnectionString, restored.Namespace).Any<UsageContainer>("UsageDescription = ?", "backed up"));
+        }
+
+        [Fact]
+        public void TheSchedulersTickBacksUpASystemDueNow()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var system = Global<PeSystem>("Identifier = ?", name);
+            var directory = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName())).FullName;
+            if (System.DateTime.Now.Second > 50)
+            {
+                System.Threading.Thread.Sleep(10000);
+            }
+
+            BackupSchedule schedule = null;
+            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, null, c =>
+            {
+                schedule = new BackupSchedule(system.Key) { IsBackupEnabled = true, Frequency = "Daily", BackupPath = System.IO.Path.Combine(directory, "auto.sbf"), NextBackupRunSchedule = System.DateTime.Now.AddSeconds(5) };
+                return true;
+            }));
+            BackupSchedulerService.HandleSystemBackupScheduleChanged(schedule, new BackupScheduleChanged(system.Key));
+            typeof(BackupSchedulerService).GetMethod("OnTimedEvent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, null });
+
+            Assert.Single(System.IO.Directory.GetFiles(directory, "auto(*).sbf"));
         }
 
         [Fact]

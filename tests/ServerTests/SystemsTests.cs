@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JaldeMex.ProcessExpert.Data;
@@ -7,6 +8,7 @@ using JaldeMex.ProcessExpert.Systems;
 using Npgsql;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Systems.Commands;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -32,7 +34,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
         internal static bool DatabaseExists(string name)
         {
-            using (var connection = new NpgsqlConnection(ServerFixture.ConnectionString + ";Database=postgres"))
+            using (var connection = new NpgsqlConnection(ServerFixture.ConnectionString + ";Database=postgres;Enlist=false"))
             using (var command = new NpgsqlCommand("SELECT count(*) FROM pg_database WHERE datname = @n", connection))
             {
                 connection.Open();
@@ -51,6 +53,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Console("Systems", "Delete", created);
             Assert.DoesNotContain(created, Console("Systems", "List"));
+            Assert.False(DatabaseExists(database));
         }
 
         [Fact]
@@ -64,6 +67,23 @@ namespace JaldeMex.ProcessExpert.Tests
             var system = ((ResultObject<PeSystem>)created).Result;
             Assert.Equal(group.Key, new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", system.Identifier).Parent.Key);
             Assert.True(DatabaseExists(Context.SqlDatabaseName(system.Namespace)));
+        }
+
+        [Fact]
+        public void AGroupMovesIntoAnotherGroup()
+        {
+            var root = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Root>();
+            var moved = ((ResultObject<Group>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new CreateGroup { Target = root }))).Result;
+            var into = ((ResultObject<Group>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new CreateGroup { Target = root }))).Result;
+
+            // The source list's entities would arrive as detached copies: the move runs in the server's context.
+            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, null, c => new Move<Node>
+            {
+                Target = c.DataProvider.First<Group>("Identifier = ?", into.Identifier),
+                SourceList = new List<object> { c.DataProvider.First<Group>("Identifier = ?", moved.Identifier) }
+            }.Execute().IsSuccess));
+
+            Assert.Equal(into.Key, new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Group>("Identifier = ?", moved.Identifier).Parent.Key);
         }
     }
 }

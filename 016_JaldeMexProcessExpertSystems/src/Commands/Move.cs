@@ -18,7 +18,7 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
         /// Gets or sets the list of objects to move.
         /// </summary>
         [DataMember]
-        public List<object> SourceList { get; internal set; }
+        public List<object> SourceList { get; set; }
 
         /// <summary>
         /// Execution point of move command.
