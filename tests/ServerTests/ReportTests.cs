@@ -1,4 +1,7 @@
 using System.IO;
+using System.Linq;
+using JaldeMex.ProcessExpert.Application;
+using JaldeMex.ProcessExpert.Application.Commands;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
@@ -37,6 +40,33 @@ namespace JaldeMex.ProcessExpert.Tests
             var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
             Assert.StartsWith("%PDF", pdf);
             Assert.Contains("Plant report", pdf);
+        }
+
+        [Fact]
+        public void AnApplicationsFoldersAsTheClientFetchesThemAreReported()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var system = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", name);
+            ServiceHub.Instance.Run(system.Namespace, new ContextInfo { System = system.Namespace }, c => { if (!c.DataProvider.All<ApplicationRoot>().Any()) ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
+            var root = new Context(ServerFixture.ConnectionString, system.Namespace).First<ApplicationRoot>();
+            Assert.True(server.Send(system.Namespace, s => s.ExecuteCommand(new CreateFolder { Target = root, DefaultFolderPath = "Pumps" })).IsSuccess);
+
+            var folders = ((FetchReportDataResult)BackupTests.Run(server, new FetchReportData { Target = system, PeSystem = system, IsAppExplorerSelected = true }, system.Namespace)).ApplicationReportItems.FolderRecords;
+            var pumps = folders.Concat(folders.SelectMany(f => f.SubfolderInfo)).Where(f => f.Identifier == "Pumps").ToList();
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
+            var reply = new ReportFeedbackReply
+            {
+                SystemReportDetails = new SystemReportDetails { FileFormat = "pdf", FileName = file, SystemName = name, Author = "tester", PageSize = "A4", PageOrientation = "Portrait", Header = "Plant report", ImageLogo = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "ZallanexLogo.jpg") },
+                ApplicationReply = new ApplicationExplorerReply { SelectedFolderRecords = pumps }
+            };
+
+            var result = BackupTests.Run(server, new GenerateReport { Target = system, Reply = reply }, system.Namespace);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
+            Assert.Contains("Application Domain", pdf);
+            Assert.Contains("Pumps", pdf);
         }
     }
 }
