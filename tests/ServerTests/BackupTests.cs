@@ -9,6 +9,7 @@ using JaldeMex.ProcessExpert.Systems.Feedback;
 using JaldeMex.ProcessExpert.Systems.Source;
 using JaldeMex.ProcessExpert.Systems.Source.Messages;
 using System.Reflection;
+using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -31,10 +32,10 @@ namespace JaldeMex.ProcessExpert.Tests
         /// Runs a command as the command service runs a client's; Mono's duplex channel can't carry
         /// the client's answer to the server's question, so the test answers it here.
         /// </summary>
-        internal static Result Run(ServerFixture server, FoundationEssentials.Commands.CommandInfo command, string system)
+        internal static Result Run(ServerFixture server, FoundationEssentials.Commands.CommandInfo command, string system, System.Guid invocation = default(System.Guid))
         {
             var session = ServiceHub.Instance.SessionManager.GetOwner(server.SessionId);
-            var invocation = System.Guid.NewGuid();
+            invocation = invocation == default(System.Guid) ? System.Guid.NewGuid() : invocation;
             var info = new InvocationInfo { InvocationId = invocation, CallerId = invocation };
             return CommandService.Run(command, new ContextInfo(session, system, null, info, server.SessionId, invocation, "localhost"), false);
         }
@@ -90,6 +91,33 @@ namespace JaldeMex.ProcessExpert.Tests
             typeof(BackupSchedulerService).GetMethod("OnTimedEvent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, null });
 
             Assert.Single(System.IO.Directory.GetFiles(directory, "auto(*).sbf"));
+        }
+
+        private static System.Action whileBackingUp;
+
+        [Subscribe(Source = typeof(PeSystem), Message = typeof(BeforeSystemBackup))]
+        public static void OnBackup(PeSystem system, BeforeSystemBackup message)
+        {
+            whileBackingUp?.Invoke();
+        }
+
+        [Fact]
+        public void ABackupCancelledUnderItsInvocationIsAborted()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var system = Global<PeSystem>("Identifier = ?", name);
+            var invocation = System.Guid.NewGuid();
+            whileBackingUp = () => Assert.True(Run(server, new CancelBackup { Target = system }, system.Namespace, invocation).IsSuccess);
+            try
+            {
+                var backup = Run(server, new Backup { Target = system }, system.Namespace, invocation);
+                Assert.True(backup.IsSuccess);
+                Assert.Equal("Backup Aborted", backup.ReasonForFailure);
+            }
+            finally
+            {
+                whileBackingUp = null;
+            }
         }
 
         [Fact]
