@@ -120,6 +120,33 @@ namespace JaldeMex.ProcessExpert.Tests
             }
         }
 
+        [Subscribe(Source = typeof(PeSystem), Message = typeof(NewSystemCreated))]
+        public static void OnCreated(PeSystem system, NewSystemCreated message)
+        {
+            whileBackingUp?.Invoke();
+        }
+
+        [Fact]
+        public void ARestoreCancelledUnderItsInvocationLeavesNoSystem()
+        {
+            var system = Global<PeSystem>("Identifier = ?", SystemsTests.Console("Systems", "Create").Split(':')[1].Trim());
+            string file = null;
+            ClientFeedbackProvider.Channel = request => new RestoreBackupFeedBackReply { IsSuccess = true, PathInfo = file = file ?? ((RestoreBackupFeedback)request).PathInfo };
+            Assert.True(Run(server, new Backup { Target = system }, system.Namespace).IsSuccess);
+
+            var invocation = System.Guid.NewGuid();
+            whileBackingUp = () => Assert.True(Run(server, new CancelRestore { Target = system }, Context.GlobalName, invocation).IsSuccess);
+            try
+            {
+                Assert.True(Run(server, new Restore { Target = Global<Root>(null), Identifier = "Cancelled" }, Context.GlobalName, invocation).IsSuccess);
+                Assert.False(new Context(ServerFixture.ConnectionString, Context.GlobalName).Any<PeSystem>("Identifier = ?", "Cancelled"));
+            }
+            finally
+            {
+                whileBackingUp = null;
+            }
+        }
+
         [Fact]
         public void ACommandOnASystemUnderBackupIsRefused()
         {
