@@ -6,6 +6,10 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.Systems.Commands;
 using JaldeMex.ProcessExpert.Systems.Feedback;
+using JaldeMex.ProcessExpert.Systems.Source;
+using JaldeMex.ProcessExpert.Systems.Source.Messages;
+using System.Reflection;
+using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -28,10 +32,10 @@ namespace JaldeMex.ProcessExpert.Tests
         /// Runs a command as the command service runs a client's; Mono's duplex channel can't carry
         /// the client's answer to the server's question, so the test answers it here.
         /// </summary>
-        internal static Result Run(ServerFixture server, FoundationEssentials.Commands.CommandInfo command, string system)
+        internal static Result Run(ServerFixture server, FoundationEssentials.Commands.CommandInfo command, string system, System.Guid invocation = default(System.Guid))
         {
             var session = ServiceHub.Instance.SessionManager.GetOwner(server.SessionId);
-            var invocation = System.Guid.NewGuid();
+            invocation = invocation == default(System.Guid) ? System.Guid.NewGuid() : invocation;
             var info = new InvocationInfo { InvocationId = invocation, CallerId = invocation };
             return CommandService.Run(command, new ContextInfo(session, system, null, info, server.SessionId, invocation, "localhost"), false);
         }
@@ -64,6 +68,83 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(restore.IsSuccess, restore.ReasonForFailure);
             var restored = Global<PeSystem>("Identifier = ?", "Restored");
             Assert.True(new Context(ServerFixture.ConnectionString, restored.Namespace).Any<UsageContainer>("UsageDescription = ?", "backed up"));
+        }
+
+        [Fact]
+        public void TheSchedulersTickBacksUpASystemDueNow()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var system = Global<PeSystem>("Identifier = ?", name);
+            var directory = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName())).FullName;
+            if (System.DateTime.Now.Second > 50)
+            {
+                System.Threading.Thread.Sleep(10000);
+            }
+
+            BackupSchedule schedule = null;
+            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, null, c =>
+            {
+                schedule = new BackupSchedule(system.Key) { IsBackupEnabled = true, Frequency = "Daily", BackupPath = System.IO.Path.Combine(directory, "auto.sbf"), NextBackupRunSchedule = System.DateTime.Now.AddSeconds(5) };
+                return true;
+            }));
+            BackupSchedulerService.HandleSystemBackupScheduleChanged(schedule, new BackupScheduleChanged(system.Key));
+            typeof(BackupSchedulerService).GetMethod("OnTimedEvent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, null });
+
+            Assert.Single(System.IO.Directory.GetFiles(directory, "auto(*).sbf"));
+        }
+
+        private static System.Action whileBackingUp;
+
+        [Subscribe(Source = typeof(PeSystem), Message = typeof(BeforeSystemBackup))]
+        public static void OnBackup(PeSystem system, BeforeSystemBackup message)
+        {
+            whileBackingUp?.Invoke();
+        }
+
+        [Fact]
+        public void ABackupCancelledUnderItsInvocationIsAborted()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var system = Global<PeSystem>("Identifier = ?", name);
+            var invocation = System.Guid.NewGuid();
+            whileBackingUp = () => Assert.True(Run(server, new CancelBackup { Target = system }, system.Namespace, invocation).IsSuccess);
+            try
+            {
+                var backup = Run(server, new Backup { Target = system }, system.Namespace, invocation);
+                Assert.True(backup.IsSuccess);
+                Assert.Equal("Backup Aborted", backup.ReasonForFailure);
+            }
+            finally
+            {
+                whileBackingUp = null;
+            }
+        }
+
+        [Subscribe(Source = typeof(PeSystem), Message = typeof(NewSystemCreated))]
+        public static void OnCreated(PeSystem system, NewSystemCreated message)
+        {
+            whileBackingUp?.Invoke();
+        }
+
+        [Fact]
+        public void ARestoreCancelledUnderItsInvocationLeavesNoSystem()
+        {
+            var system = Global<PeSystem>("Identifier = ?", SystemsTests.Console("Systems", "Create").Split(':')[1].Trim());
+            string file = null;
+            ClientFeedbackProvider.Channel = request => new RestoreBackupFeedBackReply { IsSuccess = true, PathInfo = file = file ?? ((RestoreBackupFeedback)request).PathInfo };
+            Assert.True(Run(server, new Backup { Target = system }, system.Namespace).IsSuccess);
+
+            var invocation = System.Guid.NewGuid();
+            whileBackingUp = () => Assert.True(Run(server, new CancelRestore { Target = system }, Context.GlobalName, invocation).IsSuccess);
+            try
+            {
+                Assert.True(Run(server, new Restore { Target = Global<Root>(null), Identifier = "Cancelled" }, Context.GlobalName, invocation).IsSuccess);
+                Assert.False(new Context(ServerFixture.ConnectionString, Context.GlobalName).Any<PeSystem>("Identifier = ?", "Cancelled"));
+            }
+            finally
+            {
+                whileBackingUp = null;
+            }
         }
 
         [Fact]
