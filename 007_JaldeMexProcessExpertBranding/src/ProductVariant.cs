@@ -11,6 +11,7 @@ namespace JaldeMex.ProcessExpert.Branding
         Bas,
         PcDavCa,
         ProcessExpert,
-        ProcessExpertLite
+        ProcessExpertLite,
+        Ecoreal
     }
 }

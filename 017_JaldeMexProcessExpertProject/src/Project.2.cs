@@ -21,7 +21,11 @@ namespace JaldeMex.ProcessExpert.Project
         /// Specifies Supervision Project Type
         /// </summary>
         [EnumMember]
-        SupervisionProject = 1
+        SupervisionProject = 1,
+
+        // The supervision system's include projects made while templatizing.
+        [EnumMember]
+        Templatization = 2
     }
 
     /// <summary>
@@ -58,7 +62,23 @@ namespace JaldeMex.ProcessExpert.Project
 
         /// <summary> Represent the 'partial valid' state. </summary>
         [EnumMember]
-        PartialValid = 2
+        PartialValid = 2,
+
+        // The states the supervision project reckons for its items.
+        [EnumMember]
+        Warning = 3,
+        [EnumMember]
+        ChildWarning = 4,
+        [EnumMember]
+        InvalidContainsInvalidChild = 5,
+        [EnumMember]
+        ContainerAreIncompatible = 6,
+        [EnumMember]
+        NotValidated = 7,
+        NotProcessed = NotValidated,
+        None = Valid,
+        PartiallyValid = PartialValid,
+        Error = Invalid
     }
 
     /// <summary>
@@ -109,7 +129,39 @@ namespace JaldeMex.ProcessExpert.Project
         /// and has been externalized into the constituent file.
         /// </summary>
         [EnumMember]
-        Deleted = 8
+        Deleted = 8,
+
+        // The supervision project's states of its generated items.
+        [EnumMember]
+        AssignmentCreated = 16,
+        [EnumMember]
+        Modified = 32,
+        [EnumMember]
+        Moved = 64,
+        [EnumMember]
+        Pending = 128,
+        [EnumMember]
+        DeletedInObjectModel = 256,
+        [EnumMember]
+        DeletedPendingChange = 512,
+        [EnumMember]
+        DeletionUnassigned = 1024,
+        [EnumMember]
+        HardDeleted = 2048,
+        [EnumMember]
+        RootDelete = 4096,
+        [EnumMember]
+        Immutable = 8192,
+        [EnumMember]
+        IncompleteNotAssigned = 16384,
+        [EnumMember]
+        UnusableWithError = 32768,
+        [EnumMember]
+        UsableWithWarning = 65536,
+        Created = AssignmentCreated,
+        New = AssignmentCreated,
+        NotAssigned = Unassigned,
+        AssignedOutOfDate = OutOfDate
     }
 
     /// <summary>
@@ -147,7 +199,31 @@ namespace JaldeMex.ProcessExpert.Project
         /// Unlinked - Instance is not generated but linked from LPP
         /// </summary>
         [EnumMember]
-        Unlinked = 16
+        Unlinked = 16,
+
+        // The supervision project's states of its generated items.
+        [EnumMember]
+        OutOfDate = 32,
+        [EnumMember]
+        Modified = 64,
+        [EnumMember]
+        Added = 128,
+        [EnumMember]
+        Deleted = 256,
+        [EnumMember]
+        FirstGeneration = 512,
+        [EnumMember]
+        GeneratedWithClusterMove = 1024,
+        [EnumMember]
+        NeedSecondPhase = 2048,
+        [EnumMember]
+        NotConform = 4096,
+        [EnumMember]
+        Off = 8192,
+        NotGenerated = NonGenerated,
+        NeverGenerated = NonGenerated,
+        NotAssigned = NonGenerated,
+        Unchanged = Generated
     }
 
     /// <summary>
@@ -368,7 +444,12 @@ namespace JaldeMex.ProcessExpert.Project
         /// Container is generation is complete
         /// </summary>
         [EnumMember]
-        AllGenerated = 100
+        AllGenerated = 100,
+
+        // Other names the supervision project gives the same states.
+        Completed = AllGenerated,
+        Generated = AllGenerated,
+        NotGenerated = AtleastOneNotGenerated
     }
     #endregion
 }

@@ -17,6 +17,8 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         ConnectorWithContainment,
         [EnumMember]
-        OneToOne
+        OneToOne,
+        [EnumMember]
+        Inbound
     }
 }

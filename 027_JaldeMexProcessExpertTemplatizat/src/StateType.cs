@@ -27,6 +27,8 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         DeprecatedControlled,
         [EnumMember]
-        Deferred
+        Deferred,
+        [EnumMember]
+        Unlocked
     }
 }

@@ -15,6 +15,10 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Equipment,
         [EnumMember]
-        Instance
+        Instance,
+        [EnumMember]
+        Client,
+        [EnumMember]
+        SyntaxNonComputibleFacet
     }
 }

@@ -58,6 +58,11 @@ namespace JaldeMex.ProcessExpert.Core.Enums
 
         [EnumMember]
         Signal = 0x10,
-        Undefined = None
+        Undefined = None,
+
+        // A facet's own variables, neither read nor written through a pin.
+        [EnumMember]
+        Internal = 0x20,
+        NA = None
     }
 }

@@ -56,6 +56,9 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         A,
 
         [EnumMember]
-        B
+        B,
+
+        [EnumMember]
+        Component
     }
 }

@@ -26,6 +26,20 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Normal = Default,
         Valid = Default,
         ERROR = Error,
-        WARNING = Warning
+        WARNING = Warning,
+
+        // The supervision project's states of a validated item.
+        [EnumMember]
+        IsValidadted = 5,
+
+        [EnumMember]
+        OutOfDate = 6,
+
+        [EnumMember]
+        Undefined = 7,
+        ErrorFree = Default,
+        OK = Default,
+        HasError = Error,
+        HasWarning = Warning
     }
 }

@@ -15,6 +15,22 @@ namespace JaldeMex.ProcessExpert.Project.Helper
         UpToDate = 2,
         
         /// <summary> Facet is skipped. </summary>
-        Skipped = 3
+        Skipped = 3,
+
+        /// <summary> The supervision project's results of a generation. </summary>
+        ValidationError = 4,
+        FailureStop = 5,
+        AllDone = 6,
+        Cancel = 7,
+        ConfigurationError = 8,
+        Locked = 9,
+        OutOfMemory = 10,
+        Success = Successful,
+        OK = Successful,
+        Succeed = Successful,
+        Generated = Successful,
+        Failure = Failed,
+        Error = Failed,
+        NoChange = UpToDate
     }
 }
