@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.RepositoryCache;
 using JaldeMex.ProcessExpert.VmEssentials.Commands;
@@ -26,6 +27,20 @@ namespace JaldeMex.ProcessExpert.Repository.VmCommands
 
         [DataMember]
         public bool RefreshCache { get; set; }
+
+        /// <summary>
+        /// The server's content the command works on: its key, database, folder and files travel with the command.
+        /// </summary>
+        public Content Content
+        {
+            set
+            {
+                Key = value.Key;
+                Database = value.Database;
+                ServerContentInfo = value.Files.ToDictionary(file => file, file => value.Signature);
+                ServerContentFolder = value.Files.Select(file => value.GetFile(file).DirectoryName).FirstOrDefault();
+            }
+        }
 
         [DataMember]
         internal long Key { get; set; }
