@@ -23,7 +23,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
 
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Data contract member")]
         [DataMember]
-        public IList<IncludeInfo> Includes { get; private set; }
+        public IList<IncludeInfo> Includes { get; set; }
 
         [DataMember]
         public bool IsProjectCtz { get; set; }
