@@ -29,6 +29,23 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
 
         Unknown = NotCreated,
 
-        Opened = Ctz
+        Opened = Ctz,
+
+        // The names the supervision project gives a project it opens as a folder.
+        Built = Directory,
+        Configuration = Directory,
+        Project = Directory,
+        Input = Directory,
+        Generated = Directory,
+        ReadOnly = Directory,
+        Export = Directory,
+        Workspace = Directory,
+        ModifiedLocal = Directory,
+
+        // The names it gives a project it opens as a .ctz file.
+        Released = Ctz,
+        ReadWrite = Ctz,
+        ImportedOrExported = Ctz,
+        ImportInProgress = Ctz
     }
 }

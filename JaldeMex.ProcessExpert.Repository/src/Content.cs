@@ -308,6 +308,12 @@ namespace JaldeMex.ProcessExpert.Repository
             set { Content old = this.content; this.content = value; this.OnModified("Content", value, old); }
         }
 
+        /// <summary>The content referred to.</summary>
+        public Content Content
+        {
+            get { return this.Target; }
+        }
+
         /// <summary>The entity using the content; throws when it no longer exists.</summary>
         public Entity User
         {

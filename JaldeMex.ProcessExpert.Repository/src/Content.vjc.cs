@@ -81,10 +81,10 @@ namespace JaldeMex.ProcessExpert.Repository
 
     public static partial class DomainRoot
     {
-        /// <summary>A global content in the folder the path names, its folders created as needed.</summary>
+        /// <summary>A global content in the folder the path names below the global root, its folders created as needed.</summary>
         public static T CreateGlobalContent<T>(string identifier, string version, IEnumerable<string> path) where T : GlobalContent, new()
         {
-            return new T { Identifier = identifier, Version = version, Parent = GetFolder(path) };
+            return new T { Identifier = identifier, Version = version, Parent = GetRoot(Scope.Global).CreateHierarchy(path) };
         }
     }
 }

@@ -2,6 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationServices;
+using JaldeMex.ProcessExpert.Repository;
+using JaldeMex.ProcessExpert.Vjc.Repository;
+using JaldeMex.ProcessExpert.Vjc.Templatization.Queries;
 using JaldeMex.ProcessExpert.Vjc.Tools;
 using Xunit;
 
@@ -14,6 +19,12 @@ namespace JaldeMex.ProcessExpert.Tests
     public sealed class SupervisionTests : IClassFixture<ServerFixture>, IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "vjc_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        private readonly ServerFixture server;
+
+        public SupervisionTests(ServerFixture server)
+        {
+            this.server = server;
+        }
 
         public void Dispose()
         {
@@ -92,6 +103,25 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.ThrowsAny<Exception>(() => new Page(project, "Main").Rename("Overview"));
             Assert.Equal("page", File.ReadAllText(Path.Combine(project.Location, "Main.ctg")));
+        }
+
+        [Fact]
+        public void AnIncludeProjectCannotBeCreatedUnderTheNameOfOneTheRepositoryHolds()
+        {
+            PlatformServiceHub.Instance.Run("Global", null, context =>
+            {
+                var hierarchy = DomainRoot.GetBaseHierarchy("Templatization", typeof(GlobalProjectContent));
+                return DomainRoot.CreateGlobalContent<GlobalProjectContent>("Pumps", "1.0", hierarchy);
+            });
+
+            Func<string, object> canCreate = name =>
+            {
+                var result = server.Send(server.Queries, "Global", q => q.ExecuteQuery(new CanCreateIncludeProject { ProjectName = name }));
+                Assert.True(result.IsSuccess, result.ReasonForFailure);
+                return ((ResultObject<object>)result).Result;
+            };
+            Assert.Equal(false, canCreate("pumps"));
+            Assert.Equal(true, canCreate("Valves"));
         }
     }
 }
