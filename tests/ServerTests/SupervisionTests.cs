@@ -111,7 +111,7 @@ namespace JaldeMex.ProcessExpert.Tests
             PlatformServiceHub.Instance.Run("Global", null, context =>
             {
                 var hierarchy = DomainRoot.GetBaseHierarchy("Templatization", typeof(GlobalProjectContent));
-                return DomainRoot.CreateGlobalContent<GlobalProjectContent>("Pumps", "1.0", hierarchy);
+                return DomainRoot.CreateGlobalContent<GlobalProjectContent>("Pumps", "1.0", hierarchy) != null;
             });
 
             Func<string, object> canCreate = name =>
