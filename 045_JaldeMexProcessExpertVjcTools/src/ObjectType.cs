@@ -30,6 +30,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         /// <summary>
         /// The animation objects of a page, which are its genies.
         /// </summary>
-        Animation = Genie
+        Animation = Genie,
+
+        // The supervision project names its clusters among the objects it reports on.
+        Cluster = 4
     }
 }
