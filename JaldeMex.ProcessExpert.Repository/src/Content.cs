@@ -216,10 +216,10 @@ namespace JaldeMex.ProcessExpert.Repository
             return this.GetFile(file).OpenRead();
         }
 
-        /// <summary>Copies a file of the content into a stream without taking a lock on the content.</summary>
-        public void UnsafeCopyStream(string file, Stream target)
+        /// <summary>Writes a stream into a file of the content without taking a lock on the content.</summary>
+        public void UnsafeCopyStream(string file, Stream source)
         {
-            using (var source = this.GetStream(file))
+            using (var target = File.Create(this.PathOf(file)))
             {
                 source.CopyTo(target);
             }
