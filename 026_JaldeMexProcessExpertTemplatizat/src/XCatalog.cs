@@ -31,7 +31,7 @@ namespace JaldeMex.ProcessExpert.Templatization
         #endregion
 
         #region Externalization
-        const string ExternalizationExpression = "/Property/Object/Property[@Name='Data']/Collection";
+        const string ExternalizationExpression = "/Externalized/Object/Data";
         #endregion
 
         #region Catalog
@@ -315,16 +315,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         private static XElement GetExFolder(XElement folder)
         {
             // Create object for folder.
-            var exObject = new XElement(Object, new XAttribute(Type, typeof(Folder).FullName), new XAttribute(Id, Guid.NewGuid()));
+            var exObject = new XElement("Item", new XAttribute("type", typeof(Folder).FullName), new XAttribute("id", Guid.NewGuid()));
             // Add property for identifier.
-            var exIdentifierProperty = new XElement(Property, new XAttribute(Name, Identifier), new XElement(String, folder.TryGetValue(Identifier)));
+            var exIdentifierProperty = new XElement(Identifier, folder.TryGetValue(Identifier));
             // Create collection for children.
             var xChildren = folder.XPathSelectElements(PathAllChildren).ToList();
             // The Size attribute is set from the child count taken before any children are added.
             // It stays correct because exactly one element is added per child below.
-            var exChildrenCollection = new XElement(Collection, new XAttribute(Type, typeof(Node).FullName), new XAttribute(Size, xChildren.Count));
+            var exChildrenCollection = new XElement(Children, new XAttribute(Size, xChildren.Count));
             // Create property for children.
-            var exChildrenProperty = new XElement(Property, new XAttribute(Name, Children), exChildrenCollection);
+            var exChildrenProperty = exChildrenCollection;
 
             foreach (var xChild in xChildren)
             {
@@ -346,9 +346,9 @@ namespace JaldeMex.ProcessExpert.Templatization
         private static XElement GetExReference(XElement reference)
         {
             // Create object for reference.
-            var exObject = new XElement(Object, new XAttribute(Type, typeof(Reference).FullName), new XAttribute(Id, Guid.NewGuid()));
+            var exObject = new XElement("Item", new XAttribute("type", typeof(Reference).FullName), new XAttribute("id", Guid.NewGuid()));
             // Create property for target.
-            var exTargetProperty = new XElement(Property, new XAttribute(Name, Target), new XElement(Fragment, reference.Attribute(Fragment).Value));
+            var exTargetProperty = new XElement(Target, new XAttribute("fragment", reference.Attribute(Fragment).Value));
             exObject.Add(exTargetProperty);
             return exObject;
         }

@@ -313,9 +313,13 @@ namespace JaldeMex.ProcessExpert.Data
             }
         }
 
+        /// <summary>
+        /// The locks of a scope on the target; of the blanket scope (a template held by an editor),
+        /// only those of other owners: the editor's own blanket lock never keeps it out.
+        /// </summary>
         public IEnumerable<ILock> GetLocks(object target, LockScope scope)
         {
-            return this.GetLocks(target).Where(l => l.Scope == scope).ToList();
+            return this.GetLocks(target).Where(l => l.Scope == scope && (scope != LockScope.Blanket || l.Owner != this.OwnerOf(scope))).ToList();
         }
 
         /// <summary>
@@ -333,7 +337,7 @@ namespace JaldeMex.ProcessExpert.Data
         /// </summary>
         public ILock GetLockData(object target, LockScope scope, LockMode mode)
         {
-            var locks = this.GetLocks(target, scope).Where(l => mode == LockMode.Any || l.Mode == mode).ToList();
+            var locks = this.GetLocks(target).Where(l => l.Scope == scope && (mode == LockMode.Any || l.Mode == mode)).ToList();
             var mine = new[] { this.OwnerOf(LockScope.Database), this.OwnerOf(scope) };
             return locks.FirstOrDefault(l => !mine.Contains(l.Owner)) ?? locks.FirstOrDefault();
         }

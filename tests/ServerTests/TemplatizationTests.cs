@@ -80,10 +80,9 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Single(Stored<Interface>(outer).Bindings);
         }
 
-        [Fact]
-        public void AnExportOfATemplateWritesItsFileOnTheServer()
+        /// <summary>The catalog of a template as the work area sends it to export or import.</summary>
+        private XElement Catalog(BaseTemplate template)
         {
-            var template = NewTemplate();
             var catalog = Run<XElement>(new GetCatalog { Targets = new List<object> { template } });
             foreach (var reference in catalog.Descendants("Reference"))
             {
@@ -91,9 +90,54 @@ namespace JaldeMex.ProcessExpert.Tests
                 reference.SetAttributeValue("Fragment", catalog.Element("Templates").Elements("Template").First(t => t.Attribute("ID").Value == reference.Element("Target").Value).Element("Signature").Value);
             }
 
-            var file = Run<string>(new Export { Catalog = catalog });
+            return catalog;
+        }
 
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(FoundationUtils.Configuration.Folders.Temporary, file)));
+        private static string Temporary(string file) => System.IO.Path.Combine(FoundationUtils.Configuration.Folders.Temporary, file);
+
+        [Fact]
+        public void AnExportOfATemplateWritesItsFileOnTheServer()
+        {
+            var file = Run<string>(new Export { Catalog = Catalog(NewTemplate()) });
+
+            Assert.True(System.IO.File.Exists(Temporary(file)));
+        }
+
+        [Fact]
+        public void AnExportedTemplateDeletedComesBackWithItsReferenceOnImport()
+        {
+            var template = NewTemplate();
+            var file = Run<string>(new Export { Catalog = Catalog(template) });
+            Run<object>(new DeleteReferences { Targets = new List<object> { Run<Reference>(new GetDefaultReference { Target = template }) } });
+
+            Run<object>(new Import { ImportFile = Temporary(file) });
+
+            var imported = new Context(ServerFixture.ConnectionString, "Global").First<BaseTemplate>("Signature = ?", template.Signature);
+            Assert.Equal(template.Identifier, imported.Identifier);
+            Assert.Contains(new Context(ServerFixture.ConnectionString, "Global").First<Root>().Children.OfType<Reference>(), r => r.Target.Key == imported.Key);
+        }
+
+        [Fact]
+        public void AnImportOfATemplateWhoseNameAndVersionHoldAnotherSignatureIsMarkedAsAConflict()
+        {
+            var catalog = Catalog(NewTemplate());
+            catalog.Element("Templates").Element("Template").SetElementValue("Signature", Guid.NewGuid());
+
+            var synchronized = Run<List<XElement>>(new ImportSynchronize { Catalog = catalog })[0];
+
+            Assert.Equal("true", synchronized.Element("Templates").Element("Template").Attribute("Conflict").Value);
+        }
+
+        [Fact]
+        public void ATemplateLockedInTheEditorIsSavedFromItsEditedCopy()
+        {
+            var template = NewTemplate();
+            var edited = Run<GetTemplateResult>(new GetAndLockTemplate { Target = template, Edit = true }).BaseTemplate;
+
+            var saved = Run<SaveTemplateResult>(new SaveTemplate { Target = edited, Original = template, Locations = new List<Entity>(), NewIdentifier = "Valve", NewVersion = new Version(2, 0, 0), NewState = template.State, OldState = template.State }).BaseTemplate;
+
+            Assert.Equal("Valve 2.0.0", Stored<BaseTemplate>(saved).Identifier + " " + Stored<BaseTemplate>(saved).Version);
+            Assert.Null(Stored<BaseTemplate>(template));
         }
 
         [Fact]

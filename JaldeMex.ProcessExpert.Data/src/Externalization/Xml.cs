@@ -172,7 +172,14 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         public static object Create(Type type)
         {
             var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            return constructor != null && !type.IsAbstract ? constructor.Invoke(null) : FormatterServices.GetUninitializedObject(type);
+            var created = constructor != null && !type.IsAbstract ? constructor.Invoke(null) : FormatterServices.GetUninitializedObject(type);
+            if (constructor == null && created is Entity)
+            {
+                // An entity with no parameterless constructor still joins the current context, as Entity's constructor does.
+                typeof(Entity).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null).Invoke(created, new object[] { true });
+            }
+
+            return created;
         }
 
         /// <summary>
