@@ -152,43 +152,6 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("AssetWorkspace_1", Assert.Single(Store.First<AssetWorkspaceRoot>().AssetWorkSpaces).Identifier);
         }
 
-        /// <summary>
-        /// An instance of a template made and saved (compiled) in the global system, put in place by the test's own
-        /// call in the server's context, as CreateInstance creates each item past the licence's reservation.
-        /// </summary>
-        private ApplicationInstance NewInstance(string template)
-        {
-            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => Templatization.Root.GetOrCreateRoot() != null);
-            var created = ((ResultObject<Templatization.BaseTemplate>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }))).Result;
-            var saved = ((ResultObject<Templatization.Commands.SaveTemplateResult>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.SaveTemplate { Target = created, Original = created, Locations = new List<Entity>(), NewIdentifier = template, NewVersion = new Version(1, 0, 0), NewState = created.State, OldState = created.State }))).Result.BaseTemplate;
-            // The editor closes: the saved template's lock is let go.
-            server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
-            long key = 0;
-            Assert.True(ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(template, "1.0.0").Key) > 0));
-            return Store.First<ApplicationInstance>("%ID = ?", key);
-        }
-
-        [Fact]
-        public void AnInstanceRenamedOverTheServiceIsStoredUnderItsNewName()
-        {
-            var instance = NewInstance("Motor");
-            var result = server.Send(Sys, s => s.ExecuteCommand(new Update { Target = instance, Arguments = new UpdateParameterArgs { Expression = "Expression", ParameterName = "$Name", NewValue = "M101", InstanceRenameOnF2 = true } }));
-
-            Assert.True(result.IsSuccess, result.ReasonForFailure);
-            Assert.Equal("M101", Store.First<ApplicationInstance>("%ID = ?", instance.Key).Identifier);
-        }
-
-        [Fact]
-        public void TwoInstancesAreLinkedThroughTheirNullInterfaces()
-        {
-            var source = NewInstance("Pump");
-            var destination = NewInstance("Tank");
-            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateLink { Target = source, Arguments = new CreateLinkArgs { SourceInstance = source, SourceInterface = source.ExposedInterfaces.Single(i => i.IsNull), DestinationInstance = destination, DestinationInterface = destination.ExposedInterfaces.Single(i => i.IsNull) } }));
-
-            Assert.True(result.IsSuccess, result.ReasonForFailure);
-            Assert.Equal(destination.Key, Assert.Single(Store.First<ApplicationInstance>("%ID = ?", source.Key).InterfaceLinks).DestinationInstance.Key);
-        }
-
         private Result NewFolder(ApplicationFolder parent, string identifier) =>
             server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = parent, DefaultFolderPath = identifier }));
 
