@@ -354,6 +354,8 @@ namespace JaldeMex.ProcessExpert.Data
 
         public void Dispose()
         {
+            // The locks of its transaction that the context took after its last commit (an entity's Committed) end with it.
+            this.ReleaseTransactionLocks();
             foreach (var store in this.stores.Values)
             {
                 store.Dispose();
@@ -645,7 +647,7 @@ namespace JaldeMex.ProcessExpert.Data
             return new[] { Registry.Map(typeof(Entity)) };
         }
 
-        private static bool HasPersistible(Type type)
+        internal static bool HasPersistible(Type type)
         {
             for (var t = type; t != null && t != typeof(Entity); t = t.BaseType)
             {

@@ -174,5 +174,41 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.StartsWith("Aborting operation, license limit has reached or license not available.", elsewhere.ReasonForFailure);
             Assert.Single(Store.All<ApplicationFolder>().Where(f => f.Identifier == "Copied"));
         }
+
+        /// <summary>
+        /// An instance of a template made and saved (compiled) in the global system, put in place by the test's own
+        /// call in the server's context, as CreateInstance creates each item past the licence's reservation.
+        /// </summary>
+        private ApplicationInstance NewInstance(string template)
+        {
+            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => Templatization.Root.GetOrCreateRoot() != null);
+            var created = ((ResultObject<Templatization.BaseTemplate>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }))).Result;
+            var saved = ((ResultObject<Templatization.Commands.SaveTemplateResult>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.SaveTemplate { Target = created, Original = created, Locations = new List<Entity>(), NewIdentifier = template, NewVersion = new Version(1, 0, 0), NewState = created.State, OldState = created.State }))).Result.BaseTemplate;
+            // The editor closes: the saved template's lock is let go.
+            server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
+            long key = 0;
+            Assert.True(ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(template, "1.0.0").Key) > 0));
+            return Store.First<ApplicationInstance>("%ID = ?", key);
+        }
+
+        /// <summary>
+        /// Sends a call as a client does. The test's copy of an instance is the server's class, whose ShowLock asks the
+        /// lock provider as it is written: it is written within a context of the system (the client's copy keeps it).
+        /// </summary>
+        private Result Send(Func<ICommandService, Result> call)
+        {
+            Result result = null;
+            ServiceHub.Instance.Run(Sys, null, c => (result = server.Send(Sys, call)) == null);
+            return result;
+        }
+
+        [Fact]
+        public void AnInstanceDeletedOverTheServiceLeavesTheStore()
+        {
+            var instance = NewInstance("Motor");
+
+            Assert.True(Send(s => s.ExecuteCommand(new Delete { Target = instance })).IsSuccess);
+            Assert.Null(Store.First<ApplicationInstance>("%ID = ?", instance.Key));
+        }
     }
 }

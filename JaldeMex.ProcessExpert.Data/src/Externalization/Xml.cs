@@ -173,9 +173,9 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         {
             var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             var created = constructor != null && !type.IsAbstract ? constructor.Invoke(null) : FormatterServices.GetUninitializedObject(type);
-            if (constructor == null && created is Entity)
+            if (constructor == null && created is Entity && Context.HasPersistible(type))
             {
-                // An entity with no parameterless constructor still joins the current context, as Entity's constructor does.
+                // A persistible entity with no parameterless constructor still joins the current context, as Entity's constructor does.
                 typeof(Entity).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null).Invoke(created, new object[] { true });
             }
 
