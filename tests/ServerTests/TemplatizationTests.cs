@@ -118,6 +118,16 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void ATemplateImportedOverItselfKeepsItsOneReference()
+        {
+            var template = NewTemplate();
+
+            Run<object>(new Import { ImportFile = Temporary(Run<string>(new Export { Catalog = Catalog(template) })) });
+
+            Assert.Single(new Context(ServerFixture.ConnectionString, "Global").First<Root>().Children.OfType<Reference>(), r => r.Target.Key == template.Key);
+        }
+
+        [Fact]
         public void AnImportOfATemplateWhoseNameAndVersionHoldAnotherSignatureIsMarkedAsAConflict()
         {
             var catalog = Catalog(NewTemplate());
