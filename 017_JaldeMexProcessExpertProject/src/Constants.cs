@@ -101,6 +101,11 @@ namespace JaldeMex.ProcessExpert.Project
         public const string Services = "Services";
 
         /// <summary>
+        /// The legacy port string.
+        /// </summary>
+        public const string LegacyPort = "LegacyPort";
+
+        /// <summary>
         /// The constituent file string.
         /// </summary>
         public const string ConstituentFile = "Constituent File";

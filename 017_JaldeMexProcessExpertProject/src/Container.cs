@@ -779,7 +779,7 @@ namespace JaldeMex.ProcessExpert.Project
 		/// Updates the progress state.
 		/// </summary>
 		/// <param name="item">The item.</param>
-		public virtual void UpdateProgressState(object item)
+		public virtual void UpdateProgressState(object item = null)
 		{
 			if (UpdateContainerProgressState(item))
 			{

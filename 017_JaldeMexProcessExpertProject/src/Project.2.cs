@@ -97,7 +97,13 @@ namespace JaldeMex.ProcessExpert.Project
         /// Container already exists.
         /// </summary>
         [EnumMember]
-        Existing = 1
+        Existing = 1,
+
+        /// <summary>
+        /// Container is present in the supervision project (event containers).
+        /// </summary>
+        [EnumMember]
+        Present = 2
     }
 
     /// <summary>
@@ -406,7 +412,11 @@ namespace JaldeMex.ProcessExpert.Project
         /// Means Containers and its sections have been generated and evaluation for executables is complete
         /// </summary>
         [EnumMember]
-        ExecutableBuilt = 100
+        ExecutableBuilt = 100,
+
+        // Other names the supervision project gives the states of its containers' generation.
+        NotGenerated = ContainerNotGenerated,
+        PartiallyGenerated = ContainerNotGenerated
     }
 
     /// <summary>

@@ -860,6 +860,45 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         }
 
         /// <summary>
+        /// Data kept with the slot for the sessions using it, by key.
+        /// </summary>
+        private readonly Dictionary<string, object> sessionData = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Gets the session data kept under the key, or the default when there is none.
+        /// </summary>
+        public T GetSessionData<T>(string key)
+        {
+            lock (sessionData)
+            {
+                object value;
+                return sessionData.TryGetValue(key, out value) ? (T)value : default(T);
+            }
+        }
+
+        /// <summary>
+        /// Keeps the session data under the key.
+        /// </summary>
+        public void AddSessionData<T>(string key, T value)
+        {
+            lock (sessionData)
+            {
+                sessionData[key] = value;
+            }
+        }
+
+        /// <summary>
+        /// Removes the session data kept under the key.
+        /// </summary>
+        public void RemoveSessionData(string key)
+        {
+            lock (sessionData)
+            {
+                sessionData.Remove(key);
+            }
+        }
+
+        /// <summary>
         /// Updates the last used DateTime.
         /// </summary>
         public void UpdateLastUsedTime()

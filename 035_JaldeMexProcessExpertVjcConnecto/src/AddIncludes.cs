@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         public IList<IncludeInfo> Includes
         {
             // Set only by deserialization, so an empty request leaves it null.
-            get; private set;
+            get; set;
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             "Microsoft.Performance",
             "CA1811:AvoidUncalledPrivateCode",
             Justification = "Data contract member")]
-        public IList<string> Pages { get; private set; }
+        public IList<string> Pages { get; set; }
 
         /// <summary>
         /// Gets a value indicating whether this query does not need to write back to the content folder.

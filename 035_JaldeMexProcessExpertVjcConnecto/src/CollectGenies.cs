@@ -18,6 +18,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     public class CollectGenies : AccessContent
     {
         /// <summary>
+        /// Gets or sets the files of the content the command leaves out.
+        /// </summary>
+        [DataMember]
+        public FileFilter ExcludedFiles { get; set; }
+
+        /// <summary>
         /// Session identifier. Set by the client and used to identify the session for the assigning of internal session variable.
         /// </summary>
         [DataMember]

@@ -20,6 +20,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     public class CompileProject : AccessContent
     {
         /// <summary>
+        /// Gets or sets the files of the content the command leaves out.
+        /// </summary>
+        [DataMember]
+        public FileFilter ExcludedFiles { get; set; }
+
+        /// <summary>
         /// Gets or sets a value indicating whether to use incremental build
         /// </summary>
         [DataMember]

@@ -13,6 +13,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     public class HideProjectAdvancedSettings : AccessContent
     {
         /// <summary>
+        /// Gets or sets the files of the content the command leaves out.
+        /// </summary>
+        [DataMember]
+        public FileFilter ExcludedFiles { get; set; }
+
+        /// <summary>
         /// Executes the command.
         /// </summary>
         /// <returns>

@@ -29,7 +29,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// </summary>
         /// <value>The properties.</value>
         [DataMember]
-        public IDictionary<string, string> Properties { get; private set; }
+        public IDictionary<string, string> Properties { get; set; }
 
         /// <summary>
         /// Add properties to this instance info object.

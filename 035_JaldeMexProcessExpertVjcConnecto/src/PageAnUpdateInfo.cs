@@ -26,6 +26,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             "Microsoft.Design",
             "CA1006:DoNotNestGenericTypesInMemberSignatures",
             Justification = "For data contract")]
-        public IDictionary<InstanceReference, IList<short>>? AnMap { get; set; }
+        public IDictionary<InstanceReference, List<short>>? AnMap { get; set; }
     }
 }

@@ -20,13 +20,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// Gets the UpdateObjects list.
         /// </summary>
         [DataMember]
-        public IList<short>? UpdateObjects { get; private set; }
+        public IList<short>? UpdateObjects { get; set; }
 
         /// <summary>
         /// Gets the DeleteObjects list.
         /// </summary>
         [DataMember]
-        public IList<short>? DeleteObjects { get; private set; }
+        public IList<short>? DeleteObjects { get; set; }
 
         /// <summary>
         /// Adds the updated animations numbers.

@@ -18,6 +18,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     [DataContract(Namespace = Constants.ServiceNamespace)]
     public abstract class RefineBase : AccessContent
     {
+        /// <summary>
+        /// Gets or sets the files of the content the command leaves out.
+        /// </summary>
+        [DataMember]
+        public FileFilter ExcludedFiles { get; set; }
+
         [DataMember]
         public string ProjectName { get; set; }
 

@@ -80,6 +80,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         public IList<RegeneratePageResult>? Results { get; private set; }
 
         /// <summary>
+        /// Gets or sets the files of the content the regeneration changed.
+        /// </summary>
+        public IList<ChangedContentInformation> FilesModified { get; set; }
+
+        /// <summary>
         /// Adds the result.
         /// </summary>
         /// <param name="result">The result.</param>
@@ -89,5 +94,21 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             // here, unless deserialization leaves it unset.
             Results!.Add(result);
         }
+    }
+
+    /// <summary>
+    /// A file of a content that a command changed.
+    /// </summary>
+    public class ChangedContentInformation
+    {
+        /// <summary>
+        /// Gets or sets the file's name in the content.
+        /// </summary>
+        public string FileIdentifier { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the file was deleted.
+        /// </summary>
+        public bool IsDeleted { get; set; }
     }
 }

@@ -15,13 +15,19 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     [DataContract(Namespace=Constants.ServiceNamespace)]
     public class RegeneratePages : ProjectOperationBase
     {
+        /// <summary>
+        /// Gets or sets the files of the content the command leaves out.
+        /// </summary>
+        [DataMember]
+        public FileFilter ExcludedFiles { get; set; }
+
         [DataMember]
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Data contract member")]
-        public IList<PageUpdateInfo> PageUpdateObjects { get; private set; }
+        public IList<PageUpdateInfo> PageUpdateObjects { get; set; }
 
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Data contract member")]
         [DataMember]
-        public IDictionary<InstanceReference, InstanceInfo> GenieInstancePropertyInfo { get; private set; }
+        public IDictionary<InstanceReference, InstanceInfo> GenieInstancePropertyInfo { get; set; }
 
         protected override bool IsQuery { get { return false; } }
 

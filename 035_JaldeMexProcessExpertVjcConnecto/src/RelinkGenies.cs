@@ -25,7 +25,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             "Microsoft.Performance",
             "CA1811:AvoidUncalledPrivateCode",
             Justification = "Data contract member")]
-        public IList<PageAnUpdateInfo> PageUpdateObjects { get; private set; }
+        public IList<PageAnUpdateInfo> PageUpdateObjects { get; set; }
 
         /// <summary>
         /// Gets a value indicating whether to commit changes to the Content folder. Default is false

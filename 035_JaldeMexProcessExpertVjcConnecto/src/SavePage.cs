@@ -17,16 +17,22 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Connector.VmCommands")]
     public class SavePage : AccessContent
     {
+        /// <summary>
+        /// Gets or sets the files of the content the command leaves out.
+        /// </summary>
+        [DataMember]
+        public FileFilter ExcludedFiles { get; set; }
+
         [DataMember]
         public string PageIdentifer { get; set; }
 
         [DataMember]
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Data contract member")]
-        public IList<PageUpdateInfo> PageUpdateObjects { get; private set; }
+        public IList<PageUpdateInfo> PageUpdateObjects { get; set; }
 
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Data contract member")]
         [DataMember]
-        public IDictionary<InstanceReference, InstanceInfo> GenieInstancePropertyInfo { get; private set; }
+        public IDictionary<InstanceReference, InstanceInfo> GenieInstancePropertyInfo { get; set; }
 
         /// <summary>
         /// Order matters: locks are freed, genies updated and the page saved, then backups of its

@@ -9,5 +9,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             : this(new Dictionary<InstanceReference, IList<short>>(facets))
         {
         }
+
+        /// <summary>
+        /// Gets or sets the files the save modified, by file name: the path of each.
+        /// </summary>
+        public Dictionary<string, string> FilesModified { get; set; }
+
+        /// <summary>
+        /// Gets or sets the key of the page saved.
+        /// </summary>
+        public long PageKey { get; set; }
     }
 }

@@ -8,6 +8,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Connector.VmCommands")]
     public class StoreProjectAdvancedSettings : AccessContent
     {
+        /// <summary>
+        /// Gets or sets the files of the content the command leaves out.
+        /// </summary>
+        [DataMember]
+        public FileFilter ExcludedFiles { get; set; }
+
 
         /// <summary>
         /// Execute this command.

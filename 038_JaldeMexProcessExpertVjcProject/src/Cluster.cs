@@ -1,3 +1,4 @@
+using UaSubscriptionSettings = System.Collections.Generic.Dictionary<string, string>;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -51,7 +51,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// </summary>
         private ValidationResult validationResult;
 
-        private VjcProject toolsProject;
+        private Tools.VjcProject toolsProject;
 
         private List<ParticipantGenerator> elementGenerators;
 
@@ -67,7 +67,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// <param name="validationResult">The validation result.</param>
         /// <param name="equipmentData">The equipment data.</param>
         /// <param name="toolsProject">The Vjc tools project instance</param>
-        public DataFacetGenerator(DataProjectFacet dataProjectFacet, VjcBulkUpdate update, ValidationResult validationResult, Dictionary<long, EquipmentHierarchyData> equipmentData, VjcProject toolsProject)
+        public DataFacetGenerator(DataProjectFacet dataProjectFacet, VjcBulkUpdate update, ValidationResult validationResult, Dictionary<long, EquipmentHierarchyData> equipmentData, Tools.VjcProject toolsProject)
         {
             this.dataProjectFacet = dataProjectFacet;
             this.updates = update;

@@ -65,7 +65,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         [SuppressMessage("PESRules.PESStyleRules", "SE1000:MaxMethodLines", Justification = "Added validation as part of updating device name. Which requires implementation in the same method.")]
         [SuppressMessage("PESRules.PESStyleRules", "SE4000:MaxMethodParameters", Justification = "Reviewed. Suppression is OK here.Want windows like message box API")]
         [SuppressMessage("PESRules.PESStyleRules", "SE2003:MaxNestedLevel", Justification = "For better code readability suppression is ok")]
-        public GenerateResult Generate(VjcBulkUpdate updates, ValidationResult validationResult, Dictionary<long, EquipmentHierarchyData> equipmentData, VjcProject toolsProject, bool isRegenerationRequired, string ioDeviceName)
+        public GenerateResult Generate(VjcBulkUpdate updates, ValidationResult validationResult, Dictionary<long, EquipmentHierarchyData> equipmentData, Tools.VjcProject toolsProject, bool isRegenerationRequired, string ioDeviceName)
         {
             // Generation goes ahead when the assignment is to be deleted, when the facet can
             // generate, or when the caller forces regeneration. In every other case nothing is
@@ -91,7 +91,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// <param name="ioDeviceName">The name of the new iodevice calculated from the project Template name without the _DATA and the cluster hierarchy</param>
         /// <param name="clusterName">The name of the new cluster calculated from the cluster elements.</param>
         /// <returns>True if any of the iodevice or cluster name is modified. False otherwise.</returns>
-        public bool CheckForIoDeviceClusterModification(VjcProject toolsProject, string ioDeviceName, string clusterName)
+        public bool CheckForIoDeviceClusterModification(Tools.VjcProject toolsProject, string ioDeviceName, string clusterName)
         {
             // Takes the Name of the first Variable or CalculatedVariable element that has one. If
             // no element has a name, variableName stays null, and the record filter below then

@@ -5,6 +5,8 @@ using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Helper;
 using JaldeMex.ProcessExpert.Vjc.Project.EquipmentRules;
 using System.Collections.Generic;
+using JaldeMex.ProcessExpert.Solver;
+using JaldeMex.ProcessExpert.Vjc.Project.Generators;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project
 {

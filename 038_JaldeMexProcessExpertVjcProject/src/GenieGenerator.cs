@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using System.Linq;
+using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Helper;

@@ -531,7 +531,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // file, so device records from the last generated database can be attached to the
             // devices before they generate.
             var file = Parent.Parent.Generated.GetFile("units.DBF");
-            var vjcProject = new VjcProject(file.DirectoryName, ProjectState.Export);
+            var vjcProject = new Tools.VjcProject(file.DirectoryName, ProjectState.Export);
             ICollection<IDictionary<string, string>> units = vjcProject.ListRecords("units", false);
             // Only devices whose CanGenerate() returns true are written; the others keep whatever
             // record they already have in the generated database.

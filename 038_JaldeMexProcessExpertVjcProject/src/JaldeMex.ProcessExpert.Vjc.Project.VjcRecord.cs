@@ -35,7 +35,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// </summary>
         protected override bool IsLockedForModification()
         {
-            return IsWriteLockedExclusively();
+            return this.IsWriteLockedExclusively();
         }
 
         #region IVjcEvict implementation

@@ -29,6 +29,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Solver;
+using JaldeMex.ProcessExpert.Vjc.Project.Generators;
 using JaldeMex.ProcessExpert.Project.Commands;
 using JaldeMex.ProcessExpert.Project.Feedback;
 using JaldeMex.ProcessExpert.Vjc.Common;
@@ -44,6 +45,9 @@ using JaldeMex.ProcessExpert.VmEssentials.Commands;
 using JaldeMex.ProcessExpert.Project.Helper;
 using JaldeMex.ProcessExpert.Vjc.Project.Events;
 using JaldeMex.ProcessExpert.Project.Interfaces;
+using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
+using Genie = JaldeMex.ProcessExpert.Vjc.Templatization.Genie;
+using Point = System.Windows.Point;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project
 {
@@ -1032,7 +1036,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             }
         }
 
-        internal List<Content> UpdateProjectFacets(Dictionary<InstanceReference, List<short>> genieFacets, IDictionary<InstanceReference, long> instanceDictionary, Dictionary<long, Dictionary<string, string>> instanceInfos, VjcBulkUpdate update, ValidationResult validateresult)
+        internal List<Content> UpdateProjectFacets(Dictionary<InstanceReference, IList<short>> genieFacets, IDictionary<InstanceReference, long> instanceDictionary, Dictionary<long, Dictionary<string, string>> instanceInfos, VjcBulkUpdate update, ValidationResult validateresult)
         {
             // A snapshot is taken because CreateFacet and CreateDeletedFacet add to ProjectFacets
             // during the loop.
@@ -1046,7 +1050,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
             Cluster cluster = null;
             PageFacetInfo pageFacetInfo = new PageFacetInfo();
-            foreach (KeyValuePair<InstanceReference, List<short>> instanceGenie in genieFacets)
+            foreach (KeyValuePair<InstanceReference, IList<short>> instanceGenie in genieFacets)
             {
                 // find relevant instance (or create offline instance reference)
                 InstanceFacet instance = FindInstanceFacet(instanceGenie.Key, instanceDictionary);
@@ -1286,7 +1290,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// <param name="currentProjectFacet"></param>
         /// <param name="projFacetAnimationList"></param>
         /// <returns></returns>
-        private bool GenerationRequiredForGenieProjectFacet(ProjectFacet currentProjectFacet, Dictionary<long, List<short>> projFacetAnimationList)
+        private bool GenerationRequiredForGenieProjectFacet(ProjectFacet currentProjectFacet, Dictionary<long, IList<short>> projFacetAnimationList)
         {
             if (currentProjectFacet != null && currentProjectFacet is GenieProjectFacet)
             {

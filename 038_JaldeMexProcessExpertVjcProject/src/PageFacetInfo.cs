@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// Gets the Project facet animation object list.
         /// </summary>
         /// <value>The project facet animation object list.</value>
-        public Dictionary<long, List<short>> ProjectFacetAnimationObjectList { get; }
+        public Dictionary<long, IList<short>> ProjectFacetAnimationObjectList { get; }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PageFacetInfo"/> class.
@@ -37,7 +37,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // Keyed by a long facet key, telling whether that facet belongs to the default
             // cluster.
             this.ProjectFacetDefaultClusterList = new Dictionary<long, bool>();
-            this.ProjectFacetAnimationObjectList = new Dictionary<long, List<short>>();
+            this.ProjectFacetAnimationObjectList = new Dictionary<long, IList<short>>();
         }
         #endregion
     }

@@ -13,6 +13,7 @@ using JaldeMex.ProcessExpert.Vjc.Project.Source.Helpers;
 using JaldeMex.ProcessExpert.Vjc.Project.Generators;
 using System.Diagnostics.CodeAnalysis;
 using JaldeMex.ProcessExpert.Vjc.Common;
+using UpdateTable = JaldeMex.ProcessExpert.Vjc.Tools.UpdateTable;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project
 {

@@ -25,6 +25,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using VmEssentials.Info;
     using Templatization;
     using Tools;
+    using ModifiedResult = JaldeMex.ProcessExpert.Vjc.Connector.VmCommands.ModifiedResult;
 
     /// <summary>
     /// The VJC project in the PES model
@@ -446,7 +447,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// </summary>
         /// <param name="includes">The includes.</param>
         /// <param name="timer">Specify existing timer to use, which useful to profile generation.</param>
-        internal void AddIncludes(IList<Content> includes, StopwatchLogger timer)
+        internal void AddIncludes(IList<Content> includes, StopwatchLogger timer = null)
         {
             // An empty list is a no-op: nothing is processed and the extended project is left
             // untouched.
@@ -477,7 +478,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
             foreach (var existingInclude in existingIncludes)
             {
-                this.UpdateIncludeEntries(this.Includes.ToList(), existingInclude as LocalProjectContent);
+                UpdateIncludeEntries(this.Includes.ToList(), existingInclude as LocalProjectContent);
             }
         }
 

@@ -29,6 +29,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
     using JaldeMex.ProcessExpert.Vjc.Repository;
     using JaldeMex.ProcessExpert.Vjc.Templatization;
     using JaldeMex.ProcessExpert.Vjc.Tools;
+    using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
+    using Utils = JaldeMex.ProcessExpert.Solver.Utils;
+    using FacetGenerationState = JaldeMex.ProcessExpert.Project.GenerationState;
     #endregion
 
     /// <summary>
@@ -129,6 +132,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             #endregion
 
             this.UpdatePesIdDuringMigration();
+        }
+
+        /// <summary>
+        /// Sets a deserialized cluster's parent to this project, as the pages' is set.
+        /// </summary>
+        private void adt(Cluster cluster)
+        {
+            cluster.Parent = this;
         }
 
         /// <summary>

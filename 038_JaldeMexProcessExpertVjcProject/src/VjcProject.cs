@@ -519,7 +519,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             var bulkUpdate = new VjcBulkUpdate(false, this, false);
 
             // User and role information
-            this.AddDefaultUserAndRole(bulkUpdate);
+            AddDefaultUserAndRole(bulkUpdate);
 
             // Now update the DBF Properties caches, which is derived from DBFs.
             this.UpdateVjcProjectProperties(bulkUpdate);

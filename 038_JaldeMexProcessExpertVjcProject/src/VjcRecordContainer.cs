@@ -223,7 +223,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         }
 
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "Reviewed. Suppression is OK here.Want to set default parameter here")]
-        public void Generate(VjcBulkUpdate updates, VjcProject toolsProject = null)
+        public void Generate(VjcBulkUpdate updates, Tools.VjcProject toolsProject = null)
         {
             // The status is reset first so that UpdateValidationResult sets it from this run's
             // messages alone.

@@ -18,6 +18,7 @@ using JaldeMex.ProcessExpert.Vjc.Project.Helpers;
 using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
 using JaldeMex.ProcessExpert.Vjc.Tools;
 using JaldeMex.ProcessExpert.Vjc.Tools.Dbf;
+using Constants = JaldeMex.ProcessExpert.Project.Constants;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project
 {

@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Repository
         public bool IsSubProjectInclude
         {
             get { return _issubprojectinclude; }
-            internal set
+            set
             {
                 // PropertyChanged is raised only when the flag actually flips.
                 if (!_issubprojectinclude.Equals(value))

@@ -25,6 +25,17 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
 
         public const string BackupMasterDbfExtension = ".$masterdbfhk";
 
+        // The project information file
+        public const string CitFile = VjcProject.ProjectCitFileName;
+
+        /// <summary>
+        /// The table files (with extension) that hold a page's records.
+        /// </summary>
+        public static IEnumerable<string> EnumerateTableFileNames()
+        {
+            return PageManagement.GetPageTableFileNames();
+        }
+
         /// <summary>
         /// Every page is stored as three files sharing one base name; the .ctg entry is rewritten
         /// to get the .ctf and .rdb extensions.

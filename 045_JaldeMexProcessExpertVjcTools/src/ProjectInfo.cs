@@ -28,11 +28,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
             Description = description;
         }
 
-        public ProjectInfo(string name, string description, string projectOID) : this()
+        /// <summary>
+        /// An include project's data: its version (the include's number) is kept as its ProjectOID.
+        /// </summary>
+        public ProjectInfo(string identifier, string description, string version) : this()
         {
-            Name = name;
+            Name = identifier;
             Description = description;
-            ProjectOID = projectOID;
+            ProjectOID = version;
         }
 
         public ProjectInfo(string name, string version, string description, string date, string time) : this()

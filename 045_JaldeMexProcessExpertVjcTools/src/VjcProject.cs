@@ -119,6 +119,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         }
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="VjcProject"/> class for the project at a location.
+        /// </summary>
+        /// <param name="location">Path of the project.</param>
+        public VjcProject(string location)
+            : this(null, location)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="VjcProject"/> class.
         /// </summary>
         /// <param name="location">Path of the project.</param>
@@ -534,12 +543,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         /// Sets the project data in the supervision project.
         /// </summary>
         /// <param name="project">The data required to set the project info.</param>
-        /// <param name="projectCitFile">The project citect file just extracted.</param>
-        public void SetIncludeProjectData(ProjectInfo project, FileInfo projectCitFile)
+        /// <param name="file">The project citect file just extracted.</param>
+        public void SetIncludeProjectData(ProjectInfo project, FileInfo file)
         {
             Contract.Requires<NotImplementedException>(this.State == ProjectState.Directory);
             this.name = project.Name;
-            using (var projCitStream = File.Open(projectCitFile.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+            using (var projCitStream = File.Open(file.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
             {
                 SetIncludeProjectData(projCitStream, project);
             }

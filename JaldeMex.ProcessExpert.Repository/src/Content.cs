@@ -364,7 +364,7 @@ namespace JaldeMex.ProcessExpert.Repository
         {
         }
 
-        public LocalContentReference(Entity user, LocalContent content)
+        public LocalContentReference(Entity user, Content content)
             : base(user, content)
         {
         }

@@ -21,6 +21,24 @@ namespace JaldeMex.ProcessExpert.Repository
             set { var old = this.description; this.description = value; this.OnModified("Description", value, old); }
         }
 
+        [Persistent]
+        private System.DateTime dateTime;
+
+        /// <summary>
+        /// The date and time the content's files were last made.
+        /// </summary>
+        public System.DateTime DateTime
+        {
+            get { return this.dateTime; }
+            set { var old = this.dateTime; this.dateTime = value; this.OnModified("DateTime", value, old); }
+        }
+
+        /// <summary>Takes the file out of the content.</summary>
+        public void RemoveFilePath(string file)
+        {
+            this.RemoveFile(file);
+        }
+
         /// <summary>The files of the content with their sizes, in the order of <see cref="Files"/>.</summary>
         public IList<FileData> FilesInfo
         {
@@ -85,6 +103,18 @@ namespace JaldeMex.ProcessExpert.Repository
         public static T CreateGlobalContent<T>(string identifier, string version, IEnumerable<string> path) where T : GlobalContent, new()
         {
             return new T { Identifier = identifier, Version = version, Parent = GetRoot(Scope.Global).CreateHierarchy(path) };
+        }
+
+        /// <summary>Puts a local content in the folder the path names, as CreateLocalContent does.</summary>
+        public static void SetContentHierarchy(Content content, params string[] path)
+        {
+            content.Parent = GetFolder(path);
+        }
+
+        /// <summary>Puts a global content in the folder the path names below the global root, as CreateGlobalContent does.</summary>
+        public static void SetGlobalContentHierarchy(Content content, IEnumerable<string> path)
+        {
+            content.Parent = GetRoot(Scope.Global).CreateHierarchy(path);
         }
     }
 }

@@ -52,7 +52,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             // other content gets an empty list, never null.
             if (content is LocalProjectContent && (content as LocalProjectContent).IsSubProjectInclude)
             {
-                files = (content as LocalProjectContent).Files;
+                files = new List<string>((content as LocalProjectContent).Files);
             }
 
             var includeInfo = new IncludeInfo()

@@ -32,6 +32,10 @@ using JaldeMex.ProcessExpert.Vjc.Tools;
 using JaldeMex.ProcessExpert.VmEssentials.Info;
 using ProjectState = JaldeMex.ProcessExpert.Vjc.Tools.ProjectState;
 using PageUpdateInfo = JaldeMex.ProcessExpert.Vjc.Connector.VmCommands.PageUpdateInfo;
+using ModifiedResult = JaldeMex.ProcessExpert.Vjc.Connector.VmCommands.ModifiedResult;
+using Genie = JaldeMex.ProcessExpert.Vjc.Templatization.Genie;
+using Facet = JaldeMex.ProcessExpert.Solver.Facet;
+using Domain = JaldeMex.ProcessExpert.Vjc.Templatization.Domain;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
 {
@@ -444,7 +448,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
                 // genie again does not replace them.
                 if (!instanceInfos.ContainsKey(genie.Key))
                 {
-                    instanceInfos.Add(genie.Key, instanceInfo.Properties);
+                    instanceInfos.Add(genie.Key, properties);
                 }
 
                 // This key map is the same one the constructor fills; Save passes it to
@@ -608,7 +612,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             // The workspace project is opened from the folder of the first table file found in the
             // page content, so at least one table file has to be present.
             var inputFolderPath = dbfdFileInfo[0].DirectoryName;
-            var project = new VjcProject(inputFolderPath, ProjectState.Workspace);
+            var project = new Tools.VjcProject(inputFolderPath, ProjectState.Workspace);
             var movedTableNames = PageManagement.MovePageEntries(project, subSupervisionProjectUpdater.Project, page.Identifier);
 
             string subSupervisionProcessLoc = subSupervisionProjectUpdater.Project.Location;
@@ -645,7 +649,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
                 "0.0.0",
                   new[] { "Project", "Vjc", includeIdentifier });
             subSupervisionProject.IsSubProjectInclude = true;
-            foreach (var streamInfo in VjcProject.CreateProjectAsStream(includeIdentifier))
+            foreach (var streamInfo in Tools.VjcProject.CreateProjectAsStream(includeIdentifier))
             {
                 subSupervisionProject.AddFile(streamInfo.Name, streamInfo.Stream);
             }

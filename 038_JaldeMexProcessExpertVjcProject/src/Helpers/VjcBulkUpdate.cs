@@ -84,6 +84,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
 
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="VjcBulkUpdate"/> class for the changes of a project.
+        /// </summary>
+        public VjcBulkUpdate(VjcProject parent)
+            : this(false, parent)
+        {
+        }
+
+        /// <summary>
         /// Regenerate and data update function.
         /// </summary>
         /// <param name="fullDelete">Set true when executing Delete all. For all the other VJC operations
@@ -301,7 +309,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             LoadPageEquipData(cluster,true);
         }
 
-        public void LoadPageEquipData(Cluster cluster,Boolean isItemDataRequired)
+        public void LoadPageEquipData(Cluster cluster,Boolean isItemDataRequired = false)
         {
             var clu = clusters.All(c => c.Key != cluster.Key);
             if (clu)
@@ -576,7 +584,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             {
                 fileInfo = Project.Generated.GetFile(tableName + ".DBF");
             }
-            var vjcProjectInput = new VjcProject(fileInfo.DirectoryName, ProjectState.Input);
+            var vjcProjectInput = new Tools.VjcProject(fileInfo.DirectoryName, ProjectState.Input);
             return vjcProjectInput.ListRecords(tableName, false);
         }
 
@@ -671,7 +679,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
                     tableLocation = locationFile.DirectoryName;
                 }
 
-                var project = new VjcProject(tableLocation, ProjectState.Input);
+                var project = new Tools.VjcProject(tableLocation, ProjectState.Input);
                 project.UpdateProject(updateTables);
 
                 //Add the generated files to the appropriate location.

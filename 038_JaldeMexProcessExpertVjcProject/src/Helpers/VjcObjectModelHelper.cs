@@ -146,7 +146,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
         /// </summary>
         /// <param name="type"></param>
         /// <returns></returns>
-        public static string GetUpdateTableName(string type)
+        public static string GetUpdateTableName(this string type)
         {
             var objectType = string.Empty;
 

@@ -106,7 +106,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             #pragma warning restore SA1118 // Parameter must not span multiple lines
         }
 
-        public static IEnumerable<IoDevice> GetNormalIoDevices(TagContainer container)
+        public static IEnumerable<IoDevice> GetNormalIoDevices(this TagContainer container)
         {
             return container.IoDevices.Where(x => !(x is CicodeIoDevice || x is DiskIoDevice));
         }
@@ -354,7 +354,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
         /// Along the way GenieClusterMapping is updated with the last cluster visited, even when
         /// null is returned.
         /// </summary>
-        public static Cluster GetClusterNameForGenie(GenieProjectFacet projectFacet, InstanceFacet instanceFacet, VjcProject parentProject, VjcBulkUpdate updates, bool isCallFromProjectImport = false)
+        public static Cluster GetClusterNameForGenie(this GenieProjectFacet projectFacet, InstanceFacet instanceFacet, VjcProject parentProject, VjcBulkUpdate updates, bool isCallFromProjectImport = false)
         {
             Cluster cluster = null;
 
@@ -514,7 +514,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
         /// returned, so it is rebuilt on each call, and AddGenieProjectFacets runs again for that
         /// key.
         /// </summary>
-        public static List<SupervisionProjectFacet> GetGenieProjectFacets(SupervisionProjectFacet projectFacet, VjcBulkUpdate vjcBulkUpdate)
+        public static List<SupervisionProjectFacet> GetGenieProjectFacets(this SupervisionProjectFacet projectFacet, VjcBulkUpdate vjcBulkUpdate)
         {
             var genieProjectFacets = new List<SupervisionProjectFacet>();
 
@@ -893,6 +893,14 @@ container.ProjectFacets.Where(x => x.InstanceKey == projectFacet.InstanceKey && 
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Updates the genie parameters of a facet whose assignment is deleted (its generated data).
+        /// </summary>
+        public static string UpdateGenieParameter(SupervisionProjectFacet supervisionProjectFacet, VjcBulkUpdate updates)
+        {
+            return UpdateGenieParameter(supervisionProjectFacet, updates, true, false, false, false);
         }
 
         /// <summary>
@@ -1295,7 +1303,7 @@ container.ProjectFacets.Where(x => x.InstanceKey == projectFacet.InstanceKey && 
             return cluster.EquipItemData.EquipKeyItemMap;
         }
 
-        public static List<ProjectFacet> GetGeneratedFacetForCluster(Cluster cluster)
+        public static List<ProjectFacet> GetGeneratedFacetForCluster(this Cluster cluster)
         {
             var facetList = new List<ProjectFacet>();
             facetList.AddRange(GetDataProjectFacets(cluster));

@@ -13,6 +13,8 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Vjc.Project.Interfaces;
 using System.Text.RegularExpressions;
 using System.Globalization;
+using Variable = JaldeMex.ProcessExpert.Vjc.Templatization.Variable;
+using Parameter = JaldeMex.ProcessExpert.Solver.Parameter;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project.Source.Helpers
 {
