@@ -9,6 +9,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
    using Data.Notification;
    using ProcessExpert.Executable;
    using ProcessExpert.Topology;
+   using ProcessExpert.Callenix.Topology;
     using Project;
     using FoundationEssentials.Messaging;
     using FoundationEssentials.Services;

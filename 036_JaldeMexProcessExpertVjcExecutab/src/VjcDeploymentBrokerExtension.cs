@@ -3,6 +3,7 @@ using System.Linq;
 using JaldeMex.ProcessExpert.Executable;
 using JaldeMex.ProcessExpert.FoundationUtils.Extensibility;
 using JaldeMex.ProcessExpert.Topology;
+using JaldeMex.ProcessExpert.Callenix.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
 
 namespace JaldeMex.ProcessExpert.Vjc.Executable

@@ -31,6 +31,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
     using JaldeMex.ProcessExpert.Project.Feedback;
     using JaldeMex.ProcessExpert.Repository;
     using JaldeMex.ProcessExpert.Topology;
+    using JaldeMex.ProcessExpert.Callenix.Topology;
     using JaldeMex.ProcessExpert.Topology.Transient;
     using JaldeMex.ProcessExpert.Vjc.Connector.VmCommands;
     using JaldeMex.ProcessExpert.Vjc.Executable.Transient;

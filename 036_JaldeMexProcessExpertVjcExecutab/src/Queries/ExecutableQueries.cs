@@ -9,6 +9,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Topology;
+using JaldeMex.ProcessExpert.Callenix.Topology;
 using JaldeMex.ProcessExpert.Vjc.Executable.Transient;
 using JaldeMex.ProcessExpert.Vjc.Project;
 using JaldeMex.ProcessExpert.Vjc.Repository;
