@@ -219,10 +219,10 @@ namespace JaldeMex.ProcessExpert.Project
         public bool ShowLock
         {
             // Computed on every read from IsLockedForModification, which is false unless a
-            // subclass overrides it.
+            // subclass overrides it. A client's copy (no execution context) has no locks to look at.
             get
             {
-                return this.IsLockedForModification();
+                return FoundationEssentials.Services.SvcExecutionContext.Current != null && this.IsLockedForModification();
             }
             
             // Required so the data contract can deserialize; incoming values are discarded.

@@ -201,6 +201,11 @@ namespace JaldeMex.ProcessExpert.Repository
             this.Signature = Guid.NewGuid();
         }
 
+        /// <summary>
+        /// The file to work on: a copy under its name in the content's working folder (the folder
+        /// holds the content's files by name, as the tools read them), taken again from the store
+        /// when the stored file is newer; AddFile takes the copy back into the content.
+        /// </summary>
         public FileInfo GetFile(string file)
         {
             if (!this.ContainFile(file))
@@ -208,7 +213,15 @@ namespace JaldeMex.ProcessExpert.Repository
                 throw new FileNotFoundException("The content " + this.identifier + " holds no file " + file, file);
             }
 
-            return new FileInfo(this.PathOf(file));
+            var stored = this.PathOf(file);
+            var folder = Directory.CreateDirectory(Path.Combine(this.Location, "Working")).FullName;
+            var copy = Path.Combine(folder, file);
+            if (!File.Exists(copy) || File.GetLastWriteTimeUtc(stored) > File.GetLastWriteTimeUtc(copy))
+            {
+                File.Copy(stored, copy, true);
+            }
+
+            return new FileInfo(copy);
         }
 
         public Stream GetStream(string file)

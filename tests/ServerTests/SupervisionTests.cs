@@ -2,8 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices;
+using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.Vjc.Project.Commands;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Vjc.Repository;
 using JaldeMex.ProcessExpert.Vjc.Templatization.Queries;
@@ -21,9 +25,23 @@ namespace JaldeMex.ProcessExpert.Tests
         private readonly string folder = Path.Combine(Path.GetTempPath(), "vjc_" + Guid.NewGuid().ToString("N").Substring(0, 8));
         private readonly ServerFixture server;
 
+        private const string Sys = "VjcProj";
+
         public SupervisionTests(ServerFixture server)
         {
             this.server = server;
+            // What the server does when a system is created (NewSystemCreated): the project root.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+        }
+
+        private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
+
+        /// <summary>A supervision project created as the client creates one, under the project root.</summary>
+        private Vjc.Project.VjcProject CreateSupervision()
+        {
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateSupervision { Target = Store.First<ProjectDomainRoot>() }));
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            return Store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
         }
 
         public void Dispose()
@@ -122,6 +140,16 @@ namespace JaldeMex.ProcessExpert.Tests
             };
             Assert.Equal(false, canCreate("pumps"));
             Assert.Equal(true, canCreate("Valves"));
+        }
+    
+        [Fact]
+        public void ASupervisionProjectIsCreatedWithADefaultClusterAndItsPageStyles()
+        {
+            var project = CreateSupervision();
+
+            Assert.StartsWith("Supervision_", project.Identifier);
+            Assert.Single(project.Clusters);
+            Assert.Contains(project.PageStyleSettings, style => style.PageStyleIdentifier == "Classic Template" && style.IsDefault);
         }
     }
 }
