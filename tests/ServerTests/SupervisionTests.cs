@@ -151,5 +151,38 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Single(project.Clusters);
             Assert.Contains(project.PageStyleSettings, style => style.PageStyleIdentifier == "Classic Template" && style.IsDefault);
         }
+    
+        private Result CreateService<T>(Vjc.Project.Cluster cluster) where T : FoundationEssentials.Commands.StaticTargetCommand, new()
+        {
+            var command = new T();
+            command.Target = new Vjc.Project.VjcServices { TargetKey = cluster.Key };
+            return server.Send(Sys, s => s.ExecuteCommand(command));
+        }
+
+        [Fact]
+        public void AnAlarmServerIsCreatedInAClusterAsItsPrimary()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+
+            var result = CreateService<CreateAlarmServer>(cluster);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var alarmServer = Store.All<Vjc.Project.AlarmServer>().Single(a => a.Parent.Key == cluster.Key);
+            Assert.Equal(Vjc.Project.Mode.Primary, alarmServer.Mode);
+        }
+
+        [Fact]
+        public void AClusterRefusesAThirdAlarmServer()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+            CreateService<CreateAlarmServer>(cluster);
+            CreateService<CreateAlarmServer>(cluster);
+
+            var third = CreateService<CreateAlarmServer>(cluster);
+
+            Assert.False(third.IsSuccess);
+            Assert.Equal("At most 2 alarm servers allowed per cluster.", third.ReasonForFailure);
+            Assert.Equal(2, Store.All<Vjc.Project.AlarmServer>().Count(a => a.Parent.Key == cluster.Key));
+        }
     }
 }
