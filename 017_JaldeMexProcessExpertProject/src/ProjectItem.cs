@@ -32,7 +32,7 @@ namespace JaldeMex.ProcessExpert.Project
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1036:OverrideMethodsOnComparableTypes", Justification = "OK to suppress it is not requies to check > , < != for are logic ")]
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Project")]
-    public abstract class ProjectItem : Entity, IComparable<ProjectItem>, IIdentifiable, INotificationInfoProvider, ILockableEntity
+    public abstract class ProjectItem : Entity, IComparable<ProjectItem>, IIdentifiable, INotificationInfoProvider, ILockableEntity, INotifier
     {
         [Persistent]
         private string identifier;

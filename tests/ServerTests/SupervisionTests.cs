@@ -7,6 +7,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.Project.Commands;
 using JaldeMex.ProcessExpert.Vjc.Project.Commands;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Vjc.Repository;
@@ -183,6 +184,42 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(third.IsSuccess);
             Assert.Equal("At most 2 alarm servers allowed per cluster.", third.ReasonForFailure);
             Assert.Equal(2, Store.All<Vjc.Project.AlarmServer>().Count(a => a.Parent.Key == cluster.Key));
+        }
+    
+        [Fact]
+        public void AnIoServerHoldsTheBoardThePortAndTheIoDeviceCreatedUnderIt()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+            Assert.True(CreateService<CreateIoServer>(cluster).IsSuccess);
+            var ioServer = Store.All<Vjc.Project.IoServer>().Single(s => s.Parent.Key == cluster.Key);
+
+            var board = server.Send(Sys, s => s.ExecuteCommand(new CreateBoard { Target = new Vjc.Project.Boards { TargetKey = ioServer.Key } }));
+            var port = server.Send(Sys, s => s.ExecuteCommand(new CreatePort { Target = Store.All<Vjc.Project.CommunicationBoard>().Single() }));
+            var device = server.Send(Sys, s => s.ExecuteCommand(new CreateIoDevice { Target = new Vjc.Project.IoDevices { TargetKey = ioServer.Key } }));
+
+            Assert.True(board.IsSuccess && port.IsSuccess && device.IsSuccess, board.ReasonForFailure + port.ReasonForFailure + device.ReasonForFailure);
+            ioServer = Store.All<Vjc.Project.IoServer>().Single(s => s.Key == ioServer.Key);
+            Assert.Single(ioServer.CommunicationBoards.Single().CommunicationPorts);
+            Assert.Single(ioServer.IoDevices);
+        }
+    
+        [Fact]
+        public void AGeneratedProjectHoldsItsAlarmServerInTheAlarmServerTable()
+        {
+            var project = CreateSupervision();
+            CreateService<CreateAlarmServer>(project.Clusters.Single());
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Generate { Target = project }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var rows = new List<string>();
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var generated = c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).Generated.GetFile("almsrv.DBF");
+                rows.AddRange(new VjcProject(generated.DirectoryName, ProjectState.Directory).ListRecords("almsrv").Select(r => r["CLUSTER"] + "/" + r["NAME"]));
+                return true;
+            });
+            Assert.Equal(new[] { "Cluster_1/Alarm_1_P" }, rows);
         }
     }
 }
