@@ -221,5 +221,28 @@ namespace JaldeMex.ProcessExpert.Tests
             });
             Assert.Equal(new[] { "Cluster_1/Alarm_1_P" }, rows);
         }
+    
+        [Fact]
+        public void AClusterIsAddedToASupervisionProject()
+        {
+            var project = CreateSupervision();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateCluster { Target = project }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(2, Store.All<Vjc.Project.Cluster>().Count(c => c.Parent.Key == project.Key));
+        }
+
+        [Fact]
+        public void TheLastClusterOfASupervisionProjectCannotBeDeleted()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Core.Commands.Delete { Target = cluster }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("There must be atleast 1 cluster in a supervision project", result.ReasonForFailure);
+            Assert.Single(Store.All<Vjc.Project.Cluster>().Where(c => c.Key == cluster.Key));
+        }
     }
 }
