@@ -241,6 +241,12 @@ namespace JaldeMex.ProcessExpert.Project
 		{
 			get
 			{
+				// A client's copy (no execution context) has no store to load its facets from.
+				if (projectFacets == null && SvcExecutionContext.Current == null)
+				{
+					return new References<ProjectFacet>(new List<long>());
+				}
+
 				return projectFacets ??
 				       (projectFacets = new References<ProjectFacet>(SvcExecutionContext.Current.DataProvider.Where<ProjectFacet>(
 						"Parent = ?", this).ToList().OrderBy(p => p.InternalOrder).ToList(), this, "ProjectFacets"));

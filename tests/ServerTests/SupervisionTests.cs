@@ -244,5 +244,24 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("There must be atleast 1 cluster in a supervision project", result.ReasonForFailure);
             Assert.Single(Store.All<Vjc.Project.Cluster>().Where(c => c.Key == cluster.Key));
         }
+    
+        [Fact]
+        public void APageCreatedInAProjectIsListedInItsPagesTable()
+        {
+            var project = CreateSupervision();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreatePage { Target = project }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var page = Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key);
+            var names = new List<string>();
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var pages = c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).Generated.GetFile("pages.DBF");
+                names.AddRange(new VjcProject(pages.DirectoryName, ProjectState.Directory).ListRecords("pages").Select(r => r["NAME"]));
+                return true;
+            });
+            Assert.Equal(new[] { page.Identifier }, names);
+        }
     }
 }
