@@ -263,5 +263,29 @@ namespace JaldeMex.ProcessExpert.Tests
             });
             Assert.Equal(new[] { page.Identifier }, names);
         }
+    
+        [Fact]
+        public void ATagContainerIsAddedToAClusterUnderANameOfItsOwn()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+            var before = Store.All<Vjc.Project.TagContainer>().Select(t => t.Identifier).ToList();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var added = Store.All<Vjc.Project.TagContainer>().Single(t => !before.Contains(t.Identifier));
+            Assert.Equal(cluster.Key, added.Parent.Key);
+        }
+
+        [Fact]
+        public void AClientIsAddedToTheServicesOfACluster()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+
+            var result = CreateService<CreateClient>(cluster);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Single(Store.All<Vjc.Project.Client>().Where(c => c.Parent.Key == cluster.Key));
+        }
     }
 }
