@@ -32,7 +32,7 @@ namespace JaldeMex.ProcessExpert.Project
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1036:OverrideMethodsOnComparableTypes", Justification = "OK to suppress it is not requies to check > , < != for are logic ")]
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Project")]
-    public abstract class ProjectItem : Entity, IComparable<ProjectItem>, IIdentifiable, INotificationInfoProvider, ILockableEntity
+    public abstract class ProjectItem : Entity, IComparable<ProjectItem>, IIdentifiable, INotificationInfoProvider, ILockableEntity, INotifier
     {
         [Persistent]
         private string identifier;
@@ -219,10 +219,10 @@ namespace JaldeMex.ProcessExpert.Project
         public bool ShowLock
         {
             // Computed on every read from IsLockedForModification, which is false unless a
-            // subclass overrides it.
+            // subclass overrides it. A client's copy (no execution context) has no locks to look at.
             get
             {
-                return this.IsLockedForModification();
+                return FoundationEssentials.Services.SvcExecutionContext.Current != null && this.IsLockedForModification();
             }
             
             // Required so the data contract can deserialize; incoming values are discarded.

@@ -2,8 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices;
+using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.Project.Commands;
+using JaldeMex.ProcessExpert.Vjc.Project.Commands;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Vjc.Repository;
 using JaldeMex.ProcessExpert.Vjc.Templatization.Queries;
@@ -21,9 +26,23 @@ namespace JaldeMex.ProcessExpert.Tests
         private readonly string folder = Path.Combine(Path.GetTempPath(), "vjc_" + Guid.NewGuid().ToString("N").Substring(0, 8));
         private readonly ServerFixture server;
 
+        private const string Sys = "VjcProj";
+
         public SupervisionTests(ServerFixture server)
         {
             this.server = server;
+            // What the server does when a system is created (NewSystemCreated): the project root.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+        }
+
+        private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
+
+        /// <summary>A supervision project created as the client creates one, under the project root.</summary>
+        private Vjc.Project.VjcProject CreateSupervision()
+        {
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateSupervision { Target = Store.First<ProjectDomainRoot>() }));
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            return Store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
         }
 
         public void Dispose()
@@ -122,6 +141,151 @@ namespace JaldeMex.ProcessExpert.Tests
             };
             Assert.Equal(false, canCreate("pumps"));
             Assert.Equal(true, canCreate("Valves"));
+        }
+    
+        [Fact]
+        public void ASupervisionProjectIsCreatedWithADefaultClusterAndItsPageStyles()
+        {
+            var project = CreateSupervision();
+
+            Assert.StartsWith("Supervision_", project.Identifier);
+            Assert.Single(project.Clusters);
+            Assert.Contains(project.PageStyleSettings, style => style.PageStyleIdentifier == "Classic Template" && style.IsDefault);
+        }
+    
+        private Result CreateService<T>(Vjc.Project.Cluster cluster) where T : FoundationEssentials.Commands.StaticTargetCommand, new()
+        {
+            var command = new T();
+            command.Target = new Vjc.Project.VjcServices { TargetKey = cluster.Key };
+            return server.Send(Sys, s => s.ExecuteCommand(command));
+        }
+
+        [Fact]
+        public void AnAlarmServerIsCreatedInAClusterAsItsPrimary()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+
+            var result = CreateService<CreateAlarmServer>(cluster);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var alarmServer = Store.All<Vjc.Project.AlarmServer>().Single(a => a.Parent.Key == cluster.Key);
+            Assert.Equal(Vjc.Project.Mode.Primary, alarmServer.Mode);
+        }
+
+        [Fact]
+        public void AClusterRefusesAThirdAlarmServer()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+            CreateService<CreateAlarmServer>(cluster);
+            CreateService<CreateAlarmServer>(cluster);
+
+            var third = CreateService<CreateAlarmServer>(cluster);
+
+            Assert.False(third.IsSuccess);
+            Assert.Equal("At most 2 alarm servers allowed per cluster.", third.ReasonForFailure);
+            Assert.Equal(2, Store.All<Vjc.Project.AlarmServer>().Count(a => a.Parent.Key == cluster.Key));
+        }
+    
+        [Fact]
+        public void AnIoServerHoldsTheBoardThePortAndTheIoDeviceCreatedUnderIt()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+            Assert.True(CreateService<CreateIoServer>(cluster).IsSuccess);
+            var ioServer = Store.All<Vjc.Project.IoServer>().Single(s => s.Parent.Key == cluster.Key);
+
+            var board = server.Send(Sys, s => s.ExecuteCommand(new CreateBoard { Target = new Vjc.Project.Boards { TargetKey = ioServer.Key } }));
+            var port = server.Send(Sys, s => s.ExecuteCommand(new CreatePort { Target = Store.All<Vjc.Project.CommunicationBoard>().Single() }));
+            var device = server.Send(Sys, s => s.ExecuteCommand(new CreateIoDevice { Target = new Vjc.Project.IoDevices { TargetKey = ioServer.Key } }));
+
+            Assert.True(board.IsSuccess && port.IsSuccess && device.IsSuccess, board.ReasonForFailure + port.ReasonForFailure + device.ReasonForFailure);
+            ioServer = Store.All<Vjc.Project.IoServer>().Single(s => s.Key == ioServer.Key);
+            Assert.Single(ioServer.CommunicationBoards.Single().CommunicationPorts);
+            Assert.Single(ioServer.IoDevices);
+        }
+    
+        [Fact]
+        public void AGeneratedProjectHoldsItsAlarmServerInTheAlarmServerTable()
+        {
+            var project = CreateSupervision();
+            CreateService<CreateAlarmServer>(project.Clusters.Single());
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Generate { Target = project }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var rows = new List<string>();
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var generated = c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).Generated.GetFile("almsrv.DBF");
+                rows.AddRange(new VjcProject(generated.DirectoryName, ProjectState.Directory).ListRecords("almsrv").Select(r => r["CLUSTER"] + "/" + r["NAME"]));
+                return true;
+            });
+            Assert.Equal(new[] { "Cluster_1/Alarm_1_P" }, rows);
+        }
+    
+        [Fact]
+        public void AClusterIsAddedToASupervisionProject()
+        {
+            var project = CreateSupervision();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateCluster { Target = project }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(2, Store.All<Vjc.Project.Cluster>().Count(c => c.Parent.Key == project.Key));
+        }
+
+        [Fact]
+        public void TheLastClusterOfASupervisionProjectCannotBeDeleted()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Core.Commands.Delete { Target = cluster }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("There must be atleast 1 cluster in a supervision project", result.ReasonForFailure);
+            Assert.Single(Store.All<Vjc.Project.Cluster>().Where(c => c.Key == cluster.Key));
+        }
+    
+        [Fact]
+        public void APageCreatedInAProjectIsListedInItsPagesTable()
+        {
+            var project = CreateSupervision();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreatePage { Target = project }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var page = Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key);
+            var names = new List<string>();
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var pages = c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).Generated.GetFile("pages.DBF");
+                names.AddRange(new VjcProject(pages.DirectoryName, ProjectState.Directory).ListRecords("pages").Select(r => r["NAME"]));
+                return true;
+            });
+            Assert.Equal(new[] { page.Identifier }, names);
+        }
+    
+        [Fact]
+        public void ATagContainerIsAddedToAClusterUnderANameOfItsOwn()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+            var before = Store.All<Vjc.Project.TagContainer>().Select(t => t.Identifier).ToList();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var added = Store.All<Vjc.Project.TagContainer>().Single(t => !before.Contains(t.Identifier));
+            Assert.Equal(cluster.Key, added.Parent.Key);
+        }
+
+        [Fact]
+        public void AClientIsAddedToTheServicesOfACluster()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+
+            var result = CreateService<CreateClient>(cluster);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Single(Store.All<Vjc.Project.Client>().Where(c => c.Parent.Key == cluster.Key));
         }
     }
 }
