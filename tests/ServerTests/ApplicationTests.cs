@@ -80,11 +80,12 @@ namespace JaldeMex.ProcessExpert.Tests
         public void CreateInstanceIsRefusedByTheLicenceAndCreatesNothing()
         {
             var args = new InstanceCreationArgs { InstanceCreationItem = new List<CreateInstanceItem> { new CreateInstanceItem { TemplateIdentifier = "Pump", TemplateVersion = "1.0" } } };
+            var before = Store.All<ApplicationInstance>().Count();
             var result = server.Send(Sys, s => s.ExecuteCommand(new CreateInstance { Target = Store.First<ApplicationRoot>(), Arguments = args }));
 
             Assert.False(result.IsSuccess);
             Assert.StartsWith("Aborting operation, license limit has reached or license not available.", result.ReasonForFailure);
-            Assert.Empty(Store.All<ApplicationInstance>());
+            Assert.Equal(before, Store.All<ApplicationInstance>().Count());
         }
     
         [Fact]
@@ -200,6 +201,39 @@ namespace JaldeMex.ProcessExpert.Tests
             Result result = null;
             ServiceHub.Instance.Run(Sys, null, c => (result = server.Send(Sys, call)) == null);
             return result;
+        }
+
+        [Fact]
+        public void AnInstanceMovedIntoAFolderIsStoredThere()
+        {
+            var instance = NewInstance("Valve");
+            server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = Store.First<ApplicationRoot>(), DefaultFolderPath = "Valves" }));
+            var folder = Store.All<ApplicationFolder>().Single(f => f.Identifier == "Valves");
+            var moved = Send(s => s.ExecuteCommand(new Move { Target = folder, Arguments = new MoveArgs { MovedItem = new List<MoveOperationItem> { new MoveOperationItem { MovedEntity = instance, LatestParent = folder } } } }));
+
+            Assert.True(moved.IsSuccess, moved.ReasonForFailure);
+            Assert.Equal("Valves", Store.First<ApplicationInstance>("%ID = ?", instance.Key).Parent.Identifier);
+        }
+
+        [Fact]
+        public void AnInstanceRenamedOverTheServiceIsStoredUnderItsNewName()
+        {
+            var instance = NewInstance("Heater");
+            var result = Send(s => s.ExecuteCommand(new Update { Target = instance, Arguments = new UpdateParameterArgs { Expression = "Expression", ParameterName = "$Name", NewValue = "H101", InstanceRenameOnF2 = true } }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal("H101", Store.First<ApplicationInstance>("%ID = ?", instance.Key).Identifier);
+        }
+
+        [Fact]
+        public void TwoInstancesAreLinkedThroughTheirNullInterfaces()
+        {
+            var source = NewInstance("Pump");
+            var destination = NewInstance("Tank");
+            var result = Send(s => s.ExecuteCommand(new CreateLink { Target = source, Arguments = new CreateLinkArgs { SourceInstance = source, SourceInterface = source.ExposedInterfaces.Single(i => i.FullPath == "NullInterfaceRoleA"), DestinationInstance = destination, DestinationInterface = destination.ExposedInterfaces.Single(i => i.FullPath == "NullInterfaceRoleB") } }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(destination.Key, Assert.Single(Store.First<ApplicationInstance>("%ID = ?", source.Key).InterfaceLinks).DestinationInstance.Key);
         }
 
         [Fact]
