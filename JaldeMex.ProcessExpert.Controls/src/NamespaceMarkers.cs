@@ -42,13 +42,6 @@ namespace JaldeMex.ProcessExpert.Controls.Localization
     }
 }
 
-namespace JaldeMex.ProcessExpert.Controls.MainBar
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.Controls.ProcessExpertGraphicDiagrammer
 {
     internal static class NamespaceMarker

@@ -30,7 +30,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         F1 = 90, F2 = 91, F3 = 92, F4 = 93, F5 = 94, F6 = 95, F7 = 96, F8 = 97, F9 = 98, F10 = 99, F11 = 100, F12 = 101,
         OemPlus = 141,
         OemMinus = 143,
-        OemTilde = 146
+        OemTilde = 146,
+        // the key that shows an item's tool tip: no WPF key has this value
+        ToolTip = 1000
     }
 
     /// <summary>
