@@ -39,12 +39,20 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         /// </summary>
         public static X509Certificate2 GetEntityCertificateForRootCertificateSerialNumber(IConfiguration configuration, string rootSerialNumber, bool validOnly)
         {
+            return GetEntityCertificateForRootCertificateSerialNumber(
+                configuration == null ? null : configuration.GetParameterValue(GlobalConstants.Security, GlobalConstants.CertificateSubjectName, null), rootSerialNumber, validOnly);
+        }
+
+        /// <summary>
+        /// As above, with the subject name given.
+        /// </summary>
+        public static X509Certificate2 GetEntityCertificateForRootCertificateSerialNumber(string subject, string rootSerialNumber, bool validOnly)
+        {
             var root = FetchCertificateBySerialNumber(StoreName.Root, rootSerialNumber);
             if (root == null)
             {
                 return null;
             }
-            string subject = configuration == null ? null : configuration.GetParameterValue(GlobalConstants.Security, GlobalConstants.CertificateSubjectName, null);
             var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
             try
             {

@@ -9,7 +9,7 @@ using System.Threading;
 namespace JaldeMex.ProcessExpert.Data
 {
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
-    public class LiveTrail
+    public class LiveTrail : FoundationEssentials.ClientNotification.NotificationItemBase
     {
         [DataMember]
         public long Sequence { get; set; }
@@ -32,6 +32,61 @@ namespace JaldeMex.ProcessExpert.Data
 
         [DataMember]
         public DateTime Time { get; set; }
+
+        // What the client's notification panel shows of the trail.
+        [DataMember]
+        public DateTime StartTimestamp { get; set; }
+
+        [DataMember]
+        public DateTime EndTimestamp { get; set; }
+
+        [DataMember]
+        public string User { get; set; }
+
+        [DataMember]
+        public string OwnerId { get; set; }
+
+        [DataMember]
+        public string System { get; set; }
+
+        [DataMember]
+        public string Domain { get; set; }
+
+        [DataMember]
+        public string Action { get; set; }
+
+        [DataMember]
+        public string Entity { get; set; }
+
+        [DataMember]
+        public string EntityType { get; set; }
+
+        [DataMember]
+        public string Attribute { get; set; }
+
+        [DataMember]
+        public string OldValue { get; set; }
+
+        [DataMember]
+        public string NewValue { get; set; }
+
+        [DataMember]
+        public TrailSeverity Severity { get; set; }
+
+        [DataMember]
+        public string Progress { get; set; }
+
+        [DataMember]
+        public bool LongOperation { get; set; }
+
+        [DataMember]
+        public bool DisableLongOperation { get; set; }
+
+        [DataMember]
+        public int TerminalSessionID { get; set; }
+
+        [DataMember]
+        public Guid ClientInvocationId { get; set; }
     }
 
     /// <summary>A root trail with the last state of its operation.</summary>
@@ -60,6 +115,7 @@ namespace JaldeMex.ProcessExpert.Data
                 State = TrailState.Running,
                 Time = DateTime.UtcNow
             };
+            trail.StartTimestamp = trail.Time;
             lock (LiveTrails)
             {
                 LiveTrails[trail.Sequence] = new RootLiveTrail { LiveTrail = trail };
@@ -74,7 +130,7 @@ namespace JaldeMex.ProcessExpert.Data
             lock (LiveTrails)
             {
                 trail.State = state;
-                trail.Time = DateTime.UtcNow;
+                trail.Time = trail.EndTimestamp = DateTime.UtcNow;
             }
         }
 

@@ -11,6 +11,12 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
     /// </summary>
     public class ObjectStore
     {
+        /// <summary>
+        /// Raised when an object of an identity the store didn't hold reaches it: a new entity
+        /// reaches the client first in the answer of the command that created it.
+        /// </summary>
+        public event EventHandler<FoundationEssentials.EntityCreatedEventArgs> EntityCreated;
+
         private readonly Dictionary<Tuple<FoundationEssentials.ObjUid, Guid>, WeakReference> objects = new Dictionary<Tuple<FoundationEssentials.ObjUid, Guid>, WeakReference>();
 
         /// <summary>
@@ -23,6 +29,14 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                 WeakReference reference;
                 return uid != null && this.objects.TryGetValue(Tuple.Create(uid, editingSessionId), out reference) ? reference.Target : null;
             }
+        }
+
+        /// <summary>
+        /// The object of that identity in the editing session, as the store holds it, or null.
+        /// </summary>
+        public object GetObject(FoundationEssentials.ObjUid uid, Guid editingSessionId = default(Guid))
+        {
+            return this.GetCachedObject(uid, editingSessionId);
         }
 
         /// <summary>
@@ -69,9 +83,16 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             }
 
             var key = Tuple.Create(uid, editingSessionId);
+            bool created;
             lock (this.objects)
             {
+                created = !this.objects.ContainsKey(key);
                 this.objects[key] = new WeakReference(cachable);
+            }
+
+            if (created && this.EntityCreated != null)
+            {
+                this.EntityCreated(this, new FoundationEssentials.EntityCreatedEventArgs(uid, editingSessionId));
             }
 
             cachable.Deleted += (sender, e) =>

@@ -32,6 +32,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
     {
         private readonly CommunicationServiceObject owner;
         private readonly Dictionary<Guid, string> viewFrames = new Dictionary<Guid, string>();
+        private readonly HashSet<Guid> cancelledInvocations = new HashSet<Guid>();
 
         internal CommunicationSession(CommunicationServiceObject owner)
         {
@@ -116,6 +117,18 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
         internal void TimedOut()
         {
             this.OnTimeout?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Asks that the operation of the invocation stop. The server's services offer no call
+        /// for it, so the request stays with the session.
+        /// </summary>
+        public void CancelInvocation(Guid invocationId)
+        {
+            lock (this.cancelledInvocations)
+            {
+                this.cancelledInvocations.Add(invocationId);
+            }
         }
 
         public void RegisterViewFrameSession(Guid frameId, string system, string executionContextName)

@@ -12,6 +12,14 @@ namespace JaldeMex.ProcessExpert.Utilities
         public Action<CancellableEventArgs> ClosureTask { get; set; }
 
         /// <summary>
+        /// Answers with the work that closes, run once every handler has answered.
+        /// </summary>
+        public void ExecuteAsyncClose(Action<CancellableEventArgs> close)
+        {
+            this.ClosureTask = close;
+        }
+
+        /// <summary>
         /// Why the handler cancelled, for the user.
         /// </summary>
         public string Message { get; set; }

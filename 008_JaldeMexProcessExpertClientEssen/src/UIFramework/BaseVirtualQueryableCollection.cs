@@ -297,7 +297,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         private void ExecuteQuery(VirtualQueryableCollectionViewItemsLoadingEventArgs args, QueryPage<TModel> query)
         {
             var ignorePage = false;
-            if (this.IsRequestingItems)
+            if (this.Requesting)
             {
                 ignorePage = this.IgnorePage(args, query, ignorePage);
             }
@@ -638,14 +638,14 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         private void CreateNonPersistColumnFiltersForDescriptors(IColumnFilterDescriptor filter, NonPersistentColumnFilter nonPersistColumnFilter)
         {
             var descriptors = new List<string>();
-            var filterOperator = FilterOperator.In;
+            var filterOperator = FilterOperator.IsContainedIn;
                 // Above 500 distinct values the list is sent inverted as NotIn, built from the
                 // cached distinct list for the column. GetDistinctFiltersUsingQuery must have
                 // filled that cache for the column first, or the dictionary lookup throws. Every
                 // descriptor value is removed from the list, whether it is active or not.
                 if (filter.DistinctFilter.FilterDescriptors.Count() > 500)
             {
-                filterOperator = FilterOperator.NotIn;
+                filterOperator = FilterOperator.IsNotContainedIn;
                 descriptors.AddRange(this.distinctLists[filter.Column.UniqueName]);
                 descriptors.RemoveAll(
                     item => filter.DistinctFilter.FilterDescriptors.Any(
@@ -682,12 +682,12 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         private void CreateColumnFiltersForDescriptors(IColumnFilterDescriptor filter, CacheColumnFilter columnFilter)
         {
             var descriptors = new List<string>();
-            var filterOperator = FilterOperator.In;
+            var filterOperator = FilterOperator.IsContainedIn;
                 // Same 500 threshold and inversion as for non-persistent filters, but each value
                 // may also pass through GetColumnFilterValue.
                 if (filter.DistinctFilter.FilterDescriptors.Count() > 500)
                     {
-                filterOperator = FilterOperator.NotIn;
+                filterOperator = FilterOperator.IsNotContainedIn;
                 descriptors.AddRange(this.distinctLists[filter.Column.UniqueName]);
                 descriptors.RemoveAll(
                     item => filter.DistinctFilter.FilterDescriptors.Any(
@@ -725,11 +725,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         }
 
         /// <summary>
-        /// Operators without a mapping fall back to EqualTo.
+        /// Operators without a mapping fall back to IsEqualTo.
         /// </summary>
         private static FilterOperator GetOperator(Telerik.Windows.Data.FilterOperator filterOperator)
         {
-            FilterOperator op = FilterOperator.EqualTo;
+            FilterOperator op = FilterOperator.IsEqualTo;
 
             switch (filterOperator)
             {
@@ -737,52 +737,52 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     op = FilterOperator.Contains;
                     break;
                 case Telerik.Windows.Data.FilterOperator.DoesNotContain:
-                    op = FilterOperator.NotContain;
+                    op = FilterOperator.DoesNotContain;
                     break;
                 case Telerik.Windows.Data.FilterOperator.EndsWith:
                     op = FilterOperator.EndsWith;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsContainedIn:
-                    op = FilterOperator.In;
+                    op = FilterOperator.IsContainedIn;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsEmpty:
-                    op = FilterOperator.Empty;
+                    op = FilterOperator.IsEmpty;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsEqualTo:
-                    op = FilterOperator.EqualTo;
+                    op = FilterOperator.IsEqualTo;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsGreaterThan:
-                    op = FilterOperator.GreaterThan;
+                    op = FilterOperator.IsGreaterThan;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsGreaterThanOrEqualTo:
-                    op = FilterOperator.GreaterThanOrEqualTo;
+                    op = FilterOperator.IsGreaterThanOrEqualTo;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsLessThan:
-                    op = FilterOperator.LessThan;
+                    op = FilterOperator.IsLessThan;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsLessThanOrEqualTo:
-                    op = FilterOperator.LessThanOrEqualTo;
+                    op = FilterOperator.IsLessThanOrEqualTo;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsNotContainedIn:
-                    op = FilterOperator.NotIn;
+                    op = FilterOperator.IsNotContainedIn;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsNotEmpty:
-                    op = FilterOperator.NotEmpty;
+                    op = FilterOperator.IsNotEmpty;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsNotEqualTo:
-                    op = FilterOperator.NotEqualTo;
+                    op = FilterOperator.IsNotEqualTo;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsNotNull:
-                    op = FilterOperator.NotNull;
+                    op = FilterOperator.IsNotNull;
                     break;
                 case Telerik.Windows.Data.FilterOperator.IsNull:
-                    op = FilterOperator.Null;
+                    op = FilterOperator.IsNull;
                     break;
                 case Telerik.Windows.Data.FilterOperator.StartsWith:
                     op = FilterOperator.StartsWith;
                     break;
                 default:
-                    op = FilterOperator.EqualTo;
+                    op = FilterOperator.IsEqualTo;
                     break;
             }
             return op;

@@ -36,6 +36,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
     using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
+    using ClientType = JaldeMex.ProcessExpert.FoundationEssentials.Services.ClientType;
+    using ServerStatus = JaldeMex.ProcessExpert.FoundationEssentials.Messaging.ServerStatus;
     using JaldeMex.ProcessExpert.FoundationUtils;
     using JaldeMex.ProcessExpert.ServiceCommunication;
     using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;

@@ -19,6 +19,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     using ProcessExpert.ServiceCommunication;
     using ProcessExpert.VmEssentials;
     using ProcessExpert.VmEssentials.Info;
+    using Constants = JaldeMex.ProcessExpert.VmEssentials.Constants;
 
     /// <summary>
     /// Base view model for all Wrap view models

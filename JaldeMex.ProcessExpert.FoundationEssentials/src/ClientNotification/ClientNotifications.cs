@@ -61,7 +61,17 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification
         [EnumMember]
         None,
         [EnumMember]
-        HideClient
+        HideClient,
+        [EnumMember]
+        ServerShutDown
+    }
+
+    /// <summary>The server's state changed (it stopped, say).</summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification")]
+    public class ServerStateNotification : NotificationItemBase
+    {
+        [DataMember]
+        public Messaging.ServerStatus Status { get; set; }
     }
 
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification")]

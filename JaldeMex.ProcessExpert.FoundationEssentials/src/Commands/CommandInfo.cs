@@ -106,6 +106,13 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.Commands")]
     public abstract class UserCommand : CommandInfo
     {
+        /// <summary>
+        /// Prepares a command the client carries out itself, as the server prepares those it offers.
+        /// </summary>
+        public static void InitCommand(UserCommand command)
+        {
+            command.Initialize();
+        }
     }
 
     /// <summary>Arguments that go with a command trigger.</summary>

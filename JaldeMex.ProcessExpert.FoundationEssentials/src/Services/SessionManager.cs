@@ -17,7 +17,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         MainClient,
         SystemServerClient,
         ObjectServer,
-        Webclient
+        Webclient,
+        TheAlternative
     }
 
     /// <summary>A tab (view frame) a client has open on a system (database).</summary>
