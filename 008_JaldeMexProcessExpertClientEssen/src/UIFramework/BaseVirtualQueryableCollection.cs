@@ -7,6 +7,7 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
+using JaldeMex.ProcessExpert.Collections.Extensions;
 using JaldeMex.ProcessExpert.Core.Queries;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
@@ -351,7 +352,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 
                 if (resultModels != null)
                 {
-                    var models = this.CreateViewModels(resultModels);
+                    var models = this.CreateViewModels(resultModels.ToList());
                     // The client-side filter runs on this page only. VirtualItemCount then becomes
                     // the size of the filtered page, not the server total.
                     if (this.IsClientSideFilterRequired())

@@ -1853,7 +1853,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                         }
                     }
 
-                    IViewFrame owningFrame = innerWorkArea?.Owner;
+                    IViewFrame owningFrame = innerWorkArea?.Owner?.Owner;
                     owningFrame?.TryClose();
 
                     owner.ForceInnerContentClose();
