@@ -10,8 +10,8 @@ namespace JaldeMex.ProcessExpert.EngineeringClient
 {
     /// <summary>
     /// The client's log-on service as far as the shell uses it: the user is the one of the session
-    /// ClientHost opened, and the shell (GuiManager) hears of the log-on through its events. The
-    /// log-on, lock and user dialogs are not written.
+    /// ClientHost opened (its LoginUser connects through CommunicationSession), and the shell
+    /// (GuiManager) hears of the log-on and log-off through its events. Its dialogs are plain WPF.
     /// </summary>
     internal sealed class ClientLogonService : IClientLogonService
     {
@@ -55,27 +55,48 @@ namespace JaldeMex.ProcessExpert.EngineeringClient
 
         public bool ShowLogonDialog()
         {
-            throw new NotSupportedException();
+            return new LogOnDialog(this, "Log on", Environment.UserName, true).ShowDialog() == true;
         }
 
+        /// <summary>
+        /// Locks the client until the user logs on again.
+        /// </summary>
         public bool ShowLockDialog(bool notifyOthers)
         {
-            throw new NotSupportedException();
+            this.LockEventHandler?.Invoke(this, EventArgs.Empty);
+            var user = this.LoggedInUser == null ? Environment.UserName : this.LoggedInUser.LoginId;
+            var unlocked = new LogOnDialog(this, "Locked", user, false).ShowDialog() == true;
+            if (unlocked)
+            {
+                this.UnLockEventHandler?.Invoke(this, EventArgs.Empty);
+            }
+
+            return unlocked;
         }
 
         public void ShowUserInformationDialog()
         {
-            throw new NotSupportedException();
+            var user = this.LoggedInUser;
+            System.Windows.MessageBox.Show(user == null ? string.Empty : user.LoginId + Environment.NewLine + user.DisplayName, "EngineeringClient");
         }
 
+        /// <summary>
+        /// Logs the user on through ClientHost: a first log-on starts the session
+        /// (CommunicationSession.Connect, which the licence check may refuse); later ones switch
+        /// the session's user. The session carries no password.
+        /// </summary>
         public AuthenticationStatus LogOn(string userId, SecureString password, bool isLogOn)
         {
-            throw new NotSupportedException();
+            return this.host.LoginUser(userId, userId) ? AuthenticationStatus.Success : AuthenticationStatus.NoAccessUser;
         }
 
+        /// <summary>
+        /// Tells the shell and ClientHost that the user logged off.
+        /// </summary>
         public bool UserLoggedOff(bool isSuccess)
         {
-            throw new NotSupportedException();
+            this.LogOffEventHandler?.Invoke(this, new LogOffEventArgs { IsLoggedOff = isSuccess });
+            return isSuccess;
         }
     }
 }
