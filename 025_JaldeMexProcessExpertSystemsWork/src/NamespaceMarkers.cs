@@ -91,3 +91,17 @@ namespace JaldeMex.ProcessExpert.GraphExplorerControl.Controls
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.FoundationEssentials.System
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.SystemsWorkArea.Resources.Strings
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -2,6 +2,7 @@ using System;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Interfaces;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Commands;
 
