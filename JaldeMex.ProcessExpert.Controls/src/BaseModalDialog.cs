@@ -22,6 +22,12 @@ namespace JaldeMex.ProcessExpert.Controls
         public static readonly DependencyProperty TitleIconVisibilityProperty = DependencyProperty.Register(
             "TitleIconVisibility", typeof(Visibility), typeof(BaseModalDialog), new PropertyMetadata(Visibility.Collapsed));
 
+        public static readonly DependencyProperty MaximizeButtonVisibilityProperty = DependencyProperty.Register(
+            "MaximizeButtonVisibility", typeof(Visibility), typeof(BaseModalDialog), new PropertyMetadata(Visibility.Collapsed));
+
+        public static readonly DependencyProperty ContextualHelpButtonVisibilityProperty = DependencyProperty.Register(
+            "ContextualHelpButtonVisibility", typeof(Visibility), typeof(BaseModalDialog), new PropertyMetadata(Visibility.Collapsed));
+
         private bool closed;
 
         public BaseModalDialog()
@@ -53,6 +59,18 @@ namespace JaldeMex.ProcessExpert.Controls
         {
             get { return (Visibility)GetValue(TitleIconVisibilityProperty); }
             set { SetValue(TitleIconVisibilityProperty, value); }
+        }
+
+        public Visibility MaximizeButtonVisibility
+        {
+            get { return (Visibility)GetValue(MaximizeButtonVisibilityProperty); }
+            set { SetValue(MaximizeButtonVisibilityProperty, value); }
+        }
+
+        public Visibility ContextualHelpButtonVisibility
+        {
+            get { return (Visibility)GetValue(ContextualHelpButtonVisibilityProperty); }
+            set { SetValue(ContextualHelpButtonVisibilityProperty, value); }
         }
 
         public virtual MessageBoxResult Result { get; set; }

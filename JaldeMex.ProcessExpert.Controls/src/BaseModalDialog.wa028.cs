@@ -32,6 +32,14 @@ namespace JaldeMex.ProcessExpert.Controls
             }
         }
 
+        /// <summary>
+        /// The dialog's Loaded handler as its XAML names it: hooks the hosting window's closing.
+        /// </summary>
+        protected void BaseModalDialog_Loaded(object sender, RoutedEventArgs e)
+        {
+            OnDialogLoaded(sender, e);
+        }
+
         private void OnWindowClosing(object sender, CancelEventArgs e)
         {
             var args = new CancellableRoutedEventArgs(ClosingEvent);

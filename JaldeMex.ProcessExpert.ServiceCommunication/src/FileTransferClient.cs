@@ -27,11 +27,17 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
 
     public class FileTransferEventArgs : EventArgs
     {
-        public string FilePath { get; set; }
+        public string File { get; set; }
 
         public long Transferred { get; set; }
 
         public long Length { get; set; }
+
+        /// <summary>How much of the file was transferred, in percent.</summary>
+        public int Percent
+        {
+            get { return this.Length == 0 ? 100 : (int)(this.Transferred * 100 / this.Length); }
+        }
     }
 
     public interface IFileTransferClient
@@ -84,6 +90,17 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             this.Raise(clientFilePath, content.Length);
         }
 
+        /// <summary>
+        /// As GetFile, unless the worker was asked to stop.
+        /// </summary>
+        public void GetFile(string clientFilePath, string knownFolder, string relativePath, BackgroundWorker worker)
+        {
+            if (worker == null || !worker.CancellationPending)
+            {
+                this.GetFile(clientFilePath, knownFolder, relativePath);
+            }
+        }
+
         public Stream GetStream(string knownFolder, string relativePath)
         {
             return new MemoryStream(this.Service.ReadFile(knownFolder, relativePath), false);
@@ -130,7 +147,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
 
         private void Raise(string path, long length)
         {
-            this.FileTransferEvent?.Invoke(this, new FileTransferEventArgs { FilePath = path, Transferred = length, Length = length });
+            this.FileTransferEvent?.Invoke(this, new FileTransferEventArgs { File = path, Transferred = length, Length = length });
         }
     }
 }

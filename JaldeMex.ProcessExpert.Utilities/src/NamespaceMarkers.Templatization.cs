@@ -8,13 +8,6 @@ namespace JaldeMex.ProcessExpert.Utilities.MVVM.ViewModels
     }
 }
 
-namespace JaldeMex.ProcessExpert.Utilities.MVVM.EventBehaviors
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.Utilities.WinApi
 {
     internal static class NamespaceMarker

@@ -19,7 +19,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.Extensions
         /// <param name="handler">runworker handler method</param>
         /// <param name="postActionOnException">an additional action which needs to be taken when exception occurs</param>
         /// <param name="showErrorMessage">true, to show error screen</param>
-        public static void RunWorkerCompletedSafe(this BackgroundWorker backgroundWorker, RunWorkerCompletedEventHandler handler, Action<Exception> postActionOnException, bool showErrorMessage)
+        public static void RunWorkerCompletedSafe(this BackgroundWorker backgroundWorker, RunWorkerCompletedEventHandler handler, Action<Exception> postActionOnException = null, bool showErrorMessage = true)
         {
             // Adds a new handler on every call, so calling this twice runs both the handler and
             // the error path twice.

@@ -565,8 +565,8 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                     TemplateVersion = item.TemplateVersion,
                     Key = item.Key,
                     Area = item.Area,
-                    InterfaceLinks = this.ShowInterfaceLinks ? item.InterfaceLinks : null,
-                    ModifiedParameters = this.ShowParameters ? item.ModifiedParameters : null
+                    InterfaceLinks = this.ShowInterfaceLinks ? item.InterfaceLinks.ToList() : null,
+                    ModifiedParameters = this.ShowParameters ? item.ModifiedParameters.ToList() : null
                 };
 
                 applicationExplorerReplyItems.SelectedInstanceRecords.Add(instance);

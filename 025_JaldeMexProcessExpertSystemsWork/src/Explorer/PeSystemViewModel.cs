@@ -725,7 +725,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
         /// </summary>
         public HelpContext GetHelpContext(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            if (item.OriginalSource.DataContext.GetType() == typeof(BasePropertyDefinition))
+            if (((FrameworkElement)item.OriginalSource).DataContext.GetType() == typeof(BasePropertyDefinition))
             {
                 return new HelpContext("SE.SystemProperties");
             }

@@ -25,6 +25,8 @@ using JaldeMex.ProcessExpert.Utilities.MVVM;
 
 namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// ViewModel class for the report generation dialog
     /// </summary>

@@ -30,15 +30,25 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     /// </summary>
     public abstract class CommandGroup : AggregateUserCommand
     {
+        protected CommandGroup()
+        {
+            this.Explode = true;
+        }
+
         /// <summary>
-        /// The commands in the list, each group replaced by its (filled) inner commands, recursively.
+        /// Whether the group is replaced by its inner commands (true) or offers them as a sub-menu.
+        /// </summary>
+        public bool Explode { get; set; }
+
+        /// <summary>
+        /// The commands in the list, each exploding group replaced by its (filled) inner commands, recursively.
         /// </summary>
         public static IEnumerable<CommandInfo> ExplodeCommandGroups(IEnumerable<CommandInfo> commands)
         {
             foreach (var command in commands)
             {
                 var group = command as CommandGroup;
-                if (group == null)
+                if (group == null || !group.Explode)
                 {
                     yield return command;
                     continue;

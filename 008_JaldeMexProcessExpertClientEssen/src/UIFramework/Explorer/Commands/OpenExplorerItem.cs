@@ -14,9 +14,17 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.Commands
         where TCommandTarget : IExplorerTreeItemViewModel
     {
         /// <summary>
-        /// Owner of the opened frame
+        /// Owner of the opened frame (read by the subclasses as their target's model type)
         /// </summary>
-        protected object Model{ get; private set; }                
+        protected dynamic Model{ get; private set; }                
+
+        /// <summary>
+        /// The view model the command runs on.
+        /// </summary>
+        protected new TCommandTarget Target
+        {
+            get { return (TCommandTarget)base.Target; }
+        }
 
         /// <summary>
         /// Executes the command.
