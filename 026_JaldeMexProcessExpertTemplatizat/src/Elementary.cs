@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Templatization
   /// </summary>
   [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
   [DataContract(Namespace = "JaldeMex.ProcessExpert.Templatization")]
-  public sealed class Elementary : Pin, IElementary, IRuleable, IBindable
+  public class Elementary : Pin, IElementary, IRuleable, IBindable
   {
     [Persistent]
     private RuleType always;
@@ -43,7 +43,7 @@ namespace JaldeMex.ProcessExpert.Templatization
       }
     }
 
-    internal Elementary()
+    protected internal Elementary()
     {
       // Set through the property, so construction raises OnModified when None differs from the
       // field's default.

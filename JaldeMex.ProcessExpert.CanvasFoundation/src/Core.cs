@@ -291,7 +291,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
         public virtual BaseEdge NewDummyEdge(BasePort sourcePort)
         {
             var edge = NewEdge(new object());
-            edge.Source = sourcePort;
+            edge.SourcePort = sourcePort;
             return edge;
         }
 

@@ -70,6 +70,14 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Controls
     {
         public Brush Fill { get; set; } = Brushes.Black;
         public Brush Stroke { get; set; } = Brushes.Black;
+
+        /// <summary>The angle, in degrees, the arrow is turned to along its edge's end segment.</summary>
+        public double Angle { get; private set; }
+
+        public void SetAngle(double angle)
+        {
+            Angle = angle;
+        }
     }
 
     public class SimpleArrow : DefaultEdgeArrow

@@ -461,25 +461,12 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         }
     }
 
-    /// <summary>A model port of the binder's graph: the control that shows it and its data.</summary>
-    public class BasePort
-    {
-        public object DataContext { get; set; }
-        public YPortControlBase Control { get; set; }
-    }
-
-    public class BaseEdge
-    {
-        public object DataContext { get; set; }
-        public BasePort Source { get; set; }
-        public BasePort Target { get; set; }
-    }
 }
 
 namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
 {
     /// <summary>An edge of a canvas drawn along its bend line; the editor can select it.</summary>
-    public class Edge : Core.Selector.ISelectable
+    public partial class Edge : Core.Selector.ISelectable
     {
         public BendLine BendLine { get; set; } = new BendLine();
     }

@@ -6,7 +6,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
     /// The control of a port on a node: it shows a logical port, its PortContext (by default the
     /// port the control is bound to).
     /// </summary>
-    public class PortEditor : ContentControl
+    public class PortEditor : BasePort
     {
         public virtual object PortContext
         {

@@ -34,6 +34,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
       public BaseTemplateEditorContext Context { get; set; }
 
+      TemplatizationContext IContextualizedObject.Context => Context;
+
       public BaseTemplate BaseTemplate { get; set; }
 
       public bool IsModified { get; set; }

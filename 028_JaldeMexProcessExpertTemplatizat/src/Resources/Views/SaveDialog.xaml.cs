@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views
     /// <summary>
     /// Interaction logic for SaveDialog.xaml
     /// </summary>
-    public partial class SaveDialog : BaseModalDialog, IModalDialogFeedback, ICommonDialog
+    public partial class SaveDialog : BaseModalDialog, IModalDialogFeedback, ICommonDialog, IBaseDialog
     {
         public IList<object> AssociatedTargets { get; set; }
 
@@ -272,7 +272,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views
             OnDialogClosed();
         }
 
-        string IBaseDialog.Title { set { Title = value; } }
+        string IBaseDialog.Title { get { return Title; } set { Title = value; } }
         UIElement IBaseDialog.IconPath { get { return IconPath; } set { IconPath = value; } }
         public string CommandHeader { get; set; }
     }
