@@ -21,7 +21,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
         /// <summary>
         /// A drag or drop that is refused, with the reason to show (none when empty).
         /// </summary>
-        public static DragStatus InvalidDrag(string information)
+        public static DragStatus InvalidDrag(string information = null)
         {
             return new DragStatus { DragDropValid = false, Effects = DragDropEffects.None, Information = information, ShowInformation = !string.IsNullOrEmpty(information) };
         }
@@ -137,7 +137,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
         /// <summary>
         /// A point of the graph as a model position.
         /// </summary>
-        public static Position ToPosition(Point point)
+        public static Position ToPosition(this Point point)
         {
             return new Position(point.X, point.Y);
         }

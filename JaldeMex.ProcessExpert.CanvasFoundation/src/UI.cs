@@ -105,7 +105,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.UI
         public bool AllowVisualUpdate { get; set; } = true;
         public bool MultiselectionHandle { get; set; }
         public object BendsDataProvider { get; set; }
-        public Action UserActionCompleted { get; set; }
+        public bool UserActionCompleted { get; set; } = true;
         public object GraphBinder { get; set; }
         public virtual string Identifier => Name;
         public virtual DispatcherPriority RenderPriority => DispatcherPriority.Render;

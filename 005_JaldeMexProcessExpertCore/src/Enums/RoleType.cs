@@ -41,6 +41,7 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         PortA = A,
         PortB = B,
         None = Null,
+        NONE = Null,
 
         // The serving side of a service interface (topology's Modbus TCP service).
         Server = A,

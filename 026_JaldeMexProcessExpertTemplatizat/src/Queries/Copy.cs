@@ -27,7 +27,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Queries
         /// Collection of aggregates that will be copied.
         /// </summary>
         [DataMember]
-        public List<object> AllTargets { get; internal set; }
+        public List<object> AllTargets { get; set; }
 
         #region Public Methods
         /// <summary>

@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
 {
+    using Helper = JaldeMex.ProcessExpert.TemplatizationWorkArea.Helper;
     #region Using directives.
 
     using System;

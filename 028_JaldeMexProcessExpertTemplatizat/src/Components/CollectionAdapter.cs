@@ -15,6 +15,7 @@ using JaldeMex.ProcessExpert.Utilities.WPF;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Lets a post-generate handler set Cancel to keep a generated view model out of the list.
     /// </summary>

@@ -35,6 +35,7 @@ using Paste = JaldeMex.ProcessExpert.Templatization.Commands.Generic.Paste;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// This class allows us to define specific operations, potentially used by this services view editors
     /// i.e. open usages, export, contextual help ...
@@ -647,7 +648,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         /// <param name="isSourceDialog">if set to <c>true</c> [is source dialog].</param>
         /// <param name="callback">The callback.</param>
         /// <param name="parameters"></param>
-        public void ExecuteExpectedCommand(CommandInfo command, bool bindingsAffected, bool isSourceDialog, Action<CommandInvocation, object[]> callback, params object[] parameters)
+        public void ExecuteExpectedCommand(CommandInfo command, bool bindingsAffected, bool isSourceDialog = false, Action<CommandInvocation, object[]> callback = null, params object[] parameters)
         {
             ExecuteExpectedCommand(command, bindingsAffected, false, isSourceDialog, callback, parameters);
         }

@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
 {
+    using Helper = JaldeMex.ProcessExpert.TemplatizationWorkArea.Helper;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

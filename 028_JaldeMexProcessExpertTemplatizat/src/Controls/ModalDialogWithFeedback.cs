@@ -13,7 +13,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls
     /// Resizable dialog whose clients set the result through Invoked; the result stays Cancel
     /// unless set.
     /// </summary>
-    public class ModalDialogWithFeedback : BaseModalDialog, IModalDialogFeedback
+    public class ModalDialogWithFeedback : BaseModalDialog, IModalDialogFeedback, ICommonDialog
     {
         public IList<object> AssociatedTargets { get; set; }
 

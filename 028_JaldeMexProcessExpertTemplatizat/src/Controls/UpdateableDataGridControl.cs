@@ -12,6 +12,7 @@ using IEditable = JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.IEdit
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Data grid that allows editing only of renamable rows, can scroll to and edit an item on
     /// request, and saves or loads user column settings when visibility changes.

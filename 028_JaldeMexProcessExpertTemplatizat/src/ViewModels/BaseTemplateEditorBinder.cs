@@ -17,6 +17,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using yWorks.Controls;
 using yWorks.Geometry;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {

@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Helper = JaldeMex.ProcessExpert.TemplatizationWorkArea.Helper;
 	#region __Namespace__
 
 	using System;

@@ -13,6 +13,7 @@ using System.Windows.Input;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// The browser reference.
     /// </summary>

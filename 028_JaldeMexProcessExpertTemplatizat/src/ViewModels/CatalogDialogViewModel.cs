@@ -16,6 +16,7 @@ using JaldeMex.ProcessExpert.Utilities.WPF;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Dialog variant of the catalog view model. It keeps a tree/list view toggle, a details panel,
     /// the checked-item count and the password warning in sync, and it closes through the supplied

@@ -36,6 +36,7 @@ using JaldeMex.ProcessExpert.Utilities.WPF;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     public class DuplicateTemplateDialogViewModel : InteractiveViewModelBase, IContextualHelpProvider, IDataErrorInfo, IFeedbackHandler, IIdentifiable, INotifiable
     {
         private bool isShowChildInterfaceSelected;

@@ -33,6 +33,7 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     ///  Represents the view-model for duplicate template
     /// </summary>

@@ -19,6 +19,7 @@ using JaldeMex.ProcessExpert.Templatization.Queries;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Export dialog: once the catalog is generated, asks for a file, runs the export on the server
     /// and downloads the result.

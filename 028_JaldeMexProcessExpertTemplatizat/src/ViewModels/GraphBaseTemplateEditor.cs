@@ -34,6 +34,7 @@ using JaldeMex.ProcessExpert.Utilities.WPF;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// A view model base which abstracts most of the common features as needed by any type of BaseTemplate based graph editor.
     /// </summary>
@@ -904,7 +905,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         /// <param name="newBindings">New binding objects to be added.</param>
         /// <param name="fromIncompletes">Boolean flag for the bindings to be added regarded have ports as endings.</param>
-        internal void TryAddBindings(IEnumerable<Binding> newBindings, bool fromIncompletes)
+        internal void TryAddBindings(IEnumerable<Binding> newBindings, bool fromIncompletes = false)
         {
             ObservableCollection<IGraphBinding> newCollection = this.BindingsGenerate(newBindings);
             DispatchHelper.MarshalIfNeeded(Application.Current.Dispatcher, () => { this.AddBindings(newCollection, fromIncompletes); });

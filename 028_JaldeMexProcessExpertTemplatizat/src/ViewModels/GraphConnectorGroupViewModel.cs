@@ -15,6 +15,7 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Groups the connectors on one port. ConnectorBinding holds at most the one representative
     /// connector, and ConnectorGroupBindings holds every connector in the group.

@@ -22,6 +22,7 @@ using Strings = JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base.Str
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Graph node
     /// </summary>

@@ -2,6 +2,7 @@ using JaldeMex.ProcessExpert.CanvasFoundation.Core.Edge;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph;
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
     /// <summary>

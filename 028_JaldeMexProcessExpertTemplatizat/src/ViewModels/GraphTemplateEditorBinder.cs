@@ -4,6 +4,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.ToolPresentation;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {

@@ -20,6 +20,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Represents a base class for all inspectors elements.
     /// </summary>

@@ -13,6 +13,7 @@ using JaldeMex.ProcessExpert.Utilities.Extensions;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Properties pane that shows an inspector item view model for the selected entity, chosen from
     /// registered providers.

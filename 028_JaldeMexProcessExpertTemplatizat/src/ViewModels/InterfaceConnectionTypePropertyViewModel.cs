@@ -12,6 +12,7 @@ using JaldeMex.ProcessExpert.Utilities.MVVM;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// View model for the interface attribute of a variable connection; the chosen interface is
     /// kept in SelectedInterface and shown as identifier and version in AttributeValue.

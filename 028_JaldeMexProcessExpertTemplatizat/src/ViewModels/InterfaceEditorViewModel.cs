@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Command = JaldeMex.ProcessExpert.ClientEssentials.Commands.Command;
+using Command = JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Command;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;

@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Helper = JaldeMex.ProcessExpert.TemplatizationWorkArea.Helper;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
     #region Using Directives
     using System;

@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Helper = JaldeMex.ProcessExpert.TemplatizationWorkArea.Helper;
     using System;
     using System.Collections;
     using System.Collections.Generic;

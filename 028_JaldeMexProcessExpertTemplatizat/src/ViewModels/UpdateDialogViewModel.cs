@@ -28,6 +28,7 @@ using MessageBoxImage = System.Windows.MessageBoxImage;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
 	/// <summary>
 	/// View model for the dialog to update templates.
 	/// </summary>

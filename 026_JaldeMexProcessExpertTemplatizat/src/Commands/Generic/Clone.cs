@@ -20,7 +20,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands.Generic
       public Position Position { get; set; }
 
       [DataMember]
-      public List<object> AllTargets { get; internal set; }
+      public List<object> AllTargets { get; set; }
 
       [DataMember]
       public XElement GraphicalCatalog { get; set; }

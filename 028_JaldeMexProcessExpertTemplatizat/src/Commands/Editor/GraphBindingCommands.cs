@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 {
+    using Helper = JaldeMex.ProcessExpert.TemplatizationWorkArea.Helper;
     using System.Reflection;
 
     using JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder;
