@@ -40,6 +40,18 @@ namespace JaldeMex.ProcessExpert.Controls
             OnDialogLoaded(sender, e);
         }
 
+        /// <summary>
+        /// The dialog's Unloaded handler as its XAML names it: lets go of the hosting window's closing.
+        /// </summary>
+        protected void BaseModalDialog_Unloaded(object sender, RoutedEventArgs e)
+        {
+            var window = Window.GetWindow(this);
+            if (window != null)
+            {
+                window.Closing -= this.OnWindowClosing;
+            }
+        }
+
         private void OnWindowClosing(object sender, CancelEventArgs e)
         {
             var args = new CancellableRoutedEventArgs(ClosingEvent);
