@@ -239,3 +239,45 @@ namespace JaldeMex.ProcessExpert.GraphExplorerControl.Core.DefaultVVMBinder
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.Foundation.Diagnostics
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.UIContainer.Client
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.DataFramework.Entity
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.Contract.Authentication
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.Configuration
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Queries
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
