@@ -23,8 +23,6 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     /// </summary>
     public enum CommandVisibility
     {
-        Visible,
-        Hidden
     }
 
     /// <summary>
@@ -32,8 +30,6 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     /// </summary>
     public enum CommandStatus
     {
-        Enabled,
-        Disabled
     }
 
     /// <summary>
