@@ -328,6 +328,9 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Graph.Events
 
         public object Source { get; }
         public object Target { get; }
+
+        /// <summary>The view model of the edge dragged before its target was known.</summary>
+        public object DummyContext { get; set; }
     }
 }
 

@@ -201,6 +201,12 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers
 
         public void UnselectAllGraphItems() => Graph.Selection.Clear();
 
+        /// <summary>Clears the selection; the flags tell which items' view models keep their selected state.</summary>
+        public virtual void UnselectAllGraphItems(bool keepNodes, bool keepEdges, bool keepPorts) => UnselectAllGraphItems();
+
+        /// <summary>The graph control whose selection this manages.</summary>
+        protected YBaseGraph Canvas => Graph;
+
         public void SelectAllGraphItems() => SelectGraphItems(Graph.Graph.Nodes.Cast<IModelItem>().Concat(Graph.Graph.Edges), false);
 
         public void InvertGraphItemsSelection()

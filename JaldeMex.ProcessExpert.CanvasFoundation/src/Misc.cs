@@ -113,6 +113,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Interfaces
 {
     public interface IGraphicalSelection
     {
+        bool IsSelected { get; set; }
     }
 
     public interface ISimplifiableViewModel

@@ -21,7 +21,9 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         INPUT = Input,
         OUTPUT = Output,
         InPort = Input,
-        OutPort = Output
+        OutPort = Output,
+        In = Input,
+        Out = Output
     }
 
     public enum BindingType
@@ -31,7 +33,13 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         EDGE
     }
 
-    public abstract class YNodeBase : IDisposable
+    /// <summary>An item of the graph (node or port) kept beside the view model it shows.</summary>
+    public abstract class YGraphItemBase
+    {
+        public object ViewModel { get; set; }
+    }
+
+    public abstract class YNodeBase : YGraphItemBase, IDisposable
     {
         protected YNodeBase(YBaseGraph canvas)
         {
@@ -40,7 +48,6 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
 
         public YBaseGraph Canvas { get; }
         public INode Node { get; set; }
-        public object ViewModel { get; set; }
         public YNodeBase Owner { get; set; }
         public List<YPortBase> InputPorts { get; } = new List<YPortBase>();
         public List<YPortBase> OutputPorts { get; } = new List<YPortBase>();
@@ -160,7 +167,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         }
     }
 
-    public abstract class YPortBase : IDisposable
+    public abstract class YPortBase : YGraphItemBase, IDisposable
     {
         protected YPortBase(YBaseGraph graph)
         {
@@ -171,7 +178,6 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         public IPort Port { get; protected set; }
         public YNodeBase Owner { get; set; }
         public YPortBase Parent { get; set; }
-        public object ViewModel { get; set; }
         public DefaultPort PortTemplate { get; set; }
         public PortDirection Direction { get; set; }
         public PortAlignment Alignment { get; set; }
