@@ -59,6 +59,10 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         B,
 
         [EnumMember]
-        Component
+        Component,
+
+        // A port's side as its LeftRight holds it: a left role's port is Fired, a right one's Always.
+        Left = Fired,
+        Right = Always
     }
 }
