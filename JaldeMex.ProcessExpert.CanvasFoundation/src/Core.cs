@@ -291,7 +291,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
         public virtual BaseEdge NewDummyEdge(BasePort sourcePort)
         {
             var edge = NewEdge(new object());
-            edge.Source = sourcePort;
+            edge.SourcePort = sourcePort;
             return edge;
         }
 
@@ -328,6 +328,9 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Graph.Events
 
         public object Source { get; }
         public object Target { get; }
+
+        /// <summary>The view model of the edge dragged before its target was known.</summary>
+        public object DummyContext { get; set; }
     }
 }
 

@@ -70,6 +70,14 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Controls
     {
         public Brush Fill { get; set; } = Brushes.Black;
         public Brush Stroke { get; set; } = Brushes.Black;
+
+        /// <summary>The angle, in degrees, the arrow is turned to along its edge's end segment.</summary>
+        public double Angle { get; private set; }
+
+        public void SetAngle(double angle)
+        {
+            Angle = angle;
+        }
     }
 
     public class SimpleArrow : DefaultEdgeArrow
@@ -105,6 +113,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Interfaces
 {
     public interface IGraphicalSelection
     {
+        bool IsSelected { get; set; }
     }
 
     public interface ISimplifiableViewModel
