@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JaldeMex.ProcessExpert.Application;
 using JaldeMex.ProcessExpert.Application.Commands;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Reporting;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.Systems.Commands;
@@ -67,6 +69,38 @@ namespace JaldeMex.ProcessExpert.Tests
             var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
             Assert.Contains("Application Domain", pdf);
             Assert.Contains("Pumps", pdf);
+        }
+
+        [Fact]
+        public void AStationOfTheTopologyAsTheClientFetchesItIsReported()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var system = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", name);
+            ServiceHub.Instance.Run(system.Namespace, new ContextInfo { System = system.Namespace }, c =>
+            {
+                if (!c.DataProvider.All<Topology.DomainRoot>().Any()) Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
+                Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
+                return true;
+            });
+            var station = new Context(ServerFixture.ConnectionString, system.Namespace).First<Topology.StationNode>();
+
+            var catalog = ((FetchReportDataResult)BackupTests.Run(server, new FetchReportData { Target = system, PeSystem = system, IsTopoExplorerSelected = true }, system.Namespace)).TopologyCatalog;
+            Assert.Contains(station.Identifier, catalog.ToString());
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
+            var reply = new ReportFeedbackReply
+            {
+                SystemReportDetails = new SystemReportDetails { FileFormat = "pdf", FileName = file, SystemName = name, Author = "tester", PageSize = "A4", PageOrientation = "Portrait", Header = "Plant report", ImageLogo = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "ZallanexLogo.jpg") },
+                TopologyReply = new TopologyExplorerReply { ShowStationNode = true, SelectedStationNodeRecords = new List<StationNodeRecord> { new StationNodeRecord { Id = station.Key, StationNodeName = station.Identifier } } }
+            };
+
+            var result = BackupTests.Run(server, new GenerateReport { Target = system, Reply = reply }, system.Namespace);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.False(reply.ReportGeneratedWithWarnings);
+            var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
+            Assert.Contains("Topology Domain", pdf);
+            Assert.Contains(station.Identifier, pdf);
         }
     }
 }

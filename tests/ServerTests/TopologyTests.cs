@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
@@ -183,6 +184,34 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.False(result.IsSuccess);
             Assert.NotNull(Store().First<DomainRoot>());
+        }
+
+        [Fact]
+        public void AFolderMovedBesideOneOfItsNameIsRenamedAndTheSummarySaysSo()
+        {
+            var outer = CreateFolder(root);
+            var inner = CreateFolder(outer);
+            var args = new MoveArgs { MovedItem = new List<Core.DataObjects.MoveOperationItem> { new Core.DataObjects.MoveOperationItem { MovedEntity = inner, LatestParent = root } } };
+
+            var result = server.Send(system, s => s.ExecuteCommand(new Topology.Commands.Move { Target = root, Arguments = args }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Contains("Folder_1 is renamed to Folder_1_1.", ((ResultObject<System.Xml.Linq.XElement>)result).Result.ToString());
+            Assert.Equal(new[] { "Folder_1", "Folder_1_1" }, Store().All<TopologyFolder>().Where(f => f.ParentFolder != null && f.ParentFolder.Key == root.Key).Select(f => f.Identifier).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void AStationWithoutASecuredServiceKeepsNoPasswordAndSwitchesToNoSafetyMode()
+        {
+            var station = Stations(1)[0];
+
+            var password = server.Send(system, s => s.ExecuteCommand(new ModifyPassword { Engine = station, NewPassword = "Abcdef1!", ConfirmedPassword = "Abcdef1!" }));
+            var safety = server.Send(system, s => s.ExecuteCommand(new SwitchToSafetyOrMaintenance { Target = station, IsSwitchToSafety = true }));
+
+            Assert.True(password.IsSuccess, password.ReasonForFailure);
+            Assert.False(((ModifyPasswordResult)password).IsProtected);
+            Assert.False(safety.IsSuccess);
+            Assert.False(((SwitchToSafetyOrMaintenanceModeResult)safety).IsSwitchToSafetyResult);
         }
     }
 }
