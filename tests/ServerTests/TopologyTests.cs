@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
@@ -97,12 +98,43 @@ namespace JaldeMex.ProcessExpert.Tests
             return stations;
         }
 
+        /// <summary>
+        /// A NIC template as the template editor makes it: the Ethernet device's interface as its port
+        /// and an IPAddress parameter, compiled.
+        /// </summary>
+        private void NicTemplate()
+        {
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
+            {
+                Templatization.Root.GetOrCreateRoot();
+                var ethernet = (Interface)Templatization.Root.CreateTemplate(null, typeof(Interface).FullName, "$EthernetDevice", new Version(1, 0, 0), StateType.Approved, "Create", "Ethernet");
+                ethernet.UpdateType(InterfaceType.TcpIpModbus);
+                var nic = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$NIC", new Version(1, 0, 0), StateType.Approved, "Create", "NIC");
+                nic.CreateAttribute("Hardware Family", "NIC");
+                nic.CreateInclude(ethernet, null, new Position(0, 0), RoleType.Left);
+                nic.CreateParameter(new Position(0, 60), null, CanonicalType.String, "IPAddress", null, "Parameter", false, true);
+                context.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new BaseTemplate[] { ethernet, nic }, TemplateAction.Create) { Compile = true });
+                return true;
+            }));
+        }
+
         private T Create<T>(FoundationEssentials.Commands.StaticTargetCommand command)
         {
             var result = server.Send(system, s => s.ExecuteCommand(command));
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.IsType<ResultObject<T>>(result);
             return ((ResultObject<T>)result).Result;
+        }
+
+        [Fact]
+        public void AStationNodeIsCreatedWithACardWhoseEthernetSocketTakesLoopback()
+        {
+            NicTemplate();
+
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+
+            Assert.Equal("StationNode_1", Store().Open<StationNode>(station.Key).Identifier);
+            Assert.Equal("127.0.0.1", Store().All<EthernetSocket>().Single().Address);
         }
 
         [Fact]
