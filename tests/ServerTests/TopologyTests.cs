@@ -57,25 +57,6 @@ namespace JaldeMex.ProcessExpert.Tests
             return (TopologyFolder)((ResultObject<NodeEntity>)result).Result;
         }
 
-        /// <summary>
-        /// Approved templates carrying the attribute the create commands look for, made in the system
-        /// by the templatization domain's own code, as a session's template commands would.
-        /// </summary>
-        private void Templates(string attribute, params string[] values)
-        {
-            Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
-            {
-                Templatization.Root.GetOrCreateRoot();
-                foreach (var value in values.Where(v => !Templatization.Domain.GetTemplatesFromAttribute(attribute, v).Any()))
-                {
-                    var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + value.Replace(" ", ""), new Version(1, 0, 0), StateType.Approved, "Create", value);
-                    template.CreateAttribute(attribute, value);
-                    context.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new BaseTemplate[] { template }, TemplateAction.Create) { Compile = true });
-                }
-                return true;
-            }));
-        }
-
         private ContextInfo Info()
         {
             return new ContextInfo { System = system, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) };
@@ -99,21 +80,32 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>
-        /// A NIC template as the template editor makes it: the Ethernet device's interface as its port
-        /// and an IPAddress parameter, compiled.
+        /// A NIC and an Ethernet network template as the template editor makes them: the Ethernet
+        /// device's interface as their port and an IPAddress parameter, compiled.
         /// </summary>
-        private void NicTemplate()
+        private void EthernetTemplates()
         {
             Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
             {
                 Templatization.Root.GetOrCreateRoot();
+                if (Templatization.Domain.GetTemplatesFromAttribute("Hardware Family", "NIC").Any())
+                {
+                    return true;
+                }
+
                 var ethernet = (Interface)Templatization.Root.CreateTemplate(null, typeof(Interface).FullName, "$EthernetDevice", new Version(1, 0, 0), StateType.Approved, "Create", "Ethernet");
                 ethernet.UpdateType(InterfaceType.TcpIpModbus);
-                var nic = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$NIC", new Version(1, 0, 0), StateType.Approved, "Create", "NIC");
-                nic.CreateAttribute("Hardware Family", "NIC");
-                nic.CreateInclude(ethernet, null, new Position(0, 0), RoleType.Left);
-                nic.CreateParameter(new Position(0, 60), null, CanonicalType.String, "IPAddress", null, "Parameter", false, true);
-                context.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new BaseTemplate[] { ethernet, nic }, TemplateAction.Create) { Compile = true });
+                var templates = new List<BaseTemplate> { ethernet };
+                foreach (var attribute in new[] { "Hardware Family:NIC", "Network Type:Ethernet" }.Select(a => a.Split(':')))
+                {
+                    var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + attribute[1], new Version(1, 0, 0), StateType.Approved, "Create", attribute[1]);
+                    template.CreateAttribute(attribute[0], attribute[1]);
+                    template.CreateInclude(ethernet, null, new Position(0, 0), RoleType.Left);
+                    template.CreateParameter(new Position(0, 60), null, CanonicalType.String, "IPAddress", null, "Parameter", false, true);
+                    templates.Add(template);
+                }
+
+                context.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(templates, TemplateAction.Create) { Compile = true });
                 return true;
             }));
         }
@@ -129,7 +121,7 @@ namespace JaldeMex.ProcessExpert.Tests
         [Fact]
         public void AStationNodeIsCreatedWithACardWhoseEthernetSocketTakesLoopback()
         {
-            NicTemplate();
+            EthernetTemplates();
 
             var station = Create<NodeEntity>(new CreateStationNode { Target = root });
 
@@ -138,9 +130,22 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AStationsCardIsNotOfferedAPhysicalConnectionWhileNoNetworkExists()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+
+            var result = server.Send(system, s => s.ExecuteCommand(new CreatePhysicalConnection { Target = station }));
+
+            Assert.False(result.IsSuccess);
+            Assert.StartsWith("Physical connection is not possible because of one of the following reasons:", result.ReasonForFailure);
+            Assert.Empty(Store().All<LogicalConnectionPoint>());
+        }
+
+        [Fact]
         public void AnEthernetNetworkIsCreatedFromTheEthernetNetworkTemplate()
         {
-            Templates("Network Type", "Ethernet");
+            EthernetTemplates();
             var network = Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
 
             Assert.Equal("EthernetNetwork_1", Store().Open<LogicalEthernetNetwork>(network.Key).Identifier);

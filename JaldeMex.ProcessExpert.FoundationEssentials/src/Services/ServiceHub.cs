@@ -200,6 +200,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             }
             finally
             {
+                // The transaction is over: locks of its scope taken after its commit (a new
+                // instance locks itself once committed) end with it.
+                (dataProvider as Context)?.ReleaseLocks(((Context)dataProvider).Id);
                 (dataProvider as IDisposable)?.Dispose();
             }
         }
