@@ -96,9 +96,9 @@ namespace JaldeMex.ProcessExpert.Tests
                 var ethernet = (Interface)Templatization.Root.CreateTemplate(null, typeof(Interface).FullName, "$EthernetDevice", new Version(1, 0, 0), StateType.Approved, "Create", "Ethernet");
                 ethernet.UpdateType(InterfaceType.TcpIpModbus);
                 var templates = new List<BaseTemplate> { ethernet };
-                foreach (var attribute in new[] { "Hardware Family:NIC", "Network Type:Ethernet" }.Select(a => a.Split(':')))
+                foreach (var attribute in new[] { "Hardware Family:NIC", "Network Type:Ethernet", "Hardware Family:Ethernet IP Device", "Hardware Family:Modbus TCP Device" }.Select(a => a.Split(':')))
                 {
-                    var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + attribute[1], new Version(1, 0, 0), StateType.Approved, "Create", attribute[1]);
+                    var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + attribute[1].Replace(" ", ""), new Version(1, 0, 0), StateType.Approved, "Create", attribute[1]);
                     template.CreateAttribute(attribute[0], attribute[1]);
                     template.CreateInclude(ethernet, null, new Position(0, 0), RoleType.Left);
                     template.CreateParameter(new Position(0, 60), null, CanonicalType.String, "IPAddress", null, "Parameter", false, true);
@@ -140,6 +140,17 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(result.IsSuccess);
             Assert.StartsWith("Physical connection is not possible because of one of the following reasons:", result.ReasonForFailure);
             Assert.Empty(Store().All<LogicalConnectionPoint>());
+        }
+
+        [Fact]
+        public void EthernetIpAndModbusTcpDevicesAreCreatedEachWithItsEthernetSocket()
+        {
+            EthernetTemplates();
+
+            var devices = new[] { Create<NodeEntity>(new CreateEthernetIpDevice { Target = root }), Create<NodeEntity>(new CreateModbusTcpDevice { Target = root }) };
+
+            Assert.Equal(new[] { "EthernetIPDevice_1", "ModbusTCPDevice_1" }, devices.Select(d => Store().Open<DeviceIoRootEntity>(d.Key).Identifier));
+            Assert.Equal(2, Store().All<EthernetSocket>().Count());
         }
 
         [Fact]
