@@ -130,6 +130,19 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void ASecondCardOfAStationTakesTheNextNumber()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+
+            // CreateNic carries no data contract: the command service runs it as a client's trigger would.
+            var result = BackupTests.Run(server, new CreateNic { Target = Store().Open<StationNode>(station.Key) }, system);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(new[] { "NIC_1", "NIC_2" }, Store().All<NetworkInterfaceCard>().Select(n => n.Identifier).OrderBy(i => i));
+        }
+
+        [Fact]
         public void AStationsCardIsNotOfferedAPhysicalConnectionWhileNoNetworkExists()
         {
             EthernetTemplates();
