@@ -216,13 +216,18 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void AStationNodeIsDeletedWithItsComputerHardware()
+        public void AStationNodeIsDeletedWithItsComputerHardwareAndItsCard()
         {
-            var station = Stations(1)[0];
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
 
-            Assert.True(server.Send(system, s => s.ExecuteCommand(new Delete { Target = station })).IsSuccess);
+            var result = server.Send(system, s => s.ExecuteCommand(new Delete { Target = station }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Empty(Store().All<StationNode>());
             Assert.Empty(Store().All<ComputerHardware>());
+            Assert.Empty(Store().All<NetworkInterfaceCard>());
+            Assert.Empty(Store().All<EthernetSocket>());
         }
 
         [Fact]
