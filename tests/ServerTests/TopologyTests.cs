@@ -167,6 +167,22 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void APhysicalConnectionTheClientDoesNotConfirmConnectsNothing()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+            Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
+            NetworkSelectionFeedback asked = null;
+            ClientFeedbackProvider.Channel = request => { asked = (NetworkSelectionFeedback)request; return new NetworkSelectionReply { Confirmed = false }; };
+
+            var result = BackupTests.Run(server, new CreatePhysicalConnection { Target = Store().Open<StationNode>(station.Key) }, system);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal("NIC_1: 127.0.0.1 EthernetNetwork_1", string.Join(";", asked.SelectionItems.Select(i => i.Device + ": " + string.Join(",", i.IpAddresses) + " " + string.Join(",", i.EligibleNetworks))));
+            Assert.Empty(Store().All<LogicalConnectionPoint>());
+        }
+
+        [Fact]
         public void AnEthernetNetworkIsCreatedFromTheEthernetNetworkTemplate()
         {
             EthernetTemplates();
