@@ -24,6 +24,10 @@ namespace JaldeMex.ProcessExpert.Tests
             this.server = server;
         }
 
+        /// <summary>The report's details as the client's report dialog fills them in.</summary>
+        private static SystemReportDetails Details(string name, string file) =>
+            new SystemReportDetails { FileFormat = "pdf", FileName = file, SystemName = name, Author = "tester", PageSize = "A4", PageOrientation = "Portrait", Header = "Plant report", ImageLogo = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "ZallanexLogo.jpg") };
+
         [Fact]
         public void ASystemsReportIsWrittenAsPdf()
         {
@@ -33,7 +37,7 @@ namespace JaldeMex.ProcessExpert.Tests
             ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
             var reply = new ReportFeedbackReply
             {
-                SystemReportDetails = new SystemReportDetails { FileFormat = "pdf", FileName = file, SystemName = name, Author = "tester", PageSize = "A4", PageOrientation = "Portrait", Header = "Plant report", ImageLogo = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "ZallanexLogo.jpg") }
+                SystemReportDetails = Details(name, file)
             };
 
             var result = BackupTests.Run(server, new GenerateReport { Target = system, Reply = reply }, system.Namespace);
@@ -59,7 +63,7 @@ namespace JaldeMex.ProcessExpert.Tests
             ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
             var reply = new ReportFeedbackReply
             {
-                SystemReportDetails = new SystemReportDetails { FileFormat = "pdf", FileName = file, SystemName = name, Author = "tester", PageSize = "A4", PageOrientation = "Portrait", Header = "Plant report", ImageLogo = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "ZallanexLogo.jpg") },
+                SystemReportDetails = Details(name, file),
                 ApplicationReply = new ApplicationExplorerReply { SelectedFolderRecords = pumps }
             };
 
@@ -90,7 +94,7 @@ namespace JaldeMex.ProcessExpert.Tests
             ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
             var reply = new ReportFeedbackReply
             {
-                SystemReportDetails = new SystemReportDetails { FileFormat = "pdf", FileName = file, SystemName = name, Author = "tester", PageSize = "A4", PageOrientation = "Portrait", Header = "Plant report", ImageLogo = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "ZallanexLogo.jpg") },
+                SystemReportDetails = Details(name, file),
                 TopologyReply = new TopologyExplorerReply { ShowStationNode = true, SelectedStationNodeRecords = new List<StationNodeRecord> { new StationNodeRecord { Id = station.Key, StationNodeName = station.Identifier } } }
             };
 
