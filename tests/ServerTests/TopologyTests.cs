@@ -81,7 +81,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
         /// <summary>
         /// A NIC and an Ethernet network template as the template editor makes them: the Ethernet
-        /// device's interface as their port and an IPAddress parameter, compiled.
+        /// device's interface as their port (the network on its other side) and an IPAddress parameter, compiled.
         /// </summary>
         private void EthernetTemplates()
         {
@@ -100,7 +100,7 @@ namespace JaldeMex.ProcessExpert.Tests
                 {
                     var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + attribute[1].Replace(" ", ""), new Version(1, 0, 0), StateType.Approved, "Create", attribute[1]);
                     template.CreateAttribute(attribute[0], attribute[1]);
-                    template.CreateInclude(ethernet, null, new Position(0, 0), RoleType.Left);
+                    template.CreateInclude(ethernet, null, new Position(0, 0), attribute[0] == "Network Type" ? RoleType.B : RoleType.A);
                     template.CreateParameter(new Position(0, 60), null, CanonicalType.String, "IPAddress", null, "Parameter", false, true);
                     templates.Add(template);
                 }
