@@ -232,6 +232,44 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AStationNodeExportedFromOneSystemIsStoredByTheImportIntoAnother()
+        {
+            Stations(1);
+            System.Xml.Linq.XElement catalog = null;
+            ServiceHub.Instance.Run(system, Info(), context => { catalog = DomainRoot.GetCatalog(null); return true; });
+            var export = (ResultObject<string>)server.Send(system, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Export { Catalog = catalog }));
+            var other = system + "Import";
+            PlatformServiceHub.Instance.Run(other, null, context => { DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            try
+            {
+                // The client has the second system mark the catalog's conflicts and writes it back into the file.
+                var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), export.Result);
+                using (var formatter = new Data.Externalization.Formatter(file))
+                {
+                    catalog = System.Xml.Linq.XDocument.Load(formatter.OpenStream("Catalog.xml")).Root;
+                }
+
+                var synchronized = (ResultObject<System.Xml.Linq.XElement>)server.Send(other, s => s.ExecuteCommand(new Topology.Commands.ExportImport.ImportSynchronize { Catalog = catalog }));
+                using (var zip = Ionic.Zip.ZipFile.Read(file))
+                {
+                    zip.UpdateEntry("Catalog.xml", synchronized.Result.ToString());
+                    zip.Save();
+                }
+
+                var result = server.Send(other, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Import { ImportFile = file }));
+
+                Assert.True(result.IsSuccess, result.ReasonForFailure);
+                var store = Context.Current = new Context(ServerFixture.ConnectionString, other);
+                Assert.Equal("StationNode_1", store.All<StationNode>().Single().Identifier);
+            }
+            finally
+            {
+                Context.Current = null;
+                new Context(ServerFixture.ConnectionString, Context.GlobalName).DeleteDatabase(other);
+            }
+        }
+
+        [Fact]
         public void AStationNodeIsDeletedWithItsComputerHardwareAndItsCard()
         {
             EthernetTemplates();

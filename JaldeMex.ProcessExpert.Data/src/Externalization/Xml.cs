@@ -172,7 +172,19 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         public static object Create(Type type)
         {
             var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            return constructor != null && !type.IsAbstract ? constructor.Invoke(null) : FormatterServices.GetUninitializedObject(type);
+            if (constructor != null && !type.IsAbstract)
+            {
+                return constructor.Invoke(null);
+            }
+
+            // An entity read inside a context joins it as new, as one its constructor builds does.
+            var instance = FormatterServices.GetUninitializedObject(type);
+            if (instance is Entity)
+            {
+                typeof(Entity).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null).Invoke(instance, new object[] { true });
+            }
+
+            return instance;
         }
 
         /// <summary>
