@@ -231,32 +231,45 @@ namespace JaldeMex.ProcessExpert.Tests
             }
         }
 
+        /// <summary>
+        /// Exports the topology and imports the file into a system as the client does: the system marks
+        /// the catalog's conflicts, the user's choice (Conflict) is written back into the file.
+        /// </summary>
+        private Result ExportAndImport(string into, Func<string, string> choice)
+        {
+            System.Xml.Linq.XElement catalog = null;
+            ServiceHub.Instance.Run(system, Info(), context => { catalog = DomainRoot.GetCatalog(null); return true; });
+            var export = (ResultObject<string>)server.Send(system, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Export { Catalog = catalog }));
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), export.Result);
+            using (var formatter = new Data.Externalization.Formatter(file))
+            {
+                catalog = System.Xml.Linq.XDocument.Load(formatter.OpenStream("Catalog.xml")).Root;
+            }
+
+            catalog = ((ResultObject<System.Xml.Linq.XElement>)server.Send(into, s => s.ExecuteCommand(new Topology.Commands.ExportImport.ImportSynchronize { Catalog = catalog }))).Result;
+            foreach (var equipment in catalog.Descendants("Equipment"))
+            {
+                equipment.SetAttributeValue("Conflict", choice((string)equipment.Attribute("Conflict")));
+            }
+
+            using (var zip = Ionic.Zip.ZipFile.Read(file))
+            {
+                zip.UpdateEntry("Catalog.xml", catalog.ToString());
+                zip.Save();
+            }
+
+            return server.Send(into, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Import { ImportFile = file }));
+        }
+
         [Fact]
         public void AStationNodeExportedFromOneSystemIsStoredByTheImportIntoAnother()
         {
             Stations(1);
-            System.Xml.Linq.XElement catalog = null;
-            ServiceHub.Instance.Run(system, Info(), context => { catalog = DomainRoot.GetCatalog(null); return true; });
-            var export = (ResultObject<string>)server.Send(system, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Export { Catalog = catalog }));
             var other = system + "Import";
             PlatformServiceHub.Instance.Run(other, null, context => { DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
             try
             {
-                // The client has the second system mark the catalog's conflicts and writes it back into the file.
-                var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), export.Result);
-                using (var formatter = new Data.Externalization.Formatter(file))
-                {
-                    catalog = System.Xml.Linq.XDocument.Load(formatter.OpenStream("Catalog.xml")).Root;
-                }
-
-                var synchronized = (ResultObject<System.Xml.Linq.XElement>)server.Send(other, s => s.ExecuteCommand(new Topology.Commands.ExportImport.ImportSynchronize { Catalog = catalog }));
-                using (var zip = Ionic.Zip.ZipFile.Read(file))
-                {
-                    zip.UpdateEntry("Catalog.xml", synchronized.Result.ToString());
-                    zip.Save();
-                }
-
-                var result = server.Send(other, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Import { ImportFile = file }));
+                var result = ExportAndImport(other, conflict => conflict);
 
                 Assert.True(result.IsSuccess, result.ReasonForFailure);
                 var store = Context.Current = new Context(ServerFixture.ConnectionString, other);
@@ -267,6 +280,17 @@ namespace JaldeMex.ProcessExpert.Tests
                 Context.Current = null;
                 new Context(ServerFixture.ConnectionString, Context.GlobalName).DeleteDatabase(other);
             }
+        }
+
+        [Fact]
+        public void AStationNodeImportedBesideItselfIsStoredUnderTheNameTheUserGivesTheConflict()
+        {
+            Stations(1);
+
+            var result = ExportAndImport(system, conflict => conflict == Cataloger.Exist ? "Copy" : conflict);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(new[] { "Copy", "StationNode_1" }, Store().All<StationNode>().Select(s => s.Identifier).OrderBy(i => i));
         }
 
         [Fact]
