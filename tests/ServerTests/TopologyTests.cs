@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
@@ -55,25 +57,6 @@ namespace JaldeMex.ProcessExpert.Tests
             return (TopologyFolder)((ResultObject<NodeEntity>)result).Result;
         }
 
-        /// <summary>
-        /// Approved templates carrying the attribute the create commands look for, made in the system
-        /// by the templatization domain's own code, as a session's template commands would.
-        /// </summary>
-        private void Templates(string attribute, params string[] values)
-        {
-            Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
-            {
-                Templatization.Root.GetOrCreateRoot();
-                foreach (var value in values.Where(v => !Templatization.Domain.GetTemplatesFromAttribute(attribute, v).Any()))
-                {
-                    var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + value.Replace(" ", ""), new Version(1, 0, 0), StateType.Approved, "Create", value);
-                    template.CreateAttribute(attribute, value);
-                    context.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new BaseTemplate[] { template }, TemplateAction.Create) { Compile = true });
-                }
-                return true;
-            }));
-        }
-
         private ContextInfo Info()
         {
             return new ContextInfo { System = system, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) };
@@ -96,6 +79,37 @@ namespace JaldeMex.ProcessExpert.Tests
             return stations;
         }
 
+        /// <summary>
+        /// A NIC and an Ethernet network template as the template editor makes them: the Ethernet
+        /// device's interface as their port (the network on its other side) and an IPAddress parameter, compiled.
+        /// </summary>
+        private void EthernetTemplates()
+        {
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
+            {
+                Templatization.Root.GetOrCreateRoot();
+                if (Templatization.Domain.GetTemplatesFromAttribute("Hardware Family", "NIC").Any())
+                {
+                    return true;
+                }
+
+                var ethernet = (Interface)Templatization.Root.CreateTemplate(null, typeof(Interface).FullName, "$EthernetDevice", new Version(1, 0, 0), StateType.Approved, "Create", "Ethernet");
+                ethernet.UpdateType(InterfaceType.TcpIpModbus);
+                var templates = new List<BaseTemplate> { ethernet };
+                foreach (var attribute in new[] { "Hardware Family:NIC", "Network Type:Ethernet", "Hardware Family:Ethernet IP Device", "Hardware Family:Modbus TCP Device" }.Select(a => a.Split(':')))
+                {
+                    var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + attribute[1].Replace(" ", ""), new Version(1, 0, 0), StateType.Approved, "Create", attribute[1]);
+                    template.CreateAttribute(attribute[0], attribute[1]);
+                    template.CreateInclude(ethernet, null, new Position(0, 0), attribute[0] == "Network Type" ? RoleType.B : RoleType.A);
+                    template.CreateParameter(new Position(0, 60), null, CanonicalType.String, "IPAddress", null, "Parameter", false, true);
+                    templates.Add(template);
+                }
+
+                context.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(templates, TemplateAction.Create) { Compile = true });
+                return true;
+            }));
+        }
+
         private T Create<T>(FoundationEssentials.Commands.StaticTargetCommand command)
         {
             var result = server.Send(system, s => s.ExecuteCommand(command));
@@ -105,9 +119,73 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AStationNodeIsCreatedWithACardWhoseEthernetSocketTakesLoopback()
+        {
+            EthernetTemplates();
+
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+
+            Assert.Equal("StationNode_1", Store().Open<StationNode>(station.Key).Identifier);
+            Assert.Equal("127.0.0.1", Store().All<EthernetSocket>().Single().Address);
+        }
+
+        [Fact]
+        public void ASecondCardOfAStationTakesTheNextNumber()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+
+            // CreateNic carries no data contract: the command service runs it as a client's trigger would.
+            var result = BackupTests.Run(server, new CreateNic { Target = Store().Open<StationNode>(station.Key) }, system);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(new[] { "NIC_1", "NIC_2" }, Store().All<NetworkInterfaceCard>().Select(n => n.Identifier).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void AStationsCardIsNotOfferedAPhysicalConnectionWhileNoNetworkExists()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+
+            var result = server.Send(system, s => s.ExecuteCommand(new CreatePhysicalConnection { Target = station }));
+
+            Assert.False(result.IsSuccess);
+            Assert.StartsWith("Physical connection is not possible because of one of the following reasons:", result.ReasonForFailure);
+            Assert.Empty(Store().All<LogicalConnectionPoint>());
+        }
+
+        [Fact]
+        public void EthernetIpAndModbusTcpDevicesAreCreatedEachWithItsEthernetSocket()
+        {
+            EthernetTemplates();
+
+            var devices = new[] { Create<NodeEntity>(new CreateEthernetIpDevice { Target = root }), Create<NodeEntity>(new CreateModbusTcpDevice { Target = root }) };
+
+            Assert.Equal(new[] { "EthernetIPDevice_1", "ModbusTCPDevice_1" }, devices.Select(d => Store().Open<DeviceIoRootEntity>(d.Key).Identifier));
+            Assert.Equal(2, Store().All<EthernetSocket>().Count());
+        }
+
+        [Fact]
+        public void APhysicalConnectionTheClientDoesNotConfirmConnectsNothing()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+            Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
+            NetworkSelectionFeedback asked = null;
+            ClientFeedbackProvider.Channel = request => { asked = (NetworkSelectionFeedback)request; return new NetworkSelectionReply { Confirmed = false }; };
+
+            var result = BackupTests.Run(server, new CreatePhysicalConnection { Target = Store().Open<StationNode>(station.Key) }, system);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal("NIC_1: 127.0.0.1 EthernetNetwork_1", string.Join(";", asked.SelectionItems.Select(i => i.Device + ": " + string.Join(",", i.IpAddresses) + " " + string.Join(",", i.EligibleNetworks))));
+            Assert.Empty(Store().All<LogicalConnectionPoint>());
+        }
+
+        [Fact]
         public void AnEthernetNetworkIsCreatedFromTheEthernetNetworkTemplate()
         {
-            Templates("Network Type", "Ethernet");
+            EthernetTemplates();
             var network = Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
 
             Assert.Equal("EthernetNetwork_1", Store().Open<LogicalEthernetNetwork>(network.Key).Identifier);
@@ -153,14 +231,81 @@ namespace JaldeMex.ProcessExpert.Tests
             }
         }
 
-        [Fact]
-        public void AStationNodeIsDeletedWithItsComputerHardware()
+        /// <summary>
+        /// Exports the topology and imports the file into a system as the client does: the system marks
+        /// the catalog's conflicts, the user's choice (Conflict) is written back into the file.
+        /// </summary>
+        private Result ExportAndImport(string into, Func<string, string> choice)
         {
-            var station = Stations(1)[0];
+            System.Xml.Linq.XElement catalog = null;
+            ServiceHub.Instance.Run(system, Info(), context => { catalog = DomainRoot.GetCatalog(null); return true; });
+            var export = (ResultObject<string>)server.Send(system, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Export { Catalog = catalog }));
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), export.Result);
+            using (var formatter = new Data.Externalization.Formatter(file))
+            {
+                catalog = System.Xml.Linq.XDocument.Load(formatter.OpenStream("Catalog.xml")).Root;
+            }
 
-            Assert.True(server.Send(system, s => s.ExecuteCommand(new Delete { Target = station })).IsSuccess);
+            catalog = ((ResultObject<System.Xml.Linq.XElement>)server.Send(into, s => s.ExecuteCommand(new Topology.Commands.ExportImport.ImportSynchronize { Catalog = catalog }))).Result;
+            foreach (var equipment in catalog.Descendants("Equipment"))
+            {
+                equipment.SetAttributeValue("Conflict", choice((string)equipment.Attribute("Conflict")));
+            }
+
+            using (var zip = Ionic.Zip.ZipFile.Read(file))
+            {
+                zip.UpdateEntry("Catalog.xml", catalog.ToString());
+                zip.Save();
+            }
+
+            return server.Send(into, s => s.ExecuteCommand(new Topology.Commands.ExportImport.Import { ImportFile = file }));
+        }
+
+        [Fact]
+        public void AStationNodeExportedFromOneSystemIsStoredByTheImportIntoAnother()
+        {
+            Stations(1);
+            var other = system + "Import";
+            PlatformServiceHub.Instance.Run(other, null, context => { DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            try
+            {
+                var result = ExportAndImport(other, conflict => conflict);
+
+                Assert.True(result.IsSuccess, result.ReasonForFailure);
+                var store = Context.Current = new Context(ServerFixture.ConnectionString, other);
+                Assert.Equal("StationNode_1", store.All<StationNode>().Single().Identifier);
+            }
+            finally
+            {
+                Context.Current = null;
+                new Context(ServerFixture.ConnectionString, Context.GlobalName).DeleteDatabase(other);
+            }
+        }
+
+        [Fact]
+        public void AStationNodeImportedBesideItselfIsStoredUnderTheNameTheUserGivesTheConflict()
+        {
+            Stations(1);
+
+            var result = ExportAndImport(system, conflict => conflict == Cataloger.Exist ? "Copy" : conflict);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(new[] { "Copy", "StationNode_1" }, Store().All<StationNode>().Select(s => s.Identifier).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void AStationNodeIsDeletedWithItsComputerHardwareAndItsCard()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+
+            var result = server.Send(system, s => s.ExecuteCommand(new Delete { Target = station }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Empty(Store().All<StationNode>());
             Assert.Empty(Store().All<ComputerHardware>());
+            Assert.Empty(Store().All<NetworkInterfaceCard>());
+            Assert.Empty(Store().All<EthernetSocket>());
         }
 
         [Fact]
@@ -183,6 +328,34 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.False(result.IsSuccess);
             Assert.NotNull(Store().First<DomainRoot>());
+        }
+
+        [Fact]
+        public void AFolderMovedBesideOneOfItsNameIsRenamedAndTheSummarySaysSo()
+        {
+            var outer = CreateFolder(root);
+            var inner = CreateFolder(outer);
+            var args = new MoveArgs { MovedItem = new List<Core.DataObjects.MoveOperationItem> { new Core.DataObjects.MoveOperationItem { MovedEntity = inner, LatestParent = root } } };
+
+            var result = server.Send(system, s => s.ExecuteCommand(new Topology.Commands.Move { Target = root, Arguments = args }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Contains("Folder_1 is renamed to Folder_1_1.", ((ResultObject<System.Xml.Linq.XElement>)result).Result.ToString());
+            Assert.Equal(new[] { "Folder_1", "Folder_1_1" }, Store().All<TopologyFolder>().Where(f => f.ParentFolder != null && f.ParentFolder.Key == root.Key).Select(f => f.Identifier).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void AStationWithoutASecuredServiceKeepsNoPasswordAndSwitchesToNoSafetyMode()
+        {
+            var station = Stations(1)[0];
+
+            var password = server.Send(system, s => s.ExecuteCommand(new ModifyPassword { Engine = station, NewPassword = "Abcdef1!", ConfirmedPassword = "Abcdef1!" }));
+            var safety = server.Send(system, s => s.ExecuteCommand(new SwitchToSafetyOrMaintenance { Target = station, IsSwitchToSafety = true }));
+
+            Assert.True(password.IsSuccess, password.ReasonForFailure);
+            Assert.False(((ModifyPasswordResult)password).IsProtected);
+            Assert.False(safety.IsSuccess);
+            Assert.False(((SwitchToSafetyOrMaintenanceModeResult)safety).IsSwitchToSafetyResult);
         }
     }
 }
