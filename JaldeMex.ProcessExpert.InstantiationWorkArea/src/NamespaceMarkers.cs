@@ -8,13 +8,6 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Common.Explorer.ViewModel
     }
 }
 
-namespace JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer
 {
     internal static class NamespaceMarker

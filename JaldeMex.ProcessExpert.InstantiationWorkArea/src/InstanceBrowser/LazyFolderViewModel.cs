@@ -1,0 +1,69 @@
+namespace JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser
+{
+    using System.Linq;
+    using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+    using JaldeMex.ProcessExpert.Collections;
+    using JaldeMex.ProcessExpert.Instantiation;
+
+    /// <summary>
+    /// Row view model of one folder in an instance browser; its children (sub folders, then
+    /// instances) are loaded when it is first expanded.
+    /// </summary>
+    public class LazyFolderViewModel : LazyParentViewModel<Folder>
+    {
+        /// <summary>
+        /// The identifier shown for the folder.
+        /// </summary>
+        protected string identifier;
+
+        public LazyFolderViewModel(BrowserLazyItemConstructionInfo lazyItemConstructionInfo)
+            : this(lazyItemConstructionInfo, new FolderItemsCollectionManager())
+        {
+        }
+
+        public LazyFolderViewModel(BrowserLazyItemConstructionInfo lazyItemConstructionInfo, IItemCollectionManager<Folder> folderCollectionManager)
+            : base(lazyItemConstructionInfo, folderCollectionManager)
+        {
+            this.identifier = ((Folder)this.Model).Identifier;
+        }
+
+        /// <summary>
+        /// Gets or sets the identifier of the folder.
+        /// </summary>
+        public virtual string Identifier
+        {
+            get { return this.identifier; }
+            set { this.identifier = value; }
+        }
+
+        /// <inheritdoc />
+        public override string GetColumnMappingFromBinding(string bindingMember)
+        {
+            return bindingMember;
+        }
+
+        /// <summary>
+        /// The children of a folder: its sub folders, then its instances, each a lazy row the
+        /// frame's view model factory builds with the folder's construction info.
+        /// </summary>
+        private class FolderItemsCollectionManager : IItemCollectionManager<Folder>
+        {
+            public IObservableCollection<ILazyItemViewModel> GetObservableCollection(LazyItemConstructionInfo lazyItemConstructionInfo, ILazyParentViewModel parent, Folder item)
+            {
+                var children = new ObservableCollection<ILazyItemViewModel>();
+                var folder = (LazyFolderViewModel)parent;
+                var browserInfo = lazyItemConstructionInfo as InstanceBrowserLazyItemConstructionInfo;
+                foreach (var child in item.Folders.Cast<object>().Concat(item.Instances))
+                {
+                    var context = new LazyItemWithSystemViewModelContext { Model = child, ViewFrame = folder.Frame, Parent = parent, System = browserInfo?.System };
+                    var info = browserInfo == null
+                        ? new BrowserLazyItemConstructionInfo { LazyViewModelContextWithParent = context }
+                        : new InstanceBrowserLazyItemConstructionInfo { LazyViewModelContextWithParent = context, System = browserInfo.System, MainController = browserInfo.MainController, LiveShapingProperties = browserInfo.LiveShapingProperties };
+                    children.Add(folder.Frame.ViewModelFactory.CreateViewModel<ILazyItemViewModel, object>(child, folder.Frame, context, info));
+                }
+
+                return children;
+            }
+        }
+    }
+}
