@@ -1,6 +1,7 @@
 namespace JaldeMex.ProcessExpert.Vjc.Client
 {
   using System.Diagnostics.CodeAnalysis;
+  using ClientEssentials.UIFramework;
   using ClientEssentials.UIFramework.Extensions;
   using ProjectWorkArea.Explorer;
 

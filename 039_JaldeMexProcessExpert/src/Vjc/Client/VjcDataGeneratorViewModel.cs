@@ -13,6 +13,7 @@ using ENT = JaldeMex.ProcessExpert.Data;
 using ADAP = JaldeMex.ProcessExpert.Vjc.Adapter;
 using DOM = JaldeMex.ProcessExpert.Data;
 using EXP = JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
+using ProgressStatus = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ProgressStatus;
 using System.ComponentModel;
 using JaldeMex.ProcessExpert.Core.Injection;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;

@@ -36,6 +36,7 @@ using JaldeMex.ProcessExpert.Vjc.Templatization.Notifications;
 using JaldeMex.ProcessExpert.Vjc.Templatization.Queries;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Components;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
+using Folder = JaldeMex.ProcessExpert.Repository.Folder;
 
 namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 {
@@ -910,6 +911,14 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
             this.RaiseViewModelPropertyChanged(() => this.DetailCollectionViewModel.SelectedGenie);
         }
         
+        public override void LoadDataContext()
+        {
+        }
+
+        protected override void OnNotification(NotificationItemBase message)
+        {
+        }
+
         protected override void CleanUpmanagedResources()
         {
             if (Adapter != null)

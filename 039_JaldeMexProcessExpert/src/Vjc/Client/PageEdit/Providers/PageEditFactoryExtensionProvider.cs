@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Client.PageEdit.Providers
 {
+    using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.SelectionContext;
     using System.Diagnostics.CodeAnalysis;
