@@ -77,3 +77,17 @@ namespace JaldeMex.ProcessExpert.Templatization.Models
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.Branding.Constants
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Core.Utils
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

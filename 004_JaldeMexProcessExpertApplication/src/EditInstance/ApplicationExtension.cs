@@ -18,6 +18,7 @@ using System.Collections.Generic;
 using JaldeMex.ProcessExpert.Systems.Queries;
 using System.Linq;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.EditInstance
 {

@@ -1,4 +1,5 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.EditInstance
 {

@@ -25,6 +25,9 @@ using JaldeMex.ProcessExpert.Utilities.Extensions;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {

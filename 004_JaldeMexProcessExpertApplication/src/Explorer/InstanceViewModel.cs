@@ -33,6 +33,8 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using Image = System.Windows.Controls.Image;
 using MessageBox = System.Windows.MessageBox;
 

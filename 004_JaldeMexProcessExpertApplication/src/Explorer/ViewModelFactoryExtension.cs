@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {

@@ -16,7 +16,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Utilities;
-using ProcessExpert.Branding.Constants;
+using JaldeMex.ProcessExpert.Branding.Constants;
 using JaldeMex.ProcessExpert.Templatization;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;

@@ -35,8 +35,10 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using ExplorerInstanceViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.InstanceViewModel;
 using FolderViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.FolderViewModel;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 using Point = System.Windows.Point;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor

@@ -5,6 +5,7 @@ using yWorks.Controls;
 using yWorks.Algorithms;
 using Point = System.Windows.Point;
 using yWorks.Controls.Input;
+using JaldeMex.ProcessExpert.CanvasFoundation.Styles;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {

@@ -1,4 +1,4 @@
-using Core.Utils;
+using JaldeMex.ProcessExpert.Core.Utils;
 using System.Windows;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.CanvasFoundation.UI;

@@ -7,6 +7,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor;
 using JaldeMex.ProcessExpert.Core.Enums;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {

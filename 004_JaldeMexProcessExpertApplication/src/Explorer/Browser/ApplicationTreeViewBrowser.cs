@@ -34,6 +34,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
     using System.Collections;
     using System.Text;
     using ProcessExpert.FoundationUtils;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
     using CommonCommands = ProcessExpert.Application.Commands;
     using HelpContext = ClientEssentials.UIFramework.HelpContext;
 

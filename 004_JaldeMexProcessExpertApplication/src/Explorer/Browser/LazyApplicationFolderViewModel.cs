@@ -33,6 +33,10 @@ using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.WPF;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
 {

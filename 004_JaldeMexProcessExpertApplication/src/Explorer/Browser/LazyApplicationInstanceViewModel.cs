@@ -30,6 +30,9 @@ using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.WPF;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using IIdentifiable = JaldeMex.ProcessExpert.Core.ObjectContracts.IIdentifiable;
 
 

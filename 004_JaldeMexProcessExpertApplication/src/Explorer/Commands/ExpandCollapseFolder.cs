@@ -4,6 +4,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

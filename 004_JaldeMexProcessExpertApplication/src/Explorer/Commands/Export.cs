@@ -28,6 +28,7 @@ using JaldeMex.ProcessExpert.CommonResources;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Systems;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

@@ -19,6 +19,7 @@ using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer;
 using WinApp = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

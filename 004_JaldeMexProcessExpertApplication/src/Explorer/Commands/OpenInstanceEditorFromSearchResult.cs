@@ -8,6 +8,7 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.Instantiation.Queries;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using WinApp = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands

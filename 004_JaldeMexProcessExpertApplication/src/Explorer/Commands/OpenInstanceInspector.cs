@@ -9,6 +9,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
     using System;
     using System.Linq;
     using System.Windows;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
     /// <summary>
     /// The command binds to both the lazy and the loaded instance view model, so a keyboard

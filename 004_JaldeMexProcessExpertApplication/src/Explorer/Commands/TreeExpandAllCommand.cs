@@ -5,6 +5,8 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

@@ -10,6 +10,7 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using Telerik.Windows.Controls;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

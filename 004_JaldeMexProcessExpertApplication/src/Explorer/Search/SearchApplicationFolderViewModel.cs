@@ -5,6 +5,7 @@ using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Systems;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.ViewModels;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search
 {

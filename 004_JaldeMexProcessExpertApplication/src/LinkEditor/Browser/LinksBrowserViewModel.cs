@@ -10,6 +10,7 @@ using System;
 using System.Windows;
 using Models = JaldeMex.ProcessExpert.Templatization.Models;
 using System.Windows.Controls;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Browser
 {
