@@ -10,6 +10,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
     using JaldeMex.ProcessExpert.CommonResources.Resources;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
+    using IUpdateTemplateTarget = JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces.IUpdateTemplateTarget;
+    using TopologyInstance = JaldeMex.ProcessExpert.Topology.TopologyInstance;
     using JaldeMex.ProcessExpert.Topology;
     using JaldeMex.ProcessExpert.Topology.Commands;
     using JaldeMex.ProcessExpert.TopologyWorkArea.InstanceEditor;

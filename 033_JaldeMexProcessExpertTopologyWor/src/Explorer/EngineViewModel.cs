@@ -28,6 +28,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
     using JaldeMex.ProcessExpert.Controls.MessageBox;
     using JaldeMex.ProcessExpert.Controls.PasswordBox;
     using Explorer.Views.DeploymentExecution;
+    using Explorer.DeploymentExecution;
+    using FoundationEssentials.Commands;
     using FoundationEssentials;
     using JaldeMex.ProcessExpert.Topology.Commands;
     using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;

@@ -15,6 +15,7 @@ using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
+using IUpdateTemplateTarget = JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces.IUpdateTemplateTarget;
 using JaldeMex.ProcessExpert.Utilities.Cloning;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Topology;

@@ -16,6 +16,7 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
+using IUpdateTemplateTarget = JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces.IUpdateTemplateTarget;
 using JaldeMex.ProcessExpert.Collections;
 using JaldeMex.ProcessExpert.Controls;
 using JaldeMex.ProcessExpert.Controls.PasswordBox;

@@ -10,8 +10,10 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Locama;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.Core.Feedbacks;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
+using IUpdateTemplateTarget = JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces.IUpdateTemplateTarget;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
@@ -103,6 +105,27 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         }
 
         #endregion IUpdateTemplateTarget
+
+        #region ITopologyFolderViewModel
+
+        public void CreateEthernetNetwork(UserCommand createEthernetNetworkCommand)
+        {
+            ExecuteServerCommand(createEthernetNetworkCommand).Subscribe(ProcessCommandFeedback);
+        }
+
+        public void CreateDeviceIo(UserCommand createDeviceIoCommand)
+        {
+            ExecuteServerCommand(createDeviceIoCommand).Subscribe(ProcessCommandFeedback);
+        }
+
+        public void CreateStationNode(UserCommand createStationNodeCommand)
+        {
+            CommandInvocation commandInvocation = ExecuteServerCommand(createStationNodeCommand);
+            commandInvocation.Subscribe(ProcessCommandFeedback);
+            commandInvocation.HandleFaults(ShowCreateStationNodeFault);
+        }
+
+        #endregion ITopologyFolderViewModel
 
         #region Contextual help
 
