@@ -1,5 +1,6 @@
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.TopologyWorkArea.Resources;
 using JaldeMex.ProcessExpert.Controls;
 using JaldeMex.ProcessExpert.Data;

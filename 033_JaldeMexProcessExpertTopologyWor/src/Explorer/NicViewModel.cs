@@ -4,6 +4,7 @@ using System.Text;
 using DataBroker = JaldeMex.ProcessExpert.Data.DataBroker;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ReferenceGridFramework;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Instantiation;

@@ -26,6 +26,11 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Catalog
         /// Indicates an existing catalog item will be renamed and the catalog item being imported will have its name match the existing catalog item.
         /// </summary>
         Rename = 2,
+
+        /// <summary>
+        /// Indicates that no choice was made for the catalog item.
+        /// </summary>
+        None = 3,
     }
 
     /// <summary>
@@ -60,6 +65,16 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Catalog
         /// <summary>
         /// Indicates that the file name is invalid.
         /// </summary>
-        Error = 4
+        Error = 4,
+
+        /// <summary>
+        /// Indicates that there is an existing catalog item with the same identifier.
+        /// </summary>
+        Exists = Exist,
+
+        /// <summary>
+        /// Indicates that the catalog item matches the existing one.
+        /// </summary>
+        Matching = 5
     }
 }
