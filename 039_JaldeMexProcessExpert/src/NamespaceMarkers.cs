@@ -210,3 +210,10 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Resources
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor.HierarchyExplorerPane
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
