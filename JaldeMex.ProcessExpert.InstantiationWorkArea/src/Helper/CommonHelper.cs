@@ -1,11 +1,14 @@
 namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
 {
+    using System.Collections;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using JaldeMex.ProcessExpert.Core.Enums;
     using JaldeMex.ProcessExpert.Core.ObjectContracts;
+    using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.DataTypeUtils;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
     using JaldeMex.ProcessExpert.Systems;
     using JaldeMex.ProcessExpert.Systems.Queries;
@@ -31,6 +34,23 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
             // name.
             var queryinfo = new GetSystemFromNamespace() { Target = frame.System };
             return frameContent.GetCachedResult<PeSystem>(frameSystem, queryinfo);
+        }
+
+        /// <summary>
+        /// Opens the properties of a folder in a frame of the given work area, at the given index,
+        /// with the folder's icon; the folder is locked for viewing while they are shown.
+        /// </summary>
+        /// <returns>The frame of the properties.</returns>
+        public static IViewFrame OpenFolderPropertiesWorkspace(IViewModel folderViewModel, IWorkArea owner, IEnumerable parameters, int frameIndex, string iconTypeKey)
+        {
+            Entity model = (Entity)folderViewModel.Model;
+            string key = model.Key.ToString(CultureInfo.InvariantCulture);
+            var frameParameters = new FrameCreationParameters(folderViewModel.Frame.System, folderViewModel.Frame.Domain, "FolderProperties", typeof(FolderPropertiesFrameContent), key, () => new FolderPropertiesFrameContent(folderViewModel, parameters));
+            IViewFrame view = owner.OpenFrame(frameParameters, false, false, frameIndex, 0);
+            view.IconResourceKey = iconTypeKey;
+            view.LoadData();
+            view.LockForViewing(model, "Editing Properties");
+            return view;
         }
 
         /// <summary>
