@@ -1,21 +1,7 @@
 // Namespaces of the instantiation work area that the other work areas import; their types come in
 // as the client framework they build on compiles (each namespace holds a marker until then).
 
-namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Common.Explorer.ViewModels
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.InstantiationWorkArea.FunctionalView
 {
     internal static class NamespaceMarker
     {
