@@ -22,13 +22,6 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser
     }
 }
 
-namespace JaldeMex.ProcessExpert.InstantiationWorkArea.TemplateBrowser
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.InstantiationWorkArea.TemplatePane
 {
     internal static class NamespaceMarker

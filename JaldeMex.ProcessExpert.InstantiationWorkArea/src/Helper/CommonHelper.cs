@@ -9,6 +9,7 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
     using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.DataTypeUtils;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.TemplateBrowser;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
     using JaldeMex.ProcessExpert.Systems;
     using JaldeMex.ProcessExpert.Systems.Queries;
@@ -51,6 +52,26 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
             view.LoadData();
             view.LockForViewing(model, "Editing Properties");
             return view;
+        }
+
+        /// <summary>
+        /// Builds the row of a folder or a template of a template browser; null when the item is
+        /// not built for a template browser.
+        /// </summary>
+        public static object CreateTemplateBrowserItemViewModel(object model, object uiContext, IExtraConstructionStateInfo stateInfo)
+        {
+            var info = stateInfo as TemplateBrowserLazyItemConstructionInfo;
+            if (info == null)
+            {
+                return null;
+            }
+
+            if (model is Templatization.Group)
+            {
+                return new LazyTemplateFolderViewModel(info);
+            }
+
+            return new LazyItemViewModel(info);
         }
 
         /// <summary>
