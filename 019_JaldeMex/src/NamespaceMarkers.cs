@@ -175,3 +175,31 @@ namespace JaldeMex.ProcessExpert.WorkAreaFramework
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.ClientEssentials.Foundation.Diagnostics
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.DocumentPresentation
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.Globalization
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace JaldeMex.ProcessExpert.WorkAreaFramework.Interfaces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -25,6 +25,7 @@ using System.Linq;
 using System.Windows.Media;
 using JaldeMex.ProcessExpert.Project.Commands;
 using Container = JaldeMex.ProcessExpert.Project.Container;
+using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea
 {
@@ -609,6 +610,28 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
                 Action = ActionName,
                 Target = Model,
             });
+        }
+
+        public virtual Result Execute(UserCommand innerCommand)
+        {
+            return ExecuteCommand(innerCommand, null);
+        }
+
+        /// <summary>
+        /// Runs the command on the server: its feedback goes to ProcessCommandFeedback, its faults to HandleFault, its
+        /// result to the callback and to OnInnerCommandCompleted.
+        /// </summary>
+        protected Result ExecuteCommand(UserCommand innerCommand, Action<Result> proceedWithResultCallback)
+        {
+            CommandInvocation invocation = ExecuteServerCommand(innerCommand);
+            invocation.Subscribe(ProcessCommandFeedback);
+            invocation.HandleFaults(HandleFault);
+            invocation.ProceedWith(result =>
+                {
+                    proceedWithResultCallback?.Invoke(result);
+                    OnInnerCommandCompleted(result);
+                });
+            return invocation.Result;
         }
 
         public virtual Result Regenerate(UserCommand innerCommand)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using JaldeMex.ProcessExpert.FoundationUtils;
+using JaldeMex.ProcessExpert.GraphExplorerControl.Controls;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea

@@ -1798,6 +1798,31 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
 
         #endregion
 
+        #region IDeletor
+
+        /// <summary>
+        /// Deletes the items through the delete command; the items show busy until it completes.
+        /// </summary>
+        public void Delete(IList<IDeletable> itemsToDelete, UserCommand deleteCommand)
+        {
+            var busyItems = itemsToDelete.OfType<IBusyIndicator>().ToList();
+            foreach (var busyItem in busyItems)
+            {
+                busyItem.IsBusy = true;
+            }
+
+            Frame.DomainObjectService.ExecuteCommand(deleteCommand)
+                .OnInvocationCompleted(() =>
+                {
+                    foreach (var busyItem in busyItems)
+                    {
+                        busyItem.IsBusy = false;
+                    }
+                });
+        }
+
+        #endregion
+
         #region DrapSource
 
         /// <summary>

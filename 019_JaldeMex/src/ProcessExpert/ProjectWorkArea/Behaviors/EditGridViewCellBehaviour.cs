@@ -8,6 +8,7 @@ using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor;
 using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentViewer.ViewModels;
 using JaldeMex.ProcessExpert.Project;
 using System.Linq;
+using ContextMenuEventArgs = System.Windows.Controls.ContextMenuEventArgs;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Behaviors
 {

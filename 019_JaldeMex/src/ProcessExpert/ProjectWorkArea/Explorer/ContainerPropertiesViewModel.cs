@@ -5,6 +5,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
     using CommonResources.Resources;
     using ClientEssentials.UIFramework;
     using Project;
+    using Container = Project.Container;
     using Resources;
     using Utilities;
 

@@ -13,6 +13,7 @@ using JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
+using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 {
@@ -206,6 +207,28 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
          // For example, "Pump1: Generate". This reads ActionName as it is when called, so it
          // always reflects the most recent action.
          return string.Format(CultureInfo.CurrentCulture, "{0}: {1}", Identifier, this.ActionName);
+      }
+
+      public virtual Result Execute(UserCommand innerCommand)
+      {
+          return ExecuteCommand(innerCommand, null);
+      }
+
+      /// <summary>
+      /// Runs the command on the server: its feedback goes to ProcessCommandFeedback, its faults to HandleFault, its
+      /// result to the callback and to OnInnerCommandCompleted.
+      /// </summary>
+      protected Result ExecuteCommand(UserCommand innerCommand, Action<Result> proceedWithResultCallback)
+      {
+          CommandInvocation invocation = ExecuteServerCommand(innerCommand);
+          invocation.Subscribe(ProcessCommandFeedback);
+          invocation.HandleFaults(HandleFault);
+          invocation.ProceedWith(result =>
+              {
+                  proceedWithResultCallback?.Invoke(result);
+                  OnInnerCommandCompleted(result);
+              });
+          return invocation.Result;
       }
 
       /// <summary>

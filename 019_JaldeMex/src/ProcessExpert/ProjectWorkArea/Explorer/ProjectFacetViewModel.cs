@@ -19,6 +19,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
     using ClientEssentials.UIFramework.Explorer.ViewModels;
     using ProjectWorkArea.Resources;
     using Project;
+    using Container = Project.Container;
     using Project.Commands;
     using ContainerFacet = Instantiation.ContainerFacet;
     using Telerik.Windows.Controls.Docking;
@@ -312,6 +313,23 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
         public virtual Result Execute(UserCommand innerCommand)
         {
             return ExecuteCommand(innerCommand, null);
+        }
+
+        /// <summary>
+        /// Runs the command on the server: its feedback goes to ProcessCommandFeedback, its faults to HandleFault, its
+        /// result to the callback and to OnInnerCommandCompleted.
+        /// </summary>
+        protected Result ExecuteCommand(UserCommand innerCommand, Action<Result> proceedWithResultCallback)
+        {
+            CommandInvocation invocation = ExecuteServerCommand(innerCommand);
+            invocation.Subscribe(ProcessCommandFeedback);
+            invocation.HandleFaults(HandleFault);
+            invocation.ProceedWith(result =>
+                {
+                    proceedWithResultCallback?.Invoke(result);
+                    OnInnerCommandCompleted(result);
+                });
+            return invocation.Result;
         }
 
         protected override string ErrorMessageCaption()

@@ -23,6 +23,7 @@ using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Commands;
 using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
+using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
 
 // ReSharper disable once CheckNamespace
 
@@ -191,6 +192,16 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             // The base handler runs for every result, including generation results that were
             // handled above.
             base.OnInnerCommandCompleted(commandResult);
+        }
+
+        /// <summary>
+        /// Reads the export data of the item on the server and shows the export dialog with it.
+        /// </summary>
+        /// <param name="exportHierarchyCommand">The export hierarchy command.</param>
+        public void Export(CommandInfo exportHierarchyCommand)
+        {
+            ExecuteServerCommand((UserCommand)exportHierarchyCommand,
+                result => CommandProcessing.ExportCommandProcessing(this, ((ResultObject<NodeItem>)result).Result));
         }
 
         protected override void HandleFault(Result commandResult)

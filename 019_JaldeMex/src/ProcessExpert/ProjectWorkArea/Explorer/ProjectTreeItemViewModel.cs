@@ -17,6 +17,7 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
+using IDeletable = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IDeletable;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
@@ -26,6 +27,7 @@ using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;
+using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 {
@@ -1130,6 +1132,27 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
         }
 
         /// <summary>
+        /// Deletes the items through the delete command; the items show busy until it completes.
+        /// </summary>
+        public void Delete(IList<IDeletable> itemsToDelete, UserCommand deleteCommand)
+        {
+            var busyItems = itemsToDelete.OfType<IBusyIndicator>().ToList();
+            foreach (var busyItem in busyItems)
+            {
+                busyItem.IsBusy = true;
+            }
+
+            Frame.DomainObjectService.ExecuteCommand(deleteCommand)
+                .OnInvocationCompleted(() =>
+                {
+                    foreach (var busyItem in busyItems)
+                    {
+                        busyItem.IsBusy = false;
+                    }
+                });
+        }
+
+        /// <summary>
         /// Deleted method.
         /// Called form DeletorBase when deletion is successful, currently used for refreshing and firing events if any
         /// in case of instance, control module and templatized model
@@ -1430,6 +1453,28 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             // isbusy was forced to false, so the notification fires whenever the saved state was
             // true.
             this.IsBusy = this.currentBusyState;
+        }
+
+        public virtual Result Execute(UserCommand innerCommand)
+        {
+            return ExecuteCommand(innerCommand, null);
+        }
+
+        /// <summary>
+        /// Runs the command on the server: its feedback goes to ProcessCommandFeedback, its faults to HandleFault, its
+        /// result to the callback and to OnInnerCommandCompleted.
+        /// </summary>
+        protected Result ExecuteCommand(UserCommand innerCommand, Action<Result> proceedWithResultCallback)
+        {
+            CommandInvocation invocation = ExecuteServerCommand(innerCommand);
+            invocation.Subscribe(ProcessCommandFeedback);
+            invocation.HandleFaults(HandleFault);
+            invocation.ProceedWith(result =>
+                {
+                    proceedWithResultCallback?.Invoke(result);
+                    OnInnerCommandCompleted(result);
+                });
+            return invocation.Result;
         }
 
         protected void HandleComInteropFault(COMInteropFault comInteropFault, string errorMessageCaption, string actionName)

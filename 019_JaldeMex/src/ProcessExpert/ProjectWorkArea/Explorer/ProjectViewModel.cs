@@ -21,6 +21,8 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces;
+using IExportable = JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces.IExportable;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Commands;

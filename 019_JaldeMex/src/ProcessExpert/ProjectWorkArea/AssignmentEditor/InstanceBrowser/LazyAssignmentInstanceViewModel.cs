@@ -9,6 +9,7 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Data;
 using System.Collections.ObjectModel;
 using JaldeMex.ProcessExpert.Instantiation;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.Templatization;
 

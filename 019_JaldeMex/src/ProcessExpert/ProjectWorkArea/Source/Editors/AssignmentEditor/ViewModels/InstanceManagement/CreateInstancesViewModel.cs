@@ -17,6 +17,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor
     using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.Instantiation;
+    using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
     using JaldeMex.ProcessExpert.Instantiation.Queries;
     using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor;
     using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Utils;
