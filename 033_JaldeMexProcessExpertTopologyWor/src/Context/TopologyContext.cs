@@ -20,6 +20,8 @@ using JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Context
 {
+    using Application = System.Windows.Application;
+
     public class TopologyContext : DefaultFrameContext
     {
         /// <summary>

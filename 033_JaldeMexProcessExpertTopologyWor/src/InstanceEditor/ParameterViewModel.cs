@@ -13,6 +13,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.InstanceEditor
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
     using JaldeMex.ProcessExpert.Controls;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
     using JaldeMex.ProcessExpert.RepositoryWorkArea.View;
     using JaldeMex.ProcessExpert.Utilities.Directory;
     using JaldeMex.ProcessExpert.Utilities.MVVM;

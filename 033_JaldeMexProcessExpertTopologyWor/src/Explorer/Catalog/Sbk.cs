@@ -14,6 +14,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Catalog
     using ClientEssentials.UIFramework.Helpers;
 
     using CommonResources.Resources;
+    using TextResources = CommonResources.Resources.TextResources;
 
     using Ionic.Zip;
 

@@ -11,6 +11,7 @@ using System.Windows.Threading;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -29,6 +30,8 @@ using JaldeMex.ProcessExpert.Utilities.MVVM;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import
 {
+    using Application = System.Windows.Application;
+
     public class ImportViewModel : CatalogDialogViewModel, IContextualHelpProvider
     {
         public ViewModelBase ViewModel { get { return viewModel; } }

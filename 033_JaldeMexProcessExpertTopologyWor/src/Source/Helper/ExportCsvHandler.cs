@@ -15,6 +15,8 @@ using JaldeMex.ProcessExpert.Topology.Source.Commands.Feedbacks;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Source.Helper
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Represents the Export Import Helper
     /// </summary>
