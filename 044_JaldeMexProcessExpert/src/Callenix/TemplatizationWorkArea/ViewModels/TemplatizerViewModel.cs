@@ -215,6 +215,13 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
         public Content CurrentProject { get; set; }
 
 
+        public Result InitializeWrap(WrapParameters wrapParameters)
+        {
+            this.VjcWrapViewModel = WrapContainerViewModel.Create<VjcWrapContainerViewModel>(this, wrapParameters, InnerWorkspace.FirstOrDefaultWorkArea, (Entity)Context.Aggregate, Frame);
+            this.VjcWrapViewModel.ParentViewModel = this;
+            return new Result();
+        }
+
         public void CloseWrapContainer()
         {
             if (this.VjcWrapViewModel != null)

@@ -12,7 +12,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Views.Temp
     /// <summary>
     /// Interaction logic for TemplatizerIncludeSection.xaml
     /// </summary>
-    public partial class TemplatizerIncludeSection : BaseModalDialog, IModalDialogFeedback, ICommonDialog
+    public partial class TemplatizerIncludeSection : BaseModalDialog, IModalDialogFeedback, ICommonDialog, IBaseDialog
     {
         /// <summary>
         /// The message box result of whether the user clicked 'Yes' (or equivalent) or 'No' (or equivalent). 
@@ -66,9 +66,14 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Views.Temp
         /// </summary>
         string IBaseDialog.Title
         {
+            get
+            {
+                return this.Title;
+            }
+
             set
             {
-                // The interface title is write-only and forwards to the dialog's own Title.
+                // The interface title forwards to the dialog's own Title.
                 this.Title = value;
             }
         }
