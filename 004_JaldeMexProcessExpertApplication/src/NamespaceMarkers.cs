@@ -91,3 +91,10 @@ namespace JaldeMex.ProcessExpert.Core.Utils
     {
     }
 }
+
+namespace JaldeMex.ProcessExpert.CommonWorkArea.Instantiation.DomainCommands
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -4,6 +4,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.Controls.MainBar;
 using System.Diagnostics.CodeAnalysis;
+using ApplicationFrameViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.FrameViewModel;
 
 #endregion
 

@@ -12,6 +12,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
     using JaldeMex.ProcessExpert.Templatization;
     using JaldeMex.ProcessExpert.Utilities.Filtering;
     using JaldeMex.ProcessExpert.Utilities.WPF;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.TemplateBrowser;
     using ApplicationTextResources = JaldeMex.ProcessExpert.ApplicationWorkArea.Resources.ApplicationTextResources;
 
     /// <summary>

@@ -9,8 +9,6 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Views
     /// </summary>
     public sealed partial class ImportConflictDialog : BaseModalDialog
     {
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Button CancelButton;
         #region Constructor[s]
         public ImportConflictDialog()
         {

@@ -11,8 +11,6 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Views
     public sealed partial class ImportSummaryView : BaseModalDialog
     {
         #region Fields
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Button OkButton;
         #endregion Fields
 
         #region Constructor(s)
