@@ -20,7 +20,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea
             DragStatus dragStatus;
             // A node may not drop on a selected target or on its current parent, and only root
             // entities and folders can be moved.
-            if (!target.IsSelected && target != source.Parent && CanHandleSourceNodeEntity(source.Model))
+            if (!target.IsSelected && target != source.Parent && CanHandleSourceNodeEntity(source.Model as BaseEntity))
             {
                 dragStatus = ObtainDragStatusForValidDragDrop(string.Format(CultureInfo.CurrentCulture,
                                                                             TextResources.MoveEntity,
@@ -42,7 +42,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea
             string entitiesToMove = GetTooltipForGridEntities(dragDropInformation);
             // Grid items may not drop back on their own node, and only a folder node can give up
             // grid items.
-            if (target != source && CanHandleSourceGridEntity(source.Model))
+            if (target != source && CanHandleSourceGridEntity(source.Model as BaseEntity))
             {
                 dragStatus = ObtainDragStatusForValidDragDrop(string.Format(CultureInfo.CurrentCulture,
                                                                             TextResources.MoveEntity,

@@ -80,7 +80,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
                 });
                 // The new round always passes hasInvalidInstances as false, whatever the first
                 // call used.
-                HandleContainersForAutoGenerate(feedbackRequest.ContainerList, viewFrame);
+                HandleContainersForAutoGenerate(feedbackRequest.ContainerList.ToList(), viewFrame);
             }
             else
             {

@@ -7,6 +7,8 @@ using System.Windows.Shapes;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea
 {
+    using Application = System.Windows.Application;
+
     public class InnerPathConverter : IMultiValueConverter
     {
         /// <summary>

@@ -17,6 +17,8 @@ using JaldeMex.ProcessExpert.Branding;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import
 {
+    using Csv = JaldeMex.ProcessExpert.TopologyWorkArea.Source.Explorer.Catalog.Csv;
+
     /// <summary>
     /// Encapsulates the logic of importing devices to a topology explorer node.
     /// </summary>

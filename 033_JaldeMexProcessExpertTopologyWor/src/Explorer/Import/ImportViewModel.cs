@@ -533,6 +533,17 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import
             return new CatalogCommands.Import() { ImportFile = serverFile, Target = IsAbsolutePath ? null : Target };
         }
 
+        /// <summary>
+        /// Runs the import command of the uploaded file; ImportFinished handles its result.
+        /// </summary>
+        /// <param name="serverFile">The server path of the uploaded file.</param>
+        private void Import(string serverFile)
+        {
+            Dialog.CanUserClose = false;
+            IsLock = true;
+            Context.Execute(GetCommand(serverFile), ImportFinished);
+        }
+
         void ImportFinished(CommandInvocation invocation, object[] e)
         {
             // The dialog becomes closable and unlocked before any fault is examined, so every

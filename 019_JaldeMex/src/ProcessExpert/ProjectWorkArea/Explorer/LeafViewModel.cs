@@ -100,7 +100,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             Frame?.DomainObjectService.ExecuteCommand(new SaveLastActionSummary
             {
                Severity = severity,
-               Key = Model.Key.ToString(),
+               Key = ((Entity)Model).Key.ToString(),
                Message = !string.IsNullOrEmpty(message) ? message : ActionName + " Completed Successfully",
                DetailedMessage = detailedMessage.ToString(),
                Action = ActionName,
@@ -135,7 +135,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             Frame?.DomainObjectService.ExecuteCommand(new SaveLastActionSummary
             {
                Severity = TrailSeverity.Error,
-               Key = Model.Key.ToString(),
+               Key = ((Entity)Model).Key.ToString(),
                Message = ProjectTextResources.GenerationFailed,
                DetailedMessage = commandResult.Fault.Message,
                Action = ActionName,
@@ -176,7 +176,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
          Frame?.DomainObjectService.ExecuteCommand(new SaveLastActionSummary
          {
             Severity = TrailSeverity.Error,
-            Key = Model.Key.ToString(),
+            Key = ((Entity)Model).Key.ToString(),
             Message = ProjectTextResources.GenerationFailed,
             DetailedMessage = comInteropFault.Message,
             Action = ActionName,

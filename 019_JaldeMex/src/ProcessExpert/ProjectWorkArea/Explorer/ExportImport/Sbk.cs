@@ -7,6 +7,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
     using ClientEssentials.Extensions;
     using ClientEssentials.UIFramework.Helpers;
     using CommonResources;
+    using Resources = CommonResources.Resources;
     using Microsoft.Win32;
 
     /// <summary>
