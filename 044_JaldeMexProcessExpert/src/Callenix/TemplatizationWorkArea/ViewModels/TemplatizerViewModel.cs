@@ -36,6 +36,7 @@ using JaldeMex.ProcessExpert.Vjc.Templatization.Notifications;
 using JaldeMex.ProcessExpert.Vjc.Templatization.Queries;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Components;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Views.Templatizer;
 using Folder = JaldeMex.ProcessExpert.Repository.Folder;
 
 namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
