@@ -31,6 +31,8 @@ using JaldeMex.ProcessExpert.Templatization.Queries;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 {
+    using Application = System.Windows.Application;
+
 	/// <summary>
 	/// Shows dialogs for server feedback requests and posts the user's reply back; every reply
 	/// carries the request's RequestGuid.

@@ -205,9 +205,9 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
                     this.Frame.System,
                     "Topology",
                     "TopologyGridEntityEditor",
-                    typeof(FrameViewModel),
+                    typeof(InstanceEditor.FrameViewModel),
                     instanceEditorContentIdentifier,
-                    () => new FrameViewModel(associatedResource));
+                    () => new InstanceEditor.FrameViewModel(associatedResource));
 
                 IViewFrame propertyEditor = frame.OpenFrame(creationParameters);
 

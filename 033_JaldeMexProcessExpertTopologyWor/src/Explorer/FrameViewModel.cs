@@ -17,6 +17,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Interfaces;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Services;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Controls.Localization;
 using JaldeMex.ProcessExpert.FoundationEssentials.BaseData.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;

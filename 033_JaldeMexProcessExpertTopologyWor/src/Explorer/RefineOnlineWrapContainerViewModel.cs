@@ -30,6 +30,8 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Window view model for editing a controller online; it reacts to faults, disconnect
     /// notifications and safety lock/mode command results.

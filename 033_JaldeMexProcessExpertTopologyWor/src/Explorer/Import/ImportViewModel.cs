@@ -537,7 +537,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import
         /// Runs the import command of the uploaded file; ImportFinished handles its result.
         /// </summary>
         /// <param name="serverFile">The server path of the uploaded file.</param>
-        private void Import(string serverFile)
+        protected void Import(string serverFile)
         {
             Dialog.CanUserClose = false;
             IsLock = true;
