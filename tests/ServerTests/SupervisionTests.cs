@@ -244,5 +244,48 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("There must be atleast 1 cluster in a supervision project", result.ReasonForFailure);
             Assert.Single(Store.All<Vjc.Project.Cluster>().Where(c => c.Key == cluster.Key));
         }
+    
+        [Fact]
+        public void APageCreatedInAProjectIsListedInItsPagesTable()
+        {
+            var project = CreateSupervision();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreatePage { Target = project }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var page = Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key);
+            var names = new List<string>();
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var pages = c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).Generated.GetFile("pages.DBF");
+                names.AddRange(new VjcProject(pages.DirectoryName, ProjectState.Directory).ListRecords("pages").Select(r => r["NAME"]));
+                return true;
+            });
+            Assert.Equal(new[] { page.Identifier }, names);
+        }
+    
+        [Fact]
+        public void ATagContainerIsAddedToAClusterUnderANameOfItsOwn()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+            var before = Store.All<Vjc.Project.TagContainer>().Select(t => t.Identifier).ToList();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var added = Store.All<Vjc.Project.TagContainer>().Single(t => !before.Contains(t.Identifier));
+            Assert.Equal(cluster.Key, added.Parent.Key);
+        }
+
+        [Fact]
+        public void AClientIsAddedToTheServicesOfACluster()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+
+            var result = CreateService<CreateClient>(cluster);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Single(Store.All<Vjc.Project.Client>().Where(c => c.Parent.Key == cluster.Key));
+        }
     }
 }
