@@ -260,7 +260,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
         /// Writes the type heading, then the messages joined with "\n" rather than
         /// Environment.NewLine, then a blank line.
         /// </summary>
-        public static void AppendMessages(string messageType, StringBuilder detailedMessage, List<string> messages)
+        public static void AppendMessages(string messageType, StringBuilder detailedMessage, IList<string> messages)
         {
             var errorMessage = new StringBuilder();
             errorMessage.Append(messageType);

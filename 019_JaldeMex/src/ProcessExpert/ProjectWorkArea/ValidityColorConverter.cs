@@ -7,6 +7,8 @@ using JaldeMex.ProcessExpert.Project;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Only Warning and OutOfDate get a brush; any other validity returns null so no colour is
     /// applied.

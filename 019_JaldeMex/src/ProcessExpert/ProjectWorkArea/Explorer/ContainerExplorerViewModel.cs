@@ -98,7 +98,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             var result = commandResult as GenerationResult;
             if (result != null)
             {
-                List<ValidationResult> validationResults = result.ValidationResults;
+                List<ValidationResult> validationResults = result.ValidationResults.ToList();
                 TrailSeverity severity = TrailSeverity.Information;
                 string messageForStatusBar = string.Empty;
 
