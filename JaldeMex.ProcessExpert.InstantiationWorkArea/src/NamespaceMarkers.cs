@@ -1,28 +1,7 @@
 // Namespaces of the instantiation work area that the other work areas import; their types come in
 // as the client framework they build on compiles (each namespace holds a marker until then).
 
-namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Common.Explorer.ViewModels
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.InstantiationWorkArea.FunctionalView
 {
     internal static class NamespaceMarker
     {
@@ -37,13 +16,6 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
 }
 
 namespace JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace JaldeMex.ProcessExpert.InstantiationWorkArea.TemplateBrowser
 {
     internal static class NamespaceMarker
     {

@@ -1,11 +1,15 @@
 namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
 {
+    using System.Collections;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using JaldeMex.ProcessExpert.Core.Enums;
     using JaldeMex.ProcessExpert.Core.ObjectContracts;
+    using JaldeMex.ProcessExpert.Data;
     using JaldeMex.ProcessExpert.DataTypeUtils;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.TemplateBrowser;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
     using JaldeMex.ProcessExpert.Systems;
     using JaldeMex.ProcessExpert.Systems.Queries;
@@ -31,6 +35,43 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
             // name.
             var queryinfo = new GetSystemFromNamespace() { Target = frame.System };
             return frameContent.GetCachedResult<PeSystem>(frameSystem, queryinfo);
+        }
+
+        /// <summary>
+        /// Opens the properties of a folder in a frame of the given work area, at the given index,
+        /// with the folder's icon; the folder is locked for viewing while they are shown.
+        /// </summary>
+        /// <returns>The frame of the properties.</returns>
+        public static IViewFrame OpenFolderPropertiesWorkspace(IViewModel folderViewModel, IWorkArea owner, IEnumerable parameters, int frameIndex, string iconTypeKey)
+        {
+            Entity model = (Entity)folderViewModel.Model;
+            string key = model.Key.ToString(CultureInfo.InvariantCulture);
+            var frameParameters = new FrameCreationParameters(folderViewModel.Frame.System, folderViewModel.Frame.Domain, "FolderProperties", typeof(FolderPropertiesFrameContent), key, () => new FolderPropertiesFrameContent(folderViewModel, parameters));
+            IViewFrame view = owner.OpenFrame(frameParameters, false, false, frameIndex, 0);
+            view.IconResourceKey = iconTypeKey;
+            view.LoadData();
+            view.LockForViewing(model, "Editing Properties");
+            return view;
+        }
+
+        /// <summary>
+        /// Builds the row of a folder or a template of a template browser; null when the item is
+        /// not built for a template browser.
+        /// </summary>
+        public static object CreateTemplateBrowserItemViewModel(object model, object uiContext, IExtraConstructionStateInfo stateInfo)
+        {
+            var info = stateInfo as TemplateBrowserLazyItemConstructionInfo;
+            if (info == null)
+            {
+                return null;
+            }
+
+            if (model is Templatization.Group)
+            {
+                return new LazyTemplateFolderViewModel(info);
+            }
+
+            return new LazyItemViewModel(info);
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ using System.Windows.Threading;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -29,6 +30,8 @@ using JaldeMex.ProcessExpert.Utilities.MVVM;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import
 {
+    using Application = System.Windows.Application;
+
     public class ImportViewModel : CatalogDialogViewModel, IContextualHelpProvider
     {
         public ViewModelBase ViewModel { get { return viewModel; } }
@@ -528,6 +531,17 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import
             // A null Target tells the server to use absolute paths; otherwise the import is placed
             // under the selected target.
             return new CatalogCommands.Import() { ImportFile = serverFile, Target = IsAbsolutePath ? null : Target };
+        }
+
+        /// <summary>
+        /// Runs the import command of the uploaded file; ImportFinished handles its result.
+        /// </summary>
+        /// <param name="serverFile">The server path of the uploaded file.</param>
+        protected void Import(string serverFile)
+        {
+            Dialog.CanUserClose = false;
+            IsLock = true;
+            Context.Execute(GetCommand(serverFile), ImportFinished);
         }
 
         void ImportFinished(CommandInvocation invocation, object[] e)

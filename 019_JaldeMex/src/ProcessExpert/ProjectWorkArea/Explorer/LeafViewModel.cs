@@ -13,6 +13,7 @@ using JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
+using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 {
@@ -99,7 +100,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             Frame?.DomainObjectService.ExecuteCommand(new SaveLastActionSummary
             {
                Severity = severity,
-               Key = Model.Key.ToString(),
+               Key = ((Entity)Model).Key.ToString(),
                Message = !string.IsNullOrEmpty(message) ? message : ActionName + " Completed Successfully",
                DetailedMessage = detailedMessage.ToString(),
                Action = ActionName,
@@ -134,7 +135,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             Frame?.DomainObjectService.ExecuteCommand(new SaveLastActionSummary
             {
                Severity = TrailSeverity.Error,
-               Key = Model.Key.ToString(),
+               Key = ((Entity)Model).Key.ToString(),
                Message = ProjectTextResources.GenerationFailed,
                DetailedMessage = commandResult.Fault.Message,
                Action = ActionName,
@@ -175,7 +176,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
          Frame?.DomainObjectService.ExecuteCommand(new SaveLastActionSummary
          {
             Severity = TrailSeverity.Error,
-            Key = Model.Key.ToString(),
+            Key = ((Entity)Model).Key.ToString(),
             Message = ProjectTextResources.GenerationFailed,
             DetailedMessage = comInteropFault.Message,
             Action = ActionName,
@@ -206,6 +207,28 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
          // For example, "Pump1: Generate". This reads ActionName as it is when called, so it
          // always reflects the most recent action.
          return string.Format(CultureInfo.CurrentCulture, "{0}: {1}", Identifier, this.ActionName);
+      }
+
+      public virtual Result Execute(UserCommand innerCommand)
+      {
+          return ExecuteCommand(innerCommand, null);
+      }
+
+      /// <summary>
+      /// Runs the command on the server: its feedback goes to ProcessCommandFeedback, its faults to HandleFault, its
+      /// result to the callback and to OnInnerCommandCompleted.
+      /// </summary>
+      protected Result ExecuteCommand(UserCommand innerCommand, Action<Result> proceedWithResultCallback)
+      {
+          CommandInvocation invocation = ExecuteServerCommand(innerCommand);
+          invocation.Subscribe(ProcessCommandFeedback);
+          invocation.HandleFaults(HandleFault);
+          invocation.ProceedWith(result =>
+              {
+                  proceedWithResultCallback?.Invoke(result);
+                  OnInnerCommandCompleted(result);
+              });
+          return invocation.Result;
       }
 
       /// <summary>

@@ -36,6 +36,8 @@ using JaldeMex.ProcessExpert.Vjc.Templatization.Notifications;
 using JaldeMex.ProcessExpert.Vjc.Templatization.Queries;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Components;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Views.Templatizer;
+using Folder = JaldeMex.ProcessExpert.Repository.Folder;
 
 namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 {
@@ -213,6 +215,13 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 
         public Content CurrentProject { get; set; }
 
+
+        public Result InitializeWrap(WrapParameters wrapParameters)
+        {
+            this.VjcWrapViewModel = WrapContainerViewModel.Create<VjcWrapContainerViewModel>(this, wrapParameters, InnerWorkspace.FirstOrDefaultWorkArea, (Entity)Context.Aggregate, Frame);
+            this.VjcWrapViewModel.ParentViewModel = this;
+            return new Result();
+        }
 
         public void CloseWrapContainer()
         {
@@ -910,6 +919,14 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
             this.RaiseViewModelPropertyChanged(() => this.DetailCollectionViewModel.SelectedGenie);
         }
         
+        public override void LoadDataContext()
+        {
+        }
+
+        protected override void OnNotification(NotificationItemBase message)
+        {
+        }
+
         protected override void CleanUpmanagedResources()
         {
             if (Adapter != null)
