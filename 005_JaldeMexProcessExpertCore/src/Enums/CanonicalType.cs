@@ -231,6 +231,25 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         UnsignedLongType = UnsignedLong,
         UnsignedShortType = UnsignedShort,
         UnsignedStringType = UnsignedString,
-        VarintType = Variant
+        VarintType = Variant,
+
+        // The names the template editor's type lists give them.
+        Enum_string = String,
+        Enum_boolean = Boolean,
+        Enum_float = Float,
+        Enum_integer = Integer,
+        Enum_double = Double,
+        Enum_dateTime = DateTime,
+        Enum_date = Date,
+        Enum_time = Time,
+        Enum_duration = Duration,
+        Enum_variant = Variant,
+        Enum_short = Short,
+        Enum_byte = Byte,
+        Enum_UnsignedLong = UnsignedLong,
+        Enum_UnsignedInt = UnsignedInt,
+        Enum_UnsignedShort = UnsignedShort,
+        Enum_UnsignedByte = UnsignedByte,
+        Enum_long = Long
     }
 }
