@@ -161,7 +161,7 @@ namespace JaldeMex.ProcessExpert.Controls
     /// <summary>
     /// A dialog shown for a command: its header and the targets it acts on.
     /// </summary>
-    public interface ICommonDialog
+    public interface ICommonDialog : JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox.IModalDialog
     {
         string CommandHeader { get; }
 

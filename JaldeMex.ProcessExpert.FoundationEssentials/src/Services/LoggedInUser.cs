@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials
         string ServerName { get; }
 
         /// <summary>The actions the user's roles allow ("Server": run the server's console commands).</summary>
-        IList<string> Actions { get; }
+        List<string> Actions { get; }
 
         IList<string> Roles { get; }
 
@@ -35,7 +35,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials
         public string ServerName { get; set; }
 
         [DataMember]
-        public IList<string> Actions { get; private set; } = new List<string>();
+        public List<string> Actions { get; private set; } = new List<string>();
 
         [DataMember]
         public IList<string> Roles { get; private set; } = new List<string>();

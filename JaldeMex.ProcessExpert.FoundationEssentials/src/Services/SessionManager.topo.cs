@@ -11,7 +11,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             get { return System.Environment.MachineName; }
         }
 
-        public IList<string> Actions { get; } = new List<string>();
+        public List<string> Actions { get; } = new List<string>();
 
         public IList<string> RoleDescription { get; } = new List<string>();
 
