@@ -8,6 +8,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
     using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
     using JaldeMex.ProcessExpert.Instantiation;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
     using IUpdateTemplateTarget = JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces.IUpdateTemplateTarget;

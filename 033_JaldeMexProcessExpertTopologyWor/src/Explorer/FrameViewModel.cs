@@ -34,6 +34,8 @@ using JaldeMex.ProcessExpert.TopologyWorkArea.Context;
 using JaldeMex.ProcessExpert.TopologyWorkArea.Resources;
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 {  
+    using Application = System.Windows.Application;
+
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class required reference to many other services and classes.")]
     public class FrameViewModel : SystemsDomainExplorerViewModel,
         IUpdateTemplateHandler,

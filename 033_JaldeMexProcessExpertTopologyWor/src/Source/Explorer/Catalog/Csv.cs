@@ -91,7 +91,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Source.Explorer.Catalog
             return temp;
         }
 
-        public static void Upload(string file, bool doDelete, Action<string> postAction, Action<Exception> postActionOnException)
+        public static void Upload(string file, bool doDelete, Action<string> postAction, Action<Exception> postActionOnException = null)
         {
             var fileInServerTempFolder = FilesHelper.PutFileOnServerTemp(file, Path.GetExtension(file));
             fileInServerTempFolder.RunWorkerCompletedSafe(
