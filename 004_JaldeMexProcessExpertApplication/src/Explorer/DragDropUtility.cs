@@ -35,6 +35,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
     using ApplicationWorkArea.Resources;
     using ClientEssentials.UIFramework.Extensions;
     using Templatization;
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 
     /// <summary>
     /// Utility class for performing Drag Drop operations

@@ -35,6 +35,8 @@ using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
+using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using Image = System.Windows.Controls.Image;
 using MessageBox = System.Windows.MessageBox;
 

@@ -36,6 +36,21 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser
             set { this.identifier = value; }
         }
 
+        /// <summary>
+        /// Gets the hierarchy level of a folder of the browser: the level of the browser's root
+        /// plus the number of rows above the folder's row.
+        /// </summary>
+        protected int GetHierarchyLevel(Folder folder, int initFolderHierarchy)
+        {
+            int level = initFolderHierarchy;
+            for (ILazyParentViewModel parent = folder == Model ? Parent : null; parent != null; parent = parent.Parent)
+            {
+                level++;
+            }
+
+            return level;
+        }
+
         /// <inheritdoc />
         public override string GetColumnMappingFromBinding(string bindingMember)
         {

@@ -25,6 +25,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities.WPF;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using IDeletable = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IDeletable;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.AssetsLink

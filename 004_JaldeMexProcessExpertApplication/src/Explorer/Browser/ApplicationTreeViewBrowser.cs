@@ -35,6 +35,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
     using System.Text;
     using ProcessExpert.FoundationUtils;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
     using CommonCommands = ProcessExpert.Application.Commands;
     using HelpContext = ClientEssentials.UIFramework.HelpContext;
 

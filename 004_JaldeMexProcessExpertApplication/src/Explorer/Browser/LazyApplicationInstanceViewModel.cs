@@ -33,6 +33,7 @@ using JaldeMex.ProcessExpert.Utilities.WPF;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using IIdentifiable = JaldeMex.ProcessExpert.Core.ObjectContracts.IIdentifiable;
 
 

@@ -29,6 +29,7 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

@@ -26,6 +26,7 @@ using JaldeMex.ProcessExpert.Instantiation.Transient;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.ClientEssentials.Extensions;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

@@ -10,6 +10,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
     using System.Linq;
     using System.Windows;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
 
     /// <summary>
     /// The command binds to both the lazy and the loaded instance view model, so a keyboard

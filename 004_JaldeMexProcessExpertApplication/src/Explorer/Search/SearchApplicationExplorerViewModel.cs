@@ -11,6 +11,7 @@ using JaldeMex.ProcessExpert.CommonResources.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities.WPF;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search
 {

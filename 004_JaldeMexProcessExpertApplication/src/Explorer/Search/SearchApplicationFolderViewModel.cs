@@ -6,6 +6,7 @@ using JaldeMex.ProcessExpert.ClientEssentials;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.ViewModels;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search
 {
