@@ -96,7 +96,7 @@ namespace JaldeMex.ProcessExpert.Tests
                 var ethernet = (Interface)Templatization.Root.CreateTemplate(null, typeof(Interface).FullName, "$EthernetDevice", new Version(1, 0, 0), StateType.Approved, "Create", "Ethernet");
                 ethernet.UpdateType(InterfaceType.TcpIpModbus);
                 var templates = new List<BaseTemplate> { ethernet };
-                foreach (var attribute in new[] { "Hardware Family:NIC", "Network Type:Ethernet", "Hardware Family:Ethernet IP Device", "Hardware Family:Modbus TCP Device" }.Select(a => a.Split(':')))
+                foreach (var attribute in new[] { "Hardware Family:NIC", "Network Type:Ethernet", "Hardware Family:Ethernet IP Device", "Hardware Family:Modbus TCP Device", "Hardware Family:OFS" }.Select(a => a.Split(':')))
                 {
                     var template = (Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + attribute[1].Replace(" ", ""), new Version(1, 0, 0), StateType.Approved, "Create", attribute[1]);
                     template.CreateAttribute(attribute[0], attribute[1]);
@@ -189,6 +189,20 @@ namespace JaldeMex.ProcessExpert.Tests
             var network = Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
 
             Assert.Equal("EthernetNetwork_1", Store().Open<LogicalEthernetNetwork>(network.Key).Identifier);
+        }
+
+        [Fact]
+        public void AnOfsServiceIsCreatedOnAStationsHardwareOnceOnly()
+        {
+            EthernetTemplates();
+            Create<NodeEntity>(new CreateStationNode { Target = root });
+            var hardware = Store().All<ComputerHardware>().Single();
+
+            var service = Create<ServiceHandler>(new CreateOfsService { Target = hardware });
+            var again = server.Send(system, s => s.ExecuteCommand(new CreateOfsService { Target = Store().All<ComputerHardware>().Single() }));
+
+            Assert.Equal(service.Key, Store().All<OfsService>().Single().Key);
+            Assert.False(again.IsSuccess);
         }
 
         [Fact]

@@ -581,6 +581,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
             {
                 TemplateInfo = templateInfo;
                 returnValue.Result = this.Create();
+                returnValue.IsSuccess = true;
             }
             else
             {
