@@ -24,5 +24,9 @@ namespace JaldeMex.ProcessExpert.Topology
         /// The OFS content.
         /// </summary>
         OfsContent = 3,
+
+        IaPs = 4,
+
+        Vjc = 5,
     }
 }

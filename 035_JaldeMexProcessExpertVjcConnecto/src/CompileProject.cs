@@ -60,7 +60,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// </summary>
         [DataMember]
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Data contract member")]
-        public IList<IncludeInfo> Includes { get; private set; }
+        public IList<IncludeInfo> Includes { get; set; }
 
         /// <summary>
         /// Executes the command

@@ -26,12 +26,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// </summary>
         [DataMember]
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly", Justification = "Suppression is OK")] // it's on purpose that the Collection Property is not ReadOnly
-        public ICollection<IDictionary<string,string>?>? UpdateRecords { get; set; }
+        public List<Dictionary<string,string>>? UpdateRecords { get; set; }
 
         /// <summary>
         /// Gets or sets list of keys representing records that where deleted
         /// </summary>
         [DataMember]
-        public ICollection<string?>? DeleteRecords { get; private set; }
+        public List<string>? DeleteRecords { get; set; }
     }
 }

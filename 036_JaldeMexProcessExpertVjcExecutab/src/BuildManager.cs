@@ -30,6 +30,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
     using Vjc.Tools.Dbf;
     using VmEssentials.Commands;
     using Connector = Vjc.Connector;
+    using VjcProject = Vjc.Tools.VjcProject;
 
     /// <summary>
     /// Handles the Build operations.
@@ -56,9 +57,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         /// Initializes a new instance of the <see cref="BuildManager"/> class.
         /// </summary>
         /// <param name="executable">The executable.</param>
-        /// <param name="tool">The tool slot.</param>
-        /// <param name="timer">The stop watch to use for time measuring</param>
-        internal BuildManager(VjcExecutable executable, ToolSlotManager.ToolSlot tool, StopwatchLogger timer)
+        /// <param name="toolSlot">The tool slot.</param>
+        /// <param name="stopwatch">The stop watch to use for time measuring</param>
+        internal BuildManager(VjcExecutable executable, ToolSlotManager.ToolSlot toolSlot, StopwatchLogger stopwatch)
         {
             // The content, the OFS content, the generated files and every service mapping are
             // locked when the manager is created, before any build method can change them.
@@ -71,8 +72,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                 serviceMapping.LockForModification(this.executable.Identifier);
             }
 
-            this.tool = tool;
-            this.timer = timer;
+            this.tool = toolSlot;
+            this.timer = stopwatch;
             this.modifiedTables = new List<Connector.VmCommands.ModifiedDbfContentInformation>();
         }
 
@@ -777,11 +778,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         private static void AddCompilationMessages(BuildResult buildResult, Connector.VmCommands.CompileProjectResult result)
         {
             buildResult.AddErrorMessages(
-                result.CompilerRecords.Where(e => e.SeverityType == Connector.VmCommands.SeverityType.Error)
+                result.CompilerRecords.Where(e => e.SeverityType == SeverityType.Error)
                 .Select(compileRecord => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4}{5}", compileRecord.Error, compileRecord.Context, compileRecord.Location, Environment.NewLine, Environment.NewLine, compileRecord.PesMessage)).ToList());
 
             buildResult.AddInformatoryMessages(
-                result.CompilerRecords.Where(e => e.SeverityType == Connector.VmCommands.SeverityType.Message)
+                result.CompilerRecords.Where(e => e.SeverityType == SeverityType.Information)
                 .Select(compileRecord => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", compileRecord.Error, compileRecord.Context, compileRecord.Location)).ToList());
 
             AddCompilerWarningMessages(buildResult, result);
@@ -790,7 +791,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         private static void AddCompilerWarningMessages(BuildResult buildResult, Connector.VmCommands.CompileProjectResult result)
         {
             buildResult.AddWarningMessages(
-               result.CompilerRecords.Where(e => e.SeverityType == Connector.VmCommands.SeverityType.Warning)
+               result.CompilerRecords.Where(e => e.SeverityType == SeverityType.Warning)
                 .Select(compileRecord => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", compileRecord.Error, compileRecord.Context, compileRecord.Location)).ToList());
         }
 

@@ -63,7 +63,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                 {
                     var executable = communicationMapping.Parent;
                     executable.LockForModification(executable.Identifier);
-                    communicationMapping.Parent.SetBuiltState(BuiltState.ConfigurationChanged, true);
+                    communicationMapping.Parent.SetBuiltState(BuiltState.OutOfDate, true);
                 }
             }
         }
@@ -164,7 +164,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
 
                     if (deviceChanged != null)
                     {
-                        communicationMapping.Parent.SetBuiltState(BuiltState.ConfigurationChanged, true);
+                        communicationMapping.Parent.SetBuiltState(BuiltState.OutOfDate, true);
                     }
                 }
                 else
@@ -236,7 +236,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                     buildData.RebuildRequired = true;
                 }
 
-                executable.SetBuiltState(BuiltState.ConfigurationChanged, buildData.RebuildRequired);
+                executable.SetBuiltState(BuiltState.OutOfDate, buildData.RebuildRequired);
             }
         }
 
@@ -265,15 +265,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                     executable.Content.AddFile(file, project.Generated.GetFile(file).FullName);
                     // An executable already in ConfigurationChanged is left out of ModifiedFiles
                     // and keeps its state, so the rebuild flag chosen earlier is not overwritten.
-                    if (executable.BuiltState != BuiltState.ConfigurationChanged)
+                    if (executable.BuiltState != BuiltState.OutOfDate)
                     {
                         executable.ModifiedFiles.Add(file);
                     }                    
                 }
 
-                if (executable.BuiltState != BuiltState.ConfigurationChanged)
+                if (executable.BuiltState != BuiltState.OutOfDate)
                 {
-                    executable.SetBuiltState(BuiltState.ConfigurationChanged, buildData.RebuildRequired);
+                    executable.SetBuiltState(BuiltState.OutOfDate, buildData.RebuildRequired);
                 }                
             }
         }        
@@ -317,7 +317,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             }
 
             // VjrExecutable is rebuilded				
-            var executables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => x.BuiltState == BuiltState.CompletedSuccessfullyButOutdated);
+            var executables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => x.BuiltState == BuiltState.OutOfDate);
             // A computer name change takes precedence; the port branch runs only when ComputerName
             // did not change.
             if (changeInfo.PropertyChanges.OfType<PropertyChange>().Any(
@@ -327,7 +327,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                    x.ServiceMappings.Any(y => y.Engine.Key == stationNode.Key));
                 foreach (var executable in relevantExecutables)
                 {
-                    executable.SetBuiltState(BuiltState.ConfigurationChanged, true);          
+                    executable.SetBuiltState(BuiltState.OutOfDate, true);          
                 }
             }
             else if (changeInfo.PropertyChanges.OfType<PropertyChange>().Any(
@@ -348,7 +348,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                         if ((serviceMapping.PeService as IoServer).IoDevices.Any(x => x.TagContainer != null &&
                             (x.TagContainer.IsOPCUASuppported())))
                         {
-                            executable.SetBuiltState(BuiltState.ConfigurationChanged, true);
+                            executable.SetBuiltState(BuiltState.OutOfDate, true);
                             break;
                         }
                     }
@@ -435,7 +435,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         {
             // Usage registrations of the secondary server and handler are released before the
             // mapping is rewritten without them.
-            communicationMapping.SecondaryServer.UnregisterUsage(communicationMapping.Parent);
+            (communicationMapping.SecondaryServer as Entity).UnregisterUsage(communicationMapping.Parent);
             var serviceHandler = communicationMapping.TargetSecondaryServiceHandler;
 
             if (serviceHandler != null)

@@ -64,11 +64,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             var logMessages = new List<MigrationSummary>();
             // Executables never built (state None) are skipped. Each built executable gets one
             // warning, and an empty project yields an empty log.
-            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.None);
+            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.NotBuilt);
             foreach (var item in builtExeculables)
             {
                 // Every built state becomes OUT_OF_DATE, including those already out of date.
-                item.SetBuiltState(BuiltState.OUT_OF_DATE, true);
+                item.SetBuiltState(BuiltState.OutOfDate, true);
                 MigrationSummary msg = new MigrationSummary()
                 {
                     Domain = JaldeMex.ProcessExpert.FoundationUtils.Extensibility.DomainType.PlantSupervision,
@@ -87,7 +87,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             var logMessages = new List<MigrationSummary>();
             // The query is run again rather than reused, so it sees the states written by the
             // status step.
-            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.None);
+            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.NotBuilt);
             foreach (var item in builtExeculables)
             {
                 // Executables with no OFS files are left alone and produce no warning.

@@ -70,12 +70,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         {
             var logMessages = new List<MigrationSummary>();
             // Executables in state None were never built and are left unchanged, with no warning.
-            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => x.BuiltState != BuiltState.None);
+            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => x.BuiltState != BuiltState.NotBuilt);
             foreach (var item in builtExeculables)
             {
                 // Every built executable is forced to OUT_OF_DATE, whatever its earlier built
                 // state.
-                item.SetBuiltState(BuiltState.OUT_OF_DATE, true);
+                item.SetBuiltState(BuiltState.OutOfDate, true);
                 MigrationSummary msg = new MigrationSummary()
                 {
                     Domain = JaldeMex.ProcessExpert.FoundationUtils.Extensibility.DomainType.PlantSupervision,

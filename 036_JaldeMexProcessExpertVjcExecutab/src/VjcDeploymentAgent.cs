@@ -9,7 +9,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
     /// Deploys a supervision executable to the station of a supervision service, through the
     /// service's deployment agent (part 046).
     /// </summary>
-    public class VjcDeploymentAgent
+    public class VjcDeploymentAgent : CallenixDeploymentAgent
     {
         private readonly SupervisionService supervisionService;
 
@@ -18,6 +18,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         public VjcDeploymentAgent(SupervisionService supervisionService)
         {
             this.supervisionService = supervisionService;
+            this.SupervisionService = supervisionService;
             this.WarningList = new List<string>();
         }
 

@@ -30,6 +30,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
     using JaldeMex.ProcessExpert.Project;
     using JaldeMex.ProcessExpert.Project.Feedback;
     using JaldeMex.ProcessExpert.Repository;
+    using DomainRoot = JaldeMex.ProcessExpert.Repository.DomainRoot;
     using JaldeMex.ProcessExpert.Topology;
     using JaldeMex.ProcessExpert.Callenix.Topology;
     using JaldeMex.ProcessExpert.Topology.Transient;
@@ -246,7 +247,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             this.UpdateLocalGlobalIncludesInformation(isFile);
 
             deployableFileIdentifier.Clear();
-            List<string> executableContentFileList = this.Content.Files;
+            List<string> executableContentFileList = this.Content.Files.ToList();
             // During an incremental deploy with paths, only the files each mapped engine last
             // recorded as modified are listed, not the whole content.
             if (isFile && !this.IsFullDeploy)
@@ -346,7 +347,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                 // the shared LocalIncludes holder after the loop.
                 if (localIncludesFile is LocalProjectContent && (localIncludesFile as LocalProjectContent).IsSubProjectInclude)
                 {
-                    List<string> fileList = localIncludesFile.Files;
+                    List<string> fileList = localIncludesFile.Files.ToList();
                     if (isFilePathRequired && !this.IsFullDeploy)
                     {
                         // The engine-modified file list comes from the executable content, not
@@ -872,7 +873,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         {
             // Removing any service mapping marks the executable as needing a build before the
             // dependent data is cleaned up.
-            this.SetBuiltState(BuiltState.NeedsBuild, true);
+            this.SetBuiltState(BuiltState.OutOfDate, true);
             IoServer ioServer = serviceMapping.PeService as IoServer;
             if (ioServer != null)
             {
@@ -1973,17 +1974,17 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             {
                 this.ProgressState = ExecutableProgressState.Built.ToString();
             }
-            else if (this.BuiltState == BuiltState.NeedsBuild)
+            else if (this.BuiltState == BuiltState.OutOfDate)
             {
-                this.ProgressState = ExecutableProgressState.NeedsBuild.ToString();
+                this.ProgressState = ExecutableProgressState.OutOfDate.ToString();
             }
             else if (this.CheckAllDevicesAreCommunicationMapped())
             {
-                this.ProgressState = ExecutableProgressState.IodevicesAssigned.ToString();
+                this.ProgressState = ExecutableProgressState.HardwareOrCommunicationMapped.ToString();
             }
             else if (this.ServiceMappings.Any() && this.ServiceMappings.Any(x => x.PeService is IoServer))
             {
-                this.ProgressState = ExecutableProgressState.Mapped.ToString();
+                this.ProgressState = ExecutableProgressState.ServiceMapped.ToString();
             }
             else
             {
@@ -2047,12 +2048,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                     // TargetAddressB is set. The result looks like "Server [addr]".
                     if (ioDeviceCommMappingInfo.SecondaryServer != null && iodeviceCommmapping.SecondaryServer != null && !string.IsNullOrWhiteSpace(iodeviceCommmapping.TargetAddressB))
                     {
-                        serverResourceName = iodeviceCommmapping.SecondaryServer.Parent.Identifier;
+                        serverResourceName = (iodeviceCommmapping.SecondaryServer as ServerResource).Parent.Identifier;
                         serverResourceName = string.Format("{0} [{1}]", serverResourceName, iodeviceCommmapping.TargetAddressB);
                     }
                     else if (iodeviceCommmapping.Server != null && !string.IsNullOrWhiteSpace(iodeviceCommmapping.TargetAddress))
                     {
-                        serverResourceName = iodeviceCommmapping.Server.Parent.Identifier;
+                        serverResourceName = (iodeviceCommmapping.Server as ServerResource).Parent.Identifier;
                         serverResourceName = string.Format("{0} [{1}]", serverResourceName, iodeviceCommmapping.TargetAddress);
                     }
                 }

@@ -35,7 +35,51 @@ namespace JaldeMex.ProcessExpert.Callenix.Topology
         /// <summary>
         /// Yields null when the reference holder itself is null.
         /// </summary>
-        public JaldeMex.ProcessExpert.Topology.DeploymentInfo DeploymentInfo => _deploymentinfo?.Value;
+        public JaldeMex.ProcessExpert.Topology.DeploymentInfo DeploymentInfo
+        {
+            get => _deploymentinfo?.Value;
+            set
+            {
+                var old = _deploymentinfo;
+                _deploymentinfo = value == null ? null : new Data.Reference<JaldeMex.ProcessExpert.Topology.DeploymentInfo>(value);
+                OnModified("DeploymentInfo", value, old);
+            }
+        }
+
+        private List<DeploymentData> _incrementaldeploymentinformation = new List<DeploymentData>();
+        [DataMember(Name = "IncrementalDeploymentInformation")]
+        public IList<DeploymentData> IncrementalDeploymentInformation { get => _incrementaldeploymentinformation; }
+
+        /// <summary>
+        /// Keeps the changes of the executable's last deployment, one entry per executable.
+        /// </summary>
+        public void UpdateDeploymentInformation(long executableKey, IncrementalDeployData deployData)
+        {
+            var data = _incrementaldeploymentinformation.Find(d => d.ExecutableKey == executableKey);
+            if (data == null)
+            {
+                data = new DeploymentData { ExecutableKey = executableKey };
+                _incrementaldeploymentinformation.Add(data);
+            }
+            data.FullDeploy = deployData.FullDeploy;
+            data.ModifiedPages = deployData.ModifiedPages ?? new Dictionary<long, string>();
+            data.DeletedPages = deployData.DeletedPages ?? new Dictionary<long, string>();
+            data.ModifiedFacets = deployData.ModifiedFacets ?? new List<string>();
+            data.DeletedFacets = deployData.DeletedFacets ?? new List<string>();
+            data.ModifiedFiles = deployData.ModifiedFiles ?? new List<string>();
+            data.DeletedFiles = deployData.DeletedFiles ?? new List<string>();
+        }
+
+        /// <summary>
+        /// Changes can be deployed when the executable's last deployment left modified or deleted pages, facets or files.
+        /// </summary>
+        public bool DeployChangesModifiedFacetPageRule(DeploymentData deploymentData)
+        {
+            return deploymentData != null && !deploymentData.FullDeploy
+                && (deploymentData.ModifiedPages.Count > 0 || deploymentData.DeletedPages.Count > 0
+                    || deploymentData.ModifiedFacets.Count > 0 || deploymentData.DeletedFacets.Count > 0
+                    || deploymentData.ModifiedFiles.Count > 0 || deploymentData.DeletedFiles.Count > 0);
+        }
 
         public override void FlushEventsQueue()
         {

@@ -52,6 +52,11 @@ namespace JaldeMex.ProcessExpert.Data
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
     public abstract class Entity : IEntity, IExternalizable, INotifyPropertyChanged
     {
+        public enum ObjectStates
+        {
+            MarkedForDeletion = EntityState.Deleted
+        }
+
         [DataMember(Name = "Key")]
         private long key;
 

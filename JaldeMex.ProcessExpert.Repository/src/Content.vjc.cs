@@ -42,7 +42,7 @@ namespace JaldeMex.ProcessExpert.Repository
         /// <summary>The files of the content with their sizes, in the order of <see cref="Files"/>.</summary>
         public IList<FileData> FilesInfo
         {
-            get { return this.Files.Select(file => new FileData { Identifier = file, Size = this.GetFile(file).Length }).ToList(); }
+            get { return this.Files.Select(file => new FileData { Identifier = file, Size = this.GetFile(file).Length, ContentKey = this.Key }).ToList(); }
         }
 
         /// <summary>Copies the file at sourcePath into the content under the given name.</summary>
@@ -88,6 +88,8 @@ namespace JaldeMex.ProcessExpert.Repository
         public string Identifier { get; set; }
 
         public long Size { get; set; }
+
+        public long ContentKey { get; set; }
     }
 
     /// <summary>How a file comes into a content: as a change of it, or as a file it had already.</summary>

@@ -34,11 +34,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Queries
                     var execVersion = supervisionService.IncrementalDeploymentInformation.FirstOrDefault(p => p.ExecutableKey == executable.Key);
                     if (IsDeploy)
                     {
-                        status = executable.BuiltState == BuiltState.IsBuilt && execVersion != null && supervisionService.DeploymentInfo != null && supervisionService.DeploymentInfo.LastDeployed != null;
+                        status = executable.BuiltState == BuiltState.Built && execVersion != null && supervisionService.DeploymentInfo != null && supervisionService.DeploymentInfo.LastDeployed != null;
                     }
                     else
                     {
-                        status = executable.BuiltState == BuiltState.IsBuilt && supervisionService.DeploymentInfo != null && supervisionService.DeploymentInfo.LastDeployed != null && supervisionService.DeploymentInfo.LastDeployed.Key == executable.Key
+                        status = executable.BuiltState == BuiltState.Built && supervisionService.DeploymentInfo != null && supervisionService.DeploymentInfo.LastDeployed != null && supervisionService.DeploymentInfo.LastDeployed.Key == executable.Key
                             && supervisionService.DeployChangesModifiedFacetPageRule(execVersion);
                     }
                     if (status)

@@ -2,6 +2,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Project;
+using JaldeMex.ProcessExpert.Executable;
 using JaldeMex.ProcessExpert.Topology;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +33,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Queries
              All<VjcExecutable>();
 
          // Executables that were never built are left out; every other build state counts.
-         var vjcExecutables = executables.Where(vjcExecutable => vjcExecutable.BuiltState != BuildState.NeverBuilt);
+         var vjcExecutables = executables.Where(vjcExecutable => vjcExecutable.BuiltState != BuiltState.NotBuilt);
 
          foreach (var executable in vjcExecutables)
          {

@@ -463,7 +463,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             }
         }
 
-        public static string CheckProjectIoDeviceConfiguration(VjcProject project, bool isFromExecutbale, VjcProjectGenerationStrategy strategy = null)
+        public static string CheckProjectIoDeviceConfiguration(VjcProject project, bool isFromExecutbale = true, VjcProjectGenerationStrategy strategy = null)
         {
             var containersWithNoControllers = new List<string>();
             

@@ -13,6 +13,7 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Extensions;
 using JaldeMex.ProcessExpert.Repository;
+using DomainRoot = JaldeMex.ProcessExpert.Repository.DomainRoot;
 using JaldeMex.ProcessExpert.Vjc.Repository;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Transient;
@@ -335,7 +336,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Transient
          // The built-content child is offered only when a build exists and the content fragment
          // was actually read. It is selectable only for a valid executable, and it is not
          // preselected.
-         if (BuiltState != BuiltState.None && contentFragment != null)
+         if (BuiltState != BuiltState.NotBuilt && contentFragment != null)
          {
             executableNode.AddChild(new NodeItem
             {
@@ -469,8 +470,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Transient
                Executable.LastBuiltTime = LastBuiltTime;
                // The state passes through ImportingContent and then ContentImported before the
                // stored content is moved into the executable.
-               Executable.SetBuiltState(BuiltState.ImportingContent);
-               Executable.SetBuiltState(BuiltState.ContentImported, true);
+               Executable.SetBuiltState(BuiltState.Built);
+               Executable.SetBuiltState(BuiltState.OutOfDate, true);
 
                // The fragment signature is parsed as a Guid, and its string form names the stream
                // to open.
@@ -490,7 +491,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Transient
             {
                // Without service mappings, the imported build cannot apply, so the built state is
                // reset to None.
-               Executable.SetBuiltState(BuiltState.None);
+               Executable.SetBuiltState(BuiltState.NotBuilt);
             }
          }
       }
