@@ -287,5 +287,25 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Single(Store.All<Vjc.Project.Client>().Where(c => c.Parent.Key == cluster.Key));
         }
+
+        [Fact]
+        public void AnExecutableOfASupervisionProjectIsAVjcExecutable()
+        {
+            var project = CreateSupervision();
+            // What the executables' root does when a project is created (CreateOrDeleteExecutableGroup): the project's group.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                Executable.DomainRoot.CreateRootOnSystemCreation(null, null);
+                Executable.DomainRoot.Instance.GetOrCreateGroup(c.DataProvider.First<Vjc.Project.VjcProject>("Identifier = ?", project.Identifier));
+                return true;
+            });
+            var group = Store.All<Executable.ExecutableGroup>().First(g => g.TargetProject.Key == project.Key);
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = group }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var executable = Assert.Single(Store.All<Vjc.Executable.VjcExecutable>().Where(e => e.Parent.Key == group.Key));
+            Assert.Equal(Executable.BuiltState.NotBuilt, executable.BuiltState);
+        }
     }
 }
