@@ -57,7 +57,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                 }
 
                 // Every executable that held a deleted mapping is locked and marked
-                // ConfigurationChanged with a full rebuild, so its runtime build no longer refers
+                // OutOfDate with a full rebuild, so its runtime build no longer refers
                 // to the removed mapping.
                 foreach (var communicationMapping in ioDeviceCommunicationMappings)
                 {
@@ -263,7 +263,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                 foreach (var file in buildData.UserFiles)
                 {
                     executable.Content.AddFile(file, project.Generated.GetFile(file).FullName);
-                    // An executable already in ConfigurationChanged is left out of ModifiedFiles
+                    // An executable already in OutOfDate is left out of ModifiedFiles
                     // and keeps its state, so the rebuild flag chosen earlier is not overwritten.
                     if (executable.BuiltState != BuiltState.OutOfDate)
                     {

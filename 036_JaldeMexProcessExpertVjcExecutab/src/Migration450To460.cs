@@ -49,7 +49,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         private static List<MigrationSummary> DoMigration()
         {
             var log = new List<MigrationSummary>();
-            // The status step runs first. Its executables keep a state other than None, so the
+            // The status step runs first. Its executables keep a state other than NotBuilt, so the
             // rename step below still selects the same set.
             log.AddRange(UpdateExecutbaleStatus());
             log.AddRange(UpdateExecutableOFsContent());
@@ -57,17 +57,17 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         }
 
         /// <summary>
-        /// Changes the built status to OUT_OF_DATE.
+        /// Changes the built status to OutOfDate.
         /// </summary>
         private static List<MigrationSummary> UpdateExecutbaleStatus()
         {
             var logMessages = new List<MigrationSummary>();
-            // Executables never built (state None) are skipped. Each built executable gets one
+            // Executables never built (state NotBuilt) are skipped. Each built executable gets one
             // warning, and an empty project yields an empty log.
             IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.NotBuilt);
             foreach (var item in builtExeculables)
             {
-                // Every built state becomes OUT_OF_DATE, including those already out of date.
+                // Every built state becomes OutOfDate, including those already out of date.
                 item.SetBuiltState(BuiltState.OutOfDate, true);
                 MigrationSummary msg = new MigrationSummary()
                 {

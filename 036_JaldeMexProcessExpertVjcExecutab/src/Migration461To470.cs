@@ -64,16 +64,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         }
 
         /// <summary>
-        /// Changes the built status to OUT_OF_DATE.
+        /// Changes the built status to OutOfDate.
         /// </summary>
         private static List<MigrationSummary> UpdateExecutableStatus()
         {
             var logMessages = new List<MigrationSummary>();
-            // Executables in state None were never built and are left unchanged, with no warning.
+            // Executables in state NotBuilt were never built and are left unchanged, with no warning.
             IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => x.BuiltState != BuiltState.NotBuilt);
             foreach (var item in builtExeculables)
             {
-                // Every built executable is forced to OUT_OF_DATE, whatever its earlier built
+                // Every built executable is forced to OutOfDate, whatever its earlier built
                 // state.
                 item.SetBuiltState(BuiltState.OutOfDate, true);
                 MigrationSummary msg = new MigrationSummary()

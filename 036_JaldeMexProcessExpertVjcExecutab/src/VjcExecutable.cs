@@ -1969,7 +1969,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         public override void UpdateProgressState(object item)
         {
             // Build states take priority. The mapping checks apply only when the executable is
-            // neither Built nor NeedsBuild.
+            // neither Built nor OutOfDate.
             if (this.BuiltState == BuiltState.Built)
             {
                 this.ProgressState = ExecutableProgressState.Built.ToString();

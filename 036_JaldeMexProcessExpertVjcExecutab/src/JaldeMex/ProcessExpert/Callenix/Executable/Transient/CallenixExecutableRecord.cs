@@ -468,7 +468,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Transient
             if (Executable.ServiceMappings.Any())
             {
                Executable.LastBuiltTime = LastBuiltTime;
-               // The state passes through ImportingContent and then ContentImported before the
+               // The state passes through Built and then OutOfDate before the
                // stored content is moved into the executable.
                Executable.SetBuiltState(BuiltState.Built);
                Executable.SetBuiltState(BuiltState.OutOfDate, true);
@@ -490,7 +490,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Transient
             else
             {
                // Without service mappings, the imported build cannot apply, so the built state is
-               // reset to None.
+               // reset to NotBuilt.
                Executable.SetBuiltState(BuiltState.NotBuilt);
             }
          }
