@@ -288,8 +288,8 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Single(Store.All<Vjc.Project.Client>().Where(c => c.Parent.Key == cluster.Key));
         }
 
-        [Fact]
-        public void AnExecutableOfASupervisionProjectIsAVjcExecutable()
+        /// <summary>An executable of a new supervision project, created as the client creates one, in its project's group.</summary>
+        private Vjc.Executable.VjcExecutable CreateExecutable()
         {
             var project = CreateSupervision();
             // What the executables' root does when a project is created (CreateOrDeleteExecutableGroup): the project's group.
@@ -304,8 +304,24 @@ namespace JaldeMex.ProcessExpert.Tests
             var result = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = group }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            var executable = Assert.Single(Store.All<Vjc.Executable.VjcExecutable>().Where(e => e.Parent.Key == group.Key));
-            Assert.Equal(Executable.BuiltState.NotBuilt, executable.BuiltState);
+            return Assert.Single(Store.All<Vjc.Executable.VjcExecutable>().Where(e => e.Parent.Key == group.Key));
+        }
+
+        [Fact]
+        public void AnExecutableOfASupervisionProjectIsAVjcExecutable()
+        {
+            Assert.Equal(Executable.BuiltState.NotBuilt, CreateExecutable().BuiltState);
+        }
+
+        [Fact]
+        public void AnExecutableMappedToNoServiceIsNotBuilt()
+        {
+            var executable = CreateExecutable();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.BuildAll { Target = executable }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Service Mapping is not performed", result.ReasonForFailure);
         }
     }
 }
