@@ -49,7 +49,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         private static List<MigrationSummary> DoMigration()
         {
             var log = new List<MigrationSummary>();
-            // The status step runs first. Its executables keep a state other than None, so the
+            // The status step runs first. Its executables keep a state other than NotBuilt, so the
             // rename step below still selects the same set.
             log.AddRange(UpdateExecutbaleStatus());
             log.AddRange(UpdateExecutableOFsContent());
@@ -57,18 +57,18 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         }
 
         /// <summary>
-        /// Changes the built status to OUT_OF_DATE.
+        /// Changes the built status to OutOfDate.
         /// </summary>
         private static List<MigrationSummary> UpdateExecutbaleStatus()
         {
             var logMessages = new List<MigrationSummary>();
-            // Executables never built (state None) are skipped. Each built executable gets one
+            // Executables never built (state NotBuilt) are skipped. Each built executable gets one
             // warning, and an empty project yields an empty log.
-            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.None);
+            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.NotBuilt);
             foreach (var item in builtExeculables)
             {
-                // Every built state becomes OUT_OF_DATE, including those already out of date.
-                item.SetBuiltState(BuiltState.OUT_OF_DATE, true);
+                // Every built state becomes OutOfDate, including those already out of date.
+                item.SetBuiltState(BuiltState.OutOfDate, true);
                 MigrationSummary msg = new MigrationSummary()
                 {
                     Domain = JaldeMex.ProcessExpert.FoundationUtils.Extensibility.DomainType.PlantSupervision,
@@ -87,7 +87,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             var logMessages = new List<MigrationSummary>();
             // The query is run again rather than reused, so it sees the states written by the
             // status step.
-            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.None);
+            IEnumerable<VjcExecutable> builtExeculables = SvcExecutionContext.Current.DataProvider.All<VjcExecutable>().Where(x => (x).BuiltState != BuiltState.NotBuilt);
             foreach (var item in builtExeculables)
             {
                 // Executables with no OFS files are left alone and produce no warning.

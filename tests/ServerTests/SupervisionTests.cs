@@ -287,5 +287,41 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Single(Store.All<Vjc.Project.Client>().Where(c => c.Parent.Key == cluster.Key));
         }
+
+        /// <summary>An executable of a new supervision project, created as the client creates one, in its project's group.</summary>
+        private Vjc.Executable.VjcExecutable CreateExecutable()
+        {
+            var project = CreateSupervision();
+            // What the executables' root does when a project is created (CreateOrDeleteExecutableGroup): the project's group.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                Executable.DomainRoot.CreateRootOnSystemCreation(null, null);
+                Executable.DomainRoot.Instance.GetOrCreateGroup(c.DataProvider.First<Vjc.Project.VjcProject>("Identifier = ?", project.Identifier));
+                return true;
+            });
+            var group = Store.All<Executable.ExecutableGroup>().First(g => g.TargetProject.Key == project.Key);
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = group }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            return Assert.Single(Store.All<Vjc.Executable.VjcExecutable>().Where(e => e.Parent.Key == group.Key));
+        }
+
+        [Fact]
+        public void AnExecutableOfASupervisionProjectIsAVjcExecutable()
+        {
+            Assert.Equal(Executable.BuiltState.NotBuilt, CreateExecutable().BuiltState);
+        }
+
+        [Fact]
+        public void AnExecutableMappedToNoServiceIsNotBuilt()
+        {
+            var executable = CreateExecutable();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.BuildAll { Target = executable }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Service Mapping is not performed", result.ReasonForFailure);
+        }
     }
 }
