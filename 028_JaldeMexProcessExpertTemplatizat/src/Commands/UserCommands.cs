@@ -414,6 +414,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
     /// </summary>
     public abstract class MultiCommand : StaticMultitargetCommand
     {
+        /// <summary>The bound target, called late as its command binding types it.</summary>
+        public new dynamic Target { get { return base.Target; } set { base.Target = value; } }
+
         /// <summary>
         /// Get Template Explorer context
         /// </summary>
@@ -528,6 +531,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
     /// </summary>
     public abstract class Command : StaticTargetCommand
     {
+        /// <summary>The bound target, called late as its command binding types it.</summary>
+        public new dynamic Target { get { return base.Target; } set { base.Target = value; } }
+
         /// <summary>
         /// Get Template Explorer context
         /// </summary>

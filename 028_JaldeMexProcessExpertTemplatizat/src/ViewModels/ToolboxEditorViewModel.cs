@@ -9,9 +9,6 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
     using System.Windows;
     using CommandStatus = JaldeMex.ProcessExpert.FoundationEssentials.Commands.CommandStatus;
     using CommandTriggers = JaldeMex.ProcessExpert.FoundationEssentials.Commands.CommandTriggers;
-    using ImageType = JaldeMex.ProcessExpert.Resources.ImageType;
-    using IXmlTemplateNode = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IXmlTemplateNode;
-    using ContextRequestData = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ContextRequestData;
     using RaisePropertyChangedAttribute = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.RaisePropertyChangedAttribute;
     #endregion
 
