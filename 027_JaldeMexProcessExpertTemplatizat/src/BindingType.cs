@@ -19,6 +19,9 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         OneToOne,
         [EnumMember]
-        Inbound
+        Inbound,
+        [EnumMember]
+        UserProfile,
+        GraphicalLink = GraphicalLine
     }
 }

@@ -20,5 +20,6 @@ namespace JaldeMex.ProcessExpert.Templatization
         B2T,
         [EnumMember]
         T2A,
+        Left = A2B
     }
 }

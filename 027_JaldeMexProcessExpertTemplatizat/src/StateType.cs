@@ -29,6 +29,7 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Deferred,
         [EnumMember]
-        Unlocked
+        Unlocked,
+        Available = Approved
     }
 }

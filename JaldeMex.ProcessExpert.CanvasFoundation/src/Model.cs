@@ -30,7 +30,8 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
     {
         NONE,
         Default,
-        EDGE
+        EDGE,
+        UserProfile
     }
 
     /// <summary>An item of the graph (node or port) kept beside the view model it shows.</summary>

@@ -250,6 +250,9 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Enum_UnsignedInt = UnsignedInt,
         Enum_UnsignedShort = UnsignedShort,
         Enum_UnsignedByte = UnsignedByte,
-        Enum_long = Long
+        Enum_long = Long,
+        EnumerationType = Enum,
+        DataValue3 = UnsignedInt,
+        DataValue4 = UnsignedShort
     }
 }

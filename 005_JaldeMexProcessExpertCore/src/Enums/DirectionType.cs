@@ -63,6 +63,11 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         // A facet's own variables, neither read nor written through a pin.
         [EnumMember]
         Internal = 0x20,
-        NA = None
+        NA = None,
+        Producer = Output,
+        Consumer = Input,
+        INPUT_OUTPUT = InOut,
+        [EnumMember]
+        Public = 0x40
     }
 }

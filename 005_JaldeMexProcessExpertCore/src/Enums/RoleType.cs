@@ -48,6 +48,7 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Provided = A,
 
         [EnumMember]
-        Materialization
+        Materialization,
+        Provider = A
     }
 }

@@ -63,6 +63,8 @@ namespace JaldeMex.ProcessExpert.Core.Enums
 
         // A port's side as its LeftRight holds it: a left role's port is Fired, a right one's Always.
         Left = Fired,
-        Right = Always
+        Right = Always,
+        [EnumMember]
+        Hidden = 12
     }
 }
