@@ -64,6 +64,31 @@ namespace JaldeMex.ProcessExpert.Utilities
 
             return null;
         }
+
+        /// <summary>
+        /// The nearest ancestor of type T, or null.
+        /// </summary>
+        public static T FindVisualAncestorOfType<T>(this DependencyObject element) where T : DependencyObject
+        {
+            for (var current = element == null ? null : VisualTreeHelper.GetParent(element); current != null; current = VisualTreeHelper.GetParent(current))
+            {
+                if (current is T typed)
+                {
+                    return typed;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// The element's offset within its nearest ancestor of type T (none when there is no such ancestor).
+        /// </summary>
+        public static Vector FindVisualOffsetAncestorOfType<T>(this FrameworkElement element) where T : Visual
+        {
+            var ancestor = FindVisualAncestorOfType<T>(element);
+            return ancestor == null ? new Vector() : (Vector)element.TransformToAncestor(ancestor).Transform(new Point());
+        }
     }
 
     /// <summary>
@@ -247,6 +272,8 @@ namespace JaldeMex.ProcessExpert.Utilities.Comparers
     /// </summary>
     public class TypeComparer : IComparer<Type>
     {
+        public static readonly TypeComparer Instance = new TypeComparer();
+
         public int Compare(Type x, Type y)
         {
             if (x == y)

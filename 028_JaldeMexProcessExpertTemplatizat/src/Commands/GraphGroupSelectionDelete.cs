@@ -10,11 +10,11 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Converters;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
-using Resources = JaldeMex.ProcessExpert.CommonResources.Resources;
 
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
 {
+    using Resources = JaldeMex.ProcessExpert.CommonResources.Resources;
     /// <summary>
     /// Defined Command Invoked by JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.GraphGroupSelectionDelete
     /// </summary>

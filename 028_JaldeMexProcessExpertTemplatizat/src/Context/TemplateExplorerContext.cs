@@ -20,6 +20,7 @@ using System.Threading;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
 {
