@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using Binding = System.Windows.Data.Binding;
 using System.Windows.Input;
 using JaldeMex.ProcessExpert.ClientEssentials.Commands;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;

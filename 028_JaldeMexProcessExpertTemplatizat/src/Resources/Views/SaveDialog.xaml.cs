@@ -11,6 +11,7 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels;
 using System.Collections.Generic;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using System.Windows.Data;
+using Binding = System.Windows.Data.Binding;
 using System.Diagnostics.CodeAnalysis;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;

@@ -74,7 +74,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// <param name="sourcePort">The port selected on the source graph member view model.</param>
         /// <param name="destination">The destination graph member view model.</param>
         /// <param name="destinationPort">The port selected on the destination graph member view model.</param>
-        public GraphBindingCreationArgs(GraphObject source, GraphObject destination, DefaultPort sourcePort, DefaultPort destinationPort)
+        public GraphBindingCreationArgs(GraphObject source, GraphObject destination = null, DefaultPort sourcePort = null, DefaultPort destinationPort = null)
         {
             this.source = source;
             this.sourcePort = sourcePort;
