@@ -24,6 +24,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
     /// </summary>
     public class GraphCollectionAdapter : CollectionAdapter<Entity, GraphObject>
     {
+        /// <summary>The editor's context, whose graph registers the view models.</summary>
+        public new BaseTemplateEditorContext Context { get { return base.Context as BaseTemplateEditorContext; } }
+
         public GraphCollectionAdapter(IViewFrame frame, INotifyCollectionChanged enumerable, Func<object, object> arguments, ViewModelGeneratedEventHandler postGenerate)
             : base(frame, enumerable, arguments, postGenerate)
         {

@@ -152,7 +152,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 return;
             }
-            this.Context.Graph.UpdatedSelectedObject(this);
+            this.EditorContext.Graph.UpdatedSelectedObject(this);
         }
 
         public virtual DragStatus GetDragOverInformation(FeedbackEventArgs feedback, DragDropInformation dragDropInformation)
