@@ -20,6 +20,8 @@ namespace JaldeMex.ProcessExpert.Templatization
         B2T,
         [EnumMember]
         T2A,
-        Left = A2B
+        Left = A2B,
+        AtoB = A2B,
+        BtoA = B2A
     }
 }

@@ -30,6 +30,7 @@ namespace JaldeMex.ProcessExpert.Templatization
         Deferred,
         [EnumMember]
         Unlocked,
-        Available = Approved
+        Available = Approved,
+        Draft = NotApproved
     }
 }

@@ -253,6 +253,12 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Enum_long = Long,
         EnumerationType = Enum,
         DataValue3 = UnsignedInt,
-        DataValue4 = UnsignedShort
+        DataValue4 = UnsignedShort,
+        DataValue5 = UnsignedByte,
+        DoubleInteger = Long,
+        RealNumber = Float,
+        DateAndTime = DateTime,
+        TimeOfDay = Time,
+        List = Enum
     }
 }

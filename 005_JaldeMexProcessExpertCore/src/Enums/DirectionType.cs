@@ -67,6 +67,7 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Producer = Output,
         Consumer = Input,
         INPUT_OUTPUT = InOut,
+        InputOutput = InOut,
         [EnumMember]
         Public = 0x40
     }

@@ -65,6 +65,8 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Left = Fired,
         Right = Always,
         [EnumMember]
-        Hidden = 12
+        Hidden = 12,
+        [EnumMember]
+        ReadOnly = 13
     }
 }
