@@ -21,6 +21,7 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using Domain = JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Domain;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
 {

@@ -35,6 +35,7 @@ using JaldeMex.ProcessExpert.Utilities.WPF;
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
     using Application = System.Windows.Application;
+    using ModifierKeys = System.Windows.Input.ModifierKeys;
     /// <summary>
     /// A view model base which abstracts most of the common features as needed by any type of BaseTemplate based graph editor.
     /// </summary>
