@@ -15,6 +15,8 @@ namespace JaldeMex.ProcessExpert.Templatization
         AB,
 
         [EnumMember]
-        BA
+        BA,
+        AtoB = AB,
+        BtoA = BA
     }
 }

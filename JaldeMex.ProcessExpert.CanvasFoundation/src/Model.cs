@@ -23,7 +23,8 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         InPort = Input,
         OutPort = Output,
         In = Input,
-        Out = Output
+        Out = Output,
+        InOut = 3
     }
 
     public enum BindingType

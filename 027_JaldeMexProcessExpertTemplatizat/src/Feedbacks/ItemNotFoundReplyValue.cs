@@ -13,6 +13,8 @@ namespace JaldeMex.ProcessExpert.Templatization.Feedbacks
         [EnumMember]
         Skip, 
         [EnumMember]
-        TryAgain
+        TryAgain,
+        Try = TryAgain,
+        Abort = Cancel
     }
 }
