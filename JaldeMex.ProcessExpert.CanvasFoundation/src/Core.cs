@@ -189,6 +189,8 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
             backward[second] = first;
         }
 
+        public IEnumerable<TFirst> AllFirst => forward.Keys;
+
         public bool ContainsBySecond(TSecond second) => second != null && backward.ContainsKey(second);
         public bool ContainsByFirst(TFirst first) => first != null && forward.ContainsKey(first);
         public TSecond GetByFirst(TFirst first) => first != null && forward.TryGetValue(first, out var s) ? s : default(TSecond);

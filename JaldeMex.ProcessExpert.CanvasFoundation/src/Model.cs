@@ -270,7 +270,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             }
         }
 
-        protected void RemoveGraphPort()
+        public void RemoveGraphPort()
         {
             if (Port != null && Canvas.Graph.Contains(Port))
             {
