@@ -29,6 +29,8 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Deferred,
         [EnumMember]
-        Unlocked
+        Unlocked,
+        Available = Approved,
+        Draft = NotApproved
     }
 }

@@ -23,14 +23,16 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         InPort = Input,
         OutPort = Output,
         In = Input,
-        Out = Output
+        Out = Output,
+        InOut = 3
     }
 
     public enum BindingType
     {
         NONE,
         Default,
-        EDGE
+        EDGE,
+        UserProfile
     }
 
     /// <summary>An item of the graph (node or port) kept beside the view model it shows.</summary>
@@ -268,7 +270,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             }
         }
 
-        protected void RemoveGraphPort()
+        public void RemoveGraphPort()
         {
             if (Port != null && Canvas.Graph.Contains(Port))
             {

@@ -250,6 +250,15 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Enum_UnsignedInt = UnsignedInt,
         Enum_UnsignedShort = UnsignedShort,
         Enum_UnsignedByte = UnsignedByte,
-        Enum_long = Long
+        Enum_long = Long,
+        EnumerationType = Enum,
+        DataValue3 = UnsignedInt,
+        DataValue4 = UnsignedShort,
+        DataValue5 = UnsignedByte,
+        DoubleInteger = Long,
+        RealNumber = Float,
+        DateAndTime = DateTime,
+        TimeOfDay = Time,
+        List = Enum
     }
 }

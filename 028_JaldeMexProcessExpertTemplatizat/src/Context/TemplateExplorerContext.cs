@@ -20,6 +20,8 @@ using System.Threading;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using Domain = JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Domain;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
 {
