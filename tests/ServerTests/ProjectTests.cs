@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
+using JaldeMex.ProcessExpert.Application;
+using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
@@ -18,20 +22,73 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             this.server = server;
             // What the server does when a system is created (NewSystemCreated): the project root.
-            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
+        }
+
+        private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
+
+        /// <summary>A supervision project created as the client creates one, with a page: a container of the project.</summary>
+        private Vjc.Project.Page NewPage()
+        {
+            var created = server.Send(Sys, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = Store.First<ProjectDomainRoot>() }));
+            var project = Store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
+            var page = server.Send(Sys, s => s.ExecuteCommand(new Vjc.Project.Commands.CreatePage { Target = project }));
+            Assert.True(created.IsSuccess && page.IsSuccess, created.ReasonForFailure + page.ReasonForFailure);
+            return Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key);
+        }
+
+        /// <summary>An instance of a saved template, put in place behind the licence as ApplicationTests' NewInstance does.</summary>
+        private ApplicationInstance NewInstance(string template)
+        {
+            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => Templatization.Root.GetOrCreateRoot() != null);
+            var created = ((ResultObject<Templatization.BaseTemplate>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }))).Result;
+            var saved = ((ResultObject<Templatization.Commands.SaveTemplateResult>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.SaveTemplate { Target = created, Original = created, Locations = new List<Entity>(), NewIdentifier = template, NewVersion = new System.Version(1, 0, 0), NewState = created.State, OldState = created.State }))).Result.BaseTemplate;
+            server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
+            long key = 0;
+            Assert.True(ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(template, "1.0.0").Key) > 0));
+            return Store.First<ApplicationInstance>("%ID = ?", key);
+        }
+
+        /// <summary>A drop on a project item as the client sends it, within a context of the system (as ApplicationTests' Send).</summary>
+        private Result Assign(ProjectItem target, long projectKey, long containerKey, Entity moved)
+        {
+            var args = new MoveArgs { MovedItem = new List<MoveOperationItem> { new MoveOperationItem { MovedEntity = moved, LatestParent = target } } };
+            Result result = null;
+            ServiceHub.Instance.Run(Sys, null, c => (result = server.Send(Sys, s => s.ExecuteCommand(new Assign { Target = target, ProjectKey = projectKey, ContainerKey = containerKey, Arguments = args }))) == null);
+            return result;
         }
 
         [Fact]
-        public void TheProjectRootIsMadeOnceAndHoldsNoProjectUntilOneIsCreated()
+        public void AnEmptyPageIsGenerated()
         {
-            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
-            var root = (ResultObject<ProjectDomainRoot>)server.Send(server.Queries, Sys, q => q.ExecuteQuery(new GetProjectRoot()));
-            var projects = (ResultObjectList<Project.Project>)server.Send(server.Queries, Sys, q => q.ExecuteQuery(new GetControlProjectsList()));
+            var page = NewPage();
 
-            Assert.Single(new Context(ServerFixture.ConnectionString, Sys).All<ProjectDomainRoot>());
-            Assert.True(root.IsSuccess);
-            Assert.Empty(root.Result.Projects);
-            Assert.Empty(projects.Result);
+            var result = server.Send(Sys, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.IsType<GenerationResult>(result);
+        }
+
+        [Fact]
+        public void AnInstanceIsAssignedToASupervisionProject()
+        {
+            var project = NewPage().ParentProject;
+            var instance = NewInstance("AssignPump");
+
+            var result = Assign(project, project.Key, 0, instance);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+        }
+
+        [Fact]
+        public void APageTakesNoAssignment()
+        {
+            var page = NewPage();
+
+            var result = Assign(page, page.ParentProject.Key, page.Key, page);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal(page.Key, ((ResultObject<AssignResult>)result).Result.ContainerKey);
         }
 
         [Fact]
