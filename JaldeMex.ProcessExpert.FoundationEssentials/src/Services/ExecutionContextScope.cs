@@ -1,5 +1,7 @@
 using System;
+using System.Runtime.CompilerServices;
 using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Locking;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 {
@@ -34,11 +36,26 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         private readonly string system;
         private readonly ContextInfo info;
 
+        /// <summary>
+        /// The transaction the scope is opened in, on the same system: the locks it holds stay the
+        /// command's own in the scope's transactions, and theirs are released with it.
+        /// </summary>
+        private readonly Context enclosing;
+        private static readonly ConditionalWeakTable<Context, Context> Enclosing = new ConditionalWeakTable<Context, Context>();
+
+        static ExecutionContextScope()
+        {
+            Context.OwnerResolver = (c, scope) => scope == LockScope.Database && Enclosing.TryGetValue(c, out var outer) ? outer.Id
+                : scope == LockScope.Database || scope == LockScope.Application || c.OwnerId == null ? c.Id : c.OwnerId;
+        }
+
         public ExecutionContextScope(ServiceHub hub, string system, ContextInfo info)
         {
             this.hub = hub;
             this.system = system;
             this.info = (info ?? new ContextInfo()).For(system);
+            var current = SvcExecutionContext.Current?.DataProvider as Context;
+            this.enclosing = current != null && string.Equals(current.Database, system, StringComparison.OrdinalIgnoreCase) ? current : null;
         }
 
         public void ExecuteRequest(Action request)
@@ -54,6 +71,11 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             {
                 this.hub.Run(this.system, this.info, context =>
                 {
+                    if (this.enclosing != null && context.DataProvider is Context own && own != this.enclosing)
+                    {
+                        Enclosing.Add(own, this.enclosing);
+                    }
+
                     transaction();
                     return true;
                 });
