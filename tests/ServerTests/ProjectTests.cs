@@ -70,6 +70,19 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void TwoPagesOfAProjectAreGeneratedTogether()
+        {
+            var page = NewPage();
+            server.Send(Sys, s => s.ExecuteCommand(new Vjc.Project.Commands.CreatePage { Target = page.ParentProject }));
+            var pages = Store.All<Vjc.Project.Page>().Where(p => p.ParentProject.Key == page.ParentProject.Key).Cast<object>().ToList();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new GenerateMultiContainers { AllTargets = pages, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(2, pages.Count);
+        }
+
+        [Fact]
         public void AnInstanceIsAssignedToASupervisionProject()
         {
             var project = NewPage().ParentProject;
