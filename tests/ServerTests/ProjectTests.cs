@@ -83,6 +83,25 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void TwoTagContainersOfAClusterAreDeletedTogether()
+        {
+            var project = NewPage().ParentProject;
+            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == project.Key);
+            var before = Store.All<Vjc.Project.TagContainer>().Select(t => t.Key).ToList();
+            for (var i = 0; i < 2; i++)
+            {
+                server.Send(Sys, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+            }
+            var added = Store.All<Vjc.Project.TagContainer>().Where(t => !before.Contains(t.Key)).Cast<object>().ToList();
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new DeleteMultiContainer { AllTargets = added, ContainerKey = ((Entity)added[0]).Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(2, added.Count);
+            Assert.Empty(Store.All<Vjc.Project.TagContainer>().Where(t => added.Cast<Entity>().Any(a => a.Key == t.Key)));
+        }
+
+        [Fact]
         public void AnInstanceIsAssignedToASupervisionProject()
         {
             var project = NewPage().ParentProject;
