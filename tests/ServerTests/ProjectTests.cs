@@ -102,7 +102,7 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void AnInstanceIsAssignedToASupervisionProject()
+        public void AnInstanceWithoutFacetsIsAssignedToASupervisionProjectAndPlacesNoFacet()
         {
             var project = NewPage().ParentProject;
             var instance = NewInstance("AssignPump");
@@ -110,6 +110,7 @@ namespace JaldeMex.ProcessExpert.Tests
             var result = Assign(project, project.Key, 0, instance);
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Empty(Store.All<ProjectFacet>().Where(f => f.InstanceKey == instance.Key));
         }
 
         [Fact]
