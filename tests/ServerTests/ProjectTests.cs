@@ -70,6 +70,17 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AGeneratedPageIsRegenerated()
+        {
+            var page = NewPage();
+            server.Send(Sys, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new RegenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+        }
+
+        [Fact]
         public void TwoPagesOfAProjectAreGeneratedTogether()
         {
             var page = NewPage();
