@@ -125,6 +125,17 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void ADropHoldingNoInstanceNorFacetAssignsNothing()
+        {
+            var page = NewPage();
+
+            var result = Assign(page.ParentProject, page.ParentProject.Key, 0, page);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Unable to find instance or facet. ", result.ReasonForFailure);
+        }
+
+        [Fact]
         public void APageTakesNoAssignment()
         {
             var page = NewPage();
