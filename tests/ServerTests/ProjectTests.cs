@@ -16,23 +16,25 @@ namespace JaldeMex.ProcessExpert.Tests
     public class ProjectTests : IClassFixture<ServerFixture>
     {
         private const string Sys = "ProjTest";
+        private const string Sup = "ProjSupervision";
         private readonly ServerFixture server;
 
         public ProjectTests(ServerFixture server)
         {
             this.server = server;
             // What the server does when a system is created (NewSystemCreated): the project root.
-            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
         }
 
-        private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
+        private static Context Store => new Context(ServerFixture.ConnectionString, Sup);
 
         /// <summary>A supervision project created as the client creates one, with a page: a container of the project.</summary>
         private Vjc.Project.Page NewPage()
         {
-            var created = server.Send(Sys, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = Store.First<ProjectDomainRoot>() }));
+            var created = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = Store.First<ProjectDomainRoot>() }));
             var project = Store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
-            var page = server.Send(Sys, s => s.ExecuteCommand(new Vjc.Project.Commands.CreatePage { Target = project }));
+            var page = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreatePage { Target = project }));
             Assert.True(created.IsSuccess && page.IsSuccess, created.ReasonForFailure + page.ReasonForFailure);
             return Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key);
         }
@@ -45,7 +47,7 @@ namespace JaldeMex.ProcessExpert.Tests
             var saved = ((ResultObject<Templatization.Commands.SaveTemplateResult>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.SaveTemplate { Target = created, Original = created, Locations = new List<Entity>(), NewIdentifier = template, NewVersion = new System.Version(1, 0, 0), NewState = created.State, OldState = created.State }))).Result.BaseTemplate;
             server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
             long key = 0;
-            Assert.True(ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(template, "1.0.0").Key) > 0));
+            Assert.True(ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(template, "1.0.0").Key) > 0));
             return Store.First<ApplicationInstance>("%ID = ?", key);
         }
 
@@ -54,7 +56,7 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             var args = new MoveArgs { MovedItem = new List<MoveOperationItem> { new MoveOperationItem { MovedEntity = moved, LatestParent = target } } };
             Result result = null;
-            ServiceHub.Instance.Run(Sys, null, c => (result = server.Send(Sys, s => s.ExecuteCommand(new Assign { Target = target, ProjectKey = projectKey, ContainerKey = containerKey, Arguments = args }))) == null);
+            ServiceHub.Instance.Run(Sup, null, c => (result = server.Send(Sup, s => s.ExecuteCommand(new Assign { Target = target, ProjectKey = projectKey, ContainerKey = containerKey, Arguments = args }))) == null);
             return result;
         }
 
@@ -63,7 +65,7 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             var page = NewPage();
 
-            var result = server.Send(Sys, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+            var result = server.Send(Sup, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.IsType<GenerationResult>(result);
@@ -73,9 +75,9 @@ namespace JaldeMex.ProcessExpert.Tests
         public void AGeneratedPageIsRegenerated()
         {
             var page = NewPage();
-            server.Send(Sys, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+            server.Send(Sup, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
 
-            var result = server.Send(Sys, s => s.ExecuteCommand(new RegenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+            var result = server.Send(Sup, s => s.ExecuteCommand(new RegenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
         }
@@ -84,10 +86,10 @@ namespace JaldeMex.ProcessExpert.Tests
         public void TwoPagesOfAProjectAreGeneratedTogether()
         {
             var page = NewPage();
-            server.Send(Sys, s => s.ExecuteCommand(new Vjc.Project.Commands.CreatePage { Target = page.ParentProject }));
+            server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreatePage { Target = page.ParentProject }));
             var pages = Store.All<Vjc.Project.Page>().Where(p => p.ParentProject.Key == page.ParentProject.Key).Cast<object>().ToList();
 
-            var result = server.Send(Sys, s => s.ExecuteCommand(new GenerateMultiContainers { AllTargets = pages, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+            var result = server.Send(Sup, s => s.ExecuteCommand(new GenerateMultiContainers { AllTargets = pages, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Equal(2, pages.Count);
@@ -101,11 +103,11 @@ namespace JaldeMex.ProcessExpert.Tests
             var before = Store.All<Vjc.Project.TagContainer>().Select(t => t.Key).ToList();
             for (var i = 0; i < 2; i++)
             {
-                server.Send(Sys, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+                server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
             }
             var added = Store.All<Vjc.Project.TagContainer>().Where(t => !before.Contains(t.Key)).Cast<object>().ToList();
 
-            var result = server.Send(Sys, s => s.ExecuteCommand(new DeleteMultiContainer { AllTargets = added, ContainerKey = ((Entity)added[0]).Key }));
+            var result = server.Send(Sup, s => s.ExecuteCommand(new DeleteMultiContainer { AllTargets = added, ContainerKey = ((Entity)added[0]).Key }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Equal(2, added.Count);
@@ -144,6 +146,19 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.False(result.IsSuccess);
             Assert.Equal(page.Key, ((ResultObject<AssignResult>)result).Result.ContainerKey);
+        }
+
+        [Fact]
+        public void TheProjectRootIsMadeOnceAndHoldsNoProjectUntilOneIsCreated()
+        {
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            var root = (ResultObject<ProjectDomainRoot>)server.Send(server.Queries, Sys, q => q.ExecuteQuery(new GetProjectRoot()));
+            var projects = (ResultObjectList<Project.Project>)server.Send(server.Queries, Sys, q => q.ExecuteQuery(new GetControlProjectsList()));
+
+            Assert.Single(new Context(ServerFixture.ConnectionString, Sys).All<ProjectDomainRoot>());
+            Assert.True(root.IsSuccess);
+            Assert.Empty(root.Result.Projects);
+            Assert.Empty(projects.Result);
         }
 
         [Fact]
