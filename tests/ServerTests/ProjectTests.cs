@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
+using JaldeMex.ProcessExpert.Application;
+using JaldeMex.ProcessExpert.Core.Commands;
+using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
@@ -12,6 +16,7 @@ namespace JaldeMex.ProcessExpert.Tests
     public class ProjectTests : IClassFixture<ServerFixture>
     {
         private const string Sys = "ProjTest";
+        private const string Sup = "ProjSupervision";
         private readonly ServerFixture server;
 
         public ProjectTests(ServerFixture server)
@@ -19,6 +24,128 @@ namespace JaldeMex.ProcessExpert.Tests
             this.server = server;
             // What the server does when a system is created (NewSystemCreated): the project root.
             ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
+        }
+
+        private static Context Store => new Context(ServerFixture.ConnectionString, Sup);
+
+        /// <summary>A supervision project created as the client creates one, with a page: a container of the project.</summary>
+        private Vjc.Project.Page NewPage()
+        {
+            var created = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = Store.First<ProjectDomainRoot>() }));
+            var project = Store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
+            var page = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreatePage { Target = project }));
+            Assert.True(created.IsSuccess && page.IsSuccess, created.ReasonForFailure + page.ReasonForFailure);
+            return Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key);
+        }
+
+        /// <summary>An instance of a saved template, put in place behind the licence as ApplicationTests' NewInstance does.</summary>
+        private ApplicationInstance NewInstance(string template)
+        {
+            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => Templatization.Root.GetOrCreateRoot() != null);
+            var created = ((ResultObject<Templatization.BaseTemplate>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }))).Result;
+            var saved = ((ResultObject<Templatization.Commands.SaveTemplateResult>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.SaveTemplate { Target = created, Original = created, Locations = new List<Entity>(), NewIdentifier = template, NewVersion = new System.Version(1, 0, 0), NewState = created.State, OldState = created.State }))).Result.BaseTemplate;
+            server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
+            long key = 0;
+            Assert.True(ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(template, "1.0.0").Key) > 0));
+            return Store.First<ApplicationInstance>("%ID = ?", key);
+        }
+
+        /// <summary>A drop on a project item as the client sends it, within a context of the system (as ApplicationTests' Send).</summary>
+        private Result Assign(ProjectItem target, long projectKey, long containerKey, Entity moved)
+        {
+            var args = new MoveArgs { MovedItem = new List<MoveOperationItem> { new MoveOperationItem { MovedEntity = moved, LatestParent = target } } };
+            Result result = null;
+            ServiceHub.Instance.Run(Sup, null, c => (result = server.Send(Sup, s => s.ExecuteCommand(new Assign { Target = target, ProjectKey = projectKey, ContainerKey = containerKey, Arguments = args }))) == null);
+            return result;
+        }
+
+        [Fact]
+        public void AnEmptyPageIsGenerated()
+        {
+            var page = NewPage();
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.IsType<GenerationResult>(result);
+        }
+
+        [Fact]
+        public void AGeneratedPageIsRegenerated()
+        {
+            var page = NewPage();
+            server.Send(Sup, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new RegenerateContainer { Target = page, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+        }
+
+        [Fact]
+        public void TwoPagesOfAProjectAreGeneratedTogether()
+        {
+            var page = NewPage();
+            server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreatePage { Target = page.ParentProject }));
+            var pages = Store.All<Vjc.Project.Page>().Where(p => p.ParentProject.Key == page.ParentProject.Key).Cast<object>().ToList();
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new GenerateMultiContainers { AllTargets = pages, ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(2, pages.Count);
+        }
+
+        [Fact]
+        public void TwoTagContainersOfAClusterAreDeletedTogether()
+        {
+            var project = NewPage().ParentProject;
+            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == project.Key);
+            var before = Store.All<Vjc.Project.TagContainer>().Select(t => t.Key).ToList();
+            for (var i = 0; i < 2; i++)
+            {
+                server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+            }
+            var added = Store.All<Vjc.Project.TagContainer>().Where(t => !before.Contains(t.Key)).Cast<object>().ToList();
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new DeleteMultiContainer { AllTargets = added, ContainerKey = ((Entity)added[0]).Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(2, added.Count);
+            Assert.Empty(Store.All<Vjc.Project.TagContainer>().Where(t => added.Cast<Entity>().Any(a => a.Key == t.Key)));
+        }
+
+        [Fact]
+        public void AnInstanceWithoutFacetsIsAssignedToASupervisionProjectAndPlacesNoFacet()
+        {
+            var project = NewPage().ParentProject;
+            var instance = NewInstance("AssignPump");
+
+            var result = Assign(project, project.Key, 0, instance);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Empty(Store.All<ProjectFacet>().Where(f => f.InstanceKey == instance.Key));
+        }
+
+        [Fact]
+        public void ADropHoldingNoInstanceNorFacetAssignsNothing()
+        {
+            var page = NewPage();
+
+            var result = Assign(page.ParentProject, page.ParentProject.Key, 0, page);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Unable to find instance or facet. ", result.ReasonForFailure);
+        }
+
+        [Fact]
+        public void APageTakesNoAssignment()
+        {
+            var page = NewPage();
+
+            var result = Assign(page, page.ParentProject.Key, page.Key, page);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal(page.Key, ((ResultObject<AssignResult>)result).Result.ContainerKey);
         }
 
         [Fact]
