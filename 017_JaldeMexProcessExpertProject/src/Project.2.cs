@@ -25,7 +25,8 @@ namespace JaldeMex.ProcessExpert.Project
 
         // The supervision system's include projects made while templatizing.
         [EnumMember]
-        Templatization = 2
+        Templatization = 2,
+        Control = ControlProject
     }
 
     /// <summary>
@@ -78,7 +79,12 @@ namespace JaldeMex.ProcessExpert.Project
         NotProcessed = NotValidated,
         None = Valid,
         PartiallyValid = PartialValid,
-        Error = Invalid
+        Error = Invalid,
+        Unknown = NotValidated,
+
+        // A container whose facets changed since its last validation.
+        [EnumMember]
+        OutOfDate = 8
     }
 
     /// <summary>
@@ -167,7 +173,13 @@ namespace JaldeMex.ProcessExpert.Project
         Created = AssignmentCreated,
         New = AssignmentCreated,
         NotAssigned = Unassigned,
-        AssignedOutOfDate = OutOfDate
+        AssignedOutOfDate = OutOfDate,
+        Removed = Deleted,
+        Error = UnusableWithError,
+
+        // A facet that another element of the project already uses.
+        [EnumMember]
+        UsedByOtherElement = 131072
     }
 
     /// <summary>
@@ -228,6 +240,7 @@ namespace JaldeMex.ProcessExpert.Project
         Off = 8192,
         NotGenerated = NonGenerated,
         NeverGenerated = NonGenerated,
+        NoneGenerated = NonGenerated,
         NotAssigned = NonGenerated,
         Unchanged = Generated
     }
@@ -459,7 +472,10 @@ namespace JaldeMex.ProcessExpert.Project
         // Other names the supervision project gives the same states.
         Completed = AllGenerated,
         Generated = AllGenerated,
-        NotGenerated = AtleastOneNotGenerated
+        NotGenerated = AtleastOneNotGenerated,
+        FacetNotGenerated = AtleastOneNotGenerated,
+        PendingAction = AtleastOneOutOfDate,
+        WarningError = GeneratedWithError
     }
     #endregion
 }

@@ -13,6 +13,10 @@ namespace JaldeMex.ProcessExpert.Topology
         /// Discard drops the pending changes instead of deploying them.
         /// </summary>
         Discard,
-        Cancel
+        Cancel,
+        StopAndDeploy = Deploy,
+        StopAndDeployCancelDeployAndPreserveChangesRefineOnline = Deploy,
+        StopAndDeployCancelDeployAndDiscardChangesRefineOnline = Discard,
+        StopAndDeployCancel = Cancel
     }
 }

@@ -27,6 +27,8 @@ namespace JaldeMex.ProcessExpert.Data
     /// </summary>
     public interface ILockableEntity : IEntity
     {
+        /// <summary>Whether the clients show the entity as locked.</summary>
+        bool ShowLock { get; }
     }
 
     public enum EntityState

@@ -191,6 +191,7 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         Varies = Variant,
         None = Undefined,
         Unspecified = Undefined,
+        NotSpecified = Undefined,
 
         // The templates' pin types: the controller types and the type names the parameter forms use.
         [EnumMember]

@@ -6,7 +6,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
     public enum ContextualHelpInvokeContext
     {
         KeyEvent,
-        MouseEvent
+        MouseEvent,
+        Toolbar,
+        MultiSelection,
+        Click,
+        ContextMenu
     }
 
     /// <summary>

@@ -148,7 +148,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         Etri_ViewMenuItem = ViewMenu, Header = ViewMenu,
         Etri_ContextMenu = ContextMenu, OnContextMenu = ContextMenu, ContextualMenu = ContextMenu, ContextMenuOpened = ContextMenu,
         InvokedFromContextMenu = ContextMenu, ViewModelContextMenu = ContextMenu, ContextItemClicked = ContextMenu, Context = ContextMenu,
-        Popup = ContextMenu, SecondaryMenu = ContextMenu, RightClickTrigger = RightClick,
+        Popup = ContextMenu, SecondaryMenu = ContextMenu, RightClickTrigger = RightClick, Mouse2Click = RightClick,
         KeyGesture = KeyInput, Shortcut = KeyInput, ShortCut = KeyInput, KeyShortcut = KeyInput, KeyInputGesture = KeyInput,
         InputGesture = KeyInput, KeyboardAccelerator = KeyInput, KeyBinding = KeyInput, CommandKey = KeyInput,
         ShortcutKeyPressed = KeyInput, VisibleKeyboardTrigger = KeyInput,

@@ -35,9 +35,7 @@ namespace JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts
 {
     /// <summary>A call into a tool through COM interop failed (Message tells the user).</summary>
     [System.Runtime.Serialization.DataContract(Namespace = "JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts")]
-    public class COMInteropFault
+    public class COMInteropFault : JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts.ServerInternalFault
     {
-        [System.Runtime.Serialization.DataMember]
-        public string Message { get; set; }
     }
 }

@@ -1,8 +1,10 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
+using JaldeMex.ProcessExpert.Collections;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers
 {
@@ -12,13 +14,24 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers
     public static class ViewModelCollectionExtensions
     {
         /// <summary>
-        /// A view model for each model, made by the owner's frame's view model factory.
+        /// A view model for each model, made by the owner's frame's view model factory; it follows
+        /// the models when they are an observable collection.
         /// </summary>
-        public static ObservableCollection<TViewModel> AsViewModelCollection<TModel, TViewModel>(this IEnumerable<TModel> models, IViewModel owner)
+        public static ObservableTransformedCollection<TViewModel> AsViewModelCollection<TModel, TViewModel>(this IEnumerable<TModel> models, IViewModel owner, IExtraConstructionStateInfo stateInfo = null)
             where TViewModel : class
         {
-            return new ObservableCollection<TViewModel>(
-                models.Select(model => owner.Frame.ViewModelFactory.CreateViewModel<TViewModel, TModel>(model, owner.Frame, null, null)));
+            var viewModels = new ObservableTransformedCollection<TViewModel>(notify => notify());
+            Func<TModel, TViewModel> create = model => owner.Frame.ViewModelFactory.CreateViewModel<TViewModel, TModel>(model, owner.Frame, null, stateInfo);
+            if (models is IObservableCollection<TModel> observableModels)
+            {
+                viewModels.AddSource(observableModels, create);
+            }
+            else
+            {
+                viewModels.AddTransformed(models.Select(create).ToArray());
+            }
+
+            return viewModels;
         }
 
         /// <summary>

@@ -120,7 +120,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
     }
 
     [CommandBinding(typeof(ProjectRootViewModel), CommandTriggers.ExecuteButtonClick, CommandInvokingEnvironments.ProjectExplorerEditor, "ProjectExplorer", false, DisplayOrder = 3, DisplayCategory = 3)]
-    public class ImportProjects : StaticTargetCommand, FU::Services.IWellKnownCommandHolder
+    public class ImportProjects : StaticTargetCommand, FU::Commands.IWellKnownCommandHolder
     {
         public override void Initialize()
         {
