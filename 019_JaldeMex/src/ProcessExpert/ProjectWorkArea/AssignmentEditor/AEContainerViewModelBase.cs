@@ -8,6 +8,7 @@ using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 using JaldeMex.ProcessExpert.Systems.Queries;
 using SK = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ContextualHelpInvokeContext;
+using static JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
 {
