@@ -175,6 +175,7 @@ namespace JaldeMex.ProcessExpert.Project
         NotAssigned = Unassigned,
         AssignedOutOfDate = OutOfDate,
         Removed = Deleted,
+        PendingRemoval = DeletedPendingChange,
         Error = UnusableWithError,
 
         // A facet that another element of the project already uses.
@@ -241,6 +242,11 @@ namespace JaldeMex.ProcessExpert.Project
         NotGenerated = NonGenerated,
         NeverGenerated = NonGenerated,
         NoneGenerated = NonGenerated,
+        Error = NotConform,
+
+        // A facet whose generation is under way.
+        [EnumMember]
+        InGeneration = 16384,
         NotAssigned = NonGenerated,
         Unchanged = Generated
     }

@@ -21,7 +21,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <param name="domain">Name of the domain for the new instances.</param>
         /// <param name="frameInternalName">Internal name of the frame containing the new instances.</param>
         /// <param name="environmentType">Type of the environment.</param>
-        public ViewFrameSession(string system, string domain, string frameInternalName, CommandInvokingEnvironments environmentType)
+        public ViewFrameSession(string system, string domain = null, string frameInternalName = null, CommandInvokingEnvironments environmentType = CommandInvokingEnvironments.None)
         {
             // Each session gets a fresh Guid and starts its view frame session right away, so the
             // service can be used as soon as it is constructed.
