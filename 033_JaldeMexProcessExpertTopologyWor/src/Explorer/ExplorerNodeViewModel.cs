@@ -80,7 +80,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         {
             // Nodes sharing this group share inner content within the topology tree.
             this.InnerContentSharingGroup = "Topology";
-            this.EntityModel = viewFrame.FindSystem();
+            this.EntityModel = CommonHelper.FindSystem(viewFrame);
         }
 
         /// <summary>

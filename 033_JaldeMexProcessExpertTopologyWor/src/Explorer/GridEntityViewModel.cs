@@ -26,7 +26,6 @@ using JaldeMex.ProcessExpert.Core.Exceptions;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using JaldeMex.ProcessExpert.Instantiation;
-using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
 using JaldeMex.ProcessExpert.ModelConverters;
 using JaldeMex.ProcessExpert.Presentation;

@@ -30,6 +30,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Operators;
 using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.Instantiation;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Topology;
 using JaldeMex.ProcessExpert.Topology.Commands;
 using JaldeMex.ProcessExpert.Topology.Queries;
