@@ -11,6 +11,7 @@ using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.Systems.Commands;
 using JaldeMex.ProcessExpert.Systems.Feedback;
 using JaldeMex.ProcessExpert.Systems.ReportGeneration;
+using JaldeMex.ProcessExpert.Vjc.Project.Commands;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -105,6 +106,33 @@ namespace JaldeMex.ProcessExpert.Tests
             var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
             Assert.Contains("Topology Domain", pdf);
             Assert.Contains(station.Identifier, pdf);
+        }
+
+        [Fact]
+        public void ASupervisionProjectAsTheClientFetchesItIsReported()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var system = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", name);
+            ServiceHub.Instance.Run(system.Namespace, new ContextInfo { System = system.Namespace }, c => { if (!c.DataProvider.All<Project.ProjectDomainRoot>().Any()) Project.ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            var root = new Context(ServerFixture.ConnectionString, system.Namespace).First<Project.ProjectDomainRoot>();
+            Assert.True(server.Send(system.Namespace, s => s.ExecuteCommand(new CreateSupervision { Target = root })).IsSuccess);
+
+            var projects = ((FetchReportDataResult)BackupTests.Run(server, new FetchReportData { Target = system, PeSystem = system, IsProjExplorerSelected = true }, system.Namespace)).ProjectReportItems.SupervisionProjectRecords;
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
+            var reply = new ReportFeedbackReply
+            {
+                SystemReportDetails = Details(name, file),
+                ProjectReply = new ProjectExplorerReply { SelectedSupervisionProjectRecords = projects }
+            };
+
+            var result = BackupTests.Run(server, new GenerateReport { Target = system, Reply = reply }, system.Namespace);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.False(reply.ReportGeneratedWithWarnings);
+            var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
+            Assert.Contains("Project Domain", pdf);
+            Assert.Contains("Supervision Project: " + Assert.Single(projects).Identifier, pdf);
         }
     }
 }
