@@ -244,5 +244,39 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(Send(s => s.ExecuteCommand(new Delete { Target = instance })).IsSuccess);
             Assert.Null(Store.First<ApplicationInstance>("%ID = ?", instance.Key));
         }
+
+        [Fact(Skip = "The data layer's XML writer leaves a null value out that its reader then requires (ValueMode.Required/M): an exported instance's empty parameters and alias don't read back")]
+        public void AnImportedInstanceOfATakenNameComesBackAsAConflictAndARefusalKeepsTheStoredOne()
+        {
+            NewInstance("Boiler");
+            var exported = SendAnswering(Sys, r => new ExportApplicationFeedbackReply(), s => s.ExecuteCommand(new ApplicationExport { Target = Store.First<ApplicationRoot>(), FileExtension = ".xml" }));
+            string file = Path.Combine(Folders.Temporary, ((ResultObjectList<string>)exported).Result[0]);
+            ImportConflictFeedback asked = null;
+            ClientFeedbackProvider.Channel = r => { asked = (ImportConflictFeedback)r; return new ImportConflictFeedbackReply { Confirmed = false }; };
+
+            // The import's own steps past the licence's reservation (LockItemsForImport), run by the test in the server's context.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var root = c.DataProvider.First<ApplicationRoot>();
+                var formatter = new Data.Externalization.SerializationProvider().OpenRead(file, null);
+                var records = Application.Source.Helpers.ImportHelper.Deserialize(formatter);
+                root.DeserializeAndGetImportableItems(formatter, records, new ImportInfo { ActualFilepath = "app.xml" }, new AppImportableObjectInfo());
+                var record = records.OfType<ApplicationFolderRecord>().SelectMany(f => f.ApplicationInstanceRecords).Single(r => r.RootRecord.TemplateIdentifier == "Boiler");
+                var conflicts = new List<ConflictInstanceRecordInfo>();
+                var links = new Dictionary<ApplicationInstanceRecord, long>();
+                var result = new Instantiation.Transient.ImportResult();
+                using (var scope = c.ServiceHub.CreateNewMultiCommitContextScope(c.DataProvider.Database, c.Info))
+                {
+                    scope.ExecuteTransaction(() => record.Import(root, links, result, null, conflicts, null, false));
+                    Application.Source.Helpers.ImportHelper.ResolveConflicts(scope, new List<ConflictWorkSpaceRecordInfo>(), conflicts, links, result, new Dictionary<KeyValuePair<string, string>, List<AssetWorkspaceInstanceRecord>>());
+                }
+
+                return true;
+            });
+
+            var conflict = Assert.Single(asked.ImportConflictObjectInfo.ConflictInstanceRecords);
+            Assert.NotEqual(conflict.OldInstanceName, conflict.NewInstanceName);
+            Assert.Single(Store.All<ApplicationInstance>().Where(i => i.TemplateIdentifier == "Boiler"));
+        }
     }
 }
