@@ -245,7 +245,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Null(Store.First<ApplicationInstance>("%ID = ?", instance.Key));
         }
 
-        [Fact(Skip = "The data layer's XML writer leaves a null value out that its reader then requires (ValueMode.Required/M): an exported instance's empty parameters and alias don't read back")]
+        [Fact]
         public void AnImportedInstanceOfATakenNameComesBackAsAConflictAndARefusalKeepsTheStoredOne()
         {
             NewInstance("Boiler");

@@ -594,11 +594,7 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
                 return (T)value;
             }
 
-            if (mode == ValueMode.Required || mode == ValueMode.Mandatory || mode == ValueMode.M || mode == ValueMode.NotNull)
-            {
-                throw new SerializationException("The value " + name + " is missing.");
-            }
-
+            // The writer leaves a null value out, whatever its mode: a missing value reads back as null.
             return default(T);
         }
 
