@@ -182,6 +182,58 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Empty(Store().All<LogicalConnectionPoint>());
         }
 
+        /// <summary>Connects the target's devices to the network the client chooses for each, as the client confirms it.</summary>
+        private Result Connect(NodeEntity target, string network)
+        {
+            ClientFeedbackProvider.Channel = request =>
+            {
+                var items = ((NetworkSelectionFeedback)request).SelectionItems;
+                foreach (var item in items)
+                {
+                    item.SelectedNetwork = network;
+                }
+                return new NetworkSelectionReply { Confirmed = true, SelectedItems = items };
+            };
+            return BackupTests.Run(server, new CreatePhysicalConnection { Target = target }, system);
+        }
+
+        [Fact]
+        public void AStationsCardIsConnectedToTheEthernetNetworkTheClientChooses()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+            Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
+
+            var result = Connect(Store().Open<StationNode>(station.Key), "EthernetNetwork_1");
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var point = Store().All<LogicalConnectionPoint>().Single();
+            Assert.Equal("EthernetNetwork_1", point.Network.Identifier);
+            Assert.Equal("127.0.0.1", point.CommunicationSocket.Address);
+        }
+
+        [Fact]
+        public void ADeviceWhoseAddressIsInUseOnTheNetworkIsNotConnectedToIt()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+            var device = Create<NodeEntity>(new CreateEthernetIpDevice { Target = root });
+            Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
+            Assert.True(Connect(Store().Open<StationNode>(station.Key), "EthernetNetwork_1").IsSuccess);
+            // The card's address, then the device's (not yet connected), set as the client sets their IPAddress parameter.
+            foreach (var card in Store().All<EthernetSocket>().OrderBy(socket => socket.Key).Select(socket => socket.Parent).ToList())
+            {
+                var set = server.Send(system, s => s.ExecuteCommand(new Update { Target = card, Arguments = new Topology.Commands.Arguments.UpdateParameterArgs { Expression = "Expression", ParameterName = "IPAddress", NewValue = "192.0.2.1" } }));
+                Assert.True(set.IsSuccess, set.ReasonForFailure);
+            }
+
+            var result = Connect(Store().Open<DeviceIoRootEntity>(device.Key), "EthernetNetwork_1");
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("'192.0.2.1' is already used on Ethernet network 'EthernetNetwork_1'", result.ReasonForFailure);
+            Assert.Single(Store().All<LogicalConnectionPoint>());
+        }
+
         [Fact]
         public void AnEthernetNetworkIsCreatedFromTheEthernetNetworkTemplate()
         {
@@ -226,6 +278,28 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.True(CallenixStation.Station.At("127.0.0.1").Running);
+        }
+
+        [Fact]
+        public void ChangesOfAnExecutableAreDeployedToAStationThroughTheSupervisionSystemsAgent()
+        {
+            var station = Stations(1)[0];
+            ServiceHub.Instance.Run(system, Info(), c => { Project.ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            Assert.True(server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = Store().First<Project.ProjectDomainRoot>() })).IsSuccess);
+            ServiceHub.Instance.Run(system, Info(), c =>
+            {
+                Executable.DomainRoot.CreateRootOnSystemCreation(null, null);
+                Executable.DomainRoot.Instance.GetOrCreateGroup(c.DataProvider.All<Vjc.Project.VjcProject>().Single());
+                return true;
+            });
+            Assert.True(server.Send(system, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store().All<Executable.ExecutableGroup>().Single() })).IsSuccess);
+            var executable = Store().All<Vjc.Executable.VjcExecutable>().Single();
+            var context = new Topology.Transient.DeploymentContext { Engine = station, Deployable = executable, DeploymentService = new Callenix.Topology.CallenixDeploymentAgent() };
+
+            var result = server.Send(system, s => s.ExecuteCommand(new DeployChanges { DeploymentContext = context, EngineInformation = new Topology.Transient.EngineInformation { ConnectionIpAddress = "127.0.0.2" } }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(new[] { executable.Identifier }, CallenixStation.Station.At("127.0.0.2").Changes);
         }
 
         [Fact]
