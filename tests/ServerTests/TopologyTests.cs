@@ -280,10 +280,9 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(CallenixStation.Station.At("127.0.0.1").Running);
         }
 
-        [Fact]
-        public void ChangesOfAnExecutableAreDeployedToAStationThroughTheSupervisionSystemsAgent()
+        /// <summary>The executable of a new supervision project, created as the client creates them; not built.</summary>
+        private Vjc.Executable.VjcExecutable SupervisionExecutable()
         {
-            var station = Stations(1)[0];
             ServiceHub.Instance.Run(system, Info(), c => { Project.ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
             Assert.True(server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = Store().First<Project.ProjectDomainRoot>() })).IsSuccess);
             ServiceHub.Instance.Run(system, Info(), c =>
@@ -293,13 +292,32 @@ namespace JaldeMex.ProcessExpert.Tests
                 return true;
             });
             Assert.True(server.Send(system, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store().All<Executable.ExecutableGroup>().Single() })).IsSuccess);
-            var executable = Store().All<Vjc.Executable.VjcExecutable>().Single();
+            return Store().All<Vjc.Executable.VjcExecutable>().Single();
+        }
+
+        [Fact]
+        public void ChangesOfAnExecutableAreDeployedToAStationThroughTheSupervisionSystemsAgent()
+        {
+            var station = Stations(1)[0];
+            var executable = SupervisionExecutable();
             var context = new Topology.Transient.DeploymentContext { Engine = station, Deployable = executable, DeploymentService = new Callenix.Topology.CallenixDeploymentAgent() };
 
             var result = server.Send(system, s => s.ExecuteCommand(new DeployChanges { DeploymentContext = context, EngineInformation = new Topology.Transient.EngineInformation { ConnectionIpAddress = "127.0.0.2" } }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Equal(new[] { executable.Identifier }, CallenixStation.Station.At("127.0.0.2").Changes);
+        }
+
+        [Fact]
+        public void AStationIsOfferedNoDeploymentWhileItsSystemsExecutableIsNotBuilt()
+        {
+            var station = Stations(1)[0];
+            SupervisionExecutable();
+
+            var group = (DeploymentGroup)server.Send(system, s => s.InitializeCommand(new DeploymentGroup { Target = station, ServiceType = typeof(Callenix.Topology.SupervisionService).FullName }));
+
+            Assert.False(group.IsEnabled);
+            Assert.Null(group.DeploymentOption);
         }
 
         [Fact]
