@@ -309,15 +309,18 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void AStationIsOfferedNoDeploymentWhileItsSystemsExecutableIsNotBuilt()
+        public void AStationIsOfferedNoDeploymentNorChangesWhileItsSystemsExecutableIsNotBuilt()
         {
             var station = Stations(1)[0];
             SupervisionExecutable();
+            var service = typeof(Callenix.Topology.SupervisionService).FullName;
 
-            var group = (DeploymentGroup)server.Send(system, s => s.InitializeCommand(new DeploymentGroup { Target = station, ServiceType = typeof(Callenix.Topology.SupervisionService).FullName }));
+            var group = (DeploymentGroup)server.Send(system, s => s.InitializeCommand(new DeploymentGroup { Target = station, ServiceType = service }));
+            var changes = (DeployChangesGroup)server.Send(system, s => s.InitializeCommand(new DeployChangesGroup { Target = station, ServiceType = service }));
 
             Assert.False(group.IsEnabled);
             Assert.Null(group.DeploymentOption);
+            Assert.False(changes.IsEnabled);
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
         public override void Initialize()
         {
             DeploymentContext deploymentOption = DeploymentBroker.Instance.GetDeploymentContext((IEngine)this.Target, this.ServiceType);
-            if (deploymentOption.Deployable != null)
+            if (deploymentOption?.Deployable != null)
             {
                 this.DeploymentOption = deploymentOption;
             }
