@@ -325,6 +325,19 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnExecutableIsDeployedToAStationThroughTheSupervisionSystemsAgent()
+        {
+            var station = Stations(1)[0];
+            var executable = SupervisionExecutable();
+            var context = new Topology.Transient.DeploymentContext { Engine = station, Deployable = executable, DeploymentService = new Callenix.Topology.CallenixDeploymentAgent() };
+
+            var result = server.Send(system, s => s.ExecuteCommand(new Deploy { DeploymentContext = context, ConnectionIpAddress = "127.0.0.3", StartEngineAfterDeployment = true }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(new[] { executable.Identifier }, CallenixStation.Station.At("127.0.0.3").Deployed);
+        }
+
+        [Fact]
         public void AStationIsOfferedNoDeploymentNorChangesWhileItsSystemsExecutableIsNotBuilt()
         {
             var station = Stations(1)[0];
