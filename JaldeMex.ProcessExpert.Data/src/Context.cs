@@ -795,6 +795,12 @@ namespace JaldeMex.ProcessExpert.Data
             return this.changes.TryGetValue(entity, out change) ? change.State : EntityState.Unchanged;
         }
 
+        /// <summary>The changes the next commit writes, as its pre-commit listeners see them.</summary>
+        public IList<EntityChange> PendingChanges
+        {
+            get { return this.changes.Values.ToList(); }
+        }
+
         private EntityChange Change(Entity entity)
         {
             EntityChange change;

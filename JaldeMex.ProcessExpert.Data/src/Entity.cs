@@ -35,8 +35,8 @@ namespace JaldeMex.ProcessExpert.Data
     {
         Unchanged,
         New,
-        Created,
         Added,
+        Created = Added,
         Modified,
         Updated,
         Deleted,

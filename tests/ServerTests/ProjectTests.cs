@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Tests
             this.server = server;
             // What the server does when a system is created (NewSystemCreated): the project root.
             ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
-            ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
+            ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); ApplicationRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
         }
 
         private static Context Store => new Context(ServerFixture.ConnectionString, Sup);
@@ -58,6 +58,14 @@ namespace JaldeMex.ProcessExpert.Tests
             Result result = null;
             ServiceHub.Instance.Run(Sup, null, c => (result = server.Send(Sup, s => s.ExecuteCommand(new Assign { Target = target, ProjectKey = projectKey, ContainerKey = containerKey, Arguments = args }))) == null);
             return result;
+        }
+
+        [Fact]
+        public void ACreatedProjectGetsItsExecutableGroup()
+        {
+            var project = NewPage().ParentProject;
+
+            Assert.Single(Store.All<Executable.ExecutableGroup>().Where(g => g.TargetProject.Key == project.Key));
         }
 
         [Fact]

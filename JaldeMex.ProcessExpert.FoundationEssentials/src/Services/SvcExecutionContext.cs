@@ -1,6 +1,7 @@
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Locking;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
@@ -242,11 +243,31 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         private void RunPreCommit()
         {
-            while (this.preCommit.Count > 0)
+            // Each entity change is published once in its state, with the changes its handlers make after it.
+            var published = new Dictionary<Data.Notification.EntityChange, EntityState>();
+            var context = this.DataProvider as Context;
+            while (true)
             {
-                Action raise = this.preCommit[0];
-                this.preCommit.RemoveAt(0);
-                raise();
+                while (this.preCommit.Count > 0)
+                {
+                    Action raise = this.preCommit[0];
+                    this.preCommit.RemoveAt(0);
+                    raise();
+                }
+
+                EntityState state;
+                var changes = context == null ? new List<Data.Notification.EntityChange>()
+                    : context.PendingChanges.Where(c => c.State != EntityState.Unchanged && (!published.TryGetValue(c, out state) || state != c.State)).ToList();
+                if (changes.Count == 0)
+                {
+                    return;
+                }
+
+                foreach (var change in changes)
+                {
+                    published[change] = change.State;
+                    this.ServiceHub.MessageBus.Publish(change.Entity, change);
+                }
             }
         }
 
