@@ -31,8 +31,8 @@ namespace JaldeMex.ProcessExpert.Tests
         public SupervisionTests(ServerFixture server)
         {
             this.server = server;
-            // What the server does when a system is created (NewSystemCreated): the project root.
-            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            // What the server does when a system is created (NewSystemCreated): the project and executable roots.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
         }
 
         private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
