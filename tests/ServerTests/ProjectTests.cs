@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Tests
         public ProjectTests(ServerFixture server)
         {
             this.server = server;
-            // What the server does when a system is created (NewSystemCreated): the project root.
+            // What the server does when a system is created (NewSystemCreated): the project, application and executable roots.
             ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
             ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); ApplicationRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
         }
@@ -39,16 +39,40 @@ namespace JaldeMex.ProcessExpert.Tests
             return Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key);
         }
 
-        /// <summary>An instance of a saved template, put in place behind the licence as ApplicationTests' NewInstance does.</summary>
-        private ApplicationInstance NewInstance(string template)
+        /// <summary>An instance of a saved template (including a saved facet template of the type given), put in place behind the licence as ApplicationTests' NewInstance does.</summary>
+        private ApplicationInstance NewInstance(string template, System.Type facet = null)
         {
             ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => Templatization.Root.GetOrCreateRoot() != null);
-            var created = ((ResultObject<Templatization.BaseTemplate>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }))).Result;
-            var saved = ((ResultObject<Templatization.Commands.SaveTemplateResult>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.SaveTemplate { Target = created, Original = created, Locations = new List<Entity>(), NewIdentifier = template, NewVersion = new System.Version(1, 0, 0), NewState = created.State, OldState = created.State }))).Result.BaseTemplate;
-            server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
+            var created = NewTemplate(typeof(Templatization.Composites.Application));
+            if (facet != null)
+            {
+                // The facet included, shown always (as the editor's rules table sets it), its $InstanceID bound to the instance's (as the wizard binds it).
+                var included = ((ResultObject<Templatization.Element>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateInclude { Aggregate = created, BaseTemplate = Save(NewTemplate(facet), template + "Data"), Position = new Templatization.Position(100, 100) }))).Result;
+                var store = new Context(ServerFixture.ConnectionString, Context.GlobalName);
+                var include = store.First<Templatization.Include>("%ID = ?", included.Key);
+                var source = store.First<Templatization.Template>("%ID = ?", created.Key).Elements.OfType<Templatization.Parameter>().First(p => p.Identifier == "$InstanceID");
+                var bound = server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateBinding { Aggregate = created, Source = source, Destination = Templatization.Helper.Collect<Templatization.ExposedParameter>(include.Members).First(p => p.Identifier == "$InstanceID") }));
+                var shown = server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UpdateRuleableProperty { Aggregate = created, Ruleable = include, Property = "Always", Value = Core.Enums.RuleType.Always }));
+                Assert.True(shown.IsSuccess && bound.IsSuccess, shown.ReasonForFailure + bound.ReasonForFailure);
+            }
+
+            Save(created, template);
             long key = 0;
             Assert.True(ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(template, "1.0.0").Key) > 0));
             return Store.First<ApplicationInstance>("%ID = ?", key);
+        }
+
+        private Templatization.BaseTemplate NewTemplate(System.Type type)
+        {
+            return ((ResultObject<Templatization.BaseTemplate>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = type.FullName }))).Result;
+        }
+
+        /// <summary>Saves a template as the editor does, then closes it (its lock let go).</summary>
+        private Templatization.BaseTemplate Save(Templatization.BaseTemplate created, string name)
+        {
+            var saved = ((ResultObject<Templatization.Commands.SaveTemplateResult>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.SaveTemplate { Target = created, Original = created, Locations = new List<Entity>(), NewIdentifier = name, NewVersion = new System.Version(1, 0, 0), NewState = created.State, OldState = created.State }))).Result.BaseTemplate;
+            server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
+            return saved;
         }
 
         /// <summary>A drop on a project item as the client sends it, within a context of the system (as ApplicationTests' Send).</summary>
@@ -131,6 +155,21 @@ namespace JaldeMex.ProcessExpert.Tests
             var result = Assign(project, project.Key, 0, instance);
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Empty(Store.All<ProjectFacet>().Where(f => f.InstanceKey == instance.Key));
+        }
+
+        [Fact]
+        public void AnAssignedDataFacetIsUnassigned()
+        {
+            var project = NewPage().ParentProject;
+            var instance = NewInstance("UnassignPump", typeof(Vjc.Templatization.Data));
+            Assert.True(Assign(project, project.Key, 0, instance).IsSuccess);
+            var facets = Store.All<ProjectFacet>().Where(f => f.InstanceKey == instance.Key).Cast<object>().ToList();
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new Unassign { AllTargets = facets, ProjectKey = project.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Single(facets);
             Assert.Empty(Store.All<ProjectFacet>().Where(f => f.InstanceKey == instance.Key));
         }
 
