@@ -173,6 +173,59 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Empty(Store.All<ProjectFacet>().Where(f => f.InstanceKey == instance.Key));
         }
 
+        /// <summary>The project facet of an instance's data facet assigned to a supervision project, its tag container generated.</summary>
+        private ProjectFacet GeneratedFacet(string template)
+        {
+            var project = NewPage().ParentProject;
+            var instance = NewInstance(template, typeof(Vjc.Templatization.Data));
+            Assign(project, project.Key, 0, instance);
+            var container = Store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).Parent;
+            var generated = server.Send(Sup, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key }));
+            Assert.True(generated.IsSuccess, generated.ReasonForFailure);
+            return Store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key);
+        }
+
+        [Fact]
+        public void AGeneratedFacetUnassignedIsReassigned()
+        {
+            var facet = GeneratedFacet("ReassignPump");
+            var targets = new List<object> { facet };
+            server.Send(Sup, s => s.ExecuteCommand(new Unassign { AllTargets = targets, ProjectKey = facet.ProjectKey }));
+            Assert.Equal(AssignmentState.Unassigned, Store.First<ProjectFacet>("%ID = ?", facet.Key).AssignmentState);
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new Reassign { AllTargets = targets, ProjectKey = facet.ProjectKey }));
+
+            // A supervision data facet comes back as newly assigned, due for regeneration.
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(AssignmentState.AssignmentCreated, Store.First<ProjectFacet>("%ID = ?", facet.Key).AssignmentState);
+            Assert.Equal(GenerationState.Modified, Store.First<ProjectFacet>("%ID = ?", facet.Key).GenerationState);
+        }
+
+        [Fact]
+        public void AGeneratedFacetUnlinkedIsRelinkedForRegeneration()
+        {
+            var facet = GeneratedFacet("RelinkPump");
+            var targets = new List<object> { facet };
+            var unlinked = server.Send(Sup, s => s.ExecuteCommand(new Unlink { AllTargets = targets, ProjectKey = facet.ProjectKey }));
+            Assert.Equal(GenerationState.Unlinked, Store.First<ProjectFacet>("%ID = ?", facet.Key).GenerationState);
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new Relink { AllTargets = targets, ProjectKey = facet.ProjectKey }));
+
+            Assert.True(unlinked.IsSuccess && result.IsSuccess, unlinked.ReasonForFailure + result.ReasonForFailure);
+            Assert.Equal(GenerationState.Modified, Store.First<ProjectFacet>("%ID = ?", facet.Key).GenerationState);
+        }
+
+        [Fact]
+        public void AutoAssignIsSwitchedOnForAProject()
+        {
+            var project = NewPage().ParentProject;
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new AutoAssign { Target = project, AutoAssignFacets = true }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.True(Store.First<Project.Project>("%ID = ?", project.Key).AutoAssignFacets);
+        }
+
         [Fact]
         public void ADropHoldingNoInstanceNorFacetAssignsNothing()
         {
