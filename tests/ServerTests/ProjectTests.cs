@@ -186,6 +186,15 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnAssignedDataFacetIsGeneratedUnderItsInstancesIdentifier()
+        {
+            var facet = GeneratedFacet("GeneratedPump");
+
+            Assert.Equal(GenerationState.Generated, facet.GenerationState);
+            Assert.Equal(Store.First<ApplicationInstance>("%ID = ?", facet.InstanceKey).Identifier, facet.Identifier);
+        }
+
+        [Fact]
         public void AGeneratedFacetUnassignedIsReassigned()
         {
             var facet = GeneratedFacet("ReassignPump");
