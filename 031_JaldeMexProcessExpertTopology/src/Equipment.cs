@@ -72,7 +72,7 @@ namespace JaldeMex.ProcessExpert.Topology
             // The collections are created before anything else so that later steps and derived
             // code never see a null list.
             this.Children = new List<Equipment>();
-            this.PhysicalResources = new List<PhysicalResource>();
+            this.PhysicalResources = new References<PhysicalResource>();
             this.PhysicalConfiguration = new LogicalConfigurationSet(this);
             this.ReferenceInstance = instance;
             this.Identifier = identifier;
@@ -257,7 +257,7 @@ namespace JaldeMex.ProcessExpert.Topology
 
 
         [Persistent]
-        public IList<PhysicalResource> PhysicalResources
+        public References<PhysicalResource> PhysicalResources
         {
             get
             {
@@ -777,7 +777,7 @@ Justification = "Supression is OK here")]
             // The collections are reset to empty before the base read, so nothing from an earlier
             // state survives a reload.
             this.Children = new List<Equipment>();
-            this.PhysicalResources = new List<PhysicalResource>();
+            this.PhysicalResources = new References<PhysicalResource>();
             base.Read(reader);
 
             this.HardwareReferenceTag = reader.Read<string>(Entity.NameOf(() => this.HardwareReferenceTag));
@@ -788,7 +788,7 @@ Justification = "Supression is OK here")]
             this.Children = reader.ReadCollectionByType<IList<Equipment>>(Entity.NameOf(() => this.Children));
             var resources = reader.ReadCollection<PhysicalResource>(Entity.NameOf(() => this.PhysicalResources));
             // Only resources that report IsValid are kept. A missing collection stays null.
-            this.PhysicalResources = resources == null ? null : resources.Where((item) => item.IsValid).ToList();
+            this.PhysicalResources = resources == null ? null : new References<PhysicalResource>(resources.Where((item) => item.IsValid), this, "PhysicalResources", false);
             this.PhysicalConfiguration = reader.Read<LogicalConfigurationSet>(Entity.NameOf(() => this.PhysicalConfiguration));
 
             // After loading, parent links are set on every child and resource so that they point

@@ -52,7 +52,7 @@ namespace JaldeMex.ProcessExpert.Topology
         /// </summary>
         protected TopologyRootEntity(string identifier)
         {
-            this.Equipments = new List<Equipment>();
+            this.Equipments = new References<Equipment>();
             this.Identifier = identifier;
         }
 
@@ -87,13 +87,11 @@ namespace JaldeMex.ProcessExpert.Topology
 
         [Persistent]
         [ExposeAsReadOnly]
-        public IList<Equipment> Equipments
+        public References<Equipment> Equipments
         {
             get
             {
-                // Callers get a read-only wrapper; equipment is added and removed only through
-                // AddEquipment and RemoveEquipment.
-                return new ReadOnlyCollection<Equipment>(this.equipments);
+                return this.equipments;
             }
             private set
             {
@@ -324,12 +322,12 @@ namespace JaldeMex.ProcessExpert.Topology
         public override void Read(IReader reader)
         {
             // default initialization required for deep hierarchy
-            this.Equipments = new List<Equipment>();
+            this.Equipments = new References<Equipment>();
 
             base.Read(reader);
 
             this.Area = reader.Read<string>(Entity.NameOf(() => this.Area));
-            this.Equipments = reader.ReadCollection<Equipment>(Entity.NameOf(() => this.Equipments));
+            this.Equipments = new References<Equipment>(reader.ReadCollection<Equipment>(Entity.NameOf(() => this.Equipments)), this, "Equipments", false);
             // RootEntity is set on every descendant, not just top-level equipment, because the
             // loaded children come without that back-reference.
             DeepSet(this.equipments, this);

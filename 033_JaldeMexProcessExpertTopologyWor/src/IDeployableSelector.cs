@@ -213,6 +213,31 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea
         /// <summary>
         /// deploy changes only
         /// </summary>
-        DeployChangesOnly
+        DeployChangesOnly,
+
+        /// <summary>
+        /// no operation
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// clearing the engine password
+        /// </summary>
+        ClearingPassword,
+
+        /// <summary>
+        /// setting the engine password
+        /// </summary>
+        SettingPassword,
+
+        /// <summary>
+        /// clear the simulator safety password
+        /// </summary>
+        SimulatorClearSafetyPassword,
+
+        /// <summary>
+        /// change the simulator safety password
+        /// </summary>
+        SimulatorChangeSafetyPassword
     }
 }

@@ -25,6 +25,7 @@ using JaldeMex.ProcessExpert.Topology.Transient;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// class for helper methods
     /// </summary>
@@ -100,16 +101,16 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea
             var statusDisplay = string.Empty;
             switch (status)
             {
-                case EngineStatus.Running:
+                case EngineStatus.Start:
                     statusDisplay = TextResources.RunningState;
                     break;
-                case EngineStatus.Stopped:
+                case EngineStatus.Stop:
                     statusDisplay = TextResources.StoppedState;
                     break;
                 case EngineStatus.NotReachable:
                     statusDisplay = TextResources.NotReachableState;
                     break;
-                case EngineStatus.NoConf:
+                case EngineStatus.NoConfiguration:
                     statusDisplay = TextResources.NoConf;
                     break;
                 case EngineStatus.Halt:
@@ -141,16 +142,16 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea
             // case here and gives an empty string, unlike GetEngineStatusDisplayName.
             switch (status)
             {
-                case EngineStatus.Running:
+                case EngineStatus.Start:
                     statusDisplay = string.Format(System.Globalization.CultureInfo.CurrentCulture, TopologyTextResources.HotStandbyEngineStartState, engineRoleAndState.EngineState);
                     break;
-                case EngineStatus.Stopped:
+                case EngineStatus.Stop:
                     statusDisplay = string.Format(System.Globalization.CultureInfo.CurrentCulture, TopologyTextResources.HotStandbyEngineStopState, engineRoleAndState.EngineState);
                     break;
                 case EngineStatus.NotReachable:
                     statusDisplay = TextResources.NotReachableState;
                     break;
-                case EngineStatus.NoConf:
+                case EngineStatus.NoConfiguration:
                     statusDisplay = TextResources.NoConf;
                     break;
                 case EngineStatus.Halt:

@@ -21,6 +21,7 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
         Bottom = 64,
         DropOnto = 128,
         IntoFolder = 256,
+        OnTarget = 512,
         All = Before | After | Above | Below | Inside | Center | Bottom | DropOnto | IntoFolder
     }
 
@@ -58,6 +59,8 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
         public string Information { get; set; }
 
         public bool ShowInformation { get; set; }
+
+        public bool ShowInformationAsTooltip { get; set; }
     }
 
     /// <summary>

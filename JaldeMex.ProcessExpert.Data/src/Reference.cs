@@ -187,7 +187,7 @@ namespace JaldeMex.ProcessExpert.Data
     /// modified under the member's name.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Data")]
-    public sealed class References<T> : IList<T>, IList, IReferencesMember, INotifyCollectionChanged where T : class
+    public sealed class References<T> : IList<T>, IList, IReferencesMember, INotifyCollectionChanged, JaldeMex.ProcessExpert.Collections.IObservableCollection<T> where T : class
     {
         [DataMember(Name = "Keys")]
         private List<long> keys = new List<long>();
@@ -211,6 +211,8 @@ namespace JaldeMex.ProcessExpert.Data
         private bool resetQueued;
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public References()
         {
@@ -436,6 +438,8 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 handler(this, e);
             }
+
+            this.PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("Count"));
         }
 
         public bool Contains(T item)

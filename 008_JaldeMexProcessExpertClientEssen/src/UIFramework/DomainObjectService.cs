@@ -248,6 +248,12 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             return invocation;
         }
         /// <inheritdoc/>
+        public CommandInvocation TryExecuteCommandUsingTrigger(object target, CommandTriggers cmdTrigger, CommandTriggerArgs args)
+        {
+            return this.TryExecuteCommandUsingTrigger(target, cmdTrigger, args, CommandInvokingEnvironments.All);
+        }
+
+        /// <inheritdoc/>
         public CommandInvocation TryExecuteCommandUsingTrigger(object target, CommandTriggers cmdTrigger, CommandTriggerArgs args, CommandInvokingEnvironments commandInvokingContext, IFeedbackHandler commandFeedbackHandler)
         {
             var invocation =

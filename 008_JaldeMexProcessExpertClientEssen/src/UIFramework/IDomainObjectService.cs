@@ -86,6 +86,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         CommandInvocation TryExecuteCommandUsingTrigger(object target, CommandTriggers cmdTrigger, CommandTriggerArgs args, CommandInvokingEnvironments commandInvokingContext);
 
         /// <summary>
+        /// Same as the overload above, from any environment.
+        /// </summary>
+        CommandInvocation TryExecuteCommandUsingTrigger(object target, CommandTriggers cmdTrigger, CommandTriggerArgs args);
+
+        /// <summary>
         /// Same as the overload above, but the feedback handler is called before and after the
         /// command and receives any feedback requests raised while it runs.
         /// </summary>

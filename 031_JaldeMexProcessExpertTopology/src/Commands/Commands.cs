@@ -18,7 +18,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
     public class ValidateMultiplePasswords : UserCommand
     {
         [DataMember]
-        private List<ServiceHandlerPasswordInfo> ServiceHandlersPasswordInfo { get; set; }
+        public List<ServiceHandlerPasswordInfo> ServiceHandlersPasswordInfo { get; set; }
 
         [DataMember]
         public IEngine Engine { get; set; }

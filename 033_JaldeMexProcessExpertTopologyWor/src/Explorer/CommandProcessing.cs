@@ -31,6 +31,7 @@ using JaldeMex.ProcessExpert.Templatization.Queries;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 {
+    using TemplateSelection = JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Views.TemplateSelection;
     using Application = System.Windows.Application;
 
 	/// <summary>

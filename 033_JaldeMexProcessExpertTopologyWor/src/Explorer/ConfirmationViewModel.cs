@@ -210,7 +210,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             var controller = this.Engine as ControllerBase;
             if (controller != null)
             {
-                this.IsHotStandbyOperationMode = controller.ControllerExist == ControllerExist.HotStandBy;
+                this.IsHotStandbyOperationMode = controller.ControllerExist == ControllerExist.PrimaryAndStandby;
                 this.IsHotStandbyEngine = controller.IsHotStandBy;
             }
 
@@ -846,7 +846,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         /// <returns>System identifier as string.</returns>
         private string ObtainSystemName()
         {
-            var systemInvocation = this.domainObjectService.ExecuteQuery(new GetSystemFromNamespace { Target = this.Engine.UId.System });
+            var systemInvocation = this.domainObjectService.ExecuteQuery(new GetSystemFromNamespace { Target = ((JaldeMex.ProcessExpert.Data.Entity)this.Engine).UId.System });
             if (!systemInvocation.Result.IsSuccess)
             {
                 return string.Empty;
@@ -1310,8 +1310,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             this.ipAddressPropertyViewModel.StandbyValue = Resources.TopologyTextResources.NotApplicable;
             if (this.rolePropertyViewModel != null)
             {
-                this.rolePropertyViewModel.PrimaryValue = TopologyHelper.GetEngineStatusDisplayName(EngineStatus.Unknown);
-                this.rolePropertyViewModel.StandbyValue = TopologyHelper.GetEngineStatusDisplayName(EngineStatus.Unknown);
+                this.rolePropertyViewModel.PrimaryValue = string.Empty;
+                this.rolePropertyViewModel.StandbyValue = string.Empty;
             }
 
             this.SetLoadingIndicator(false);

@@ -44,6 +44,11 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
     using ConfirmationPanel = TopologyWorkArea.Explorer.Views.ConfirmationPanel;
     using ConfirmationWindow = TopologyWorkArea.Explorer.Views.ConfirmationWindow;
     using JaldeMex.ProcessExpert.Topology.Transient;
+    using DeploymentBroker = TopologyWorkArea.DeploymentBroker;
+    using ModifierKeys = System.Windows.Input.ModifierKeys;
+    using ImportSectionsFromLogicalProjectDialog = TopologyWorkArea.Explorer.Views.ImportSectionsFromLogicalProjectDialog;
+    using SetModifyPassword = SystemsWorkArea.SetModifyPassword;
+    using JaldeMex.ProcessExpert.Topology.Source.Queries;
 
     public partial class EngineViewModel : ExplorerNodeViewModel, IDeploymentTargetViewModel, IExecutionTargetViewModel, IEthernetRootEntityViewModel
     {
@@ -724,9 +729,9 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         private void OnSaveCompletion(Result result)
         {
             var controller = this.engine as ControllerBase;
-            // ControllerExist.Yes is treated as hot-standby: primary and standby results are then
+            // ControllerExist.PrimaryAndStandby is treated as hot-standby: primary and standby results are then
             // reported separately.
-            var ifHotStandbyEngine = controller != null && controller.ControllerExist == ControllerExist.Yes;
+            var ifHotStandbyEngine = controller != null && controller.ControllerExist == ControllerExist.PrimaryAndStandby;
             var particpantName = string.Empty;
 
             if (this.deploymentcontext != null)
@@ -1305,8 +1310,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
                                                                                     this.IconResourceKey,
                                                                                     MessageBoxButton.YesNo,
                                                                                     MessageBoxImage.Warning,
-                                                                                    MessageBoxResult.No,
-                                                                                    showDontAskAgainCheckbox: true);
+                                                                                    MessageBoxResult.No);
 
                 if (updateControlProject == MessageBoxResult.Yes)
                 {
@@ -1364,7 +1368,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 
         /// <summary>
         /// Picks the second-confirmation text by operation, with hot-standby variants when
-        /// ControllerExist is Yes. Operations not listed get an empty message. The default button
+        /// ControllerExist is PrimaryAndStandby. Operations not listed get an empty message. The default button
         /// is Cancel.
         /// </summary>
         public MessageBoxResult ShowDoubleConfirmationDialog(EngineOperation operation, string participantName)
@@ -1377,7 +1381,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 
             if (controller != null)
             {
-                ifHotStandbyEngine = controller.ControllerExist == ControllerExist.Yes;
+                ifHotStandbyEngine = controller.ControllerExist == ControllerExist.PrimaryAndStandby;
             }
 
             switch (operation)
@@ -1556,7 +1560,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             {
                 var controller = this.engine as ControllerBase;
                 
-                var isHotStandbyOperationMode = controller != null && controller.ControllerExist == ControllerExist.Yes;
+                var isHotStandbyOperationMode = controller != null && controller.ControllerExist == ControllerExist.PrimaryAndStandby;
                 
                 string disconnectAndDeployMessage;
                 string stopAndDeployMessage;

@@ -54,6 +54,7 @@ using System.Windows.Resources;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 {
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
     /// <summary>
     /// ViewModel for the FolderEntity
     /// </summary>
@@ -243,7 +244,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
           
             // When the model's identifier changes, it is copied back into the view model's own
             // Identifier.
-            if (e.PropertyName == this.GetPropertyName(() => this.Identifier))
+            if (e.PropertyName == Utilities.ViewModelHelpers.GetPropertyName(() => this.Identifier))
             {
                 var modelAbstration = Model as TopologyFolder;
                 if (modelAbstration != null)

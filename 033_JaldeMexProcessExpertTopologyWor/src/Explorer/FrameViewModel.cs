@@ -207,7 +207,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             // This is a hard cast: a drag source that is not an ExplorerNodeViewModel throws
             // instead of being refused.
             var explorerNodeViewModel = (ExplorerNodeViewModel)dragDropInformation.DragSource;
-            if (DragDropHelper.CanHandleSourceNodeEntity(explorerNodeViewModel.Model))
+            if (DragDropHelper.CanHandleSourceNodeEntity(explorerNodeViewModel.Model as Topology.BaseEntity))
             {
                 retVal = DragDropHelper.ObtainDragStatusForValidDragDrop(explorerNodeViewModel.Identifier);
             }

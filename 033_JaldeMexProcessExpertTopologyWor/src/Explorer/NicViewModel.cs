@@ -21,6 +21,7 @@ using UpdateReplaceHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 {
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
     /// <summary>
     /// Grid row for a network interface card; description, template data and validity are all read
     /// through the card's reference instance.

@@ -42,6 +42,7 @@ using JaldeMex.ProcessExpert.TopologyWorkArea.Source.Explorer.Views;
 using JaldeMex.ProcessExpert.Utilities;
 using Telerik.Windows.Controls.Data.PropertyGrid;
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
+    using Application = System.Windows.Application;
     ////// View model wrapper over the station node model.
     public class StationNodeViewModel : EngineViewModel, IUpdateTemplateTarget, IMultiExport, IContextualHelpProvider, IUiPropertyDisplayer {
         private readonly StationNode          stationNode;
@@ -274,7 +275,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
             query.OnInvocationCompleted( () =>
             {
                 var querySyncResult = ((ResultObject<GetControllerSyncResult>)query.Result).Result;
-                ControllerSync = querySyncResult.IsControllerSync ? ControllerSync.InSync : ControllerSync.Out_Of_Sync;
+                ControllerSync = querySyncResult.IsControllerSync ? ControllerSync.Sync : ControllerSync.NotSync;
 
                 if (!querySyncResult.IsControllerSync)
                 {
@@ -381,7 +382,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
                                                                                                    }
                                                                                        };
 
-                                                                      ViewModelMessageServiceHelper.ShowDialogBlockingAll(this, dialog, requireExplicitClose: false);
+                                                                      ViewModelMessageServiceHelper.ShowDialogBlockingAll(this, dialog);
                                                                   });
                     }
                     else
@@ -543,7 +544,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
 
                             };
 
-                            ViewModelMessageServiceHelper.ShowDialogBlockingAll(this, verifyPassword, requireExplicitClose: false);
+                            ViewModelMessageServiceHelper.ShowDialogBlockingAll(this, verifyPassword);
                             // The dialog service leaves the frame busy, so it is cleared here so
                             // the frame can be used again.
                             IsBusy = false; // To ReEnable Frame visibility because we used the IConfirmInputDialogService
@@ -577,7 +578,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
                             IconPath = iconPath
 						};
                         
-                        ManagePasswordResult = ViewModelMessageServiceHelper.ShowDialogBlockingAll(this,messageBoxWindow, requireExplicitClose: false);
+                        ManagePasswordResult = ViewModelMessageServiceHelper.ShowDialogBlockingAll(this,messageBoxWindow);
                         if (ManagePasswordResult == MessageBoxResult.Cancel)
                         {
                             continueManagePassword = false;

@@ -30,6 +30,8 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Events;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 {
+    using Application = System.Windows.Application;
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
     /// <summary>
     /// Base for folder nodes in the topology explorer; takes update-template, grid, multi-export
     /// and contextual help roles on top of the plain explorer node.

@@ -36,7 +36,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             { typeof(FolderParameter), (model, view, stateInfo) => new FolderParameterViewModel(model, (IInnerContentContainerTreeItemViewModel)((ViewModelExtraConstructionStateInfo)stateInfo).Owner, view) },
 
             { typeof(LogicalEthernetNetwork), (model, view, stateInfo) => new LogicalEthernetNetworkViewModel((LogicalEthernetNetwork)model, ((ViewModelExtraConstructionStateInfo)stateInfo).Owner as IInnerContentContainerTreeItemViewModel, view) },
-            { typeof(ModbusRootEntity), (model, view, stateInfo) => new ModbusRootDeviceViewModel((ModbusRootEntity)model, ((stateInfo as ViewModelExtraConstructionStateInfo).Owner) as IInnerContentContainerTreeItemViewModel, view) },
+            { typeof(ModbusRootEntity), (model, view, stateInfo) => new ModbusRootEntityViewModel((ModbusRootEntity)model, ((stateInfo as ViewModelExtraConstructionStateInfo).Owner) as IInnerContentContainerTreeItemViewModel, view) },
             { typeof(EthernetIpDeviceRootEntity), (model, view, stateInfo) => new EthernetIpRootDeviceViewModel((EthernetIpDeviceRootEntity)model, ((ViewModelExtraConstructionStateInfo)stateInfo).Owner as IInnerContentContainerTreeItemViewModel, view) },
 
             { typeof(StationNode), (model, view, stateInfo) => new StationNodeViewModel((StationNode)model, ((ViewModelExtraConstructionStateInfo)stateInfo).Owner as IInnerContentContainerTreeItemViewModel, view) },

@@ -1825,5 +1825,29 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Resources {
                 return ResourceManager.GetString("WrongPasswordHeader", resourceCulture);
             }
         }
+        
+        public static string LockSafetyProtection {
+            get {
+                return ResourceManager.GetString("LockSafetyProtection", resourceCulture);
+            }
+        }
+        
+        public static string UnlockSafetyProtection {
+            get {
+                return ResourceManager.GetString("UnlockSafetyProtection", resourceCulture);
+            }
+        }
+        
+        public static string SwitchToMaintinenanceMode {
+            get {
+                return ResourceManager.GetString("SwitchToMaintinenanceMode", resourceCulture);
+            }
+        }
+        
+        public static string SwitchToSafetyMode {
+            get {
+                return ResourceManager.GetString("SwitchToSafetyMode", resourceCulture);
+            }
+        }
     }
 }

@@ -411,6 +411,13 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser
 
         public ILazyParentViewModel TreeRoot { get; private set; }
 
+        private object selectedItem;
+
+        /// <summary>
+        /// The item the user selected in the browser's view.
+        /// </summary>
+        public object SelectedItem { get { return selectedItem; } set { if (selectedItem != value) { selectedItem = value; RaiseViewModelPropertyChanged(() => SelectedItem); } } }
+
         [RaisePropertyChanged]
         public bool IsBusy { get { return isBusy; } set { if (isBusy != value) { isBusy = value; RaiseViewModelPropertyChanged(() => IsBusy); } } }
 

@@ -41,5 +41,13 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers
         {
             return ((IEnumerable)items).Cast<object>().Count();
         }
+
+        /// <summary>
+        /// The number of items of the given type in an observable collection.
+        /// </summary>
+        public static int Count<T>(this INotifyCollectionChanged items)
+        {
+            return ((IEnumerable)items).OfType<T>().Count();
+        }
     }
 }

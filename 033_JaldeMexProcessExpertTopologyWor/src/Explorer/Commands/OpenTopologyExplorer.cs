@@ -16,6 +16,8 @@ using System.Windows;
 
 namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
 {    
+    using Helper = JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Helper.Helper;
+    using Application = System.Windows.Application;
     [CommandBindingAttribute(typeof(ILazyParentViewModel), CommandTriggers.Default, CommandInvokingEnvironments.UserInterface, "SystemsExplorer", DisplayOrder = 2, DisplayCategory = 1)]
     [CommandBindingAttribute(typeof(PeSystemViewModel), CommandTriggers.Default, CommandInvokingEnvironments.UserInterface, "SystemsExplorer", DisplayOrder = 2, DisplayCategory = 1)]
     public class OpenTopologyExplorer : OpenWorkFrame

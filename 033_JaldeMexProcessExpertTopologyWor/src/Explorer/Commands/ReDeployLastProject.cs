@@ -68,7 +68,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
 			var innerCommand = InnerCommand as RedeploymentGroup;
 			if ((innerCommand != null) && (innerCommand.DeploymentOption != null))
 			{
-				IDeployment deploymentOption = innerCommand.DeploymentOption;
+				var deploymentOption = innerCommand.DeploymentOption;
 
 				// The broker must accept the option for ReDeploy; otherwise nothing is done, yet
 				// success is still returned.
