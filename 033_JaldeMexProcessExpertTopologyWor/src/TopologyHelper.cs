@@ -138,7 +138,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea
         {
             var statusDisplay = string.Empty;
 
-            // Only Running and Stopped add the redundancy role state to the text. Reachable has no
+            // Only Start and Stop add the redundancy role state to the text. Reachable has no
             // case here and gives an empty string, unlike GetEngineStatusDisplayName.
             switch (status)
             {

@@ -1300,7 +1300,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         private void HandleAddressNotSelected()
         {
             // Resets the dialog to a neutral state: the operation is blocked, the warning is
-            // cleared, both statuses show not reachable, and both roles show unknown. The busy and
+            // cleared, both statuses show not reachable, and both roles are left empty. The busy and
             // loading states are also cleared, so the user can pick an address.
             this.AllowOperation = false;
             this.ToolTipInformation = Resources.TopologyTextResources.SelectAddressHeader;
