@@ -210,7 +210,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             var controller = this.Engine as ControllerBase;
             if (controller != null)
             {
-                this.IsHotStandbyOperationMode = controller.ControllerExist == ControllerExist.HotStandBy;
+                this.IsHotStandbyOperationMode = controller.ControllerExist == ControllerExist.PrimaryAndStandby;
                 this.IsHotStandbyEngine = controller.IsHotStandBy;
             }
 
@@ -846,7 +846,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         /// <returns>System identifier as string.</returns>
         private string ObtainSystemName()
         {
-            var systemInvocation = this.domainObjectService.ExecuteQuery(new GetSystemFromNamespace { Target = this.Engine.UId.System });
+            var systemInvocation = this.domainObjectService.ExecuteQuery(new GetSystemFromNamespace { Target = ((JaldeMex.ProcessExpert.Data.Entity)this.Engine).UId.System });
             if (!systemInvocation.Result.IsSuccess)
             {
                 return string.Empty;
@@ -1300,7 +1300,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         private void HandleAddressNotSelected()
         {
             // Resets the dialog to a neutral state: the operation is blocked, the warning is
-            // cleared, both statuses show not reachable, and both roles show unknown. The busy and
+            // cleared, both statuses show not reachable, and both roles are left empty. The busy and
             // loading states are also cleared, so the user can pick an address.
             this.AllowOperation = false;
             this.ToolTipInformation = Resources.TopologyTextResources.SelectAddressHeader;
@@ -1310,8 +1310,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             this.ipAddressPropertyViewModel.StandbyValue = Resources.TopologyTextResources.NotApplicable;
             if (this.rolePropertyViewModel != null)
             {
-                this.rolePropertyViewModel.PrimaryValue = TopologyHelper.GetEngineStatusDisplayName(EngineStatus.Unknown);
-                this.rolePropertyViewModel.StandbyValue = TopologyHelper.GetEngineStatusDisplayName(EngineStatus.Unknown);
+                this.rolePropertyViewModel.PrimaryValue = string.Empty;
+                this.rolePropertyViewModel.StandbyValue = string.Empty;
             }
 
             this.SetLoadingIndicator(false);
