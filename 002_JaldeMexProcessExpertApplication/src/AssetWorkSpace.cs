@@ -38,8 +38,8 @@ namespace JaldeMex.ProcessExpert.Application
         public AssetWorkSpace(string identifier)
         {
             base.Identifier = identifier;
-            InstancesPostionData = new List<LinkedInstancePosition>();
-            ApplicationInstances = new List<Instance>();
+            InstancesPostionData = new References<LinkedInstancePosition>();
+            ApplicationInstances = new References<Instance>();
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace JaldeMex.ProcessExpert.Application
         /// are tracked, and it raises OnModified only when the reference actually changes.
         /// </summary>
         [Persistent]
-        public IList<Instance> ApplicationInstances
+        public References<Instance> ApplicationInstances
         {
             get
             {
@@ -77,7 +77,7 @@ namespace JaldeMex.ProcessExpert.Application
         }
 
         [Persistent]
-        public IList<LinkedInstancePosition> InstancesPostionData
+        public References<LinkedInstancePosition> InstancesPostionData
         {
             get
             {

@@ -49,7 +49,7 @@ namespace JaldeMex.ProcessExpert.Application
 		public AssetWorkspaceRoot()
 		{
 			this.Identifier = "Root";
-			this.AssetWorkSpaces = new List<AssetWorkSpace>();
+			this.AssetWorkSpaces = new References<AssetWorkSpace>();
 		}
 		#endregion
 		#region Properties
@@ -84,13 +84,11 @@ namespace JaldeMex.ProcessExpert.Application
 		/// </summary>
 		[Persistent]
 		[ExposeAsReadOnly]
-		public IList<AssetWorkSpace> AssetWorkSpaces
+		public References<AssetWorkSpace> AssetWorkSpaces
 		{
 			get
 			{
-				// Callers receive a read-only wrapper over the live list. Changes to it go through
-				// this class.
-				return new ReadOnlyCollection<AssetWorkSpace>(this.assetWorkSpaces);
+				return this.assetWorkSpaces;
 			}
 
 			private set

@@ -10,6 +10,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using System;
 using System.Linq;
 using System.Windows;

@@ -59,7 +59,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
             : base()
         {
             Parameters = new List<FolderParameter>();
-            Instances = new List<Instance>();
+            Instances = new References<Instance>();
             Folders = new List<Folder>();
 
             Identifier = identifier;
@@ -119,9 +119,9 @@ namespace JaldeMex.ProcessExpert.Instantiation
 
         [ExposeAsReadOnly]
         [Persistent]
-        public IList<Instance> Instances
+        public References<Instance> Instances
         {
-            get { return new System.Collections.ObjectModel.ReadOnlyCollection<Instance>(instances); }
+            get { return instances; }
             private set
             {
                 if (instances != value)

@@ -282,11 +282,11 @@ namespace JaldeMex.ProcessExpert.Instantiation
         /// </summary>
         [Persistent]
         [ExposeAsReadOnly]
-        public IList<InterfaceLink> InterfaceLinks
+        public References<InterfaceLink> InterfaceLinks
         {
             get
             {
-                return new ReadOnlyCollection<InterfaceLink>(interfaceLinks);
+                return interfaceLinks;
             }
 
             private set
@@ -1522,7 +1522,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
             ExposedParameters = new List<InstanceParameter>();
             ExposedInterfaces = new List<InstanceInterface>();
             ExposedElements = new List<InstanceStruct>();
-            InterfaceLinks = new List<InterfaceLink>();
+            InterfaceLinks = new References<InterfaceLink>();
             DocumentLinks = new List<InstanceDocumentLink>();
         }
 

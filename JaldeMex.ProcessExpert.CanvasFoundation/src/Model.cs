@@ -24,7 +24,12 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         OutPort = Output,
         In = Input,
         Out = Output,
-        InOut = 3
+        InOut = 3,
+        // The link editor's names: its input ports (and connectors' targets) on the left, its output ports (and connectors' sources) on the right.
+        Left = Input,
+        Target = Input,
+        Right = Output,
+        Source = Output
     }
 
     public enum BindingType
@@ -427,7 +432,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             set => SetValue(IsOverlappingProperty, value);
         }
 
-        public virtual bool CanArrangeNodeLayout() => true;
+        protected virtual bool CanArrangeNodeLayout() => true;
 
         protected virtual void OnSelectionChange(DependencyPropertyChangedEventArgs e)
         {

@@ -58,6 +58,8 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
         public string Information { get; set; }
 
         public bool ShowInformation { get; set; }
+
+        public bool ShowInformationAsTooltip { get; set; }
     }
 
     /// <summary>

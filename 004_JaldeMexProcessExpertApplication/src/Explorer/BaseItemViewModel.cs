@@ -28,6 +28,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
+using UpdateReplaceTemplateHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.UpdateReplaceTemplateHelper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {

@@ -36,6 +36,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
     using ClientEssentials.UIFramework.Extensions;
     using Templatization;
     using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
+    using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
+    using IProjectManagerExtension = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions.IProjectManagerExtension;
 
     /// <summary>
     /// Utility class for performing Drag Drop operations

@@ -16,6 +16,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Interfaces;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -23,6 +24,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
 
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer

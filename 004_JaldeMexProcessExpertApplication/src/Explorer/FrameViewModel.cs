@@ -1185,7 +1185,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         /// <returns> Returns true if it is GridMode otherwise false. </returns>
         public bool IsBrowserInGridMode()
         {
-            return this.TreeViewBrowserViewModel.BrowserItemsMode == BrowserItemsControlMode.GridMode;
+            return this.TreeViewBrowserViewModel.BrowserItemsMode == BrowserItemsControlMode.Grid;
         }
 
         /// <summary>
@@ -1865,7 +1865,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
             {
                 ILazyItemViewModel itemViewModel;
 
-                if (this.TreeViewBrowserViewModel.BrowserItemsMode == BrowserItemsControlMode.TreeViewMode)
+                if (this.TreeViewBrowserViewModel.BrowserItemsMode == BrowserItemsControlMode.Tree)
                 {
                     itemViewModel = this.GetInstanceFromTreeView(instanceParentFullPath, this.TreeViewBrowserViewModel.TreeRoot, instance);
                 }

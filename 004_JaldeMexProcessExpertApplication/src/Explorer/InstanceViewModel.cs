@@ -39,6 +39,7 @@ using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using Image = System.Windows.Controls.Image;
 using MessageBox = System.Windows.MessageBox;
+using UpdateReplaceTemplateHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.UpdateReplaceTemplateHelper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {

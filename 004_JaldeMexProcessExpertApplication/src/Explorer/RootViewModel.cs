@@ -6,6 +6,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities.Extensions;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Interfaces;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using InstantiationTextResources = JaldeMex.ProcessExpert.InstantiationWorkArea.Resources.InstantiationTextResources;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {

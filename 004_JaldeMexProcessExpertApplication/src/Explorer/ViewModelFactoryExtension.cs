@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {

@@ -35,6 +35,7 @@ using System.ComponentModel.Composition.Hosting;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
 using RelayCommand = JaldeMex.ProcessExpert.Utilities.MVVM.RelayCommand;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Editor.ViewModels;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using JaldeMex.ProcessExpert.Instantiation;
+using UiDataConverter = JaldeMex.ProcessExpert.DataTypeUtils.UiDataConverter;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
 {

@@ -17,6 +17,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Controls;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Enums;
@@ -27,6 +28,8 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
+using UiDataConverter = JaldeMex.ProcessExpert.DataTypeUtils.UiDataConverter;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
 {

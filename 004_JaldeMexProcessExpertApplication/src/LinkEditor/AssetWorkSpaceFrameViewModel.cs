@@ -25,6 +25,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Application.Notifications;
+using IProjectManagerExtension = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions.IProjectManagerExtension;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {

@@ -40,6 +40,7 @@ using ExplorerInstanceViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Exp
 using FolderViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.FolderViewModel;
 using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 using Point = System.Windows.Point;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {
@@ -493,7 +494,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                 if (viewModel != null)
                 {
                     return new HelpContext(viewModel.ApplicationInstanceModel.Template.Identifier,
-                        isTemplateHelp: true, version: viewModel.ApplicationInstanceModel.Template.Version.ToString());
+                        isTemplate: true, version: viewModel.ApplicationInstanceModel.Template.Version.ToString());
                 }
             }
 
@@ -511,7 +512,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                 if (viewModel != null)
                 {
                     return new HelpContext(viewModel.ApplicationInstanceModel.Template.Identifier,
-                        isTemplateHelp: true, version: viewModel.ApplicationInstanceModel.Template.Version.ToString());
+                        isTemplate: true, version: viewModel.ApplicationInstanceModel.Template.Version.ToString());
                 }
                 else
                 {
@@ -521,7 +522,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                         ItemViewModel itemViewModel = lazyViewModel.ViewModel as ItemViewModel;
                         if (itemViewModel != null)
                         {
-                            return new HelpContext(itemViewModel.TemplateIdentifier, isTemplateHelp: true, version: itemViewModel.TemplateVersion);
+                            return new HelpContext(itemViewModel.TemplateIdentifier, isTemplate: true, version: itemViewModel.TemplateVersion);
                         }
                     }
                 }
@@ -532,7 +533,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                     if (parentViewModel != null)
                     {
                         return new HelpContext(parentViewModel.ApplicationInstanceModel.Template.Identifier,
-                            isTemplateHelp: true, version: parentViewModel.ApplicationInstanceModel.Template.Version.ToString());
+                            isTemplate: true, version: parentViewModel.ApplicationInstanceModel.Template.Version.ToString());
                     }
                 }
                 if (item.OriginalSource is Path && !(item.Source is JaldeMex.ProcessExpert.Controls.UCVectorButton) || item.OriginalSource is System.Windows.Controls.Canvas
@@ -543,7 +544,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                     {
                         return null;
                     }
-                    return new HelpContext(instance.Template.Identifier, isTemplateHelp: true, version: instance.Template.Version.ToString());
+                    return new HelpContext(instance.Template.Identifier, isTemplate: true, version: instance.Template.Version.ToString());
                 }
                 else if (TargetModel is AssetWorkSpace)
                 {
@@ -561,7 +562,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                 {
                     return null;
                 }
-                return new HelpContext(instance.Template.Identifier, isTemplateHelp: true, version: instance.Template.Version.ToString());
+                return new HelpContext(instance.Template.Identifier, isTemplate: true, version: instance.Template.Version.ToString());
             }
         }
 

@@ -49,6 +49,12 @@ namespace JaldeMex.ProcessExpert.Core.Enums
 
         [EnumMember]
         Materialization,
-        Provider = A
+        Provider = A,
+
+        // The link editor's names: an interface's A side (its successor) and B side (its predecessor).
+        In = A,
+        Publisher = A,
+        Successor = A,
+        Predecessor = B
     }
 }

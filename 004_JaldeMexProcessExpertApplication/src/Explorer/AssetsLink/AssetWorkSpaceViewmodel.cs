@@ -27,6 +27,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities.WPF;
 using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using IDeletable = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IDeletable;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.AssetsLink
 {

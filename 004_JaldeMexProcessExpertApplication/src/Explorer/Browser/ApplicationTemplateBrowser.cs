@@ -88,7 +88,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
             if (template != null)
             {
                 // Only valid templates of the Procedural type count as application templates.
-                return template.Valid && template.Type == TemplateType.Procedural;
+                return template.Valid && template.Type == TemplateType.Application;
             }
             else
             {

@@ -22,6 +22,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.DragDrop;
     using JaldeMex.ProcessExpert.CommonDragDropServices;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
     using JaldeMex.ProcessExpert.CommonWorkArea.Instantiation.DomainCommands;
     using JaldeMex.ProcessExpert.Core.Enums;
     using JaldeMex.ProcessExpert.Core.ObjectContracts;
@@ -251,7 +252,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
 
             if (progressFilter.IsSelected == true && valid == false)
             {
-                valid = applicationInstance.ProgressState != InstanceProgressState.Configured.ToString();
+                valid = applicationInstance.ProgressState != InstanceProgressState.AllAssigned.ToString();
             }
 
             return valid;
@@ -297,7 +298,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
 			    // A configured instance is hidden only when at least one link rule is valid and
 			    // its data is valid. Anything unconfigured, or with both link rules invalid, is
 			    // always shown.
-			    if ((applicationInstance.ProgressState == InstanceProgressState.Configured.ToString())
+			    if ((applicationInstance.ProgressState == InstanceProgressState.AllAssigned.ToString())
 			        && (applicationInstance.IsInterfaceElementRuleValid ||
 			        applicationInstance.IsInterfaceRuleValid))
 			    {
@@ -321,7 +322,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
         {
             foreach (Instance instance in applicationFolder.Instances)
             {
-                if (((ApplicationInstance)instance).ProgressState != InstanceProgressState.Configured.ToString()
+                if (((ApplicationInstance)instance).ProgressState != InstanceProgressState.AllAssigned.ToString()
                     || (!instance.IsInterfaceElementRuleValid
                      && !instance.IsInterfaceRuleValid)
                     || !instance.IsDataValid)

@@ -17,6 +17,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.Collections;
 using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Core.ObjectContracts;
@@ -37,6 +38,9 @@ using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
+using UpdateReplaceTemplateHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.UpdateReplaceTemplateHelper;
+using FolderParameterViewModel = JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer.FolderParameterViewModel;
+using FolderPropertiesFrameContent = JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer.FolderPropertiesFrameContent;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
 {

@@ -35,6 +35,7 @@ using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfa
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
 using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using IIdentifiable = JaldeMex.ProcessExpert.Core.ObjectContracts.IIdentifiable;
+using UpdateReplaceTemplateHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.UpdateReplaceTemplateHelper;
 
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
@@ -176,7 +177,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
                 {
                     progressState = TextResources.InstanceLock;
                 }
-                else if (this.instance.ProgressState == InstanceProgressState.CreatedEmpty.ToString())
+                else if (this.instance.ProgressState == InstanceProgressState.Created.ToString())
                 {
                     progressState = this.InstanceErrorStatus ? TextResources.InvalidInstanceWithCreatedState : TextResources.ValidInstanceWithCreatedState;
                 }
@@ -184,7 +185,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
                 {
                     progressState = this.InstanceErrorStatus ? TextResources.InvalidInstanceWithEditedState : TextResources.ValidInstanceWithEditedState;
                 }
-                else if (this.instance.ProgressState == InstanceProgressState.Assigned.ToString())
+                else if (this.instance.ProgressState == InstanceProgressState.AssignedToOneParticipant.ToString())
                 {
                     if (this.InstanceErrorStatus)
                     {
@@ -197,7 +198,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
                             : TextResources.ValidInstanceWithAssignedToOneParticipantState;
                     }
                 }
-                else if (this.instance.ProgressState == InstanceProgressState.AssignedToBoth.ToString())
+                else if (this.instance.ProgressState == InstanceProgressState.AssignedToBothParticipant.ToString())
                 {
                     progressState = this.InstanceErrorStatus ? TextResources.InvalidInstanceWithAssignedToBothParticipantState : TextResources.ValidInstanceWithAssignedToBothParticipantState;
                 }

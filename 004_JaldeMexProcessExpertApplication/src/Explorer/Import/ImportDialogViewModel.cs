@@ -920,13 +920,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Import
                 return string.Format(CultureInfo.CurrentCulture, ApplicationTextResources.TemplateNotExists,
                 (instance), applicationInstanceInfo.TemplateIdentifier, "-", applicationInstanceInfo.TemplateVersion);
             }
-            else if (applicationInstanceInfo.TemplateState == StateType.not_allowed.ToString()
-                || applicationInstanceInfo.TemplateState == StateType.deprecated.ToString())
+            else if (applicationInstanceInfo.TemplateState == StateType.NotApproved.ToString()
+                || applicationInstanceInfo.TemplateState == StateType.Deprecated.ToString())
             {
                 return string.Format(CultureInfo.CurrentCulture, ApplicationTextResources.TemplateStateNotAllowed,
                 (instance), applicationInstanceInfo.TemplateIdentifier,
                 "-", applicationInstanceInfo.TemplateVersion,
-                applicationInstanceInfo.TemplateState == StateType.not_allowed.ToString()
+                applicationInstanceInfo.TemplateState == StateType.NotApproved.ToString()
                 ? "Not Approved" : applicationInstanceInfo.TemplateState);
             }
 
@@ -934,15 +934,15 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Import
         }
 
         /// <summary>
-        /// Invalid when the template is missing, not_allowed or deprecated, compared by enum name.
+        /// Invalid when the template is missing, NotApproved or Deprecated, compared by enum name.
         /// Everything else is Valid.
         /// </summary>
         private TemplateValidity GetTemplateValidity(ApplicationInstanceInfo applicationInstanceInfo)
         {
             var templateValidity = TemplateValidity.Valid;
             if (applicationInstanceInfo.Template == null
-                || applicationInstanceInfo.TemplateState == StateType.not_allowed.ToString()
-                || applicationInstanceInfo.TemplateState == StateType.deprecated.ToString()
+                || applicationInstanceInfo.TemplateState == StateType.NotApproved.ToString()
+                || applicationInstanceInfo.TemplateState == StateType.Deprecated.ToString()
                 )
             {
                 templateValidity = TemplateValidity.Invalid;

@@ -188,7 +188,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search
             // "Pipe" share the "P" bucket.
             string valuesInitialLetterWithoutSpaces =
                 queryValue[0].ToString().ToUpperInvariant();
-            var allValues = ClientContext.Instance.PersistenceStorageProvider.GetValue(PersistenceType.Machine,
+            var allValues = ClientContext.Instance.PersistenceStorageProvider.GetValue(PersistenceType.SearchHistory,
                 "ApplicationCanvas", valuesInitialLetterWithoutSpaces);
 
             List<string> allValuesNew = null;

@@ -19,6 +19,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
+using IProjectManagerExtension = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions.IProjectManagerExtension;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
 {
@@ -166,7 +167,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
                 var caption = string.Format(CultureInfo.CurrentCulture, "{0}: {1}", header, TextResources.Import);
                 ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(frame, result.Result.Message, caption, icon, MessageBoxButton.OK, result.Result.CompletedWithWarnings ? MessageBoxImage.Warning : MessageBoxImage.Error, MessageBoxResult.OK);
             }
-            else if (result != null && result.Result == null && result.ExecutionStatus == ExecutionStatus.Faulted)
+            else if (result != null && result.Result == null && result.ExecutionStatus == ExecutionStatus.Failure)
             {
                 ((IBusyIndicator)Target).IsBusy = false;
             }

@@ -21,6 +21,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Systems;
 using ViewModels = JaldeMex.ProcessExpert.ApplicationWorkArea.Source.Editors.LinkEditor.ViewModels;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
 
 #endregion
 
