@@ -22,12 +22,12 @@ namespace JaldeMex.ProcessExpert.Application
         /// Contains list of instance keys whose location has been update
         /// </summary>
         [DataMember]
-        public IList<long> MovedInstanceKeys { get;set; }
+        public List<long> MovedInstanceKeys { get;set; }
 
         /// <summary>
         /// Contains list of linked instance keys whose linking has been updated.
         /// </summary>
         [DataMember]
-        public IList<long> LinkedInstanceKeys { get; set; }
+        public List<long> LinkedInstanceKeys { get; set; }
     }
 }

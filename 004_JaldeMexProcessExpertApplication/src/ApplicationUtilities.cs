@@ -18,6 +18,7 @@ using System.Globalization;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
+using InstanceViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.InstanceViewModel;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea
 {

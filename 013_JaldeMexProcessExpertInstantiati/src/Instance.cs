@@ -134,7 +134,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
             CreateExposedInterfaces();
             CreateExposedParameters();
             CreateDocumentLinks();
-            FolderHierarchy = new List<Folder>();
+            FolderHierarchy = new References<Folder>();
             // Registers this instance as a user of the template. Evict and UpdateTemplate remove
             // this registration again.
             Templatization.Domain.AddExternalReference(this, Template);
@@ -568,11 +568,11 @@ namespace JaldeMex.ProcessExpert.Instantiation
         /// </summary>
         [Persistent(Indexed = true)]
         [ExposeAsReadOnly]
-        public IList<Folder> FolderHierarchy
+        public References<Folder> FolderHierarchy
         {
             get
             {
-                return new ReadOnlyCollection<Folder>(folderHierarchy);
+                return folderHierarchy;
             }
 
             private set

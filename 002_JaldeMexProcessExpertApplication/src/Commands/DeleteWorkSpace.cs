@@ -16,7 +16,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
         /// contract deserialization.
         /// </summary>
         [DataMember]
-        public AssetWorkSpace item { get; private set; }
+        public AssetWorkSpace item { get; set; }
 
         public override Result Execute()
         {

@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
         /// </value>
         [DataMember]
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification="member required in client")]
-        public IList<CopyPasteDataItem> MovedItems { get; private set; }
+        public List<CopyPasteDataItem> MovedItems { get; set; }
 
         /// <summary>
         /// The target folder

@@ -23,7 +23,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
         /// </value>
         [DataMember]
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly", Justification = "DataMember needs public setter")]
-        public IList<long> LinkKeys { get; set; }
+        public List<long> LinkKeys { get; set; }
        
     }
 }

@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
         /// </value>
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly", Justification = "DataMember needs public setter")]
         [DataMember]
-        public IList<long> InterfaceLinkKeys { get; set; }
+        public List<long> InterfaceLinkKeys { get; set; }
 
         /// <summary>
         /// Gets or sets the BindingType.

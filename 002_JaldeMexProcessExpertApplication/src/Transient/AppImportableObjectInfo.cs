@@ -30,7 +30,7 @@ namespace JaldeMex.ProcessExpert.Application.Transient
         public List<FolderInfo> FolderRecords { get; private set; }
 
         [DataMember]
-        public List<ApplicationInstanceInfo> InstanceRecords { get; private set; }
+        public List<ApplicationInstanceInfo> InstanceRecords { get; set; }
 
         /// <summary>
         /// Unlike the other lists, this one has a public setter and can be replaced or set to null.

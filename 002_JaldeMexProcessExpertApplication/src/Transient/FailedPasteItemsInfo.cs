@@ -19,7 +19,7 @@ namespace JaldeMex.ProcessExpert.Application.Transient
         }
 
         [DataMember]
-        public IList<CopyPasteDataItem> FailedPasteItems
+        public List<CopyPasteDataItem> FailedPasteItems
         {
             get;
             private set;

@@ -34,6 +34,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
       private readonly Folder                   folder;
       private readonly FolderViewModelConstructionInfo folderViewModelConstructionInfo;
 
+      public FolderViewModel(Folder model, FolderViewModelConstructionInfo folderViewModelConstructionInfo, IViewFrame view)
+         : base(model, folderViewModelConstructionInfo.Owner as IExplorerTreeItemViewModel, view)
+      {
+         this.folder = model;
+         this.folderViewModelConstructionInfo = folderViewModelConstructionInfo;
+      }
+
       public int FrameIndex { get; set; }
 
       public IWorkArea WorkArea { get; set; }

@@ -72,6 +72,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
     using Resources = ApplicationWorkArea.Resources;
     using TextResources = CommonResources.Resources.TextResources;
     using WorkspaceControl = Controls.WorkspaceControl;
+    using Utilities = JaldeMex.ProcessExpert.Utilities;
 
     /// <summary>
     /// This class contains the view-model relevant to an ApplicationExplorerFrame

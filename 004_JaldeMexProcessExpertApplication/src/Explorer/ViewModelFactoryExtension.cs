@@ -12,6 +12,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
+using UserSettings = JaldeMex.ProcessExpert.Application.UserSettings;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {

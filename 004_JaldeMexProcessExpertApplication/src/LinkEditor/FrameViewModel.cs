@@ -1759,6 +1759,23 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
             }
         }
 
+        /// <summary>
+        /// Shows another instance in this editor: the nodes shown are taken off the canvas and the
+        /// instance's own nodes and links are loaded around it.
+        /// </summary>
+        public void Reload(Instance instance)
+        {
+            foreach (var instanceViewModel in this.Instances.ToList())
+            {
+                this.RemoveNodeFromCanvas(instanceViewModel);
+            }
+
+            this.TargetModel = instance;
+            SetFrameContentRoot(instance);
+            this.LoadDataContextFinished();
+            UpdateTitleBarText();
+        }
+
         public void ReloadEdgeOnUpdateBindingType(EdgeViewModel edgeViewModel)
         {
             InterfaceViewModel source = edgeViewModel.SourceInterface;

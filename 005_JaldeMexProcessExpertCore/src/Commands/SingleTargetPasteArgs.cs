@@ -16,6 +16,6 @@ namespace JaldeMex.ProcessExpert.Core.Commands
 
         [DataMember]
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly", Justification = "Required for DataMember, initialized in client")]
-        public IList<CopyPasteDataItem> PasteDataItems { get; set; }
+        public List<CopyPasteDataItem> PasteDataItems { get; set; }
     }
 }

@@ -16,13 +16,18 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <param name="context">The "designation" context.</param>
         /// <param name="stateInfo">Extra state information.</param>
         /// <returns></returns>
-        object CreateViewModel(object model, IViewFrame view, object context, IExtraConstructionStateInfo stateInfo);
+        object CreateViewModel(object model, IViewFrame view, object context = null, IExtraConstructionStateInfo stateInfo = null);
 
         /// <summary>
         /// Typed form of CreateViewModel. T is constrained to a class, which lets the result be
         /// null when nothing can be created.
         /// </summary>
-        T CreateViewModel<T, TModel>(TModel model, IViewFrame view, object context, IExtraConstructionStateInfo stateInfo) where T : class;
+        T CreateViewModel<T, TModel>(TModel model, IViewFrame view, object context = null, IExtraConstructionStateInfo stateInfo = null) where T : class;
+
+        /// <summary>
+        /// Typed form of CreateViewModel for a model of any type.
+        /// </summary>
+        T CreateViewModel<T>(object model, IViewFrame view, object context = null, IExtraConstructionStateInfo stateInfo = null) where T : class;
 
 
     }

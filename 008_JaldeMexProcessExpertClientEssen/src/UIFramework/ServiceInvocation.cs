@@ -331,7 +331,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// Attaches the proceed callback
         /// </summary>
         /// <param name="callback">Callback to be attached</param>
-        public void ProceedWith(Action callback)
+        public ServiceInvocation ProceedWith(Action callback)
         {
             lock (this.SyncRoot)
             {
@@ -341,12 +341,14 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     this.InvokeCallbackAction();
                 }
             }
+
+            return this;
         }
         /// <summary>
         /// Attaches the pass result to proceed with callback
         /// </summary>
         /// <param name="callback">Callback to be attached</param>
-        public void ProceedWith(Action<Result> callback)
+        public ServiceInvocation ProceedWith(Action<Result> callback)
         {
             lock (this.SyncRoot)
             {
@@ -357,6 +359,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     this.InvokeCallbackAction(this.resultBackUp);
                 }
             }
+
+            return this;
         }
 
         /// <summary>
@@ -410,16 +414,16 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// Attaches the fault handler which handles the fault scenarios during invocation.
         /// </summary>
         /// <param name="faultHandler"></param>
-        public void HandleFaults(Action<Result> faultHandler)
+        public ServiceInvocation HandleFaults(Action<Result> faultHandler)
         {
-            HandleFaults(faultHandler, false);
+            return HandleFaults(faultHandler, false);
         }
 
         /// <summary>
         /// When overrideGlobalFaultHandling is true, this handler receives faults even of types the
         /// global handlers know.
         /// </summary>
-        public void HandleFaults(Action<Result> faultHandler, bool overrideGlobalFaultHandling)
+        public ServiceInvocation HandleFaults(Action<Result> faultHandler, bool overrideGlobalFaultHandling)
         {
             lock (this.SyncRoot)
             {
@@ -434,6 +438,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 }
             }
 
+            return this;
         }
         #endregion
 

@@ -64,7 +64,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <returns>
         /// A reference to an instance of the matching view model type.
         /// </returns>
-        public object CreateViewModel(object model, IViewFrame view, object context, IExtraConstructionStateInfo stateInfo)
+        public object CreateViewModel(object model, IViewFrame view, object context = null, IExtraConstructionStateInfo stateInfo = null)
         {
             // Every public entry point throws ViewModelFactoryDisposedException once Dispose has
             // run.
@@ -119,10 +119,19 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <returns>
         /// A reference to an instance of the matching view model type.
         /// </returns>
-        public T CreateViewModel<T, TModel>(TModel model, IViewFrame view, object context, IExtraConstructionStateInfo stateInfo)
+        public T CreateViewModel<T, TModel>(TModel model, IViewFrame view, object context = null, IExtraConstructionStateInfo stateInfo = null)
             where T : class
         {
             // Returns null both when nothing was created and when the result is not a T.
+            return CreateViewModel(model, view, context, stateInfo) as T;
+        }
+
+        /// <summary>
+        /// Typed form of CreateViewModel for a model of any type; null when the view model is not a T.
+        /// </summary>
+        public T CreateViewModel<T>(object model, IViewFrame view, object context = null, IExtraConstructionStateInfo stateInfo = null)
+            where T : class
+        {
             return CreateViewModel(model, view, context, stateInfo) as T;
         }
 

@@ -36,6 +36,6 @@ namespace JaldeMex.ProcessExpert.Application.Commands.Feedbacks
         /// </summary>
         [DataMember]
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "The setter is not used anywhere in server but will be set in client as part of feedback reply.")]
-        public IList<ResolvedInfo> ResolvedList { get; private set; }
+        public IList<ResolvedInfo> ResolvedList { get; set; }
     }
 }

@@ -39,6 +39,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
     using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
     using CommonCommands = ProcessExpert.Application.Commands;
     using HelpContext = ClientEssentials.UIFramework.HelpContext;
+    using Diagnostics = System.Diagnostics.Debug;
 
     /// <summary>
     /// ApplicationTreeViewBrowser ViewModel

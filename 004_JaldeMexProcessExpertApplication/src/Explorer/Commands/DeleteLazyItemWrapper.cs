@@ -201,7 +201,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
             }
             // Linked keys are appended without a duplicate check, so a key linked from two deleted
             // instances appears twice.
-            linkedInstanceKeys.AddRange(ApplicationWorkArea.Utilities.ApplicationUtilities.GetLinkedAndAssignedInstances(instance as Application.ApplicationInstance));
+            linkedInstanceKeys.AddRange(ApplicationWorkArea.ApplicationUtilities.GetLinkedAndAssignedInstances(instance as Application.ApplicationInstance));
         }
 
         private List<long> deletableInstanceKeys = new List<long>();

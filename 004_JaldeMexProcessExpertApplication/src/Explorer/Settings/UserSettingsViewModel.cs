@@ -132,7 +132,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Settings
         public UserSettingsViewModel(object model, IViewFrame frame) 
             : base(model, frame)
         {
-            this.LevelSettingSelectionChangedCommand = new RelayCommand<SelectionChangedEventArgs>(this.ExecuteLevelSettingSelectionChangedCommand);
+            this.LevelSettingSelectionChangedCommand = new RelayCommand<SelectionChangedEventArgs>(ExecuteLevelSettingSelectionChangedCommand);
         }
 
         /// <summary>

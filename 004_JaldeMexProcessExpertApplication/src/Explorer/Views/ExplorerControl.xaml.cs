@@ -22,32 +22,6 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Views
 
         #region Fields
         
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal WorkFrameTitle TitleBar;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.RadDocking ApplicationExplorerDock;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.RadPaneGroup ApplicationPanesGroup;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.RadPaneGroup ApplicationPanesGroup1;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.RadPane ApplicationTreePane;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal UcBrowser ApplicationBrowser;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.GridViewDataColumn InstanceGridColumn;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.GridViewDataColumn TemplateGridColumn;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.GridViewDataColumn VersionGridColumn;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.GridViewDataColumn InstanceColumn;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.GridViewDataColumn TemplateColumn;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.GridViewDataColumn VersionColumn;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Telerik.Windows.Controls.RadPaneGroup AssetLinkGGroup;
         #endregion Fields
 
         #region Constructor(s)

@@ -17,18 +17,6 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Views
     /// </summary>
     public sealed partial class ImportDialog : JaldeMex.ProcessExpert.Controls.BaseModalDialog
     {
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal JaldeMex.ProcessExpert.Controls.BaseTreeListView TreeView;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.Grid DetailsGrid;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.Primitives.ToggleButton DetailToggleButton;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.Border DetailsTextBorder;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.TextBox ImportFailureTextInfo;
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.Button CancelButton;
         public ImportDialog()
         {
             InitializeComponent();

@@ -14,6 +14,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink;
+using BindingType = JaldeMex.ProcessExpert.Templatization.BindingType;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
 {
