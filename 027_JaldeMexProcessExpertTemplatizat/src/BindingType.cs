@@ -22,6 +22,14 @@ namespace JaldeMex.ProcessExpert.Templatization
         Inbound,
         [EnumMember]
         UserProfile,
-        GraphicalLink = GraphicalLine
+        GraphicalLink = GraphicalLine,
+        // The template editor's names for the kinds of binding.
+        Input = Inbound,
+        InputValue = OneToOne,
+        Btyp_ViewModel = Structural,
+        TypeA = GraphicalLine,
+        Model = GraphicalLine,
+        Default = GraphicalLine,
+        Standard = GraphicalLine
     }
 }

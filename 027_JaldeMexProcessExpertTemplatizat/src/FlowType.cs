@@ -22,6 +22,8 @@ namespace JaldeMex.ProcessExpert.Templatization
         T2A,
         Left = A2B,
         AtoB = A2B,
-        BtoA = B2A
+        BtoA = B2A,
+        Out = A2B,
+        In = B2A
     }
 }

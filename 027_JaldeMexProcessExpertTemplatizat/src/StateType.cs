@@ -31,6 +31,17 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Unlocked,
         Available = Approved,
-        Draft = NotApproved
+        Draft = NotApproved,
+        // The template editor's names for the states.
+        New = NotApproved,
+        Development = NotApproved,
+        UnderDevelopment = NotApproved,
+        Redacted = NotApproved,
+        Closed = NotApproved,
+        Released = Approved,
+        Usable = Approved,
+        OnlyUsable = Approved,
+        Current = Active,
+        Modified
     }
 }

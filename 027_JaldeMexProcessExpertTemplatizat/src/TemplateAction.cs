@@ -17,6 +17,10 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Duplicate,
         [EnumMember]
-        Import
+        Import,
+        MultipleTemplateDuplicate = Duplicate,
+        GroupTemplateImported = Import,
+        Parcial,
+        End
     }
 }

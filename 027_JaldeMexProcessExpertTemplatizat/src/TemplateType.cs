@@ -19,6 +19,9 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Client,
         [EnumMember]
-        SyntaxNonComputibleFacet
+        SyntaxNonComputibleFacet,
+        Facet = SyntaxNonComputibleFacet,
+        Content = Application,
+        SinglePage = Client
     }
 }

@@ -21,7 +21,10 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
         Bottom = 64,
         DropOnto = 128,
         IntoFolder = 256,
-        All = Before | After | Above | Below | Inside | Center | Bottom | DropOnto | IntoFolder
+        All = Before | After | Above | Below | Inside | Center | Bottom | DropOnto | IntoFolder,
+        Middle = Center,
+        On = DropOnto,
+        Top = Above
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 using JaldeMex.ProcessExpert.Utilities;
 
 namespace JaldeMex.ProcessExpert.Controls
@@ -57,6 +58,25 @@ namespace JaldeMex.ProcessExpert.Controls
             var args = new CancellableRoutedEventArgs(ClosingEvent);
             this.Closing?.Invoke(this, args);
             e.Cancel |= args.Cancel;
+        }
+
+        private Button closeButton;
+
+        /// <summary>
+        /// The title bar's close button; its click goes to OnCloseButtonClick.
+        /// </summary>
+        protected Button CloseButton
+        {
+            get
+            {
+                if (this.closeButton == null)
+                {
+                    this.closeButton = new Button { Name = "PART_Close" };
+                    this.closeButton.Click += this.OnCloseButtonClick;
+                }
+
+                return this.closeButton;
+            }
         }
     }
 }

@@ -259,7 +259,14 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         DoubleInteger = Long,
         RealNumber = Float,
         DateAndTime = DateTime,
-        TimeOfDay = Time,
-        List = Enum
+        TimeOfDay = 200,
+        List = Enum,
+        DataValue1 = Short,
+        DataValue2 = Byte,
+        DataValue6 = UnsignedLong,
+        LongRealNumber = Double,
+        DataValue7 = Decimal,
+        DataValue1_String = UnsignedString,
+        DataValue2_String = 201
     }
 }

@@ -69,6 +69,12 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         INPUT_OUTPUT = InOut,
         InputOutput = InOut,
         [EnumMember]
-        Public = 0x40
+        Public = 0x40,
+        // The template editor's names: a binding to or from a link, and a rule table's member.
+        ToLink = Output,
+        FromLink = Input,
+        IN_OUT = InOut,
+        Bidirectional = InOut,
+        Rulable = 0x80
     }
 }

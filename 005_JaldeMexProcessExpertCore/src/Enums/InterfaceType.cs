@@ -80,6 +80,8 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         [EnumMember]
         TcpIpModbus,
 
-        None = Unknown
+        None = Unknown,
+        LogicMapping = Mapping,
+        Signal = Logic
     }
 }

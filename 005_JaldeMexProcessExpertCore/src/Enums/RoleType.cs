@@ -49,6 +49,14 @@ namespace JaldeMex.ProcessExpert.Core.Enums
 
         [EnumMember]
         Materialization,
-        Provider = A
+        Provider = A,
+        // The template editor's names for the roles.
+        Output = A,
+        Input = B,
+        In = B,
+        Male = A,
+        Female = B,
+        Normal = A,
+        Undefined = Null
     }
 }

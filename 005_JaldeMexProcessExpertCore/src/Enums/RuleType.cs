@@ -67,6 +67,16 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         [EnumMember]
         Hidden = 12,
         [EnumMember]
-        ReadOnly = 13
+        ReadOnly = 13,
+        // The template editor's names for a port's side.
+        MAY = Right,
+        MUST_BE = Left,
+        INPUT = Right,
+        OUTPUT = Left,
+        Input = Left,
+        SELECT = Left,
+        ToBlock = Left,
+        ToEDBlock = Right,
+        UserChecked = 14
     }
 }

@@ -18,6 +18,12 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <summary>
         /// Searches kept per context (PersistenceProvider's name for them).
         /// </summary>
-        Search
+        Search,
+        // The template editor's names for what its searches keep.
+        User = UserPreferences,
+        UserSpecific = UserPreferences,
+        Global = SearchHistory,
+        Shared = SearchHistory,
+        Local = Search
     }
 }

@@ -324,7 +324,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
     public class CreateBindings : Command<List<Binding>>
     {
         [DataMember]
-        private List<CreateBindingArgs> Bindings { get; set; }
+        public List<CreateBindingArgs> Bindings { get; set; }
 
         public override List<Binding> Handle()
         {

@@ -15,6 +15,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Feedbacks
         [EnumMember]
         TryAgain,
         Try = TryAgain,
-        Abort = Cancel
+        Abort = Cancel,
+        Rebind
     }
 }

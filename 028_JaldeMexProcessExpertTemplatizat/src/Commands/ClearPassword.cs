@@ -53,7 +53,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
 
             if (graphRoot != null)
             {
-                graphRoot.AcquireLockForPasswordSetting();
+                graphRoot.AcquireLockForPasswordSetting(true, null);
             }
 
             return new Result() { IsSuccess = true };

@@ -42,7 +42,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
             var grpRoot = Target as GraphRoot;
             if (grpRoot != null)
             {
-                grpRoot.AcquireLockForPasswordSetting();
+                grpRoot.AcquireLockForPasswordSetting(false, null);
             }
             
             return new Result { IsSuccess = true };

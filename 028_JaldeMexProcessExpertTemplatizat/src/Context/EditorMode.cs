@@ -6,6 +6,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
     public enum EditorMode
     {
         ReadOnly,
-        Edit
+        Edit,
+        View = ReadOnly
     }
 }

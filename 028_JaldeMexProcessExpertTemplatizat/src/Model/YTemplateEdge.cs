@@ -16,6 +16,8 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using System.Collections.Generic;
 using yWorks.Geometry;
 
+using BindingType = JaldeMex.ProcessExpert.CanvasFoundation.Model.BindingType;
+
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Model
 {
     public class YTemplateEdge : YEdgeBase

@@ -690,7 +690,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 // thread.
                 this.FlatCollection = new MarshalObservableCollection<BrowserItemTemplateViewModel>();
 
-                this.CollectionAdapter = new BrowserCollectionAdapter(this.Frame, rootResult.Result.Children, this, null, this.CollectionViewModelGenerated);
+                this.CollectionAdapter = new BrowserCollectionAdapter(this.Frame, (INotifyCollectionChanged)rootResult.Result.Children, this, null, this.CollectionViewModelGenerated);
                 this.CollectionAdapter.ItemDeleted += this.ItemDeleted;
 
                 this.FlatCollectionView = CollectionViewSource.GetDefaultView(this.FlatCollection);

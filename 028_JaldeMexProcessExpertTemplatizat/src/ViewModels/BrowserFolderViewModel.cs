@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
 using JaldeMex.ProcessExpert.Templatization;
@@ -116,7 +117,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             // Each folder builds its own adapter over the group's children. Items are created
             // through the browser's generation callback, so nested folders recurse the same way.
-            CollectionAdapter = new BrowserCollectionAdapter(Frame, ((Group)Model).Children, BrowserViewModel, null, BrowserViewModel.CollectionViewModelGenerated);
+            CollectionAdapter = new BrowserCollectionAdapter(Frame, (INotifyCollectionChanged)((Group)Model).Children, BrowserViewModel, null, BrowserViewModel.CollectionViewModelGenerated);
             // This handler is removed in CleanUpmanagedResources. Both must stay paired, or the
             // browser keeps disposed folders reachable.
             CollectionAdapter.ItemDeleted += BrowserViewModel.ItemDeleted;

@@ -1,3 +1,4 @@
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -79,7 +80,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             base.LoadCatalog(catalog, args);
             // Blocks on the query result, so catalog loading waits on the domain object service
             // before the warning and the count are computed.
-            bool result = Frame.DomainObjectService.ExecuteQuery(new GetRoot()).Result.Result.EnforceOfflineSecurity;
+            bool result = ((ResultObject<Root>)Frame.DomainObjectService.ExecuteQuery(new GetRoot()).Result).Result.EnforceOfflineSecurity;
             // The match is exact and case-sensitive on the class name. A logic template registered
             // under any other spelling does not trigger the warning.
             bool comparison = BaseTemplates.Any(template => template.ClassName.Equals("JaldeMex.ProcessExpert.Unity.Templatization.Logic"));

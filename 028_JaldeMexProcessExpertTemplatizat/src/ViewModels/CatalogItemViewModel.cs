@@ -165,6 +165,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         Ok,
         Exist,
         Conflict,
-        ExistTemplate
+        ExistTemplate,
+        Default = Ok,
+        Different = Conflict,
+        Missing,
+        Update = Exist,
+        New = Ok
     }
 }

@@ -8,6 +8,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
     {
         None = 1,
         Duplicate = 0,
-        Replace = 2
+        Replace = 2,
+        NoAction = None
     }
 }

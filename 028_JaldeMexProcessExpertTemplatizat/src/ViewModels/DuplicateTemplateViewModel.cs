@@ -1112,7 +1112,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             invocation.ProceedWith(() =>
             {
-                this.TemplateModel = invocation.Result.Result; // Get base template
+                this.TemplateModel = ((ResultObject<BaseTemplate>)invocation.Result).Result; // Get base template
             });
         }
 
@@ -1161,7 +1161,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 if (args != null && args.IsSuccess)
                 {
-                    var validateResult = invocation.Result.Result;
+                    var validateResult = ((ResultObject<TemplateValidateResult>)invocation.Result).Result;
 
                     if (newVersionSet)
                     {
@@ -1649,7 +1649,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 // attempt to validate the identifier / version combination
                 // (This avoids peculiar results when trying to propose new identifier
                 //  and version for templates that were not saved the first time).
-                this.UpdateIdentifierVersion(invocation.Result.Result);
+                this.UpdateIdentifierVersion(((ResultObject<SaveTemplateInformationResult>)invocation.Result).Result);
             });
 
             invocation.OnInvocationCompleted(() =>
@@ -1879,7 +1879,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
                 invocation.ProceedWith(() =>
                 {
-                    this.UpdateLocations(invocation.Result.Result);
+                    this.UpdateLocations(((ResultObject<SaveTemplateInformationResult>)invocation.Result).Result);
                 });
             }
 
@@ -1914,7 +1914,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             invocation.ProceedWith(() =>
             {
-                this.UpdateLocations(invocation.Result.Result);
+                this.UpdateLocations(((ResultObject<SaveTemplateInformationResult>)invocation.Result).Result);
             });
 
             // Load dependencies, if any

@@ -448,7 +448,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // UpdateDialogState refreshes them when the result arrives.
             invocation.ProceedWith(() =>
             {
-                this.UpdateDialogState(invocation.Result.Result);
+                this.UpdateDialogState(((ResultObject<SaveTemplateInformationResult>)invocation.Result).Result);
             });
         }
 
@@ -527,7 +527,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             if (invocation.Result.IsSuccess)
             {
-                var obj = invocation.Result.Result;
+                var obj = ((ResultObject<GetTemplateResult>)invocation.Result).Result;
                 this.SetFrameContentRoot(obj.BaseTemplate);
             }
             else if (invocation.Result.Fault is ConcurrentUsageFault)
@@ -816,7 +816,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 {
                     // Original is replaced with the saved template, so any later use of Original
                     // refers to the new version.
-                    this.Original = result.Result.Result.BaseTemplate;
+                    this.Original = ((ResultObject<SaveTemplateResult>)result.Result).Result.BaseTemplate;
                     this.CloseDialog = true;
                     if (dialog != null)
                     {

@@ -407,8 +407,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             // The handlers are attached before the initial view models are built. A change made to
             // the model while they are being built is therefore still mirrored on the canvas.
-            BaseTemplate.Elements.CollectionChanged += ElementsCollectionChanged;
-            BaseTemplate.Bindings.CollectionChanged += BindingsCollectionChanged;
+            ((INotifyCollectionChanged)BaseTemplate.Elements).CollectionChanged += ElementsCollectionChanged;
+            ((INotifyCollectionChanged)BaseTemplate.Bindings).CollectionChanged += BindingsCollectionChanged;
 
             // The Elements and Bindings setters replace the whole collections and raise property
             // changes, so the canvas rebinds to the new instances instead of receiving item
@@ -1220,8 +1220,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // handlers are detached here, so adds and removes made while paused never reach the
             // canvas through ElementsCollectionChanged or BindingsCollectionChanged.
             CollectionAdapterDisabled = !membersAffected;
-            BaseTemplate.Elements.CollectionChanged -= ElementsCollectionChanged;
-            BaseTemplate.Bindings.CollectionChanged -= BindingsCollectionChanged;
+            ((INotifyCollectionChanged)BaseTemplate.Elements).CollectionChanged -= ElementsCollectionChanged;
+            ((INotifyCollectionChanged)BaseTemplate.Bindings).CollectionChanged -= BindingsCollectionChanged;
             // The binder is paused after the handlers are detached. The model collections stop
             // feeding the canvas before the binder stops updating its layout.
             Binder.PauseLayout();
@@ -1235,8 +1235,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             CollectionAdapterDisabled = false;
             // Re-attaching uses +=, so every ResumeLayout must follow exactly one PauseLayout. Two
             // resumes in a row would subscribe each handler twice and add every view model twice.
-            BaseTemplate.Elements.CollectionChanged += ElementsCollectionChanged;
-            BaseTemplate.Bindings.CollectionChanged += BindingsCollectionChanged;
+            ((INotifyCollectionChanged)BaseTemplate.Elements).CollectionChanged += ElementsCollectionChanged;
+            ((INotifyCollectionChanged)BaseTemplate.Bindings).CollectionChanged += BindingsCollectionChanged;
             Binder.ResumeLayout();
         }
 
@@ -1569,8 +1569,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             // The handlers are detached so the model, which may outlive this editor, no longer
             // keeps it alive or sends it updates.
-            BaseTemplate.Elements.CollectionChanged -= ElementsCollectionChanged;
-            BaseTemplate.Bindings.CollectionChanged -= BindingsCollectionChanged;
+            ((INotifyCollectionChanged)BaseTemplate.Elements).CollectionChanged -= ElementsCollectionChanged;
+            ((INotifyCollectionChanged)BaseTemplate.Bindings).CollectionChanged -= BindingsCollectionChanged;
 
             ExternalRequestCommand = null;
             EdgeCreateCommand = null;

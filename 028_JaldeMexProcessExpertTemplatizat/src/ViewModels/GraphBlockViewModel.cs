@@ -8,6 +8,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
     using Utilities;
     using Utilities.MVVM;
     using System;
+using System.Collections.Specialized;
     using System.Linq;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -189,7 +190,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // The adapter builds member view models from Model.Members. GetViewModelArguments and
             // CollectionViewModelGenerated are passed as callbacks so each generated child
             // receives this block.
-            this.CollectionAdapter = new GraphCollectionBlockAdapter(this.Frame, this.Model.Members, this.GetViewModelArguments, this.CollectionViewModelGenerated);
+            this.CollectionAdapter = new GraphCollectionBlockAdapter(this.Frame, (INotifyCollectionChanged)this.Model.Members, this.GetViewModelArguments, this.CollectionViewModelGenerated);
             // Set before UpdateLastCompartment so that the guard in that method lets the first
             // pass run.
             this.initializedMembers = true;

@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -106,7 +107,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         private void InitializeMembers()
         {
-            CollectionAdapter = new GraphCollectionAdapter(Frame, Model.Members, GetViewModelArguments, null);
+            CollectionAdapter = new GraphCollectionAdapter(Frame, (INotifyCollectionChanged)Model.Members, GetViewModelArguments, null);
         }
 
         /// <summary>

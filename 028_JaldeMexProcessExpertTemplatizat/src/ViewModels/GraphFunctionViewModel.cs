@@ -12,6 +12,7 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Comparers;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Contracts;
 using JaldeMex.ProcessExpert.Utilities;
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
@@ -104,7 +105,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             // The adapter is built over the block's Members and calls CollectionGenerated after
             // each generation, which is what numbers the extension slots.
-            this.CollectionAdapter = new GraphCollectionBlockAdapter(this.Frame, ((Block)this.Model).Members, GetViewModelArguments, CollectionViewModelGenerated, null, this.CollectionGenerated);
+            this.CollectionAdapter = new GraphCollectionBlockAdapter(this.Frame, (INotifyCollectionChanged)((Block)this.Model).Members, GetViewModelArguments, CollectionViewModelGenerated, null, this.CollectionGenerated);
         }
         #endregion
 

@@ -166,7 +166,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         private void ChildrenInitialize()
         {
-            Model.Children.CollectionChanged += ChildrenCollectionChanged;
+            ((INotifyCollectionChanged)Model.Children).CollectionChanged += ChildrenCollectionChanged;
         }
 
         private void ChildrenCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -423,7 +423,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 			currentList?.Dispose();
 			// Unhooked here because the model may outlive this view model and would otherwise keep
 			// it alive.
-			Model.Children.CollectionChanged -= ChildrenCollectionChanged;
+			((INotifyCollectionChanged)Model.Children).CollectionChanged -= ChildrenCollectionChanged;
 			base.CleanUpmanagedResources();
         }
 

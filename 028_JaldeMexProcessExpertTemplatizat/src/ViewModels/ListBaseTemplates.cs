@@ -159,7 +159,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         private void ChildrenInitialize()
         {
-            Group.Children.CollectionChanged += ChildrenCollectionChanged;
+            ((INotifyCollectionChanged)Group.Children).CollectionChanged += ChildrenCollectionChanged;
         }
         
         internal void AddReference(Reference reference)
@@ -379,7 +379,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             newTemplate = null;
             // The handler is detached before the rows are disposed, so a late model change cannot
             // reach the Templates collection after it has been set to null.
-            Group.Children.CollectionChanged -= ChildrenCollectionChanged;
+            ((INotifyCollectionChanged)Group.Children).CollectionChanged -= ChildrenCollectionChanged;
             AllowDragDrop = false;
             if (GridDataModel != null)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Globalization;
 using JaldeMex.ProcessExpert.ClientEssentials;
@@ -93,7 +94,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             // The adapter wraps the model's live parameter list, so reorder commands on the model
             // show up in Children without rebuilding it.
-            Children = new ParameterCollectionAdapter(Frame, ((Category)Model).Parameters, ParametersViewModel);
+            Children = new ParameterCollectionAdapter(Frame, (INotifyCollectionChanged)((Category)Model).Parameters, ParametersViewModel);
         }
 
         /// <inheritdoc />

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Globalization;
@@ -115,7 +116,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             // Categories are created on editor startup rather than in the constructor, so the
             // adapter is built once the context's BaseTemplate is available.
-            Categories = new ParameterCollectionAdapter(Frame, ((Template)Model).Categories, this);
+            Categories = new ParameterCollectionAdapter(Frame, (INotifyCollectionChanged)((Template)Model).Categories, this);
         }
 
         /// <inheritdoc />

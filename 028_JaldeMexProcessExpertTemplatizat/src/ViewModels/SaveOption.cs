@@ -10,6 +10,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         NewBuild,
         NewMinor,
         NewMajor,
-        Other
+        Other,
+        AddToLibrary
     }
 }

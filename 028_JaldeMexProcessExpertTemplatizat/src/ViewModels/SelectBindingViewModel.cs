@@ -32,6 +32,8 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.CategoryItems;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Views;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph;
 
+using BindingType = JaldeMex.ProcessExpert.Templatization.BindingType;
+
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
     public class SelectBindingViewModel : ViewModelBase,  IContextualHelpProvider

@@ -2,6 +2,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 {
     using Helper = JaldeMex.ProcessExpert.TemplatizationWorkArea.Helper;
     using System;
+using System.Collections.Specialized;
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq; 
@@ -58,7 +59,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // included ports and deferred ports as the items the tree treats specially.
             this.Adapter = new TaxonomyAdapter(
                 this.Frame,
-                model.Elements,
+                (INotifyCollectionChanged)model.Elements,
                 x => this,
                 this.CollectionGenerated,
                 p => p is Include || p is IncludedPort || p is DeferredPort)

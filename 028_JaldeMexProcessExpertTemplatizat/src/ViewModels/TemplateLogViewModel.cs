@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 #pragma warning disable 1591
 
 namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
@@ -59,7 +60,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         public override void OnEditorStartup()
         {
-            this.Changes = new CollectionAdapterWithArgsCollectionAdapter<Change, LogItemViewModel>(this.Context.ViewFrame, this.BaseTemplate.Changes, TemplateLogViewModel.CreateChange);
+            this.Changes = new CollectionAdapterWithArgsCollectionAdapter<Change, LogItemViewModel>(this.Context.ViewFrame, (INotifyCollectionChanged)this.BaseTemplate.Changes, TemplateLogViewModel.CreateChange);
             base.OnEditorStartup();
         }
 

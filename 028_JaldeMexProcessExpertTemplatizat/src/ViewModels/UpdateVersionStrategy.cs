@@ -8,6 +8,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         Custom = 0,
         NewBuild = 1,
         NewMinor = 2,
-        NewMajor = 3
+        NewMajor = 3,
+        None = Custom
     }
 }

@@ -6,6 +6,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Browser
     public enum BrowserItemsControlMode
     {
         Grid,
-        Tree
+        Tree,
+        FlatMode = Grid,
+        Searching,
+        SingleSelectandLazyLoader = Tree
     }
 }

@@ -34,7 +34,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
             DisplayName = Strings.LxNewxOpenDialog;
             AdditionalInfo = Strings.MsgxMenuxNewTemplate;
             // The new editor opens in the same frame that owns the current editor.
-            Frame = Target.Owner;
+            Frame = ((BaseTemplateEditorViewModel)Target).Owner;
 
             // The new template opens in edit mode.
             Mode = EditorMode.Edit;
@@ -50,7 +50,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
             Execute()
         {
             // Opening runs only inside the callback. If no template is created, no editor opens.
-            Target.Context.CreateNewTemplate((t) =>
+            ((BaseTemplateEditorViewModel)Target).Context.CreateNewTemplate((t) =>
                 {
                     baseTemplate = t;
                     base.Execute();

@@ -1,6 +1,7 @@
 #region Using
 
 using System;
+using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -148,7 +149,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
 
             // Child adapters only show groups; their parent is the owning pane, so they build
             // their items too.
-            Adapter = new SaveLocationAdapter(this.parent, frame, model.Children, null, null,
+            Adapter = new SaveLocationAdapter(this.parent, frame, (INotifyCollectionChanged)model.Children, null, null,
                                               (n => n is Group));
 
             RemoveSelectionCommand = new RelayCommand<RoutedEventArgs>(RemoveSelection);

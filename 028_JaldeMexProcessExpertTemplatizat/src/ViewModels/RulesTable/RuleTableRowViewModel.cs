@@ -9,6 +9,7 @@ using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using System;
+using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -65,7 +66,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.RulesTable
             : base(row, viewFrame, ruleTable)
         {
             this.ChangeIdentifierCommand = new RelayCommand<ChangeValueEventArgs>(this.ProcessUpdateIdentifier);
-            this.Cells = new CollectionAdapter<Cell, RuleTableCellViewModel>(viewFrame, row.Cells, null, CellsViewModelGenerated);
+            this.Cells = new CollectionAdapter<Cell, RuleTableCellViewModel>(viewFrame, (INotifyCollectionChanged)row.Cells, null, CellsViewModelGenerated);
         }
 
         #endregion

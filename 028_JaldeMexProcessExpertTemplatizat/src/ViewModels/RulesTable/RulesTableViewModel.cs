@@ -188,14 +188,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.RulesTable
             {
                 // Columns are adapted before rows, so AddDefaultRules can give each default row
                 // one cell per existing column.
-                this.Columns = new CollectionAdapter<Column, RuleTableColumnViewModel>(this.Frame, this.ruleTable.Columns, this.GetViewModelArguments);
+                this.Columns = new CollectionAdapter<Column, RuleTableColumnViewModel>(this.Frame, (INotifyCollectionChanged)this.ruleTable.Columns, this.GetViewModelArguments);
                 this.Columns.ViewModelGeneratedEventHandler += this.ColumnViewModelGeneratedEventHandler;
                 this.Columns.ItemDeleted += this.OnColumnsDeleted;
 
                 
                 // IgnoreIndex lets the default rows be inserted at the top without matching the
                 // model row order.
-                Rows = new CollectionAdapter<Row, RuleTableBaseRowViewModel>(Frame, ruleTable.Rows, GetViewModelArguments) { IgnoreIndex = true };
+                Rows = new CollectionAdapter<Row, RuleTableBaseRowViewModel>(Frame, (INotifyCollectionChanged)ruleTable.Rows, GetViewModelArguments) { IgnoreIndex = true };
                 Rows.ViewModelGeneratedEventHandler += RowsViewModelGeneratedEventHandler;
 
                 this.AddDefaultRules();
