@@ -24,6 +24,18 @@ namespace JaldeMex.ProcessExpert.Templatization
         AtoB = A2B,
         BtoA = B2A,
         Out = A2B,
-        In = B2A
+        In = B2A,
+        // The inspector's names: a flow transformed on one side, and the producer/consumer
+        // flows of an interface's pins.
+        AtoBTransformedByA = T2B,
+        AtoBTransformedByB = A2T,
+        BtoATransformedByA = B2T,
+        BtoATransformedByB = T2A,
+        ConsumerDirectFromA = A2B,
+        ProducerDirectFromA = B2A,
+        ConsumerPatternFromA = T2B,
+        ProducerPatternFromA = B2T,
+        ConsumerPatternFromB = T2A,
+        ProducerPatternFromB = A2T
     }
 }

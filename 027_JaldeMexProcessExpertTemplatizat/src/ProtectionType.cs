@@ -14,6 +14,7 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         ReadOnly, 
         [EnumMember]
-        Unprotected
+        Unprotected,
+        None = Unprotected
     }
 }

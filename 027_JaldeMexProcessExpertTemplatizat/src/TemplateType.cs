@@ -22,6 +22,7 @@ namespace JaldeMex.ProcessExpert.Templatization
         SyntaxNonComputibleFacet,
         Facet = SyntaxNonComputibleFacet,
         Content = Application,
-        SinglePage = Client
+        SinglePage = Client,
+        None = Application
     }
 }

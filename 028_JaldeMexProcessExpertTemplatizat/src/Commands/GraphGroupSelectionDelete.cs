@@ -36,7 +36,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
 
             InnerCommand = new Templatization.Commands.DeleteFolders
             {
-                Aggregate = Context.Aggregate,
+                Aggregate = (JaldeMex.ProcessExpert.Data.Entity)Context.Aggregate,
                 Targets = folders
             };
         }

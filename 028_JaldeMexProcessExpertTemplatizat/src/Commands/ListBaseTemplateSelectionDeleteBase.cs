@@ -50,7 +50,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
             {
                 refCommand = new Templatization.Commands.DeleteReferences
                 {
-                    Aggregate = Context.Aggregate,
+                    Aggregate = (JaldeMex.ProcessExpert.Data.Entity)Context.Aggregate,
                     Targets = references
                 };
             }
@@ -58,7 +58,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
             {
                 refCommand = new Templatization.Commands.RemoveReferences
                 {
-                    Aggregate = Context.Aggregate,
+                    Aggregate = (JaldeMex.ProcessExpert.Data.Entity)Context.Aggregate,
                     Targets = references
                 };
             }

@@ -57,7 +57,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
         /// </summary>
         public override void PopulateGroup()
         {
-            IBaseTemplateProvider dataProvider = Target;           
+            IBaseTemplateProvider dataProvider = (IBaseTemplateProvider)Target;           
             var domain = dataProvider.Context.ViewFrame.DomainObjectService;
             var query = new GetBaseTemplateLocations {Target = dataProvider.GetTargetBaseTemplate()};
             // A query that fails or returns another result type leaves the group empty, and no
@@ -68,7 +68,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
             {
                 // The entry for the current target's own location is disabled, so it cannot
                 // navigate to itself; when AllowNavigation is false, every entry is disabled.
-                foreach (var command in resultObject.Result.Select(reference => new LocationCommand(reference) {DisplayName = Helper.GetFullNameLocation(reference.Parent), Target = Target, IsEnabled = AllowNavigation && !Target.Model.Equals(reference)}))
+                foreach (var command in resultObject.Result.Select(reference => new LocationCommand(reference) {DisplayName = Helper.GetFullNameLocation(reference.Parent), Target = Target, IsEnabled = AllowNavigation && !((JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IViewModel)Target).Model.Equals(reference)}))
                 {
                     InnerCommands.Add(command);
                 }

@@ -31,6 +31,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 	using FoundationUtils;
 
 	using Resources.Base;
+	using Resources.Views;
 	using Resources.Converters;
 
 	using Templatization;

@@ -880,7 +880,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var viewModel = binding as GraphBindingViewModel;
             if (viewModel != null)
             {
-                Context.Editor.BindingAdded(viewModel.Model);
+                Context.Editor.BindingAdded((Binding)viewModel.Model);
             }
 
             // No further deletion is needed from here on, in case of a dummy binding.
@@ -1017,7 +1017,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var viewModel = binding as GraphBindingViewModel;
             if (viewModel != null)
             {
-                Context.Editor.BindingDeleted(viewModel.Model);
+                Context.Editor.BindingDeleted((Binding)viewModel.Model);
                 viewModel.Dispose();
             }
         }

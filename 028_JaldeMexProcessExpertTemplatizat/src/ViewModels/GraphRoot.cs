@@ -157,7 +157,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 var setModifyPasswordDialog = new SetModifyPassword
                 {
                     DataContext = ospvm,
-                    IconPath = FrameViewRegistrationService.GetResource(Frame.FrameId, "IxLibrary"),
+                    IconPath = (UIElement)FrameViewRegistrationService.GetResource(Frame.FrameId, "IxLibrary"),
                     Title = string.Format(CultureInfo.CurrentCulture, "{0}: {1} ({2})", Identifier, isClearPassword ? TextResources.ClearPassword : TextResources.ManagePassword, "Control"),
                     SecurityPassword = isSecurityEnabled,
                 };
@@ -286,7 +286,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                             // call.
                             IsBusy = true;
 
-                            var forgotPasswordInvocation = Frame.DomainObjectService.ExecuteCommand(new ForgotOfflineSecurityPassword
+                            var forgotPasswordInvocation = Frame.DomainObjectService.ExecuteCommand(new Templatization.Commands.ForgotOfflineSecurityPassword
                             {
                                 Target = Model
                             });
@@ -309,7 +309,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                                             {
                                                 DataContext = forgotPasswordViewModel,
                                                 Title = string.Format(CultureInfo.CurrentUICulture, "{0}: {1}", "Global Templates", TextResources.ForgotControlApplicationPassword),
-                                                IconPath = FrameViewRegistrationService.GetResource(Frame.FrameId, "IxLibrary")
+                                                IconPath = (UIElement)FrameViewRegistrationService.GetResource(Frame.FrameId, "IxLibrary")
                                             };
 
                                             // Busy is cleared before the blocking dialog opens.

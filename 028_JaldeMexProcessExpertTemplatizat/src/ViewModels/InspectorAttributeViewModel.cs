@@ -132,7 +132,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             if (e.PropertyName == "Values")
             {
-                List<string> values = (sender as Templatization.Attribute).Values;
+                List<string> values = (sender as Templatization.Attribute).Values.ToList();
                 // When the attribute's values become empty, the previous currentValue is kept.
                 if (values.Any())
                 {

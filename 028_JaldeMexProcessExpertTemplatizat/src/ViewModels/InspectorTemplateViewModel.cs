@@ -53,7 +53,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
                 // An Application has no subtype; other templates show the name of their graphic
                 // design, which must be set by then.
-                return (this.Model is Application) ? Strings.NotApplicable : this.Design.GraphicDesign.Name;
+                return (this.Model is Templatization.Composites.Application) ? Strings.NotApplicable : this.Design.GraphicDesign.Name;
             }
         }
 

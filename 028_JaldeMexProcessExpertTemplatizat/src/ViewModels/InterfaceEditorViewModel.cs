@@ -400,7 +400,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 {
                     // Selecting a port child shows its model in the inspector for its own side;
                     // deselecting it resets that side to its placeholder.
-                    this.UpdateInspector(portChild.Model, portChild.IsPortA);
+                    this.UpdateInspector((JaldeMex.ProcessExpert.Data.Entity)portChild.Model, portChild.IsPortA);
                 }
                 else
                 {

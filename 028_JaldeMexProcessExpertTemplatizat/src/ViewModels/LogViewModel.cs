@@ -46,7 +46,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // The adapter is built here rather than in the constructor because it needs
             // Context.BaseTemplate, which is read only once the editor starts. It is assigned
             // before base.OnEditorStartup runs.
-            this.Changes = new CollectionAdapterWithArgsCollectionAdapter<Change, LogItemViewModel>(this.Context.ViewFrame, (INotifyCollectionChanged)this.Context.BaseTemplate.Changes, this.CreateChange);
+            this.Changes = new CollectionAdapterWithArgsCollectionAdapter<Change, LogItemViewModel>(this.Context.ViewFrame, (INotifyCollectionChanged)this.Context.BaseTemplate.Changes, CreateChange);
             base.OnEditorStartup();
         }
 

@@ -127,7 +127,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // re-enables the action.
             if (instance != null)
             {
-                List<long> contentKeys = instance.Keys;
+                List<long> contentKeys = instance.Keys?.ToList();
                 // A null or empty key list means no content needs re-protecting, so the dialog
                 // closes at once without a second command.
                 if (contentKeys != null && contentKeys.Any())

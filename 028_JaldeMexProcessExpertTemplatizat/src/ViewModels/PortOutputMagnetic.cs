@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
 using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port.Events;

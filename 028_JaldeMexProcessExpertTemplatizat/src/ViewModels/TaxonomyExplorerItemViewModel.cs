@@ -71,7 +71,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 // The template is looked up lazily and cached; if the lookup returns null, it is
                 // looked up again on the next access.
-                return this.baseTemplate ?? (this.baseTemplate = Helper.GetBaseTemplate(this.Model));
+                return this.baseTemplate ?? (this.baseTemplate = Helper.GetBaseTemplate((JaldeMex.ProcessExpert.Data.Entity)this.Model));
             }
         }
 

@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor.Menu
         {
             // Switches the graph to the detailed rendering; the simplified command passes true
             // instead.
-            Graph.SwitchView(isSimplified: false);
+            Graph.SwitchView(false);
         }
     }
 }

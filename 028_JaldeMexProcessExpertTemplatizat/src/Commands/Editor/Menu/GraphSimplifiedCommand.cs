@@ -15,7 +15,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor.Menu
         {
             // Switches the graph to the simplified rendering; the detailed command passes false
             // instead.
-            Graph.SwitchView(isSimplified: true);
+            Graph.SwitchView(true);
         }
     }
 }
