@@ -152,6 +152,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
     public interface IGraphBinder
     {
         void BringIntoView(object sender);
+        void Focus();
     }
 
     public interface IYGraphBinder : IGraphBinder
@@ -172,7 +173,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
     }
 
     /// <summary>A two-way map between model objects and the controls or items that show them.</summary>
-    public class BidirectionalMap<TFirst, TSecond>
+    public class BidirectionalMap<TFirst, TSecond> : IEnumerable<KeyValuePair<TFirst, TSecond>>
     {
         private readonly Dictionary<TFirst, TSecond> forward = new Dictionary<TFirst, TSecond>();
         private readonly Dictionary<TSecond, TFirst> backward = new Dictionary<TSecond, TFirst>();
@@ -190,6 +191,12 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
         }
 
         public IEnumerable<TFirst> AllFirst => forward.Keys;
+
+        public TFirst this[TSecond second] => GetBySecond(second);
+
+        public IEnumerator<KeyValuePair<TFirst, TSecond>> GetEnumerator() => forward.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
         public bool ContainsBySecond(TSecond second) => second != null && backward.ContainsKey(second);
         public bool ContainsByFirst(TFirst first) => first != null && forward.ContainsKey(first);
@@ -244,6 +251,21 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
         }
 
         public void SelectBlock(object sender) => BringIntoView(sender, null, true);
+
+        /// <summary>Brings a block into view for one of its members.</summary>
+        public void BringIntoView(object sender, object member, bool select) => BringIntoView(sender, null, select);
+
+        /// <summary>A block expanded or collapsed: its node shows the member's ports again.</summary>
+        public void ExpandCollapse(object block, object member)
+        {
+            BaseGraph?.ContentManager?.NodeCollection.Nodes.FirstOrDefault(n => n.ViewModel == block)?.ResetAffectedPorts(member);
+        }
+
+        /// <summary>A block moved outside the graph: its node follows, the change not saved again.</summary>
+        public void UpdateBlockPosition(object sender, System.Windows.Point position)
+        {
+            BaseGraph?.ContentManager?.NodeCollection.Nodes.FirstOrDefault(n => n.ViewModel == sender)?.SetLocation(position, false);
+        }
 
         public void SelectGraphItem(object sender)
         {
@@ -301,9 +323,19 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
         {
         }
 
-        public virtual void RemoveNode(object sender) => NodeMapper.RemoveBySecond(sender);
+        public virtual bool RemoveNode(object sender)
+        {
+            var found = NodeMapper.ContainsBySecond(sender);
+            NodeMapper.RemoveBySecond(sender);
+            return found;
+        }
 
-        public virtual void RemovePort(object sender) => PortMapper.RemoveBySecond(sender);
+        public virtual bool RemovePort(object sender)
+        {
+            var found = PortMapper.ContainsBySecond(sender);
+            PortMapper.RemoveBySecond(sender);
+            return found;
+        }
 
         public virtual void UpdateControlMode(bool isReadOnly)
         {
@@ -330,6 +362,10 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Graph.Events
 
         public object Source { get; }
         public object Target { get; }
+
+        /// <summary>The data of the edge's ends: what their port controls show, else the ends themselves.</summary>
+        public object DataSource => (Source as System.Windows.FrameworkElement)?.DataContext ?? Source;
+        public object DataTarget => (Target as System.Windows.FrameworkElement)?.DataContext ?? Target;
 
         /// <summary>The view model of the edge dragged before its target was known.</summary>
         public object DummyContext { get; set; }

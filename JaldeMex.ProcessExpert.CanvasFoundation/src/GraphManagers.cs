@@ -57,6 +57,12 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers
             ContentLoaded = true;
         }
 
+        /// <summary>The port already made for a node's and a port's view models on the given side, to be used again.</summary>
+        public YPortBase GetBindedPort(object nodeViewModel, object portViewModel, PortDirection direction, Core.Port.PortAlignment alignment)
+        {
+            return Ports.FirstOrDefault(p => p.Owner?.ViewModel == nodeViewModel && p.ViewModel == portViewModel && p.Direction == direction && p.Alignment == alignment);
+        }
+
         public virtual bool IsSourcePortExist(object portViewModel, object binding) => Ports.Any(p => p.ViewModel == portViewModel);
         public virtual bool IsTargetPortExist(object portViewModel, object binding) => Ports.Any(p => p.ViewModel == portViewModel);
 
@@ -286,7 +292,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers
         {
             var old = parent.GetLocation();
             var delta = position - old;
-            foreach (var child in Graph.ContentManager.NodeCollection.Nodes.Where(n => n.Owner == parent && n.MoveWithParent))
+            foreach (var child in parent.MovableChildren)
             {
                 child.SetLocation(child.GetLocation() + delta, saveChange);
             }

@@ -53,6 +53,23 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Styles
 
         public object ViewModel { get; }
         public string StyleResourceKey { get; set; }
+        public yWorks.Geometry.SizeD Size { get; set; }
+    }
+
+    /// <summary>The style of a node drawn by a control: the view model the control shows.</summary>
+    public class NodeControlStyleBase : INodeStyle
+    {
+        public NodeControlStyleBase(object viewModel)
+        {
+            ViewModel = viewModel;
+        }
+
+        public object ViewModel { get; }
+    }
+
+    /// <summary>The polyline style of the canvas' edges.</summary>
+    public class PolylineEdgeStyleBase : PolylineEdgeStyle
+    {
     }
 }
 

@@ -39,6 +39,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
     public abstract class YGraphItemBase
     {
         public object ViewModel { get; set; }
+        public YBaseGraph Canvas { get; set; }
     }
 
     public abstract class YNodeBase : YGraphItemBase, IDisposable
@@ -48,14 +49,16 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             Canvas = canvas;
         }
 
-        public YBaseGraph Canvas { get; }
         public INode Node { get; set; }
-        public YNodeBase Owner { get; set; }
+        public GraphManagers.ContentManagerBase Owner { get; set; }
         public List<YPortBase> InputPorts { get; } = new List<YPortBase>();
         public List<YPortBase> OutputPorts { get; } = new List<YPortBase>();
         public virtual string Identifier => ViewModel?.ToString();
         public virtual bool IsBlockNode => false;
-        public bool MoveWithParent { get; set; } = true;
+        /// <summary>The node this one moves with, if it was placed beside it.</summary>
+        public YNodeBase MoveWithParent { get; set; }
+        /// <summary>The nodes placed beside this one, that move with it.</summary>
+        public List<YNodeBase> MovableChildren { get; } = new List<YNodeBase>();
 
         public Point Location
         {
@@ -91,6 +94,18 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
 
             var y = sourcePort?.Port != null ? sourcePort.Port.Location.Y : targetNode.Node.Layout.Y;
             SetLocation(new Point(targetNode.Node.Layout.X + targetNode.Node.Layout.Width + 50, y));
+            if (CanMoveWithParent(targetNode) && !targetNode.MovableChildren.Contains(this))
+            {
+                MoveWithParent = targetNode;
+                targetNode.MovableChildren.Add(this);
+            }
+        }
+
+        /// <summary>Places the node at a location relative to another node.</summary>
+        public void RepositionNearTo(YNodeBase targetNode, Point location, bool saveChange)
+        {
+            var origin = targetNode?.GetLocation() ?? new Point();
+            SetLocation(new Point(origin.X + location.X, origin.Y + location.Y), saveChange);
         }
 
         public List<YPortBase> GetPorts(bool includeChildPorts = false)
@@ -102,7 +117,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         public virtual void CreateNode()
         {
             var control = Canvas.CreateNodeControl(ViewModel);
-            Node = Canvas.Graph.CreateNode(new RectD(0, 0, 100, 40), null, control);
+            Node = Canvas.Graph.CreateNode(new RectD(0, 0, 100, 40), new NodeControlStyleBase(ViewModel), control);
             Canvas.GraphItemsMapper.Add(this);
             CreatePorts();
         }
@@ -136,7 +151,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         {
         }
 
-        protected virtual bool CanMoveWithParent(YNodeBase parent) => MoveWithParent;
+        protected virtual bool CanMoveWithParent(YNodeBase parent) => true;
 
         protected void OnPortCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
@@ -148,9 +163,10 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
 
         protected void UnregisterAsDependentOf(YNodeBase parent)
         {
-            if (Owner == parent)
+            parent?.MovableChildren.Remove(this);
+            if (MoveWithParent == parent)
             {
-                Owner = null;
+                MoveWithParent = null;
             }
         }
 
@@ -176,7 +192,6 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             Canvas = graph;
         }
 
-        public YBaseGraph Canvas { get; }
         public IPort Port { get; protected set; }
         public YNodeBase Owner { get; set; }
         public YPortBase Parent { get; set; }
@@ -235,7 +250,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             Canvas.GraphItemsMapper.Add(this);
         }
 
-        protected void CreateRenderedPort()
+        public void CreateRenderedPort()
         {
             if (Port == null)
             {
@@ -252,6 +267,19 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
                 Canvas.Graph.SetPortLocation(Port, location);
                 SaveVisualPortLocation(location);
             }
+        }
+
+        /// <summary>The style that shows this port's control.</summary>
+        public virtual PortControlStyleBase GetPortStyle() => new PortControlStyleBase(GetPortControlViewModel());
+
+        public void ApplyPortStyle(PortControlStyleBase style, SizeD size)
+        {
+            if (style != null)
+            {
+                style.Size = size;
+            }
+
+            ApplyPortStyle(style);
         }
 
         public void ApplyPortStyle(PortControlStyleBase style)
@@ -279,6 +307,11 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
 
             Canvas.GraphItemsMapper.Remove(this);
             Port = null;
+        }
+
+        protected void ReorderPorts(DefaultPort sender)
+        {
+            ReorderPorts();
         }
 
         protected void ReorderPorts()
@@ -413,7 +446,21 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         public string StyleKey { get; set; }
         public double HeaderHeight { get; set; }
 
-        public Point Position => Item == null ? new Point() : new Point(Item.Layout.X, Item.Layout.Y);
+        private Point position;
+
+        /// <summary>Where the node stands; set before the node is in the graph, it is kept until it is.</summary>
+        public Point Position
+        {
+            get => Item == null ? position : new Point(Item.Layout.X, Item.Layout.Y);
+            set
+            {
+                position = value;
+                if (Item != null && BaseGraph.Graph.Contains(Item))
+                {
+                    BaseGraph.Graph.SetNodeLayout(Item, new RectD(value.X, value.Y, Item.Layout.Width, Item.Layout.Height));
+                }
+            }
+        }
 
         public bool IsSelected
         {
@@ -428,6 +475,11 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         }
 
         public virtual bool CanArrangeNodeLayout() => true;
+
+        /// <summary>The selection frame follows the node's visibility; nothing is drawn here.</summary>
+        protected virtual void UpdateSelectorMask()
+        {
+        }
 
         protected virtual void OnSelectionChange(DependencyPropertyChangedEventArgs e)
         {
@@ -474,9 +526,11 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
 namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
 {
     /// <summary>An edge of a canvas drawn along its bend line; the editor can select it.</summary>
-    public partial class Edge : Core.Selector.ISelectable
+    public partial class Edge : BaseEdge, Core.Selector.ISelectable
     {
         public BendLine BendLine { get; set; } = new BendLine();
+
+        public bool IsSelected { get; set; }
     }
 
     /// <summary>The points an edge passes through, from its source to its target.</summary>

@@ -91,7 +91,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.UI
         public event EventHandler CanvasLeftClickEvent;
         public event EventHandler CanvasRightClickEvent;
 
-        public GraphItemsMapper GraphItemsMapper { get; } = new GraphItemsMapper();
+        public GraphItemsMapper GraphItemsMapper { get; set; } = new GraphItemsMapper();
         public ContentManagerBase ContentManager { get; protected set; }
         public LayoutManagerBase LayoutManager { get; protected set; }
         public PositionManagerBase PositionManager { get; protected set; }
@@ -119,6 +119,32 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.UI
 
         /// <summary>Where the canvas was last clicked, in world coordinates.</summary>
         public Point GetCanvasClickPosition() => new Point(lastClick.X, lastClick.Y);
+
+        public IEnumerable<IEdge> EdgesAt(IPortOwner owner, AdjacencyTypes types = AdjacencyTypes.All) => Graph.EdgesAt(owner, types);
+
+        public bool Contains(IModelItem item) => Graph.Contains(item);
+
+        /// <summary>Removes the selected edges from the graph, unless the graph is read-only.</summary>
+        public void TryToDeleteSelectedEdges()
+        {
+            if (IsReadOnly)
+            {
+                return;
+            }
+
+            foreach (var edge in Selection.SelectedEdges.ToList())
+            {
+                if (Graph.Contains(edge))
+                {
+                    Graph.Remove(edge);
+                }
+            }
+        }
+
+        /// <summary>Where edges cross, bridges would be drawn; nothing is drawn here.</summary>
+        protected virtual void ConfigureBridges()
+        {
+        }
 
         public bool AreMultipleNodesSelected() => Selection.SelectedNodes.Count > 1;
         public bool AreMultipleEdgesSelected() => Selection.SelectedEdges.Count > 1;

@@ -120,6 +120,11 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
         /// The mouse position relative to the element the drag is over.
         /// </summary>
         public Point RelativePointToOriginalSource { get; set; }
+
+        /// <summary>
+        /// The same position, as the template editor's drop targets name it.
+        /// </summary>
+        public Point RelativePointToSource => RelativePointToOriginalSource;
     }
 
     /// <summary>

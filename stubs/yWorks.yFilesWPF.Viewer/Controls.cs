@@ -96,6 +96,11 @@ namespace yWorks.Controls
         protected internal virtual RectD GetContentBounds() => RectD.Empty;
     }
 
+    /// <summary>The control that hosts a node's own control inside the graph.</summary>
+    public class NodeControl : ContentControl
+    {
+    }
+
     public class GraphControl : CanvasControl
     {
         private IGraph graph;

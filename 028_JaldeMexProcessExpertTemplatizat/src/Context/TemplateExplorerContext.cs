@@ -1,3 +1,4 @@
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using System;
 using System.Linq;
 using System.Windows;

@@ -560,7 +560,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         /// <param name="value">The value.</param>
         /// <param name="callback">The callback.</param>
         /// <param name="parameters">The parameters.</param>
-        public void SetPositionProperty(object sender, object value, Action<CommandInvocation, object[]> callback, params object[] parameters)
+        public void SetPositionProperty(object sender, object value, Action<CommandInvocation, object[]> callback = null, params object[] parameters)
         {
             // Same queuing rule as SetProperty, but the property name is fixed to "Position" and
             // the batch uses the position-specific command types.
@@ -641,7 +641,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         /// <param name="value">The value.</param>
         /// <param name="callback">The callback.</param>
         /// <param name="parameters">The parameters.</param>
-        public void SetFormatProperty(object sender, object value, Action<CommandInvocation, object[]> callback, params object[] parameters)
+        public void SetFormatProperty(object sender, object value, Action<CommandInvocation, object[]> callback = null, params object[] parameters)
         {
             var update = new Commands.Generic.SetFormatProperty
                 {
@@ -1433,7 +1433,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         /// <param name="dialog">The dialog instance.</param>
         /// <param name="callback">The callback invoked with the dialog result.</param>
         /// <param name="parameters">The parameters passed to the callback.</param>
-        public void ShowDialog(ICommonDialog dialog, Action<MessageBoxResult, object[]> callback, params object[] parameters)
+        public void ShowDialog(ICommonDialog dialog, Action<MessageBoxResult, object[]> callback = null, params object[] parameters)
         {
             DispatchHelper.MarshalIfNeeded(
                                            System.Windows.Threading.Dispatcher.CurrentDispatcher,
@@ -1467,7 +1467,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         /// <param name="title">The title.</param>
         /// <param name="errorMessage">The error message.</param>
         /// <param name="iconResource">The icon resource.</param>
-        public static void Error(ClientEssentials.UIFramework.IViewModel viewModel, string title, string errorMessage, string iconResource)
+        public static void Error(ClientEssentials.UIFramework.IViewModel viewModel, string title, string errorMessage, string iconResource = null)
         {
             ViewModelMessageServiceHelper.ShowMessageBlockingAll(
                 viewModel,
@@ -1485,7 +1485,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         /// <param name="title">The title.</param>
         /// <param name="errorMessage">The error message.</param>
         /// <param name="iconResource">The icon resource.</param>
-        public void Error(string title, string errorMessage, string iconResource)
+        public void Error(string title, string errorMessage, string iconResource = null)
         {
             ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(
                 this.ViewFrame,

@@ -16,7 +16,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager
     /// <summary>
     /// This delegate is called to notify that a deferred port has been created
     /// </summary>
-    internal delegate void GraphDeferredPortCreated(object sender, YPortBase deferredPort);
+    internal delegate void GraphDeferredPortCreated(DeferredPortManager sender, YPortBase deferredPort);
 
     /// <summary>
     /// A manager for handling deferred ports

@@ -72,7 +72,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// <summary>
         /// Returns null when there is no binding or the destination is not a GraphMemberViewModel.
         /// </summary>
-        public static GraphMemberViewModel GetRelativeMember(Entity sender,BaseTemplateEditorContext context)
+        public static GraphMemberViewModel GetRelativeMember(this Entity sender,BaseTemplateEditorContext context)
         {
             GraphMemberViewModel graphMember = null;
             var entityViewModel = context.Graph.Factories.GetEntityViewModel(sender);
@@ -91,7 +91,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// Sends the "BlockOptimized" update for the bound block; when nothing is bound, no update
         /// is sent.
         /// </summary>
-        public static void OptimizedBlockChange(Element sender, BaseTemplateEditorContext context)
+        public static void OptimizedBlockChange(this Element sender, BaseTemplateEditorContext context)
         {
             Element blockPath = GetRelativeBlock(sender, context);
 

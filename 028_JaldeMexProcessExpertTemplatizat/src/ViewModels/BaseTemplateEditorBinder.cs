@@ -205,7 +205,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         /// <param name="sender">Sender</param>
         /// <param name="elements">Specifies whether it will be elements or bindings</param>
-        internal void ExecutePostActions(IEnumerable<GraphObject> sender, bool elements)
+        internal void ExecutePostActions(IEnumerable<GraphObject> sender, bool elements = false)
         {
             // The input is copied at once so that later changes to the caller's sequence do not
             // affect the deferred actions.

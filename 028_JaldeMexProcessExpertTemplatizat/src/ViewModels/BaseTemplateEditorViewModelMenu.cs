@@ -32,6 +32,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
 	using Resources.Base;
 	using Resources.Views;
+	using Components;
 	using Resources.Converters;
 
 	using Templatization;

@@ -1105,8 +1105,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var tempSource = (DefaultPort)args.DataSource;
             var tempDestination = (DefaultPort)args.DataTarget;
 
-            var modelSource = (IBindable)tempSource.LogicalOwner.Model;
-            var modelDestination = (IBindable)tempDestination.LogicalOwner.Model;
+            var modelSource = (IBindable)((JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IViewModel)tempSource.LogicalOwner).Model;
+            var modelDestination = (IBindable)((JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IViewModel)tempDestination.LogicalOwner).Model;
 
             // Input arguments are special...
             if (tempSource is PortInputArgument && tempDestination is PortOutputArgument)

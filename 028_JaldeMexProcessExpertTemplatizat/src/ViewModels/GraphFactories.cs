@@ -69,7 +69,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public GraphObject RegisterViewModel(object model, IList<object> args)
+        public GraphObject RegisterViewModel(object model, IList<object> args = null)
         {
             lock (lockObject)
             {

@@ -89,7 +89,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 
         protected override bool CanExecuteEditorCommand()
         {
-            return this.Context.BindingSourceCached != null && this.Context.AggregateViewModel.CanCreateBinding(new GraphBindingCreationArgs(this.Context.BindingSourceCached, this.Target));
+            return this.Context.BindingSourceCached != null && this.Context.AggregateViewModel.CanCreateBinding(new GraphBindingCreationArgs((GraphObject)this.Context.BindingSourceCached, this.Target));
         }
     }
 

@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
             string message = string.Format(CultureInfo.CurrentCulture, TextResources.DeleteConfirmationMessage, ruleTableRowViewModel.Identifier);
             // The inner command runs only after the user confirms; declining leaves the table
             // unchanged.
-            if (GetUserConfirmation(message))
+            if (GetUserConfirmation(message, null))
             {
                 Context.Execute(InnerCommand);
             }

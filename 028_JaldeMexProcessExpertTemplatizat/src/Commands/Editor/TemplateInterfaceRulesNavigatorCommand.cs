@@ -31,7 +31,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
         {
             // Only a rules table of the Interface type counts as existing, so tables of other
             // types are ignored and a new one is created beside them.
-            return Target.Tools.Collection.OfType<RulesTableViewModel>()
+            return ((BaseTemplateEditorViewModel)Target).Tools.Collection.OfType<RulesTableViewModel>()
                 .Where(t => t.RuleTableType == RuleTableType.Interface)
                 .FirstOrDefault();
         }

@@ -1,3 +1,4 @@
+using JaldeMex.ProcessExpert.Templatization.Queries;
 using Ionic.Zip;
 using JaldeMex.ProcessExpert.Collections;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;

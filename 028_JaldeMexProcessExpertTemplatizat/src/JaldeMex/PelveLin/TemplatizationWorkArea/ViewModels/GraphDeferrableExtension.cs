@@ -71,7 +71,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         /// <param name="sender">The graphmmeber view model.</param>
         /// <param name="value"><c>True</c> in case view model has bindings and it corresponds to an DeferredPort type, otherwise <c>False</c> .</param>
-        public static void UpdateDeferred(GraphMemberViewModel sender, bool value)
+        public static void UpdateDeferred(this GraphMemberViewModel sender, bool value)
         {
             IDeferredViewModel deferredViewModel;
             // Members with no deferred source are skipped silently, so callers need not check
