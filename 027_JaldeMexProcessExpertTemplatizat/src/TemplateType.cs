@@ -19,6 +19,10 @@ namespace JaldeMex.ProcessExpert.Templatization
         [EnumMember]
         Client,
         [EnumMember]
-        SyntaxNonComputibleFacet
+        SyntaxNonComputibleFacet,
+        Facet = SyntaxNonComputibleFacet,
+        Content = Application,
+        SinglePage = Client,
+        None = Application
     }
 }

@@ -21,7 +21,10 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
         Bottom = 64,
         DropOnto = 128,
         IntoFolder = 256,
-        All = Before | After | Above | Below | Inside | Center | Bottom | DropOnto | IntoFolder
+        All = Before | After | Above | Below | Inside | Center | Bottom | DropOnto | IntoFolder,
+        Middle = Center,
+        On = DropOnto,
+        Top = Above
     }
 
     /// <summary>
@@ -119,6 +122,11 @@ namespace JaldeMex.ProcessExpert.CommonDragDropServices
         /// The mouse position relative to the element the drag is over.
         /// </summary>
         public Point RelativePointToOriginalSource { get; set; }
+
+        /// <summary>
+        /// The same position, as the template editor's drop targets name it.
+        /// </summary>
+        public Point RelativePointToSource => RelativePointToOriginalSource;
     }
 
     /// <summary>

@@ -55,6 +55,14 @@ namespace JaldeMex.ProcessExpert.Core.Enums
         In = A,
         Publisher = A,
         Successor = A,
-        Predecessor = B
+        Predecessor = B,
+
+        // The template editor's names for the roles.
+        Output = A,
+        Input = B,
+        Male = A,
+        Female = B,
+        Normal = A,
+        Undefined = Null
     }
 }
