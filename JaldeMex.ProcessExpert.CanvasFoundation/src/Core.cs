@@ -160,6 +160,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
         YBaseGraph BaseGraph { get; }
         void BringIntoView(object sender, Action postAction, bool select);
         void SelectBlock(object sender);
+        void UnselectAllGraphItems();
     }
 
     public class EditorGraphChangeEvent : EventArgs

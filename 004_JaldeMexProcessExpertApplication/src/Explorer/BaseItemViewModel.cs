@@ -343,7 +343,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
             // Returns an empty list rather than null when no grid is open.
             var frameContent = InnerWorkspace.FrameContentOfType<ExplorerGridFrameContentViewModelBase>();
             if (frameContent != null)
-                return frameContent.GridItems.OfType<InstanceViewModel>().Where(item => item.IsSelected).ToList();
+                return ((System.Collections.IEnumerable)frameContent.GridItems).OfType<InstanceViewModel>().Where(item => item.IsSelected).ToList();
 
             return new List<InstanceViewModel>();
         }

@@ -645,7 +645,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         /// </summary>
         private void ReleaseLockForRename()
         {
-            Frame.DomainObjectService.ExecuteCommand(new ReleaseExclusiveWriteLockOnFrame() { Entities = new List<Entity> { Model } });
+            Frame.DomainObjectService.ExecuteCommand(new ReleaseExclusiveWriteLockOnFrame() { Entities = new List<Entity> { (Entity)Model } });
         }
 
         /// <summary>

@@ -41,6 +41,7 @@ using FolderViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Fold
 using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 using Point = System.Windows.Point;
 using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
+using GraphEditor = JaldeMex.ProcessExpert.CanvasFoundation;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {

@@ -159,6 +159,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         public UiExtensionsRepository AppExtension { get; private set; }
 
         /// <summary>
+        /// The name the frames of the application work area are opened under.
+        /// </summary>
+        public string MainApplicationName => "Application";
+
+        /// <summary>
         /// Gets catalog provider instance
         /// </summary>
         public CatalogProvider CatalogProvider { get; private set; }

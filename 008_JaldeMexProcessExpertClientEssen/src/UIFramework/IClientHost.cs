@@ -24,6 +24,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 
         UiExtensionsRepository AppExtension { get; }
 
+        /// <summary>
+        /// The name the frames of the application work area are opened under.
+        /// </summary>
+        string MainApplicationName { get; }
+
         ILogonService LogonService { get; }
 
         IGuiManager UiManager { get; }

@@ -508,7 +508,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
             {
                 Entities = new List<Entity>
                     { 
-                      this.Model
+                      (Entity)this.Model
                     }
             });
         }

@@ -1,5 +1,6 @@
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands.ToolBar
 {
