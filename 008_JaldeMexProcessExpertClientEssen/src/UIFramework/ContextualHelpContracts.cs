@@ -10,7 +10,14 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         Toolbar,
         MultiSelection,
         Click,
-        ContextMenu
+        ContextMenu,
+
+        // The application work area's names: help asked with the key, for its active frame or explicitly,
+        // and help asked with the pointer, for the item or canvas element under it.
+        ActiveFrame = KeyEvent,
+        Invoked = KeyEvent,
+        SelectedItem = MouseEvent,
+        Help = MouseEvent
     }
 
     /// <summary>

@@ -17,11 +17,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers
         /// A view model for each model, made by the owner's frame's view model factory; it follows
         /// the models when they are an observable collection.
         /// </summary>
-        public static ObservableTransformedCollection<TViewModel> AsViewModelCollection<TModel, TViewModel>(this IEnumerable<TModel> models, IViewModel owner, IExtraConstructionStateInfo stateInfo = null)
+        public static ObservableTransformedCollection<TViewModel> AsViewModelCollection<TModel, TViewModel>(this IEnumerable<TModel> models, IViewModel owner, IExtraConstructionStateInfo stateInfo = null, object context = null)
             where TViewModel : class
         {
             var viewModels = new ObservableTransformedCollection<TViewModel>(notify => notify());
-            Func<TModel, TViewModel> create = model => owner.Frame.ViewModelFactory.CreateViewModel<TViewModel, TModel>(model, owner.Frame, null, stateInfo);
+            Func<TModel, TViewModel> create = model => owner.Frame.ViewModelFactory.CreateViewModel<TViewModel, TModel>(model, owner.Frame, context, stateInfo);
             if (models is IObservableCollection<TModel> observableModels)
             {
                 viewModels.AddSource(observableModels, create);
