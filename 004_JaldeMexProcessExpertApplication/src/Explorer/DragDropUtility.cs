@@ -38,6 +38,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
     using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
     using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
     using IProjectManagerExtension = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions.IProjectManagerExtension;
+    using Node = JaldeMex.ProcessExpert.CanvasFoundation.Model.YNodeControlBase;
 
     /// <summary>
     /// Utility class for performing Drag Drop operations

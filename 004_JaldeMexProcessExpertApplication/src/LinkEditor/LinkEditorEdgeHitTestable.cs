@@ -6,6 +6,7 @@ using yWorks.Algorithms;
 using Point = System.Windows.Point;
 using yWorks.Controls.Input;
 using JaldeMex.ProcessExpert.CanvasFoundation.Styles;
+using JaldeMex.ProcessExpert.CanvasFoundation.UI;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 {

@@ -5,6 +5,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.Commands;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
 {

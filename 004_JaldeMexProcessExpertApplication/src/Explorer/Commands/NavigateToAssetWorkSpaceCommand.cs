@@ -46,7 +46,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
             {
                 // Matching is by model key, so a workspace listing the instance under a different
                 // view model still counts.
-                if ((workspace.Model as AssetWorkSpace).ApplicationInstances.Select(instance => instance.Key).Any(instanceKey => instanceKey == applicationInstanceViewModel.Model.Key))
+                if ((workspace.Model as AssetWorkSpace).ApplicationInstances.Select(instance => instance.Key).Any(instanceKey => instanceKey == ((JaldeMex.ProcessExpert.Data.Entity)applicationInstanceViewModel.Model).Key))
                 {
                     result = true;
                 }
@@ -74,7 +74,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
                 // workspaces changed after CanExecute ran.
                 foreach (var workspace in frame.TreeViewBrowserViewModel.AssetWorkspaceTreeViewModel.LinksWorkSpace.FirstOrDefault().WorkSpaces)
                 {
-                    if ((workspace.Model as AssetWorkSpace).ApplicationInstances.Select(instance => instance.Key).Any(instanceKey => instanceKey == applicationInstanceViewModel.Model.Key))
+                    if ((workspace.Model as AssetWorkSpace).ApplicationInstances.Select(instance => instance.Key).Any(instanceKey => instanceKey == ((JaldeMex.ProcessExpert.Data.Entity)applicationInstanceViewModel.Model).Key))
                     {
                         foundWorkspaceViewModel.Add(workspace);
                     }
@@ -84,7 +84,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
                 // dialog throws.
                 try
                 {
-                    using (var showWorkspacesViewModel = new ShowWorkspacesViewModel(foundWorkspaceViewModel, applicationInstanceViewModel.Model.Key))
+                    using (var showWorkspacesViewModel = new ShowWorkspacesViewModel(foundWorkspaceViewModel, ((JaldeMex.ProcessExpert.Data.Entity)applicationInstanceViewModel.Model).Key))
                     {
                         // The frame is locked for the whole time the modal dialog is open, and the
                         // lock is released afterwards.

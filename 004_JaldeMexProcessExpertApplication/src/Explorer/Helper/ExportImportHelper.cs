@@ -12,7 +12,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Helper
 
         {
             // Default is the common application data folder plus the constant path.
-            string targetLocation = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Constants.HWMappingDefaultFilePath;
+            string targetLocation = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + CommonResources.Constants.HWMappingDefaultFilePath;
 
             // The default is written only when the value is missing, so a value set earlier is
             // kept.

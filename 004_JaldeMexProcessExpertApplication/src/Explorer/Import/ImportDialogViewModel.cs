@@ -762,7 +762,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Import
                 }
             }
 
-            return folderInfo.FolderValidity;
+            return (TemplateValidity)folderInfo.FolderValidity;
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
 
         public override Result Execute()
         {
-            var client = (Target.Frame.DomainObjectService.ExecuteCommand(InnerCommand));
+            var client = (((IViewModel)Target).Frame.DomainObjectService.ExecuteCommand(InnerCommand));
             return client.Result;
         }
 

@@ -7,6 +7,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.YGraph
     using JaldeMex.ProcessExpert.CanvasFoundation.UI;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using yWorks.Graph;
+    using JaldeMex.ProcessExpert.CanvasFoundation.Core.Port;
 
     /// <summary>
     /// Represents YLinkEdge.
