@@ -10,6 +10,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using System;
 using System.Linq;
 using System.Windows;
@@ -17,6 +18,7 @@ using System.Globalization;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.Resources;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
+using InstanceViewModel = JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.InstanceViewModel;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea
 {

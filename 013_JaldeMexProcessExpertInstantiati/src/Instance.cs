@@ -134,7 +134,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
             CreateExposedInterfaces();
             CreateExposedParameters();
             CreateDocumentLinks();
-            FolderHierarchy = new List<Folder>();
+            FolderHierarchy = new References<Folder>();
             // Registers this instance as a user of the template. Evict and UpdateTemplate remove
             // this registration again.
             Templatization.Domain.AddExternalReference(this, Template);
@@ -282,11 +282,11 @@ namespace JaldeMex.ProcessExpert.Instantiation
         /// </summary>
         [Persistent]
         [ExposeAsReadOnly]
-        public IList<InterfaceLink> InterfaceLinks
+        public References<InterfaceLink> InterfaceLinks
         {
             get
             {
-                return new ReadOnlyCollection<InterfaceLink>(interfaceLinks);
+                return interfaceLinks;
             }
 
             private set
@@ -568,11 +568,11 @@ namespace JaldeMex.ProcessExpert.Instantiation
         /// </summary>
         [Persistent(Indexed = true)]
         [ExposeAsReadOnly]
-        public IList<Folder> FolderHierarchy
+        public References<Folder> FolderHierarchy
         {
             get
             {
-                return new ReadOnlyCollection<Folder>(folderHierarchy);
+                return folderHierarchy;
             }
 
             private set
@@ -1522,7 +1522,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
             ExposedParameters = new List<InstanceParameter>();
             ExposedInterfaces = new List<InstanceInterface>();
             ExposedElements = new List<InstanceStruct>();
-            InterfaceLinks = new List<InterfaceLink>();
+            InterfaceLinks = new References<InterfaceLink>();
             DocumentLinks = new List<InstanceDocumentLink>();
         }
 

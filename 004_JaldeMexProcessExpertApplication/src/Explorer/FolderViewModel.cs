@@ -16,6 +16,7 @@ using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModels;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Interfaces;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -23,6 +24,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Utilities;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
 
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
@@ -31,6 +33,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
    {
       private readonly Folder                   folder;
       private readonly FolderViewModelConstructionInfo folderViewModelConstructionInfo;
+
+      public FolderViewModel(Folder model, FolderViewModelConstructionInfo folderViewModelConstructionInfo, IViewFrame view)
+         : base(model, folderViewModelConstructionInfo.Owner as IExplorerTreeItemViewModel, view)
+      {
+         this.folder = model;
+         this.folderViewModelConstructionInfo = folderViewModelConstructionInfo;
+      }
 
       public int FrameIndex { get; set; }
 

@@ -72,6 +72,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
     using Resources = ApplicationWorkArea.Resources;
     using TextResources = CommonResources.Resources.TextResources;
     using WorkspaceControl = Controls.WorkspaceControl;
+    using Utilities = JaldeMex.ProcessExpert.Utilities;
 
     /// <summary>
     /// This class contains the view-model relevant to an ApplicationExplorerFrame
@@ -1185,7 +1186,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         /// <returns> Returns true if it is GridMode otherwise false. </returns>
         public bool IsBrowserInGridMode()
         {
-            return this.TreeViewBrowserViewModel.BrowserItemsMode == BrowserItemsControlMode.GridMode;
+            return this.TreeViewBrowserViewModel.BrowserItemsMode == BrowserItemsControlMode.Grid;
         }
 
         /// <summary>
@@ -1865,7 +1866,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
             {
                 ILazyItemViewModel itemViewModel;
 
-                if (this.TreeViewBrowserViewModel.BrowserItemsMode == BrowserItemsControlMode.TreeViewMode)
+                if (this.TreeViewBrowserViewModel.BrowserItemsMode == BrowserItemsControlMode.Tree)
                 {
                     itemViewModel = this.GetInstanceFromTreeView(instanceParentFullPath, this.TreeViewBrowserViewModel.TreeRoot, instance);
                 }

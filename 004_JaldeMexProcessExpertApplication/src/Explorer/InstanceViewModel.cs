@@ -39,6 +39,7 @@ using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using Image = System.Windows.Controls.Image;
 using MessageBox = System.Windows.MessageBox;
+using UpdateReplaceTemplateHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.UpdateReplaceTemplateHelper;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {
@@ -644,7 +645,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         /// </summary>
         private void ReleaseLockForRename()
         {
-            Frame.DomainObjectService.ExecuteCommand(new ReleaseExclusiveWriteLockOnFrame() { Entities = new List<Entity> { Model } });
+            Frame.DomainObjectService.ExecuteCommand(new ReleaseExclusiveWriteLockOnFrame() { Entities = new List<Entity> { (Entity)Model } });
         }
 
         /// <summary>

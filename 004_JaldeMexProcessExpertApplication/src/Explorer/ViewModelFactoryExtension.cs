@@ -11,6 +11,8 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
+using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
+using UserSettings = JaldeMex.ProcessExpert.Application.UserSettings;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 {

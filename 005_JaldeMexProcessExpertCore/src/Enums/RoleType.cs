@@ -49,6 +49,20 @@ namespace JaldeMex.ProcessExpert.Core.Enums
 
         [EnumMember]
         Materialization,
-        Provider = A
+        Provider = A,
+
+        // The link editor's names: an interface's A side (its successor) and B side (its predecessor).
+        In = A,
+        Publisher = A,
+        Successor = A,
+        Predecessor = B,
+
+        // The template editor's names for the roles.
+        Output = A,
+        Input = B,
+        Male = A,
+        Female = B,
+        Normal = A,
+        Undefined = Null
     }
 }

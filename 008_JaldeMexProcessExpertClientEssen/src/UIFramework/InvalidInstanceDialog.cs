@@ -1,30 +1,36 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
-using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Instantiation;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
     /// <summary>
-    /// Tells the user, over the given frame, that an instance is not valid: its structure no longer
-    /// matches its template.
+    /// Tells the user what makes an instance invalid: its own data, its interfaces' link rules or the
+    /// elements mapped through its interfaces.
     /// </summary>
     public static class InvalidInstanceDialog
     {
         public static void OpenDialogWithData(Instance instance, IViewFrame frame)
         {
-            if (instance == null)
+            var reasons = new List<string>();
+            if (!instance.IsValid)
             {
-                return;
+                reasons.Add("The instance's data is not valid.");
             }
 
-            ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(
-                frame,
-                string.Format(CultureInfo.CurrentCulture, "{0}: {1}", instance.Identifier, TextResources.InvalidLabel),
-                TextResources.InvalidLabel,
-                null,
-                MessageBoxButton.OK,
-                MessageBoxImage.Warning);
+            if (!instance.IsInterfaceRuleValid)
+            {
+                reasons.Add("The instance's interfaces break their link rules.");
+            }
+
+            if (!instance.IsInterfaceElementRuleValid)
+            {
+                reasons.Add("The elements mapped through the instance's interfaces conflict.");
+            }
+
+            string caption = string.Format(CultureInfo.CurrentCulture, "{0}: {1}", instance.Identifier, "Invalid instance");
+            ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(frame, string.Join("\n", reasons), caption, null, MessageBoxButton.OK, MessageBoxImage.Warning);
         }
     }
 }

@@ -6,6 +6,7 @@ using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.ClientEssentials;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -13,6 +14,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.AssetsLink;
+using BindingType = JaldeMex.ProcessExpert.Templatization.BindingType;
 
 namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
 {
@@ -33,7 +35,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
 
         public override Result Execute()
         {
-            var client = (Target.Frame.DomainObjectService.ExecuteCommand(InnerCommand));
+            var client = (((IViewModel)Target).Frame.DomainObjectService.ExecuteCommand(InnerCommand));
             return client.Result;
         }
 

@@ -6,6 +6,7 @@ using JaldeMex.ProcessExpert.Branding;
 using JaldeMex.ProcessExpert.CanvasFoundation.Model;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.CommonResources.Resources;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -75,7 +76,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
 
         public override Result Execute()
         {
-            var client = (Target.Frame.DomainObjectService.ExecuteCommand(InnerCommand));
+            var client = (((IViewModel)Target).Frame.DomainObjectService.ExecuteCommand(InnerCommand));
 
             return client.Result;
         }
