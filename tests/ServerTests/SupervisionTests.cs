@@ -86,6 +86,18 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void DeletingAllRowsOfATableLeavesItEmptyAndTheOtherTablesWhole()
+        {
+            var project = Project("Plant");
+            project.UpdateProject(new[] { Table("changes", "NAME", new[] { "equip", "Equipment" }), Table("equip", "SOCOID", new[] { "1", "Pump" }) });
+
+            project.DeleteAllRows(new[] { Table("changes", "NAME") });
+
+            Assert.Empty(project.ListRecords("changes"));
+            Assert.Single(project.ListRecords("equip"));
+        }
+
+        [Fact]
         public void APageIsRenamedWithItsFilesAndItsRows()
         {
             var project = Project("Plant");
@@ -322,6 +334,27 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.False(result.IsSuccess);
             Assert.Equal("Service Mapping is not performed", result.ReasonForFailure);
+        }
+
+        [Fact]
+        public void AGenieTemplateTakesItsGenieFromAnIncludeProjectsCatalogWithItsEquipmentParameterMarked()
+        {
+            Repository.Content content = null;
+            PlatformServiceHub.Instance.Run("Global", null, context =>
+            {
+                content = DomainRoot.CreateGlobalContent<GlobalProjectContent>("Motors", "1.0", DomainRoot.GetBaseHierarchy("Templatization", typeof(GlobalProjectContent)));
+                content.AddFile("catalog.xml", new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<Catalog><Library Identifier='lib'><Genie Identifier='motor'><Property Identifier='EQUIP'/><Property Identifier='Speed'/></Genie></Library></Catalog>")));
+                return true;
+            });
+            ServiceHub.Instance.Run("Global", new ContextInfo { System = "Global" }, c => Templatization.Root.GetOrCreateRoot() != null);
+            var genie = ((ResultObject<Templatization.BaseTemplate>)server.Send("Global", s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Vjc.Templatization.Genie).FullName }))).Result;
+
+            var result = server.Send("Global", s => s.ExecuteCommand(new Vjc.Templatization.Commands.SetGenieElement { Aggregate = genie, Content = content, Library = "lib", Genie = "motor", EquipmentParameter = "EQUIP" }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var element = new Context(ServerFixture.ConnectionString, "Global").First<Vjc.Templatization.Genie>("%ID = ?", genie.Key).GenieElement;
+            Assert.Equal("Motors/lib/motor", element.Catalog + "/" + element.Library + "/" + element.Genie);
+            Assert.Equal(new[] { "EQUIP" }, element.GenieParameters.Where(p => p.IsMarkedAsEquipment).Select(p => p.ParameterIdentifier));
         }
     }
 }
