@@ -336,25 +336,51 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("Service Mapping is not performed", result.ReasonForFailure);
         }
 
-        [Fact]
-        public void AGenieTemplateTakesItsGenieFromAnIncludeProjectsCatalogWithItsEquipmentParameterMarked()
+        /// <summary>An include project in the repository, its catalog listing genie 'motor' of library 'lib' (as the genie extraction writes it).</summary>
+        private static Repository.Content IncludeProject(string name)
         {
             Repository.Content content = null;
             PlatformServiceHub.Instance.Run("Global", null, context =>
             {
-                content = DomainRoot.CreateGlobalContent<GlobalProjectContent>("Motors", "1.0", DomainRoot.GetBaseHierarchy("Templatization", typeof(GlobalProjectContent)));
+                content = DomainRoot.CreateGlobalContent<GlobalProjectContent>(name, "1.0", DomainRoot.GetBaseHierarchy("Templatization", typeof(GlobalProjectContent)));
                 content.AddFile("catalog.xml", new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<Catalog><Library Identifier='lib'><Genie Identifier='motor'><Property Identifier='EQUIP'/><Property Identifier='Speed'/></Genie></Library></Catalog>")));
                 return true;
             });
-            ServiceHub.Instance.Run("Global", new ContextInfo { System = "Global" }, c => Templatization.Root.GetOrCreateRoot() != null);
-            var genie = ((ResultObject<Templatization.BaseTemplate>)server.Send("Global", s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Vjc.Templatization.Genie).FullName }))).Result;
+            return content;
+        }
 
-            var result = server.Send("Global", s => s.ExecuteCommand(new Vjc.Templatization.Commands.SetGenieElement { Aggregate = genie, Content = content, Library = "lib", Genie = "motor", EquipmentParameter = "EQUIP" }));
+        /// <summary>A new genie template given the genie of an include project, as the template editor sends it.</summary>
+        private Result SetGenie(Repository.Content content, out Templatization.BaseTemplate genie)
+        {
+            ServiceHub.Instance.Run("Global", new ContextInfo { System = "Global" }, c => Templatization.Root.GetOrCreateRoot() != null);
+            var created = genie = ((ResultObject<Templatization.BaseTemplate>)server.Send("Global", s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Vjc.Templatization.Genie).FullName }))).Result;
+            return server.Send("Global", s => s.ExecuteCommand(new Vjc.Templatization.Commands.SetGenieElement { Aggregate = created, Content = content, Library = "lib", Genie = "motor", EquipmentParameter = "EQUIP" }));
+        }
+
+        [Fact]
+        public void AGenieTemplateTakesItsGenieFromAnIncludeProjectsCatalogWithItsEquipmentParameterMarked()
+        {
+            var result = SetGenie(IncludeProject("Motors"), out var genie);
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             var element = new Context(ServerFixture.ConnectionString, "Global").First<Vjc.Templatization.Genie>("%ID = ?", genie.Key).GenieElement;
             Assert.Equal("Motors/lib/motor", element.Catalog + "/" + element.Library + "/" + element.Genie);
             Assert.Equal(new[] { "EQUIP" }, element.GenieParameters.Where(p => p.IsMarkedAsEquipment).Select(p => p.ParameterIdentifier));
+        }
+
+        [Fact]
+        public void AnIncludeProjectIsRemovedOnlyWhileNoGenieUsesIt()
+        {
+            var used = IncludeProject("Drives");
+            var unused = IncludeProject("Sensors");
+            SetGenie(used, out var genie);
+            Func<Repository.Content, Result> remove = content => server.Send("Global", s => s.ExecuteCommand(new Vjc.Templatization.Commands.RemoveIncludeProject { Content = content }));
+
+            Assert.False(remove(used).IsSuccess);
+            Assert.True(remove(unused).IsSuccess);
+            var left = new Context(ServerFixture.ConnectionString, "Global").All<GlobalProjectContent>().Select(c => c.Identifier).ToList();
+            Assert.Contains("Drives", left);
+            Assert.DoesNotContain("Sensors", left);
         }
     }
 }
