@@ -376,7 +376,7 @@ namespace JaldeMex.ProcessExpert.Tests
             SetGenie(used, out var genie);
             Func<Repository.Content, Result> remove = content => server.Send("Global", s => s.ExecuteCommand(new Vjc.Templatization.Commands.RemoveIncludeProject { Content = content }));
 
-            Assert.False(remove(used).IsSuccess);
+            Assert.Equal("RemoveIncludeProject cannot be executed on this target.", remove(used).ReasonForFailure);
             Assert.True(remove(unused).IsSuccess);
             var left = new Context(ServerFixture.ConnectionString, "Global").All<GlobalProjectContent>().Select(c => c.Identifier).ToList();
             Assert.Contains("Drives", left);
