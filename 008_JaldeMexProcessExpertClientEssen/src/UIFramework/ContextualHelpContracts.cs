@@ -10,7 +10,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         Toolbar,
         MultiSelection,
         Click,
-        ContextMenu
+        ContextMenu,
+        HelpToolbar = Toolbar
     }
 
     /// <summary>

@@ -126,6 +126,20 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             ResourceDictionary resources = null,
             bool closeWithYesAndNoDialog = false);
 
+        /// <summary>
+        /// A blocking message with a detail content shown below its text.
+        /// </summary>
+        MessageBoxResult ShowMessageBlockingAll(
+            IViewFrame frame,
+            string messageBoxText,
+            string caption,
+            object titleIconResourceKey,
+            object detailContent,
+            object[] parameters,
+            bool protectSkipOnClose,
+            double width,
+            double height);
+
 
         /// <summary>
         /// Show MessageBox dialog.

@@ -36,7 +36,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
     /// Gets the list of items to move.
     /// </summary>
     [DataMember]
-    public List<object> SourceList { get; internal set; }
+    public List<object> SourceList { get; set; }
 
     /// <summary>
     /// Return true if the move comand can be executed.

@@ -669,7 +669,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
         /// <param name="frame">target view frame</param>
         /// <param name="sourceModel">target model</param>
         /// <param name="sourceViewModel">target viewmodel</param>
-        public TargetInputCommand(IViewFrame frame, object sourceModel, object sourceViewModel, string execContext)
+        public TargetInputCommand(IViewFrame frame, object sourceModel, object sourceViewModel, string execContext = null)
             : base(frame, sourceModel, sourceViewModel, execContext)
         {
         }

@@ -96,7 +96,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
         readonly Dictionary<Object, TVm> mapper = new Dictionary<object, TVm>();
 
         public CollectionAdapter(IViewFrame frame, INotifyCollectionChanged enumerable, Func<object, object> arguments,
-            ViewModelGeneratedEventHandler postGenerate,Func<object,bool> onetimeFilter,CollectionGeneratedEventHandler collectionGeneratedEvent)
+            ViewModelGeneratedEventHandler postGenerate = null,Func<object,bool> onetimeFilter = null,CollectionGeneratedEventHandler collectionGeneratedEvent = null)
         {
             ViewFrame = frame;
             oneTimeFilter = onetimeFilter;

@@ -928,7 +928,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
             // Deferred parameters are read from the store, skipping the cache, so the values set
             // on the server are used. First throws if the store does not return a matching UId.
             var serviceObjects =
-                ((List<object>) ClientContext.Instance.Host.CommunicationObject.GetService<IObjectStoreService>(ViewFrame.System, ViewFrame.Domain).GetUncachedObjects(
+                ((List<object>) ClientContext.Instance.Host.CommunicationObject.GetService<IObjectStoreService>(ViewFrame.System, ViewFrame.Domain, Guid.Empty).GetUncachedObjects(
                     deferreds.Select(d => d.UId).ToList())).Cast<DeferredParameter>().ToList();
 
             foreach (var deferred in deferreds)

@@ -224,11 +224,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 						#region Question to user for update the older template in Parent
 
 						var summaryEditorOldTemplate = new MessageBoxDetail(
-							 ModelToDetailConverter.Instance.Convert(templateBeforeSaveBackup, null, templateBeforeSaveDesignName.Name, null).Cast<string>().ToList(),
+							 ((System.Collections.IEnumerable)ModelToDetailConverter.Instance.Convert(templateBeforeSaveBackup, null, templateBeforeSaveDesignName.Name, null)).Cast<string>().ToList(),
 							 templateBeforeSaveDesignName.GraphicResourceKey,
 							 Context.ViewFrame);
 						var summaryEditorNewTemplate = new MessageBoxDetail(
-							 ModelToDetailConverter.Instance.Convert(Original, null, templateAfterSaveDesignName.Name, null).Cast<string>().ToList(),
+							 ((System.Collections.IEnumerable)ModelToDetailConverter.Instance.Convert(Original, null, templateAfterSaveDesignName.Name, null)).Cast<string>().ToList(),
 							templateAfterSaveDesignName.GraphicResourceKey,
 							Context.ViewFrame);
 

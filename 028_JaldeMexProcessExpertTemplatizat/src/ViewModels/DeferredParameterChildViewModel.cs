@@ -1,3 +1,4 @@
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 using System;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Core.Enums;

@@ -30,6 +30,7 @@ using JaldeMex.ProcessExpert.Templatization.Feedbacks;
 using JaldeMex.ProcessExpert.Templatization.Queries;
 using JaldeMex.ProcessExpert.Templatization.Transient;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph.Service.ConflictView;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;
@@ -469,7 +470,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         private void GetCatalog()
         {
-            this.Context.Query(new GetTemplateCatalog { Target = this.Model }, this.LoadCatalog);
+            this.Context.Query<XElement>(new GetTemplateCatalog { Target = this.Model }, this.LoadCatalog);
         }
 
         /// <summary>

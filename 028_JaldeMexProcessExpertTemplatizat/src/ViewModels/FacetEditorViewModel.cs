@@ -327,7 +327,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 // edited template, keyed by its identifier and version.
                 if (originalElement.DataContext is GraphObject || originalElement.DataContext is GraphFacetEditor)
                 {
-                    _context = new HelpContext(Identifier: Original.Identifier, IsFunctionalBlock: true, Version: Original.Version.ToString());
+                    _context = new HelpContext(Original.Identifier, true, Original.Version.ToString());
                 }
                 //For the Template Explorer
                 else if (originalElement.DataContext is IViewFrame)

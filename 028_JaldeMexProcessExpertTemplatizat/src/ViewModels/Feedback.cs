@@ -14,6 +14,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
     using System.Windows.Threading;
     using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views;
     using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
+    using JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor.Graph.Service.ConflictView;
     using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
     using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
 

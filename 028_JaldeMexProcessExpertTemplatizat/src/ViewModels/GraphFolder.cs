@@ -75,7 +75,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// <returns>An IDataObject.</returns>
         public override IDataObject GetData(CommonDragDropServices.DragDropInformation dragDropInformation)
         {
-            IList source = Context.Editor.SelectedItems;
+            IList source = ((TemplateExplorer)Context.Editor).SelectedItems;
             // The data carries the whole editor selection, not only this folder, so dragging one
             // folder moves every selected item.
             return new System.Windows.DataObject(typeof(IEnumerable<object>), source);

@@ -212,10 +212,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             if (loaded) return;
             var children = ((ObservableCollection<object>) Children);
 
-            if (Model.HasFolders && Children.Count() == 0)
+            if (Model.HasFolders && children.Count == 0)
                 children.Add(virtualizedNode);
 
-            else if (!Model.HasFolders && Children.Count() > 0)
+            else if (!Model.HasFolders && children.Count > 0)
                 children.Remove(virtualizedNode);
         }
 

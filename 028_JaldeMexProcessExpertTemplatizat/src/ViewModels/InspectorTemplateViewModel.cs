@@ -68,7 +68,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             get
             {
                 // Null when there is no model.
-                return this.Model?.Attributes;
+                return (References<Attribute>)this.Model?.Attributes;
             }
 
             set

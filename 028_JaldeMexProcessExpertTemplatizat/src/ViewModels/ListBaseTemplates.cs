@@ -128,7 +128,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             ParentFolder = viewModel;
 
 			// initialize the grid view data model
-			GridDataModel = new GridViewDataControlViewModel(viewModel.Model, context.GlobalContext.ViewFrame);
+			GridDataModel = new GridViewDataControlViewModel(viewModel.Model, context.GlobalContext.ViewFrame, null);
             AllowDragDrop = true;
 
             // initialize the filters

@@ -178,7 +178,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
                     // Local format check first; a bad format never reaches the server and keeps
                     // Next disabled.
-                    string errorMessage = this.Helper.ValidateIdentifierFormat(value);
+                    string errorMessage = Helper.ValidateIdentifierFormat(value);
                     if (!string.IsNullOrWhiteSpace(errorMessage))
                     {
                         EnableNext = false;
@@ -516,7 +516,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             // Taking the target through the setter acquires the folder lock.
             TargetFolder = target;
-            TemplateLocation = this.Helper.CalculatePath(target);
+            TemplateLocation = Helper.CalculatePath(target);
 
             QueryInvocation id = frame.DomainObjectService.ExecuteQuery(new GenerateTemplateIdentifier { Identifier = Strings.Template, IsDefaultTemplateIdentifierForGTWizard = true });
             // Once the server proposes an identifier it is assigned through the setter, which

@@ -210,7 +210,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // results from the old and new scope.
             this.CleanupLoadedTemplates();
 
-            this.Context.Query(
+            this.Context.Query<XElement>(
                 new GetFolderUpdateTemplatesCatalog { Target = this.Model, IncludeSubFolders = this.IncludeSubFolders },
                 this.LoadCatalog);
         }

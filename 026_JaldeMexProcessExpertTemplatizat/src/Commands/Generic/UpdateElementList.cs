@@ -8,7 +8,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands.Generic
    public class UpdateElementList : UpdateElementProperty
    {
       [DataMember]
-      public IList<object> List { get; internal set; }
+      public IList<object> List { get; set; }
 
       public override void Handle()
       {

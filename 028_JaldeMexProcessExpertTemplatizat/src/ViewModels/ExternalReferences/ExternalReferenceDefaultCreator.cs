@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.ExternalRefer
         {
             var entity = new ExternalReferencesItemViewModel(host.Frame)
             {
-                NameToShow = sender.Identifier,
+                NameToShow = ((JaldeMex.ProcessExpert.Core.ObjectContracts.IIdentifiable)sender).Identifier,
                 GraphicDesign = UnknowReferenceViewDesign
             };
 

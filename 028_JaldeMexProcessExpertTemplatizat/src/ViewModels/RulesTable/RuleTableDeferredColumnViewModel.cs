@@ -30,7 +30,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.RulesTable
         public RuleTableDeferredColumnViewModel(Column column, ClientEssentials.UIFramework.IViewFrame viewFrame, RulesTableViewModel ruleTable) : base(column, viewFrame, ruleTable)
         {
             // Context is read from the base, so it must already be set by the base constructor.
-            DeferredExtension = new DeferredExtension(column.Member, Context, (o) => { RaiseViewModelPropertyChanged("Identifier"); });
+            DeferredExtension = new DeferredExtension((Element)column.Member, Context, (o) => { RaiseViewModelPropertyChanged("Identifier"); });
         }
 
         protected override void CleanUpmanagedResources()

@@ -377,9 +377,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.RulesTable
             {
                 this.Context.Execute(new ReorderBlockMember()
                 {
-                    Block = interfaz.Rules[0] == this.RuleTable ? interfaz.Elements[0] : interfaz.Elements[1],
+                    Block = (Block)(interfaz.Rules[0] == this.RuleTable ? interfaz.Elements[0] : interfaz.Elements[1]),
                     Target = columnSource.Model.Member,
-                    Reference = columnDestination.Model.Member,
+                    Reference = (Member)columnDestination.Model.Member,
                     IsAfter = dragDropInformation.CurrentDropPosition == DragDropPosition.Bottom
                 });
             }
@@ -538,7 +538,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.RulesTable
             string msg;
             // The aggregate view model has the final say on the move and supplies the message
             // shown when it is refused.
-            if (!this.Context.AggregateViewModel.CanMove(source.Model.Member, target.Model.Member, out msg))
+            if (!this.Context.AggregateViewModel.CanMove((Entity)source.Model.Member, (Entity)target.Model.Member, out msg))
             {
                 return Helper.InvalidDrag(msg);
             }

@@ -45,7 +45,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.Commands.Editor
             // must run before Handle.
             this.Context.ShowDialogBlockingOnlyOwnerFrame(new MoveBindingDialog()
             {
-                Title = Helper.GetFullIdentifier(bindingViewModel.Destination, bindingViewModel.Destination),
+                Title = Helper.GetFullIdentifier(bindingViewModel.Destination, bindingViewModel.Destination as JaldeMex.ProcessExpert.Core.ObjectContracts.IIdentifiable),
                 DataContext = this.viewModel,
                 MaximizeButtonVisibility = Visibility.Visible
             });
