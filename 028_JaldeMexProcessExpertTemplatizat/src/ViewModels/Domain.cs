@@ -28,6 +28,15 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 		/// </summary>
 		public const string SystemName = "Global";
 
+		/// <summary>
+		/// An identifier made from the etymon that none of the given identifiers has (the
+		/// etymon itself first when it is kept and free).
+		/// </summary>
+		public static string GenerateIdentifier(string etymon, IEnumerable<string> identifiers, bool keepEtymon)
+		{
+			return Templatization.Helper.GenerateIdentifier(identifiers, etymon, keepEtymon);
+		}
+
 		public static bool CanMove(ICollection<Node> source, Group targetFolder, out string feedback)
 		{
 			// Each source is cast to Group; a node that is not a Group is passed as a null source,

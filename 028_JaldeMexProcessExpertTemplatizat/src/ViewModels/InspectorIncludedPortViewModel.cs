@@ -54,7 +54,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             // Reads through the base model rather than the IncludedPort cast, so this works for
             // any port type the base view model holds.
-            get { return base.Model.Always; }
+            get { return ((BasePort)base.Model).Always; }
         }
 
         /// <summary>

@@ -174,7 +174,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     // of "this" WizardConfigureElementVariableViewModel object if user changes the identifier in UI. 
                     // Hence, currently selected identifier needs to be ignored to generate new identifier.
 
-                    pinIdentifier = Templatization.Domain.GenerateIdentifier(pinIdentifier, WizardConfigureElementViewModel.GetAllAttributeIdentifiersExceptSelected(), true);
+                    pinIdentifier = Domain.GenerateIdentifier(pinIdentifier, WizardConfigureElementViewModel.GetAllAttributeIdentifiersExceptSelected(), true);
 
                     // Remember trimmed identifiers collection
                     if (!this.WizardConfigureElementViewModel.TrimmedIdentifiers.Keys.Contains(pinIdentifier))
@@ -410,7 +410,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
                 // Passes false where the shortening path passes true, so the two calls generate
                 // identifiers differently.
-                connectionType.AttributeValue = Templatization.Domain.GenerateIdentifier(identifer, WizardConfigureElementViewModel.GetAllAttributeIdentifiersExceptSelected(), false);
+                connectionType.AttributeValue = Domain.GenerateIdentifier(identifer, WizardConfigureElementViewModel.GetAllAttributeIdentifiersExceptSelected(), false);
             }
         }
 
