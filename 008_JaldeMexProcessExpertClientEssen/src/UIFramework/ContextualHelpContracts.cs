@@ -18,7 +18,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         ActiveFrame = KeyEvent,
         Invoked = KeyEvent,
         SelectedItem = MouseEvent,
-        Help = MouseEvent
+        Help = MouseEvent,
+        HelpToolbar = Toolbar
     }
 
     /// <summary>
