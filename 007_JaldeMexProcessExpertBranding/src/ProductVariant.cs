@@ -12,6 +12,7 @@ namespace JaldeMex.ProcessExpert.Branding
         PcDavCa,
         ProcessExpert,
         ProcessExpertLite,
-        Ecoreal
+        Ecoreal,
+        PAS_5
     }
 }

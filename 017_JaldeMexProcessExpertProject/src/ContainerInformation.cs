@@ -46,7 +46,7 @@ namespace JaldeMex.ProcessExpert.Project
 		/// Gets or sets the list of schema paths supported.
 		/// </summary>
 		[DataMember]
-		public IList<string> PathList { get; set; }
+		public List<string> PathList { get; set; }
 
 		/// <summary>
 		/// Gets or sets the selected schema path from the list.

@@ -132,7 +132,7 @@ namespace JaldeMex.ProcessExpert.Project
         /// </value>
         [DataMember]
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly", Justification = "Suppression is OK")]
-        public IList<ProjectConflict> ProjectConflicts { get; set; }
+        public List<ProjectConflict> ProjectConflicts { get; set; }
 
         /// <summary>
         /// Gets or sets the page template conflict data list.

@@ -51,7 +51,7 @@ namespace JaldeMex.ProcessExpert.Project
         {
             // Goes through the private setter so the list is wrapped in References owned by this
             // root under the name "Projects".
-            Projects = new List<Project>();
+            Projects = new References<Project>();
         }
 
 
@@ -94,13 +94,13 @@ namespace JaldeMex.ProcessExpert.Project
         /// </summary>
         [Persistent]
         [ExposeAsReadOnly]
-        public IList<Project> Projects
+        public References<Project> Projects
         {
             get
             {
-                // Callers get a read-only view; projects are added and removed only through this
+                // Callers get the observable list itself; projects are added and removed only through this
                 // root.
-                return new ReadOnlyCollection<Project>(projects);
+                return projects;
             }
 
             private set

@@ -85,13 +85,6 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.Foundation
     }
 }
 
-namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ExpressionExtensions
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.UndoRedo
 {
     internal static class NamespaceMarker

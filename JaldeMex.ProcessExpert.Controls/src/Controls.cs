@@ -131,8 +131,8 @@ namespace JaldeMex.ProcessExpert.Controls
         public static readonly DependencyProperty ScrollingSettingsBehaviorIsEnabledProperty = DependencyProperty.Register(
             "ScrollingSettingsBehaviorIsEnabled", typeof(bool), typeof(UcBrowser), new PropertyMetadata(false));
 
-        private readonly ObservableCollection<GridViewColumn> gridColumns = new ObservableCollection<GridViewColumn>();
-        private readonly ObservableCollection<GridViewColumn> treeColumns = new ObservableCollection<GridViewColumn>();
+        private readonly Telerik.Windows.Controls.GridViewColumnCollection gridColumns = new Telerik.Windows.Controls.GridViewColumnCollection(null);
+        private readonly Telerik.Windows.Controls.GridViewColumnCollection treeColumns = new Telerik.Windows.Controls.GridViewColumnCollection(null);
 
         /// <summary>
         /// The columns of the grid view; get-only, so that XAML fills the collection.
@@ -152,6 +152,27 @@ namespace JaldeMex.ProcessExpert.Controls
             get { return (bool)GetValue(ScrollingSettingsBehaviorIsEnabledProperty); }
             set { SetValue(ScrollingSettingsBehaviorIsEnabledProperty, value); }
         }
+
+        /// <summary>
+        /// The grid view's columns, found by unique name.
+        /// </summary>
+        public Telerik.Windows.Controls.GridViewColumnCollection GridViewColumnsCollection
+        {
+            get { return this.gridColumns; }
+        }
+
+        /// <summary>
+        /// The tree view's columns, found by unique name.
+        /// </summary>
+        public Telerik.Windows.Controls.GridViewColumnCollection TreeViewColumnsCollection
+        {
+            get { return this.treeColumns; }
+        }
+
+        /// <summary>
+        /// Whether the browser shows its items as a grid or as a tree.
+        /// </summary>
+        public ClientEssentials.UIFramework.Browser.BrowserItemsControlMode BrowserItemsControlMode { get; set; }
     }
 
     /// <summary>

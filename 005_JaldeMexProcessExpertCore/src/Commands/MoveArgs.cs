@@ -27,7 +27,7 @@ namespace JaldeMex.ProcessExpert.Core.Commands
         /// </value>
         ///
         [DataMember, SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly", Justification = "Required for DataMember, initialized in the client")]
-        public IList<MoveOperationItem> MovedItem
+        public List<MoveOperationItem> MovedItem
         {
             // Every dragged, copied or pasted item is listed, so one command can move several.
             get;

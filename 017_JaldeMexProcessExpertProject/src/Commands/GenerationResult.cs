@@ -18,7 +18,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
         }
 
         [DataMember]
-        public IList<ValidationResult> ValidationResults { get; private set; }
+        public List<ValidationResult> ValidationResults { get; private set; }
 
         [DataMember]
         public bool CompletedWithAnalyzeErrors { get; set; }

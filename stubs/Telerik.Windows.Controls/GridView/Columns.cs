@@ -109,6 +109,8 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty IsReadOnlyProperty = Register("IsReadOnly", typeof(bool), false);
         public static readonly DependencyProperty SortingStateProperty = Register("SortingState", typeof(SortingState), SortingState.None);
         public static readonly DependencyProperty ShowDistinctFiltersProperty = Register("ShowDistinctFilters", typeof(bool), true);
+        public static readonly DependencyProperty IsFilterableProperty = Register("IsFilterable", typeof(bool), true);
+        public static readonly DependencyProperty IsSortableProperty = Register("IsSortable", typeof(bool), true);
 
         private ColumnFilterDescriptor filterDescriptor;
 
@@ -118,6 +120,10 @@ namespace Telerik.Windows.Controls
         }
 
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
+
+        public bool IsFilterable { get { return (bool)GetValue(IsFilterableProperty); } set { SetValue(IsFilterableProperty, value); } }
+
+        public bool IsSortable { get { return (bool)GetValue(IsSortableProperty); } set { SetValue(IsSortableProperty, value); } }
 
         public DataTemplate CellTemplate { get { return (DataTemplate)GetValue(CellTemplateProperty); } set { SetValue(CellTemplateProperty, value); } }
 

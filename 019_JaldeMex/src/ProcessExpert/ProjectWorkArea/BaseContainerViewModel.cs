@@ -26,6 +26,7 @@ using System.Windows.Media;
 using JaldeMex.ProcessExpert.Project.Commands;
 using Container = JaldeMex.ProcessExpert.Project.Container;
 using JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts;
+using ModifierKeys = System.Windows.Input.ModifierKeys;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea
 {
@@ -536,7 +537,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
                      new SaveLastActionSummary
                      {
                          Severity = severity,
-                         Key = Model.Key.ToString(),
+                         Key = ((Entity)Model).Key.ToString(),
                          Message = !String.IsNullOrEmpty(message) ? message : ActionName + " Completed Successfully",
                          DetailedMessage = detailedMessage.ToString(),
                          Action = ActionName,
@@ -568,7 +569,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
                 Frame?.DomainObjectService.ExecuteCommand(new SaveLastActionSummary
                     {
                         Severity = TrailSeverity.error,
-                        Key = Model.Key.ToString(),
+                        Key = ((Entity)Model).Key.ToString(),
                         Message = Resources.ProjectTextResources.GenerationFailed,
                         DetailedMessage = commandResult.Fault.Message,
                         Action = ActionName,
@@ -604,7 +605,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
             Frame?.DomainObjectService.ExecuteCommand(new SaveLastActionSummary
             {
                 Severity = TrailSeverity.error,
-                Key = Model.Key.ToString(),
+                Key = ((Entity)Model).Key.ToString(),
                 Message = Resources.ProjectTextResources.GenerationFailed,
                 DetailedMessage = comInteropFault.Message,
                 Action = ActionName,

@@ -473,7 +473,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
         {
             bool isImport = true;
 
-            List<NodeItem> invalidNodeItems = nodeItem.Children.Where(s => s.IsSelected && (s.Validity == Validity.Invalid || s.Validity == Validity.Indeterminate)).ToList();
+            List<NodeItem> invalidNodeItems = nodeItem.Children.Where(s => s.IsSelected && (s.Validity == Validity.Invalid || s.Validity == Validity.PartialValid)).ToList();
 
             if (invalidNodeItems.Count > 0)
             {

@@ -20,11 +20,11 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
             switch (enumValue)
             {
                 case Validity.OutOfDate:
-                    return Application.Current.TryFindResource("BR_SE_Red") as SolidColorBrush;
+                    return System.Windows.Application.Current.TryFindResource("BR_SE_Red") as SolidColorBrush;
                 case Validity.Warning:
-                    return Application.Current.TryFindResource("BR_SE_Yellow") as SolidColorBrush;
+                    return System.Windows.Application.Current.TryFindResource("BR_SE_Yellow") as SolidColorBrush;
                 default:
-                    return Application.Current.TryFindResource("BR_SE_Green") as SolidColorBrush;
+                    return System.Windows.Application.Current.TryFindResource("BR_SE_Green") as SolidColorBrush;
             }
         }
 

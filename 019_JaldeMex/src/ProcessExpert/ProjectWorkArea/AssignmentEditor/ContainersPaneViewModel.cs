@@ -42,6 +42,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
     using JaldeMex.ProcessExpert.ProjectWorkArea.DataGrid;
     using JaldeMex.ProcessExpert.WorkAreaFramework.Interfaces;
     using Container = JaldeMex.ProcessExpert.Project.Container;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
     /// <summary>
     /// ContainersPaneViewModel class
@@ -136,7 +137,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
             this.AllowMultipleSelection = true;
             this.ScrollAndSelectNextIndexAfterDeletedItem = true;
 
-            this.ContainerBrowserItemsControlMode = BrowserItemsControlMode.TreeView;
+            this.ContainerBrowserItemsControlMode = BrowserItemsControlMode.Tree;
             this.ContainerTooltip = ProjectTextResources.ChangeToTreeView;
             this.ContainerSwitchGeometry = Application.Current.FindResource("CollectionTree") as Geometry;
             this.BrowserModeSwitchedCommand = new RelayCommand<BrowserModeEventArgs>(this.OnBrowserModeSwitched);
@@ -341,7 +342,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
                 else
                 {
                     //// Need to Clear only in grid mode
-                    if (this.ContainerBrowserItemsControlMode == BrowserItemsControlMode.GridView)
+                    if (this.ContainerBrowserItemsControlMode == BrowserItemsControlMode.Grid)
                     {
                         // The facets of the container being deselected have their instance unset
                         // before the field is cleared, the same as ChangeSelectedContainer does on
@@ -715,7 +716,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
                 {
                     // With one row or none selected, the menu follows the selection of the active
                     // view; with nothing selected, the pane's own model gives the menu.
-                    var viewModel = this.ContainerBrowserItemsControlMode == BrowserItemsControlMode.GridView
+                    var viewModel = this.ContainerBrowserItemsControlMode == BrowserItemsControlMode.Grid
                         ? this.SelectedContainer : this.SelectedTreeContainer;
                     if (viewModel != null)
                     {
@@ -1284,7 +1285,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
             // The mode has already changed when this runs: TreeView here means the user has just
             // left the grid, so the grid selection becomes the selected container, and the reverse
             // for a switch into the grid.
-            if (this.ContainerBrowserItemsControlMode == BrowserItemsControlMode.TreeView)
+            if (this.ContainerBrowserItemsControlMode == BrowserItemsControlMode.Tree)
             {
                 // The as-cast yields null when the grid selection is not an
                 // AEContainerViewModelBase, and ChangeSelectedContainer then clears the selection.
@@ -1392,15 +1393,15 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
         /// </summary>
         private void ChangeContainerDataView()
         {
-            if (this.ContainerBrowserItemsControlMode == BrowserItemsControlMode.TreeView)
+            if (this.ContainerBrowserItemsControlMode == BrowserItemsControlMode.Tree)
             {
-                this.ContainerBrowserItemsControlMode = BrowserItemsControlMode.GridView;
+                this.ContainerBrowserItemsControlMode = BrowserItemsControlMode.Grid;
                 this.ContainerTooltip = ProjectTextResources.ChangeToGridView;
                 this.ContainerSwitchGeometry = Application.Current.FindResource("CollectionDetail") as Geometry;
             }
             else
             {
-                this.ContainerBrowserItemsControlMode = BrowserItemsControlMode.TreeView;
+                this.ContainerBrowserItemsControlMode = BrowserItemsControlMode.Tree;
                 this.ContainerTooltip = ProjectTextResources.ChangeToTreeView;
                 this.ContainerSwitchGeometry = Application.Current.FindResource("CollectionTree") as Geometry;
             }

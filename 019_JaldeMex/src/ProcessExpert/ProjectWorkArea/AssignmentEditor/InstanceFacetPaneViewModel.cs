@@ -251,7 +251,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
         /// <returns>The HelpContext object.</returns>
         public HelpContext GetHelpContext(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            if (invokeContext == ContextualHelpInvokeContext.Item)
+            if (invokeContext == ContextualHelpInvokeContext.Click)
             {
                 // Help for the item context depends on the selection. A single facet opens its
                 // template help, while several facets produce a multi-selection error.

@@ -23,6 +23,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Instantiation.Notifications;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.Project.Notifications;
 using JaldeMex.ProcessExpert.Project.Queries;
@@ -30,6 +31,7 @@ using JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.Utilities.Filtering;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
 {
@@ -653,7 +655,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
                     // The folder reload is queued at Loaded priority instead of running inline, so
                     // it runs after the property change has been fully handled and the layout has
                     // finished.
-                    Application.Current.Dispatcher.BeginInvoke(
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(
                       DispatcherPriority.Loaded,
                       new Action(() => { this.ReloadParentFolder(viewModel.Parent); }));
                 }
@@ -773,7 +775,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
                 {
                     // The map update and the property change events run on the UI thread via a
                     // blocking Invoke, so bound rows see the change in the same pass as the data.
-                    Application.Current.Dispatcher.Invoke(new Action(() =>
+                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         // Item virtualization is paused while many rows raise CandidateState and
                         // Candidate, so the view does not re-evaluate after every single

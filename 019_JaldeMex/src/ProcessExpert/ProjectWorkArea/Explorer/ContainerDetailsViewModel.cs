@@ -137,7 +137,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
         {
             this.frame = frame;
             ItemHeight = 20;
-            // The view starts in Tree mode. ChangeDataView toggles between Tree and ItemList.
+            // The view starts in Tree mode. ChangeDataView toggles between Tree and Grid.
             BrowserItemsControlMode = BrowserItemsControlMode.Tree;
         }
 
@@ -194,7 +194,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     // A value that is not a container, such as null, is accepted only in item-list
                     // mode. In that case the old container's facets are released. In tree mode
                     // such a value is ignored and the current selection stays.
-                    if (BrowserItemsControlMode == BrowserItemsControlMode.ItemList)
+                    if (BrowserItemsControlMode == BrowserItemsControlMode.Grid)
                     {
                         var oldContainer = selectedContainer as ExplorerContainerViewModelBase;
                         if (oldContainer != null && oldContainer.ProjectFacets != null)
@@ -429,16 +429,15 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
         {
             // In item-list mode containers cannot be drop targets, which matches CanDrag refusing
             // containers as drag sources in that mode.
-            if (BrowserItemsControlMode == BrowserItemsControlMode.ItemList && dragDropInformation.DropTarget is ExplorerContainerViewModelBase)
+            if (BrowserItemsControlMode == BrowserItemsControlMode.Grid && dragDropInformation.DropTarget is ExplorerContainerViewModelBase)
             {
                 return new DragStatus
                 {
                     DragDropValid = false,
-                    DropPosition = DragDropPosition.On,
+                    DropPosition = DragDropPosition.DropOnto,
                     Effects = DragDropEffects.None,
                     Information = ProjectTextResources.InvalidAction,
-                    ShowInformation = true,
-                    ShowInformationAsTooltip = true
+                    ShowInformation = true
                 };
             }
 
@@ -469,13 +468,12 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     return new DragStatus
                     {
                         DragDropValid = false,
-                        DropPosition = DragDropPosition.On,
+                        DropPosition = DragDropPosition.DropOnto,
                         Effects = DragDropEffects.None,
                         Information =
                             JaldeMex.ProcessExpert.ProjectWorkArea.Resources.ProjectTextResources.
                                 InvalidDropAction,
-                        ShowInformation = true,
-                        ShowInformationAsTooltip = true
+                        ShowInformation = true
                     };
                 }
             }
@@ -575,16 +573,15 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
         /// <returns>Provide the drag source with the information to determine if a drag and drop operation can take place.</returns>
         public DragStatus CanDrag(DragDropInformation dragDropInformation)
         {
-            if (BrowserItemsControlMode == BrowserItemsControlMode.ItemList && dragDropInformation.DragSource is ExplorerContainerViewModelBase)
+            if (BrowserItemsControlMode == BrowserItemsControlMode.Grid && dragDropInformation.DragSource is ExplorerContainerViewModelBase)
             {
                 return new DragStatus
                 {
                     DragDropValid = false,
-                    DropPosition = DragDropPosition.On,
+                    DropPosition = DragDropPosition.DropOnto,
                     Effects = DragDropEffects.None,
                     Information = ProjectTextResources.InvalidAction,
-                    ShowInformation = true,
-                    ShowInformationAsTooltip = true
+                    ShowInformation = true
                 };
             }
 
@@ -712,7 +709,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
         {
             if (BrowserItemsControlMode == BrowserItemsControlMode.Tree)
             {
-                BrowserItemsControlMode = BrowserItemsControlMode.ItemList;
+                BrowserItemsControlMode = BrowserItemsControlMode.Grid;
                 if (!IsTreeDataLoaded)
                 {
                     // The loading hint is shown only until the tree data has loaded. Switching

@@ -248,9 +248,9 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     Target = this.Model as Entity
                 });
             }
-            else if (commandResult.Fault is Source.FoundationEssentials.FaultContracts.COMInteropFault)
+            else if (commandResult.Fault is JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts.COMInteropFault)
             {
-                this.HandleComInteropFault((Source.FoundationEssentials.FaultContracts.COMInteropFault)commandResult.Fault, this.ErrorMessageCaption(), this.ActionName);
+                this.HandleComInteropFault((JaldeMex.ProcessExpert.Source.FoundationEssentials.FaultContracts.COMInteropFault)commandResult.Fault, this.ErrorMessageCaption(), this.ActionName);
             }
             else
             {

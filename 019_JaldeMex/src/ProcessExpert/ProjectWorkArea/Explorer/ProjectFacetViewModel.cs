@@ -541,7 +541,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             {
                 // Reading this property also sets IsContainer as a side effect. IsContainer is
                 // therefore only current after ProjectKey has been read.
-                if (parentViewModel.Model is Project.Container)
+                if (parentViewModel.Model is Container)
                 {
                     IsContainer = true;
                     return ProjectFacet.Parent.Key;
@@ -579,7 +579,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
         {
             // The grid selection is used only when help is requested by key. Any other invocation,
             // or a selection that is absent or empty, falls back to this facet's own template.
-            if (invokeContext == ContextualHelpInvokeContext.OnHelpKey)
+            if (invokeContext == ContextualHelpInvokeContext.KeyEvent)
             {
                 var containerViewModel = parentViewModel as BaseContainerViewModel;
                 if (containerViewModel != null)

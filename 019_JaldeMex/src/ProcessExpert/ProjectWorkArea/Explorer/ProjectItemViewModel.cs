@@ -121,7 +121,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     severityCode = TrailSeverity.Error;
                     message = ProjectTextResources.GenerationCompletedWithError;
                     ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(
-                        ErrorMessageTextBlock(ProjectTextResources.GenerationCompletedWithError, ValidationResultType.Errors),
+                        Frame, ProjectTextResources.GenerationCompletedWithError,
                         detailedResult.ToString(),
                         ErrorMessageCaption(),
                         IconResourceKey);
@@ -131,7 +131,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     severityCode = TrailSeverity.Error;
                     message = ProjectTextResources.GenerationFailed;
                     ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(
-                        ErrorMessageTextBlock(ProjectTextResources.GenerationFailed, ValidationResultType.Errors),
+                        Frame, ProjectTextResources.GenerationFailed,
                         detailedResult.ToString(),
                         ErrorMessageCaption(),
                         IconResourceKey);
@@ -141,7 +141,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     severityCode = TrailSeverity.Error;
                     message = ProjectTextResources.GenerationCompletedWithAnalyzeError;
                     ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(
-                        ErrorMessageTextBlock(ProjectTextResources.GenerationCompletedWithAnalyzeError, ValidationResultType.Errors),
+                        Frame, ProjectTextResources.GenerationCompletedWithAnalyzeError,
                         detailedResult.ToString(),
                         ErrorMessageCaption(),
                         IconResourceKey);
@@ -152,7 +152,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     severityCode = TrailSeverity.Warning;
                     message = ProjectTextResources.GenerationCompletedWithWarning;
                     ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(
-                        ErrorMessageTextBlock(ProjectTextResources.GenerationCompletedWithWarning, ValidationResultType.Warnings),
+                        Frame, ProjectTextResources.GenerationCompletedWithWarning,
                         detailedResult.ToString(),
                         ErrorMessageCaption(),
                         IconResourceKey,
@@ -163,7 +163,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 {
                     message = ProjectTextResources.GenerationCompletedSuccessfully;
                     ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(
-                        InformationMessageTextBlock(ProjectTextResources.GenerationCompletedSuccessfully),
+                        Frame, ProjectTextResources.GenerationCompletedSuccessfully,
                         detailedResult.ToString(),
                         ErrorMessageCaption(),
                         IconResourceKey,
@@ -180,7 +180,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     new SaveLastActionSummary
                     {
                         Severity =  severityCode,
-                        Key = Model.Key.ToString(),
+                        Key = ((Entity)Model).Key.ToString(),
                         Message = (!string.IsNullOrEmpty(message) ? message : ActionName + " Completed Successfully"),
                         DetailedMessage = detailedResult.ToString(),
                         Action = ActionName,
@@ -211,7 +211,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             if (commandResult.Fault is GenerationFault)
             {
                 ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(
-                    ErrorMessageTextBlock(ProjectTextResources.GenerationFailed, ValidationResultType.Errors),
+                    Frame, ProjectTextResources.GenerationFailed,
                     commandResult.Fault.Message,
                     ErrorMessageCaption(),
                     IconResourceKey);
@@ -224,7 +224,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     new SaveLastActionSummary
                     {
                         Severity = TrailSeverity.Error,
-                        Key = Model.Key.ToString(),
+                        Key = ((Entity)Model).Key.ToString(),
                         Message = ProjectTextResources.GenerationFailed,
                         DetailedMessage = commandResult.Fault.Message,
                         Action = ActionName,
@@ -237,7 +237,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             else if (commandResult.Fault is DeleteFault)
             {
                 ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(
-                    ErrorMessageTextBlock(ProjectTextResources.DeleteProjectMessage, ValidationResultType.Errors),
+                    Frame, ProjectTextResources.DeleteProjectMessage,
                     commandResult.Fault.Message,
                     CommonResources.Resources.TextResources.ActionDelete + ": " + Identifier,
                     IconResourceKey,

@@ -529,7 +529,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 		private string UpdateProgressStatusTooltip()
 		{
 			string returnedProgressStatusTooltip = null;
-			// A missing state gets the same text as ProjectProgressState.None. States with no case
+			// A missing state gets the same text as ProjectProgressState.PendingAssignment. States with no case
 			// return null, so no tooltip is shown.
 			if (string.IsNullOrWhiteSpace(ProgresState))
 			{
@@ -537,16 +537,16 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 			}
 			switch ((int)Enum.Parse(typeof(ProjectProgressState), ProgresState))
 			{
-				case (int)ProjectProgressState.None:
+				case (int)ProjectProgressState.PendingAssignment:
 					returnedProgressStatusTooltip = ProjectTextResources.NoFacetsGenerated;
 					break;
-				case (int)ProjectProgressState.PendingActionInContainer:
+				case (int)ProjectProgressState.ContainerNotGenerated:
 					returnedProgressStatusTooltip = ProjectTextResources.PendingActionInContainer;
 					break;
-				case (int)ProjectProgressState.NoExecutableExists:
+				case (int)ProjectProgressState.AllContainersGeneratedWithNoExecutables:
 					returnedProgressStatusTooltip = ProjectTextResources.NoExecutableExists;
 					break;
-				case (int)ProjectProgressState.PendingActionInExecutable:
+				case (int)ProjectProgressState.ExecutableNotBuilt:
 					returnedProgressStatusTooltip = ProjectTextResources.PendingActionInExecutable;
 					break;
 				default:

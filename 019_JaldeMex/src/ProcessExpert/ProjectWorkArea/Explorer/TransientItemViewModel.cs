@@ -101,7 +101,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 {
                     severity = TrailSeverity.Error;
                     lastActionMessage = ProjectTextResources.GenerationCompletedWithError;
-                    this.Frame.Host.MessageService.ShowDetailedMessageBlockingAll
+                    ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll
                         (this.Frame,
                             ProjectTextResources.GenerationCompletedWithError,
                             detailedTraceMessage.ToString(),
@@ -116,7 +116,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 {
                     severity = TrailSeverity.Error;
                     lastActionMessage = ProjectTextResources.GenerationFailed;
-                    this.Frame.Host.MessageService.ShowDetailedMessageBlockingAll
+                    ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll
                     (this.Frame,
                         ProjectTextResources.GenerationFailed,
                         detailedTraceMessage.ToString(),
@@ -131,7 +131,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 {
                     severity = TrailSeverity.Error;
                     lastActionMessage = ProjectTextResources.GenerationCompletedWithAnalyzeError;
-                    this.Frame.Host.MessageService.ShowDetailedMessageBlockingAll
+                    ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll
                       (this.Frame,
                           ProjectTextResources.GenerationCompletedWithAnalyzeError,
                           detailedTraceMessage.ToString(),
@@ -146,7 +146,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 {
                     severity = TrailSeverity.Warning;
                     lastActionMessage = ProjectTextResources.GenerationCompletedWithWarning;
-                    this.Frame.Host.MessageService.ShowDetailedMessageBlockingAll
+                    ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll
                       (this.Frame,
                           ProjectTextResources.GenerationCompletedWithWarning,
                           detailedTraceMessage.ToString(),
@@ -160,7 +160,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 else if (allMessages.Any(information => information.InformationMessage.Any()))
                 {
                     lastActionMessage = ProjectTextResources.GenerationCompletedSuccessfully;
-                    this.Frame.Host.MessageService.ShowDetailedMessageBlockingAll
+                    ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll
                     (this.Frame,
                            ProjectTextResources.GenerationCompletedSuccessfully,
                            detailedTraceMessage.ToString(),
@@ -196,7 +196,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
         {
             if (commandResult.Fault is GenerationFault)
             {
-                this.Frame.Host.MessageService.ShowDetailedMessageBlockingAll
+                ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll
                 (this.Frame,
                     ProjectTextResources.GenerationFailed,
                     commandResult.Fault.Message,

@@ -21,6 +21,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Commands
     using Queries = JaldeMex.ProcessExpert.Systems.Queries;
 
     using ProjectTextResources = JaldeMex.ProcessExpert.ProjectWorkArea.Resources.ProjectTextResources;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 
     /// <summary>
     /// Command for PasteInstances

@@ -12,6 +12,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using JaldeMex.ProcessExpert.Templatization;
+using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.InstanceBrowser
 {
@@ -58,8 +59,8 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.InstanceBrowse
         {
             get
             {
-                // No icon is shown for an empty state or for Validated.
-                if (string.IsNullOrEmpty(instance.ProgressState) || instance.ProgressState == InstanceProgressState.Validated.ToString())
+                // No icon is shown for an empty state or for AllAssigned.
+                if (string.IsNullOrEmpty(instance.ProgressState) || instance.ProgressState == InstanceProgressState.AllAssigned.ToString())
                 {
                     return false;
                 }
@@ -74,7 +75,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.InstanceBrowse
         {
             get
             {
-                // States without a dedicated message, including Validated, fall through to an
+                // States without a dedicated message, including AllAssigned, fall through to an
                 // empty tooltip.
                 if (instance.ProgressState == InstanceProgressState.Created.ToString())
                 {
@@ -89,7 +90,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.InstanceBrowse
                     // The Lite product uses its own wording for the one-participant state.
                     return BrandingResourceMapper.IsInstalledProductLite ? TextResources.ValidInstanceWithAssignedToOneParticipantStateInLite : TextResources.ValidInstanceWithAssignedToOneParticipantState; 
                 }
-                else if (instance.ProgressState == InstanceProgressState.AssignedToBoth.ToString())
+                else if (instance.ProgressState == InstanceProgressState.AssignedToBothParticipant.ToString())
                 {
                     return TextResources.ValidInstanceWithAssignedToBothParticipantState;
                 }
@@ -143,12 +144,12 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.InstanceBrowse
         }
 
         /// <summary>
-        /// F1 describes the pane's current selection; any other invocation describes only the item
+        /// A key press describes the pane's current selection; any other invocation describes only the item
         /// that was hovered or clicked.
         /// </summary>
         public HelpContext GetHelpContext(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            if (invokeContext == ContextualHelpInvokeContext.F1)
+            if (invokeContext == ContextualHelpInvokeContext.KeyEvent)
             {
                 ObservableCollection<object> selectedInstances = instancePaneViewModel.SelectedInstances;
                 if (selectedInstances != null)

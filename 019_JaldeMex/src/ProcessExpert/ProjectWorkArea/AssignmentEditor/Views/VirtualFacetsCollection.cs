@@ -151,8 +151,8 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
                 {
                     columnFilter.Filters.Add(
                         descriptor.Value.ToString() == ProjectTextResources.Assigned
-                        ? new CacheFilterValue { Value = 0, Operator = CacheFilterOperator.IsNotEqualTo, LogicalCondition = LogicalOperator.OR }
-                        : new CacheFilterValue { Value = 0, Operator = CacheFilterOperator.IsEqualTo, LogicalCondition = LogicalOperator.OR });
+                        ? new CacheFilterValue { Value = 0, Operator = CacheFilterOperator.IsNotEqualTo, LogicalCondition = LogicalOperator.Or }
+                        : new CacheFilterValue { Value = 0, Operator = CacheFilterOperator.IsEqualTo, LogicalCondition = LogicalOperator.Or });
                 }
             }
 

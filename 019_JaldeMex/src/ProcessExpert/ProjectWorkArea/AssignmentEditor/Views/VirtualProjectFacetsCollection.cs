@@ -75,7 +75,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
             // The owner key becomes the only query parameter, so facets from an earlier container
             // are never queried after a switch.
             QueryParameters.Clear();
-            QueryParameters.Add(Owner.Model.Key);
+            QueryParameters.Add(((Entity)Owner.Model).Key);
             // Resetting the count and raising Reset makes the grid drop its rows, show the loader
             // and fetch pages again for the new owner.
             VirtualItemCount = AssumedVirtualItemCount;
@@ -172,7 +172,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
         /// </summary>
         protected override QueryPage<ProjectFacet> Query
         {
-            get { return new GetProjectFacets { ContainerLevel = isProjectContainer ? ContainerLevel.ProjectLevel : ContainerLevel.Container }; }
+            get { return new GetProjectFacets { ContainerLevel = isProjectContainer ? ContainerLevel.Project : ContainerLevel.Container }; }
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
         {
             // Owner.Model is read here, so SetContainer must have run first; after UnsetInstance
             // the Owner is null.
-            return new GetProjectFacetFilters { ColumnName = columnName, ContainerLevel = isProjectContainer ? ContainerLevel.ProjectLevel : ContainerLevel.Container, EntityKey = Owner.Model.Key };
+            return new GetProjectFacetFilters { ColumnName = columnName, ContainerLevel = isProjectContainer ? ContainerLevel.Project : ContainerLevel.Container, EntityKey = ((Entity)Owner.Model).Key };
         }
 
         /// <summary>
@@ -260,26 +260,25 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
                         return ((int)assignmentState).ToString("D");
                     }
 
-                    // The display texts map as follows: Assigned to Up2Date, Unassigned to
-                    // FacetUnassigned, Deleted to Orphaned, OutOfDate to TemplateRestructuring.
+                    // The display texts map to the states of the same names.
                     if (descriptorValue == ProjectTextResources.Assigned)
                     {
-                        return ((int)AssignmentState.Up2Date).ToString("D");
+                        return ((int)AssignmentState.Assigned).ToString("D");
                     }
 
                     if (descriptorValue == ProjectTextResources.Unassigned)
                     {
-                        return ((int)AssignmentState.FacetUnassigned).ToString("D");
+                        return ((int)AssignmentState.Unassigned).ToString("D");
                     }
 
                     if (descriptorValue == ProjectTextResources.Deleted)
                     {
-                        return ((int)AssignmentState.Orphaned).ToString("D");
+                        return ((int)AssignmentState.Deleted).ToString("D");
                     }
 
                     if (descriptorValue == ProjectTextResources.OutOfDate)
                     {
-                        return ((int)AssignmentState.TemplateRestructuring).ToString("D");
+                        return ((int)AssignmentState.OutOfDate).ToString("D");
                     }
 
                     break;
@@ -290,32 +289,30 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
                         return ((int)generationState).ToString("D");
                     }
 
-                    // The display texts map as follows: Generated to Up2Date, NonGenerated to
-                    // NotGenerated, Inconsistent to Obsolete, Moved to ModelRenamed, Unlinked to
-                    // ModelUnknown.
+                    // The display texts map to the states of the same names.
                     if (descriptorValue == ProjectTextResources.Generated)
                     {
-                        return ((int)GenerationState.Up2Date).ToString("D");
+                        return ((int)GenerationState.Generated).ToString("D");
                     }
 
                     if (descriptorValue == ProjectTextResources.NonGenerated)
                     {
-                        return ((int)GenerationState.NotGenerated).ToString("D");
+                        return ((int)GenerationState.NonGenerated).ToString("D");
                     }
 
                     if (descriptorValue == ProjectTextResources.Inconsistent)
                     {
-                        return ((int)GenerationState.Obsolete).ToString("D");
+                        return ((int)GenerationState.Inconsistent).ToString("D");
                     }
 
                     if (descriptorValue == ProjectTextResources.Moved)
                     {
-                        return ((int)GenerationState.ModelRenamed).ToString("D");
+                        return ((int)GenerationState.Moved).ToString("D");
                     }
 
                     if (descriptorValue == ProjectTextResources.Unlinked)
                     {
-                        return ((int)GenerationState.ModelUnknown).ToString("D");
+                        return ((int)GenerationState.Unlinked).ToString("D");
                     }
 
                     break;

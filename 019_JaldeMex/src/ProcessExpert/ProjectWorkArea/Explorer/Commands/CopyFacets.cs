@@ -10,6 +10,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
     using InstantiationWorkArea.EditInstance;
     using Project;
     using Resources;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 
     /// <summary>
     /// Command for copying instances

@@ -70,12 +70,12 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
                 if (AllTargets.Count > 1)
                 {
                     query = target.Frame.DomainObjectService.ExecuteQuery(
-                        new Project.Queries.GetAutoAssignmentconfirmation { Target = ((Project.Container)target.Model).ParentProject });
+                        new JaldeMex.ProcessExpert.Project.Queries.GetAutoAssignmentconfirmation { Target = ((JaldeMex.ProcessExpert.Project.Container)target.Model).ParentProject });
                 }
                 else
                 {
                     query = target.Frame.DomainObjectService.ExecuteQuery(
-                        new Project.Queries.GetAutoAssignmentconfirmation { Target = target.Model });
+                        new JaldeMex.ProcessExpert.Project.Queries.GetAutoAssignmentconfirmation { Target = target.Model });
                 }
                 // Read by the completion callback to decide whether the busy flag still has to be
                 // cleared.
@@ -160,7 +160,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
                 IViewModel viewModelTarget = this.Target as IViewModel;
                 if (viewModelTarget != null)
                 {
-                    Project.ProjectItem target = viewModelTarget.Model as Project.ProjectItem;
+                    JaldeMex.ProcessExpert.Project.ProjectItem target = viewModelTarget.Model as JaldeMex.ProcessExpert.Project.ProjectItem;
                     if (target != null)
                     {
                         return target.Identifier;
@@ -185,7 +185,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
             DisplayName = ProjectTextResources.Generate;
 
             var target = (IViewModel)Target;
-            InnerCommand = new Project.Commands.Generate { Target = target.Model };
+            InnerCommand = new JaldeMex.ProcessExpert.Project.Commands.Generate { Target = target.Model };
         }
 
         #endregion public methods

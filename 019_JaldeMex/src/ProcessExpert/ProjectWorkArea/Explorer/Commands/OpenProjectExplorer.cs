@@ -102,7 +102,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
         {
             // Sent to the UI dispatcher because it is called from a query continuation, which may
             // not run on the UI thread.
-            Application.Current.Dispatcher.Invoke(
+            System.Windows.Application.Current.Dispatcher.Invoke(
                     (Action)(() => ClientContext.Instance.Host.MessageService.
                                        ShowDetailedMessageBlockingAll(null,
                                        result.Reason,

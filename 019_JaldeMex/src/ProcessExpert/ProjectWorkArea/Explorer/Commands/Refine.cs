@@ -28,10 +28,10 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
             var targetModel = ((IViewModel)Target).Model;
             WrapParameters wrapParams = new WrapParameters
             {
-                OpenCommand = new Project.Commands.StartRefinement { Target = targetModel },
+                OpenCommand = new JaldeMex.ProcessExpert.Project.Commands.StartRefinement { Target = targetModel },
                 //for refine content, we will populate save command initially, but will be overwritten in refine model
-                SaveCommand = new Project.Commands.SaveRefinement { Target = targetModel, IsEnabled = true, IsVisible = true },
-                CloseCommand = new Project.Commands.StopRefinement { Target = targetModel },
+                SaveCommand = new JaldeMex.ProcessExpert.Project.Commands.SaveRefinement { Target = targetModel, IsEnabled = true, IsVisible = true },
+                CloseCommand = new JaldeMex.ProcessExpert.Project.Commands.StopRefinement { Target = targetModel },
                 IsDirtyQuery = new IsRefineContentModified { Target = targetModel }
             };
             return ((IRefinable)Target).InitializeWrap(wrapParams);

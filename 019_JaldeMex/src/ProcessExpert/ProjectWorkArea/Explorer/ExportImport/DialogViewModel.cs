@@ -596,7 +596,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
             // counts as invalid on export, and on import only if it is not an executable type.
             if (nodeItem.IsSelected)
             {
-                if (nodeItem.Validity == Validity.Executable)
+                if (nodeItem.Validity == Validity.Invalid)
                 {
                     if (isExportHolder || !this.IsExecutable(rootNodeItem))
                     {
@@ -706,7 +706,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
             {
                 // Without SelectionChangedEventArgs, only export nodes that are Executable are
                 // counted. An indeterminate (null) check state leaves the count unchanged.
-                if (nodeItemViewModel != null && nodeItemViewModel.Validity == Validity.Executable && nodeItemViewModel.IsExport)
+                if (nodeItemViewModel != null && nodeItemViewModel.Validity == Validity.Invalid && nodeItemViewModel.IsExport)
                 {
                     if (nodeItemViewModel.IsSelected != null)
                     {
@@ -743,7 +743,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
                 int count = 0;
                 foreach (NodeItemViewModel nodeItemViewModel in this.rootNodeItem.ChildrenList)
                 {
-                    if (nodeItemViewModel.Validity == Validity.Executable)
+                    if (nodeItemViewModel.Validity == Validity.Invalid)
                     {
                         if (nodeItemViewModel.NodeItem.IsSelected)
                         {
@@ -809,7 +809,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
             NodeItemViewModel nodeItemViewModel = new NodeItemViewModel(nodeItem, this.frame) { IsExport = isExportHolder };
             if (nodeItem.IsSelected)
             {
-                if (nodeItem.Validity == Validity.Executable)
+                if (nodeItem.Validity == Validity.Invalid)
                 {
                     // Child nodes use the same invalid-node rule as the root.
                     if (isExportHolder || !this.IsExecutable(nodeItemViewModel))
@@ -845,7 +845,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
             NodeItemViewModel nodeItemViewModel = new NodeItemViewModel(nodeItem, this.frame) { IsExport = isExportHolder };
             // The safety-controller flag is set only for physical projects whose type name is
             // UnitySafetyProject.
-            if (nodeItem.ProjectCategory == ProjectType.Physical)
+            if (nodeItem.ProjectCategory == ProjectType.ControlProject)
             {
                 Type typeName = TypeCache.Current.GetEntityType(nodeItemViewModel.NodeItem.TypeId);
 
@@ -860,7 +860,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
 
             // Project nodes are counted as invalid only on import. A selected Executable project
             // on export is not counted at this level.
-            if (nodeItem.IsSelected && (nodeItem.Validity == Validity.Executable) && (!isExportHolder && !this.IsExecutable(nodeItemViewModel)))
+            if (nodeItem.IsSelected && (nodeItem.Validity == Validity.Invalid) && (!isExportHolder && !this.IsExecutable(nodeItemViewModel)))
             {
                 SelectedInvalidNodes = SelectedInvalidNodes + 1;
             }

@@ -343,9 +343,9 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
                 if (this.NodeItem.Identifier.Equals("Constituent File") && checkState == false && isLoading == false)
                 {
                     // When a needed constituent file is unticked after loading, a parent with
-                    // validity y shows unticked and any other parent shows indeterminate, whatever
+                    // validity Valid shows unticked and any other parent shows indeterminate, whatever
                     // its other children show.
-                    isSelectionValue = elementToUpdate.Validity == Validity.y ? false : (bool?)null;
+                    isSelectionValue = elementToUpdate.Validity == Validity.Valid ? false : (bool?)null;
                 }
 
                 // The children flag is turned off so that setting the parent does not push its
@@ -399,7 +399,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
                 // Disabled but valid children are not ticked directly. The event is raised for
                 // them only when their model is already selected, with the parent's new state in
                 // the arguments.
-                if (node.IsSelectionEnable == false && node.Validity == Validity.y)
+                if (node.IsSelectionEnable == false && node.Validity == Validity.Valid)
                 {
                     var parentSelectionChanged = new SelectionChangedEventArgs { IsParentSelected = checkState };
 
@@ -415,12 +415,12 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
                 // Only invalid, export, Project-derived or executable children follow the parent
                 // here. An executable's "Built Participant Project" node does not match unless it
                 // is invalid, export or Project-derived.
-                if (node.Validity != Validity.y || node.IsExport
+                if (node.Validity != Validity.Valid || node.IsExport
                     || entityType.IsSubclassOf(typeof(Project))
                     || (entityType != null && (string.Equals(entityType.Name, "VjcExecutable", StringComparison.OrdinalIgnoreCase) ||
                     string.Equals(entityType.Name, "UnityExecutable", StringComparison.OrdinalIgnoreCase)) && node.Identifier != "Built Participant Project"))
                 {
-                    if (!node.IsExport && node.Validity == Validity.y && entityType != null
+                    if (!node.IsExport && node.Validity == Validity.Valid && entityType != null
                       && (string.Equals(entityType.Name, "VjcExecutable", StringComparison.OrdinalIgnoreCase) || string.Equals(entityType.Name, "UnityExecutable", StringComparison.OrdinalIgnoreCase)))
                     {
                         // Valid executables that are not exports only pass the tick down to their

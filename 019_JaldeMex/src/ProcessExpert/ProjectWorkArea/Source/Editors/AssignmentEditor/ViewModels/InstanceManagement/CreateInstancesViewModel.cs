@@ -30,6 +30,8 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor
     using JaldeMex.ProcessExpert.Utilities.MVVM;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 
     #endregion
 

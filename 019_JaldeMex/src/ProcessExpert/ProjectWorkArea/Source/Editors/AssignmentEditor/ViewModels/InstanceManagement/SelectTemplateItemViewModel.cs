@@ -17,6 +17,7 @@ using System.Windows.Input;
 using ExpressionExtensions = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.ExpressionExtensions;
 using Application = JaldeMex.ProcessExpert.Application;
 using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor.ViewModels.InstanceManagement
 {
