@@ -91,6 +91,11 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         public string SharedBehaviorGroup { get; set; }
 
         /// <summary>
+        /// True when the command stays enabled whatever the target's state.
+        /// </summary>
+        public bool IsAlwaysEnabled { get; set; }
+
+        /// <summary>
         /// True when this binding offers its command for the target under the trigger and environment.
         /// </summary>
         public bool Matches(object target, CommandTriggers trigger, CommandInvokingEnvironments environment)

@@ -528,7 +528,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
         {
             // The command is looked up by its display name among the context-menu commands. If no
             // command has that name, the request is ignored and no reply is posted from here.
-            var getPageTemplateResolvedConflictsCommand = projectRootViewModel.Frame.DomainObjectService.GetClientSideCommandInfos(projectRootViewModel, CommandTriggers.ContextMenu).OfType<UserCommand>().FirstOrDefault(c => c.DisplayName == "GetPageTemplateResolvedConflicts");
+            var getPageTemplateResolvedConflictsCommand = projectRootViewModel.Frame.DomainObjectService.GetClientSideCommandInfos(projectRootViewModel, CommandTriggers.ContextMenu, null).OfType<UserCommand>().FirstOrDefault(c => c.DisplayName == "GetPageTemplateResolvedConflicts");
 
             if (getPageTemplateResolvedConflictsCommand != null)
             {

@@ -248,7 +248,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 
             else if (commandResult.Fault is InvalidXmlFileFault)
             {
-                var caption = string.Format(CultureInfo.CurrentCulture, CommonResources.Resources.TextResources.CaptionSelectFileFormat, Identifier, CommonResources.Resources.TextResources.Import, AttributeType);
+                var caption = string.Format(CultureInfo.CurrentCulture, CommonResources.Resources.TextResources.CaptionSelectFileFormat, Identifier, CommonResources.Resources.TextResources.Import, DisplayTypeName);
                 // An InvalidXmlFileFault with a blank message is handled silently, and no dialog
                 // is shown.
                 if (!string.IsNullOrWhiteSpace(commandResult.Fault.Message))
@@ -269,7 +269,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             {
                 HandleFault(commandResult, string.Format(CultureInfo.CurrentCulture, CommonResources.Resources.TextResources.CaptionSelectFileFormat,
                     ProjectWorkArea.Resources.ProjectTextResources.PETitleImport,
-                    CommonResources.Resources.TextResources.Import, ViewModelType), "Project");
+                    CommonResources.Resources.TextResources.Import, DisplayTypeName), "Project");
             }
 
         }
@@ -331,11 +331,11 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             {
                 {
                     typeof(Project.Project), (model, view, context, info) =>
-                    new ProjectViewModel(info.Owner, view, ((ProjectItemsConstructionInfo)info).ProjectInformation)
+                    new ProjectViewModel((ITreeListViewItemViewModel)info.Owner, view, ((ProjectItemsConstructionInfo)info).ProjectInformation)
                 },
 
                 {
-                    typeof(ITransientObject), (model, view, context, info) => new TransientItemViewModel(model, info.Owner, view)
+                    typeof(ITransientObject), (model, view, context, info) => new TransientItemViewModel(model, (ITreeListViewItemViewModel)info.Owner, view)
                 },
 
                 {
@@ -347,7 +347,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     typeof(PeService), (model, view, context, info) => ViewModelDatabaseUI.CreateViewModel(model, view)
                 },
                 {
-                    typeof(ProjectItem), (model, view, context, info) => new ProjectItemViewModel((ProjectItem)model, info.Owner, view)
+                    typeof(ProjectItem), (model, view, context, info) => new ProjectItemViewModel((ProjectItem)model, (ITreeListViewItemViewModel)info.Owner, view)
                 },
 
             };

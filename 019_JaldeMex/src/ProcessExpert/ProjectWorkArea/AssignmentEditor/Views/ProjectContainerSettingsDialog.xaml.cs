@@ -84,7 +84,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
                     var clientMultiselectionCommand = containerPreferenceDialogViewModel.Frame.DomainObjectService.GetClientMultiselectionCommandForKeyInput(containerPreferenceDialogViewModel.SelectedExpressions[0], containerPreferenceDialogViewModel.SelectedExpressions.ToList(), null, keyInputGesture);
                     if (clientMultiselectionCommand != null)
                     {
-                        clientMultiselectionCommand.Execute();
+                        clientMultiselectionCommand.Execute(null);
                     }
 
                     // The key is marked handled even if no command came back, so the grid never

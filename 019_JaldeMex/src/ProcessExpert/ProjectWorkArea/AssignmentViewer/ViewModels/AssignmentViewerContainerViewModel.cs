@@ -599,7 +599,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentViewer.ViewModels
             {
                 foreach (InstanceFacet facet in containerInformation.Facets)
                 {
-                    FacetViewModelList.Add(new InstanceFacetViewModel(facet, containersPaneViewModel.ProjectInformation, this.Frame, reassigned:false));
+                    FacetViewModelList.Add(new InstanceFacetViewModel(facet, containersPaneViewModel.ProjectInformation, this.Frame, isSubscriptionRequired:false));
                 }
             }
             this.skipIdentifierValidation = false;

@@ -63,7 +63,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
         {
             var target = Target as ProjectTreeItemViewModel;
             // A busy item cannot be toggled, which keeps expansion from changing while it loads.
-            return target != null && target.Children.Count<ProjectTreeItemViewModel>() > 0 && !target.IsBusy;
+            return target != null && target.Children.Count<ClientEssentials.UIFramework.Explorer.ViewModels.ITreeListViewItemViewModel>() > 0 && !target.IsBusy;
         }
 
         public override FU.DataContracts.Result Execute()
