@@ -223,6 +223,17 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
             }
         }
 
+        /// <summary>
+        /// Reads the import data of the uploaded file on the server and shows the import dialog with it.
+        /// </summary>
+        /// <param name="serverFilePath">The uploaded file on the server.</param>
+        /// <param name="clientFilePath">The file the user picked.</param>
+        private void Import(string serverFilePath, string clientFilePath)
+        {
+            ExecuteServerCommand(new JaldeMex.ProcessExpert.Project.Commands.GetProjectImportData { Target = Model, ImportFile = serverFilePath },
+                result => CommandProcessing.ImportCommandProcessing(this, clientFilePath, serverFilePath, ((ResultObject<NodeItem>)result).Result));
+        }
+
         public override void ProcessCommandFeedback(FeedbackRequest feedback)
         {
             // Feedback types are tested in a fixed order and only the first match is handled. Any
