@@ -100,6 +100,12 @@ namespace Telerik.Windows.Data
 
         bool ICollection.IsSynchronized { get { return false; } }
 
+        /// <summary>The item at the index, loading its page first when it isn't loaded yet.</summary>
+        public object GetItemAt(int index)
+        {
+            return this[index];
+        }
+
         public object this[int index]
         {
             get
