@@ -161,7 +161,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
                 new ContainerGridContext
                 {
                     UIContext = "AssignmentContainersGrid"
-                });
+                }, null);
 
             // FiltersList is copied by reference once at load, so assigning FiltersList later does
             // not reach the pane.

@@ -7,6 +7,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Project;
 using JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.InstanceBrowser;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
 {

@@ -8,6 +8,7 @@ using System.Globalization;
 using System.Linq.Expressions;
 using System.Security.Policy;
 using System.Windows;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
 {
@@ -34,7 +35,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 {
                     IsBusy = true;
                     // The update is sent asynchronously; IsBusy stays true until it completes.
-                    var descriptionChangedResult = this.UpdateProperty(() => this.Description, value);
+                    var descriptionChangedResult = this.UpdateProperty(() => this.Description, CommandInvokingEnvironments.ClientASync, value);
 
                     descriptionChangedResult.OnInvocationCompleted(
                         () => {

@@ -430,7 +430,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor
                         new AssignInstanceAndGenerate { ParentContainer = this.parentContainer.Model as Container, InstancesKeyList = new List<long> { instance.Key } });
                     assignInstanceAndGenerateCmd.Subscribe(feedback =>
                     {
-                        Helper.SubscribeFeedback(this.parentContainer.Frame, feedback);
+                        ProjectWorkArea.Helper.SubscribeFeedback(this.parentContainer.Frame, feedback);
                     });
                     assignInstanceAndGenerateCmd.PostInvocationCompleteHandleBusyStatus(() => parentContainer.IsBusy = false);
                 }
