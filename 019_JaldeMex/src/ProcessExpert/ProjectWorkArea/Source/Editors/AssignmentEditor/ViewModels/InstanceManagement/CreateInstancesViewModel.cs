@@ -30,6 +30,8 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor
     using JaldeMex.ProcessExpert.Utilities.MVVM;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Extensions;
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.EditInstance;
 
     #endregion
 
@@ -428,7 +430,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor
                         new AssignInstanceAndGenerate { ParentContainer = this.parentContainer.Model as Container, InstancesKeyList = new List<long> { instance.Key } });
                     assignInstanceAndGenerateCmd.Subscribe(feedback =>
                     {
-                        Helper.SubscribeFeedback(this.parentContainer.Frame, feedback);
+                        ProjectWorkArea.Helper.SubscribeFeedback(this.parentContainer.Frame, feedback);
                     });
                     assignInstanceAndGenerateCmd.PostInvocationCompleteHandleBusyStatus(() => parentContainer.IsBusy = false);
                 }
