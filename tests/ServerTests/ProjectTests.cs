@@ -307,5 +307,18 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(result.IsSuccess);
             Assert.Equal("StartRefinement cannot be executed on this target.", result.ReasonForFailure);
         }
+
+        [Fact]
+        public void AGenerateAndBuildOfASupervisionExecutableWithoutServiceMappingIsRefused()
+        {
+            var project = NewPage().ParentProject;
+            server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
+            var executable = Store.All<Vjc.Executable.VjcExecutable>().Single(e => e.Parent.TargetProject.Key == project.Key);
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Service Mapping is not performed", result.ReasonForFailure);
+        }
     }
 }
