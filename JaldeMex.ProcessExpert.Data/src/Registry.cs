@@ -106,7 +106,7 @@ namespace JaldeMex.ProcessExpert.Data
             return found;
         }
 
-        internal static IEnumerable<Type> EntityTypes()
+        public static IEnumerable<Type> EntityTypes()
         {
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
             {

@@ -99,6 +99,9 @@ namespace JaldeMex.ProcessExpert.Kernel
                         SetState(ServerStatus.PluginsLoaded, ExtensionProviders.Count + " server extensions");
                         SetState(ServerStatus.ProductStartingStage2, "Preparing the product");
                     }
+                    // The entity type ids that export trees carry (NodeItem.TypeId): one per entity class loaded.
+                    short typeId = 0;
+                    TypeCache.Current.SyncEntityTypeIdMap(Data.Registry.EntityTypes().Select(t => t.FullName).Distinct().OrderBy(n => n, StringComparer.Ordinal).ToDictionary(n => ++typeId, n => n));
                     if (openHosts)
                     {
                         Open(typeof(HostingService));

@@ -16,8 +16,8 @@ namespace JaldeMex.ProcessExpert.Callenix.Topology.Commands
 
         public override JaldeMex.ProcessExpert.Topology.ServiceHandler Create()
         {
-            var target = (JaldeMex.ProcessExpert.Topology.Equipment)Target;
-            return new SupervisionService(target, TemplateInfo.Identifier);
+            var target = (JaldeMex.ProcessExpert.Topology.ComputerHardware)Target;
+            return target.Create(hardware => new SupervisionService(hardware, TemplateInfo.Identifier));
         }
     }
 }
