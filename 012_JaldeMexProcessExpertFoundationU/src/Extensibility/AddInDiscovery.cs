@@ -131,6 +131,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Extensibility
         Info,
         // The plain message the systems' migration reports.
         Normal,
+        Success,
         Information = Info
     }
 }

@@ -33,11 +33,11 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     }
 
     /// <summary>
-    /// The menu category a command is listed under.
+    /// The menu categories a metadata override names beside those of CommandCategory.
     /// </summary>
-    public enum DisplayCategory
+    public static class DisplayCategory
     {
-        Action
+        public const CommandCategory Action = CommandCategory.Edit;
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
     /// </summary>
     public class CommandMetadata
     {
-        public DisplayCategory DisplayCategory { get; set; }
+        public CommandCategory DisplayCategory { get; set; }
 
         public string DisplayName { get; set; }
 
