@@ -75,7 +75,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
             string currentDb = SvcExecutionContext.Current.DataProvider.Database;
             // This is a throwaway system session used only for the refresh. It is ended in the
             // finally block even when iteration throws.
-            ClientSession session = new ClientSession(Guid.NewGuid(), new SystemInternalUser("System", "PES Server"), false, FoundationEssentials.ClientType.Unspecified, 0);
+            ClientSession session = new ClientSession(Guid.NewGuid(), new SystemInternalUser("System", "PES Server"), false, FoundationEssentials.Services.ClientType.Unspecified, 0);
             try {
                 foreach (long pageKey in pageKeys) {
                     try {

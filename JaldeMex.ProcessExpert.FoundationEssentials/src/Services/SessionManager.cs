@@ -31,7 +31,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         string Name { get; }
     }
 
-    public class FrameSession : IFrameSession
+    public class FrameSession : IFrameSession, IDisposable
     {
         public FrameSession(Guid frameId, string database, string name)
         {
@@ -45,6 +45,21 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public string Database { get; private set; }
 
         public string Name { get; private set; }
+
+        /// <summary>The session the frame was opened in; its requests run under it.</summary>
+        public ClientSession Session { get; internal set; }
+
+        /// <summary>Runs <paramref name="request"/> in a transaction of its own on the frame's system.</summary>
+        public void ExecuteRequest(Action request)
+        {
+            ServiceHub.Instance.CreateNewExecutionContextScope(this.Database, new ContextInfo { Session = this.Session }).ExecuteRequest(request);
+        }
+
+        /// <summary>The frame closes in its session.</summary>
+        public void Dispose()
+        {
+            this.Session?.CloseFrame(this.FrameId);
+        }
     }
 
     /// <summary>The user logged on in a client session.</summary>
@@ -131,6 +146,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             {
                 this.data.Clear();
             }
+        }
+
+        /// <summary>Opens a frame of the session on a system (database).</summary>
+        public FrameSession CreateChildFrameSession(Guid frameId, string database, string name)
+        {
+            var frame = new FrameSession(frameId, database, name) { Session = this };
+            this.OpenFrame(frame);
+            return frame;
         }
 
         public void OpenFrame(IFrameSession frame)
