@@ -31,6 +31,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 	using FoundationUtils;
 
 	using Resources.Base;
+	using Resources.Views;
+	using Components;
 	using Resources.Converters;
 
 	using Templatization;

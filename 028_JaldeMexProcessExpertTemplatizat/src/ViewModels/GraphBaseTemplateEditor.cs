@@ -880,7 +880,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var viewModel = binding as GraphBindingViewModel;
             if (viewModel != null)
             {
-                Context.Editor.BindingAdded(viewModel.Model);
+                Context.Editor.BindingAdded((Binding)viewModel.Model);
             }
 
             // No further deletion is needed from here on, in case of a dummy binding.
@@ -1017,7 +1017,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var viewModel = binding as GraphBindingViewModel;
             if (viewModel != null)
             {
-                Context.Editor.BindingDeleted(viewModel.Model);
+                Context.Editor.BindingDeleted((Binding)viewModel.Model);
                 viewModel.Dispose();
             }
         }
@@ -1105,8 +1105,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var tempSource = (DefaultPort)args.DataSource;
             var tempDestination = (DefaultPort)args.DataTarget;
 
-            var modelSource = (IBindable)tempSource.LogicalOwner.Model;
-            var modelDestination = (IBindable)tempDestination.LogicalOwner.Model;
+            var modelSource = (IBindable)((JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IViewModel)tempSource.LogicalOwner).Model;
+            var modelDestination = (IBindable)((JaldeMex.ProcessExpert.ClientEssentials.UIFramework.IViewModel)tempDestination.LogicalOwner).Model;
 
             // Input arguments are special...
             if (tempSource is PortInputArgument && tempDestination is PortOutputArgument)
