@@ -394,10 +394,10 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>
-        /// An instance of a template including a data facet of two calculated variables whose item names are one
+        /// An instance of a template including a data facet of calculated variables whose item names are one
         /// parameter's value, made as the template editor makes them and put in place behind the licence as ProjectTests' NewInstance.
         /// </summary>
-        private Application.ApplicationInstance InstanceOfOneItemNameTwice()
+        private Application.ApplicationInstance InstanceOf(string name, params string[] tags)
         {
             ServiceHub.Instance.Run("Global", new ContextInfo { System = "Global" }, c => Templatization.Root.GetOrCreateRoot() != null);
             ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); Application.ApplicationRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
@@ -411,42 +411,67 @@ namespace JaldeMex.ProcessExpert.Tests
             var data = create(typeof(Vjc.Templatization.Data));
             var item = Global<Templatization.Element>(new Templatization.Commands.CreateParameter { Aggregate = data, Identifier = "Item", Position = new Templatization.Position(10, 10) });
             Global<object>(new Templatization.Commands.Generic.UpdateElementProperty { Aggregate = data, Element = item, Property = "DefaultValue", Value = "FT101" });
-            foreach (var name in new[] { "Flow", "Level" })
+            foreach (var tag in tags)
             {
-                var variable = Global<Templatization.Element>(new Templatization.Commands.Generic.CreateElement { Aggregate = data, Type = typeof(Vjc.Templatization.CalculatedVariable).FullName, Identifier = name, Position = new Templatization.Position(100, 10) });
+                var variable = Global<Templatization.Element>(new Templatization.Commands.Generic.CreateElement { Aggregate = data, Type = typeof(Vjc.Templatization.CalculatedVariable).FullName, Identifier = tag, Position = new Templatization.Position(100, 10) });
                 var members = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Templatization.Block>("%ID = ?", variable.Key).Members;
                 Global<object>(new Templatization.Commands.CreateBinding { Aggregate = data, Source = (Templatization.IBindable)item, Destination = (Templatization.IBindable)members.First(m => m.Identifier == "ItemName") });
             }
 
             var application = create(typeof(Templatization.Composites.Application));
-            var include = Global<Templatization.Element>(new Templatization.Commands.CreateInclude { Aggregate = application, BaseTemplate = save(data, "ItemData"), Position = new Templatization.Position(100, 100) });
+            var include = Global<Templatization.Element>(new Templatization.Commands.CreateInclude { Aggregate = application, BaseTemplate = save(data, name + "Data"), Position = new Templatization.Position(100, 100) });
             var store = new Context(ServerFixture.ConnectionString, Context.GlobalName);
             var source = store.First<Templatization.Template>("%ID = ?", application.Key).Elements.OfType<Templatization.Parameter>().First(p => p.Identifier == "$InstanceID");
             Global<object>(new Templatization.Commands.CreateBinding { Aggregate = application, Source = source, Destination = Templatization.Helper.Collect<Templatization.ExposedParameter>(store.First<Templatization.Include>("%ID = ?", include.Key).Members).First(p => p.Identifier == "$InstanceID") });
             Global<object>(new Templatization.Commands.UpdateRuleableProperty { Aggregate = application, Ruleable = store.First<Templatization.Include>("%ID = ?", include.Key), Property = "Always", Value = Core.Enums.RuleType.Always });
-            save(application, "ItemPump");
+            save(application, name);
             long key = 0;
-            ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => (key = c.DataProvider.First<Application.ApplicationRoot>().CreateInstance("ItemPump", "1.0.0").Key) > 0);
+            ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => (key = c.DataProvider.First<Application.ApplicationRoot>().CreateInstance(name, "1.0.0").Key) > 0);
             return new Context(ServerFixture.ConnectionString, Items).First<Application.ApplicationInstance>("%ID = ?", key);
+        }
+
+        /// <summary>The instance assigned to a new supervision project of its own system and its data facet's container generated, as the client sends it.</summary>
+        private GenerationResult Generate(Application.ApplicationInstance instance, Context store)
+        {
+            server.Send(Items, s => s.ExecuteCommand(new CreateSupervision { Target = store.First<ProjectDomainRoot>() }));
+            var project = store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
+            server.Send(Items, s => s.ExecuteCommand(new CreatePage { Target = project }));
+            var args = new Core.Commands.MoveArgs { MovedItem = new List<Core.DataObjects.MoveOperationItem> { new Core.DataObjects.MoveOperationItem { MovedEntity = instance, LatestParent = project } } };
+            ServiceHub.Instance.Run(Items, null, c => server.Send(Items, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = args })) == null);
+            var container = store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).Parent;
+            return Assert.IsType<GenerationResult>(server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key })));
         }
 
         [Fact]
         public void ADataFacetWhoseTwoTagsTakeOneItemNameIsNotGenerated()
         {
-            var instance = InstanceOfOneItemNameTwice();
+            var instance = InstanceOf("ItemPump", "Flow", "Level");
             var store = new Context(ServerFixture.ConnectionString, Items);
-            server.Send(Items, s => s.ExecuteCommand(new CreateSupervision { Target = store.First<ProjectDomainRoot>() }));
-            var project = store.All<Vjc.Project.VjcProject>().Single();
-            server.Send(Items, s => s.ExecuteCommand(new CreatePage { Target = project }));
-            var args = new Core.Commands.MoveArgs { MovedItem = new List<Core.DataObjects.MoveOperationItem> { new Core.DataObjects.MoveOperationItem { MovedEntity = instance, LatestParent = project } } };
-            ServiceHub.Instance.Run(Items, null, c => server.Send(Items, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = args })) == null);
-            var container = store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).Parent;
 
-            var sent = server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key }));
+            var result = Generate(instance, store);
 
-            var result = Assert.IsType<GenerationResult>(sent);
             Assert.Contains(result.ValidationResults.SelectMany(v => v.ValidationErrorMessages), m => m.Contains("Value: 'FT101' is not unique"));
             Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
+        }
+
+        [Fact]
+        public void AGeneratedDataFacetWritesItsCalculatedVariableToTheVariableTableOnItsCicodeDevice()
+        {
+            var instance = InstanceOf("FlowPump", "Flow");
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            var result = Generate(instance, store);
+
+            Assert.Empty(result.ValidationResults.SelectMany(v => v.ValidationErrorMessages));
+            var rows = new List<string>();
+            ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c =>
+            {
+                var project = c.DataProvider.Open<Vjc.Project.VjcProject>(store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last().Key);
+                var file = project.Generated.GetFile("variable.DBF");
+                rows.AddRange(new VjcProject(file.DirectoryName, ProjectState.Directory).ListRecords("variable").Select(r => r["EQUIP"] + "/" + r["ITEMNAME"] + "/" + r["UNIT"]));
+                return true;
+            });
+            Assert.Equal(new[] { "FlowPump_1/FT101/Cicode_IODevice_1" }, rows);
         }
     }
 }
