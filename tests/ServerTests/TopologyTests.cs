@@ -299,14 +299,8 @@ namespace JaldeMex.ProcessExpert.Tests
         /// <summary>The executable of a new supervision project, created as the client creates them; not built.</summary>
         private Vjc.Executable.VjcExecutable SupervisionExecutable()
         {
-            ServiceHub.Instance.Run(system, Info(), c => { Project.ProjectDomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            ServiceHub.Instance.Run(system, Info(), c => { Project.ProjectDomainRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
             Assert.True(server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = Store().First<Project.ProjectDomainRoot>() })).IsSuccess);
-            ServiceHub.Instance.Run(system, Info(), c =>
-            {
-                Executable.DomainRoot.CreateRootOnSystemCreation(null, null);
-                Executable.DomainRoot.Instance.GetOrCreateGroup(c.DataProvider.All<Vjc.Project.VjcProject>().Single());
-                return true;
-            });
             Assert.True(server.Send(system, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store().All<Executable.ExecutableGroup>().Single() })).IsSuccess);
             return Store().All<Vjc.Executable.VjcExecutable>().Single();
         }
