@@ -31,7 +31,7 @@ namespace JaldeMex.ProcessExpert.Templatization
             }
         }
 
-        internal Cell() { }
+        protected internal Cell() { }
         public virtual void Delete() => Evict();
         #region Externalization
         public override void Write(IWriter writer)

@@ -43,7 +43,7 @@ namespace JaldeMex.ProcessExpert.Templatization
       }
     }
 
-    protected internal Elementary()
+    public Elementary()
     {
       // Set through the property, so construction raises OnModified when None differs from the
       // field's default.

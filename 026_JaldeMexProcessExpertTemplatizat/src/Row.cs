@@ -56,7 +56,7 @@ namespace JaldeMex.ProcessExpert.Templatization
 				}
 			}
 		}
-		internal Row()
+		protected internal Row()
 		{
 			Cells = new List<Cell>();
 		}

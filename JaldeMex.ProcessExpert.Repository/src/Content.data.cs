@@ -14,7 +14,10 @@ namespace JaldeMex.ProcessExpert.Repository
         Global,
         Local,
         Temporary,
-        All
+        All,
+        Machine,
+        Current,
+        SystemContent
     }
 
     public static partial class DomainRoot

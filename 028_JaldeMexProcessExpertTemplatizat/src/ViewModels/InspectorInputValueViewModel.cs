@@ -10,6 +10,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
     using RepositoryWorkArea.Source;
     using RepositoryWorkArea.View;
     using Repository;
+    using Scope = JaldeMex.ProcessExpert.Repository.Scope;
     using FoundationEssentials.Commands;
     using ClientEssentials.UIFramework;
     using Templatization;
