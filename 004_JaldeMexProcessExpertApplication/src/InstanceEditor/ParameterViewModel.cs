@@ -28,6 +28,9 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Repository;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
+using JaldeMex.ProcessExpert.Utilities.Directory;
+using JaldeMex.ProcessExpert.RepositoryWorkArea.Source;
+using JaldeMex.ProcessExpert.RepositoryWorkArea.View;
 using CommonHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.CommonHelper;
 using UiDataConverter = JaldeMex.ProcessExpert.DataTypeUtils.UiDataConverter;
 
