@@ -13,6 +13,7 @@ namespace JaldeMex.ProcessExpert.Branding
         ProcessExpert,
         ProcessExpertLite,
         Ecoreal,
-        PAS_5
+        PAS_5,
+        OperatingSystem
     }
 }
