@@ -180,7 +180,7 @@ namespace JaldeMex.ProcessExpert.Tests
         /// An instance of a template made and saved (compiled) in the global system, put in place by the test's own
         /// call in the server's context, as CreateInstance creates each item past the licence's reservation.
         /// </summary>
-        private ApplicationInstance NewInstance(string template)
+        private ApplicationInstance NewInstance(string template, string system = Sys, string folder = null)
         {
             ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => Templatization.Root.GetOrCreateRoot() != null);
             var created = ((ResultObject<Templatization.BaseTemplate>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }))).Result;
@@ -188,8 +188,8 @@ namespace JaldeMex.ProcessExpert.Tests
             // The editor closes: the saved template's lock is let go.
             server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
             long key = 0;
-            Assert.True(ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(template, "1.0.0").Key) > 0));
-            return Store.First<ApplicationInstance>("%ID = ?", key);
+            Assert.True(ServiceHub.Instance.Run(system, new ContextInfo { System = system }, c => (key = (folder == null ? c.DataProvider.First<ApplicationRoot>() : c.DataProvider.All<ApplicationFolder>().Single(f => f.Identifier == folder)).CreateInstance(template, "1.0.0").Key) > 0));
+            return new Context(ServerFixture.ConnectionString, system).First<ApplicationInstance>("%ID = ?", key);
         }
 
         /// <summary>
@@ -277,6 +277,41 @@ namespace JaldeMex.ProcessExpert.Tests
             var conflict = Assert.Single(asked.ImportConflictObjectInfo.ConflictInstanceRecords);
             Assert.NotEqual(conflict.OldInstanceName, conflict.NewInstanceName);
             Assert.Single(Store.All<ApplicationInstance>().Where(i => i.TemplateIdentifier == "Boiler"));
+        }
+
+        [Fact]
+        public void AnApplicationExportedAndImportedIntoAnEmptySystemBringsItsFolderAndInstance()
+        {
+            const string source = "AppTestExportFrom", target = "AppTestImportInto";
+            foreach (var system in new[] { source, target })
+                ServiceHub.Instance.Run(system, new ContextInfo { System = system }, c => { ApplicationRoot.CreateRootOnSystemCreation(null, null); return true; });
+            server.Send(source, s => s.ExecuteCommand(new CreateFolder { Target = new Context(ServerFixture.ConnectionString, source).First<ApplicationRoot>(), DefaultFolderPath = "Mixing" }));
+            var instance = NewInstance("Mixer", source, "Mixing");
+            var exported = SendAnswering(source, r => new ExportApplicationFeedbackReply(), s => s.ExecuteCommand(new ApplicationExport { Target = new Context(ServerFixture.ConnectionString, source).First<ApplicationRoot>(), FileExtension = ".xml" }));
+            string file = Path.Combine(Folders.Temporary, ((ResultObjectList<string>)exported).Result[0]);
+
+            // The import's own steps past the licence's reservation (LockItemsForImport), run by the test in the server's context.
+            ServiceHub.Instance.Run(target, new ContextInfo { System = target }, c =>
+            {
+                var root = c.DataProvider.First<ApplicationRoot>();
+                var formatter = new Data.Externalization.SerializationProvider().OpenRead(file, null);
+                var info = new AppImportableObjectInfo();
+                root.DeserializeAndGetImportableItems(formatter, Application.Source.Helpers.ImportHelper.Deserialize(formatter), new ImportInfo { ActualFilepath = "app.xml" }, info);
+                info.InstanceRecords.AddRange(info.FolderRecords.SelectMany(f => f.InstanceRecords)); // the client selects every instance shown
+                var links = new Dictionary<ApplicationInstanceRecord, long>();
+                var result = new Instantiation.Transient.ImportResult();
+                using (var scope = c.ServiceHub.CreateNewMultiCommitContextScope(c.DataProvider.Database, c.Info))
+                {
+                    scope.ExecuteTransaction(() => root.ImportSelectedRecords(scope, info, result, new Dictionary<KeyValuePair<string, string>, List<AssetWorkspaceInstanceRecord>>(), links));
+                    root.CreateLinksAfterImport(scope, links, result.LinksSummaryInfo, true);
+                }
+
+                return true;
+            });
+
+            var imported = new Context(ServerFixture.ConnectionString, target).All<ApplicationInstance>().Single();
+            Assert.Equal(instance.Identifier, imported.Identifier);
+            Assert.Equal("Mixing", imported.Parent.Identifier);
         }
     }
 }

@@ -544,6 +544,9 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
         private readonly HashSet<XObject> consumed = new HashSet<XObject>();
         private readonly Dictionary<string, object> objects = new Dictionary<string, object>();
         private XElement current;
+        private readonly HashSet<XAttribute> peeked = new HashSet<XAttribute>();
+        private bool attributePeeked;
+        private static readonly HashSet<string> Bookkeeping = new HashSet<string> { "id", "type", "ref", "map", "part", "fragment" };
 
         public XmlDeserializer(object context, Stream stream)
             : this(XDocument.Load(stream).Root)
@@ -642,12 +645,25 @@ namespace JaldeMex.ProcessExpert.Data.Externalization
 
         public string PeekName()
         {
+            // A compact writer puts simple values in attributes: each is named once, then the elements.
+            var attribute = this.current.Attributes().FirstOrDefault(a => !Bookkeeping.Contains(a.Name.LocalName) && this.peeked.Add(a));
+            this.attributePeeked = attribute != null;
+            if (attribute != null)
+            {
+                return XmlConvert.DecodeName(attribute.Name.LocalName);
+            }
+
             var element = this.current.Elements().FirstOrDefault(e => !this.consumed.Contains(e));
             return element == null ? null : XmlConvert.DecodeName(element.Name.LocalName);
         }
 
         public void Skip()
         {
+            if (this.attributePeeked)
+            {
+                return;
+            }
+
             var element = this.current.Elements().FirstOrDefault(e => !this.consumed.Contains(e));
             if (element != null)
             {
