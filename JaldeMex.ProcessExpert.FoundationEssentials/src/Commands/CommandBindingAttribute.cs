@@ -41,6 +41,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
             this.RequireWrite = requireWrite;
         }
 
+        /// <summary>
+        /// Binding to the menu element named; designOnly offers the command in design alone.
+        /// </summary>
+        public CommandBindingAttribute(Type targetType, string elementName, bool designOnly)
+            : this(targetType, CommandTriggers.Menu, designOnly ? CommandInvokingEnvironments.Design : CommandInvokingEnvironments.All, elementName, true)
+        {
+        }
+
         public Type TargetType { get; private set; }
 
         public CommandTriggers Triggers { get; set; }

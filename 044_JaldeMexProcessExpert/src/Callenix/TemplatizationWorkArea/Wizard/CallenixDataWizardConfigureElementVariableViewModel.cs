@@ -54,7 +54,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
             WizardItemViewModel parent,
             IViewFrame frame,
             string originalName = "",
-            DirectionType pinDirectionType = DirectionType.invalid)
+            DirectionType pinDirectionType = DirectionType.None)
             : base(name, type, parent, frame, pinDirectionType)
         {
             this.frame = frame;

@@ -27,7 +27,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard {
 
         #region Constructor
         public VjcGenieWizardConfigureElementVariableViewModel(string name, string type, WizardItemViewModel parent, WizardConfigureElementViewModel ownerFrameViewModel, IViewFrame frame)
-            : base(name, type, parent, frame, DirectionType.undefined) {
+            : base(name, type, parent, frame, DirectionType.None) {
             this.frame = frame;
             this.ownerFrameViewModel = ownerFrameViewModel;
             supportedConnectionTypes = new SupportedConnectionTypes();
