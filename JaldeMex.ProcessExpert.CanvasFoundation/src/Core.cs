@@ -20,7 +20,9 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Port
         Left,
         Right,
         LEFT = Left,
-        RIGHT = Right
+        RIGHT = Right,
+        InputPort = Left,
+        OutputPort = Right
     }
 
     /// <summary>A model object that offers logical ports to bind.</summary>
