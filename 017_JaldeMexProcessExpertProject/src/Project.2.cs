@@ -109,7 +109,13 @@ namespace JaldeMex.ProcessExpert.Project
         /// Container is present in the supervision project (event containers).
         /// </summary>
         [EnumMember]
-        Present = 2
+        Present = 2,
+
+        /// <summary>
+        /// Container is deleted.
+        /// </summary>
+        [EnumMember]
+        Deleted = 3
     }
 
     /// <summary>

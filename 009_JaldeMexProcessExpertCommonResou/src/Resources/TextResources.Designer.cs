@@ -1629,6 +1629,12 @@ namespace JaldeMex.ProcessExpert.CommonResources.Resources {
             }
         }
         
+        public static string CaptionSelectFileFormat {
+            get {
+                return ResourceManager.GetString("CaptionSelectFileFormat", resourceCulture);
+            }
+        }
+        
         public static string Import {
             get {
                 return ResourceManager.GetString("Import", resourceCulture);

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using JaldeMex.ProcessExpert.Application;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 
 namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.InstanceBrowser
 {
