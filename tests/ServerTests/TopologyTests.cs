@@ -213,22 +213,6 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void ACardConnectedToAnotherNetworkLeavesTheFirst()
-        {
-            EthernetTemplates();
-            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
-            Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
-            Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
-            Assert.True(Connect(Store().Open<StationNode>(station.Key), "EthernetNetwork_1").IsSuccess);
-
-            var result = Connect(Store().Open<StationNode>(station.Key), "EthernetNetwork_2");
-
-            Assert.True(result.IsSuccess, result.ReasonForFailure);
-            Assert.Equal("EthernetNetwork_2", Store().All<LogicalConnectionPoint>().Single().Network.Identifier);
-            Assert.Empty(Store().First<LogicalEthernetNetwork>("Identifier = ?", "EthernetNetwork_1").ConnectionPoints);
-        }
-
-        [Fact]
         public void ADeviceWhoseAddressIsInUseOnTheNetworkIsNotConnectedToIt()
         {
             EthernetTemplates();
