@@ -41,12 +41,24 @@ namespace JaldeMex.ProcessExpert.Tests
             EditingSessions = editingFactory.CreateChannel();
         }
 
+        private static long installations;
+
         /// <summary>
-        /// Names the databases the server opens from now on with a prefix of their own.
+        /// Names the databases the server opens from now on with a prefix of their own. One process plays
+        /// many installations: the Global database of each hands keys past the earlier ones', since what the
+        /// server keeps by a template's key (its compiled assembly, the cache of compiled templates) outlives them.
         /// </summary>
         public static void UseDatabasesOfItsOwn()
         {
             Context.DatabasePrefix = "pe_test_" + Guid.NewGuid().ToString("N").Substring(0, 8) + "_";
+            new Context(ConnectionString, Context.GlobalName).CreateDatabase(Context.GlobalName);
+            using (var connection = new Npgsql.NpgsqlConnection(ConnectionString + ";Database=" + Context.SqlDatabaseName(Context.GlobalName) + ";Enlist=false"))
+            using (var command = new Npgsql.NpgsqlCommand("SELECT setval('jaldemex_processexpert_data.keys', @start)", connection))
+            {
+                connection.Open();
+                command.Parameters.AddWithValue("start", ++installations * 10000000L);
+                command.ExecuteScalar();
+            }
         }
 
         public Guid SessionId { get; } = Guid.NewGuid();
