@@ -103,7 +103,8 @@ namespace JaldeMex.ProcessExpert.Data
             using (var admin = new NpgsqlConnection(WithDatabase(serverConnectionString, "postgres")))
             {
                 admin.Open();
-                using (var command = new NpgsqlCommand("SELECT pg_terminate_backend(pid) FROM pg_stat_activity WHERE datname = @p0 AND pid <> pg_backend_pid()", admin))
+                // The role's own connections only: DROP DATABASE ends the autovacuum workers itself, and a non-superuser may not.
+                using (var command = new NpgsqlCommand("SELECT pg_terminate_backend(pid) FROM pg_stat_activity WHERE datname = @p0 AND pid <> pg_backend_pid() AND usename = current_user", admin))
                 {
                     command.Parameters.AddWithValue("p0", database);
                     command.ExecuteNonQuery();

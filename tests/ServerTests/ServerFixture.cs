@@ -8,11 +8,25 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.ServerManager.ServerManagerControl;
 using Xunit;
+using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("JaldeMex.ProcessExpert.Tests.ClassesByName", "JaldeMex.ProcessExpert.Tests")]
 
 namespace JaldeMex.ProcessExpert.Tests
 {
+    /// <summary>
+    /// Runs the test classes in the order of their names (xunit's own order changes from run to run), so that
+    /// a run repeats the one before.
+    /// </summary>
+    public sealed class ClassesByName : ITestCollectionOrderer
+    {
+        public System.Collections.Generic.IEnumerable<ITestCollection> OrderTestCollections(System.Collections.Generic.IEnumerable<ITestCollection> collections)
+        {
+            return System.Linq.Enumerable.OrderBy(collections, c => c.DisplayName, StringComparer.Ordinal);
+        }
+    }
+
     /// <summary>
     /// The server started as ServerConsole starts it, on databases of its own (a prefix of their
     /// own), and a client of its command service.
