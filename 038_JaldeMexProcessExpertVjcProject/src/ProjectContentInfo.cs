@@ -17,9 +17,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public ProjectContentInfo(LocalContent content)
         {
             this.Content = content;
-            FileInfo projectFile = content.GetFile(Tools.VjcProject.ProjectCitFileName);
-            if (projectFile != null)
+            if (content.ContainFile(Tools.VjcProject.ProjectCitFileName))
             {
+                FileInfo projectFile = content.GetFile(Tools.VjcProject.ProjectCitFileName);
                 this.Project = new Tools.VjcProject(content.Identifier, projectFile.DirectoryName);
             }
         }
