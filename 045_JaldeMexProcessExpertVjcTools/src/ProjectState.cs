@@ -46,6 +46,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         Released = Ctz,
         ReadWrite = Ctz,
         ImportedOrExported = Ctz,
-        ImportInProgress = Ctz
+        ImportInProgress = Ctz,
+        Live = Ctz,
+        Closed = Ctz
     }
 }

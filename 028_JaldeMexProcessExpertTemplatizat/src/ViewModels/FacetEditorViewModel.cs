@@ -34,7 +34,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             /// <summary>
             /// When the Facet was opened from a UDFB where it has been wrapped
             /// </summary>
-            TemplatizerWrapMode
+            TemplatizerWrapMode,
+            TemplateStructureViewer
         }
 
         #region Constructors

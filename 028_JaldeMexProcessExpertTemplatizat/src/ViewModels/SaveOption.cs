@@ -11,6 +11,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         NewMinor,
         NewMajor,
         Other,
-        AddToLibrary
+        AddToLibrary,
+        Save,
+        CreateRevision,
+        CreateVersion,
+        SaveVersion
     }
 }

@@ -20,6 +20,7 @@ using JaldeMex.ProcessExpert.Vjc.Templatization.Commands;
 using JaldeMex.ProcessExpert.Vjc.Templatization.Queries;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels;
 using JaldeMex.ProcessExpert.Vjc.Tools;
+using Genie = JaldeMex.ProcessExpert.Vjc.Templatization.Genie;
 
 namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea
 {

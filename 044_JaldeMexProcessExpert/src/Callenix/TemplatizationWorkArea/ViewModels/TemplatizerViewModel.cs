@@ -41,6 +41,8 @@ using Folder = JaldeMex.ProcessExpert.Repository.Folder;
 
 namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
+
     public class TemplatizerViewModel : FrameContent, IContextualHelpProvider, ITemplatizable
     {
         #region Fields
@@ -633,7 +635,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
                 // callback may arrive on another thread.
                 DispatchHelper.MarshalIfNeeded(Application.Current.Dispatcher, () =>
                 {
-                    Adapter = new TemplatizerCollectionAdapter(Frame, FolderContents.Contents, GetViewModelArguments, CollectionViewModelGenerated);
+                    Adapter = new TemplatizerCollectionAdapter(Frame, (System.Collections.Specialized.INotifyCollectionChanged)FolderContents.Contents, GetViewModelArguments, CollectionViewModelGenerated);
                 });
             }
         }
@@ -728,7 +730,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
                             Element elem = ModifiedTarget != null && ModifiedTarget.Elements != null ? ModifiedTarget.Elements.FirstOrDefault(x => x.GetType() == typeof(GenieElement)) : null;
                             if (elem != null)
                             {
-                                string[] type = elem.Type.Split('/');
+                                string[] type = ((GenieElement)elem).Type.Split('/');
                                 // A Type that does not split into exactly three parts leaves
                                 // GenieParameters unset for every genie of this catalog.
                                 if (type.Count() == 3)

@@ -13,6 +13,8 @@ using JaldeMex.ProcessExpert.Utilities.MVVM;
 using JaldeMex.ProcessExpert.Utilities.WPF;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Views.Wizard;
+using MessageBox = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
+using WPF = JaldeMex.ProcessExpert.Utilities.WPF;
 
 namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
 {

@@ -169,12 +169,12 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
                             Helper.TypeNameToIconResourceKey.TryGetValue(VjcTemplatizationTexts.Genie, out icon);
 
                             var messageBoxDetail = new MessageBoxDetail(
-                                valueStatement: new List<string>()
+                                details: new List<string>()
                                 {
                                     target.Identifier,
                                     string.Format(CultureInfo.InvariantCulture, TextResources.DetailInformation, TextResources.SWType, TextResources.SWTemplate)
                                 },
-                                iconKey: icon,
+                                representation: icon,
                                 frame: this.Frame);
 
                             string updateAssociatedSymbol = string.Format(

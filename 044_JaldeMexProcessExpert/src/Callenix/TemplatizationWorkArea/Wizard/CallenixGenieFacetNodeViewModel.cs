@@ -378,12 +378,12 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
                 Helper.TypeNameToIconResourceKey.TryGetValue(VjcTemplatizationTexts.Genie, out icon);
 
                 var messageBoxDetail = new MessageBoxDetail(
-                    valueStatement: new List<string>()
+                    details: new List<string>()
                     {
                         this.Identifier,
                         string.Format(CultureInfo.InvariantCulture, TextResources.DetailInformation, TextResources.SWType, "Application")
                     },
-                    iconKey: icon,
+                    representation: icon,
                     frame: this.Frame);
 
                 string deleteComposite = string.Format(CultureInfo.CurrentUICulture, TextResources.DeleteConfirmationMessage, "template");

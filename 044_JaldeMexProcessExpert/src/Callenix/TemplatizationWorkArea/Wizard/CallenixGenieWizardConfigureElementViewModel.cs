@@ -170,7 +170,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard {
             // continuation and is skipped when no $String interface is found.
             var getInterfaceQuery = frame.DomainObjectService.ExecuteQuery(new GetLatestInterface { Identifier = "$String" });
             getInterfaceQuery.ProceedWith(() => {
-                var interface1 = getInterfaceQuery.Result.Result;
+                var interface1 = ((FoundationEssentials.DataContracts.ResultObject<ProcessExpert.Templatization.Interface>)getInterfaceQuery.Result).Result;
                 if (interface1 != null) {
                     // Setting the connection type rebuilds the attribute rows through
                     // OnConnectionTypeChanged, so the Interface, Role and Element rows are looked

@@ -520,7 +520,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
                         // the collection are skipped.
                         foreach (var configureElementVariableViewModel in configuredTagViewModel.VariablesCollection.OfType<WizardConfigureElementVariableViewModel>())
                         {
-                            parentConfiguredElementInformation.AddVariable(configureElementVariableViewModel);
+                            Domain.AddVariable(parentConfiguredElementInformation, configureElementVariableViewModel);
                         }
 
                         facetCreationParameter.ConfiguredVariableGroupElements.Add(parentConfiguredElementInformation);

@@ -3,6 +3,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Design;
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
+    using JaldeMex.ProcessExpert.Collections.Extensions;
     using JaldeMex.ProcessExpert.Repository;
     using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
     using JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls;
@@ -47,14 +48,14 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
                 // UseNew is the default, so a conflict the user never touches is resolved as a
                 // replace.
                 if (content.UseNew)
-                    targetCatalog.CreateChange("Replace", typeof(GlobalContent).FullName, content.Conflict.ConflictContent, content.Conflict.Content);
+                    XCatalog.CreateChange(targetCatalog, "Replace", typeof(GlobalContent).FullName, content.Conflict.ConflictContent, content.Conflict.Content);
                 else
                 {
                     // Keeping the current version: the generated catalog entry that carries the
                     // new signature is given the existing one, so its templates point at the
                     // content already present. First throws if no entry has this signature.
                     targetCatalog.XPathSelectElements("Contents/Content").First(c => c.TryGetValue("Signature") == content.Signature).SetElementValue("Signature", content.ConflictSignature);
-                    targetCatalog.CreateChange("Override", typeof(GlobalContent).FullName, content.Conflict.Content, content.Conflict.ConflictContent);
+                    XCatalog.CreateChange(targetCatalog, "Override", typeof(GlobalContent).FullName, content.Conflict.Content, content.Conflict.ConflictContent);
                 }
             }
             return targetCatalog;
@@ -71,7 +72,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
                 return catalogs[content];
 
             // Null if the document has no root element; that null is cached too.
-            XElement xml = XDocument.Load(Import.File.GetStream($@".\Stream\{content}\catalog.xml")).Elements().FirstOrDefault();
+            XElement xml = XDocument.Load(Sbk.GetStream(Import.File, $@".\Stream\{content}\catalog.xml")).Elements().FirstOrDefault();
             catalogs.Add(content, xml);
             return xml;
         }

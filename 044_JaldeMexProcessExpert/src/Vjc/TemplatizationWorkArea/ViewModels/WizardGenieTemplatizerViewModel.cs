@@ -47,6 +47,8 @@ using JaldeMex.ProcessExpert.Vjc.Templatization.DataContracts;
 
 namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Templatizer view hosted inside the genie facet wizard page. While catalogs load it locks
     /// that page's browse and back buttons, and it ends loading only after every root content has
@@ -115,7 +117,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
                 LoadingInformation = VjcTemplatizationTexts.LoadingCatalog;
                 // The callback runs when the query completes, so contentLoadedCount increases once
                 // for each finished catalog, in whatever order they arrive.
-                context.Query<Stream>(new GetIncludeCatalog() { Content = nodeViewModel.Model as Repository.Content }, (stream, arguments) =>
+                context.Query<Stream>(new GetIncludeCatalog() { Content = nodeViewModel.Model as ProcessExpert.Repository.Content }, (stream, arguments) =>
                 {
                     this.OnLoadCatalog(stream, nodeViewModel, this.context);
                     contentLoadedCount++;
@@ -151,7 +153,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
                     // so callbacks from the new adapter's nodes count up from zero.
                     isFirstTimeLoad = Adapter == null;
                     contentLoadedCount = 0;
-                    Adapter = new WizardTemplatizerCollectionAdapter(Frame, FolderContents.Contents, GetViewModelArguments, CollectionViewModelGenerated, context);
+                    Adapter = new WizardTemplatizerCollectionAdapter(Frame, (System.Collections.Specialized.INotifyCollectionChanged)FolderContents.Contents, GetViewModelArguments, CollectionViewModelGenerated, context);
 
                 }, false);
             }

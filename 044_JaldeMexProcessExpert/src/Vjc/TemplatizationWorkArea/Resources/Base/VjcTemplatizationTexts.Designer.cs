@@ -57,6 +57,15 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Base {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Add Tags.
+        /// </summary>
+        public static string AddTagTitle {
+            get {
+                return ResourceManager.GetString("AddTagTitle", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Advanced Alarm.
         /// </summary>
         public static string AdvancedAlarm {
