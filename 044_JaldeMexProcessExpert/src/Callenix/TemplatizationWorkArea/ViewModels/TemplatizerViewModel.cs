@@ -635,7 +635,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
                 // callback may arrive on another thread.
                 DispatchHelper.MarshalIfNeeded(Application.Current.Dispatcher, () =>
                 {
-                    Adapter = new TemplatizerCollectionAdapter(Frame, (System.Collections.Specialized.INotifyCollectionChanged)FolderContents.Contents, GetViewModelArguments, CollectionViewModelGenerated);
+                    Adapter = new TemplatizerCollectionAdapter(Frame, new System.Collections.ObjectModel.ObservableCollection<Content>(FolderContents.Contents), GetViewModelArguments, CollectionViewModelGenerated);
                 });
             }
         }

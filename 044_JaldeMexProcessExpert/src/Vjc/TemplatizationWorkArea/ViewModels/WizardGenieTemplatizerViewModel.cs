@@ -153,7 +153,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
                     // so callbacks from the new adapter's nodes count up from zero.
                     isFirstTimeLoad = Adapter == null;
                     contentLoadedCount = 0;
-                    Adapter = new WizardTemplatizerCollectionAdapter(Frame, (System.Collections.Specialized.INotifyCollectionChanged)FolderContents.Contents, GetViewModelArguments, CollectionViewModelGenerated, context);
+                    Adapter = new WizardTemplatizerCollectionAdapter(Frame, new System.Collections.ObjectModel.ObservableCollection<Content>(FolderContents.Contents), GetViewModelArguments, CollectionViewModelGenerated, context);
 
                 }, false);
             }
