@@ -155,6 +155,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
     {
         void BringIntoView(object sender);
         void Focus();
+        BidirectionalMap<YNodeControlBase, object> NodeMapper { get; }
     }
 
     public interface IYGraphBinder : IGraphBinder
@@ -163,6 +164,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Core.Binder
         void BringIntoView(object sender, Action postAction, bool select);
         void SelectBlock(object sender);
         void UnselectAllGraphItems();
+        void ExpandCollapse(object block, object member);
     }
 
     public class EditorGraphChangeEvent : EventArgs

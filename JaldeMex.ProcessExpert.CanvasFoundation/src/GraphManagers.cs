@@ -239,6 +239,12 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers
             Graph.GraphModelManager.GetMainCanvasObject(item)?.ToFront();
         }
 
+        /// <summary>Draws an item over all the nodes of the graph.</summary>
+        public void SetModelItemAboveNodeGroup(IModelItem item) => SetModelItemAboveNodeGroup(item, Graph.Graph.Nodes);
+
+        /// <summary>Draws all the nodes of the graph over an item again.</summary>
+        public void SetNodeGroupAboveModelItem(IModelItem item) => SetNodeGroupAboveModelItem(Graph.Graph.Nodes, item);
+
         public void SetNodeGroupAboveModelItem(IEnumerable<INode> nodes, IModelItem item)
         {
             foreach (var node in nodes)

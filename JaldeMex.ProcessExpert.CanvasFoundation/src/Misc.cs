@@ -65,6 +65,9 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Styles
         }
 
         public object ViewModel { get; }
+
+        /// <summary>The control the node shows.</summary>
+        public object Control { get; set; }
     }
 
     /// <summary>The polyline style of the canvas' edges.</summary>

@@ -37,7 +37,10 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         NONE,
         Default,
         EDGE,
-        UserProfile
+        UserProfile,
+        // The link editor's: a source link is drawn as a line, a destination link as connectors on its ports.
+        BindingSource,
+        BindingDesintation
     }
 
     /// <summary>An item of the graph (node or port) kept beside the view model it shows.</summary>
@@ -122,7 +125,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         public virtual void CreateNode()
         {
             var control = Canvas.CreateNodeControl(ViewModel);
-            Node = Canvas.Graph.CreateNode(new RectD(0, 0, 100, 40), new NodeControlStyleBase(ViewModel), control);
+            Node = Canvas.Graph.CreateNode(new RectD(0, 0, 100, 40), new NodeControlStyleBase(ViewModel) { Control = control }, control);
             Canvas.GraphItemsMapper.Add(this);
             CreatePorts();
         }

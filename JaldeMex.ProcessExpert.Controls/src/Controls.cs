@@ -192,4 +192,19 @@ namespace JaldeMex.ProcessExpert.Controls
             };
         }
     }
+
+    /// <summary>
+    /// The tab control that hosts a workspace's frames, one tab each.
+    /// </summary>
+    public class FrameHostControl : TabControl
+    {
+    }
+
+    /// <summary>
+    /// The tab of a frame in a frame host: its header shows the frame's icon.
+    /// </summary>
+    public class CloseableTabItem : TabItem
+    {
+        public string IconResourceKey { get; set; }
+    }
 }

@@ -70,6 +70,27 @@ namespace JaldeMex.ProcessExpert.Controls.Explorer
             this.Width = System.Math.Max(this.MinWidth, System.Math.Min(this.MaxWidth, width));
         }
     }
+
+    /// <summary>
+    /// The tree of an explorer: its folders as nodes.
+    /// </summary>
+    public class BaseExplorerTree : ContentControl
+    {
+    }
+
+    /// <summary>
+    /// The canvas an explorer tree draws its nodes and lines on.
+    /// </summary>
+    public class CoreGraph : Canvas
+    {
+    }
+
+    /// <summary>
+    /// The search box of an explorer.
+    /// </summary>
+    public class SearchControl : UserControl
+    {
+    }
 }
 
 namespace JaldeMex.ProcessExpert.Controls.Wrap.Controls

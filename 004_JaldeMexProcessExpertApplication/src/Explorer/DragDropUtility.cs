@@ -245,7 +245,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         /// <param name="addAfter">whether the item is to be added as a child or after a seieling</param>
         /// <param name="lastRowIdentifier">identifier of the folder after which the item is to be added</param>
         /// <param name="createNewRow">creates a new row on ordering when true</param>
-        public static void SetValueOnDrop(IList<object> folders, Entity targetItem, bool addAfter, string lastRowIdentifier, bool createNewRow)
+        public static void SetValueOnDrop(IList<object> folders, Entity targetItem, bool addAfter, string lastRowIdentifier, bool createNewRow = false)
         {
             // Reordering handles exactly one folder; with zero or several dragged items nothing
             // happens.

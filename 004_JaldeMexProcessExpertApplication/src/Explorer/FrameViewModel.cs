@@ -497,7 +497,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         /// <param name="identifier">The folder identifier</param>
         /// <param name="iscreateNewRow">if set to true [iscreateNewRow].</param>
         /// <returns>Returns the tooltip.</returns>
-        private string RetrieveToolTip(FeedbackEventArgs feedback, IList<KeyValuePair<Node, object>> nodeList, string identifier, out bool iscreateNewRow)
+        private string RetrieveToolTip(FeedbackEventArgs feedback, IList<KeyValuePair<YNodeControlBase, object>> nodeList, string identifier, out bool iscreateNewRow)
         {
             var yPosition = feedback.RelativePointToOriginalSource.Y;
             var xPosition = feedback.RelativePointToOriginalSource.X;
@@ -1491,7 +1491,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                             }
 
                             // Set the selected item into view. This works only when next time the child property updated.
-                            var children = innerContent.GridItems;
+                            var children = (ICollection<InstanceViewModel>)innerContent.GridItems;
                             if (children != null)
                             {
                                 InstanceViewModel instanceVM = children.FirstOrDefault(x => x.Identifier == instance.Identifier && x.TemplateIdentifier == instance.Template.Identifier);
@@ -1606,7 +1606,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                             }
 
                             // Set the selected item into view. This works only when next time the child property updated.
-                            var children = innerContent.GridItems;
+                            var children = (ICollection<InstanceViewModel>)innerContent.GridItems;
                             if (children != null)
                             {
                                 InstanceViewModel instanceVM = children.FirstOrDefault(x => x.Identifier == instance.Identifier && x.TemplateIdentifier == instance.Template.Identifier);
@@ -1906,7 +1906,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         {
             // Identifiers are matched exactly; the first child that matches wins, and every child
             // must be a BaseItemViewModel.
-            return viewmodel.Children.AsEnumerable().FirstOrDefault(item => ((BaseItemViewModel)item).Identifier == identifier);
+            return ((System.Collections.IEnumerable)viewmodel.Children).Cast<IExplorerTreeItemViewModel>().FirstOrDefault(item => ((BaseItemViewModel)item).Identifier == identifier);
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         /// </summary>
         void OnInstanceCreated()
         {
-            ICollection<InstanceViewModel> gridChildren = this.GridItems;
+            ICollection<InstanceViewModel> gridChildren = (ICollection<InstanceViewModel>)this.GridItems;
             if (this.ParentViewModel != null && this.ParentViewModel.NavigateInCanvas)
             {
                 if (this.ParentViewModel.NewInstance != null && gridChildren != null)
@@ -91,7 +91,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         /// </summary>
         protected override INotifyCollectionChanged GridItemsProvider()
         {
-            var observableCollection = ((Folder)this.ParentViewModel.Model).Instances.AsViewModelCollection(this.ParentViewModel);
+            var observableCollection = ((Folder)this.ParentViewModel.Model).Instances.AsViewModelCollection<Instance, InstanceViewModel>(this.ParentViewModel);
             observableCollection.CollectionChanged += InstancesCollectionChanged;
             return observableCollection;
         }
@@ -103,7 +103,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                 // Removals and resets carry no new items and are ignored.
                 if (e.NewItems != null && e.NewItems.Count > 0)
                 {
-                    ICollection<InstanceViewModel> gridChildren = this.GridItems;
+                    ICollection<InstanceViewModel> gridChildren = (ICollection<InstanceViewModel>)this.GridItems;
                     InstanceViewModel viewModel = gridChildren.FirstOrDefault(x => x.Model == this.ParentViewModel.NewInstance);
                     if (viewModel != null)
                     {
@@ -133,7 +133,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         {
             // The cast assumes SelectedInstances is an ObservableCollection of object; any other
             // type throws here.
-            IEnumerable<object> selected = (ObservableCollection<object>)GridDataViewModel.SelectedInstances;
+            IEnumerable<object> selected = (System.Collections.ObjectModel.ObservableCollection<object>)GridDataViewModel.SelectedInstances;
             return new DataObject(typeof(IEnumerable<object>), selected);
         }
 
@@ -210,7 +210,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         public override void LoadDataContext()
         {
             base.LoadDataContext();
-            ICollection<InstanceViewModel> gridChildren = this.GridItems;
+            ICollection<InstanceViewModel> gridChildren = (ICollection<InstanceViewModel>)this.GridItems;
             // The alphabetically first item is picked but, in the shown code, not used unless a
             // new instance replaces it.
             InstanceViewModel viewModel = gridChildren.OrderBy(x => x.Identifier).FirstOrDefault();

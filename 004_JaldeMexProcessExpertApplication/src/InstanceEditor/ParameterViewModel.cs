@@ -462,7 +462,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
         {
             // The flags are set synchronously on the UI dispatcher because they raise property
             // change notifications for bound controls.
-            Application.Current.Dispatcher.Invoke(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 // Check for $Name parameter
                 // Check for default value of parameter

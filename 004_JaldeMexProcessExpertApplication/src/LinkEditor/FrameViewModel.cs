@@ -881,6 +881,16 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
         }
 
         /// <summary>
+        /// The link editor of an application instance, opened from the parent frame.
+        /// </summary>
+        public FrameViewModel(ApplicationInstance instance, IViewFrame parentFrame)
+            : this((AssetWorkSpace)null)
+        {
+            TargetModel = instance;
+            this.parentFrame = parentFrame;
+        }
+
+        /// <summary>
         /// When the frame closes, changes that touched instances used elsewhere (usage count above
         /// zero) are passed to the project manager, together with the keys of other open editors,
         /// so that it can handle those open views.
@@ -939,12 +949,12 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
         protected virtual void ChangeNodePosition(IList<InstanceViewModel> editorInstances, Action callback)
         {
             List<LinkedInstanceData> lstInstance =
-                editorInstances.Select(instance => new LinkedInstanceData { Key = instance.Model.Key })
+                editorInstances.Select(instance => new LinkedInstanceData { Key = instance.ApplicationInstanceModel.Key })
                 .ToList();
 
             var commandChangePosition = new ChangeLinkedInstancePosition
             {
-                InstanceKey = MainNode.Model.Key,
+                InstanceKey = MainNode.ApplicationInstanceModel.Key,
                 InstanceList = lstInstance,
                 IsRemoveOperation = true
             };

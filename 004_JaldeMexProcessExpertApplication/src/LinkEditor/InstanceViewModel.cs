@@ -108,11 +108,11 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                 this.instanceInfo = position;
                 this.instanceInfo.PropertyChanged += this.PositionInfoPropertyChanged;
             }
-            this.ApplicationInstanceModel.NodeInstancesPositions.CollectionChanged += this.NodeInstancesPositionsCollectionChanged;
+            (this.ApplicationInstanceModel.NodeInstancesPositions as System.Collections.Specialized.INotifyCollectionChanged)?.CollectionChanged += this.NodeInstancesPositionsCollectionChanged;
 
             // Seed the revision gate with the current revision, so IsEnabled changes are ignored
             // until the model moves to a newer revision.
-            this.lastUpdatedRevisionNumber = applicationInstance.Revision;
+            this.lastUpdatedRevisionNumber = applicationInstance.LastModificationTime.Ticks;
         }
 
         private void NodeInstancesPositionsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -171,13 +171,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
             // Refresh at most once per model revision. When several interfaces change IsEnabled
             // within the same revision, only the first one redraws the node, because the stored
             // revision number then matches.
-            if (e.PropertyName == "IsEnabled" && this.lastUpdatedRevisionNumber != this.ApplicationInstanceModel.Revision)
+            if (e.PropertyName == "IsEnabled" && this.lastUpdatedRevisionNumber != this.ApplicationInstanceModel.LastModificationTime.Ticks)
             {
                 var parentElementViewModel = this.Frame.Content as FrameViewModel;
                 if (parentElementViewModel != null)
                     parentElementViewModel.RefreshNodeInCanvas(this);
 
-                this.lastUpdatedRevisionNumber = this.ApplicationInstanceModel.Revision;
+                this.lastUpdatedRevisionNumber = this.ApplicationInstanceModel.LastModificationTime.Ticks;
             }
         }
 
@@ -186,13 +186,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
             // Same revision gate as InterfacesPropertyChanged, and it shares
             // lastUpdatedRevisionNumber with it. A change in an interface and a change in an
             // element within one revision cause a single redraw.
-            if (e.PropertyName == "IsEnabled" && this.lastUpdatedRevisionNumber != this.ApplicationInstanceModel.Revision)
+            if (e.PropertyName == "IsEnabled" && this.lastUpdatedRevisionNumber != this.ApplicationInstanceModel.LastModificationTime.Ticks)
             {
                 var parentElementViewModel = this.Frame.Content as FrameViewModel;
                 if (parentElementViewModel != null)
                     parentElementViewModel.RefreshNodeInCanvas(this);
 
-                this.lastUpdatedRevisionNumber = this.ApplicationInstanceModel.Revision;
+                this.lastUpdatedRevisionNumber = this.ApplicationInstanceModel.LastModificationTime.Ticks;
             }
         }
         #endregion
@@ -281,7 +281,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
         {
             base.CleanUpmanagedResources();
             this.ApplicationInstanceModel.Deleted -= this.ApplicationInstanceDeleted;
-            this.ApplicationInstanceModel.NodeInstancesPositions.CollectionChanged -= this.NodeInstancesPositionsCollectionChanged;
+            (this.ApplicationInstanceModel.NodeInstancesPositions as System.Collections.Specialized.INotifyCollectionChanged)?.CollectionChanged -= this.NodeInstancesPositionsCollectionChanged;
 
             foreach (var interfaces in this.ApplicationInstanceModel.ExposedInterfaces)
                 interfaces.PropertyChanged -= this.InterfacesPropertyChanged;

@@ -71,7 +71,7 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
                 return new LazyTemplateFolderViewModel(info);
             }
 
-            return new LazyItemViewModel(info);
+            return new LazyTemplateViewModel(info);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.Helper
         /// </summary>
         /// <param name="item">The item (its model) of the template browser.</param>
         /// <returns>The template, or null when the item is no template.</returns>
-        public static Template GetTemplateFromItem(object item)
+        public static Template GetTemplateFromItem(this object item)
         {
             return (item is IViewModel viewModel ? viewModel.Model : item) as Template;
         }

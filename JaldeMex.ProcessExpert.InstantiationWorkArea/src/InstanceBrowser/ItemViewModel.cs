@@ -14,5 +14,21 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser
         }
 
         public bool IsRoot { get; private set; }
+
+        /// <summary>
+        /// Gets the identifier of the instance's template (null for a folder).
+        /// </summary>
+        public string TemplateIdentifier
+        {
+            get { return (Model as Instantiation.Instance)?.Template.Identifier; }
+        }
+
+        /// <summary>
+        /// Gets the version of the instance's template (null for a folder).
+        /// </summary>
+        public string TemplateVersion
+        {
+            get { return (Model as Instantiation.Instance)?.Template.Version.ToString(); }
+        }
     }
 }

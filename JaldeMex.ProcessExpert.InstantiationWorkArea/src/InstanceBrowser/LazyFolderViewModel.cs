@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser
         protected string identifier;
 
         public LazyFolderViewModel(BrowserLazyItemConstructionInfo lazyItemConstructionInfo)
-            : this(lazyItemConstructionInfo, new FolderItemsCollectionManager())
+            : this(lazyItemConstructionInfo, new FolderCollectionManager())
         {
         }
 
@@ -56,29 +56,29 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser
         {
             return bindingMember;
         }
+    }
 
-        /// <summary>
-        /// The children of a folder: its sub folders, then its instances, each a lazy row the
-        /// frame's view model factory builds with the folder's construction info.
-        /// </summary>
-        private class FolderItemsCollectionManager : IItemCollectionManager<Folder>
+    /// <summary>
+    /// The children of a folder: its sub folders, then its instances, each a lazy row the
+    /// frame's view model factory builds with the folder's construction info.
+    /// </summary>
+    public class FolderCollectionManager : IItemCollectionManager<Folder>
+    {
+        public IObservableCollection<ILazyItemViewModel> GetObservableCollection(LazyItemConstructionInfo lazyItemConstructionInfo, ILazyParentViewModel parent, Folder item)
         {
-            public IObservableCollection<ILazyItemViewModel> GetObservableCollection(LazyItemConstructionInfo lazyItemConstructionInfo, ILazyParentViewModel parent, Folder item)
+            var children = new ObservableCollection<ILazyItemViewModel>();
+            var folder = (LazyFolderViewModel)parent;
+            var browserInfo = lazyItemConstructionInfo as InstanceBrowserLazyItemConstructionInfo;
+            foreach (var child in item.Folders.Cast<object>().Concat(item.Instances))
             {
-                var children = new ObservableCollection<ILazyItemViewModel>();
-                var folder = (LazyFolderViewModel)parent;
-                var browserInfo = lazyItemConstructionInfo as InstanceBrowserLazyItemConstructionInfo;
-                foreach (var child in item.Folders.Cast<object>().Concat(item.Instances))
-                {
-                    var context = new LazyItemWithSystemViewModelContext { Model = child, ViewFrame = folder.Frame, Parent = parent, System = browserInfo?.System };
-                    var info = browserInfo == null
-                        ? new BrowserLazyItemConstructionInfo { LazyViewModelContextWithParent = context }
-                        : new InstanceBrowserLazyItemConstructionInfo { LazyViewModelContextWithParent = context, System = browserInfo.System, MainController = browserInfo.MainController, LiveShapingProperties = browserInfo.LiveShapingProperties };
-                    children.Add(folder.Frame.ViewModelFactory.CreateViewModel<ILazyItemViewModel, object>(child, folder.Frame, context, info));
-                }
-
-                return children;
+                var context = new LazyItemWithSystemViewModelContext { Model = child, ViewFrame = folder.Frame, Parent = parent, System = browserInfo?.System };
+                var info = browserInfo == null
+                    ? new BrowserLazyItemConstructionInfo { LazyViewModelContextWithParent = context }
+                    : new InstanceBrowserLazyItemConstructionInfo { LazyViewModelContextWithParent = context, System = browserInfo.System, MainController = browserInfo.MainController, LiveShapingProperties = browserInfo.LiveShapingProperties };
+                children.Add(folder.Frame.ViewModelFactory.CreateViewModel<ILazyItemViewModel, object>(child, folder.Frame, context, info));
             }
+
+            return children;
         }
     }
 }

@@ -293,6 +293,9 @@ namespace Telerik.Windows.Controls
     /// <summary>The grid.</summary>
     public class RadGridView : Telerik.Windows.Controls.GridView.GridViewDataControl
     {
+        /// <summary>Whether the grid shows its busy indicator (while its rows load).</summary>
+        public bool IsBusy { get; set; }
+
         /// <summary>Shows the rows of a group (its header row stays as is when not made).</summary>
         public void ExpandGroup(IGroup group)
         {

@@ -31,6 +31,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
     using JaldeMex.ProcessExpert.Instantiation;
     using JaldeMex.ProcessExpert.Utilities.Filtering;
     using JaldeMex.ProcessExpert.Utilities.WPF;
+    using FolderCollectionManager = JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser.FolderCollectionManager;
 
     using System.Collections;
     using System.Text;

@@ -38,6 +38,7 @@ using Folder = JaldeMex.ProcessExpert.Instantiation.Folder;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.UpdateReplaceTemplate.Interfaces;
 using JaldeMex.ProcessExpert.InstantiationWorkArea.Helper;
+using LazyTemplateViewModel = JaldeMex.ProcessExpert.InstantiationWorkArea.TemplateBrowser.LazyTemplateViewModel;
 using UpdateReplaceTemplateHelper = JaldeMex.ProcessExpert.InstantiationWorkArea.Helper.UpdateReplaceTemplateHelper;
 using FolderParameterViewModel = JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer.FolderParameterViewModel;
 using FolderPropertiesFrameContent = JaldeMex.ProcessExpert.InstantiationWorkArea.Explorer.FolderPropertiesFrameContent;
@@ -1235,7 +1236,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
                 IViewFrame viewframe = ((FrameViewModel)Frame.Content).InnerWorkspace.AllFrames.FirstOrDefault(x => x.FrameId.Equals(OpenedFrameId));
                 if (viewframe != null)
                 {
-                    viewframe.ViewTitle = this.ViewModel.Model.Identifier;
+                    viewframe.ViewTitle = ((Folder)this.ViewModel.Model).Identifier;
                 }
             }
 

@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
     
         protected override bool GetUserConfirmation(string confirmationTitle, string confirmationMessage)
         {
-            var viewModel = (IViewModel)Target;
+            var viewModel = (InteractiveViewModelBase)Target;
             // Several targets have no single icon, so the generic "Application" icon is used.
             var iconResourceKey = AllTargets.Count == 1 ? viewModel.IconResourceKey : "Application";
 

@@ -11,6 +11,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
     using System.Windows;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser;
     using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
+    using JaldeMex.ProcessExpert.InstantiationWorkArea.Inspector;
 
     /// <summary>
     /// The command binds to both the lazy and the loaded instance view model, so a keyboard

@@ -9,6 +9,8 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using Result = JaldeMex.ProcessExpert.FoundationEssentials.DataContracts.Result;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.MessageBox;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.Inspector;
+using JaldeMex.ProcessExpert.InstantiationWorkArea.Resources;
 
 #endregion
 

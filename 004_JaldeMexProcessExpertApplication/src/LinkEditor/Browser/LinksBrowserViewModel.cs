@@ -42,7 +42,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Browser
 
             BrowserSearchHistoryContext = LinksEditorSearchHistoryContext;
             UsePlantStructureSorting = true;
-            FilterAndSortOnViewModelColumns.Add(nameof(FullPath));
+            FilterAndSortOnViewModelColumns.Add(nameof(LazyInstanceViewModel.FullPath));
         }
 
         #endregion

@@ -12,6 +12,7 @@ using JaldeMex.ProcessExpert.CommonDragDropServices;
 using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
+using EventBehaviors = JaldeMex.ProcessExpert.Utilities.MVVM.EventBehaviors;
 using System;
 using System.Collections.Generic;
 using System.Linq;

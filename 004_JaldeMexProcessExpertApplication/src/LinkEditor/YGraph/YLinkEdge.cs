@@ -37,7 +37,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.YGraph
             var edgebinding = this.Binding as EdgeViewModel;
             if (edgebinding != null)
             {
-                if (edgebinding.LinkModel.InterfaceLinkBindingType == Templatization.BindingType.BindingSource)
+                if (edgebinding.LinkModel.InterfaceLinkBindingType == Templatization.BindingType.GraphicalLine)
                 {
                     return BindingType.BindingSource;
                 }
