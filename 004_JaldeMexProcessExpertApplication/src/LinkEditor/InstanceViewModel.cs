@@ -108,7 +108,10 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                 this.instanceInfo = position;
                 this.instanceInfo.PropertyChanged += this.PositionInfoPropertyChanged;
             }
-            (this.ApplicationInstanceModel.NodeInstancesPositions as System.Collections.Specialized.INotifyCollectionChanged)?.CollectionChanged += this.NodeInstancesPositionsCollectionChanged;
+            if (this.ApplicationInstanceModel.NodeInstancesPositions is System.Collections.Specialized.INotifyCollectionChanged positions)
+            {
+                positions.CollectionChanged += this.NodeInstancesPositionsCollectionChanged;
+            }
 
             // Seed the revision gate with the current revision, so IsEnabled changes are ignored
             // until the model moves to a newer revision.
