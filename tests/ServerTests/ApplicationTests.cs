@@ -246,6 +246,20 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnInstancePastedIntoItsOwnFolderIsCopiedUnderTheNextFreeName()
+        {
+            var instance = NewInstance("Compressor");
+
+            // The paste's own steps past the licence's reservation (CheckForLicenseInPaste), run by the test in the server's context.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => typeof(ApplicationFolder).GetMethod("PasteItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(c.DataProvider.First<ApplicationRoot>(), new object[] { new List<ApplicationFolder>(), new List<ApplicationInstance> { c.DataProvider.Open<ApplicationInstance>(instance.Key) }, (Action)(() => { }), true, new FailedPasteItemsInfo() }) == null);
+
+            var copy = Store.All<ApplicationInstance>().Single(i => i.TemplateIdentifier == "Compressor" && i.Key != instance.Key);
+            Assert.Equal(instance.Identifier + "_1", copy.Identifier);
+            Assert.Equal(instance.Parent.Key, copy.Parent.Key);
+        }
+
+        [Fact]
         public void AnImportedInstanceOfATakenNameComesBackAsAConflictAndARefusalKeepsTheStoredOne()
         {
             NewInstance("Boiler");
