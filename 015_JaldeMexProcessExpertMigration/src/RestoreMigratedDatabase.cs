@@ -16,6 +16,10 @@ namespace JaldeMex.ProcessExpert.Migration
     using Topology;
     using Executable;
     using JaldeMex.ProcessExpert.Migration.InvalidConstraintFix;
+    using System;
+    using System.Reflection;
+    using FoundationEssentials.Messaging;
+    using FoundationUtils.Extensibility;
 
 
     /// <summary>
@@ -64,6 +68,7 @@ namespace JaldeMex.ProcessExpert.Migration
                 scope.ExecuteRequest(DeleteCorruptedLocalFolder.DeleteCorruptLocalFolder);
                 scope.ExecuteRequest(DeleteCorruptedLogicalConnectionPointEntity.DeleteCorruptLogicalConnectionPoint);
                 scope.ExecuteRequest(DeleteUsageContainerCorruptEntity.DeleteCorruptedUsageContainer);
+                MigrateData(scope);
             }
             // Always reports success; failures inside the requests are not turned into a false
             // result here.
@@ -76,6 +81,41 @@ namespace JaldeMex.ProcessExpert.Migration
             var scope = SvcExecutionContext.Current.ServiceHub.CreateNewExecutionContextScope(namespaceName, SvcExecutionContext.Current.Info);
 
             scope.ExecuteRequest(DeleteCorruptedLocalFolder.DeleteCorruptLocalFolder);
+            MigrateData(scope);
+        }
+
+        /// <summary>
+        /// Runs on the scope's database the domain's migrations (the IMigrationData exports of the server's parts)
+        /// that migrate it from the version its pre-migration recorded to the product's, each in a request of its
+        /// own: the post-migrations last, each by its order. The database then records the product's version,
+        /// unless a migration failed: it is logged, and the database is migrated again once repaired.
+        /// </summary>
+        private static void MigrateData(ISvcExecutionContextScope scope)
+        {
+            Version from = null, to = PesVersion.AssemblyVersion();
+            scope.ExecuteRequest(() => Version.TryParse(((Context)SvcExecutionContext.Current.DataProvider).Evaluate<string>("^Version"), out from));
+            if (from == null || from >= to)
+                return;
+            var hub = SvcExecutionContext.Current.ServiceHub;
+            var migrated = true;
+            hub.MessageBus.Publish<object, MigrationStatusNotification>(null, new MigrationStatusNotification(true));
+            foreach (var migration in Kernel.Handler.Container.GetExportedValues<IMigrationData>().Where(m => m.CanMigrate(from, to))
+                .OrderBy(m => m.GetType().GetCustomAttribute<MigrateAttribute>().IsPostMigrate).ThenBy(m => m.GetType().GetCustomAttribute<MigrateAttribute>().Order))
+            {
+                try
+                {
+                    scope.ExecuteRequest(() => migration.MigrateData().ForEach(summary => hub.Logger.Info(summary.Message)));
+                }
+                catch (Exception ex)
+                {
+                    migrated = false;
+                    hub.Logger.Error(ex, "{0} failed", migration.GetType().FullName);
+                }
+            }
+
+            if (migrated)
+                scope.ExecuteRequest(() => ((Context)SvcExecutionContext.Current.DataProvider).SetVersion(to, SvcExecutionContext.Current.DataProvider.Database));
+            hub.MessageBus.Publish<object, MigrationStatusNotification>(null, new MigrationStatusNotification(false));
         }
 
     }

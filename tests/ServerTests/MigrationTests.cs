@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationServices;
@@ -17,9 +18,11 @@ namespace JaldeMex.ProcessExpert.Tests
     public class MigrationTests : IClassFixture<ServerFixture>, IDisposable
     {
         private readonly string export = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly ServerFixture server;
 
         public MigrationTests(ServerFixture server)
         {
+            this.server = server;
             Directory.CreateDirectory(Path.Combine(export, "Repository"));
         }
 
@@ -58,6 +61,26 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("GlobalContent", stored.Parent.Identifier);
             Assert.True(Run(new MigrateAll(), export));
             Assert.Single(new Context(ServerFixture.ConnectionString, Context.GlobalName).Where<GlobalContent>("Signature = ?", signature));
+        }
+
+        [Fact]
+        public void RestoreMigratedDatabaseRunsTheDomainsMigrationsFromTheVersionThePreMigrationRecorded()
+        {
+            // A template's include block in its 4.6.1 form (deferred filtered), in a global database stamped 4.6.1 as the pre-migration stamps it.
+            PlatformServiceHub.Instance.Run(Context.GlobalName, null, c => Templatization.Root.GetOrCreateRoot() != null);
+            Func<Templatization.BaseTemplate> template = () => ((FoundationEssentials.DataContracts.ResultObject<Templatization.BaseTemplate>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName }))).Result;
+            server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateInclude { Aggregate = template(), BaseTemplate = template(), Position = new Templatization.Position(100, 100) }));
+            PlatformServiceHub.Instance.Run(Context.GlobalName, null, c => c.DataProvider.All<Templatization.Block>().All(b => b.IsDeferredFiltered = true));
+            using (var global = new Context(ServerFixture.ConnectionString, Context.GlobalName))
+            {
+                global.SetVersion(new Version(4, 6, 1), Context.GlobalName);
+                global.Commit();
+            }
+
+            Assert.True(Run(new RestoreMigratedDatabase()));
+            var migrated = new Context(ServerFixture.ConnectionString, Context.GlobalName);
+            Assert.NotEmpty(migrated.All<Templatization.Block>());
+            Assert.DoesNotContain(migrated.All<Templatization.Block>(), b => b.IsDeferredFiltered);
         }
 
         [Fact]
