@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Utilities
         /// <summary>
         /// The first descendant of type T (with that name, when one is given), depth first.
         /// </summary>
-        public static T FindVisualChildByName<T>(DependencyObject parent, string name) where T : DependencyObject
+        public static T FindVisualChildByName<T>(this DependencyObject parent, string name) where T : DependencyObject
         {
             if (parent == null)
             {

@@ -820,6 +820,18 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             return content;
         }
 
+        /// <summary>
+        /// Opens the wrap of an owner known as a view model: in the inner workspace of a tree item
+        /// with inner content, else in the work area of the owner's frame.
+        /// </summary>
+        public static T Create<T>(IViewModel owner, WrapParameters wrapParameters) where T : WrapContainerViewModel, new()
+        {
+            var innerContentOwner = owner as InnerContentContainerTreeItemViewModel;
+            return innerContentOwner != null
+                ? Create<T>(innerContentOwner, wrapParameters)
+                : Create<T>((InteractiveViewModelBase)owner, wrapParameters, owner.Frame.Owner);
+        }
+
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "Suppression is OK here.")]
         public static T Create<T>(
             InnerContentContainerTreeItemViewModel owner,

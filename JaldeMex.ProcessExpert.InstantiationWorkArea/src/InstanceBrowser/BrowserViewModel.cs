@@ -27,6 +27,11 @@ namespace JaldeMex.ProcessExpert.InstantiationWorkArea.InstanceBrowser
             RootCreator = CreateRootViewModel;
         }
 
+        public BrowserViewModel(IViewFrame frame)
+            : this(frame, null, 0)
+        {
+        }
+
         /// <summary>
         /// Gets the user's level settings: hierarchy level to physical model level.
         /// </summary>

@@ -29,7 +29,7 @@ namespace Telerik.Windows.Data
     /// <see cref="ItemsLoading"/> for its page; <see cref="Load"/> fills slots. Sorting and filtering
     /// are left to whoever loads the pages: changing the descriptors empties the slots.
     /// </summary>
-    public class VirtualQueryableCollectionView : IList, INotifyCollectionChanged, INotifyPropertyChanged, IDisposable
+    public class VirtualQueryableCollectionView : IList, INotifyCollectionChanged, INotifyPropertyChanged, IDisposable, ICollectionView
     {
         private readonly List<object> slots = new List<object>();
         private readonly HashSet<int> requestedPages = new HashSet<int>();
@@ -202,6 +202,90 @@ namespace Telerik.Windows.Data
         void IList.RemoveAt(int index)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>The view's current item: a position among the slots, the item at it read as a slot is.</summary>
+        private int currentPosition = -1;
+
+        public event CurrentChangingEventHandler CurrentChanging;
+
+        public event EventHandler CurrentChanged;
+
+        public System.Globalization.CultureInfo Culture { get; set; }
+
+        /// <summary>Filtering is left to whoever loads the pages (the filter descriptors).</summary>
+        public Predicate<object> Filter { get { return null; } set { throw new NotSupportedException(); } }
+
+        public bool CanFilter { get { return false; } }
+
+        public SortDescriptionCollection SortDescriptions { get; } = new SortDescriptionCollection();
+
+        public bool CanSort { get { return false; } }
+
+        public bool CanGroup { get { return false; } }
+
+        public System.Collections.ObjectModel.ObservableCollection<GroupDescription> GroupDescriptions { get; } = new System.Collections.ObjectModel.ObservableCollection<GroupDescription>();
+
+        public System.Collections.ObjectModel.ReadOnlyObservableCollection<object> Groups { get { return null; } }
+
+        public bool IsEmpty { get { return slots.Count == 0; } }
+
+        public object CurrentItem { get { return currentPosition >= 0 && currentPosition < slots.Count ? this[currentPosition] : null; } }
+
+        public int CurrentPosition { get { return currentPosition; } }
+
+        public bool IsCurrentAfterLast { get { return currentPosition >= slots.Count; } }
+
+        public bool IsCurrentBeforeFirst { get { return currentPosition < 0; } }
+
+        IEnumerable ICollectionView.SourceCollection { get { return SourceCollection; } }
+
+        /// <summary>Nothing is deferred: the slots are refreshed when the descriptors change.</summary>
+        public IDisposable DeferRefresh()
+        {
+            return new System.IO.MemoryStream(0);
+        }
+
+        public bool MoveCurrentTo(object item)
+        {
+            return MoveCurrentToPosition(IndexOf(item));
+        }
+
+        public bool MoveCurrentToFirst()
+        {
+            return MoveCurrentToPosition(0);
+        }
+
+        public bool MoveCurrentToLast()
+        {
+            return MoveCurrentToPosition(slots.Count - 1);
+        }
+
+        public bool MoveCurrentToNext()
+        {
+            return MoveCurrentToPosition(currentPosition + 1);
+        }
+
+        public bool MoveCurrentToPrevious()
+        {
+            return MoveCurrentToPosition(currentPosition - 1);
+        }
+
+        public bool MoveCurrentToPosition(int position)
+        {
+            position = Math.Max(-1, Math.Min(position, slots.Count));
+            if (position != currentPosition)
+            {
+                var args = new CurrentChangingEventArgs();
+                CurrentChanging?.Invoke(this, args);
+                if (args.Cancel)
+                {
+                    return false;
+                }
+                currentPosition = position;
+                CurrentChanged?.Invoke(this, EventArgs.Empty);
+            }
+            return CurrentItem != null;
         }
 
         public void Dispose()

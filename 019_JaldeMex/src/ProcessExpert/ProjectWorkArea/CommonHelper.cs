@@ -19,5 +19,13 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
             var queryinfo = new GetSystemFromNamespace() { Target = frame.System };
             return frame.Content.GetCachedResult<PeSystem>(frame.System, queryinfo);
         }
+
+        /// <summary>
+        /// The identifier of an item of the instance browser.
+        /// </summary>
+        public static string InstanceBrowserLazyItemIdentifier(object item)
+        {
+            return InstantiationWorkArea.Helper.CommonHelper.InstanceBrowserLazyItemIdentifier(item);
+        }
     }
 }

@@ -46,6 +46,16 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
         /// Gets/sets the icon key for node icon
         /// </summary>
         string IconResourceKey { get; set; }
+
+        /// <summary>
+        /// Gets the model of the tree node.
+        /// </summary>
+        object Model { get; }
+
+        /// <summary>
+        /// Gets/sets the resource brush key of the node icon
+        /// </summary>
+        string IconBrushKey { get; set; }
         
         /// <summary>
         /// Gets/sets maximum number of node to be placed in one row for icon flow mode arrangement.

@@ -9,7 +9,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Interfaces
     /// <summary>
     /// Provide Interface for ExecutablesInnerContent. This is used to communicate with Executable Inner Content.
     /// </summary>
-    public interface IExecutablesInnerContent
+    public interface IExecutablesInnerContent : IDisposable
     {
         /// <summary>
         /// Event that will be fired when an inner content is changed

@@ -122,7 +122,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
             {               
                 // Clipboard data in this format is treated as a binary data-contract list of
                 // ProjectExpressionTransient.
-                copiedExpressions = SerializationHelpers.DataContractDeserializeFromBinary<List<ProjectExpressionTransient>>((byte[])clipboardDataObject.GetData(TextResources.StruxureWare), null);
+                copiedExpressions = SerializationExtensions.DataContractDeserializeFromBinary<List<ProjectExpressionTransient>>((byte[])clipboardDataObject.GetData(TextResources.StruxureWare), null);
                 
             }
         }
