@@ -115,7 +115,13 @@ namespace JaldeMex.ProcessExpert.Project
         /// Container is deleted.
         /// </summary>
         [EnumMember]
-        Deleted = 3
+        Deleted = 3,
+
+        /// <summary>
+        /// Container is a duplicate.
+        /// </summary>
+        [EnumMember]
+        Duplicate = 4
     }
 
     /// <summary>

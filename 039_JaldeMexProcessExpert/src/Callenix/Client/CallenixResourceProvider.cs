@@ -1,5 +1,6 @@
 namespace JaldeMex.ProcessExpert.Vjc.Client
 {
+  using ClientEssentials.UIFramework;
   using ClientEssentials.UIFramework.Extensions;
   using ProjectWorkArea.Explorer;
 

@@ -30,7 +30,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
         {
             // Collection changes can arrive off the UI thread, so the rebuild of the grid
             // selection is marshalled onto the dispatcher and runs synchronously there.
-            Application.Current.Dispatcher.Invoke(PropagateDevicesChange);
+            System.Windows.Application.Current.Dispatcher.Invoke(PropagateDevicesChange);
         }
 
         private void PropagateDevicesChange()

@@ -357,7 +357,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             // asking.
             if (PSProjectViewModel.IsAutoAssignModified
                 || (this.PageStyleSettingsViewModel != null &&
-                    this.PageStyleSettingsViewModel.PageStyles.Any(x => x.PageStyleState != SettingState.Default))
+                    this.PageStyleSettingsViewModel.PageStyles.Any(x => x.PageStyleState != SettingState.None))
                 || (this.PageStyleSettingsViewModel.DeletedPageStyles != null &&
                     this.PageStyleSettingsViewModel.DeletedPageStyles.Any()))
             {

@@ -17,7 +17,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
     using TransientBase = JaldeMex.ProcessExpert.Core.DataObjects.TransientBase<Vjc.Project.Cluster>;
     using ClientEssentials.UIFramework.Helpers;
-    using TreeListViewItemViewModelBase = ClientEssentials.UIFramework.Explorer.ViewModels.TreeListViewItemViewModelBase;
     using ClientEssentials.UIFramework.Explorer.ViewModels;
     using ClientEssentials.UIFramework.ProgressStatus;
     using ProjectWorkArea.Resources;

@@ -22,7 +22,6 @@ using JaldeMex.ProcessExpert.ProjectWorkArea.Model;
 using JaldeMex.ProcessExpert.StandardResult.Model;
 using JaldeMex.ProcessExpert.Project.DataContracts;
 using ContextResource = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Resources;
-using IPPMResource = JaldeMex.ProcessExpert.Vjc.Project.Resources.IPPMResource;
 using Cluster = JaldeMex.ProcessExpert.Vjc.Project.Cluster;
 
 namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor

@@ -217,7 +217,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
 
                 // The feedback can arrive off the UI thread, so the message box and the reply are
                 // marshalled to the dispatcher. Invoke blocks the caller until the user answers.
-                Application.Current.Dispatcher.Invoke(new Action(() =>
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     var iconResources = new Path { Data = (Frame.GetNamedResource(IconResourceKey) as Geometry) };
                     var userResponse = ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(commonFrame, messageBoxText, VjcTextResources.SavePageTitle, iconResources, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);

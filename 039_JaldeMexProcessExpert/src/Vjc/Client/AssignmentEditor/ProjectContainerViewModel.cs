@@ -202,7 +202,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
                 string caption = string.Format(CultureInfo.InvariantCulture, TextResources.SaveRefinementOf, ((VjcProject)Model).Identifier);
 
                 // This blocks until the user dismisses the detailed error on the UI thread.
-                Application.Current.Dispatcher.Invoke(new Action(
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(
                 delegate
                 {
                     ClientContext.Instance.Host.MessageService.ShowDetailedMessageBlockingAll(Frame, VjcTextResources.ErrorOnSaveRefinement, result.Fault.Message, caption, wrapInfo.IconResourceKey, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None, true);

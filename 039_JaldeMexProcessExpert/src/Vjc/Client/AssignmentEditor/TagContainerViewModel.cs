@@ -262,9 +262,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
                     // A rename asks for confirmation only when the container both has facets and
                     // uses the OPC UA protocol, compared ignoring case; every other rename goes
                     // straight to the update command.
-                    if (((ResultValue<bool>)(Frame.DomainObjectService.ExecuteQuery(new GetTagContainerFacetStatus { TagContainer = tagContainer }).Result)).Result && tagContainer.Protocol.Equals(Resources.VjcTextResources.OPCUAProtocol, StringComparison.OrdinalIgnoreCase))
+                    if (((ResultValue<bool>)(Frame.DomainObjectService.ExecuteQuery(new GetTagContainerFacetStatus { TagContainer = tagContainer }).Result)).Result && tagContainer.Protocol.Equals(VjcTextResources.OPCUAProtocol, StringComparison.OrdinalIgnoreCase))
                     {
-                        if (ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(this.Frame, Resources.VjcTextResources.ChangeIdentifier + " " + this.Identifier + " " + Resources.VjcTextResources.ProtocolChanged + " " + this.Identifier + " " + Resources.VjcTextResources.RenameIdentifierAlert, this.project.Identifier, this.IconResourceKey, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.OK) == MessageBoxResult.No)
+                        if (ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(this.Frame, VjcTextResources.ChangeIdentifier + " " + this.Identifier + " " + VjcTextResources.ProtocolChanged + " " + this.Identifier + " " + VjcTextResources.RenameIdentifierAlert, this.project.Identifier, this.IconResourceKey, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.OK) == MessageBoxResult.No)
                         {
                             // Declining restores the shown identifier and sets
                             // RevertOldIdentifier, so that a later "Identifier" model notification
@@ -362,7 +362,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
                     // command.
                     if (((ResultValue<bool>)(Frame.DomainObjectService.ExecuteQuery(new GetTagContainerFacetStatus { TagContainer = tagContainer }).Result)).Result)
                     {
-                        if (ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(this.Frame, Resources.VjcTextResources.Changeprotocol + " " + this.Identifier + " " + Vjc.Client.Resources.VjcTextResources.ProtocolChanged + " " + this.Identifier + " " + Vjc.Client.Resources.VjcTextResources.IncompatibleMapping, this.project.Identifier, this.IconResourceKey, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.OK) == MessageBoxResult.No)
+                        if (ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(this.Frame, VjcTextResources.Changeprotocol + " " + this.Identifier + " " + Vjc.Client.Resources.VjcTextResources.ProtocolChanged + " " + this.Identifier + " " + Vjc.Client.Resources.VjcTextResources.IncompatibleMapping, this.project.Identifier, this.IconResourceKey, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.OK) == MessageBoxResult.No)
                         {
                             // IsBusy is not cleared on this path, because no command runs and so
                             // no completion callback resets it.
@@ -457,7 +457,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
 
                 // These comparisons are case-sensitive, unlike the case-insensitive OPC UA check
                 // in the Identifier setter.
-                if (this.Protocol.Equals(Resources.VjcTextResources.OPCUAProtocol))
+                if (this.Protocol.Equals(VjcTextResources.OPCUAProtocol))
                 {
                     deviceAddressPlcCollection.Clear();
                     // OPC UA uses its own list of address formats; the default format is selected
@@ -465,7 +465,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
                     deviceAddressPlcCollection.AddRange(deviceAddressesUa);
                     this.DeviceAddressPlc = VjcTextResources.OfsUnity;
                 }
-                else if (this.Protocol.Equals(Resources.VjcTextResources.OPCUAEmbeeded))
+                else if (this.Protocol.Equals(VjcTextResources.OPCUAEmbeeded))
                 {
                     // For embedded OPC UA the address list is kept and only the address is set to
                     // empty; the setter accepts empty and rejects only null.

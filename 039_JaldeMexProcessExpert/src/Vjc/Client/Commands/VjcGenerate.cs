@@ -37,7 +37,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.Commands
                 var coreViewModel = viewModelVjc.Parent as ProjectViewModel;
                 // Execution is delegated to the project-level generate command, aimed at the
                 // parent project's model rather than at the containers node itself.
-                this.InnerCommand = new Project.Commands.Generate { Target = coreViewModel.Model };
+                this.InnerCommand = new ProcessExpert.Project.Commands.Generate { Target = coreViewModel.Model };
             }
             else
             {

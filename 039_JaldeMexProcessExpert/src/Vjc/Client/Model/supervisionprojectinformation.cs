@@ -23,7 +23,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.Model
 			// count as supported; anything else falls back to the base rule.
 			return templateType is ClientEvent
 				|| templateType is ServerEvent
-				|| templateType is Data
+				|| templateType is Vjc.Templatization.Data
 				|| base.IsTemplateTypeSupported(templateType);
 		}
 
@@ -48,7 +48,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.Model
 			List<string> supportedTypes = base.SupportedAssignmentFacetTemplateTypes();
 			supportedTypes.Add(typeof(ClientEvent).FullName);
 			supportedTypes.Add(typeof(ServerEvent).FullName);
-			supportedTypes.Add(typeof(Data).FullName);
+			supportedTypes.Add(typeof(Vjc.Templatization.Data).FullName);
 			return supportedTypes;
 		}
 	}

@@ -6,6 +6,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.PageEdit
     using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.SelectionContext;
     using JaldeMex.ProcessExpert.CommonDragDropServices;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
+    using TextResources = JaldeMex.ProcessExpert.CommonResources.Resources.TextResources;
     using JaldeMex.ProcessExpert.Instantiation;
     using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
     using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;

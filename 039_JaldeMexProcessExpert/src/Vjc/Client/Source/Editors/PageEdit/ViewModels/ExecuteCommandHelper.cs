@@ -15,7 +15,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.Source.Editors.PageEdit.ViewModels
         /// </summary>
         public static void CheckToolStatus(WrapContainerViewModel viewmodel, string toolSlotIdentity)
         {
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                 {
                     IDomainObjectService domainObjService = viewmodel.OwnerViewModel.Frame.DomainObjectService;
                     IsToolSlotReleased toolslotReleaseQuery = new IsToolSlotReleased
