@@ -80,7 +80,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
 
             // Subscribed last, after Children is filled, so an add during construction is not
             // applied twice.
-            ioServer.CommunicationBoards.CollectionChanged += new NotifyCollectionChangedEventHandler(BoardCollectionChanged);
+            ((INotifyCollectionChanged)ioServer.CommunicationBoards).CollectionChanged += new NotifyCollectionChangedEventHandler(BoardCollectionChanged);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
                 Boards.Dispose();
             }
 
-            ioServer.CommunicationBoards.CollectionChanged -= new NotifyCollectionChangedEventHandler(BoardCollectionChanged);
+            ((INotifyCollectionChanged)ioServer.CommunicationBoards).CollectionChanged -= new NotifyCollectionChangedEventHandler(BoardCollectionChanged);
         }
 
         /// <summary>

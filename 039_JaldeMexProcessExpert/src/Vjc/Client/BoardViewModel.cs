@@ -77,7 +77,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
 
             // Ports are observed for the lifetime of this item; CleanUpmanagedResources detaches
             // the same handler so the board does not keep this view model alive.
-            this.board.CommunicationPorts.CollectionChanged += this.PortCollectionChanged;
+            ((System.Collections.Specialized.INotifyCollectionChanged)this.board.CommunicationPorts).CollectionChanged += this.PortCollectionChanged;
             // The combo box source starts with the two known protocols, so the list is never empty
             // even before the board's own value is read.
             this.protocolValuesCollection = new ObservableCollection<string>();
@@ -312,7 +312,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
         {
             base.CleanUpmanagedResources();
             // This is the unsubscription paired with the one in the constructor.
-            board.CommunicationPorts.CollectionChanged -= this.PortCollectionChanged;
+            ((System.Collections.Specialized.INotifyCollectionChanged)board.CommunicationPorts).CollectionChanged -= this.PortCollectionChanged;
         }
 
         /// <summary>

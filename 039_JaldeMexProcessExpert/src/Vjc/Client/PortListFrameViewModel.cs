@@ -15,7 +15,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
     public class PortListFrameViewModel : ServiceListFrameBaseViewModel<CommunicationPort>
     {
         public PortListFrameViewModel(TransientItemViewModel parentViewModel)
-            : base(parentViewModel, ((CommunicationBoard)parentViewModel.Model).CommunicationPorts)
+            : base(parentViewModel, (Collections.IObservableCollection<CommunicationPort>)((CommunicationBoard)parentViewModel.Model).CommunicationPorts)
         {
             // The parent must have six ancestors. The sixth is shown first, then the Project label
             // and the fifth ancestor in quotes, then the path from the fourth ancestor down to the

@@ -52,13 +52,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             this.BackgroundBrushKey = "ContainerGray";
             // Unsubscribed in CleanUpmanagedResources so the cluster does not keep this view model
             // alive.
-            cluster.Tags.CollectionChanged += this.ContainersCollectionChanged;
+            ((System.Collections.Specialized.INotifyCollectionChanged)cluster.Tags).CollectionChanged += this.ContainersCollectionChanged;
         }
 
         protected override void CleanUpmanagedResources()
         {
             base.CleanUpmanagedResources();
-            cluster.Tags.CollectionChanged -= this.ContainersCollectionChanged;
+            ((System.Collections.Specialized.INotifyCollectionChanged)cluster.Tags).CollectionChanged -= this.ContainersCollectionChanged;
         }
 
         #endregion // Public Constructors

@@ -156,14 +156,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             // here is removed in CleanUpmanagedResources, so this view model must be disposed, or
             // the server keeps it alive.
             this._server = (IoServer)((IViewModel)parent).Model;
-            this._server.NormalIoDevices.CollectionChanged += IoDevicesCollectionChanged;           
+            ((System.Collections.Specialized.INotifyCollectionChanged)this._server.NormalIoDevices).CollectionChanged += IoDevicesCollectionChanged;           
         }
 
         protected override void CleanUpmanagedResources()
         {
             base.CleanUpmanagedResources();
             // The handler is detached after base cleanup, so it stays attached through that call.
-            this._server.NormalIoDevices.CollectionChanged -= IoDevicesCollectionChanged;
+            ((System.Collections.Specialized.INotifyCollectionChanged)this._server.NormalIoDevices).CollectionChanged -= IoDevicesCollectionChanged;
         }
 
         private void IoDevicesCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
