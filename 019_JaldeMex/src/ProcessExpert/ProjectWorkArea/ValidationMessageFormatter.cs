@@ -225,7 +225,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
         /// Writes the header, then the errors, warnings and information sections, each only when it
         /// is non-empty. An empty summary returns an empty builder.
         /// </summary>
-        public static StringBuilder GetDetailedMessage(Summary summary, string headerMessage)
+        public static StringBuilder GetDetailedMessage(this Summary summary, string headerMessage)
         {
             var detailedMessage = new StringBuilder();
 

@@ -52,7 +52,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.PageEdit
 				var path = Path.Combine("resources", Library, Genie + ".png");
 				// Uses the first shared content of the template; a template with none throws.
 				var key = Facet.Template.SharedContents.First().Content.Key;
-				Entity database = Facet.Template.Database;
+				string database = Facet.Template.Database;
 				return RepositoryCache.Access.RelativePath(database, key, path);				
 			}
 		}
