@@ -42,6 +42,7 @@ using JaldeMex.ProcessExpert.ProjectWorkArea;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Resources;
 using Microsoft.Win32;
 using JaldeMex.ProcessExpert.Core;
+using Helpers = JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 
 namespace JaldeMex.ProcessExpert.Vjc.Client
 {
