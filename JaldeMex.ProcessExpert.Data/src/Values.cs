@@ -119,11 +119,17 @@ namespace JaldeMex.ProcessExpert.Data.Serialization
                     return value == null ? null : context.Open(column.Target, System.Convert.ToInt64(value));
                 case ColumnKind.EntityList:
                     var items = value == null ? new List<IEntity>() : context.OpenMany(column.Target, ((IEnumerable)value).Cast<object>().Select(System.Convert.ToInt64));
-                    var target = type.IsInterface || type.IsAbstract ? typeof(List<>).MakeGenericType(column.Target) : type;
+                    var target = type.IsInterface || type.IsAbstract ? typeof(EntityList<>).MakeGenericType(column.Target) : type;
                     var collection = (IList)Activator.CreateInstance(target);
                     foreach (var item in items)
                     {
                         collection.Add(item);
+                    }
+
+                    var loaded = collection as IEntityList;
+                    if (loaded != null)
+                    {
+                        loaded.Owner = owner;
                     }
 
                     return collection;
@@ -226,6 +232,39 @@ namespace JaldeMex.ProcessExpert.Data.Serialization
             catch (Exception)
             {
                 return declared.IsValueType ? Activator.CreateInstance(declared) : null;
+            }
+        }
+    }
+
+    internal interface IEntityList
+    {
+        Entity Owner { set; }
+    }
+
+    /// <summary>
+    /// A list member of entities (declared as an interface) as loaded: a change of the list marks
+    /// its owner modified, so that the next flush stores it.
+    /// </summary>
+    public sealed class EntityList<T> : System.Collections.ObjectModel.Collection<T>, IEntityList
+    {
+        private Entity owner;
+
+        Entity IEntityList.Owner { set { this.owner = value; } }
+
+        protected override void InsertItem(int index, T item) { base.InsertItem(index, item); this.Changed(); }
+
+        protected override void SetItem(int index, T item) { base.SetItem(index, item); this.Changed(); }
+
+        protected override void RemoveItem(int index) { base.RemoveItem(index); this.Changed(); }
+
+        protected override void ClearItems() { base.ClearItems(); this.Changed(); }
+
+        private void Changed()
+        {
+            var context = this.owner == null ? null : this.owner.BoundContext;
+            if (context != null)
+            {
+                context.MarkModified(this.owner, null, null, null, false);
             }
         }
     }

@@ -213,6 +213,22 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void ACardConnectedToAnotherNetworkLeavesTheFirst()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+            Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
+            Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
+            Assert.True(Connect(Store().Open<StationNode>(station.Key), "EthernetNetwork_1").IsSuccess);
+
+            var result = Connect(Store().Open<StationNode>(station.Key), "EthernetNetwork_2");
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal("EthernetNetwork_2", Store().All<LogicalConnectionPoint>().Single().Network.Identifier);
+            Assert.Empty(Store().First<LogicalEthernetNetwork>("Identifier = ?", "EthernetNetwork_1").ConnectionPoints);
+        }
+
+        [Fact]
         public void ADeviceWhoseAddressIsInUseOnTheNetworkIsNotConnectedToIt()
         {
             EthernetTemplates();
@@ -458,6 +474,46 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Contains("Folder_1 is renamed to Folder_1_1.", ((ResultObject<System.Xml.Linq.XElement>)result).Result.ToString());
             Assert.Equal(new[] { "Folder_1", "Folder_1_1" }, Store().All<TopologyFolder>().Where(f => f.ParentFolder != null && f.ParentFolder.Key == root.Key).Select(f => f.Identifier).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void SectionsChosenByTheClientAreImportedIntoTheEngineDeployedAtTheStationsAddress()
+        {
+            EthernetTemplates();
+            var station = Create<NodeEntity>(new CreateStationNode { Target = root });
+            // The record a deployment to the station's address leaves (its deployed content not yet refined).
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
+            {
+                new DeploymentInfo(new DeploymentMetadata()) { HardwareAddress = "127.0.0.1", DeployedContent = Repository.DomainRoot.CreateLocalContent<Repository.LocalContent>("Deployed", "0.0.0", new[] { "Topology", "StationNode_1" }) };
+                return true;
+            }));
+            // The station's execution services as the GetExecutionServices query answers them (a list of an interface has no contract of its own).
+            ResultObjectList<IExecutionService> services = null;
+            ServiceHub.Instance.Run(system, Info(), context => { services = (ResultObjectList<IExecutionService>)new Topology.Queries.GetExecutionServices { Engine = context.DataProvider.Open<StationNode>(station.Key) }.Execute(); return true; });
+            Topology.Feedback.ImportSectionFeedback asked = null;
+            ClientFeedbackProvider.Channel = request => { asked = (Topology.Feedback.ImportSectionFeedback)request; return new Topology.Feedback.ImportSectionFeedbackReply { Confirmed = true, SelectedSections = new List<string> { "Section_1" } }; };
+
+            var result = BackupTests.Run(server, new Topology.Commands.Execution.ImportSectionsFromLogicalProject { Target = Store().Open<StationNode>(station.Key), ExecutionService = services.Result.Single() }, system);
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Empty(asked.ModifiedSections);
+            Assert.Equal(new[] { "Section_1" }, ControlRuntime.Engine.At("127.0.0.1").ImportedSections);
+        }
+
+        [Fact]
+        public void APasswordSetOnAStationsSecuredServiceProtectsItsEngine()
+        {
+            EthernetTemplates();
+            Create<NodeEntity>(new CreateStationNode { Target = root });
+            // The controller runtime's service, as the controller system places it on the station's hardware.
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context => { context.DataProvider.All<ComputerHardware>().Single().Create(hardware => new ControlRuntime.ControlRuntimeService(hardware, "ControlRuntime_1")); return true; }));
+
+            var result = server.Send(system, s => s.ExecuteCommand(new ModifyPassword { Engine = Store().All<StationNode>().Single(), NewPassword = "Abcdef1!", ConfirmedPassword = "Abcdef1!" }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.True(((ModifyPasswordResult)result).IsProtected);
+            Assert.True(Store().All<ControlRuntime.ControlRuntimeService>().Single().IsProtected);
+            Assert.Equal("Abcdef1!", ControlRuntime.Engine.At("127.0.0.1").Password);
         }
 
         [Fact]
