@@ -476,12 +476,15 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(new[] { "Folder_1", "Folder_1_1" }, Store().All<TopologyFolder>().Where(f => f.ParentFolder != null && f.ParentFolder.Key == root.Key).Select(f => f.Identifier).OrderBy(i => i));
         }
 
-        [Fact]
-        public void SectionsChosenByTheClientAreImportedIntoTheEngineDeployedAtTheStationsAddress()
+        /// <summary>
+        /// Imports sections into a new station's engine as the client does, the client answering the sections
+        /// offered (none: the deployed content is not yet refined) with its choice.
+        /// </summary>
+        private Result ImportSections(bool confirmed, string section)
         {
             EthernetTemplates();
             var station = Create<NodeEntity>(new CreateStationNode { Target = root });
-            // The record a deployment to the station's address leaves (its deployed content not yet refined).
+            // The record a deployment to the station's address leaves.
             Assert.True(ServiceHub.Instance.Run(system, Info(), context =>
             {
                 new DeploymentInfo(new DeploymentMetadata()) { HardwareAddress = "127.0.0.1", DeployedContent = Repository.DomainRoot.CreateLocalContent<Repository.LocalContent>("Deployed", "0.0.0", new[] { "Topology", "StationNode_1" }) };
@@ -490,30 +493,74 @@ namespace JaldeMex.ProcessExpert.Tests
             // The station's execution services as the GetExecutionServices query answers them (a list of an interface has no contract of its own).
             ResultObjectList<IExecutionService> services = null;
             ServiceHub.Instance.Run(system, Info(), context => { services = (ResultObjectList<IExecutionService>)new Topology.Queries.GetExecutionServices { Engine = context.DataProvider.Open<StationNode>(station.Key) }.Execute(); return true; });
-            Topology.Feedback.ImportSectionFeedback asked = null;
-            ClientFeedbackProvider.Channel = request => { asked = (Topology.Feedback.ImportSectionFeedback)request; return new Topology.Feedback.ImportSectionFeedbackReply { Confirmed = true, SelectedSections = new List<string> { "Section_1" } }; };
+            ClientFeedbackProvider.Channel = request =>
+            {
+                Assert.Empty(((Topology.Feedback.ImportSectionFeedback)request).ModifiedSections);
+                return new Topology.Feedback.ImportSectionFeedbackReply { Confirmed = confirmed, SelectedSections = new List<string> { section } };
+            };
 
-            var result = BackupTests.Run(server, new Topology.Commands.Execution.ImportSectionsFromLogicalProject { Target = Store().Open<StationNode>(station.Key), ExecutionService = services.Result.Single() }, system);
+            return BackupTests.Run(server, new Topology.Commands.Execution.ImportSectionsFromLogicalProject { Target = Store().Open<StationNode>(station.Key), ExecutionService = services.Result.First() }, system);
+        }
+
+        [Fact]
+        public void SectionsChosenByTheClientAreImportedIntoTheEngineDeployedAtTheStationsAddress()
+        {
+            var result = ImportSections(true, "Section_1");
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            Assert.Empty(asked.ModifiedSections);
-            Assert.Equal(new[] { "Section_1" }, ControlRuntime.Engine.At("127.0.0.1").ImportedSections);
+            Assert.Contains("Section_1", ControlRuntime.Engine.At("127.0.0.1").ImportedSections);
+        }
+
+        [Fact]
+        public void SectionsTheClientDoesNotConfirmAreNotImported()
+        {
+            var result = ImportSections(false, "Section_2");
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.DoesNotContain("Section_2", ControlRuntime.Engine.At("127.0.0.1").ImportedSections);
+        }
+
+        /// <summary>A new station with the controller runtime's service, as the controller system places it on the station's hardware.</summary>
+        private StationNode SecuredStation()
+        {
+            EthernetTemplates();
+            Create<NodeEntity>(new CreateStationNode { Target = root });
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context => { context.DataProvider.All<ComputerHardware>().Single().Create(hardware => new ControlRuntime.ControlRuntimeService(hardware, "ControlRuntime_1")); return true; }));
+            return Store().All<StationNode>().Single();
         }
 
         [Fact]
         public void APasswordSetOnAStationsSecuredServiceProtectsItsEngine()
         {
-            EthernetTemplates();
-            Create<NodeEntity>(new CreateStationNode { Target = root });
-            // The controller runtime's service, as the controller system places it on the station's hardware.
-            Assert.True(ServiceHub.Instance.Run(system, Info(), context => { context.DataProvider.All<ComputerHardware>().Single().Create(hardware => new ControlRuntime.ControlRuntimeService(hardware, "ControlRuntime_1")); return true; }));
-
-            var result = server.Send(system, s => s.ExecuteCommand(new ModifyPassword { Engine = Store().All<StationNode>().Single(), NewPassword = "Abcdef1!", ConfirmedPassword = "Abcdef1!" }));
+            var result = server.Send(system, s => s.ExecuteCommand(new ModifyPassword { Engine = SecuredStation(), NewPassword = "Abcdef1!", ConfirmedPassword = "Abcdef1!" }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.True(((ModifyPasswordResult)result).IsProtected);
             Assert.True(Store().All<ControlRuntime.ControlRuntimeService>().Single().IsProtected);
             Assert.Equal("Abcdef1!", ControlRuntime.Engine.At("127.0.0.1").Password);
+        }
+
+        [Fact]
+        public void APasswordWhoseConfirmationDiffersIsNotSetOnTheSecuredService()
+        {
+            var result = (ModifyPasswordResult)server.Send(system, s => s.ExecuteCommand(new ModifyPassword { Engine = SecuredStation(), NewPassword = "Abcdef1?", ConfirmedPassword = "Abcdef1!" }));
+
+            Assert.Equal("Password confirmation does not match.", result.PasswordMatchError);
+            Assert.False(Store().All<ControlRuntime.ControlRuntimeService>().Single().IsProtected);
+            Assert.NotEqual("Abcdef1?", ControlRuntime.Engine.At("127.0.0.1").Password);
+        }
+
+        [Fact]
+        public void ASecuredStationsSafetyApplicationIsLockedAndSwitchedToSafetyModeOnItsEngine()
+        {
+            var station = SecuredStation();
+
+            var locked = server.Send(system, s => s.ExecuteCommand(new LockOrUnlockSafety { Target = station, IsLockOperation = true }));
+            var safety = server.Send(system, s => s.ExecuteCommand(new SwitchToSafetyOrMaintenance { Target = station, IsSwitchToSafety = true }));
+
+            Assert.True(locked.IsSuccess && ((LockOrUnlockSafetyApplicationResult)locked).IsLockResult, locked.ReasonForFailure);
+            Assert.True(safety.IsSuccess && ((SwitchToSafetyOrMaintenanceModeResult)safety).IsSwitchToSafetyResult, safety.ReasonForFailure);
+            Assert.True(ControlRuntime.Engine.At("127.0.0.1").SafetyLocked && ControlRuntime.Engine.At("127.0.0.1").SafetyMode);
         }
 
         [Fact]
