@@ -320,5 +320,48 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(result.IsSuccess);
             Assert.Equal("Service Mapping is not performed", result.ReasonForFailure);
         }
+
+        [Fact]
+        public void AGenerateAndBuildOfASupervisionExecutableWhoseTagContainerHasNoIoDeviceComesBackWithItsFault()
+        {
+            var project = NewPage().ParentProject;
+            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == project.Key);
+            server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+            server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateClient { Target = new Vjc.Project.VjcServices { TargetKey = cluster.Key } }));
+            server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
+            var executable = Store.All<Vjc.Executable.VjcExecutable>().Single(e => e.Parent.TargetProject.Key == project.Key);
+            // A station of the topology and a supervision hardware template, as the template editor makes it.
+            Topology.StationNode station = null;
+            ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) }, c =>
+            {
+                Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
+                Templatization.Root.GetOrCreateRoot();
+                var template = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$Supervision", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
+                template.CreateAttribute("Hardware Family", "Supervision");
+                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { template }, Templatization.TemplateAction.Create) { Compile = true });
+                station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
+                return true;
+            });
+            var handler = server.Send(Sup, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single() }));
+            var mapped = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = Store.First<Topology.StationNode>("%ID = ?", station.Key), Service = Store.All<Vjc.Project.Client>().Single(c => c.Parent.Key == cluster.Key) }));
+            Assert.True(handler.IsSuccess && mapped.IsSuccess, handler.ReasonForFailure + mapped.ReasonForFailure);
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
+
+            Assert.False(result.IsSuccess);
+            Assert.IsType<Executable.GenerateAndBuildFault>(result.Fault);
+            Assert.StartsWith("No IODevice('s) configured for the following tag Container('s)", result.ReasonForFailure);
+        }
+
+        [Fact]
+        public void ARefinementOfASupervisionProjectIsRefusedWhileNoSupervisionToolSlotIsFree()
+        {
+            var project = NewPage().ParentProject;
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new StartRefinement { Target = project }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
+        }
     }
 }

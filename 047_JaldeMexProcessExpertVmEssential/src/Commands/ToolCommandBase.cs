@@ -100,7 +100,11 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 		/// </summary>
 		internal void InternalBeforeExecution()
 		{
-			BeforeExecution();
+			// The hooks are the tool side's: on the server the command has no connector.
+			if (Connector != null)
+			{
+				BeforeExecution();
+			}
 		}
 
 		/// <summary>
@@ -118,7 +122,10 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 		/// <param name="result">The result.</param>
 		internal void InternalAfterExecution(ToolCommandResultBase result)
 		{
-			AfterExecution(result);
+			if (Connector != null)
+			{
+				AfterExecution(result);
+			}
 		}
 		#endregion
 

@@ -60,6 +60,14 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         public void ExecuteRequest(Action request)
         {
+            // Nested in a transaction of the same system, the request joins it, as a nested transaction
+            // of the same process does: a transaction of its own would wait on the rows the enclosing one wrote.
+            if (this.enclosing != null && SvcExecutionContext.Current?.DataProvider == this.enclosing)
+            {
+                request();
+                return;
+            }
+
             this.ExecuteTransaction(request);
         }
 
