@@ -100,11 +100,7 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 		/// </summary>
 		internal void InternalBeforeExecution()
 		{
-			// The hooks are the tool side's: on the server the command has no connector.
-			if (Connector != null)
-			{
-				BeforeExecution();
-			}
+			BeforeExecution();
 		}
 
 		/// <summary>
@@ -122,10 +118,7 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 		/// <param name="result">The result.</param>
 		internal void InternalAfterExecution(ToolCommandResultBase result)
 		{
-			if (Connector != null)
-			{
-				AfterExecution(result);
-			}
+			AfterExecution(result);
 		}
 		#endregion
 

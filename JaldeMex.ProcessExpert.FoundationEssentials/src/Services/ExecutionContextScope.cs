@@ -8,7 +8,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     public interface ISvcExecutionContextScope
     {
         /// <summary>
-        /// Runs <paramref name="request"/> in a transaction of its own on the scope's system.
+        /// Runs <paramref name="request"/> in a transaction of its own on the scope's system, or, opened
+        /// within a transaction of that system, in that transaction.
         /// </summary>
         void ExecuteRequest(Action request);
     }
