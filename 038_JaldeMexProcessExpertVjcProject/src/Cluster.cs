@@ -192,7 +192,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// Gets or sets the tags belonging to this Cluster.
         /// </summary>
         [Persistent]
-        public IList<TagContainer> Tags
+        public References<TagContainer> Tags
         {
             get => tags;
 
@@ -212,9 +212,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// </summary>
         [Persistent]
         [ExposeAsReadOnly]
-        public IList<PeService> Services
+        public References<PeService> Services
         {
-            get => new ReadOnlyCollection<PeService>(services);
+            get => services;
 
             private set
             {
@@ -232,9 +232,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// </summary>
         [Persistent]
         [ExposeAsReadOnly]
-        public IList<PeService> IoServices
+        public References<PeService> IoServices
         {
-            get => new ReadOnlyCollection<PeService>(ioServices);
+            get => ioServices;
 
             private set
             {
@@ -414,10 +414,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
             IsImport = false;
 
-            Services = new List<PeService>();
-            IoServices = new List<PeService>();
+            Services = new References<PeService>();
+            IoServices = new References<PeService>();
 
-            Tags = new List<TagContainer>();
+            Tags = new References<TagContainer>();
 
             ServerEvents = new ServerEvents() { Parent = this };
             ClientEvents = new ClientEvents() { Parent = this };
@@ -1653,11 +1653,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             base.Read(reader);
             InitDataFile();
-            Services = reader.Read<IList<PeService>>("Services", new OptionCollection { ItemSpecs.PropertiesInitialized }) ?? new List<PeService>();
-            IoServices = reader.Read<IList<PeService>>("IoServices", new OptionCollection { ItemSpecs.PropertiesInitialized }) ?? new List<PeService>();
+            Services = new References<PeService>(reader.Read<IList<PeService>>("Services", new OptionCollection { ItemSpecs.PropertiesInitialized }), this, "Services");
+            IoServices = new References<PeService>(reader.Read<IList<PeService>>("IoServices", new OptionCollection { ItemSpecs.PropertiesInitialized }), this, "IoServices");
             ServerEvents = reader.Read<ServerEvents>("ServerEvents");
             ClientEvents = reader.Read<ClientEvents>("ClientEvents");
-            Tags = reader.Read<IList<TagContainer>>("Tags") ?? new List<TagContainer>();
+            Tags = new References<TagContainer>(reader.Read<IList<TagContainer>>("Tags"), this, "Tags");
 
             services.ForEach(x => ((dynamic)x).Parent = this);
             ioServices.ForEach(x => ((dynamic)x).Parent = this);

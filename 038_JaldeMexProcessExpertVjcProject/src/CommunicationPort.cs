@@ -91,10 +91,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         }
 
         [Persistent, ExposeAsReadOnly]
-        public IList<IoDevice> IoDevices {
-            // Callers get a read-only wrapper over the live list. Changes go through AddIoDevice,
+        public References<IoDevice> IoDevices {
+            // Callers get the live list. Changes go through AddIoDevice,
             // RemoveIoDevice or AttachIoDevices.
-            get { return new ReadOnlyCollection<IoDevice>( aqc ); }
+            get { return aqc; }
             private set {
                 if ( ReferenceEquals( aqc, value ) ) return;
                 var temp = aqc;
@@ -116,7 +116,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
             Identifier = identifier;
             // A new port always starts with an empty, non-null device list, so the methods below
             // can use aqc without null checks.
-            IoDevices = new List<IoDevice>();
+            IoDevices = new References<IoDevice>();
         }
 
         #region IDeletable<CommunicationPort> Members
@@ -323,7 +323,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
             base.Read( reader );
             // After reading persisted fields, the device list is reset to empty. Devices are
             // expected to attach themselves again rather than being restored from this record.
-            IoDevices = new List<IoDevice>();
+            IoDevices = new References<IoDevice>();
         }
 
         #region Evict

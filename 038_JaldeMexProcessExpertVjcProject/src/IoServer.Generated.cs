@@ -80,7 +80,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         }
 
         [Persistent]
-        public IList<CommunicationBoard> CommunicationBoards
+        public References<CommunicationBoard> CommunicationBoards
         {
             get { return m_communicationBoards; }
             private set
@@ -129,7 +129,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // from the stored data are overridden.
             Port = 2082;
             LegacyPort = 2078;
-            CommunicationBoards = new List<CommunicationBoard>();
+            CommunicationBoards = new References<CommunicationBoard>();
             IoDevices = new List<IoDevice>();
             NormalIoDevices = new List<IoDevice>();
         }
@@ -622,7 +622,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             Port = 2082;
             LegacyPort = 2078;
             // Communication boards
-            CommunicationBoards = reader.Read<IList<CommunicationBoard>>("CommunicationBoards") ?? new List<CommunicationBoard>();
+            CommunicationBoards = new References<CommunicationBoard>(reader.Read<IList<CommunicationBoard>>("CommunicationBoards"), this, "CommunicationBoards");
 
             // NormalIoDevices is neither written nor read here, so after loading it stays as the
             // base read or the constructor left it.

@@ -76,7 +76,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // The protocol must be set before the address generator is made, because the generator
             // is chosen from Protocol.
             Protocol = "OFSOPC";
-            IoDevices = new List<IoDevice>();
+            IoDevices = new References<IoDevice>();
             DeviceAddressPlcCollection = new List<string>();
             OfsExtension = "/U";
             OptimizeModbusValue = "Off";
@@ -154,7 +154,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// The io devices.
         /// </value>
         [Persistent]
-        public IList<IoDevice> IoDevices
+        public References<IoDevice> IoDevices
         {
             get { return ioDevices; }
 
@@ -719,7 +719,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // data that was saved earlier.
             OfsExtension = reader.Read<string>("Direct TCP IP Addressing Mode");
             OptimizeModbusValue = reader.Read<string>("Supports Optimized Modbus Frames");
-            IoDevices = reader.Read<IList<IoDevice>>("IoDevices", new OptionCollection { ItemSpecs.Cascade });
+            IoDevices = reader.Read<IList<IoDevice>>("IoDevices", new OptionCollection { ItemSpecs.Cascade }) is IList<IoDevice> ioDeviceList ? new References<IoDevice>(ioDeviceList, this, "IoDevices") : null;
             // Back-references are restored after loading, because the device list is read
             // separately from the devices' own TagContainer property.
             IoDevices.ForEach(x => x.TagContainer = this);

@@ -50,8 +50,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             #region deserialize pages
             // A missing Pages entry becomes an empty list. Clusters has no such default, so it may
             // stay null if absent.
-            this.Pages = reader.Read<IList<Page>>("Pages") ?? new List<Page>();
-            this.Clusters = reader.Read<IList<Cluster>>("Clusters");
+            this.Pages = new References<Page>(reader.Read<IList<Page>>("Pages"), this, "Pages");
+            this.Clusters = reader.Read<IList<Cluster>>("Clusters") is IList<Cluster> clusters ? new References<Cluster>(clusters, this, "Clusters") : null;
             #endregion
 
 

@@ -280,10 +280,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// Gets the pages in project.
         /// </summary>
         [Persistent, ExposeAsReadOnly]
-        public IList<Page> Pages
+        public References<Page> Pages
         {
             get
-            { return new ReadOnlyCollection<Page>(this.adn); }
+            { return this.adn; }
             private set
             {
                 if (!object.ReferenceEquals(this.adn, value))
@@ -302,10 +302,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// Gets the clusters in project.
         /// </summary>
         [Persistent, ExposeAsReadOnly]
-        public IList<Cluster> Clusters
+        public References<Cluster> Clusters
         {
             get
-            { return new ReadOnlyCollection<Cluster>(this.ado); }
+            { return this.ado; }
             private set
             {
                 if (!object.ReferenceEquals(this.ado, value))
@@ -428,8 +428,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public VjcProject(string identifier)
         {
             Identifier = identifier;
-            Pages = new List<Page>();
-            Clusters = new List<Cluster>();
+            Pages = new References<Page>();
+            Clusters = new References<Cluster>();
             GlobalIncludes = new List<ContentReference>();
             LocalIncludes = new List<LocalContent>();
             UserFiles = new List<LocalContent>();

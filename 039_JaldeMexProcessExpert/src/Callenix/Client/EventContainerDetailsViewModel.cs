@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Media;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers;
 using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 
 
@@ -13,6 +14,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
     {
         private string frameTitle;
         private Geometry frameTitleIcon;
+
+        public EventContainerDetailsViewModel(Project.Cluster cluster, ProjectTreeItemViewModel parent, IViewFrame frame) : base(frame)
+        {
+            this.HeaderBrushKey = "BR_SE_Honeysuckle_orange";
+            this.IconResourceKey = "Vjc_Tags";
+            // The cluster's server and client events are its event containers.
+            this.Containers = new Project.VjcRecordContainer[] { cluster.ServerEvents, cluster.ClientEvents }.AsViewModelCollection<Project.VjcRecordContainer, ExplorerContainerViewModelBase>((IViewModel)parent);
+        }
 
         [RaisePropertyChanged]
         public string FrameTitle

@@ -29,6 +29,43 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
         private bool _addressTextReadOnly;
         #endregion
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="IoDeviceViewModel"/> class: the ports of the
+        /// server's boards and the tag containers of its cluster are offered in the property grid.
+        /// </summary>
+        public IoDeviceViewModel(IoDevice device, ProjectTreeItemViewModel parent, IViewFrame viewFrame)
+            : base(device, parent, viewFrame)
+        {
+            this.device = device;
+            this.parent = parent;
+            var server = (IoServer)(this.parent.Parent as ViewModelBase).Model;
+            this.Ports = new ObservableTransformedCollection<CommunicationPort>(notify => notify());
+            this.Ports.CollectionChanged += this.OnPortsCollectionChanged;
+            this.BoardsCollectionChanged(server.CommunicationBoards, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, server.CommunicationBoards.ToList()));
+            server.CommunicationBoards.CollectionChanged += this.BoardsCollectionChanged;
+            this.TagContainers = new ObservableTransformedCollection<TagContainer>(notify => notify());
+            this.TagContainers.CollectionChanged += this.OnTagContainersCollectionChanged;
+            this.TagContainers.AddSource(server.Parent.Tags, tag => tag);
+            this.device.PropertyChanged += this.OnPropertyChanged;
+            this.GetDeviceProperties();
+        }
+
+        /// <summary>
+        /// Method that is called when the boards of the server change: their ports join or leave the Ports list.
+        /// </summary>
+        private void BoardsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var board in (e.NewItems ?? new CommunicationBoard[0]).OfType<CommunicationBoard>())
+            {
+                this.Ports.AddSource((IObservableCollection<CommunicationPort>)board.CommunicationPorts, port => port);
+            }
+
+            foreach (var board in (e.OldItems ?? new CommunicationBoard[0]).OfType<CommunicationBoard>())
+            {
+                this.Ports.RemoveSource((IObservableCollection<CommunicationPort>)board.CommunicationPorts);
+            }
+        }
+
         #region Properties
 
         /// <summary>

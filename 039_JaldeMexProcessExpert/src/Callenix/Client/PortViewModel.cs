@@ -11,6 +11,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.FaultContracts;
 using JaldeMex.ProcessExpert.Utilities;
+using JaldeMex.ProcessExpert.ProjectWorkArea.Explorer;
 using JaldeMex.ProcessExpert.Vjc.Client.Resources;
 using JaldeMex.ProcessExpert.Vjc.Project;
 using JaldeMex.ProcessExpert.Vjc.Project.Commands;
@@ -25,6 +26,22 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
     {
         private readonly CommunicationPort port;
         public ObservableTransformedCollection<IoDevice> IoDevices { get; private set; }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PortViewModel"/> class: the devices of the
+        /// port's server are offered, those of the port selected.
+        /// </summary>
+        public PortViewModel(CommunicationPort port, ProjectTreeItemViewModel parent, IViewFrame viewFrame)
+            : base(port, parent, viewFrame)
+        {
+            this.port = port;
+            IoDevices = new ObservableTransformedCollection<IoDevice>(notify => notify());
+            IoDevices.AddSource((IObservableCollection<IoDevice>)port.Parent.Parent.IoDevices, device => device);
+            foreach (var item in IoDevices)
+                item.PropertyChanged += OnDevicePropertyChanged;
+            port.IoDevices.CollectionChanged += SelectedDeviceChanged;
+            GetPortProperties();
+        }
 
         private void SelectedDeviceChanged(object sender, NotifyCollectionChangedEventArgs e)
         {

@@ -218,7 +218,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
                 }
             }
 
-            var selectedItemContentName = SelectedItem.ContentName;
+            var selectedItemContentName = ((IContentViewModel)SelectedItem).ContentName;
 
 
             // Busy is set before the confirmation, so every early exit after this point must clear

@@ -15,7 +15,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
         /// constructor throws. The list is bound to that server's NormalIoDevices.
         /// </summary>
         public IoDeviceListFrameViewModel(TransientItemViewModel parentViewModel) :
-            base(parentViewModel, (parentViewModel.Parent as IoServerViewModel).Model.NormalIoDevices)
+            base(parentViewModel, (JaldeMex.ProcessExpert.Collections.IObservableCollection<IoDevice>)((IoServer)(parentViewModel.Parent as IoServerViewModel).Model).NormalIoDevices)
         {
             // The title walks five levels up the parent chain, so the tree must be at least that
             // deep. The parts are joined as "top : Project 'project' : a/b/server/IODevices", with

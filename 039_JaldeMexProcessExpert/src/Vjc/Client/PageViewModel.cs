@@ -120,7 +120,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
                 ContainerRefineViewModel.EntityIdentifier,
                 ProjectWorkArea.Resources.ProjectTextResources.Project,
                 Project.Identifier,
-                Model.Identifier,
+                ((Container)Model).Identifier,
                 "Edit");
 
             return ddIdentifier;
@@ -150,6 +150,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             ContainerRefineViewModel.EntityModelPropertyChanged -= UpdateTitleBarText;
             ContainerRefineViewModel.Dispose();
             ContainerRefineViewModel = null;
+        }
+    
+        /// <summary>
+        /// Before the page editor's wrap terminates, its frame and the explorer node's inner workspace are released as for any wrap.
+        /// </summary>
+        private void OnBeforeTerminateWrap()
+        {
+            WrapContainerViewModel.OnBeforeTerminate(ParentViewModel as InnerContentContainerTreeItemViewModel, ContainerRefineViewModel.Owner, ContainerRefineViewModel);
         }
     }
 }

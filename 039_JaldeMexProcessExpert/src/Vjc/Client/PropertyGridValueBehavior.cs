@@ -69,7 +69,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             var control = (TextBox)sender;
             if (control != null)
             {
-                var context = control.DataContext as TagContainerViewModel;
+                var context = control.DataContext as AssignmentEditor.TagContainerViewModel;
                 // When the view model asks to revert, the box shows the stored Identifier again,
                 // dropping the typed text.
                 if (context != null && context.RevertOldIdentifier)

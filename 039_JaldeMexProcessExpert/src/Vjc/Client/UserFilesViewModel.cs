@@ -138,7 +138,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
 
             var cmd = new RemoveUserFile
             {
-                Identifier = this.SelectedItem.ContentName,
+                Identifier = ((IContentViewModel)this.SelectedItem).ContentName,
                 Target = this.Project
             };
 

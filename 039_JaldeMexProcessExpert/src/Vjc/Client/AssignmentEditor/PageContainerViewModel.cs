@@ -313,5 +313,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
         }
 
         protected override string UpdateProgressStatusTooltip() => null;
+    
+        /// <summary>
+        /// Before the page editor's wrap terminates, the container no longer counts a wrap editor as opening.
+        /// </summary>
+        private void OnBeforeTerminateWrap()
+        {
+            IsWrapEditorOpenInProgress = false;
+        }
     }
 }

@@ -265,7 +265,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
 
         public override WorkArea.AssignmentViewer.ViewModels.AssignmentViewerViewModel GetDataContext(Project.Commands.CalculateContainerNameResult result)
         {
-            return new VjcAssignmentViewerViewModel(this.Project, this.Frame, this, result.ContainerList) { containersPaneViewModel = this };
+            return new VjcAssignmentViewerViewModel(this.Project, this.Frame, this, result.ContainerList.ToList()) { containersPaneViewModel = this };
         }
 
         public void NavigateToFacet(string projectFacetpath, Project.ProjectFacet projectFacet, ExplorerCommon.ProjectViewModel projectViewModel)

@@ -77,6 +77,83 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
         #endregion
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="TagContainerViewModel"/> class.
+        /// </summary>
+        public TagContainerViewModel(TagContainer tagContainer, SupervisionContainersPaneViewModel containersPaneViewModel, TagParentContext tagParentContext, IViewFrame view)
+            : base(containersPaneViewModel, tagContainer, view)
+        {
+            this.tagContainer = tagContainer;
+            this.containersPaneViewModel = containersPaneViewModel;
+            this.tagParentContext = tagParentContext;
+            this.cluster = tagParentContext.Cluster;
+            this.project = (VjcProject)containersPaneViewModel.Project;
+            this.protocols = new List<string> { "OFSOPC", "OPCUA" };
+            this.deviceAddresses = new List<string> { VjcTextResources.OfsUnity, VjcTextResources.OfsPl7, VjcTextResources.OfsPl7Option, VjcTextResources.OfsConcept, VjcTextResources.OfsConcept32Bit };
+            this.deviceAddressesUa = new List<string> { VjcTextResources.OfsUnity, VjcTextResources.OpcUAConcept32Bit };
+            this.deviceAddressPlcCollection = new ObservableCollection<string>();
+            this.deviceAddressPlcCollection.AddRange(VjcTextResources.OPCUAProtocol.Equals(tagContainer.Protocol) ? this.deviceAddressesUa : this.deviceAddresses);
+            this.protocolValuesCollection = new ObservableCollection<string>();
+            this.protocolValuesCollection.AddRange(this.protocols);
+            if (!string.IsNullOrEmpty(tagContainer.Protocol) && !this.protocols.Contains(tagContainer.Protocol, StringComparer.OrdinalIgnoreCase))
+            {
+                this.protocolValuesCollection.Add(tagContainer.Protocol);
+            }
+
+            this.protocolValue = tagContainer.Protocol;
+            this.newIdentifierValue = tagContainer.Identifier;
+            IconResourceKey = "Vjc_Tags";
+            IconBrushKey = "BR_SE_Honeysuckle_orange";
+            FullPath = @".\" + this.project.Identifier + @"\" + this.cluster.Identifier + @"\Tags";
+            this.LoadAssociatedProjectsList();
+            this.LoadIoDevices();
+            this.cluster.IoServices.CollectionChanged += this.ServicesCollectionChanged;
+            tagContainer.IoDevices.CollectionChanged += this.IoDevicesCollectionChanged;
+            this.project.PropertyChanged += OnProjectPropertiesChanged;
+            this.cluster.PropertyChanged += OnProjectPropertiesChanged;
+            this.Properties = new PropertyDefinitionCollection();
+            this.GetTagContainerProperties();
+        }
+
+        /// <summary>
+        /// Offers the devices of the cluster's I/O servers, each watched for changes.
+        /// </summary>
+        private void LoadIoDevices()
+        {
+            if (this.IoDevices != null)
+            {
+                foreach (IoDevice device in this.IoDevices)
+                {
+                    device.PropertyChanged -= this.OnIoDevicePropertyChanged;
+                }
+
+                this.IoDevices.Dispose();
+            }
+
+            this.IoDevices = new ObservableTransformedCollection<IoDevice>(notify => notify());
+            foreach (IoServer server in this.cluster.IoServices.OfType<IoServer>())
+            {
+                this.IoDevices.AddSource((IObservableCollection<IoDevice>)server.IoDevices, device => device);
+            }
+
+            foreach (IoDevice device in this.IoDevices)
+            {
+                device.PropertyChanged += this.OnIoDevicePropertyChanged;
+            }
+        }
+
+        /// <summary>
+        /// Reloads the offered devices when the cluster's I/O servers change.
+        /// </summary>
+        private void ServicesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                this.LoadIoDevices();
+                this.RaiseViewModelPropertyChanged(() => this.IoDevices);
+            });
+        }
+
+        /// <summary>
         /// Gets a value indicating whether if the AutoAssignFacets is on, to be displayed in grid.
         /// </summary>
         public override bool AutoAssignFacets

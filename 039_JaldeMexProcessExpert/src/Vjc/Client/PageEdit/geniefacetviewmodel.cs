@@ -85,7 +85,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.PageEdit
 			: base(model, frame)
 		{
 			genieType = new Lazy<string[]>(() => { 
-				string[] parts = ((InstanceFacet) model).Template.Name.Split('/');
+				string[] parts = ((InstanceFacet) model).Template.Identifier.Split('/');
 
 				// Names with fewer than two slashes yield three null parts, so Catalog, Library
 				// and Genie are null rather than throwing. Extra segments beyond three are kept
