@@ -56,8 +56,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
 
             #region Global and Local Includes
-            GlobalIncludes = new List<ContentReference>();
-            LocalIncludes = new List<LocalContent>();
+            GlobalIncludes = new References<ContentReference>();
+            LocalIncludes = new References<LocalContent>();
 
             List<string> contentIncludes = new List<string>();
             IList<string> global = reader.Read<IList<string>>("GlobalIncludes") ?? new List<string>();
@@ -93,7 +93,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             #endregion
 
             #region User Files
-            this.UserFiles = new List<LocalContent>();
+            this.UserFiles = new References<LocalContent>();
             foreach (IFragment<LocalContent> includedTemplateFragment in reader.ReadFragmentCollection<LocalContent>("UserFiles"))
             {
                 LocalContent includedTemplate = includedTemplateFragment.Open("Signature = ?", Value.Parse<Guid>(includedTemplateFragment.Signature));

@@ -206,7 +206,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// Gets the UserFiles in project. The files which can be used to create pages, present user created HMI pages
         /// </summary>
         [Persistent]
-        public IList<LocalContent> UserFiles
+        public References<LocalContent> UserFiles
         {
             get { return this.adk; }
             private set
@@ -234,12 +234,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// Gets the local includes.
         /// </summary>
         [Persistent, ExposeAsReadOnly]
-        public IList<LocalContent> LocalIncludes
+        public References<LocalContent> LocalIncludes
         {
-            // A new read-only wrapper is built on every get, so callers cannot add or remove
-            // items; changes go through this class.
             get
-            { return new ReadOnlyCollection<LocalContent>(this.adl); }
+            { return this.adl; }
             private set
             {
                 if (!object.ReferenceEquals(this.adl, value))
@@ -258,10 +256,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// Gets the global includes.
         /// </summary>
         [Persistent, ExposeAsReadOnly]
-        public IList<ContentReference> GlobalIncludes
+        public References<ContentReference> GlobalIncludes
         {
             get
-            { return new ReadOnlyCollection<ContentReference>(this.adm); }
+            { return this.adm; }
             private set
             {
                 if (!object.ReferenceEquals(this.adm, value))
@@ -430,9 +428,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             Identifier = identifier;
             Pages = new References<Page>();
             Clusters = new References<Cluster>();
-            GlobalIncludes = new List<ContentReference>();
-            LocalIncludes = new List<LocalContent>();
-            UserFiles = new List<LocalContent>();
+            GlobalIncludes = new References<ContentReference>();
+            LocalIncludes = new References<LocalContent>();
+            UserFiles = new References<LocalContent>();
             this.PageStyleSettings = new List<PageStyleSetting>();
 
             // Generated content must exist before the default cluster and page styles are created.

@@ -1,3 +1,5 @@
+using JaldeMex.ProcessExpert.Collections;
+using JaldeMex.ProcessExpert.Utilities.MVVM;
 using Microsoft.Win32;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.FileManagement.ViewModels;
@@ -46,6 +48,21 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
         public VjcProjectViewModel VjcProjectViewModel { get; set; }
 
         #endregion
+
+        /// <summary>
+        /// Lists the project's local and global includes, with the add and remove commands.
+        /// </summary>
+        public IncludeProjectsViewModel(VjcProject project, IViewFrame frame, object owner)
+            : base(project, frame)
+        {
+            this.VjcProjectViewModel = owner as VjcProjectViewModel;
+            var contentFiles = new ObservableTransformedCollection<IContentViewModel>(notify => notify());
+            contentFiles.AddSource(project.LocalIncludes, this.CreateContentViewModel);
+            contentFiles.AddSource(project.GlobalIncludes, this.CreateContentViewModel);
+            this.ContentFiles = contentFiles;
+            this.FileManagementRelayCommands.Add(new ClientRelayCommand(this.Add, null));
+            this.FileManagementRelayCommands.Add(new ClientRelayCommand(this.Remove, null));
+        }
 
         /// <summary>
         /// Runs on the UI thread, and the dialog and message boxes block it. If the user cancels or

@@ -1,3 +1,5 @@
+using JaldeMex.ProcessExpert.Collections;
+using JaldeMex.ProcessExpert.Utilities.MVVM;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -42,6 +44,20 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
         public VjcProjectViewModel VjcProjectViewModel { get; set; }
 
         #endregion Properties
+
+        /// <summary>
+        /// Lists the project's user files, with the add and remove commands.
+        /// </summary>
+        public UserFilesViewModel(VjcProject project, IViewFrame frame, object owner)
+            : base(project, frame)
+        {
+            this.VjcProjectViewModel = owner as VjcProjectViewModel;
+            var contentFiles = new ObservableTransformedCollection<IContentViewModel>(notify => notify());
+            contentFiles.AddSource(project.UserFiles, this.CreateFileViewerPage);
+            this.ContentFiles = contentFiles;
+            this.FileManagementRelayCommands.Add(new ClientRelayCommand(this.Add, null));
+            this.FileManagementRelayCommands.Add(new ClientRelayCommand(this.Remove, null));
+        }
 
         #region Methods
 
