@@ -39,31 +39,60 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             this.device = device;
             this.parent = parent;
             var server = (IoServer)(this.parent.Parent as ViewModelBase).Model;
-            this.Ports = new ObservableTransformedCollection<CommunicationPort>(notify => notify());
-            this.Ports.CollectionChanged += this.OnPortsCollectionChanged;
-            this.BoardsCollectionChanged(server.CommunicationBoards, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, server.CommunicationBoards.ToList()));
-            server.CommunicationBoards.CollectionChanged += this.BoardsCollectionChanged;
             this.TagContainers = new ObservableTransformedCollection<TagContainer>(notify => notify());
-            this.TagContainers.CollectionChanged += this.OnTagContainersCollectionChanged;
             this.TagContainers.AddSource(server.Parent.Tags, tag => tag);
+            foreach (var tag in this.TagContainers)
+            {
+                tag.PropertyChanged += this.OnTagContainerPropertyChanged;
+            }
+
+            this.TagContainers.CollectionChanged += this.OnTagContainersCollectionChanged;
+            this.LoadPorts(server);
+            server.CommunicationBoards.CollectionChanged += this.BoardsCollectionChanged;
             this.device.PropertyChanged += this.OnPropertyChanged;
             this.GetDeviceProperties();
         }
 
         /// <summary>
-        /// Method that is called when the boards of the server change: their ports join or leave the Ports list.
+        /// Offers the ports of the server's boards, each watched for changes.
         /// </summary>
-        private void BoardsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void LoadPorts(IoServer server)
         {
-            foreach (var board in (e.NewItems ?? new CommunicationBoard[0]).OfType<CommunicationBoard>())
+            if (this.Ports != null)
+            {
+                foreach (CommunicationPort port in this.Ports)
+                {
+                    port.PropertyChanged -= this.OnPortPropertyChanged;
+                }
+
+                this.Ports.CollectionChanged -= this.OnPortsCollectionChanged;
+                this.Ports.Dispose();
+            }
+
+            this.Ports = new ObservableTransformedCollection<CommunicationPort>(notify => notify());
+            foreach (var board in server.CommunicationBoards)
             {
                 this.Ports.AddSource((IObservableCollection<CommunicationPort>)board.CommunicationPorts, port => port);
             }
 
-            foreach (var board in (e.OldItems ?? new CommunicationBoard[0]).OfType<CommunicationBoard>())
+            foreach (CommunicationPort port in this.Ports)
             {
-                this.Ports.RemoveSource((IObservableCollection<CommunicationPort>)board.CommunicationPorts);
+                port.PropertyChanged += this.OnPortPropertyChanged;
             }
+
+            this.Ports.CollectionChanged += this.OnPortsCollectionChanged;
+        }
+
+        /// <summary>
+        /// Method that is called when the boards of the server change: the ports are offered anew.
+        /// </summary>
+        private void BoardsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+            {
+                this.LoadPorts((IoServer)(this.parent.Parent as ViewModelBase).Model);
+                this.RaiseViewModelPropertyChanged(() => this.Ports);
+            });
         }
 
         #region Properties
