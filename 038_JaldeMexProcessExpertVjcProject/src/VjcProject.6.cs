@@ -50,14 +50,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             #region deserialize pages
             // A missing Pages entry becomes an empty list. Clusters has no such default, so it may
             // stay null if absent.
-            this.Pages = reader.Read<IList<Page>>("Pages") ?? new List<Page>();
-            this.Clusters = reader.Read<IList<Cluster>>("Clusters");
+            this.Pages = new References<Page>(reader.Read<IList<Page>>("Pages"), this, "Pages");
+            this.Clusters = reader.Read<IList<Cluster>>("Clusters") is IList<Cluster> clusters ? new References<Cluster>(clusters, this, "Clusters") : null;
             #endregion
 
 
             #region Global and Local Includes
-            GlobalIncludes = new List<ContentReference>();
-            LocalIncludes = new List<LocalContent>();
+            GlobalIncludes = new References<ContentReference>();
+            LocalIncludes = new References<LocalContent>();
 
             List<string> contentIncludes = new List<string>();
             IList<string> global = reader.Read<IList<string>>("GlobalIncludes") ?? new List<string>();
@@ -93,7 +93,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             #endregion
 
             #region User Files
-            this.UserFiles = new List<LocalContent>();
+            this.UserFiles = new References<LocalContent>();
             foreach (IFragment<LocalContent> includedTemplateFragment in reader.ReadFragmentCollection<LocalContent>("UserFiles"))
             {
                 LocalContent includedTemplate = includedTemplateFragment.Open("Signature = ?", Value.Parse<Guid>(includedTemplateFragment.Signature));

@@ -29,6 +29,72 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
         private bool _addressTextReadOnly;
         #endregion
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="IoDeviceViewModel"/> class: the ports of the
+        /// server's boards and the tag containers of its cluster are offered in the property grid.
+        /// </summary>
+        public IoDeviceViewModel(IoDevice device, ProjectTreeItemViewModel parent, IViewFrame viewFrame)
+            : base(device, parent, viewFrame)
+        {
+            this.device = device;
+            this.parent = parent;
+            var server = (IoServer)(this.parent.Parent as ViewModelBase).Model;
+            this.TagContainers = new ObservableTransformedCollection<TagContainer>(notify => notify());
+            this.TagContainers.AddSource(server.Parent.Tags, tag => tag);
+            foreach (var tag in this.TagContainers)
+            {
+                tag.PropertyChanged += this.OnTagContainerPropertyChanged;
+            }
+
+            this.TagContainers.CollectionChanged += this.OnTagContainersCollectionChanged;
+            this.LoadPorts(server);
+            server.CommunicationBoards.CollectionChanged += this.BoardsCollectionChanged;
+            this.device.PropertyChanged += this.OnPropertyChanged;
+            this.GetDeviceProperties();
+        }
+
+        /// <summary>
+        /// Offers the ports of the server's boards, each watched for changes.
+        /// </summary>
+        private void LoadPorts(IoServer server)
+        {
+            if (this.Ports != null)
+            {
+                foreach (CommunicationPort port in this.Ports)
+                {
+                    port.PropertyChanged -= this.OnPortPropertyChanged;
+                }
+
+                this.Ports.CollectionChanged -= this.OnPortsCollectionChanged;
+                this.Ports.Dispose();
+            }
+
+            this.Ports = new ObservableTransformedCollection<CommunicationPort>(notify => notify());
+            foreach (var board in server.CommunicationBoards)
+            {
+                this.Ports.AddSource((IObservableCollection<CommunicationPort>)board.CommunicationPorts, port => port);
+            }
+
+            foreach (CommunicationPort port in this.Ports)
+            {
+                port.PropertyChanged += this.OnPortPropertyChanged;
+            }
+
+            this.Ports.CollectionChanged += this.OnPortsCollectionChanged;
+        }
+
+        /// <summary>
+        /// Method that is called when the boards of the server change: the ports are offered anew.
+        /// </summary>
+        private void BoardsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+            {
+                this.LoadPorts((IoServer)(this.parent.Parent as ViewModelBase).Model);
+                this.RaiseViewModelPropertyChanged(() => this.Ports);
+            });
+        }
+
         #region Properties
 
         /// <summary>
