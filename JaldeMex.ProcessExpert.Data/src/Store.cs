@@ -89,6 +89,7 @@ namespace JaldeMex.ProcessExpert.Data
                     "CREATE SEQUENCE IF NOT EXISTS jaldemex_processexpert_data.keys START " + keyStart + " MINVALUE 1;" +
                     "CREATE TABLE IF NOT EXISTS jaldemex_processexpert_data.entity (id bigint PRIMARY KEY, class text NOT NULL);" +
                     "CREATE TABLE IF NOT EXISTS jaldemex_processexpert_data.settings (name text PRIMARY KEY, value text);");
+                Ddl(connection, ImportRoutines.Sql);
 
                 // Connections opened before citext existed would not know it.
                 connection.ReloadTypes();
