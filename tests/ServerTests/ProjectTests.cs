@@ -353,6 +353,47 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.StartsWith("No IODevice('s) configured for the following tag Container('s)", result.ReasonForFailure);
         }
 
+        /// <summary>A hardware mapping CSV file (the header and the lines given) imported into a new supervision executable as the client sends it.</summary>
+        private Result Import(string header, string line, out long executableKey)
+        {
+            var project = NewPage().ParentProject;
+            server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
+            var executable = Store.All<Vjc.Executable.VjcExecutable>().Single(e => e.Parent.TargetProject.Key == project.Key);
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".csv");
+            System.IO.File.WriteAllText(file, header + "\r\n" + line + "\r\n");
+            executableKey = executable.Key;
+            var args = new Executable.Commands.Arguments.ImportHardwareMappingArgs { CsvFilePath = file, ExecutableId = executable.Key.ToString() };
+            return server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.ImportHardwareMappingCommand { Target = executable, ImportHardwareMappingArgs = args }));
+        }
+
+        private const string MappingHeader = "HWInstance,HWTemplate,HWMappingInterface,HWInterfaceType,AppInstance,AppFacet,AppTemplate,AppMappingInterface,AppInterfaceType";
+
+        [Fact]
+        public void AHardwareMappingOfADeviceTheTopologyLacksIsImportedAsSkippedAndItsStagedRowsAreCleaned()
+        {
+            var result = (Executable.Commands.ImportMappingResult)Import(MappingHeader, "PLC1,Rack,Rack.Slot1,Mapping/Port1,Pump1,Data,PumpData,Out,Mapping/Port2", out var key);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Import not successful because all mappings are invalid", result.ReasonForFailure);
+            Assert.Equal(new[] { "Mapping with PLC1_Rack.Slot1 : Data.Pump1 is skipped because value does not exist." }, result.InvalidMappings);
+            using (var connection = new Npgsql.NpgsqlConnection(ServerFixture.ConnectionString + ";Database=" + Context.SqlDatabaseName(Sup) + ";Enlist=false"))
+            using (var command = new Npgsql.NpgsqlCommand("SELECT count(*) FROM importhardwaremappingdata WHERE executableid = @p0", connection))
+            {
+                connection.Open();
+                command.Parameters.AddWithValue("p0", key.ToString());
+                Assert.Equal(0L, command.ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void AHardwareMappingFileWithAHeaderOfAnotherNameIsRefusedNamingIt()
+        {
+            var result = Import(MappingHeader.Replace("AppFacet", "AppFac"), "PLC1,Rack,Rack.Slot1,Mapping/Port1,,,,,", out _);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Import not successful because of missing or incorrect column header(s). 'AppFac'", result.ReasonForFailure);
+        }
+
         [Fact]
         public void ARefinementOfASupervisionProjectIsRefusedWhileNoSupervisionToolSlotIsFree()
         {
