@@ -400,14 +400,7 @@ namespace JaldeMex.ProcessExpert.Tests
         private Application.ApplicationInstance InstanceOf(string name, params string[] tags)
         {
             ServiceHub.Instance.Run("Global", new ContextInfo { System = "Global" }, c => Templatization.Root.GetOrCreateRoot() != null);
-            ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); Application.ApplicationRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
             Func<Type, Templatization.BaseTemplate> create = type => Global<Templatization.BaseTemplate>(new Templatization.Commands.CreateTemplate { Type = type.FullName });
-            Func<Templatization.BaseTemplate, string, Templatization.BaseTemplate> save = (template, name) =>
-            {
-                var saved = Global<Templatization.Commands.SaveTemplateResult>(new Templatization.Commands.SaveTemplate { Target = template, Original = template, Locations = new List<Entity>(), NewIdentifier = name, NewVersion = new Version(1, 0, 0), NewState = template.State, OldState = template.State }).BaseTemplate;
-                server.Send("Global", s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
-                return saved;
-            };
             var data = create(typeof(Vjc.Templatization.Data));
             var item = Global<Templatization.Element>(new Templatization.Commands.CreateParameter { Aggregate = data, Identifier = "Item", Position = new Templatization.Position(10, 10) });
             Global<object>(new Templatization.Commands.Generic.UpdateElementProperty { Aggregate = data, Element = item, Property = "DefaultValue", Value = "FT101" });
@@ -418,28 +411,50 @@ namespace JaldeMex.ProcessExpert.Tests
                 Global<object>(new Templatization.Commands.CreateBinding { Aggregate = data, Source = (Templatization.IBindable)item, Destination = (Templatization.IBindable)members.First(m => m.Identifier == "ItemName") });
             }
 
-            var application = create(typeof(Templatization.Composites.Application));
-            var include = Global<Templatization.Element>(new Templatization.Commands.CreateInclude { Aggregate = application, BaseTemplate = save(data, name + "Data"), Position = new Templatization.Position(100, 100) });
+            return InstanceIncluding(name, Save(data, name + "Data"));
+        }
+
+        private Templatization.BaseTemplate Save(Templatization.BaseTemplate template, string name, Templatization.StateType? state = null)
+        {
+            var saved = Global<Templatization.Commands.SaveTemplateResult>(new Templatization.Commands.SaveTemplate { Target = template, Original = template, Locations = new List<Entity>(), NewIdentifier = name, NewVersion = new Version(1, 0, 0), NewState = state ?? template.State, OldState = template.State }).BaseTemplate;
+            server.Send("Global", s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
+            return saved;
+        }
+
+        /// <summary>An instance of an application template including the given template, always, bound to its $InstanceID.</summary>
+        private Application.ApplicationInstance InstanceIncluding(string name, Templatization.BaseTemplate part)
+        {
+            ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); Application.ApplicationRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            var application = Global<Templatization.BaseTemplate>(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName });
+            var include = Global<Templatization.Element>(new Templatization.Commands.CreateInclude { Aggregate = application, BaseTemplate = part, Position = new Templatization.Position(100, 100) });
             var store = new Context(ServerFixture.ConnectionString, Context.GlobalName);
             var source = store.First<Templatization.Template>("%ID = ?", application.Key).Elements.OfType<Templatization.Parameter>().First(p => p.Identifier == "$InstanceID");
             Global<object>(new Templatization.Commands.CreateBinding { Aggregate = application, Source = source, Destination = Templatization.Helper.Collect<Templatization.ExposedParameter>(store.First<Templatization.Include>("%ID = ?", include.Key).Members).First(p => p.Identifier == "$InstanceID") });
             Global<object>(new Templatization.Commands.UpdateRuleableProperty { Aggregate = application, Ruleable = store.First<Templatization.Include>("%ID = ?", include.Key), Property = "Always", Value = Core.Enums.RuleType.Always });
-            save(application, name);
+            Save(application, name);
             long key = 0;
             ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => (key = c.DataProvider.First<Application.ApplicationRoot>().CreateInstance(name, "1.0.0").Key) > 0);
             return new Context(ServerFixture.ConnectionString, Items).First<Application.ApplicationInstance>("%ID = ?", key);
         }
 
-        /// <summary>The instance assigned to a new supervision project of its own system and its data facet's container generated, as the client sends it.</summary>
-        private GenerationResult Generate(Application.ApplicationInstance instance, Context store)
+        /// <summary>The instance assigned to a new supervision project of its own system (its genie facet to the project's page) and its facet's container generated, as the client sends it.</summary>
+        private Result Generate(Application.ApplicationInstance instance, Context store, bool onPage = false)
         {
             server.Send(Items, s => s.ExecuteCommand(new CreateSupervision { Target = store.First<ProjectDomainRoot>() }));
             var project = store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
             server.Send(Items, s => s.ExecuteCommand(new CreatePage { Target = project }));
             var args = new Core.Commands.MoveArgs { MovedItem = new List<Core.DataObjects.MoveOperationItem> { new Core.DataObjects.MoveOperationItem { MovedEntity = instance, LatestParent = project } } };
-            ServiceHub.Instance.Run(Items, null, c => server.Send(Items, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = args })) == null);
+            if (onPage)
+            {
+                // What the page does once the genie is placed on it (Page.CreateFacet): the instance's facet assigned to the page.
+                ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => c.DataProvider.Open<Vjc.Project.Page>(store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key).Key).Assign(c.DataProvider.Open<Application.ApplicationInstance>(instance.Key).Facets) != null);
+            }
+            else
+            {
+                ServiceHub.Instance.Run(Items, null, c => server.Send(Items, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = args })) == null);
+            }
             var container = store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).Parent;
-            return Assert.IsType<GenerationResult>(server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key })));
+            return server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key }));
         }
 
         [Fact]
@@ -448,7 +463,7 @@ namespace JaldeMex.ProcessExpert.Tests
             var instance = InstanceOf("ItemPump", "Flow", "Level");
             var store = new Context(ServerFixture.ConnectionString, Items);
 
-            var result = Generate(instance, store);
+            var result = Assert.IsType<GenerationResult>(Generate(instance, store));
 
             Assert.Contains(result.ValidationResults.SelectMany(v => v.ValidationErrorMessages), m => m.Contains("Value: 'FT101' is not unique"));
             Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
@@ -460,7 +475,7 @@ namespace JaldeMex.ProcessExpert.Tests
             var instance = InstanceOf("FlowPump", "Flow");
             var store = new Context(ServerFixture.ConnectionString, Items);
 
-            var result = Generate(instance, store);
+            var result = Assert.IsType<GenerationResult>(Generate(instance, store));
 
             Assert.Empty(result.ValidationResults.SelectMany(v => v.ValidationErrorMessages));
             var rows = new List<string>();
@@ -472,6 +487,20 @@ namespace JaldeMex.ProcessExpert.Tests
                 return true;
             });
             Assert.Equal(new[] { "FlowPump_1/FT101/Cicode_IODevice_1" }, rows);
+        }
+
+        [Fact]
+        public void AGenieFacetOfAPageIsNotGeneratedWhileNoSupervisionParticipantIsFreeToPlaceIt()
+        {
+            SetGenie(IncludeProject("Gauges"), out var genie);
+            var instance = InstanceIncluding("GaugePanel", Save(genie, "GaugeGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            var result = Generate(instance, store, true);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
+            Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
         }
     }
 }
