@@ -137,6 +137,23 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AProjectBackedUpToACtzIsExtractedUnderANewNameWithItsTables()
+        {
+            var source = new VjcProject("Plant", Path.Combine(folder, "Plant"));
+            source.CreateExtracted();
+            source.UpdateProject(new[] { Table("equip", "SOCOID", new[] { "1", "Pump" }) });
+            var ctz = Path.Combine(folder, "backup", "Plant.ctz");
+            source.BackupProject(ctz);
+
+            var copy = new VjcProject("Copy", Path.Combine(folder, "Copy"));
+            copy.CreateExtracted(ctz);
+
+            Assert.Equal(ProjectState.Directory, copy.State);
+            Assert.Equal("Copy", copy.ReadProjectInfo().Name);
+            Assert.Equal(new[] { "1=Pump" }, copy.ListRecords("equip").Select(r => r["SOCOID"] + "=" + r["TITLE"]));
+        }
+
+        [Fact]
         public void AnIncludeProjectCannotBeCreatedUnderTheNameOfOneTheRepositoryHolds()
         {
             PlatformServiceHub.Instance.Run("Global", null, context =>
