@@ -487,7 +487,7 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void AGeneratedDataFacetWritesItsCalculatedVariableToTheVariableTableOnItsCicodeDevice()
+        public void AGeneratedDataFacetWritesItsCalculatedVariableOnItsCicodeDeviceAndItsEquipment()
         {
             var instance = InstanceOf("FlowPump", "Flow");
             var store = new Context(ServerFixture.ConnectionString, Items);
@@ -501,9 +501,10 @@ namespace JaldeMex.ProcessExpert.Tests
                 var project = c.DataProvider.Open<Vjc.Project.VjcProject>(store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last().Key);
                 var file = project.Generated.GetFile("variable.DBF");
                 rows.AddRange(new VjcProject(file.DirectoryName, ProjectState.Directory).ListRecords("variable").Select(r => r["EQUIP"] + "/" + r["ITEMNAME"] + "/" + r["UNIT"]));
+                rows.AddRange(new VjcProject(file.DirectoryName, ProjectState.Directory).ListRecords("equip").Where(r => r["NAME"] == "FlowPump_1").Select(r => r["NAME"] + "/" + r["CLUSTER"]));
                 return true;
             });
-            Assert.Equal(new[] { "FlowPump_1/FT101/Cicode_IODevice_1" }, rows);
+            Assert.Equal(new[] { "FlowPump_1/FT101/Cicode_IODevice_1", "FlowPump_1/Cluster_1" }, rows);
         }
 
         [Fact]
