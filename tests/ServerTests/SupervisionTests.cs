@@ -495,16 +495,22 @@ namespace JaldeMex.ProcessExpert.Tests
             var result = Assert.IsType<GenerationResult>(Generate(instance, store));
 
             Assert.Empty(result.ValidationResults.SelectMany(v => v.ValidationErrorMessages));
-            var rows = new List<string>();
+            var rows = Records(store, "variable").Select(r => r["EQUIP"] + "/" + r["ITEMNAME"] + "/" + r["UNIT"])
+                .Concat(Records(store, "equip").Where(r => r["NAME"] == "FlowPump_1").Select(r => r["NAME"] + "/" + r["CLUSTER"]));
+            Assert.Equal(new[] { "FlowPump_1/FT101/Cicode_IODevice_1", "FlowPump_1/Cluster_1" }, rows);
+        }
+
+        /// <summary>The rows of a table the last supervision project of the store generated.</summary>
+        private static ICollection<IDictionary<string, string>> Records(Context store, string table)
+        {
+            ICollection<IDictionary<string, string>> rows = null;
             ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c =>
             {
-                var project = c.DataProvider.Open<Vjc.Project.VjcProject>(store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last().Key);
-                var file = project.Generated.GetFile("variable.DBF");
-                rows.AddRange(new VjcProject(file.DirectoryName, ProjectState.Directory).ListRecords("variable").Select(r => r["EQUIP"] + "/" + r["ITEMNAME"] + "/" + r["UNIT"]));
-                rows.AddRange(new VjcProject(file.DirectoryName, ProjectState.Directory).ListRecords("equip").Where(r => r["NAME"] == "FlowPump_1").Select(r => r["NAME"] + "/" + r["CLUSTER"]));
+                var file = c.DataProvider.Open<Vjc.Project.VjcProject>(store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last().Key).Generated.GetFile(table + ".DBF");
+                rows = new VjcProject(file.DirectoryName, ProjectState.Directory).ListRecords(table);
                 return true;
             });
-            Assert.Equal(new[] { "FlowPump_1/FT101/Cicode_IODevice_1", "FlowPump_1/Cluster_1" }, rows);
+            return rows;
         }
 
         [Fact]
