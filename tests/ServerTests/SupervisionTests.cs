@@ -154,6 +154,25 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnIncludedProjectsIniParametersAreMergedIntoTheProjectsCitectIniOverItsOwn()
+        {
+            var project = Project("Plant");
+            var ini = Path.Combine(project.Location, VjcProject.CitectIni);
+            File.WriteAllText(ini, "[General]\r\nTitle=Plant\r\nPort=1\r\n");
+            var ctz = Path.Combine(folder, "Include.ctz");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.AddEntry(VjcProject.CitectIni, "[General]\r\nPort=2\r\n[Alarm]\r\nHeartbeat=5\r\n");
+                zip.Save(ctz);
+            }
+
+            project.ImportIniParameters(ctz);
+
+            var lines = File.ReadAllLines(ini).Select(l => l.Replace(" ", "")).Where(l => l.Length > 0);
+            Assert.Equal(new[] { "[General]", "Title=Plant", "Port=2", "[Alarm]", "Heartbeat=5" }, lines);
+        }
+
+        [Fact]
         public void AnIncludeProjectCannotBeCreatedUnderTheNameOfOneTheRepositoryHolds()
         {
             PlatformServiceHub.Instance.Run("Global", null, context =>
