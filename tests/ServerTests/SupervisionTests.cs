@@ -173,6 +173,25 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void TheUserFilesOfAProjectCtzAreTheFilesDirectlyInItsUserFilesFolder()
+        {
+            Directory.CreateDirectory(folder);
+            var ctz = Path.Combine(folder, "Include.ctz");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                foreach (var name in new[] { "$UserFiles/logo.bmp", "$UserFiles/old/logo.bmp", "pages.DBF" })
+                {
+                    zip.AddEntry(name, name);
+                }
+                zip.Save(ctz);
+            }
+
+            var files = new VjcProject(ctz).ExtractUserFiles().Select(f => { using (f) { return f.Name + "=" + new StreamReader(f.Stream).ReadToEnd(); } });
+
+            Assert.Equal(new[] { "logo.bmp=$UserFiles/logo.bmp" }, files);
+        }
+
+        [Fact]
         public void AnIncludeProjectCannotBeCreatedUnderTheNameOfOneTheRepositoryHolds()
         {
             PlatformServiceHub.Instance.Run("Global", null, context =>
