@@ -154,6 +154,18 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AProjectIsNotExtractedOverOneThatExists()
+        {
+            var project = Project("Plant");
+            project.UpdateProject(new[] { Table("equip", "SOCOID", new[] { "1", "Pump" }) });
+
+            var error = Assert.Throws<InvalidOperationException>(() => project.CreateExtracted());
+
+            Assert.Equal("Cannot create a project at a location where one already exists.", error.Message);
+            Assert.Single(project.ListRecords("equip"));
+        }
+
+        [Fact]
         public void AnIncludedProjectsIniParametersAreMergedIntoTheProjectsCitectIniOverItsOwn()
         {
             var project = Project("Plant");
