@@ -137,6 +137,73 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AProjectBackedUpToACtzIsExtractedUnderANewNameWithItsTables()
+        {
+            var source = new VjcProject("Plant", Path.Combine(folder, "Plant"));
+            source.CreateExtracted();
+            source.UpdateProject(new[] { Table("equip", "SOCOID", new[] { "1", "Pump" }) });
+            var ctz = Path.Combine(folder, "backup", "Plant.ctz");
+            source.BackupProject(ctz);
+
+            var copy = new VjcProject("Copy", Path.Combine(folder, "Copy"));
+            copy.CreateExtracted(ctz);
+
+            Assert.Equal(ProjectState.Directory, copy.State);
+            Assert.Equal("Copy", copy.ReadProjectInfo().Name);
+            Assert.Equal(new[] { "1=Pump" }, copy.ListRecords("equip").Select(r => r["SOCOID"] + "=" + r["TITLE"]));
+        }
+
+        [Fact]
+        public void AProjectIsNotExtractedOverOneThatExists()
+        {
+            var project = Project("Plant");
+            project.UpdateProject(new[] { Table("equip", "SOCOID", new[] { "1", "Pump" }) });
+
+            var error = Assert.Throws<InvalidOperationException>(() => project.CreateExtracted());
+
+            Assert.Equal("Cannot create a project at a location where one already exists.", error.Message);
+            Assert.Single(project.ListRecords("equip"));
+        }
+
+        [Fact]
+        public void AnIncludedProjectsIniParametersAreMergedIntoTheProjectsCitectIniOverItsOwn()
+        {
+            var project = Project("Plant");
+            var ini = Path.Combine(project.Location, VjcProject.CitectIni);
+            File.WriteAllText(ini, "[General]\r\nTitle=Plant\r\nPort=1\r\n");
+            var ctz = Path.Combine(folder, "Include.ctz");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.AddEntry(VjcProject.CitectIni, "[General]\r\nPort=2\r\n[Alarm]\r\nHeartbeat=5\r\n");
+                zip.Save(ctz);
+            }
+
+            project.ImportIniParameters(ctz);
+
+            var lines = File.ReadAllLines(ini).Select(l => l.Replace(" ", "")).Where(l => l.Length > 0);
+            Assert.Equal(new[] { "[General]", "Title=Plant", "Port=2", "[Alarm]", "Heartbeat=5" }, lines);
+        }
+
+        [Fact]
+        public void TheUserFilesOfAProjectCtzAreTheFilesDirectlyInItsUserFilesFolder()
+        {
+            Directory.CreateDirectory(folder);
+            var ctz = Path.Combine(folder, "Include.ctz");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                foreach (var name in new[] { "$UserFiles/logo.bmp", "$UserFiles/old/logo.bmp", "pages.DBF" })
+                {
+                    zip.AddEntry(name, name);
+                }
+                zip.Save(ctz);
+            }
+
+            var files = new VjcProject(ctz).ExtractUserFiles().Select(f => { using (f) { return f.Name + "=" + new StreamReader(f.Stream).ReadToEnd(); } });
+
+            Assert.Equal(new[] { "logo.bmp=$UserFiles/logo.bmp" }, files);
+        }
+
+        [Fact]
         public void AnIncludeProjectCannotBeCreatedUnderTheNameOfOneTheRepositoryHolds()
         {
             PlatformServiceHub.Instance.Run("Global", null, context =>
@@ -400,14 +467,7 @@ namespace JaldeMex.ProcessExpert.Tests
         private Application.ApplicationInstance InstanceOf(string name, params string[] tags)
         {
             ServiceHub.Instance.Run("Global", new ContextInfo { System = "Global" }, c => Templatization.Root.GetOrCreateRoot() != null);
-            ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); Application.ApplicationRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
             Func<Type, Templatization.BaseTemplate> create = type => Global<Templatization.BaseTemplate>(new Templatization.Commands.CreateTemplate { Type = type.FullName });
-            Func<Templatization.BaseTemplate, string, Templatization.BaseTemplate> save = (template, name) =>
-            {
-                var saved = Global<Templatization.Commands.SaveTemplateResult>(new Templatization.Commands.SaveTemplate { Target = template, Original = template, Locations = new List<Entity>(), NewIdentifier = name, NewVersion = new Version(1, 0, 0), NewState = template.State, OldState = template.State }).BaseTemplate;
-                server.Send("Global", s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
-                return saved;
-            };
             var data = create(typeof(Vjc.Templatization.Data));
             var item = Global<Templatization.Element>(new Templatization.Commands.CreateParameter { Aggregate = data, Identifier = "Item", Position = new Templatization.Position(10, 10) });
             Global<object>(new Templatization.Commands.Generic.UpdateElementProperty { Aggregate = data, Element = item, Property = "DefaultValue", Value = "FT101" });
@@ -418,28 +478,50 @@ namespace JaldeMex.ProcessExpert.Tests
                 Global<object>(new Templatization.Commands.CreateBinding { Aggregate = data, Source = (Templatization.IBindable)item, Destination = (Templatization.IBindable)members.First(m => m.Identifier == "ItemName") });
             }
 
-            var application = create(typeof(Templatization.Composites.Application));
-            var include = Global<Templatization.Element>(new Templatization.Commands.CreateInclude { Aggregate = application, BaseTemplate = save(data, name + "Data"), Position = new Templatization.Position(100, 100) });
+            return InstanceIncluding(name, Save(data, name + "Data"));
+        }
+
+        private Templatization.BaseTemplate Save(Templatization.BaseTemplate template, string name, Templatization.StateType? state = null)
+        {
+            var saved = Global<Templatization.Commands.SaveTemplateResult>(new Templatization.Commands.SaveTemplate { Target = template, Original = template, Locations = new List<Entity>(), NewIdentifier = name, NewVersion = new Version(1, 0, 0), NewState = state ?? template.State, OldState = template.State }).BaseTemplate;
+            server.Send("Global", s => s.ExecuteCommand(new Templatization.Commands.UnlockTemplate { Target = saved }));
+            return saved;
+        }
+
+        /// <summary>An instance of an application template including the given template, always, bound to its $InstanceID.</summary>
+        private Application.ApplicationInstance InstanceIncluding(string name, Templatization.BaseTemplate part)
+        {
+            ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); Application.ApplicationRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
+            var application = Global<Templatization.BaseTemplate>(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName });
+            var include = Global<Templatization.Element>(new Templatization.Commands.CreateInclude { Aggregate = application, BaseTemplate = part, Position = new Templatization.Position(100, 100) });
             var store = new Context(ServerFixture.ConnectionString, Context.GlobalName);
             var source = store.First<Templatization.Template>("%ID = ?", application.Key).Elements.OfType<Templatization.Parameter>().First(p => p.Identifier == "$InstanceID");
             Global<object>(new Templatization.Commands.CreateBinding { Aggregate = application, Source = source, Destination = Templatization.Helper.Collect<Templatization.ExposedParameter>(store.First<Templatization.Include>("%ID = ?", include.Key).Members).First(p => p.Identifier == "$InstanceID") });
             Global<object>(new Templatization.Commands.UpdateRuleableProperty { Aggregate = application, Ruleable = store.First<Templatization.Include>("%ID = ?", include.Key), Property = "Always", Value = Core.Enums.RuleType.Always });
-            save(application, name);
+            Save(application, name);
             long key = 0;
             ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => (key = c.DataProvider.First<Application.ApplicationRoot>().CreateInstance(name, "1.0.0").Key) > 0);
             return new Context(ServerFixture.ConnectionString, Items).First<Application.ApplicationInstance>("%ID = ?", key);
         }
 
-        /// <summary>The instance assigned to a new supervision project of its own system and its data facet's container generated, as the client sends it.</summary>
-        private GenerationResult Generate(Application.ApplicationInstance instance, Context store)
+        /// <summary>The instance assigned to a new supervision project of its own system (its genie facet to the project's page) and its facet's container generated, as the client sends it.</summary>
+        private Result Generate(Application.ApplicationInstance instance, Context store, bool onPage = false)
         {
             server.Send(Items, s => s.ExecuteCommand(new CreateSupervision { Target = store.First<ProjectDomainRoot>() }));
             var project = store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
             server.Send(Items, s => s.ExecuteCommand(new CreatePage { Target = project }));
             var args = new Core.Commands.MoveArgs { MovedItem = new List<Core.DataObjects.MoveOperationItem> { new Core.DataObjects.MoveOperationItem { MovedEntity = instance, LatestParent = project } } };
-            ServiceHub.Instance.Run(Items, null, c => server.Send(Items, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = args })) == null);
+            if (onPage)
+            {
+                // What the page does once the genie is placed on it (Page.CreateFacet): the instance's facet assigned to the page.
+                ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c => c.DataProvider.Open<Vjc.Project.Page>(store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key).Key).Assign(c.DataProvider.Open<Application.ApplicationInstance>(instance.Key).Facets) != null);
+            }
+            else
+            {
+                ServiceHub.Instance.Run(Items, null, c => server.Send(Items, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = args })) == null);
+            }
             var container = store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).Parent;
-            return Assert.IsType<GenerationResult>(server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key })));
+            return server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key }));
         }
 
         [Fact]
@@ -448,30 +530,51 @@ namespace JaldeMex.ProcessExpert.Tests
             var instance = InstanceOf("ItemPump", "Flow", "Level");
             var store = new Context(ServerFixture.ConnectionString, Items);
 
-            var result = Generate(instance, store);
+            var result = Assert.IsType<GenerationResult>(Generate(instance, store));
 
             Assert.Contains(result.ValidationResults.SelectMany(v => v.ValidationErrorMessages), m => m.Contains("Value: 'FT101' is not unique"));
             Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
         }
 
         [Fact]
-        public void AGeneratedDataFacetWritesItsCalculatedVariableToTheVariableTableOnItsCicodeDevice()
+        public void AGeneratedDataFacetWritesItsCalculatedVariableOnItsCicodeDeviceAndItsEquipment()
         {
             var instance = InstanceOf("FlowPump", "Flow");
             var store = new Context(ServerFixture.ConnectionString, Items);
 
-            var result = Generate(instance, store);
+            var result = Assert.IsType<GenerationResult>(Generate(instance, store));
 
             Assert.Empty(result.ValidationResults.SelectMany(v => v.ValidationErrorMessages));
-            var rows = new List<string>();
+            var rows = Records(store, "variable").Select(r => r["EQUIP"] + "/" + r["ITEMNAME"] + "/" + r["UNIT"])
+                .Concat(Records(store, "equip").Where(r => r["NAME"] == "FlowPump_1").Select(r => r["NAME"] + "/" + r["CLUSTER"]));
+            Assert.Equal(new[] { "FlowPump_1/FT101/Cicode_IODevice_1", "FlowPump_1/Cluster_1" }, rows);
+        }
+
+        /// <summary>The rows of a table the last supervision project of the store generated.</summary>
+        private static ICollection<IDictionary<string, string>> Records(Context store, string table)
+        {
+            ICollection<IDictionary<string, string>> rows = null;
             ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c =>
             {
-                var project = c.DataProvider.Open<Vjc.Project.VjcProject>(store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last().Key);
-                var file = project.Generated.GetFile("variable.DBF");
-                rows.AddRange(new VjcProject(file.DirectoryName, ProjectState.Directory).ListRecords("variable").Select(r => r["EQUIP"] + "/" + r["ITEMNAME"] + "/" + r["UNIT"]));
+                var file = c.DataProvider.Open<Vjc.Project.VjcProject>(store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last().Key).Generated.GetFile(table + ".DBF");
+                rows = new VjcProject(file.DirectoryName, ProjectState.Directory).ListRecords(table);
                 return true;
             });
-            Assert.Equal(new[] { "FlowPump_1/FT101/Cicode_IODevice_1" }, rows);
+            return rows;
+        }
+
+        [Fact]
+        public void AGenieFacetOfAPageIsNotGeneratedWhileNoSupervisionParticipantIsFreeToPlaceIt()
+        {
+            SetGenie(IncludeProject("Gauges"), out var genie);
+            var instance = InstanceIncluding("GaugePanel", Save(genie, "GaugeGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            var result = Generate(instance, store, true);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
+            Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
         }
     }
 }
