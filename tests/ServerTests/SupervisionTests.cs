@@ -551,6 +551,23 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>The rows of a table the last supervision project of the store generated.</summary>
+        [Fact]
+        public void AGeneratedDataFacetUnassignedLeavesTheVariableTableWhenItsContainerIsGeneratedAgain()
+        {
+            var instance = InstanceOf("DropPump", "Drop");
+            var store = new Context(ServerFixture.ConnectionString, Items);
+            Generate(instance, store);
+            var facet = store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key);
+            Assert.Contains(Records(store, "variable"), r => r["EQUIP"] == "DropPump_1");
+            server.Send(Items, s => s.ExecuteCommand(new Unassign { AllTargets = new List<object> { facet }, ProjectKey = facet.ProjectKey }));
+
+            var result = server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = facet.Parent, ProjectKey = facet.ProjectKey, ContainerKey = facet.Parent.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Empty(store.All<ProjectFacet>().Where(f => f.InstanceKey == instance.Key));
+            Assert.DoesNotContain(Records(store, "variable"), r => r["EQUIP"] == "DropPump_1");
+        }
+
         private static ICollection<IDictionary<string, string>> Records(Context store, string table)
         {
             ICollection<IDictionary<string, string>> rows = null;

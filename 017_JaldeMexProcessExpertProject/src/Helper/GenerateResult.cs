@@ -20,7 +20,6 @@ namespace JaldeMex.ProcessExpert.Project.Helper
         /// <summary> The supervision project's results of a generation. </summary>
         ValidationError = 4,
         FailureStop = 5,
-        AllDone = 6,
         Cancel = 7,
         ConfigurationError = 8,
         Locked = 9,
@@ -29,6 +28,7 @@ namespace JaldeMex.ProcessExpert.Project.Helper
         OK = Successful,
         Succeed = Successful,
         Generated = Successful,
+        AllDone = Successful,
         Failure = Failed,
         Error = Failed,
         NoChange = UpToDate
