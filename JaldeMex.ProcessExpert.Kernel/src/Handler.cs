@@ -157,6 +157,10 @@ namespace JaldeMex.ProcessExpert.Kernel
             {
                 var configuration = (ServiceConfigurationAttribute)Attribute.GetCustomAttribute(contract, typeof(ServiceConfigurationAttribute));
                 var binding = configuration == null ? WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout() : WcfBindingHelper.GetBinding(configuration);
+                if (contract.GetCustomAttribute<ServiceContractAttribute>().CallbackContract != null)
+                {
+                    binding = CallbackRepliesBindingElement.Over(binding);
+                }
                 Addresses[contract] = new Uri(address, contract.Name.Substring(1));
                 host.AddServiceEndpoint(contract, binding, Addresses[contract]);
             }
