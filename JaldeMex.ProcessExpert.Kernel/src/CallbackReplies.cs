@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
@@ -118,16 +119,15 @@ namespace JaldeMex.ProcessExpert.Kernel
 
             public override T GetProperty<T>() => inner.GetProperty<T>() ?? base.GetProperty<T>();
 
-            /// <summary>Reads the session until it ends; the end (a null message) goes to the listener.</summary>
+            /// <summary>Reads the session until it ends; its end (a null in the requests) goes to the listener.</summary>
             private void Read()
             {
                 try
                 {
                     Message message;
-                    do
+                    while (inner.TryReceive(TimeSpan.FromMilliseconds(int.MaxValue), out message))
                     {
-                        message = inner.Receive(TimeSpan.MaxValue);
-                        var relatesTo = message?.Headers.RelatesTo;
+                        var relatesTo = message.Headers.RelatesTo;
                         BlockingCollection<Message> waiting;
                         if (relatesTo != null && waitingReplies.TryRemove(relatesTo, out waiting))
                         {
@@ -138,12 +138,11 @@ namespace JaldeMex.ProcessExpert.Kernel
                             requests.Add(message);
                         }
                     }
-                    while (message != null);
                 }
                 catch (Exception)
                 {
-                    requests.Add(null);
                 }
+                requests.Add(null);
             }
 
             public void Send(Message message) => Send(message, DefaultSendTimeout);
@@ -205,6 +204,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                 if (message == null)
                 {
                     requests.Add(null);
+                    return false;
                 }
                 return true;
             }
@@ -219,13 +219,12 @@ namespace JaldeMex.ProcessExpert.Kernel
 
             public bool WaitForMessage(TimeSpan timeout)
             {
-                Message message;
-                if (!requests.TryTake(out message, timeout > TimeSpan.FromMilliseconds(int.MaxValue) ? Timeout.InfiniteTimeSpan : timeout))
+                var watch = Stopwatch.StartNew();
+                while (requests.Count == 0 && watch.Elapsed < timeout)
                 {
-                    return false;
+                    Thread.Sleep(50);
                 }
-                requests.Add(message);
-                return true;
+                return requests.Count > 0;
             }
 
             public IAsyncResult BeginWaitForMessage(TimeSpan timeout, AsyncCallback callback, object state) => waitForMessage.BeginInvoke(timeout, callback, state);
