@@ -19,6 +19,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea
     public static partial class Helper
     {
         /// <summary>
+        /// A tool's name from its text identifier: the part's text of that name, else the identifier.
+        /// </summary>
+        public static string GetToolName(string textId)
+        {
+            return Strings.ResourceManager.GetString(textId, Strings.Culture) ?? textId;
+        }
+
+        /// <summary>
         /// A drag or drop that is refused, with the reason to show (none when empty).
         /// </summary>
         public static DragStatus InvalidDrag(string information = null)

@@ -23,6 +23,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
     {
         public bool Cancel { get; set; }
 
+        /// <summary>
+        /// Keeps the generated view model in the list once its generation completes (undoes a Cancel).
+        /// </summary>
+        public void ContinueWhenCompleted()
+        {
+            Cancel = false;
+        }
+
         public ViewModelGeneratedEventArgs()
         {
         }

@@ -1,4 +1,6 @@
+using System.Collections.ObjectModel;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
+using JaldeMex.ProcessExpert.CommonResources.Repository.Commands.Components;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Editor;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
 
@@ -25,6 +27,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
         /// Gets or sets a value indicating if the control is pinned in the main panel
         /// </summary>
         public bool IsPinned { get; set; }
+
+        /// <summary>
+        /// The commands of the tool's own toolbar.
+        /// </summary>
+        public ObservableCollection<CommandInfo> CommandsInfo { get; } = new ObservableCollection<CommandInfo>();
 
         /// <summary>
         /// Gets the model binded to the ViewModel.

@@ -940,6 +940,27 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         }
 
         /// <summary>
+        /// A node picked in a location pane: with bringIntoView, the editor finds and selects it as a
+        /// search does.
+        /// </summary>
+        public void Preselect(Node node, bool bringIntoView)
+        {
+            if (bringIntoView)
+            {
+                this.Search(node);
+            }
+        }
+
+        /// <summary>
+        /// Asks the server for the repository's root again, off the calling thread; the task ends when
+        /// it has come back.
+        /// </summary>
+        public System.Threading.Tasks.Task RefreshRepository()
+        {
+            return System.Threading.Tasks.Task.Factory.StartNew(() => this.SyncQuery<Root>(new Queries.GetRoot()));
+        }
+
+        /// <summary>
         /// Cleans the search value.
         /// </summary>
         public void CleanSearch()

@@ -18,7 +18,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
     /// <summary>
     /// The Select a location viewmodel.
     /// </summary>
-    public class SaveLocationViewModel : InteractiveViewModelBase
+    public class SaveLocationViewModel : InteractiveViewModelBase, ISaveLocationOwner
     {
         /// <summary>
         /// Starts true so the view shows the loading state from construction until OnRoot has added
@@ -289,7 +289,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// Keeps SelectedLocations in step with a node's IsChecked without duplicates; calling it
         /// twice with the same state changes nothing.
         /// </summary>
-        internal void OnSelectionChange(SaveLocationNodeViewModel sender)
+        public void OnSelectionChange(SaveLocationNodeViewModel sender)
         {
             if (sender.IsChecked && !this.SelectedLocations.Contains(sender))
             {

@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
     {
         #region Private Variables
 
-        private readonly ViewModels.SaveLocationViewModel parent;
+        private readonly ISaveLocationOwner parent;
 
         #endregion
 
@@ -31,7 +31,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
         /// <param name="arguments">The arguments.</param>
         /// <param name="postGenerate">The post generate.</param>
         /// <param name="onetimeFilter">The onetime filter.</param>
-        public SaveLocationAdapter(ViewModels.SaveLocationViewModel parent, IViewFrame frame, INotifyCollectionChanged enumerable,
+        public SaveLocationAdapter(ISaveLocationOwner parent, IViewFrame frame, INotifyCollectionChanged enumerable,
             Func<object, object> arguments, ViewModelGeneratedEventHandler postGenerate,
             Func<object, bool> onetimeFilter)
             : base(frame, enumerable, arguments, postGenerate, onetimeFilter)

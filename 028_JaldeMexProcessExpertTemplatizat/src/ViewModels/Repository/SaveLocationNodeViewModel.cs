@@ -133,7 +133,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
         #endregion
         #region Private Variables
 
-        private readonly ViewModels.SaveLocationViewModel parent;
+        private readonly ISaveLocationOwner parent;
         private bool isChecked, isSelected, isExpanded;
         private RelayCommand<RoutedEventArgs> removeSelectionCommand;
 
@@ -142,7 +142,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
 
         #region Initialize
 
-        public SaveLocationNodeViewModel(Group model, ViewModels.SaveLocationViewModel parent, IViewFrame frame)
+        public SaveLocationNodeViewModel(Group model, ISaveLocationOwner parent, IViewFrame frame)
             : base(model, frame)
         {
             this.parent = parent;

@@ -1,6 +1,7 @@
 #region Using
 
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using JaldeMex.ProcessExpert.ClientEssentials.Commands;
@@ -14,7 +15,9 @@ using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Components;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
+using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.Utilities.Algorithms;
+using JaldeMex.ProcessExpert.Utilities.MVVM;
 using Task = System.Threading.Tasks.Task;
 
 #endregion
@@ -25,7 +28,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
     /// Class SaveLocationViewModel.
     /// </summary>
     /// <seealso cref="ToolExplorerViewModel" />
-    public class SaveLocationViewModel : ToolExplorerViewModel
+    public class SaveLocationViewModel : ToolExplorerViewModel, ISaveLocationOwner
     {
         #region Properties
 
@@ -93,7 +96,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
         {
             CommandsInfo.Add(new CommandInfo
             {
-                DisplayName = TextResources.Preferences,
+                DisplayName = Strings.Preferences,
                 GlyphImage = IconArtWorks.SettingsIcon,
                 NormalCommand = new AddViewToolCommand(OviewType.Settings),
             });
@@ -101,13 +104,13 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
             {
                 GlyphImage = IconArtWorks.CheckAllIcon,
                 NormalCommand = new RelayCommand(RecheckSelection),
-                DisplayName = TextResources.CheckAll,
+                DisplayName = Strings.CheckAll,
             });
             CommandsInfo.Add(new CommandInfo
             {
                 GlyphImage = CommonIcons.ClearFilter,
                 NormalCommand = new RelayCommand(ClearSelection),
-                DisplayName = TextResources.UncheckAll,
+                DisplayName = Strings.UncheckAll,
             });
         }
 
@@ -117,9 +120,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
 
         private void ClearSelection()
         {
-            // Only Group nodes are visited, and each is cast to a node view model, so the
-            // adapter's generated items must be of that type.
-            var node = ((Node) Adapter.Collection).GetAllRecursive(Adapter.Arguments).Where(c => c is Group);
+            // Every node view model of the tree is visited, down through each node's own adapter.
+            var node = Adapter.Collection.GetAllRecursive(c => c.Adapter.Collection).Where(c => c.Model is Group);
             foreach (SaveLocationNodeViewModel item in node)
             {
                 item.RemoveSelectionCommand.Execute(null);
@@ -141,7 +143,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
         /// Called when [selection change].
         /// </summary>
         /// <param name="obj">The object.</param>
-        internal void OnSelectionChange(SaveLocationNodeViewModel obj)
+        public void OnSelectionChange(SaveLocationNodeViewModel obj)
         {
             if(obj != null)
             {
@@ -163,7 +165,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
             IsToolBusy = true;
             await Context.RefreshRepository();
             // The root adapter has a parent, so it builds its items, and it only shows groups.
-            Adapter = new SaveLocationAdapter(this, Context.ViewFrame, Context.Editor.Root.Children, null, (s, e) =>
+            Adapter = new SaveLocationAdapter(this, Context.ViewFrame, (INotifyCollectionChanged)((TemplateExplorer)Context.Editor).Root.Children, null, (s, e) =>
             {
                 // Each generated item is finished straight away.
                 e.ContinueWhenCompleted();
