@@ -4449,6 +4449,24 @@ namespace JaldeMex.ProcessExpert.CommonResources.Resources {
             }
         }
         
+        public static string CheckAll {
+            get {
+                return ResourceManager.GetString("CheckAll", resourceCulture);
+            }
+        }
+        
+        public static string Preferences {
+            get {
+                return ResourceManager.GetString("Preferences", resourceCulture);
+            }
+        }
+        
+        public static string UncheckAll {
+            get {
+                return ResourceManager.GetString("UncheckAll", resourceCulture);
+            }
+        }
+        
         public static string ZoomIn {
             get {
                 return ResourceManager.GetString("ZoomIn", resourceCulture);

@@ -1714,30 +1714,6 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base
             }
         }
 
-        public static string CheckAll
-        {
-            get
-            {
-                return ResourceManager.GetString("CheckAll", resourceCulture);
-            }
-        }
-
-        public static string Preferences
-        {
-            get
-            {
-                return ResourceManager.GetString("Preferences", resourceCulture);
-            }
-        }
-
-        public static string UncheckAll
-        {
-            get
-            {
-                return ResourceManager.GetString("UncheckAll", resourceCulture);
-            }
-        }
-
         public static string LocationsExplorer
         {
             get

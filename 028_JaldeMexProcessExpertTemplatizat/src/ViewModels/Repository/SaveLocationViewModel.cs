@@ -15,7 +15,6 @@ using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Commands;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Components;
 using JaldeMex.ProcessExpert.TemplatizationWorkArea.Context;
-using JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Base;
 using JaldeMex.ProcessExpert.Utilities.Algorithms;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
 using Task = System.Threading.Tasks.Task;
@@ -96,7 +95,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
         {
             CommandsInfo.Add(new CommandInfo
             {
-                DisplayName = Strings.Preferences,
+                DisplayName = TextResources.Preferences,
                 GlyphImage = IconArtWorks.SettingsIcon,
                 NormalCommand = new AddViewToolCommand(OviewType.Settings),
             });
@@ -104,13 +103,13 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
             {
                 GlyphImage = IconArtWorks.CheckAllIcon,
                 NormalCommand = new RelayCommand(RecheckSelection),
-                DisplayName = Strings.CheckAll,
+                DisplayName = TextResources.CheckAll,
             });
             CommandsInfo.Add(new CommandInfo
             {
                 GlyphImage = CommonIcons.ClearFilter,
                 NormalCommand = new RelayCommand(ClearSelection),
-                DisplayName = Strings.UncheckAll,
+                DisplayName = TextResources.UncheckAll,
             });
         }
 
