@@ -260,7 +260,7 @@ namespace JaldeMex.ProcessExpert.Kernel
             }
 
             var started = Handler.State == ServerStatus.Started;
-            if (command.Condition.HasFlag(Prerequisite.OnlyServiceHost) && Handler.State != ServerStatus.Stopped)
+            if (command.Condition.HasFlag(CommandCondition.RequiredServerStop) && Handler.State != ServerStatus.Stopped)
             {
                 Writer.WriteColorLine("Orange", "{0} needs server to be stopped", command.FullName);
                 return false;

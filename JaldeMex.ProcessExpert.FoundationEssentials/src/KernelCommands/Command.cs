@@ -36,7 +36,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands
         SmartServerRunning = 1 << 21,
         SolutionRequired = 1 << 22,
         User = 1 << 23,
-        Workspace = 1 << 24
+        Workspace = 1 << 24,
+        ServerStopped = 1 << 25
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace JaldeMex.ProcessExpert.Kernel.Database
 {
     public abstract class DatabaseCommand : Command
     {
-        public override Prerequisite Condition => Prerequisite.OnlyServiceHost;
+        public override Prerequisite Condition => Prerequisite.OnlyServiceHost | Prerequisite.ServerStopped;
 
         protected static string ConnectionString => new ReadOnlyConfiguration().GetParameterValue("dataStore", "connectionString", null);
 
