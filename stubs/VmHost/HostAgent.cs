@@ -1,7 +1,8 @@
 // Stand-in for the virtual machines' host agent, which runs on the machine hosting the tools'
 // virtual machines (they can't be had here). It registers with the server's host agent service
 // like the real agent and keeps what it is told: which machines are started, their resolution,
-// the commands sent, the priority watcher, the messages for the client. No machine runs.
+// the commands sent, the clones saved, the priority watcher and metrics collection, the messages
+// for the client. No machine runs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,6 +38,16 @@ namespace JaldeMex.VmHost
         public IList<string> ClientMessages { get; } = new List<string>();
 
         public bool PriorityWatched { get; private set; }
+
+        public bool MetricsCollected { get; private set; }
+
+        /// <summary>How each machine's screen is shown: an embedded window unless it is set here.</summary>
+        public IDictionary<int, DisplayInfo> Displays { get; } = new Dictionary<int, DisplayInfo>();
+
+        /// <summary>The clones saved of each machine: the parameters they were stopped with.</summary>
+        public IDictionary<int, List<VmInfo>> Clones { get; } = new Dictionary<int, List<VmInfo>>();
+
+        public IDictionary<int, Dictionary<string, string>> VmParameters { get; } = new Dictionary<int, Dictionary<string, string>>();
 
         /// <summary>Registers with the server's host agent service at the address, as the real agent does.</summary>
         public void Register(Uri serviceAddress, string toolCreator, int heartbeat)
@@ -87,7 +98,19 @@ namespace JaldeMex.VmHost
 
         public bool StopVmAfterEdition(int vmIndex, bool saveEdition) => StopVm(vmIndex);
 
-        public bool StopCloneVm(int vmIndex, bool saveEdition, Dictionary<string, string> parameters) => StopVm(vmIndex);
+        public bool StopCloneVm(int vmIndex, bool saveEdition, Dictionary<string, string> parameters)
+        {
+            if (saveEdition)
+            {
+                var clone = new VmInfo(vmIndex + "#" + GetClones(vmIndex).Count());
+                foreach (var parameter in parameters)
+                {
+                    clone.Parameters[parameter.Key] = parameter.Value;
+                }
+                Clones[vmIndex].Add(clone);
+            }
+            return StopVm(vmIndex);
+        }
 
         public void ExecuteAutoTests(int vmIndex) => SentCommands.Add("autotest " + vmIndex);
 
@@ -101,7 +124,7 @@ namespace JaldeMex.VmHost
 
         public bool CanReach(IPAddress ipAddress) => IPAddress.IsLoopback(ipAddress);
 
-        public DisplayInfo GetDisplayInfo(int vmIndex, int toolIndex) => new EmbedInfo();
+        public DisplayInfo GetDisplayInfo(int vmIndex, int toolIndex) => Displays.ContainsKey(vmIndex) ? Displays[vmIndex] : new EmbedInfo();
 
         public void SetScreenResolution(int vmIndex, string resolution) => Resolutions[vmIndex] = resolution;
 
@@ -123,13 +146,18 @@ namespace JaldeMex.VmHost
 
         public bool IsVmMatching(int vmIndex, Dictionary<string, string> parameters) => true;
 
-        public bool HasCloneMatching(int vmIndex, Dictionary<string, string> parameters) => false;
+        public bool HasCloneMatching(int vmIndex, Dictionary<string, string> parameters) => GetClones(vmIndex).Any(clone => clone.Match(parameters));
 
-        public void SetVmParameters(int vmIndex, Dictionary<string, string> parameters)
+        public void SetVmParameters(int vmIndex, Dictionary<string, string> parameters) => VmParameters[vmIndex] = parameters;
+
+        public IEnumerable<VmInfo> GetClones(int vmIndex)
         {
+            if (!Clones.ContainsKey(vmIndex))
+            {
+                Clones[vmIndex] = new List<VmInfo>();
+            }
+            return Clones[vmIndex];
         }
-
-        public IEnumerable<VmInfo> GetClones(int vmIndex) => new List<VmInfo>();
 
         public string GetRootCertificateSerialNumber() => string.Empty;
 
@@ -163,9 +191,7 @@ namespace JaldeMex.VmHost
         {
         }
 
-        public void CollectVmMetrics(bool collect, double frequency = 5000)
-        {
-        }
+        public void CollectVmMetrics(bool collect, double frequency = 5000) => MetricsCollected = collect;
 
         public void ChangesProcessPriority(bool watch, double frequency = 30000) => PriorityWatched = watch;
 

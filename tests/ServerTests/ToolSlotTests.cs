@@ -1,11 +1,18 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using JaldeMex.ProcessExpert.FoundationEssentials;
+using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
+using JaldeMex.ProcessExpert.FoundationEssentials.Resources;
 using JaldeMex.ProcessExpert.FoundationServices;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands;
 using JaldeMex.ProcessExpert.ToolSlotManager;
 using JaldeMex.ProcessExpert.ToolSlotManager.Commands;
+using JaldeMex.ProcessExpert.VmEssentials.Connector;
+using JaldeMex.ProcessExpert.VmEssentials.Info;
 using JaldeMex.ProcessExpert.VmEssentials.Services;
 using JaldeMex.VmHost;
 using Xunit;
@@ -14,10 +21,8 @@ namespace JaldeMex.ProcessExpert.Tests
 {
     /// <summary>
     /// The tool slots of the started server: a host agent (the stand-in) registers through the host
-    /// agent service the server hosts, and the console's Vm commands read its slots. (What asks the
-    /// agent back, such as Status of a registered machine, waits out the send timeout: when no call
-    /// of the agent is in progress, Mono's server side of the net.tcp duplex channel reads the
-    /// agent's reply as a new request, "DispatchOperation '*' ... requires Invoker".)
+    /// agent service the server hosts, and the console's Vm commands work its machines through it.
+    /// The commands the shell runs only with the server stopped (OnlyServiceHost) are run by themselves.
     /// </summary>
     public class ToolSlotTests : IClassFixture<ServerFixture>
     {
@@ -41,9 +46,27 @@ namespace JaldeMex.ProcessExpert.Tests
                 return output.ToString();
             }
 
-            command.SetReaderWriter(null, new ConsoleWriter(output));
+            command.Writer = new ConsoleWriter(output);
             command.Execute(args);
             return output.ToString();
+        }
+
+        /// <summary>
+        /// Runs the test with the stand-in host agent registered (its configured slot), then unregisters it; its
+        /// session stays open until the server stops.
+        /// </summary>
+        private static void WithHostAgent(Action<HostAgent, ToolSlot> test)
+        {
+            var host = new HostAgent("localhost", 7);
+            host.Register(Handler.Addresses[typeof(IHostAgentService)], "Server", 5);
+            try
+            {
+                test(host, PlatformServiceHub.Instance.ResourceManager.AvailableResources.OfType<ToolSlot>().Single());
+            }
+            finally
+            {
+                host.Service.Unregister("Server", host.HostAgentInfo, 7);
+            }
         }
 
         [Fact]
@@ -62,6 +85,91 @@ namespace JaldeMex.ProcessExpert.Tests
 
             host.Service.Unregister("Server", host.HostAgentInfo, 7);
             Assert.Empty(PlatformServiceHub.Instance.ResourceManager.AvailableResources.OfType<ToolSlot>());
+        }
+
+        [Fact]
+        public void AStartedVmTakesCommandsAndBatchesUntilItIsStopped()
+        {
+            WithHostAgent((host, slot) =>
+            {
+                var vm = slot.VmIdentity;
+                Assert.Contains("The Vm is not started", Console(new SendCommand(), vm, "CopyFrom", "5000", "a", "b"));
+
+                Console(new Start(), vm);
+                Assert.Contains(vm + " is running", Console(null, "Status", vm));
+                Console(new SendCommand(), vm, "CopyFrom", "5000", "a", "b");
+                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+                Assert.Contains("File not found", Console(new CopyAndExecBatch(), vm, folder));
+                File.WriteAllText(Path.Combine(folder, "Batch.bat"), "echo");
+                File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "x")).FullName, "y.txt"), "y");
+                Console(new CopyAndExecBatch(), vm, folder);
+                Assert.Equal("CopyFrom 5000 a b", host.SentCommands[0]);
+                Assert.StartsWith(folder + " ", host.SentCommands[1]);
+                Assert.Contains(Path.Combine("x", "y.txt"), host.SentCommands[1]);
+
+                Console(null, "Stop", vm);
+                Assert.Contains(vm + " is not started", Console(null, "Status", vm));
+            });
+        }
+
+        [Fact]
+        public void AnAutoTestRunsOnAStoppedVmAndStopsItAgainButLeavesARunningVmAlone()
+        {
+            WithHostAgent((host, slot) =>
+            {
+                Console(null, "AutoTest", slot.VmIdentity);
+                Assert.Equal(new[] { "autotest " + slot.VmIndex }, host.SentCommands);
+                Assert.Empty(host.StartedVms);
+
+                Console(new Start(), slot.VmIdentity);
+                Assert.Contains("is already started", Console(null, "AutoTest", slot.VmIdentity));
+                Assert.Single(host.SentCommands);
+            });
+        }
+
+        [Fact]
+        public void ThePriorityWatcherAndTheMetricsGoToTheHostAgentsRunningInTheServer()
+        {
+            var host = new HostAgent("localhost", 7);
+            PlatformServiceHub.Instance.IntegratedAgents.Add(host);
+            try
+            {
+                Console(new Priority());
+                Console(null, "Diagnostic", "start", "1000");
+                Assert.True(host.PriorityWatched && host.MetricsCollected);
+
+                Console(new Priority(), "stop");
+                Console(null, "Diagnostic", "stop");
+                Assert.False(host.PriorityWatched || host.MetricsCollected);
+            }
+            finally
+            {
+                PlatformServiceHub.Instance.IntegratedAgents.Remove(host);
+            }
+        }
+
+        [Fact]
+        public void AConnectedToolResizesItsDisplayAndItsIdleSlotIsReleasedThroughIt()
+        {
+            WithHostAgent((host, slot) =>
+            {
+                var tool = new ToolConnector(new ConstructorInfo { ToolInfo = slot.ToolInfo, VmInfo = slot.VmInfo, TerminalSessionId = 7, Logger = NLog.LogManager.GetLogger("Tool") });
+                var windows = new WindowManager();
+                var address = Handler.Addresses[typeof(IToolConnectorService)];
+                // No ToolConnectorServicePort is configured: the connector takes the service two ports above the server's.
+                tool.Connect("Server", new UriBuilder(address) { Port = address.Port - 2, Path = "/" }.ToString(), "localhost", slot.VmIndex, 1);
+                tool.Assign(new FileTransfer(), null, windows, null);
+                var resized = server.Send("Global", s => s.ExecuteCommand(new ResizeDisplayArea { ToolIdentity = slot.Identity, RequestedWidth = 800, RequestedHeight = 600 }));
+                Assert.Equal(800, ((ResultObject<DisplayInfo>)resized).Result.MinWidth);
+
+                // Taken and then left idle, as a tool command of the server does with its slot.
+                slot.Use(new List<IConstraint>());
+                slot.MarkForIdle(EntityStage.None);
+                Assert.Contains(slot.Identity + " with Priority Normal", Console(new GetIdleSlots()));
+                Console(new ReleaseToolSlot(), slot.Identity);
+                Assert.Equal(ResourceState.Free, slot.State);
+                Assert.Equal(640, windows.DisplayInfo.MinWidth);
+            });
         }
 
         [Fact]
