@@ -6,7 +6,9 @@ using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Resources;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.FoundationServices;
+using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands;
 using JaldeMex.ProcessExpert.ToolSlotManager;
@@ -109,6 +111,50 @@ namespace JaldeMex.ProcessExpert.Tests
 
                 Console(null, "Stop", vm);
                 Assert.Contains(vm + " is not started", Console(null, "Status", vm));
+            });
+        }
+
+        /// <summary>A console command answered with <paramref name="answers"/>, run in a context of the server's (the display info reads its caller).</summary>
+        private static string InContext(Command command, string answers, params string[] args)
+        {
+            command.Reader = new ConsoleReader(new StringReader(answers));
+            string output = null;
+            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => (output = Console(command, args)) != null);
+            return output;
+        }
+
+        [Fact]
+        public void AWrapVmIsDisplayedEditedAndClonedThroughTheViewerAndStartsAsItsClone()
+        {
+            WithHostAgent((host, slot) =>
+            {
+                var vm = slot.VmIdentity;
+                // A machine whose screen is shown through Wrap, with its credentials, as its configuration gives them.
+                foreach (var parameter in new[] { "wrapPortBase=5900", "numScreens=1", "user=pes", "domain=plant", "password=secret" })
+                {
+                    slot.VmInfo.Parameters[parameter.Split('=')[0]] = parameter.Split('=')[1];
+                }
+                host.Displays[slot.VmIndex] = new WrapInfo { Address = "localhost", Port = 5900 };
+                Assert.Contains("The Vm is not started", Console(new Display(), vm));
+                Console(new Start(), vm);
+                Assert.Contains("Screen number outside of range: 0-1", Console(new Display(), vm, "1"));
+                Assert.Empty(InContext(new Display(), string.Empty, vm));
+                Console(null, "Stop", vm);
+
+                Assert.Contains("Do you want to save the Vm changes?", InContext(new Edit(), "yes\n", vm));
+                Assert.Empty(host.StartedVms);
+                // Saved under other credentials: a blank domain keeps the machine's.
+                var cloned = InContext(new Clone(), "yes\n\npes\n\nops\nsecret2\nsecret2\nyes\n", vm);
+                Assert.Contains("Cannot use the same credentials, try again.", cloned);
+                Assert.Empty(host.StartedVms);
+                var listed = InContext(new ListClones(), string.Empty, vm);
+                Assert.Contains("user : ops", listed);
+                Assert.DoesNotContain("domain :", listed);
+
+                Assert.Contains("No clone matching", Console(new Start(), vm, "user", "nobody"));
+                Console(new Start(), vm, "user", "OPS");
+                Assert.Equal("OPS", host.VmParameters[slot.VmIndex]["user"]);
+                Assert.Contains(slot.VmIndex, host.StartedVms);
             });
         }
 
