@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
@@ -13,7 +14,9 @@ using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands;
 using JaldeMex.ProcessExpert.ToolSlotManager;
 using JaldeMex.ProcessExpert.ToolSlotManager.Commands;
+using JaldeMex.ProcessExpert.VmEssentials.Commands;
 using JaldeMex.ProcessExpert.VmEssentials.Connector;
+using JaldeMex.ProcessExpert.VmEssentials.Exceptions;
 using JaldeMex.ProcessExpert.VmEssentials.Info;
 using JaldeMex.ProcessExpert.VmEssentials.Services;
 using JaldeMex.VmHost;
@@ -114,13 +117,19 @@ namespace JaldeMex.ProcessExpert.Tests
             });
         }
 
+        /// <summary>What <paramref name="job"/> gives, run in a context of the server's, as a client's request runs.</summary>
+        private static T InContext<T>(Func<T> job)
+        {
+            var result = default(T);
+            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => { result = job(); return true; });
+            return result;
+        }
+
         /// <summary>A console command answered with <paramref name="answers"/>, run in a context of the server's (the display info reads its caller).</summary>
-        private static string InContext(Command command, string answers, params string[] args)
+        private static string Answering(Command command, string answers, params string[] args)
         {
             command.Reader = new ConsoleReader(new StringReader(answers));
-            string output = null;
-            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => (output = Console(command, args)) != null);
-            return output;
+            return InContext(() => Console(command, args));
         }
 
         [Fact]
@@ -138,16 +147,16 @@ namespace JaldeMex.ProcessExpert.Tests
                 Assert.Contains("The Vm is not started", Console(new Display(), vm));
                 Console(new Start(), vm);
                 Assert.Contains("Screen number outside of range: 0-1", Console(new Display(), vm, "1"));
-                Assert.Empty(InContext(new Display(), string.Empty, vm));
+                Assert.Empty(Answering(new Display(), string.Empty, vm));
                 Console(null, "Stop", vm);
 
-                Assert.Contains("Do you want to save the Vm changes?", InContext(new Edit(), "yes\n", vm));
+                Assert.Contains("Do you want to save the Vm changes?", Answering(new Edit(), "yes\n", vm));
                 Assert.Empty(host.StartedVms);
                 // Saved under other credentials: a blank domain keeps the machine's.
-                var cloned = InContext(new Clone(), "yes\n\npes\n\nops\nsecret2\nsecret2\nyes\n", vm);
+                var cloned = Answering(new Clone(), "yes\n\npes\n\nops\nsecret2\nsecret2\nyes\n", vm);
                 Assert.Contains("Cannot use the same credentials, try again.", cloned);
                 Assert.Empty(host.StartedVms);
-                var listed = InContext(new ListClones(), string.Empty, vm);
+                var listed = Answering(new ListClones(), string.Empty, vm);
                 Assert.Contains("user : ops", listed);
                 Assert.DoesNotContain("domain :", listed);
 
@@ -208,14 +217,27 @@ namespace JaldeMex.ProcessExpert.Tests
                 var resized = server.Send("Global", s => s.ExecuteCommand(new ResizeDisplayArea { ToolIdentity = slot.Identity, RequestedWidth = 800, RequestedHeight = 600 }));
                 Assert.Equal(800, ((ResultObject<DisplayInfo>)resized).Result.MinWidth);
 
-                // Taken and then left idle, as a tool command of the server does with its slot.
+                // Taken as a tool's command takes its slot: the command runs in the machine and answers from there.
                 slot.Use(new List<IConstraint>());
+                Assert.True(InContext(() => slot.Execute(new Echo { Text = "x" })).HasSucceeded);
+                Assert.Equal("Nothing to echo", Assert.Throws<ExecuteException>(() => InContext(() => slot.Execute(new Echo()))).Result.Error);
                 slot.MarkForIdle(EntityStage.None);
+                Assert.Throws<InvalidOperationException>(() => InContext(() => slot.Execute(new Echo { Text = "x" })));
                 Assert.Contains(slot.Identity + " with Priority Normal", Console(new GetIdleSlots()));
                 Console(new ReleaseToolSlot(), slot.Identity);
                 Assert.Equal(ResourceState.Free, slot.State);
                 Assert.Equal(640, windows.DisplayInfo.MinWidth);
             });
+        }
+
+        /// <summary>A tool command as the tools' parts write theirs: it runs in the machine and answers what it did.</summary>
+        [DataContract(Namespace = "urn:pe-tests")]
+        public class Echo : ToolCommandBase
+        {
+            [DataMember]
+            public string Text { get; set; }
+
+            protected override ToolCommandResultBase Execute() => new ToolCommandResultBase { HasSucceeded = Text != null, Error = Text == null ? "Nothing to echo" : null };
         }
 
         [Fact]

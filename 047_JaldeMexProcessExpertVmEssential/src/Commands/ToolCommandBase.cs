@@ -16,8 +16,12 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 	/// ie the base class for all tool commands that will be executed at a POE or a site level
 	/// </summary>
 	[DataContract(Namespace = "JaldeMex.ProcessExpert.VmEssentials.Commands")]
+	[KnownType("KnownTypes")]
 	public abstract class ToolCommandBase
 	{
+		/// <summary>The loaded tool commands, which travel to the tool connector as this class.</summary>
+		private static System.Collections.Generic.IEnumerable<Type> KnownTypes() => Services.ToolKnownTypes.GetKnownTypes();
+
 		#region Properties
 		/// <summary>
 		/// Gets the Connector for this Command.
