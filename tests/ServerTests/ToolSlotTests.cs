@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
@@ -164,6 +165,28 @@ namespace JaldeMex.ProcessExpert.Tests
                 Console(new Start(), vm, "user", "OPS");
                 Assert.Equal("OPS", host.VmParameters[slot.VmIndex]["user"]);
                 Assert.Contains(slot.VmIndex, host.StartedVms);
+            });
+        }
+
+        [Fact]
+        public void AHostAgentsReportsGoToTheAuditTrailUnderTheUserOfASessionOnItsMachine()
+        {
+            WithHostAgent((host, slot) =>
+            {
+                var session = Guid.NewGuid();
+                ServiceHub.Instance.SessionManager.Add(new ClientSession(session, new UserInfo { LoginId = "operator" }, ClientType.Engineering, Dns.GetHostName(), 0));
+                var since = DateTime.Now;
+                // Reported under the agent's machine, "localhost": the server's own machine, where the session is.
+                var machine = host.HostAgentInfo.MachineName;
+                host.Service.NotifyStart(machine, "Start", "Starting {0}", slot.VmIdentity);
+                host.Service.NotifyEventWithUser(machine, TrailSeverity.Warning, "{0} is slow", slot.VmIdentity);
+                host.Service.NotifyResult(machine, TrailState.Completed);
+                ServiceHub.Instance.SessionManager.Remove(session);
+
+                var trail = AuditTrail.Read(since, DateTime.MaxValue);
+                Assert.Contains(trail, e => e.User == "operator" && e.Data.State == TrailState.Running && e.Data.Message == "Starting " + slot.VmIdentity);
+                Assert.Contains(trail, e => e.User == "operator" && e.Severity == TrailSeverity.Warning && e.Data.Message == slot.VmIdentity + " is slow");
+                Assert.Contains(trail, e => e.Data.Entity == machine && e.Data.Action == "Start" && e.Data.State == TrailState.Completed);
             });
         }
 
