@@ -6,6 +6,7 @@ using System.Net;
 using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Resources;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
@@ -115,6 +116,9 @@ namespace JaldeMex.ProcessExpert.Tests
 
                 Console(null, "Stop", vm);
                 Assert.Contains(vm + " is not started", Console(null, "Status", vm));
+                // The agent gone while its slots stay: its machine can't be reached.
+                host.Service.UnregisterHostAgent(host.HostAgentInfo);
+                Assert.Contains(vm + " is unreachable", Console(null, "Status", vm));
             });
         }
 
@@ -250,6 +254,12 @@ namespace JaldeMex.ProcessExpert.Tests
                 Console(new ReleaseToolSlot(), slot.Identity);
                 Assert.Equal(ResourceState.Free, slot.State);
                 Assert.Equal(640, windows.DisplayInfo.MinWidth);
+
+                // A stop that fails reports the machine failed: its tool is let go, and a command finds none to run on.
+                Console(null, "Stop", slot.VmIdentity);
+                Console(null, "Stop", slot.VmIdentity);
+                slot.Use(new List<IConstraint>());
+                Assert.Throws<ServerException>(() => InContext(() => slot.Execute(new Echo { Text = "x" })));
             });
         }
 
