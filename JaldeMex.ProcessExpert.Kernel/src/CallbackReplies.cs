@@ -129,7 +129,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                     {
                         var relatesTo = message.Headers.RelatesTo;
                         BlockingCollection<Message> waiting;
-                        if (relatesTo != null && waitingReplies.TryRemove(relatesTo, out waiting))
+                        if (relatesTo != null && waitingReplies.TryGetValue(relatesTo, out waiting))
                         {
                             waiting.Add(message);
                         }
