@@ -593,5 +593,39 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
             Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
         }
+
+        /// <summary>
+        /// A free supervision tool slot: the stand-in host agent registered under a configuration that declares one slot of
+        /// the supervision tool, as the server reads its tool slots.
+        /// </summary>
+        private ToolSlotManager.ToolSlot SupervisionSlot()
+        {
+            var toolId = System.Reflection.CustomAttributeExtensions.GetCustomAttribute<VmEssentials.Connector.ToolConnectorAttribute>(typeof(Vjc.Connector.ToolConnector)).ToolId;
+            var xml = System.Xml.Linq.XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
+            xml.Root.Element("mockupVm").Element("configData").Element("tool").SetAttributeValue("name", toolId);
+            Directory.CreateDirectory(folder);
+            xml.Save(Path.Combine(folder, "slots.config"));
+            var configuration = PlatformServiceHub.Instance.Configuration;
+            PlatformServiceHub.Instance.Configuration = new FoundationUtils.Configuration.ConfigurationFile(false, Path.Combine(folder, "slots.config"));
+            new VmHost.HostAgent("localhost", 9).Register(Kernel.Handler.Addresses[typeof(VmEssentials.Services.IHostAgentService)], "Server", 5);
+            PlatformServiceHub.Instance.Configuration = configuration;
+            return Assert.Single(Vjc.Connector.VmCommands.VjcToolConnector.GetAllScadaToolSlots());
+        }
+
+        [Fact]
+        public void AGenieFacetOfAPageIsNotGeneratedInASupervisionToolSlotWhoseToolIsNotConnected()
+        {
+            SetGenie(IncludeProject("Valves"), out var genie);
+            var instance = InstanceIncluding("ValvePanel", Save(genie, "ValveGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+            var slot = SupervisionSlot();
+
+            var result = Generate(instance, store, true);
+
+            PlatformServiceHub.Instance.ResourceManager.Remove(slot.Identity);
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Unable to perform the action in the Participant. Please contact JaldeMex support.", result.ReasonForFailure);
+            Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
+        }
     }
 }
