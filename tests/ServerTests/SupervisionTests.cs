@@ -627,5 +627,34 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("Unable to perform the action in the Participant. Please contact JaldeMex support.", result.ReasonForFailure);
             Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
         }
+
+        [Fact]
+        public void AGenerateAndBuildOfAMappedSupervisionExecutableIsRefusedWhileNoSupervisionParticipantIsFree()
+        {
+            var executable = CreateExecutable();
+            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == Store.All<Executable.ExecutableGroup>().Single(g => g.Key == executable.Parent.Key).TargetProject.Key);
+            CreateService<CreateClient>(cluster);
+            // A station of the topology and a supervision hardware template, as the template editor makes it, to map the client to.
+            Topology.StationNode station = null;
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) }, c =>
+            {
+                Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
+                Templatization.Root.GetOrCreateRoot();
+                var template = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$Supervision", new Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
+                template.CreateAttribute("Hardware Family", "Supervision");
+                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { template }, Templatization.TemplateAction.Create) { Compile = true });
+                station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
+                return true;
+            });
+            server.Send(Sys, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single() }));
+            var mapped = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = Store.First<Topology.StationNode>("%ID = ?", station.Key), Service = Store.All<Vjc.Project.Client>().Single(c => c.Parent.Key == cluster.Key) }));
+            Assert.True(mapped.IsSuccess, mapped.ReasonForFailure);
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
+            Assert.Equal(Executable.BuiltState.NotBuilt, Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key).BuiltState);
+        }
     }
 }
