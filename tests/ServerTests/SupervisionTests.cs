@@ -620,9 +620,16 @@ namespace JaldeMex.ProcessExpert.Tests
             var store = new Context(ServerFixture.ConnectionString, Items);
             var slot = SupervisionSlot();
 
-            var result = Generate(instance, store, true);
+            Result result;
+            try
+            {
+                result = Generate(instance, store, true);
+            }
+            finally
+            {
+                PlatformServiceHub.Instance.ResourceManager.Remove(slot.Identity);
+            }
 
-            PlatformServiceHub.Instance.ResourceManager.Remove(slot.Identity);
             Assert.False(result.IsSuccess);
             Assert.Equal("Unable to perform the action in the Participant. Please contact JaldeMex support.", result.ReasonForFailure);
             Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
