@@ -593,5 +593,75 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
             Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
         }
+
+        /// <summary>
+        /// A free supervision tool slot: the stand-in host agent registered under a configuration that declares one slot of
+        /// the supervision tool, as the server reads its tool slots.
+        /// </summary>
+        private ToolSlotManager.ToolSlot SupervisionSlot()
+        {
+            var toolId = System.Reflection.CustomAttributeExtensions.GetCustomAttribute<VmEssentials.Connector.ToolConnectorAttribute>(typeof(Vjc.Connector.ToolConnector)).ToolId;
+            var xml = System.Xml.Linq.XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
+            xml.Root.Element("mockupVm").Element("configData").Element("tool").SetAttributeValue("name", toolId);
+            Directory.CreateDirectory(folder);
+            xml.Save(Path.Combine(folder, "slots.config"));
+            var configuration = PlatformServiceHub.Instance.Configuration;
+            PlatformServiceHub.Instance.Configuration = new FoundationUtils.Configuration.ConfigurationFile(false, Path.Combine(folder, "slots.config"));
+            new VmHost.HostAgent("localhost", 9).Register(Kernel.Handler.Addresses[typeof(VmEssentials.Services.IHostAgentService)], "Server", 5);
+            PlatformServiceHub.Instance.Configuration = configuration;
+            return Assert.Single(Vjc.Connector.VmCommands.VjcToolConnector.GetAllScadaToolSlots());
+        }
+
+        [Fact]
+        public void AGenieFacetOfAPageIsNotGeneratedInASupervisionToolSlotWhoseToolIsNotConnected()
+        {
+            SetGenie(IncludeProject("Valves"), out var genie);
+            var instance = InstanceIncluding("ValvePanel", Save(genie, "ValveGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+            var slot = SupervisionSlot();
+
+            Result result;
+            try
+            {
+                result = Generate(instance, store, true);
+            }
+            finally
+            {
+                PlatformServiceHub.Instance.ResourceManager.Remove(slot.Identity);
+            }
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("Unable to perform the action in the Participant. Please contact JaldeMex support.", result.ReasonForFailure);
+            Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
+        }
+
+        [Fact]
+        public void AGenerateAndBuildOfAMappedSupervisionExecutableIsRefusedWhileNoSupervisionParticipantIsFree()
+        {
+            var executable = CreateExecutable();
+            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == Store.All<Executable.ExecutableGroup>().Single(g => g.Key == executable.Parent.Key).TargetProject.Key);
+            CreateService<CreateClient>(cluster);
+            // A station of the topology and a supervision hardware template, as the template editor makes it, to map the client to.
+            Topology.StationNode station = null;
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) }, c =>
+            {
+                Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
+                Templatization.Root.GetOrCreateRoot();
+                var template = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$Supervision", new Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
+                template.CreateAttribute("Hardware Family", "Supervision");
+                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { template }, Templatization.TemplateAction.Create) { Compile = true });
+                station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
+                return true;
+            });
+            server.Send(Sys, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single() }));
+            var mapped = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = Store.First<Topology.StationNode>("%ID = ?", station.Key), Service = Store.All<Vjc.Project.Client>().Single(c => c.Parent.Key == cluster.Key) }));
+            Assert.True(mapped.IsSuccess, mapped.ReasonForFailure);
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
+            Assert.Equal(Executable.BuiltState.NotBuilt, Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key).BuiltState);
+        }
     }
 }
