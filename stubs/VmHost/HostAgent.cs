@@ -145,7 +145,7 @@ namespace JaldeMex.VmHost
 
         public string GenerateLoginState(string vmName, string refDiskInfo) => string.Empty;
 
-        public bool CheckHostEntityCertificate() => false;
+        public bool CheckHostEntityCertificate() => true;
 
         public void OnEntityCertificateNotFound(int vmIndex)
         {

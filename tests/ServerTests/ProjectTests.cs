@@ -404,5 +404,76 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(result.IsSuccess);
             Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
         }
+
+        /// <summary>
+        /// A machine of the supervision tool: the tool installed there as its installer leaves it (its registry key and ini),
+        /// its host agent (the stand-in) registering the slot the server's tool configuration declares (the tests'
+        /// configuration, its tool the supervision tool), and the tool's connector connected to the server and prepared as
+        /// the machine prepares it when it starts the tool. Disposed, the slot and the host agent are gone.
+        /// </summary>
+        private sealed class SupervisionMachine : System.IDisposable
+        {
+            public SupervisionMachine()
+            {
+                var install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "vjc_tool");
+                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(install, "User"));
+                System.IO.File.WriteAllText(System.IO.Path.Combine(install, "Citect.ini"), "[CtEdit]\r\nUser=" + System.IO.Path.Combine(install, "User") + "\r\nData=" + install + "\r\nBin=" + System.AppDomain.CurrentDomain.BaseDirectory + "\r\nUpgrade=0\r\n");
+                using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Citect\SCADA Installs\8.0"))
+                {
+                    key.SetValue("DefaultINIPath", System.IO.Path.Combine(install, "Citect.ini"));
+                    key.SetValue("BinFolder", System.AppDomain.CurrentDomain.BaseDirectory);
+                }
+
+                var tool = typeof(Vjc.Connector.ToolConnector).GetCustomAttributes(typeof(VmEssentials.Connector.ToolConnectorAttribute), false).Cast<VmEssentials.Connector.ToolConnectorAttribute>().Single().ToolId;
+                var configuration = FoundationServices.PlatformServiceHub.Instance.Configuration;
+                var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".config");
+                System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(configuration.XmlConfigFile).Replace("\"ControlExpert\"", "\"" + tool + "\""));
+                FoundationServices.PlatformServiceHub.Instance.Configuration = new FoundationUtils.Configuration.ConfigurationFile(false, file);
+                Host.Register(Kernel.Handler.Addresses[typeof(VmEssentials.Services.IHostAgentService)], "Server", 5);
+                FoundationServices.PlatformServiceHub.Instance.Configuration = configuration;
+                Slot = Vjc.Connector.VmCommands.VjcToolConnector.GetAllScadaToolSlots().Single();
+
+                var connector = new Vjc.Connector.ToolConnector(new VmEssentials.Connector.ConstructorInfo { ToolInfo = Slot.ToolInfo, VmInfo = new VmEssentials.Info.VmInfo("MockupVm.4.4"), Logger = NLog.LogManager.GetLogger("Vm"), TerminalSessionId = 11 });
+                var service = Kernel.Handler.Addresses[typeof(VmEssentials.Services.IToolConnectorService)];
+                connector.Connect("Server", new System.UriBuilder(service) { Port = service.Port - 2, Path = "/" }.Uri.ToString(), "localhost", 0, 5);
+                var transfer = new VmHost.FileTransfer();
+                connector.Assign(transfer, new RepositoryCache.Provider(transfer, new FoundationUtils.Configuration.ReadOnlyConfiguration()), new VmHost.WindowManager(), null);
+                connector.PreparationStage(true, System.IntPtr.Zero, System.IntPtr.Zero);
+            }
+
+            public VmHost.HostAgent Host { get; } = new VmHost.HostAgent("localhost", 11);
+
+            public ToolSlotManager.ToolSlot Slot { get; }
+
+            public void Dispose()
+            {
+                FoundationServices.PlatformServiceHub.Instance.ResourceManager.Remove(Slot.Identity);
+                Host.Service.UnregisterHostAgent(Host.HostAgentInfo);
+            }
+        }
+
+        [Fact]
+        public void ARefinementOfASupervisionProjectIsStartedInAFreeSupervisionToolSlotSavedAndStopped()
+        {
+            var project = NewPage().ParentProject;
+            using (var machine = new SupervisionMachine())
+            {
+                var started = server.Send(Sup, s => s.ExecuteCommand(new StartRefinement { Target = project }));
+
+                // The slot is taken, its machine started and the project sent to the tool there; the tool's failure comes
+                // back (its session resets the projects table it lists at a first preparation, which this machine skipped).
+                Assert.False(started.IsSuccess);
+                Assert.Contains("at JaldeMex.ProcessExpert.Vjc.Tools.ProjectDbfEditor.ResetMasterDbf", started.ReasonForFailure);
+                Assert.Equal(FoundationEssentials.ResourceState.InUse, machine.Slot.State);
+                Assert.Contains(machine.Slot.VmIndex, machine.Host.StartedVms);
+
+                var saved = server.Send(Sup, s => s.ExecuteCommand(new SaveRefinement { Target = project }));
+                Assert.True(saved.IsSuccess, saved.ReasonForFailure);
+                Assert.True(Store.First<Vjc.Project.VjcProject>("%ID = ?", project.Key).LastRefinedTime > System.DateTime.Now.AddMinutes(-1));
+
+                var stopped = server.Send(Sup, s => s.ExecuteCommand(new StopRefinement { Target = project }));
+                Assert.True(stopped.IsSuccess, stopped.ReasonForFailure);
+            }
+        }
     }
 }

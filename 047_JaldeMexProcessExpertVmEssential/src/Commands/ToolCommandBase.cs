@@ -16,8 +16,12 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 	/// ie the base class for all tool commands that will be executed at a POE or a site level
 	/// </summary>
 	[DataContract(Namespace = "JaldeMex.ProcessExpert.VmEssentials.Commands")]
+	[KnownType("KnownTypes")]
 	public abstract class ToolCommandBase
 	{
+		/// <summary>The loaded tool commands, which travel as this class.</summary>
+		private static System.Collections.Generic.IEnumerable<Type> KnownTypes() => Services.ToolKnownTypes.GetKnownTypes();
+
 		#region Properties
 		/// <summary>
 		/// Gets the Connector for this Command.
@@ -100,7 +104,11 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 		/// </summary>
 		internal void InternalBeforeExecution()
 		{
-			BeforeExecution();
+			// The hooks are the tool side's: on the server the command has no connector.
+			if (Connector != null)
+			{
+				BeforeExecution();
+			}
 		}
 
 		/// <summary>
@@ -118,7 +126,10 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 		/// <param name="result">The result.</param>
 		internal void InternalAfterExecution(ToolCommandResultBase result)
 		{
-			AfterExecution(result);
+			if (Connector != null)
+			{
+				AfterExecution(result);
+			}
 		}
 		#endregion
 

@@ -371,8 +371,10 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Connector
             }
 
             // Reports the result outside the lock, so a slow host call does not block the next
-            // command; it is skipped when a mockup rethrow leaves the method.
-            toolConnectorService.Finish(Identity, result);
+            // command; it is skipped when a mockup rethrow leaves the method. It is sent from
+            // another thread: Mono's duplex client runs a callback on the thread that reads the
+            // channel, so a call made within the callback would never read its reply.
+            System.Threading.ThreadPool.QueueUserWorkItem(state => toolConnectorService.Finish(Identity, result));
         }
 
         #endregion
@@ -471,8 +473,8 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Connector
         /// </summary>
         public void AskToSendAlive()
         {
-            // send back a name
-            toolConnectorService.Verify(Identity);
+            // send back a name (from another thread, as Finish is sent)
+            System.Threading.ThreadPool.QueueUserWorkItem(state => toolConnectorService.Verify(Identity));
         }
         #endregion
 
