@@ -155,7 +155,12 @@ namespace JaldeMex.ProcessExpert.Kernel
                 {
                     waitingReplies[sentRequest] = new BlockingCollection<Message>();
                 }
-                inner.Send(message, timeout);
+                // One message at a time: Mono's net.tcp channel interleaves two sends (the reply to
+                // a tool's Verify and the callback that waited for it) and the session stalls.
+                lock (inner)
+                {
+                    inner.Send(message, timeout);
+                }
             }
 
             public IAsyncResult BeginSend(Message message, AsyncCallback callback, object state) => inner.BeginSend(message, callback, state);
