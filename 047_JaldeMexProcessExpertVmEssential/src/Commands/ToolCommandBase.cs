@@ -104,7 +104,11 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 		/// </summary>
 		internal void InternalBeforeExecution()
 		{
-			BeforeExecution();
+			// The hooks are the tool side's: on the server the command has no connector.
+			if (Connector != null)
+			{
+				BeforeExecution();
+			}
 		}
 
 		/// <summary>
@@ -122,7 +126,10 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Commands
 		/// <param name="result">The result.</param>
 		internal void InternalAfterExecution(ToolCommandResultBase result)
 		{
-			AfterExecution(result);
+			if (Connector != null)
+			{
+				AfterExecution(result);
+			}
 		}
 		#endregion
 
