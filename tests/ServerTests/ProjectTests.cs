@@ -404,5 +404,30 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(result.IsSuccess);
             Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
         }
+
+        /// <summary>A system made as the console makes one; its namespace.</summary>
+        private static string NewSystem()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            return new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Systems.PeSystem>("Identifier = ?", name).Namespace;
+        }
+
+        [Fact]
+        public void AProjectExportedFromOneSystemIsReadBackInAnotherAsTheProjectToImport()
+        {
+            string from = NewSystem(), into = NewSystem();
+            var root = new Context(ServerFixture.ConnectionString, from).First<ProjectDomainRoot>();
+            server.Send(from, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = root }));
+            var tree = ((ResultObject<NodeItem>)server.Send(from, s => s.ExecuteCommand(new GetProjectExportData { Target = root }))).Result;
+            var exported = (ResultObject<string>)server.Send(from, s => s.ExecuteCommand(new ExportProjects { Target = root, RootNodeItem = tree }));
+
+            var file = System.IO.Path.Combine(FoundationUtils.Configuration.Folders.Temporary, exported.Result);
+            var data = (ResultObject<NodeItem>)server.Send(into, s => s.ExecuteCommand(new GetProjectImportData { Target = new Context(ServerFixture.ConnectionString, into).First<ProjectDomainRoot>(), ImportFile = file }));
+
+            var project = Assert.Single(data.Result.Children);
+            Assert.Equal(new Context(ServerFixture.ConnectionString, from).All<Vjc.Project.VjcProject>().Single().Identifier, project.Identifier);
+            Assert.Equal(new[] { "Pages", "Page Templates", "Cluster_1" }, project.Children.Select(c => c.Identifier).Take(3));
+            Assert.Empty(data.Result.ProjectConflicts);
+        }
     }
 }
