@@ -412,22 +412,68 @@ namespace JaldeMex.ProcessExpert.Tests
             return new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Systems.PeSystem>("Identifier = ?", name).Namespace;
         }
 
+        /// <summary>A supervision project created in the system, exported as the client exports it (all its nodes selected); the package on the server.</summary>
+        private string ExportedProject(string system, string pageTemplate = null)
+        {
+            var root = new Context(ServerFixture.ConnectionString, system).First<ProjectDomainRoot>();
+            server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = root }));
+            if (pageTemplate != null)
+            {
+                // A page template of the project's own, put in place as SavePageStyles saves it (its plain Result commits nothing over the command service).
+                var created = new List<Vjc.Project.PageStyleSettingTransient> { new Vjc.Project.PageStyleSettingTransient { PageStyleIdentifier = pageTemplate, Description = "Plant" } };
+                var none = new List<Vjc.Project.PageStyleSettingTransient>();
+                Assert.True(ServiceHub.Instance.Run(system, new ContextInfo { System = system }, c => c.DataProvider.All<Vjc.Project.VjcProject>().Single().SavePageStyleSettings(created, none, none, null) != null));
+            }
+
+            var tree = ((ResultObject<NodeItem>)server.Send(system, s => s.ExecuteCommand(new GetProjectExportData { Target = root }))).Result;
+            var exported = (ResultObject<string>)server.Send(system, s => s.ExecuteCommand(new ExportProjects { Target = root, RootNodeItem = tree }));
+            return System.IO.Path.Combine(FoundationUtils.Configuration.Folders.Temporary, exported.Result);
+        }
+
         [Fact]
         public void AProjectExportedFromOneSystemIsReadBackInAnotherAsTheProjectToImport()
         {
             string from = NewSystem(), into = NewSystem();
-            var root = new Context(ServerFixture.ConnectionString, from).First<ProjectDomainRoot>();
-            server.Send(from, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = root }));
-            var tree = ((ResultObject<NodeItem>)server.Send(from, s => s.ExecuteCommand(new GetProjectExportData { Target = root }))).Result;
-            var exported = (ResultObject<string>)server.Send(from, s => s.ExecuteCommand(new ExportProjects { Target = root, RootNodeItem = tree }));
+            var file = ExportedProject(from);
 
-            var file = System.IO.Path.Combine(FoundationUtils.Configuration.Folders.Temporary, exported.Result);
             var data = (ResultObject<NodeItem>)server.Send(into, s => s.ExecuteCommand(new GetProjectImportData { Target = new Context(ServerFixture.ConnectionString, into).First<ProjectDomainRoot>(), ImportFile = file }));
 
             var project = Assert.Single(data.Result.Children);
             Assert.Equal(new Context(ServerFixture.ConnectionString, from).All<Vjc.Project.VjcProject>().Single().Identifier, project.Identifier);
             Assert.Equal(new[] { "Pages", "Page Templates", "Cluster_1" }, project.Children.Select(c => c.Identifier).Take(3));
             Assert.Empty(data.Result.ProjectConflicts);
+        }
+
+        /// <summary>A client whose callback answers the server's questions as given (as ApplicationTests' SendAnswering).</summary>
+        private sealed class Answering : ICommandServiceCallback
+        {
+            public System.Func<FeedbackRequest, FeedbackReply> Answer;
+
+            public FeedbackReply GetFeedback(FeedbackRequest request) => Answer(request);
+
+            public void Notify(System.Guid originClient, object notification)
+            {
+            }
+        }
+
+        [Fact]
+        public void AProjectImportedAgainOverItselfAsksAboutItsPageTemplateAndARefusalKeepsTheStoredOne()
+        {
+            var system = NewSystem();
+            var file = ExportedProject(system, "Plant Style");
+            var root = new Context(ServerFixture.ConnectionString, system).First<ProjectDomainRoot>();
+            var data = (ResultObject<NodeItem>)server.Send(system, s => s.ExecuteCommand(new GetProjectImportData { Target = root, ImportFile = file }));
+            Project.Source.Feedback.ImportConflictPageTemplateFeedbackRequest asked = null;
+            var factory = new System.ServiceModel.DuplexChannelFactory<ICommandService>(new System.ServiceModel.InstanceContext(new Answering { Answer = r => { asked = (Project.Source.Feedback.ImportConflictPageTemplateFeedbackRequest)r; return new Project.Feedback.ImportConflictPageTemplateFeedbackReply { Confirmed = false }; } }),
+                FoundationUtils.WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new System.ServiceModel.EndpointAddress(Kernel.Handler.Addresses[typeof(ICommandService)]));
+
+            var imported = server.Send(server.SessionId, factory.CreateChannel(), system, s => s.ExecuteCommand(new ImportProjects { Target = root, RootNodeItem = data.Result, ImportFile = file }));
+            factory.Abort();
+
+            Assert.IsType<ImportResult>(imported);
+            var conflict = Assert.Single(asked.ImportConflictObjectInfo);
+            Assert.Equal("Plant Style", conflict.Identifier);
+            Assert.Single(new Context(ServerFixture.ConnectionString, system).All<Vjc.Project.PageStyleSetting>().Where(p => p.PageStyleIdentifier == "Plant Style"));
         }
     }
 }
