@@ -475,5 +475,20 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("Plant Style", conflict.Identifier);
             Assert.Single(new Context(ServerFixture.ConnectionString, system).All<Vjc.Project.PageStyleSetting>().Where(p => p.PageStyleIdentifier == "Plant Style"));
         }
+
+        [Fact]
+        public void AProjectImportedAgainOverItselfRunsThroughItsTablesAndComesBackWithoutMessages()
+        {
+            var system = NewSystem();
+            var file = ExportedProject(system);
+            var root = new Context(ServerFixture.ConnectionString, system).First<ProjectDomainRoot>();
+            var data = (ResultObject<NodeItem>)server.Send(system, s => s.ExecuteCommand(new GetProjectImportData { Target = root, ImportFile = file }));
+
+            var imported = server.Send(system, s => s.ExecuteCommand(new ImportProjects { Target = root, RootNodeItem = data.Result, ImportFile = file }));
+
+            // The import merges the exported tables into the project's own (the blank project's local variable and time-stamped alarm tables among them).
+            Assert.Null(imported.Fault);
+            Assert.Empty(Assert.IsType<ImportResult>(imported).ValidationResults);
+        }
     }
 }
