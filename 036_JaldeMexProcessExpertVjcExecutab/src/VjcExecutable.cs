@@ -581,6 +581,17 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
         }
 
         /// <summary>
+        /// Gets the project the executable's group targets.
+        /// </summary>
+        public override IEntity TargetProject
+        {
+            get
+            {
+                return this.Parent.TargetProject;
+            }
+        }
+
+        /// <summary>
         /// Gets the Notification Entity Display Name
         /// </summary>
         public override string NotificationEntityDisplayName

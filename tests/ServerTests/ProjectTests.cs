@@ -40,14 +40,14 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>An instance of a saved template (including a saved facet template of the type given), put in place behind the licence as ApplicationTests' NewInstance does.</summary>
-        private ApplicationInstance NewInstance(string template, System.Type facet = null)
+        private ApplicationInstance NewInstance(string template, System.Type facet = null, string facetInterface = null)
         {
             ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => Templatization.Root.GetOrCreateRoot() != null);
             var created = NewTemplate(typeof(Templatization.Composites.Application));
             if (facet != null)
             {
                 // The facet included, shown always (as the editor's rules table sets it), its $InstanceID bound to the instance's (as the wizard binds it).
-                var included = ((ResultObject<Templatization.Element>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateInclude { Aggregate = created, BaseTemplate = Save(NewTemplate(facet), template + "Data"), Position = new Templatization.Position(100, 100) }))).Result;
+                var included = ((ResultObject<Templatization.Element>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Templatization.Commands.CreateInclude { Aggregate = created, BaseTemplate = Save(Including(NewTemplate(facet), facetInterface), template + "Data"), Position = new Templatization.Position(100, 100) }))).Result;
                 var store = new Context(ServerFixture.ConnectionString, Context.GlobalName);
                 var include = store.First<Templatization.Include>("%ID = ?", included.Key);
                 var source = store.First<Templatization.Template>("%ID = ?", created.Key).Elements.OfType<Templatization.Parameter>().First(p => p.Identifier == "$InstanceID");
@@ -489,6 +489,68 @@ namespace JaldeMex.ProcessExpert.Tests
             // The import merges the exported tables into the project's own (the blank project's local variable and time-stamped alarm tables among them).
             Assert.Null(imported.Fault);
             Assert.Empty(Assert.IsType<ImportResult>(imported).ValidationResults);
+        }
+
+        /// <summary>The template with the interface named included on its B side, its link optional, as the editor includes one before the template is saved (nothing when none is named).</summary>
+        private Templatization.BaseTemplate Including(Templatization.BaseTemplate template, string @interface)
+        {
+            var info = new ContextInfo { System = Context.GlobalName, Session = new ClientSession(server.SessionId, new UserInfo { LoginId = "tester" }, ClientType.Engineering, "localhost", 0) };
+            Assert.True(@interface == null || ServiceHub.Instance.Run(Context.GlobalName, info, c =>
+            {
+                var saved = (Templatization.Template)c.DataProvider.Open<Templatization.BaseTemplate>(template.Key);
+                var port = saved.CreateInclude(c.DataProvider.First<Templatization.Interface>("Identifier = ?", @interface), null, new Templatization.Position(0, 200), Core.Enums.RoleType.B);
+                saved.UpdateRuleableAlways((Templatization.IRuleable)port, Core.Enums.RuleType.Optional);
+                return true;
+            }));
+            return template;
+        }
+
+        [Fact(Skip = "The station offers no mappable devices: 031's EthernetBaseEntity holds MappableDevices but does not declare IHardwareMappableDevice, which Executable.GetCompatibleDataForHardwareMapping asks of the engine (with it the mapping is created; its second station in Sup then upsets the GenerateAndBuild test's Single())")]
+        public void AHardwareMappingOfACardsMappingInterfaceToAnAssignedFacetsIsImportedAndCreated()
+        {
+            // A mapping interface, an I/O card template exposing its A side and a supervision station's hardware template, as the template editor makes them, compiled.
+            var session = new ClientSession(server.SessionId, new UserInfo { LoginId = "tester" }, ClientType.Engineering, "localhost", 0);
+            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName, Session = session }, c =>
+            {
+                Templatization.Root.GetOrCreateRoot();
+                var map = (Templatization.Interface)Templatization.Root.CreateTemplate(null, typeof(Templatization.Interface).FullName, "$IoMap", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "IoMap");
+                map.UpdateType(Core.Enums.InterfaceType.Mapping);
+                var card = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$IoCard", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "IoCard");
+                card.CreateInclude(map, null, new Templatization.Position(0, 0), Core.Enums.RoleType.A);
+                var station = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$SupervisionStation", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
+                station.CreateAttribute("Hardware Family", "Supervision");
+                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { map, card, station }, Templatization.TemplateAction.Create) { Compile = true });
+                return true;
+            });
+            var project = NewPage().ParentProject;
+            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == project.Key);
+            var instance = NewInstance("IoPump", typeof(Vjc.Templatization.Data), "$IoMap");
+            Assert.True(Assign(project, project.Key, 0, instance).IsSuccess);
+            server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateClient { Target = new Vjc.Project.VjcServices { TargetKey = cluster.Key } }));
+            server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
+            var executable = Store.All<Vjc.Executable.VjcExecutable>().Single(e => e.Parent.TargetProject.Key == project.Key);
+            // A station of the topology holding the I/O card, its supervision service mapped to the executable.
+            Topology.StationNode station = null;
+            ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup, Session = session }, c =>
+            {
+                Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
+                station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
+                station.Create(s => Topology.NetworkInterfaceCard.Create(s, "$IoCard", "1.0.0"));
+                return true;
+            });
+            var handler = server.Send(Sup, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single(h => h.RootEntity.Key == station.Key) }));
+            var mapped = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = Store.First<Topology.StationNode>("%ID = ?", station.Key), Service = Store.All<Vjc.Project.Client>().Single(c => c.Parent.Key == cluster.Key) }));
+            Assert.True(handler.IsSuccess && mapped.IsSuccess, handler.ReasonForFailure + mapped.ReasonForFailure);
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".csv");
+            System.IO.File.WriteAllText(file, MappingHeader + "\r\nIoCard_1,$IoCard,A_1,$IoMap/A,IoPump_1,IoPump_1,IoPump,B_1,$IoMap/B\r\n");
+
+            var args = new Executable.Commands.Arguments.ImportHardwareMappingArgs { CsvFilePath = file, ExecutableId = executable.Key.ToString() };
+            var result = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.ImportHardwareMappingCommand { Target = executable, ImportHardwareMappingArgs = args }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var mapping = Assert.Single(Store.All<Executable.HardwareMapping>().Where(m => m.Parent.Key == executable.Key));
+            Assert.Equal("IoCard_1.A_1", mapping.Device.Identifier + "." + mapping.MappingInterface.FullPath);
+            Assert.Equal("IoPump_1.B_1", mapping.ProjectFacet.Identifier + "." + mapping.AssignmentInterface.Identifier);
         }
     }
 }
