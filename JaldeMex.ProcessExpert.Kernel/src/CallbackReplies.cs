@@ -90,6 +90,7 @@ namespace JaldeMex.ProcessExpert.Kernel
             private static UniqueId sentRequest;
 
             private readonly IDuplexSessionChannel inner;
+            private readonly object sending = new object();
             private readonly BlockingCollection<Message> requests = new BlockingCollection<Message>();
             private readonly ConcurrentDictionary<UniqueId, BlockingCollection<Message>> waitingReplies = new ConcurrentDictionary<UniqueId, BlockingCollection<Message>>();
             private readonly Func<TimeSpan, Message> receive;
@@ -157,7 +158,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                 }
                 // One message at a time: Mono's net.tcp channel interleaves two sends (the reply to
                 // a tool's Verify and the callback that waited for it) and the session stalls.
-                lock (inner)
+                lock (sending)
                 {
                     inner.Send(message, timeout);
                 }
