@@ -54,5 +54,27 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// <param name="project">The project.</param>
         /// <returns>The <see cref="AccessContentResult"/>.</returns>
         protected abstract AccessContentResult ProcessProject(VjcProject project);
+
+        /// <summary>
+        /// Links the content's project and its includes in the tool and processes it; a query leaves the
+        /// content as it was, any other operation saves it back to the server.
+        /// </summary>
+        protected override VmEssentials.Commands.ToolCommandResultBase Execute()
+        {
+            AccessContentResult result;
+            try
+            {
+                var project = VjcSession.Installed.LinkContent(this.LocalPath, this.ProjectName, this.IsPageSave);
+                ProjectContent.ExtractLocally(this.Connector, this.Includes);
+                result = ProcessProject(project);
+            }
+            catch
+            {
+                this.AfterException();
+                throw;
+            }
+            this.Behavior = this.IsQuery ? RepositoryCache.Behavior.Continue : RepositoryCache.Behavior.SaveAndContinue;
+            return result;
+        }
     }
 }

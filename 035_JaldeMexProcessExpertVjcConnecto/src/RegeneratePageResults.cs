@@ -82,6 +82,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// <summary>
         /// Gets or sets the files of the content the regeneration changed.
         /// </summary>
+        [DataMember]
         public IList<ChangedContentInformation> FilesModified { get; set; }
 
         /// <summary>

@@ -110,6 +110,26 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             return result;
         }
 
+        protected override void AfterExecution(VmEssentials.Commands.ToolCommandResultBase result)
+        {
+            base.AfterExecution(result);
+            RegeneratePagesResult tempResult = result as RegeneratePagesResult;
+
+            if (tempResult != null)
+            {
+                tempResult.FilesModified = GetChangedContentInformation(tempResult);
+            }
+        }
+
+        /// <summary>
+        /// The files the release of the content found modified or deleted.
+        /// </summary>
+        private static IList<ChangedContentInformation> GetChangedContentInformation(RegeneratePagesResult result)
+        {
+            return (result.ModifiedFiles ?? new List<string>()).Select(file => new ChangedContentInformation { FileIdentifier = file })
+                .Concat((result.DeletedFiles ?? new List<string>()).Select(file => new ChangedContentInformation { FileIdentifier = file, IsDeleted = true })).ToList();
+        }
+
         private void UpdateGenieProperties(short animationObject, ICollection<short> errors, IDictionary<short, short> swappedGenies)
         {
 

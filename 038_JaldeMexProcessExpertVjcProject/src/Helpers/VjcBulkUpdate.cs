@@ -909,6 +909,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
 
                 var result = toolSlot.Execute(new RegeneratePages
                 {
+                    ProjectName = Project.Identifier,
                     Content = content,
                     PageUpdateObjects = pageUpdateObjects,
                     GenieInstancePropertyInfo = PagesUpdateInfo.InstanceProperties,
