@@ -636,6 +636,24 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AGenieFacetOfAPageIsGeneratedInASupervisionToolSlotWhoseToolIsConnected()
+        {
+            SetGenie(IncludeProject("Heaters"), out var genie);
+            var instance = InstanceIncluding("HeaterPanel", Save(genie, "HeaterGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            // The machine of the refinement tests (ProjectTests): the tool installed, its slot registered and its connector connected.
+            Result result;
+            using ((IDisposable)Activator.CreateInstance(typeof(ProjectTests).GetNestedType("SupervisionMachine", System.Reflection.BindingFlags.NonPublic), true))
+            {
+                result = Generate(instance, store, true);
+            }
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(GenerationState.Generated, new Context(ServerFixture.ConnectionString, Items).All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
+        }
+
+        [Fact]
         public void AGenerateAndBuildOfAMappedSupervisionExecutableIsRefusedWhileNoSupervisionParticipantIsFree()
         {
             var executable = CreateExecutable();
