@@ -650,7 +650,8 @@ namespace JaldeMex.ProcessExpert.Tests
             }
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            Assert.Equal(GenerationState.Generated, new Context(ServerFixture.ConnectionString, Items).All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
+            var facet = new Context(ServerFixture.ConnectionString, Items).All<Vjc.Project.GenieProjectFacet>().Single(f => f.InstanceKey == instance.Key);
+            Assert.Equal(new object[] { GenerationState.Generated, "HeaterPanel_1", "HeaterPanel_1" }, new object[] { facet.GenerationState, facet.GeneratedInstanceIdentifier, facet.EquipmentName });
         }
 
         [Fact]
