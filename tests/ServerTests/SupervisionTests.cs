@@ -636,6 +636,25 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AGenieFacetOfAPageIsGeneratedInASupervisionToolSlotWhoseToolIsConnected()
+        {
+            SetGenie(IncludeProject("Heaters"), out var genie);
+            var instance = InstanceIncluding("HeaterPanel", Save(genie, "HeaterGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            // The machine of the refinement tests (ProjectTests): the tool installed, its slot registered and its connector connected.
+            Result result;
+            using ((IDisposable)Activator.CreateInstance(typeof(ProjectTests).GetNestedType("SupervisionMachine", System.Reflection.BindingFlags.NonPublic), true))
+            {
+                result = Generate(instance, store, true);
+            }
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var facet = new Context(ServerFixture.ConnectionString, Items).All<Vjc.Project.GenieProjectFacet>().Single(f => f.InstanceKey == instance.Key);
+            Assert.Equal(new object[] { GenerationState.Generated, "HeaterPanel_1", "HeaterPanel_1" }, new object[] { facet.GenerationState, facet.GeneratedInstanceIdentifier, facet.EquipmentName });
+        }
+
+        [Fact]
         public void AGenerateAndBuildOfAMappedSupervisionExecutableIsRefusedWhileNoSupervisionParticipantIsFree()
         {
             var executable = CreateExecutable();
