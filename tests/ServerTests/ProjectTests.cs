@@ -411,7 +411,7 @@ namespace JaldeMex.ProcessExpert.Tests
         /// configuration, its tool the supervision tool), and the tool's connector connected to the server and prepared as
         /// the machine prepares it when it starts the tool. Disposed, the slot and the host agent are gone.
         /// </summary>
-        private sealed class SupervisionMachine : System.IDisposable
+        internal sealed class SupervisionMachine : System.IDisposable
         {
             public SupervisionMachine()
             {

@@ -644,7 +644,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
             // The machine of the refinement tests (ProjectTests): the tool installed, its slot registered and its connector connected.
             Result result;
-            using ((IDisposable)Activator.CreateInstance(typeof(ProjectTests).GetNestedType("SupervisionMachine", System.Reflection.BindingFlags.NonPublic), true))
+            using (new ProjectTests.SupervisionMachine())
             {
                 result = Generate(instance, store, true);
             }
