@@ -433,13 +433,15 @@ namespace JaldeMex.ProcessExpert.Tests
                 FoundationServices.PlatformServiceHub.Instance.Configuration = configuration;
                 Slot = Vjc.Connector.VmCommands.VjcToolConnector.GetAllScadaToolSlots().Single();
 
-                var connector = new Vjc.Connector.ToolConnector(new VmEssentials.Connector.ConstructorInfo { ToolInfo = Slot.ToolInfo, VmInfo = new VmEssentials.Info.VmInfo("MockupVm.4.4"), Logger = NLog.LogManager.GetLogger("Vm"), TerminalSessionId = 11 });
+                connector = new Vjc.Connector.ToolConnector(new VmEssentials.Connector.ConstructorInfo { ToolInfo = Slot.ToolInfo, VmInfo = new VmEssentials.Info.VmInfo("MockupVm.4.4"), Logger = NLog.LogManager.GetLogger("Vm"), TerminalSessionId = 11 });
                 var service = Kernel.Handler.Addresses[typeof(VmEssentials.Services.IToolConnectorService)];
                 connector.Connect("Server", new System.UriBuilder(service) { Port = service.Port - 2, Path = "/" }.Uri.ToString(), "localhost", 0, 5);
                 var transfer = new VmHost.FileTransfer();
                 connector.Assign(transfer, new RepositoryCache.Provider(transfer, new FoundationUtils.Configuration.ReadOnlyConfiguration()), new VmHost.WindowManager(), null);
                 connector.PreparationStage(true, System.IntPtr.Zero, System.IntPtr.Zero);
             }
+
+            private readonly Vjc.Connector.ToolConnector connector;
 
             public VmHost.HostAgent Host { get; } = new VmHost.HostAgent("localhost", 11);
 
@@ -449,6 +451,7 @@ namespace JaldeMex.ProcessExpert.Tests
             {
                 FoundationServices.PlatformServiceHub.Instance.ResourceManager.Remove(Slot.Identity);
                 Host.Service.UnregisterHostAgent(Host.HostAgentInfo);
+                connector.Dispose();
             }
         }
 
