@@ -2,9 +2,12 @@
 // virtual machines (they can't be had here). It registers with the server's host agent service
 // like the real agent and keeps what it is told: which machines are started, their resolution,
 // the commands sent, the clones saved, the priority watcher and metrics collection, the messages
-// for the client. No machine runs.
+// for the client. No machine runs; a machine's files are a folder here (Disks), from which
+// "CopyFrom" copies.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.ServiceModel;
@@ -48,6 +51,12 @@ namespace JaldeMex.VmHost
         public IDictionary<int, List<VmInfo>> Clones { get; } = new Dictionary<int, List<VmInfo>>();
 
         public IDictionary<int, Dictionary<string, string>> VmParameters { get; } = new Dictionary<int, Dictionary<string, string>>();
+
+        /// <summary>Where the machines' drives are kept: C:\x of machine 0 is Disks/0/C/x.</summary>
+        public string Disks { get; set; } = Path.Combine(Path.GetTempPath(), "VmHost");
+
+        /// <summary>The file here that holds <paramref name="path"/> (a path in the machine).</summary>
+        public string GuestFile(int vmIndex, string path) => Path.Combine(Disks, vmIndex.ToString(CultureInfo.InvariantCulture), path.Replace(":", string.Empty).Replace('\\', '/'));
 
         /// <summary>Registers with the server's host agent service at the address, as the real agent does.</summary>
         public void Register(Uri serviceAddress, string toolCreator, int heartbeat)
@@ -133,6 +142,11 @@ namespace JaldeMex.VmHost
         public string SendCommand(int vmIndex, string[] args)
         {
             SentCommands.Add(string.Join(" ", args ?? new string[0]));
+            // CopyFrom <timeout> <path in the machine> <path here>
+            if (args != null && args.Length == 4 && args[0] == "CopyFrom" && File.Exists(GuestFile(vmIndex, args[2])))
+            {
+                File.Copy(GuestFile(vmIndex, args[2]), args[3], true);
+            }
             return string.Empty;
         }
 

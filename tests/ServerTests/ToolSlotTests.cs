@@ -281,5 +281,29 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(result.IsSuccess);
             Assert.Null(result.Fault);
         }
+
+        [Fact]
+        public void AStartedMachinesLogsAreCopiedIntoTheDestinationAndAStoppedMachineGivesNone()
+        {
+            WithHostAgent((host, slot) =>
+            {
+                host.Disks = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+                // The machine's logs, where the command looks for them: the metrics under the server's log path in the machine's profile.
+                var metrics = host.GuestFile(slot.VmIndex, @"C:\Users\PES\AppData\Local\JaldeMex\ProcessExpert\Logs\VBoxMetrics.log");
+                Directory.CreateDirectory(Path.GetDirectoryName(metrics));
+                File.WriteAllText(metrics, "metrics");
+                var ucmerr = host.GuestFile(slot.VmIndex, @"C:\ProgramData\JaldeMex\CommonControlExpert\ucmerr.log");
+                Directory.CreateDirectory(Path.GetDirectoryName(ucmerr));
+                File.WriteAllText(ucmerr, "ucmerr");
+                var destination = Directory.CreateDirectory(Path.Combine(host.Disks, "collected")).FullName;
+                var collect = new CollectVMLogs { MachineName = slot.VmIdentity, TempDestinationVmLogPath = destination };
+                Assert.False(server.Send("Global", s => s.ExecuteCommand(collect)).IsSuccess);
+
+                Console(new Start(), slot.VmIdentity);
+                var result = (ResultObject<CollectedVMLogInfo>)server.Send("Global", s => s.ExecuteCommand(collect));
+                Assert.Equal(new[] { slot.VmIdentity + "_UnityUcmErr.log", slot.VmIdentity + "_VBoxMetrics.log" }, result.Result.CollectedVMLogs.Select(Path.GetFileName));
+                Assert.Equal(new[] { "ucmerr", "metrics" }, result.Result.CollectedVMLogs.Select(File.ReadAllText));
+            });
+        }
     }
 }
