@@ -58,13 +58,19 @@ namespace JaldeMex.ProcessExpert.Repository
 
     public abstract partial class Content
     {
-        /// <summary>A content's name, version and signature, as an export (a migration's parts) holds them.</summary>
+        /// <summary>
+        /// A content's name, version and signature, as an export (a migration's parts, a project's
+        /// package) holds them, and its files (names and data), so the content comes whole into
+        /// another system.
+        /// </summary>
         public override void Write(Data.Externalization.IWriter writer)
         {
             base.Write(writer);
             writer.Write("Identifier", this.Identifier);
             writer.Write("Version", this.Version);
             writer.Write("Signature", this.Signature);
+            writer.Write("Files", this.Files.ToList());
+            writer.Write("Data", this.Files.Select(file => System.IO.File.ReadAllBytes(this.PathOf(file))).ToList());
         }
 
         public override void Read(Data.Externalization.IReader reader)
@@ -72,6 +78,13 @@ namespace JaldeMex.ProcessExpert.Repository
             base.Read(reader);
             this.Identifier = reader.Read<string>("Identifier");
             this.Version = reader.Read<string>("Version");
+            var files = reader.Read<List<string>>("Files") ?? new List<string>();
+            var data = reader.Read<List<byte[]>>("Data");
+            for (int i = 0; i < files.Count; i++)
+            {
+                this.AddFile(files[i], new System.IO.MemoryStream(data[i]));
+            }
+
             this.Signature = reader.Read<Guid>("Signature");
         }
 

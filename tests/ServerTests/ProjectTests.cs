@@ -518,6 +518,31 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Empty(data.Result.ProjectConflicts);
         }
 
+        [Fact]
+        public void AProjectExportedFromOneSystemIsImportedIntoAnotherWithItsContainersAndFiles()
+        {
+            string from = NewSystem(), into = NewSystem();
+            var file = ExportedProject(from);
+            var root = new Context(ServerFixture.ConnectionString, into).First<ProjectDomainRoot>();
+            var data = (ResultObject<NodeItem>)server.Send(into, s => s.ExecuteCommand(new GetProjectImportData { Target = root, ImportFile = file }));
+
+            var imported = server.Send(into, s => s.ExecuteCommand(new ImportProjects { Target = root, RootNodeItem = data.Result, ImportFile = file }));
+
+            Assert.Null(imported.Fault);
+            Context source = new Context(ServerFixture.ConnectionString, from), target = new Context(ServerFixture.ConnectionString, into);
+            Assert.Equal(source.All<Vjc.Project.VjcProject>().Single().Identifier, target.All<Vjc.Project.VjcProject>().Single().Identifier);
+            Assert.Equal(source.All<Container>().Select(c => c.Identifier).OrderBy(i => i), target.All<Container>().Select(c => c.Identifier).OrderBy(i => i));
+            // The project's generated files (names and sizes) as its system holds them.
+            System.Func<string, string[]> files = system =>
+            {
+                string[] held = null;
+                ServiceHub.Instance.Run(system, new ContextInfo { System = system }, c => (held = c.DataProvider.All<Vjc.Project.VjcProject>().Single().Generated.FilesInfo.Select(f => f.Identifier + ":" + f.Size).OrderBy(f => f).ToArray()) == null);
+                return held;
+            };
+            Assert.Contains(files(into), f => f.StartsWith("PROJECT.CIT:"));
+            Assert.Equal(files(from), files(into));
+        }
+
         /// <summary>A client whose callback answers the server's questions as given (as ApplicationTests' SendAnswering).</summary>
         private sealed class Answering : ICommandServiceCallback
         {
