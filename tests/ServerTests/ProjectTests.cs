@@ -493,10 +493,11 @@ namespace JaldeMex.ProcessExpert.Tests
             server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = root }));
             if (pageTemplate != null)
             {
-                // A page template of the project's own, put in place as SavePageStyles saves it (its plain Result commits nothing over the command service).
+                // A page template of the project's own, saved as the page template editor saves it.
                 var created = new List<Vjc.Project.PageStyleSettingTransient> { new Vjc.Project.PageStyleSettingTransient { PageStyleIdentifier = pageTemplate, Description = "Plant" } };
                 var none = new List<Vjc.Project.PageStyleSettingTransient>();
-                Assert.True(ServiceHub.Instance.Run(system, new ContextInfo { System = system }, c => c.DataProvider.All<Vjc.Project.VjcProject>().Single().SavePageStyleSettings(created, none, none, null) != null));
+                var project = new Context(ServerFixture.ConnectionString, system).All<Vjc.Project.VjcProject>().Single();
+                Assert.Null(server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.SavePageStyles { Target = project, CreatedPageStyleSettings = created, ModifiedPageStyleSettings = none, DeletedPageStyles = none })).Fault);
             }
 
             var tree = ((ResultObject<NodeItem>)server.Send(system, s => s.ExecuteCommand(new GetProjectExportData { Target = root }))).Result;
@@ -563,16 +564,46 @@ namespace JaldeMex.ProcessExpert.Tests
             var root = new Context(ServerFixture.ConnectionString, system).First<ProjectDomainRoot>();
             var data = (ResultObject<NodeItem>)server.Send(system, s => s.ExecuteCommand(new GetProjectImportData { Target = root, ImportFile = file }));
             Project.Source.Feedback.ImportConflictPageTemplateFeedbackRequest asked = null;
-            var factory = new System.ServiceModel.DuplexChannelFactory<ICommandService>(new System.ServiceModel.InstanceContext(new Answering { Answer = r => { asked = (Project.Source.Feedback.ImportConflictPageTemplateFeedbackRequest)r; return new Project.Feedback.ImportConflictPageTemplateFeedbackReply { Confirmed = false }; } }),
-                FoundationUtils.WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new System.ServiceModel.EndpointAddress(Kernel.Handler.Addresses[typeof(ICommandService)]));
 
-            var imported = server.Send(server.SessionId, factory.CreateChannel(), system, s => s.ExecuteCommand(new ImportProjects { Target = root, RootNodeItem = data.Result, ImportFile = file }));
-            factory.Abort();
+            var imported = ImportAnswering(system, root, data.Result, file, r => { asked = r; return new Project.Feedback.ImportConflictPageTemplateFeedbackReply { Confirmed = false }; });
 
             Assert.IsType<ImportResult>(imported);
             var conflict = Assert.Single(asked.ImportConflictObjectInfo);
             Assert.Equal("Plant Style", conflict.Identifier);
             Assert.Single(new Context(ServerFixture.ConnectionString, system).All<Vjc.Project.PageStyleSetting>().Where(p => p.PageStyleIdentifier == "Plant Style"));
+        }
+
+        /// <summary>Imports the package as a client whose callback answers the page template question as given.</summary>
+        private Result ImportAnswering(string system, ProjectDomainRoot root, NodeItem tree, string file, System.Func<Project.Source.Feedback.ImportConflictPageTemplateFeedbackRequest, FeedbackReply> answer)
+        {
+            var factory = new System.ServiceModel.DuplexChannelFactory<ICommandService>(new System.ServiceModel.InstanceContext(new Answering { Answer = r => answer((Project.Source.Feedback.ImportConflictPageTemplateFeedbackRequest)r) }),
+                FoundationUtils.WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new System.ServiceModel.EndpointAddress(Kernel.Handler.Addresses[typeof(ICommandService)]));
+            var imported = server.Send(server.SessionId, factory.CreateChannel(), system, s => s.ExecuteCommand(new ImportProjects { Target = root, RootNodeItem = tree, ImportFile = file }));
+            factory.Abort();
+            return imported;
+        }
+
+        [Fact]
+        public void AProjectImportedIntoASystemThatHoldsItAsksAboutItsPageTemplateAndACreateAnswerAddsItUnderANewName()
+        {
+            string from = NewSystem(), into = NewSystem();
+            var file = ExportedProject(from, "Plant Style");
+            var root = new Context(ServerFixture.ConnectionString, into).First<ProjectDomainRoot>();
+            System.Func<NodeItem> tree = () => ((ResultObject<NodeItem>)server.Send(into, s => s.ExecuteCommand(new GetProjectImportData { Target = root, ImportFile = file }))).Result;
+            Assert.Null(server.Send(into, s => s.ExecuteCommand(new ImportProjects { Target = root, RootNodeItem = tree(), ImportFile = file })).Fault);
+            Project.Source.Feedback.ImportConflictPageTemplateFeedbackRequest asked = null;
+
+            var imported = ImportAnswering(into, root, tree(), file, r =>
+            {
+                asked = r;
+                r.ImportConflictObjectInfo.ForEach(c => c.Action = "Create");
+                return new Project.Feedback.ImportConflictPageTemplateFeedbackReply { Confirmed = true, ImportableObjectInfo = r.ImportConflictObjectInfo.ToList() };
+            });
+
+            Assert.Null(imported.Fault);
+            Assert.Equal("Plant Style", Assert.Single(asked.ImportConflictObjectInfo).Identifier);
+            var templates = new Context(ServerFixture.ConnectionString, into).All<Vjc.Project.PageStyleSetting>().Select(p => p.PageStyleIdentifier).Where(i => i.StartsWith("Plant"));
+            Assert.Equal(new[] { "Plant Style", "Plant Style_1" }, templates.OrderBy(i => i));
         }
 
         [Fact]
