@@ -19,7 +19,7 @@ namespace JaldeMex.ProcessExpert.Topology
 
     [Persistible]
     [System.Runtime.Serialization.DataContract(Namespace = "JaldeMex.ProcessExpert.Topology")]
-    public abstract class EthernetBaseEntity : TopologyRootEntity, IEthernetRoot
+    public abstract class EthernetBaseEntity : TopologyRootEntity, IEthernetRoot, IHardwareMappableDevice
     {
         /// <summary>
         /// Constructor. Initializes the root entity with an identifier.

@@ -579,7 +579,7 @@ namespace JaldeMex.ProcessExpert.Tests
             return template;
         }
 
-        [Fact(Skip = "The station offers no mappable devices: 031's EthernetBaseEntity holds MappableDevices but does not declare IHardwareMappableDevice, which Executable.GetCompatibleDataForHardwareMapping asks of the engine (with it the mapping is created; its second station in Sup then upsets the GenerateAndBuild test's Single())")]
+        [Fact]
         public void AHardwareMappingOfACardsMappingInterfaceToAnAssignedFacetsIsImportedAndCreated()
         {
             // A mapping interface, an I/O card template exposing its A side and a supervision station's hardware template, as the template editor makes them, compiled.
@@ -596,33 +596,41 @@ namespace JaldeMex.ProcessExpert.Tests
                 c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { map, card, station }, Templatization.TemplateAction.Create) { Compile = true });
                 return true;
             });
-            var project = NewPage().ParentProject;
-            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == project.Key);
-            var instance = NewInstance("IoPump", typeof(Vjc.Templatization.Data), "$IoMap");
-            Assert.True(Assign(project, project.Key, 0, instance).IsSuccess);
-            server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateClient { Target = new Vjc.Project.VjcServices { TargetKey = cluster.Key } }));
-            server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
-            var executable = Store.All<Vjc.Executable.VjcExecutable>().Single(e => e.Parent.TargetProject.Key == project.Key);
+            // A system of its own (its station would be a second one in Sup), a supervision project in it holding an instance whose data facet includes the interface's B side.
+            var system = NewSystem();
+            var store = new Context(ServerFixture.ConnectionString, system);
+            server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = store.First<ProjectDomainRoot>() }));
+            var project = store.All<Vjc.Project.VjcProject>().Single();
+            var cluster = store.All<Vjc.Project.Cluster>().Single();
+            NewInstance("IoPump", typeof(Vjc.Templatization.Data), "$IoMap");
+            long key = 0;
+            Assert.True(ServiceHub.Instance.Run(system, new ContextInfo { System = system }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance("IoPump", "1.0.0").Key) > 0));
+            var moved = new MoveArgs { MovedItem = new List<MoveOperationItem> { new MoveOperationItem { MovedEntity = store.First<ApplicationInstance>("%ID = ?", key), LatestParent = project } } };
+            Result assigned = null;
+            ServiceHub.Instance.Run(system, null, c => (assigned = server.Send(system, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = moved }))) == null);
+            Assert.True(assigned.IsSuccess, assigned.ReasonForFailure);
+            server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateClient { Target = new Vjc.Project.VjcServices { TargetKey = cluster.Key } }));
+            server.Send(system, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = store.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
+            var executable = store.All<Vjc.Executable.VjcExecutable>().Single();
             // A station of the topology holding the I/O card, its supervision service mapped to the executable.
             Topology.StationNode station = null;
-            ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup, Session = session }, c =>
+            ServiceHub.Instance.Run(system, new ContextInfo { System = system, Session = session }, c =>
             {
-                Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
                 station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
                 station.Create(s => Topology.NetworkInterfaceCard.Create(s, "$IoCard", "1.0.0"));
                 return true;
             });
-            var handler = server.Send(Sup, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single(h => h.RootEntity.Key == station.Key) }));
-            var mapped = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = Store.First<Topology.StationNode>("%ID = ?", station.Key), Service = Store.All<Vjc.Project.Client>().Single(c => c.Parent.Key == cluster.Key) }));
+            var handler = server.Send(system, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = store.All<Topology.ComputerHardware>().Single(h => h.RootEntity.Key == station.Key) }));
+            var mapped = server.Send(system, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = store.First<Topology.StationNode>("%ID = ?", station.Key), Service = store.All<Vjc.Project.Client>().Single() }));
             Assert.True(handler.IsSuccess && mapped.IsSuccess, handler.ReasonForFailure + mapped.ReasonForFailure);
             var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".csv");
             System.IO.File.WriteAllText(file, MappingHeader + "\r\nIoCard_1,$IoCard,A_1,$IoMap/A,IoPump_1,IoPump_1,IoPump,B_1,$IoMap/B\r\n");
 
             var args = new Executable.Commands.Arguments.ImportHardwareMappingArgs { CsvFilePath = file, ExecutableId = executable.Key.ToString() };
-            var result = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.ImportHardwareMappingCommand { Target = executable, ImportHardwareMappingArgs = args }));
+            var result = server.Send(system, s => s.ExecuteCommand(new Executable.Commands.ImportHardwareMappingCommand { Target = executable, ImportHardwareMappingArgs = args }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            var mapping = Assert.Single(Store.All<Executable.HardwareMapping>().Where(m => m.Parent.Key == executable.Key));
+            var mapping = Assert.Single(store.All<Executable.HardwareMapping>().Where(m => m.Parent.Key == executable.Key));
             Assert.Equal("IoCard_1.A_1", mapping.Device.Identifier + "." + mapping.MappingInterface.FullPath);
             Assert.Equal("IoPump_1.B_1", mapping.ProjectFacet.Identifier + "." + mapping.AssignmentInterface.Identifier);
         }
