@@ -591,9 +591,16 @@ namespace JaldeMex.ProcessExpert.Tests
                 map.UpdateType(Core.Enums.InterfaceType.Mapping);
                 var card = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$IoCard", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "IoCard");
                 card.CreateInclude(map, null, new Templatization.Position(0, 0), Core.Enums.RoleType.A);
-                var station = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$SupervisionStation", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
-                station.CreateAttribute("Hardware Family", "Supervision");
-                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { map, card, station }, Templatization.TemplateAction.Create) { Compile = true });
+                var created = new List<Templatization.BaseTemplate> { map, card };
+                // The class's other supervision station may have made its hardware template already: a second of the family would be asked about.
+                if (!Templatization.Domain.GetTemplatesFromAttribute("Hardware Family", "Supervision").Any())
+                {
+                    var station = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$SupervisionStation", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
+                    station.CreateAttribute("Hardware Family", "Supervision");
+                    created.Add(station);
+                }
+
+                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(created, Templatization.TemplateAction.Create) { Compile = true });
                 return true;
             });
             // A system of its own (its station would be a second one in Sup), a supervision project in it holding an instance whose data facet includes the interface's B side.
@@ -622,6 +629,8 @@ namespace JaldeMex.ProcessExpert.Tests
             });
             var handler = server.Send(system, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = store.All<Topology.ComputerHardware>().Single(h => h.RootEntity.Key == station.Key) }));
             var mapped = server.Send(system, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = store.First<Topology.StationNode>("%ID = ?", station.Key), Service = store.All<Vjc.Project.Client>().Single() }));
+            // Its hardware template leaves the family (the class's other station makes one of its own).
+            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName, Session = session }, c => c.DataProvider.All<Templatization.Template>().Where(t => t.Identifier == "$SupervisionStation").All(t => { t.DeleteAttribute(t.Attributes.Single()); return true; }));
             Assert.True(handler.IsSuccess && mapped.IsSuccess, handler.ReasonForFailure + mapped.ReasonForFailure);
             var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".csv");
             System.IO.File.WriteAllText(file, MappingHeader + "\r\nIoCard_1,$IoCard,A_1,$IoMap/A,IoPump_1,IoPump_1,IoPump,B_1,$IoMap/B\r\n");
