@@ -579,23 +579,26 @@ namespace JaldeMex.ProcessExpert.Tests
             return template;
         }
 
-        [Fact]
-        public void AHardwareMappingOfACardsMappingInterfaceToAnAssignedFacetsIsImportedAndCreated()
+        /// <summary>
+        /// A supervision executable in a system of its own, its station holding an I/O card that exposes the A side of a mapping interface and its project an
+        /// instance whose data facet includes the B side (templates named after the name given, which the line's "Io" reads as); the CSV line given imported as the client sends it.
+        /// </summary>
+        private Result ImportMapping(string name, string line, out Context store, out long executableKey)
         {
-            // A mapping interface, an I/O card template exposing its A side and a supervision station's hardware template, as the template editor makes them, compiled.
+            // The interface, the card and a supervision station's hardware template, as the template editor makes them, compiled.
             var session = new ClientSession(server.SessionId, new UserInfo { LoginId = "tester" }, ClientType.Engineering, "localhost", 0);
             ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName, Session = session }, c =>
             {
                 Templatization.Root.GetOrCreateRoot();
-                var map = (Templatization.Interface)Templatization.Root.CreateTemplate(null, typeof(Templatization.Interface).FullName, "$IoMap", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "IoMap");
+                var map = (Templatization.Interface)Templatization.Root.CreateTemplate(null, typeof(Templatization.Interface).FullName, "$" + name + "Map", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", name + "Map");
                 map.UpdateType(Core.Enums.InterfaceType.Mapping);
-                var card = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$IoCard", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "IoCard");
+                var card = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + name + "Card", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", name + "Card");
                 card.CreateInclude(map, null, new Templatization.Position(0, 0), Core.Enums.RoleType.A);
                 var created = new List<Templatization.BaseTemplate> { map, card };
                 // The class's other supervision station may have made its hardware template already: a second of the family would be asked about.
                 if (!Templatization.Domain.GetTemplatesFromAttribute("Hardware Family", "Supervision").Any())
                 {
-                    var station = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$SupervisionStation", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
+                    var station = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$" + name + "Station", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
                     station.CreateAttribute("Hardware Family", "Supervision");
                     created.Add(station);
                 }
@@ -603,45 +606,60 @@ namespace JaldeMex.ProcessExpert.Tests
                 c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(created, Templatization.TemplateAction.Create) { Compile = true });
                 return true;
             });
-            // A system of its own (its station would be a second one in Sup), a supervision project in it holding an instance whose data facet includes the interface's B side.
+            // A system of its own (its station would be a second one in Sup).
             var system = NewSystem();
-            var store = new Context(ServerFixture.ConnectionString, system);
-            server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = store.First<ProjectDomainRoot>() }));
+            var db = store = new Context(ServerFixture.ConnectionString, system);
+            server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateSupervision { Target = db.First<ProjectDomainRoot>() }));
             var project = store.All<Vjc.Project.VjcProject>().Single();
-            var cluster = store.All<Vjc.Project.Cluster>().Single();
-            NewInstance("IoPump", typeof(Vjc.Templatization.Data), "$IoMap");
+            NewInstance(name + "Pump", typeof(Vjc.Templatization.Data), "$" + name + "Map");
             long key = 0;
-            Assert.True(ServiceHub.Instance.Run(system, new ContextInfo { System = system }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance("IoPump", "1.0.0").Key) > 0));
+            Assert.True(ServiceHub.Instance.Run(system, new ContextInfo { System = system }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance(name + "Pump", "1.0.0").Key) > 0));
             var moved = new MoveArgs { MovedItem = new List<MoveOperationItem> { new MoveOperationItem { MovedEntity = store.First<ApplicationInstance>("%ID = ?", key), LatestParent = project } } };
             Result assigned = null;
             ServiceHub.Instance.Run(system, null, c => (assigned = server.Send(system, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = moved }))) == null);
             Assert.True(assigned.IsSuccess, assigned.ReasonForFailure);
-            server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateClient { Target = new Vjc.Project.VjcServices { TargetKey = cluster.Key } }));
-            server.Send(system, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = store.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
+            server.Send(system, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateClient { Target = new Vjc.Project.VjcServices { TargetKey = db.All<Vjc.Project.Cluster>().Single().Key } }));
+            server.Send(system, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = db.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
             var executable = store.All<Vjc.Executable.VjcExecutable>().Single();
             // A station of the topology holding the I/O card, its supervision service mapped to the executable.
             Topology.StationNode station = null;
             ServiceHub.Instance.Run(system, new ContextInfo { System = system, Session = session }, c =>
             {
                 station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
-                station.Create(s => Topology.NetworkInterfaceCard.Create(s, "$IoCard", "1.0.0"));
+                station.Create(s => Topology.NetworkInterfaceCard.Create(s, "$" + name + "Card", "1.0.0"));
                 return true;
             });
-            var handler = server.Send(system, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = store.All<Topology.ComputerHardware>().Single(h => h.RootEntity.Key == station.Key) }));
-            var mapped = server.Send(system, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = store.First<Topology.StationNode>("%ID = ?", station.Key), Service = store.All<Vjc.Project.Client>().Single() }));
+            var handler = server.Send(system, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = db.All<Topology.ComputerHardware>().Single(h => h.RootEntity.Key == station.Key) }));
+            var mapped = server.Send(system, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = db.First<Topology.StationNode>("%ID = ?", station.Key), Service = db.All<Vjc.Project.Client>().Single() }));
             // Its hardware template leaves the family (the class's other station makes one of its own).
-            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName, Session = session }, c => c.DataProvider.All<Templatization.Template>().Where(t => t.Identifier == "$SupervisionStation").All(t => { t.DeleteAttribute(t.Attributes.Single()); return true; }));
+            ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName, Session = session }, c => c.DataProvider.All<Templatization.Template>().Where(t => t.Identifier == "$" + name + "Station").All(t => { t.DeleteAttribute(t.Attributes.Single()); return true; }));
             Assert.True(handler.IsSuccess && mapped.IsSuccess, handler.ReasonForFailure + mapped.ReasonForFailure);
             var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".csv");
-            System.IO.File.WriteAllText(file, MappingHeader + "\r\nIoCard_1,$IoCard,A_1,$IoMap/A,IoPump_1,IoPump_1,IoPump,B_1,$IoMap/B\r\n");
-
+            System.IO.File.WriteAllText(file, MappingHeader + "\r\n" + line.Replace("Io", name) + "\r\n");
+            executableKey = executable.Key;
             var args = new Executable.Commands.Arguments.ImportHardwareMappingArgs { CsvFilePath = file, ExecutableId = executable.Key.ToString() };
-            var result = server.Send(system, s => s.ExecuteCommand(new Executable.Commands.ImportHardwareMappingCommand { Target = executable, ImportHardwareMappingArgs = args }));
+            return server.Send(system, s => s.ExecuteCommand(new Executable.Commands.ImportHardwareMappingCommand { Target = executable, ImportHardwareMappingArgs = args }));
+        }
+
+        [Fact]
+        public void AHardwareMappingOfACardsMappingInterfaceToAnAssignedFacetsIsImportedAndCreated()
+        {
+            var result = ImportMapping("Io", "IoCard_1,$IoCard,A_1,$IoMap/A,IoPump_1,IoPump_1,IoPump,B_1,$IoMap/B", out var store, out var key);
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            var mapping = Assert.Single(store.All<Executable.HardwareMapping>().Where(m => m.Parent.Key == executable.Key));
+            var mapping = Assert.Single(store.All<Executable.HardwareMapping>().Where(m => m.Parent.Key == key));
             Assert.Equal("IoCard_1.A_1", mapping.Device.Identifier + "." + mapping.MappingInterface.FullPath);
             Assert.Equal("IoPump_1.B_1", mapping.ProjectFacet.Identifier + "." + mapping.AssignmentInterface.Identifier);
+        }
+
+        [Fact]
+        public void AHardwareMappingOfTheFacetsSideOfTheCardsOwnInterfaceIsSkippedAsNotCompatible()
+        {
+            var result = (Executable.Commands.ImportMappingResult)ImportMapping("Same", "IoCard_1,$IoCard,A_1,$IoMap/A,IoPump_1,IoPump_1,IoPump,B_1,$IoMap/A", out var store, out var key);
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal(new[] { "Mapping with SameCard_1_A_1:SamePump_1 is skipped because HW Mapping Types are not compatible." }, result.InvalidMappings);
+            Assert.Empty(store.All<Executable.HardwareMapping>().Where(m => m.Parent.Key == key));
         }
     }
 }
