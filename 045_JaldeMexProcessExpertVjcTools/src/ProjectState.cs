@@ -23,9 +23,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         Ctz   = 2,
 
         /// <summary>
-        /// No project could be read at the location, so one may be created there.
+        /// A folder the project's files are written into (its PROJECT.CIT opened or created), used as a directory.
         /// </summary>
-        Creatable = NotCreated,
+        Creatable = Directory,
 
         Unknown = NotCreated,
 

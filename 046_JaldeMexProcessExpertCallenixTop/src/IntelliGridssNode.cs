@@ -48,18 +48,18 @@ namespace JaldeMex.ProcessExpert.Callenix.Topology
 
         private List<DeploymentData> _incrementaldeploymentinformation = new List<DeploymentData>();
         [DataMember(Name = "IncrementalDeploymentInformation")]
-        public IList<DeploymentData> IncrementalDeploymentInformation { get => _incrementaldeploymentinformation; }
+        public IList<DeploymentData> IncrementalDeploymentInformation { get => _incrementaldeploymentinformation ?? (_incrementaldeploymentinformation = new List<DeploymentData>()); }
 
         /// <summary>
         /// Keeps the changes of the executable's last deployment, one entry per executable.
         /// </summary>
         public void UpdateDeploymentInformation(long executableKey, IncrementalDeployData deployData)
         {
-            var data = _incrementaldeploymentinformation.Find(d => d.ExecutableKey == executableKey);
+            var data = ((List<DeploymentData>)IncrementalDeploymentInformation).Find(d => d.ExecutableKey == executableKey);
             if (data == null)
             {
                 data = new DeploymentData { ExecutableKey = executableKey };
-                _incrementaldeploymentinformation.Add(data);
+                IncrementalDeploymentInformation.Add(data);
             }
             data.FullDeploy = deployData.FullDeploy;
             data.ModifiedPages = deployData.ModifiedPages ?? new Dictionary<long, string>();

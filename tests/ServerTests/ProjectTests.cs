@@ -423,6 +423,7 @@ namespace JaldeMex.ProcessExpert.Tests
                     key.SetValue("DefaultINIPath", System.IO.Path.Combine(install, "Citect.ini"));
                     key.SetValue("BinFolder", System.AppDomain.CurrentDomain.BaseDirectory);
                 }
+                System.IO.File.Copy(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, @"../../../../stubs/SupervisionCompiler/bin/Debug/CtCmp32.exe"), System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "CtCmp32.exe"), true);
 
                 var tool = typeof(Vjc.Connector.ToolConnector).GetCustomAttributes(typeof(VmEssentials.Connector.ToolConnectorAttribute), false).Cast<VmEssentials.Connector.ToolConnectorAttribute>().Single().ToolId;
                 var configuration = FoundationServices.PlatformServiceHub.Instance.Configuration;

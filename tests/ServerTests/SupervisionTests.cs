@@ -654,14 +654,16 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(new object[] { GenerationState.Generated, "HeaterPanel_1", "HeaterPanel_1" }, new object[] { facet.GenerationState, facet.GeneratedInstanceIdentifier, facet.EquipmentName });
         }
 
-        [Fact]
-        public void AGenerateAndBuildOfAMappedSupervisionExecutableIsRefusedWhileNoSupervisionParticipantIsFree()
+        /// <summary>An executable of a new supervision project whose cluster's client is mapped to a station, as the client maps it.</summary>
+        private Vjc.Executable.VjcExecutable MappedExecutable()
         {
             var executable = CreateExecutable();
             var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == Store.All<Executable.ExecutableGroup>().Single(g => g.Key == executable.Parent.Key).TargetProject.Key);
             CreateService<CreateClient>(cluster);
-            // A station of the topology and a supervision hardware template, as the template editor makes it, to map the client to.
-            Topology.StationNode station = null;
+            // A station of the topology (the system's first) and a supervision hardware template, as the template editor makes it, to map the client to.
+            var station = Store.All<Topology.StationNode>().FirstOrDefault();
+            if (station == null)
+            {
             ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) }, c =>
             {
                 Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
@@ -673,14 +675,93 @@ namespace JaldeMex.ProcessExpert.Tests
                 return true;
             });
             server.Send(Sys, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single() }));
+            }
+
             var mapped = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = Store.First<Topology.StationNode>("%ID = ?", station.Key), Service = Store.All<Vjc.Project.Client>().Single(c => c.Parent.Key == cluster.Key) }));
             Assert.True(mapped.IsSuccess, mapped.ReasonForFailure);
+            return executable;
+        }
 
-            var result = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
+        private Result GenerateAndBuild(Vjc.Executable.VjcExecutable executable)
+        {
+            return server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
+        }
+
+        [Fact]
+        public void AGenerateAndBuildOfAMappedSupervisionExecutableIsRefusedWhileNoSupervisionParticipantIsFree()
+        {
+            var executable = MappedExecutable();
+
+            var result = GenerateAndBuild(executable);
 
             Assert.False(result.IsSuccess);
             Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
             Assert.Equal(Executable.BuiltState.NotBuilt, Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key).BuiltState);
+        }
+
+        /// <summary>
+        /// A generate and build of the executable in the slot of a supervision machine (ProjectTests), whose tool's compiler is the
+        /// stand-in; the rows of the errlog table it wrote in the project it compiled (the executable's project and name), as the
+        /// tool's master.dbf links it.
+        /// </summary>
+        private Result GenerateAndBuildInATool(Vjc.Executable.VjcExecutable executable, out ICollection<IDictionary<string, string>> errlog)
+        {
+            var name = Store.First<Executable.ExecutableGroup>("%ID = ?", executable.Parent.Key).TargetProject.Identifier + "_" + executable.Identifier;
+            using (new ProjectTests.SupervisionMachine())
+            {
+                // The projects its tool lists, as the machine's first preparation reads them (the shared machine skips it).
+                VjcSession.Installed.GetExternalProjects();
+                var result = GenerateAndBuild(executable);
+                var user = Path.Combine(Path.GetTempPath(), "vjc_tool", "User");
+                var linked = new Vjc.Tools.Dbf.SupervisionDbf(user).GetDataTable(Path.Combine(user, "master.dbf"), false).Single(r => r["NAME"] == name);
+                errlog = new VjcProject(linked["PATH"], ProjectState.Directory).ListRecords("errlog");
+                return result;
+            }
+        }
+
+        [Fact]
+        public void AMappedSupervisionExecutableIsGeneratedAndBuiltInAConnectedSupervisionToolSlot()
+        {
+            var executable = MappedExecutable();
+            var start = DateTime.Now;
+
+            Assert.IsType<Executable.Commands.GenerateAndBuildResult>(GenerateAndBuildInATool(executable, out var errlog));
+
+            var trail = AuditTrail.Read(start, DateTime.Now.AddSeconds(1));
+            Assert.Equal(new[] { "Building the mapping information...", "Generating mapping of service Client_1 to StationNode_1", "Processed mapping(s)", "Compiling the Project...", "Project compiled successfully" },
+                trail.Where(e => e.Data.Action == "BuildAll").Select(e => e.Data.Message.Trim()));
+            Assert.Equal("Completed", trail.Last(e => e.State != null).State);
+            var built = Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key);
+            Assert.Equal(Executable.BuiltState.Built, built.BuiltState);
+            var files = new List<string>();
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var content = c.DataProvider.Open<Vjc.Executable.VjcExecutable>(executable.Key).Content;
+                files.AddRange(content.Files.Where(f => !f.EndsWith("DBF") && !f.EndsWith("NDX")));
+                files.Add(File.ReadAllText(content.GetFile("Executable_Signature.xml").FullName));
+                return true;
+            });
+            Assert.Equal(new[] { "PROJECT.CIT", "Citect.ini", "CtPsx.dll", "PSX_Messaging.ci", "Executable_Signature.xml", built.ExecutableGuid.ToString() }, files);
+            Assert.Empty(errlog);
+        }
+
+        [Fact]
+        public void ASupervisionExecutableWhosePageTheCompilerFindsNoFileForFailsItsBuildWithTheCompilersError()
+        {
+            var executable = MappedExecutable();
+            var project = Store.First<Executable.ExecutableGroup>("%ID = ?", executable.Parent.Key).TargetProject;
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new CreatePage { Target = project })).IsSuccess);
+            var page = Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key).Identifier;
+            // The page's drawing gone from the project's generated files, its row left in the pages table.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).Generated.RemoveFile(page + ".ctg"); return true; });
+
+            var result = GenerateAndBuildInATool(executable, out var errlog);
+
+            Assert.Equal("Build is Unsuccessful", result.ReasonForFailure);
+            var fault = Assert.IsType<Executable.GenerateAndBuildFault>(result.Fault);
+            Assert.Contains(fault.BuildResult.ErrorMessages, m => m.StartsWith("Page not found (E2019) " + page + " Table:pages.DBF Page:" + page));
+            Assert.Equal(Executable.BuiltState.NotBuilt, Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key).BuiltState);
+            Assert.Equal(new[] { "ERROR:" + page }, errlog.Select(r => r["E_TYPE"] + ":" + r["E_PAGE"]));
         }
     }
 }
