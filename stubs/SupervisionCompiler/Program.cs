@@ -3,7 +3,7 @@
 // here: the stand-in finds the project where the tool's master.dbf (in the user folder the ini names)
 // links it, checks what it can of it (its PROJECT.CIT, and a .ctg for each page its pages table lists)
 // and writes what it found in the project's errlog table, as the compiler does: empty when it found
-// nothing. It compiles no code and draws no page. A project it can't find fails the start (exit 1).
+// nothing. Files are found whatever the case of their names, as on the tool's file system. It compiles no code and draws no page. A project it can't find fails the start (exit 1).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,23 +28,29 @@ namespace SupervisionCompiler
             var folder = linked["PATH"];
             var dbf = new SupervisionDbf(folder);
             var errors = new List<IDictionary<string, string>>();
-            if (!File.Exists(Path.Combine(folder, "PROJECT.CIT")))
+            if (!File.Exists(Table(folder, "PROJECT.CIT")))
             {
                 errors.Add(Error("FATAL", "Project file not found (F1001)", project, "PROJECT.CIT", null));
             }
 
-            foreach (var page in dbf.GetDataTable(Path.Combine(folder, "pages.DBF"), false).Where(r => r.ContainsKey("NAME")))
+            foreach (var page in dbf.GetDataTable(Table(folder, "pages.dbf"), false).Where(r => r.ContainsKey("NAME")))
             {
-                if (!File.Exists(Path.Combine(folder, page["NAME"] + ".ctg")))
+                if (!File.Exists(Table(folder, page["NAME"] + ".ctg")))
                 {
                     errors.Add(Error("ERROR", "Page not found (E2019)", page["NAME"], "pages.DBF", page["NAME"]));
                 }
             }
 
-            var errlog = Path.Combine(folder, "errlog.DBF");
+            var errlog = Table(folder, "errlog.dbf");
             dbf.DeleteAllRows(errlog);
             dbf.AddRows(errlog, errors);
             return 0;
+        }
+
+        /// <summary>The file of that name in the folder whatever its case, as the tool's file system finds it; else the name as given.</summary>
+        private static string Table(string folder, string name)
+        {
+            return Directory.EnumerateFiles(folder).FirstOrDefault(f => Path.GetFileName(f).Equals(name, StringComparison.OrdinalIgnoreCase)) ?? Path.Combine(folder, name);
         }
 
         private static string Argument(string[] args, string name)

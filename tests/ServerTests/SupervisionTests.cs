@@ -714,7 +714,7 @@ namespace JaldeMex.ProcessExpert.Tests
                 var result = GenerateAndBuild(executable);
                 var user = Path.Combine(Path.GetTempPath(), "vjc_tool", "User");
                 var linked = new Vjc.Tools.Dbf.SupervisionDbf(user).GetDataTable(Path.Combine(user, "master.dbf"), false).Single(r => r["NAME"] == name);
-                errlog = new VjcProject(linked["PATH"], ProjectState.Directory).ListRecords("errlog");
+                errlog = File.Exists(Path.Combine(linked["PATH"], "errlog.dbf")) ? new VjcProject(linked["PATH"], ProjectState.Directory).ListRecords("errlog") : null;
                 return result;
             }
         }
@@ -742,7 +742,7 @@ namespace JaldeMex.ProcessExpert.Tests
                 return true;
             });
             Assert.Equal(new[] { "PROJECT.CIT", "Citect.ini", "CtPsx.dll", "PSX_Messaging.ci", "Executable_Signature.xml", built.ExecutableGuid.ToString() }, files);
-            Assert.Empty(errlog);
+            Assert.Empty(Assert.IsAssignableFrom<ICollection<IDictionary<string, string>>>(errlog));
         }
 
         [Fact]
