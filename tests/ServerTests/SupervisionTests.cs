@@ -713,8 +713,8 @@ namespace JaldeMex.ProcessExpert.Tests
                 VjcSession.Installed.GetExternalProjects();
                 var result = GenerateAndBuild(executable);
                 var user = Path.Combine(Path.GetTempPath(), "vjc_tool", "User");
-                var linked = new Vjc.Tools.Dbf.SupervisionDbf(user).GetDataTable(Path.Combine(user, "master.dbf"), false).Single(r => r["NAME"] == name);
-                errlog = File.Exists(Path.Combine(linked["PATH"], "errlog.dbf")) ? new VjcProject(linked["PATH"], ProjectState.Directory).ListRecords("errlog") : null;
+                var linked = new Vjc.Tools.Dbf.SupervisionDbf(user).GetDataTable(Path.Combine(user, "master.dbf"), false).FirstOrDefault(r => r["NAME"] == name);
+                errlog = linked != null && File.Exists(Path.Combine(linked["PATH"], "errlog.dbf")) ? new VjcProject(linked["PATH"], ProjectState.Directory).ListRecords("errlog") : null;
                 return result;
             }
         }
@@ -725,8 +725,9 @@ namespace JaldeMex.ProcessExpert.Tests
             var executable = MappedExecutable();
             var start = DateTime.Now;
 
-            Assert.IsType<Executable.Commands.GenerateAndBuildResult>(GenerateAndBuildInATool(executable, out var errlog));
+            var result = GenerateAndBuildInATool(executable, out var errlog);
 
+            Assert.True(result is Executable.Commands.GenerateAndBuildResult, result.ReasonForFailure);
             var trail = AuditTrail.Read(start, DateTime.Now.AddSeconds(1));
             Assert.Equal(new[] { "Building the mapping information...", "Generating mapping of service Client_1 to StationNode_1", "Processed mapping(s)", "Compiling the Project...", "Project compiled successfully" },
                 trail.Where(e => e.Data.Action == "BuildAll").Select(e => e.Data.Message.Trim()));
