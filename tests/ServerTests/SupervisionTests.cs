@@ -664,19 +664,18 @@ namespace JaldeMex.ProcessExpert.Tests
             var station = Store.All<Topology.StationNode>().FirstOrDefault();
             if (station == null)
             {
-            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) }, c =>
-            {
-                Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
-                Templatization.Root.GetOrCreateRoot();
-                var template = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$Supervision", new Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
-                template.CreateAttribute("Hardware Family", "Supervision");
-                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { template }, Templatization.TemplateAction.Create) { Compile = true });
-                station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
-                return true;
-            });
-            server.Send(Sys, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single() }));
+                ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) }, c =>
+                {
+                    Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
+                    Templatization.Root.GetOrCreateRoot();
+                    var template = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$Supervision", new Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
+                    template.CreateAttribute("Hardware Family", "Supervision");
+                    c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { template }, Templatization.TemplateAction.Create) { Compile = true });
+                    station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
+                    return true;
+                });
+                server.Send(Sys, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single() }));
             }
-
             var mapped = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = Store.First<Topology.StationNode>("%ID = ?", station.Key), Service = Store.All<Vjc.Project.Client>().Single(c => c.Parent.Key == cluster.Key) }));
             Assert.True(mapped.IsSuccess, mapped.ReasonForFailure);
             return executable;
