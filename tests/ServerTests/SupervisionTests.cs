@@ -706,6 +706,8 @@ namespace JaldeMex.ProcessExpert.Tests
         private Result GenerateAndBuildInATool(Vjc.Executable.VjcExecutable executable, out ICollection<IDictionary<string, string>> errlog)
         {
             var name = Store.First<Executable.ExecutableGroup>("%ID = ?", executable.Parent.Key).TargetProject.Identifier + "_" + executable.Identifier;
+            // The tool's graphics an earlier machine of this process left open closed, as the machine's tool is closed when it stops.
+            VjcSession.Installed.ShutdownSession();
             using (new ProjectTests.SupervisionMachine())
             {
                 // The projects its tool lists, as the machine's first preparation reads them (the shared machine skips it).
