@@ -438,7 +438,9 @@ namespace JaldeMex.ProcessExpert.Tests
                 connector.Connect("Server", new System.UriBuilder(service) { Port = service.Port - 2, Path = "/" }.Uri.ToString(), "localhost", 0, 5);
                 var transfer = new VmHost.FileTransfer();
                 connector.Assign(transfer, new RepositoryCache.Provider(transfer, new FoundationUtils.Configuration.ReadOnlyConfiguration()), new VmHost.WindowManager(), null);
-                connector.PreparationStage(true, System.IntPtr.Zero, System.IntPtr.Zero);
+                // Prepared as the machine's agent prepares a tool (the connector's contract): the session's first
+                // preparation, which reads the projects the tool lists and resets it.
+                connector.PrepareAfterCanExecute();
             }
 
             private readonly Vjc.Connector.ToolConnector connector;
@@ -463,10 +465,8 @@ namespace JaldeMex.ProcessExpert.Tests
             {
                 var started = server.Send(Sup, s => s.ExecuteCommand(new StartRefinement { Target = project }));
 
-                // The slot is taken, its machine started and the project sent to the tool there; the tool's failure comes
-                // back (its session resets the projects table it lists at a first preparation, which this machine skipped).
-                Assert.False(started.IsSuccess);
-                Assert.Contains("at JaldeMex.ProcessExpert.Vjc.Tools.ProjectDbfEditor.ResetMasterDbf", started.ReasonForFailure);
+                // The slot is taken, its machine started and the project refined by the tool there.
+                Assert.True(started.IsSuccess, started.ReasonForFailure);
                 Assert.Equal(FoundationEssentials.ResourceState.InUse, machine.Slot.State);
                 Assert.Contains(machine.Slot.VmIndex, machine.Host.StartedVms);
 
