@@ -10,7 +10,7 @@ namespace JaldeMex.VmHost
 {
     public class WindowManager : IWindowManager
     {
-        private readonly EmbedInfo display = new EmbedInfo();
+        private readonly WrapInfo display = new WrapInfo();
 
         public event EventHandler<SecondaryWindowEventArgs> SecondaryWindowOpened;
 

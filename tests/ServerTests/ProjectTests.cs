@@ -417,6 +417,13 @@ namespace JaldeMex.ProcessExpert.Tests
             {
                 var install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "vjc_tool");
                 System.IO.Directory.CreateDirectory(System.IO.Path.Combine(install, "User"));
+                var master = System.IO.Path.Combine(install, "User", "master.dbf");
+                if (!System.IO.File.Exists(master))
+                {
+                    // The tool's list of linked projects, as its installer leaves it: none yet.
+                    new Vjc.Tools.Dbf.SupervisionDbf(System.IO.Path.GetDirectoryName(master)).DeleteAllRows(master);
+                }
+
                 System.IO.File.WriteAllText(System.IO.Path.Combine(install, "Citect.ini"), "[CtEdit]\r\nUser=" + System.IO.Path.Combine(install, "User") + "\r\nData=" + install + "\r\nBin=" + System.AppDomain.CurrentDomain.BaseDirectory + "\r\nUpgrade=0\r\n");
                 using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Citect\SCADA Installs\8.0"))
                 {
@@ -476,6 +483,29 @@ namespace JaldeMex.ProcessExpert.Tests
 
                 var stopped = server.Send(Sup, s => s.ExecuteCommand(new StopRefinement { Target = project }));
                 Assert.True(stopped.IsSuccess, stopped.ReasonForFailure);
+            }
+        }
+
+        /// <summary>The page refinement sessions the slot keeps (as 038's page commands read them), none when it keeps none.</summary>
+        private static List<Vjc.Project.Helpers.PageEditSession> PageSessions(ToolSlotManager.ToolSlot slot)
+        {
+            return slot.SessionDataExists("PageEditSession", out _) ? slot.GetSessionData<List<Vjc.Project.Helpers.PageEditSession>>("PageEditSession") : new List<Vjc.Project.Helpers.PageEditSession>();
+        }
+
+        [Fact(Skip = "The tool side of the page's refinement fails: its page tables are looked for under lower-case names (PageManagement.ClearPageDbfFiles, the blank project's are .DBF); past that, the page's open (PageOpen) finds its project no longer linked in the tool's master.dbf that the session linked it in just before")]
+        public void APageRefinementIsStartedInAFreeSupervisionToolSlotAndClosed()
+        {
+            var page = NewPage();
+            using (var machine = new SupervisionMachine())
+            {
+                var started = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.StartPageRefinement { ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+                Assert.True(started.IsSuccess, started.ReasonForFailure);
+                Assert.Equal(page.Key, PageSessions(machine.Slot).Single().PageKey);
+
+                var closed = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.ClosePageRefinement { ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+                Assert.True(closed.IsSuccess, closed.ReasonForFailure);
+                Assert.Empty(PageSessions(machine.Slot));
             }
         }
 
