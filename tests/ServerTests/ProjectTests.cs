@@ -486,13 +486,7 @@ namespace JaldeMex.ProcessExpert.Tests
             }
         }
 
-        /// <summary>The page refinement sessions the slot keeps (as 038's page commands read them), none when it keeps none.</summary>
-        private static List<Vjc.Project.Helpers.PageEditSession> PageSessions(ToolSlotManager.ToolSlot slot)
-        {
-            return slot.SessionDataExists("PageEditSession", out _) ? slot.GetSessionData<List<Vjc.Project.Helpers.PageEditSession>>("PageEditSession") : new List<Vjc.Project.Helpers.PageEditSession>();
-        }
-
-        [Fact(Skip = "The tool side of the page's refinement fails: its page tables are looked for under lower-case names (PageManagement.ClearPageDbfFiles, the blank project's are .DBF); past that, the page's open (PageOpen) finds its project no longer linked in the tool's master.dbf that the session linked it in just before")]
+        [Fact]
         public void APageRefinementIsStartedInAFreeSupervisionToolSlotAndClosed()
         {
             var page = NewPage();
@@ -501,11 +495,11 @@ namespace JaldeMex.ProcessExpert.Tests
                 var started = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.StartPageRefinement { ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
 
                 Assert.True(started.IsSuccess, started.ReasonForFailure);
-                Assert.Equal(page.Key, PageSessions(machine.Slot).Single().PageKey);
+                Assert.Equal(page.Key, machine.Slot.GetSessionData<List<Vjc.Project.Helpers.PageEditSession>>("PageEditSession").Single().PageKey);
 
                 var closed = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.ClosePageRefinement { ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
                 Assert.True(closed.IsSuccess, closed.ReasonForFailure);
-                Assert.Empty(PageSessions(machine.Slot));
+                Assert.Null(machine.Slot.GetSessionData<List<Vjc.Project.Helpers.PageEditSession>>("PageEditSession"));
             }
         }
 
