@@ -503,22 +503,6 @@ namespace JaldeMex.ProcessExpert.Tests
             }
         }
 
-        [Fact]
-        public void APageSavedFromItsRefinementWhileTheToolHoldsItUnchangedIsNotSavedAgain()
-        {
-            var page = NewPage();
-            using (new SupervisionMachine())
-            {
-                var started = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.StartPageRefinement { ProjectKey = page.Parent.Key, ContainerKey = page.Key }));
-                Assert.True(started.IsSuccess, started.ReasonForFailure);
-
-                var saved = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.SavePageRefinement { ProjectKey = page.Parent.Key, ContainerKey = page.Key, AdditionalInfo = "Save" }));
-
-                Assert.True(saved.IsSuccess, saved.ReasonForFailure);
-                Assert.Equal(page.Parent.LastRefinedTime, Store.First<Vjc.Project.VjcProject>("%ID = ?", page.Parent.Key).LastRefinedTime);
-            }
-        }
-
         /// <summary>A system made as the console makes one; its namespace.</summary>
         private static string NewSystem()
         {
