@@ -417,6 +417,13 @@ namespace JaldeMex.ProcessExpert.Tests
             {
                 var install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "vjc_tool");
                 System.IO.Directory.CreateDirectory(System.IO.Path.Combine(install, "User"));
+                var master = System.IO.Path.Combine(install, "User", "master.dbf");
+                if (!System.IO.File.Exists(master))
+                {
+                    // The tool's list of linked projects, as its installer leaves it: none yet.
+                    new Vjc.Tools.Dbf.SupervisionDbf(System.IO.Path.GetDirectoryName(master)).DeleteAllRows(master);
+                }
+
                 System.IO.File.WriteAllText(System.IO.Path.Combine(install, "Citect.ini"), "[CtEdit]\r\nUser=" + System.IO.Path.Combine(install, "User") + "\r\nData=" + install + "\r\nBin=" + System.AppDomain.CurrentDomain.BaseDirectory + "\r\nUpgrade=0\r\n");
                 using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Citect\SCADA Installs\8.0"))
                 {
@@ -439,7 +446,9 @@ namespace JaldeMex.ProcessExpert.Tests
                 connector.Connect("Server", new System.UriBuilder(service) { Port = service.Port - 2, Path = "/" }.Uri.ToString(), "localhost", 0, 5);
                 var transfer = new VmHost.FileTransfer();
                 connector.Assign(transfer, new RepositoryCache.Provider(transfer, new FoundationUtils.Configuration.ReadOnlyConfiguration()), new VmHost.WindowManager(), null);
-                connector.PreparationStage(true, System.IntPtr.Zero, System.IntPtr.Zero);
+                // Prepared as the machine's agent prepares a tool (the connector's contract): the session's first
+                // preparation, which reads the projects the tool lists and resets it.
+                connector.PrepareAfterCanExecute();
             }
 
             private readonly Vjc.Connector.ToolConnector connector;
@@ -464,10 +473,8 @@ namespace JaldeMex.ProcessExpert.Tests
             {
                 var started = server.Send(Sup, s => s.ExecuteCommand(new StartRefinement { Target = project }));
 
-                // The slot is taken, its machine started and the project sent to the tool there; the tool's failure comes
-                // back (its session resets the projects table it lists at a first preparation, which this machine skipped).
-                Assert.False(started.IsSuccess);
-                Assert.Contains("at JaldeMex.ProcessExpert.Vjc.Tools.ProjectDbfEditor.ResetMasterDbf", started.ReasonForFailure);
+                // The slot is taken, its machine started and the project refined by the tool there.
+                Assert.True(started.IsSuccess, started.ReasonForFailure);
                 Assert.Equal(FoundationEssentials.ResourceState.InUse, machine.Slot.State);
                 Assert.Contains(machine.Slot.VmIndex, machine.Host.StartedVms);
 
@@ -477,6 +484,23 @@ namespace JaldeMex.ProcessExpert.Tests
 
                 var stopped = server.Send(Sup, s => s.ExecuteCommand(new StopRefinement { Target = project }));
                 Assert.True(stopped.IsSuccess, stopped.ReasonForFailure);
+            }
+        }
+
+        [Fact]
+        public void APageRefinementIsStartedInAFreeSupervisionToolSlotAndClosed()
+        {
+            var page = NewPage();
+            using (var machine = new SupervisionMachine())
+            {
+                var started = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.StartPageRefinement { ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+
+                Assert.True(started.IsSuccess, started.ReasonForFailure);
+                Assert.Equal(page.Key, machine.Slot.GetSessionData<List<Vjc.Project.Helpers.PageEditSession>>("PageEditSession").Single().PageKey);
+
+                var closed = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.ClosePageRefinement { ProjectKey = page.ParentProject.Key, ContainerKey = page.Key }));
+                Assert.True(closed.IsSuccess, closed.ReasonForFailure);
+                Assert.Null(machine.Slot.GetSessionData<List<Vjc.Project.Helpers.PageEditSession>>("PageEditSession"));
             }
         }
 
