@@ -860,19 +860,14 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         }
 
         /// <summary>
-        /// Data kept with the slot for the sessions using it, by key.
-        /// </summary>
-        private readonly Dictionary<string, object> sessionData = new Dictionary<string, object>();
-
-        /// <summary>
         /// Gets the session data kept under the key, or the default when there is none.
         /// </summary>
         public T GetSessionData<T>(string key)
         {
-            lock (sessionData)
+            lock (SessionData)
             {
                 object value;
-                return sessionData.TryGetValue(key, out value) ? (T)value : default(T);
+                return SessionData.TryGetValue(key, out value) ? (T)value : default(T);
             }
         }
 
@@ -881,9 +876,9 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         /// </summary>
         public void AddSessionData<T>(string key, T value)
         {
-            lock (sessionData)
+            lock (SessionData)
             {
-                sessionData[key] = value;
+                SessionData[key] = value;
             }
         }
 
@@ -892,9 +887,9 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         /// </summary>
         public void RemoveSessionData(string key)
         {
-            lock (sessionData)
+            lock (SessionData)
             {
-                sessionData.Remove(key);
+                SessionData.Remove(key);
             }
         }
 
