@@ -56,7 +56,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
         {
             IEnumerable<string> pageFiles = GetTagFileNames().Concat(GetPageFileNames());
             IEnumerable<string> restoreFilesQuery = from file in pageFiles
-                                                    where !File.Exists(Path.Combine(project.Location, file))
+                                                    where !Directory.EnumerateFiles(project.Location).Any(f => Path.GetFileName(f).Equals(file, StringComparison.OrdinalIgnoreCase))
                                                     select file;
             // Page and tag table files missing from the project folder are restored before the
             // page rows are cleared, so the row deletion has tables to work on.

@@ -3,15 +3,19 @@
 // graphics process (CtDraw32) and hands out its automation server, which the callers reach through
 // part 045's IGraphicsBuilder2. Here creating it starts a process of that name (a copy of the
 // system's `cat`, reading this process's pipe, so it ends with it) and hands out a proxy that answers
-// the calls of the interface it is cast to by the member's name, from Automation below: pages opened,
-// selected, saved (the page's .ctg in the folder the tool's master.dbf gives its project) and
-// closed; a page holds no objects. What it doesn't answer fails as a COM call to the tool does.
+// the calls of the interface it is cast to by the member's name, from Automation below: a drawing
+// session over the pages' files (the page's .ctg in the folder the tool's master.dbf gives its
+// project). A page opened holds the objects its file holds (none in a blank page); library objects
+// are placed on it, selected, walked, given properties and metadata and deleted, and saving writes
+// them to the file. The tool's libraries are not here: a placed object holds the properties put on it.
+// What it doesn't answer fails as a COM call to the tool does.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Activation;
@@ -100,43 +104,44 @@ namespace GraphicsBuilder
     /// <summary>The automation server's answers, by the members' names.</summary>
     internal sealed class Automation
     {
-        private readonly List<string> openPages = new List<string>();
+        private readonly List<DrawingPage> openPages = new List<DrawingPage>();
 
-        private string activePage;
+        private DrawingPage activePage;
+
+        private int propertyCursor;
+
+        private KeyValuePair<string, string>? selectedMetadata;
 
         public bool Visible { get; set; }
 
         public bool BreakLockMode { get; set; }
 
-        public bool PageIsDirty => false;
+        public bool PageIsDirty => Active().Dirty;
 
         public void PageOpen(string bstrProject, string bstrFile)
         {
-            var page = PagePath(bstrProject, bstrFile);
-            if (!File.Exists(page))
+            var file = PagePath(bstrProject, bstrFile);
+            if (!File.Exists(file))
             {
                 throw new COMException("Page " + bstrFile + " not found in project " + bstrProject + ".");
             }
-            if (!openPages.Contains(page))
+            activePage = openPages.FirstOrDefault(p => p.File == file);
+            if (activePage == null)
             {
-                openPages.Add(page);
+                activePage = new DrawingPage(file);
+                openPages.Add(activePage);
             }
-            activePage = page;
         }
 
         public void PageSelect(string bstrBase, string bstrFile)
         {
-            var page = PagePath(bstrBase, bstrFile);
-            if (!openPages.Contains(page))
-            {
-                throw new COMException("Page " + bstrFile + " is not open.");
-            }
-            activePage = page;
+            var file = PagePath(bstrBase, bstrFile);
+            activePage = openPages.FirstOrDefault(p => p.File == file) ?? throw new COMException("Page " + bstrFile + " is not open.");
         }
 
         public int PageActiveWindowHandle() => Active() == null ? 0 : openPages.IndexOf(activePage) + 1;
 
-        public void PageSave() => File.SetLastWriteTime(Active(), DateTime.Now);
+        public void PageSave() => Active().Save();
 
         public void PageClose()
         {
@@ -144,9 +149,95 @@ namespace GraphicsBuilder
             activePage = openPages.LastOrDefault();
         }
 
-        public string PageName() => Path.GetFileNameWithoutExtension(Active());
+        public string PageName() => Path.GetFileNameWithoutExtension(Active().File);
 
-        private string Active() => activePage ?? throw new COMException("No page is open.");
+        /// <summary>The page's window shows it from its origin, unscaled.</summary>
+        public void PageConvertWindowCoordinates(ref short pnXPos, ref short pnYPos)
+        {
+            Active();
+        }
+
+        public void LibraryObjectPlaceEx(string bstrProject, string bstrLibrary, string bstrElement, short nLibraryObjectType, bool bLinked, short nXPos, short nYPos)
+        {
+            var page = Active();
+            var placed = new XElement("Object", new XAttribute("AN", page.Objects.Select(o => (short)o.Attribute("AN")).DefaultIfEmpty((short)0).Max() + 1),
+                new XAttribute("Class", "Genie"), new XAttribute("Library", bstrProject + "|" + bstrLibrary + "|" + bstrElement),
+                new XAttribute("X", nXPos), new XAttribute("Y", nYPos), new XAttribute("ExtentX", 0), new XAttribute("ExtentY", 0));
+            page.Objects.Add(placed);
+            page.Select(placed);
+            page.Dirty = true;
+        }
+
+        public void PageSelectObject(short nAN) => Active().Select(Active().Objects.FirstOrDefault(o => (short)o.Attribute("AN") == nAN) ?? throw new COMException("No object " + nAN + " on the page."));
+
+        public void PageSelectFirstObject() => Active().Select(Active().Objects.FirstOrDefault() ?? throw new COMException("The page holds no object."));
+
+        public void PageSelectNextObject()
+        {
+            var page = Active();
+            var next = page.Objects.IndexOf(Selected()) + 1;
+            page.Select(next < page.Objects.Count ? page.Objects[next] : throw new COMException("No more objects on the page."));
+        }
+
+        public void PageDeleteObject()
+        {
+            Active().Objects.Remove(Selected());
+            Active().Select(null);
+            Active().Dirty = true;
+        }
+
+        public short AttributeAN() => (short)Selected().Attribute("AN");
+
+        public string AttributeClass() => (string)Selected().Attribute("Class");
+
+        public short AttributeX() => (short)Selected().Attribute("X");
+
+        public short AttributeY() => (short)Selected().Attribute("Y");
+
+        public short AttributeExtentX() => (short)Selected().Attribute("ExtentX");
+
+        public short AttributeExtentY() => (short)Selected().Attribute("ExtentY");
+
+        public void LibraryObjectFirstProperty(out string pbstrPropertyName, out string pbstrPropertyValue)
+        {
+            propertyCursor = 0;
+            LibraryObjectNextProperty(out pbstrPropertyName, out pbstrPropertyValue);
+        }
+
+        public void LibraryObjectNextProperty(out string pbstrPropertyName, out string pbstrPropertyValue)
+        {
+            var property = Selected().Elements("Property").ElementAtOrDefault(propertyCursor++) ?? throw new COMException("No more properties.");
+            pbstrPropertyName = (string)property.Attribute("Name");
+            pbstrPropertyValue = (string)property.Attribute("Value");
+        }
+
+        public void LibraryObjectPutProperty(string bstrPropertyName, string bstrPropertyValue) => Put("Property", bstrPropertyName, bstrPropertyValue);
+
+        public void PropertiesAddMetadata(string bstrName, string bstrValue) => Put("Metadata", bstrName, bstrValue);
+
+        /// <summary>A name the object holds no metadata under fails as the tool's invalid argument does.</summary>
+        public void PropertiesSelectMetadataByName(string bstrName)
+        {
+            var entry = Selected().Elements("Metadata").FirstOrDefault(m => (string)m.Attribute("Name") == bstrName) ?? throw new ArgumentException("No metadata " + bstrName + " on the object.");
+            selectedMetadata = new KeyValuePair<string, string>(bstrName, (string)entry.Attribute("Value"));
+        }
+
+        public string PropertiesMetadataValue => (selectedMetadata ?? throw new COMException("No metadata is selected.")).Value;
+
+        private void Put(string kind, string name, string value)
+        {
+            var entry = Selected().Elements(kind).FirstOrDefault(e => (string)e.Attribute("Name") == name);
+            if (entry == null)
+            {
+                Selected().Add(entry = new XElement(kind, new XAttribute("Name", name)));
+            }
+            entry.SetAttributeValue("Value", value);
+            Active().Dirty = true;
+        }
+
+        private DrawingPage Active() => activePage ?? throw new COMException("No page is open.");
+
+        private XElement Selected() => Active().Selected ?? throw new COMException("No object is selected.");
 
         /// <summary>The page's file in the folder the tool's master.dbf (in the user folder its ini names) gives the project.</summary>
         private static string PagePath(string project, string page)
@@ -167,6 +258,36 @@ namespace GraphicsBuilder
                 }
                 return Path.Combine(row["PATH"], page + ".ctg");
             }
+        }
+    }
+
+    /// <summary>A page open in the session: the objects of its file (an element each), changed here until saved.</summary>
+    internal sealed class DrawingPage
+    {
+        public DrawingPage(string file)
+        {
+            File = file;
+            var text = System.IO.File.ReadAllText(file);
+            Objects = text.Trim().Length == 0 ? new List<XElement>() : XElement.Parse(text).Elements("Object").ToList();
+        }
+
+        public string File { get; }
+
+        public List<XElement> Objects { get; }
+
+        public XElement Selected { get; private set; }
+
+        public bool Dirty { get; set; }
+
+        public void Select(XElement pageObject)
+        {
+            Selected = pageObject;
+        }
+
+        public void Save()
+        {
+            new XElement("Page", Objects).Save(File);
+            Dirty = false;
         }
     }
 }
