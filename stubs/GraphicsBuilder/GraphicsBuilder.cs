@@ -112,6 +112,8 @@ namespace GraphicsBuilder
 
         private KeyValuePair<string, string>? selectedMetadata;
 
+        private string selectedProject;
+
         public bool Visible { get; set; }
 
         public bool BreakLockMode { get; set; }
@@ -235,12 +237,23 @@ namespace GraphicsBuilder
             Active().Dirty = true;
         }
 
+        /// <summary>The project the builder works in: one its project list (master.dbf) links.</summary>
+        public void ProjectSelect(string bstrProject)
+        {
+            ProjectFolder(bstrProject);
+            selectedProject = bstrProject;
+        }
+
+        public string ProjectSelected() => selectedProject;
+
         private DrawingPage Active() => activePage ?? throw new COMException("No page is open.");
 
         private XElement Selected() => Active().Selected ?? throw new COMException("No object is selected.");
 
-        /// <summary>The page's file in the folder the tool's master.dbf (in the user folder its ini names) gives the project.</summary>
-        private static string PagePath(string project, string page)
+        private static string PagePath(string project, string page) => Path.Combine(ProjectFolder(project), page + ".ctg");
+
+        /// <summary>The folder the tool's master.dbf (in the user folder its ini names) gives the project.</summary>
+        private static string ProjectFolder(string project)
         {
             string ini;
             using (var installs = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Citect\SCADA Installs"))
@@ -256,7 +269,7 @@ namespace GraphicsBuilder
                 {
                     throw new COMException("Project " + project + " is not linked.");
                 }
-                return Path.Combine(row["PATH"], page + ".ctg");
+                return row["PATH"];
             }
         }
     }
