@@ -162,7 +162,7 @@ namespace GraphicsBuilder
         public void LibraryObjectPlaceEx(string bstrProject, string bstrLibrary, string bstrElement, short nLibraryObjectType, bool bLinked, short nXPos, short nYPos)
         {
             var page = Active();
-            var placed = new XElement("Object", new XAttribute("AN", page.Objects.Select(o => (short)o.Attribute("AN")).DefaultIfEmpty((short)0).Max() + 1),
+            var placed = new XElement("Object", new XAttribute("AN", page.LastAn = (short)(page.LastAn + 1)),
                 new XAttribute("Class", "Genie"), new XAttribute("Library", bstrProject + "|" + bstrLibrary + "|" + bstrElement),
                 new XAttribute("X", nXPos), new XAttribute("Y", nYPos), new XAttribute("ExtentX", 0), new XAttribute("ExtentY", 0));
             page.Objects.Add(placed);
@@ -281,8 +281,13 @@ namespace GraphicsBuilder
         {
             File = file;
             var text = System.IO.File.ReadAllText(file);
-            Objects = text.Trim().Length == 0 ? new List<XElement>() : XElement.Parse(text).Elements("Object").ToList();
+            var saved = text.Trim().Length == 0 ? new XElement("Page") : XElement.Parse(text);
+            Objects = saved.Elements("Object").ToList();
+            LastAn = Math.Max((short?)saved.Attribute("LastAN") ?? 0, Objects.Select(o => (short)o.Attribute("AN")).DefaultIfEmpty().Max());
         }
+
+        /// <summary>The last animation number given on the page: a number is not given again once its object is deleted.</summary>
+        public short LastAn { get; set; }
 
         public string File { get; }
 
@@ -299,7 +304,7 @@ namespace GraphicsBuilder
 
         public void Save()
         {
-            new XElement("Page", Objects).Save(File);
+            new XElement("Page", new XAttribute("LastAN", LastAn), Objects).Save(File);
             Dirty = false;
         }
     }
