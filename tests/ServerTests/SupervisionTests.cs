@@ -505,7 +505,7 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>The instance assigned to a new supervision project of its own system (its genie facet to the project's page) and its facet's container generated, as the client sends it.</summary>
-        private Result Generate(Application.ApplicationInstance instance, Context store, bool onPage = false)
+        private Result Generate(Application.ApplicationInstance instance, Context store, bool onPage = false, string pageFile = null)
         {
             server.Send(Items, s => s.ExecuteCommand(new CreateSupervision { Target = store.First<ProjectDomainRoot>() }));
             var project = store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
@@ -519,6 +519,17 @@ namespace JaldeMex.ProcessExpert.Tests
             else
             {
                 ServiceHub.Instance.Run(Items, null, c => server.Send(Items, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = args })) == null);
+            }
+            if (pageFile != null)
+            {
+                // What the page's save left once its genie was placed (the builder's page file, Page.UpdateProjectFacets): the page's file and the facet's animation object 1.
+                ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c =>
+                {
+                    var facet = c.DataProvider.All<Vjc.Project.GenieProjectFacet>().Single(f => f.InstanceKey == instance.Key);
+                    typeof(Vjc.Project.GenieProjectFacet).GetProperty("AnimationObjects").SetValue(facet, new List<short> { 1 });
+                    ((Vjc.Project.Page)facet.Parent).Parent.Generated.AddFile(facet.Parent.Identifier + ".ctg", new MemoryStream(System.Text.Encoding.UTF8.GetBytes(pageFile)));
+                    return true;
+                });
             }
             var container = store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).Parent;
             return server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key }));
@@ -652,6 +663,52 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             var facet = new Context(ServerFixture.ConnectionString, Items).All<Vjc.Project.GenieProjectFacet>().Single(f => f.InstanceKey == instance.Key);
             Assert.Equal(new object[] { GenerationState.Generated, "HeaterPanel_1", "HeaterPanel_1" }, new object[] { facet.GenerationState, facet.GeneratedInstanceIdentifier, facet.EquipmentName });
+        }
+
+        [Fact(Skip = "The page tools look a genie's instance up by its instance and template (RegeneratePages), while Vjc.Common's InstanceReference compares its equipment too: nothing is found, so nothing is regenerated")]
+        public void AGenieFacetGeneratedOntoItsPageReplacesTheGeniePlacedThereWithItsOwnTaggedWithItsInstance()
+        {
+            SetGenie(IncludeProject("Mixers"), out var genie);
+            var instance = InstanceIncluding("MixerPanel", Save(genie, "MixerGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            IDictionary<short, Vjc.Connector.VmCommands.InstanceInfo> genies = null;
+            using (var machine = new ProjectTests.SupervisionMachine())
+            {
+                // The instance's genie placed on the page earlier, of the genie's former type, tagged as PasteGenie tags it.
+                var result = Generate(instance, store, true, "<Page><Object AN='1' Class='Genie' X='40' Y='60' ExtentX='0' ExtentY='0'><Metadata Name='_PSX_GenieRef_' Value='Mixers/lib/pump'/><Metadata Name='_PSX_InstID_' Value='MixerPanel_1'/><Metadata Name='_PSX_Template_' Value='MixerGenie'/></Object></Page>");
+                Assert.True(result.IsSuccess, result.ReasonForFailure);
+
+                // The page read back in the machine's tool as the console's PageInfo reads it: its genies, through the graphics builder.
+                ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c =>
+                {
+                    var project = c.DataProvider.Open<Vjc.Project.VjcProject>(store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last().Key);
+                    var read = machine.Slot.Execute(new Vjc.Connector.VmCommands.CollectGenieInfo { ProjectName = project.Identifier, Pages = new List<string> { project.Pages.Single().Identifier }, Content = project.Generated, Includes = new List<Vjc.Connector.VmCommands.IncludeInfo>() });
+                    genies = ((Vjc.Connector.VmCommands.PageGenieResult)read).PageGenieInfo.Single().GenieInfo;
+                    return true;
+                });
+            }
+
+            var placed = Assert.Single(genies);
+            Assert.Equal(new object[] { (short)2, "Mixers/lib/motor", "MixerPanel_1 (MixerGenie, MixerPanel_1)" }, new object[] { placed.Key, placed.Value.TypeReference, placed.Value.Reference.ToString() });
+        }
+
+        [Fact]
+        public void AGenieFacetWhoseGenieIsNoLongerOnItsPageIsReportedWithItsAnimationObject()
+        {
+            SetGenie(IncludeProject("Blenders"), out var genie);
+            var instance = InstanceIncluding("BlenderPanel", Save(genie, "BlenderGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            Result result;
+            using (new ProjectTests.SupervisionMachine())
+            {
+                result = Generate(instance, store, true, string.Empty);
+            }
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var warning = Assert.Single(((GenerationResult)result).ValidationResults.SelectMany(v => v.ValidationWarningMessages));
+            Assert.Equal("The following objects could not be updated in page 'Page_1':\n  BlenderPanel_1:  AN1", warning);
         }
 
         [Fact]
