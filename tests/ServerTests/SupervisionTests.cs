@@ -655,7 +655,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
             // The machine of the refinement tests (ProjectTests): the tool installed, its slot registered and its connector connected.
             Result result;
-            using (new ProjectTests.SupervisionMachine())
+            using (Machine())
             {
                 result = Generate(instance, store, true);
             }
@@ -663,6 +663,13 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             var facet = new Context(ServerFixture.ConnectionString, Items).All<Vjc.Project.GenieProjectFacet>().Single(f => f.InstanceKey == instance.Key);
             Assert.Equal(new object[] { GenerationState.Generated, "HeaterPanel_1", "HeaterPanel_1" }, new object[] { facet.GenerationState, facet.GeneratedInstanceIdentifier, facet.EquipmentName });
+        }
+
+        /// <summary>ProjectTests' supervision machine, the graphics program an earlier machine of this process left running (its connector's release starts it again) shut first.</summary>
+        private static ProjectTests.SupervisionMachine Machine()
+        {
+            VjcSession.Installed.ShutdownSession();
+            return new ProjectTests.SupervisionMachine();
         }
 
         [Fact(Skip = "The page tools look a genie's instance up by its instance and template (RegeneratePages), while Vjc.Common's InstanceReference compares its equipment too: nothing is found, so nothing is regenerated")]
@@ -673,7 +680,7 @@ namespace JaldeMex.ProcessExpert.Tests
             var store = new Context(ServerFixture.ConnectionString, Items);
 
             IDictionary<short, Vjc.Connector.VmCommands.InstanceInfo> genies = null;
-            using (var machine = new ProjectTests.SupervisionMachine())
+            using (var machine = Machine())
             {
                 // The instance's genie placed on the page earlier, of the genie's former type, tagged as PasteGenie tags it.
                 var result = Generate(instance, store, true, "<Page><Object AN='1' Class='Genie' X='40' Y='60' ExtentX='0' ExtentY='0'><Metadata Name='_PSX_GenieRef_' Value='Mixers/lib/pump'/><Metadata Name='_PSX_InstID_' Value='MixerPanel_1'/><Metadata Name='_PSX_Template_' Value='MixerGenie'/></Object></Page>");
@@ -701,7 +708,7 @@ namespace JaldeMex.ProcessExpert.Tests
             var store = new Context(ServerFixture.ConnectionString, Items);
 
             Result result;
-            using (new ProjectTests.SupervisionMachine())
+            using (Machine())
             {
                 result = Generate(instance, store, true, string.Empty);
             }
