@@ -29,8 +29,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Common
         public bool Equals(InstanceReference other)
         {
             return other != null && string.Equals(InstanceName, other.InstanceName, StringComparison.Ordinal)
-                && string.Equals(TemplateName, other.TemplateName, StringComparison.Ordinal)
-                && string.Equals(EquipmentName ?? string.Empty, other.EquipmentName ?? string.Empty, StringComparison.Ordinal);
+                && string.Equals(TemplateName, other.TemplateName, StringComparison.Ordinal);
         }
 
         public override bool Equals(object obj)
@@ -40,7 +39,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Common
 
         public override int GetHashCode()
         {
-            return ((InstanceName ?? string.Empty).GetHashCode() * 31 + (TemplateName ?? string.Empty).GetHashCode()) * 31 + (EquipmentName ?? string.Empty).GetHashCode();
+            return (InstanceName ?? string.Empty).GetHashCode() * 31 + (TemplateName ?? string.Empty).GetHashCode();
         }
 
         public override string ToString()

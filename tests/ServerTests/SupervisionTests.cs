@@ -505,7 +505,7 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>The instance assigned to a new supervision project of its own system (its genie facet to the project's page) and its facet's container generated, as the client sends it.</summary>
-        private Result Generate(Application.ApplicationInstance instance, Context store, bool onPage = false)
+        private Result Generate(Application.ApplicationInstance instance, Context store, bool onPage = false, string pageFile = null)
         {
             server.Send(Items, s => s.ExecuteCommand(new CreateSupervision { Target = store.First<ProjectDomainRoot>() }));
             var project = store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last();
@@ -519,6 +519,17 @@ namespace JaldeMex.ProcessExpert.Tests
             else
             {
                 ServiceHub.Instance.Run(Items, null, c => server.Send(Items, s => s.ExecuteCommand(new Assign { Target = project, ProjectKey = project.Key, Arguments = args })) == null);
+            }
+            if (pageFile != null)
+            {
+                // What the page's save left once its genie was placed (the builder's page file, Page.UpdateProjectFacets): the page's file and the facet's animation object 1.
+                ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c =>
+                {
+                    var facet = c.DataProvider.All<Vjc.Project.GenieProjectFacet>().Single(f => f.InstanceKey == instance.Key);
+                    typeof(Vjc.Project.GenieProjectFacet).GetProperty("AnimationObjects").SetValue(facet, new List<short> { 1 });
+                    ((Vjc.Project.Page)facet.Parent).Parent.Generated.AddFile(facet.Parent.Identifier + ".ctg", new MemoryStream(System.Text.Encoding.UTF8.GetBytes(pageFile)));
+                    return true;
+                });
             }
             var container = store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).Parent;
             return server.Send(Items, s => s.ExecuteCommand(new GenerateContainer { Target = container, ProjectKey = project.Key, ContainerKey = container.Key }));
@@ -644,7 +655,7 @@ namespace JaldeMex.ProcessExpert.Tests
 
             // The machine of the refinement tests (ProjectTests): the tool installed, its slot registered and its connector connected.
             Result result;
-            using (new ProjectTests.SupervisionMachine())
+            using (Machine())
             {
                 result = Generate(instance, store, true);
             }
@@ -652,6 +663,59 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             var facet = new Context(ServerFixture.ConnectionString, Items).All<Vjc.Project.GenieProjectFacet>().Single(f => f.InstanceKey == instance.Key);
             Assert.Equal(new object[] { GenerationState.Generated, "HeaterPanel_1", "HeaterPanel_1" }, new object[] { facet.GenerationState, facet.GeneratedInstanceIdentifier, facet.EquipmentName });
+        }
+
+        /// <summary>ProjectTests' supervision machine, the graphics program an earlier machine of this process left running (its connector's release starts it again) shut first.</summary>
+        private static ProjectTests.SupervisionMachine Machine()
+        {
+            VjcSession.Installed.ShutdownSession();
+            return new ProjectTests.SupervisionMachine();
+        }
+
+        [Fact]
+        public void AGenieFacetGeneratedOntoItsPageReplacesTheGeniePlacedThereWithItsOwnTaggedWithItsInstance()
+        {
+            SetGenie(IncludeProject("Mixers"), out var genie);
+            var instance = InstanceIncluding("MixerPanel", Save(genie, "MixerGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            IDictionary<short, Vjc.Connector.VmCommands.InstanceInfo> genies = null;
+            using (var machine = Machine())
+            {
+                // The instance's genie placed on the page earlier, of the genie's former type, tagged as PasteGenie tags it.
+                var result = Generate(instance, store, true, "<Page><Object AN='1' Class='Genie' X='40' Y='60' ExtentX='0' ExtentY='0'><Metadata Name='_PSX_GenieRef_' Value='Mixers/lib/pump'/><Metadata Name='_PSX_InstID_' Value='MixerPanel_1'/><Metadata Name='_PSX_Template_' Value='MixerGenie'/></Object></Page>");
+                Assert.True(result.IsSuccess, result.ReasonForFailure);
+
+                // The page read back in the machine's tool as the console's PageInfo reads it: its genies, through the graphics builder.
+                ServiceHub.Instance.Run(Items, new ContextInfo { System = Items }, c =>
+                {
+                    var project = c.DataProvider.Open<Vjc.Project.VjcProject>(store.All<Vjc.Project.VjcProject>().OrderBy(p => p.Key).Last().Key);
+                    var read = machine.Slot.Execute(new Vjc.Connector.VmCommands.CollectGenieInfo { ProjectName = project.Identifier, Pages = new List<string> { project.Pages.Single().Identifier }, Content = project.Generated, Includes = new List<Vjc.Connector.VmCommands.IncludeInfo>() });
+                    genies = ((Vjc.Connector.VmCommands.PageGenieResult)read).PageGenieInfo.Single().GenieInfo;
+                    return true;
+                });
+            }
+
+            var placed = Assert.Single(genies);
+            Assert.Equal(new object[] { (short)2, "Mixers/lib/motor", "MixerPanel_1 (MixerGenie, MixerPanel_1)" }, new object[] { placed.Key, placed.Value.TypeReference, placed.Value.Reference.ToString() });
+        }
+
+        [Fact]
+        public void AGenieFacetWhoseGenieIsNoLongerOnItsPageIsReportedWithItsAnimationObject()
+        {
+            SetGenie(IncludeProject("Blenders"), out var genie);
+            var instance = InstanceIncluding("BlenderPanel", Save(genie, "BlenderGenie", Templatization.StateType.Approved));
+            var store = new Context(ServerFixture.ConnectionString, Items);
+
+            Result result;
+            using (Machine())
+            {
+                result = Generate(instance, store, true, string.Empty);
+            }
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var warning = Assert.Single(((GenerationResult)result).ValidationResults.SelectMany(v => v.ValidationWarningMessages));
+            Assert.Equal("The following objects could not be updated in page 'Page_1':\n  BlenderPanel_1:  AN1", warning);
         }
 
         /// <summary>An executable of a new supervision project whose cluster's client is mapped to a station, as the client maps it.</summary>
@@ -706,12 +770,8 @@ namespace JaldeMex.ProcessExpert.Tests
         private Result GenerateAndBuildInATool(Vjc.Executable.VjcExecutable executable, out ICollection<IDictionary<string, string>> errlog)
         {
             var name = Store.First<Executable.ExecutableGroup>("%ID = ?", executable.Parent.Key).TargetProject.Identifier + "_" + executable.Identifier;
-            // The tool's graphics an earlier machine of this process left open closed, as the machine's tool is closed when it stops.
-            VjcSession.Installed.ShutdownSession();
-            using (new ProjectTests.SupervisionMachine())
+            using (Machine())
             {
-                // The projects its tool lists, as the machine's first preparation reads them (the shared machine skips it).
-                VjcSession.Installed.GetExternalProjects();
                 var result = GenerateAndBuild(executable);
                 var user = Path.Combine(Path.GetTempPath(), "vjc_tool", "User");
                 var linked = new Vjc.Tools.Dbf.SupervisionDbf(user).GetDataTable(Path.Combine(user, "master.dbf"), false).FirstOrDefault(r => r["NAME"] == name);
