@@ -5,7 +5,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Common
 {
     /// <summary>
     /// Names a genie instance on a page: the instance, its template and its equipment. Two
-    /// references with the same names are equal, so a reference can key a dictionary.
+    /// references with the same instance and template are equal, so a reference can key a dictionary.
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Vjc.Common")]
     public sealed class InstanceReference : IEquatable<InstanceReference>
