@@ -47,6 +47,10 @@ namespace JaldeMex.ProcessExpert.CommunicationContracts.ServiceContract
         [OperationContract]
         void EndSession(Guid sessionId);
 
+        /// <summary>Asks that the operation the session's invocation runs stop (the client aborts a long operation).</summary>
+        [OperationContract]
+        void CancelInvocation(Guid sessionId, Guid invocationId);
+
         /// <summary>Tells the server which tab (view frame) of the session is open on which system.</summary>
         [OperationContract]
         void RegisterViewFrameSession(Guid sessionId, Guid frameId, string system, string name);

@@ -121,6 +121,14 @@ namespace JaldeMex.ProcessExpert.Kernel
             hub.SessionManager.Remove(sessionId);
         }
 
+        public void CancelInvocation(Guid sessionId, Guid invocationId)
+        {
+            if (PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) != null)
+            {
+                SvcExecutionContext.Cancel(invocationId);
+            }
+        }
+
         public void RegisterViewFrameSession(Guid sessionId, Guid frameId, string system, string name)
         {
             (PlatformServiceHub.Instance.SessionManager.GetOwner(sessionId) as ClientSession)?.OpenFrame(new FrameSession(frameId, system, name));

@@ -120,8 +120,8 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
         }
 
         /// <summary>
-        /// Asks that the operation of the invocation stop. The server's services offer no call
-        /// for it, so the request stays with the session.
+        /// Asks that the operation of the invocation stop: the server is told, and the request
+        /// stays with the session.
         /// </summary>
         public void CancelInvocation(Guid invocationId)
         {
@@ -129,6 +129,8 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             {
                 this.cancelledInvocations.Add(invocationId);
             }
+
+            this.owner.GetService<IHostingService>(null, null, Guid.Empty).CancelInvocation(this.SessionId, invocationId);
         }
 
         public void RegisterViewFrameSession(Guid frameId, string system, string executionContextName)

@@ -27,7 +27,17 @@ namespace JaldeMex.ProcessExpert.Tests
             ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); ApplicationRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
         }
 
-        private static Context Store => new Context(ServerFixture.ConnectionString, Sup);
+        private static Context store;
+
+        /// <summary>A fresh view of Sup; the one before it gives its connection back (the data store's pool is shared with the server).</summary>
+        private static Context Store
+        {
+            get
+            {
+                store?.Dispose();
+                return store = new Context(ServerFixture.ConnectionString, Sup);
+            }
+        }
 
         /// <summary>A supervision project created as the client creates one, with a page: a container of the project.</summary>
         private Vjc.Project.Page NewPage()
@@ -324,6 +334,39 @@ namespace JaldeMex.ProcessExpert.Tests
         [Fact]
         public void AGenerateAndBuildOfASupervisionExecutableWhoseTagContainerHasNoIoDeviceComesBackWithItsFault()
         {
+            var executable = MappedExecutableWithoutIoDevice();
+
+            var result = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
+
+            Assert.False(result.IsSuccess);
+            Assert.IsType<Executable.GenerateAndBuildFault>(result.Fault);
+            Assert.StartsWith("No IODevice('s) configured for the following tag Container('s)", result.ReasonForFailure);
+        }
+
+        [Fact]
+        public void AGenerateAndBuildWhoseInvocationTheClientCancelledComesBackAborted()
+        {
+            var executable = MappedExecutableWithoutIoDevice();
+            var invocation = System.Guid.NewGuid();
+            // The client's abort of the operation (Session.CancelInvocation), told to the server's hosting service.
+            var factory = new System.ServiceModel.ChannelFactory<CommunicationContracts.ServiceContract.IHostingService>(FoundationUtils.WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new System.ServiceModel.EndpointAddress(Kernel.Handler.Addresses[typeof(CommunicationContracts.ServiceContract.IHostingService)]));
+            factory.CreateChannel().CancelInvocation(server.SessionId, invocation);
+            factory.Abort();
+
+            var result = server.Send(Sup, s =>
+            {
+                System.ServiceModel.OperationContext.Current.OutgoingMessageHeaders.Add(System.ServiceModel.Channels.MessageHeader.CreateHeader("InvocationID", "urn:pe", invocation));
+                return s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key });
+            });
+
+            // The generation's first record of an action ends it (the build never starts) and nothing of it is kept.
+            Assert.IsType<FoundationEssentials.FaultContracts.AbortFault>(result.Fault);
+            Assert.Equal(new object[] { "The operation is aborted.", Executable.BuiltState.NotBuilt }, new object[] { result.ReasonForFailure, Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key).BuiltState });
+        }
+
+        /// <summary>A new supervision project's executable, its cluster's client mapped to a station, a tag container without I/O device in it.</summary>
+        private Vjc.Executable.VjcExecutable MappedExecutableWithoutIoDevice()
+        {
             var project = NewPage().ParentProject;
             var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == project.Key);
             server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
@@ -336,21 +379,20 @@ namespace JaldeMex.ProcessExpert.Tests
             {
                 Topology.DomainRoot.CreateRootOnSystemCreation(null, null);
                 Templatization.Root.GetOrCreateRoot();
-                var template = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$Supervision", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
-                template.CreateAttribute("Hardware Family", "Supervision");
-                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { template }, Templatization.TemplateAction.Create) { Compile = true });
+                if (!Templatization.Domain.GetTemplatesFromAttribute("Hardware Family", "Supervision").Any())
+                {
+                    var template = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$Supervision", new System.Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Supervision");
+                    template.CreateAttribute("Hardware Family", "Supervision");
+                    c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { template }, Templatization.TemplateAction.Create) { Compile = true });
+                }
+
                 station = (Topology.StationNode)Topology.DomainRoot.Instance.Create(folder => Topology.StationNode.Create());
                 return true;
             });
             var handler = server.Send(Sup, s => s.ExecuteCommand(new Callenix.Topology.Commands.CreateSupervisionService { Target = Store.All<Topology.ComputerHardware>().Single(h => h.RootEntity.Key == station.Key) }));
             var mapped = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = Store.First<Topology.StationNode>("%ID = ?", station.Key), Service = Store.All<Vjc.Project.Client>().Single(c => c.Parent.Key == cluster.Key) }));
             Assert.True(handler.IsSuccess && mapped.IsSuccess, handler.ReasonForFailure + mapped.ReasonForFailure);
-
-            var result = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
-
-            Assert.False(result.IsSuccess);
-            Assert.IsType<Executable.GenerateAndBuildFault>(result.Fault);
-            Assert.StartsWith("No IODevice('s) configured for the following tag Container('s)", result.ReasonForFailure);
+            return executable;
         }
 
         /// <summary>A hardware mapping CSV file (the header and the lines given) imported into a new supervision executable as the client sends it.</summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 {
@@ -46,8 +47,17 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             this.LongOperationDisabled = false;
         }
 
+        /// <summary>
+        /// Records the action; the jobs call it to check for an abort too: once the invocation's
+        /// stop is asked, the job ends with an AbortException.
+        /// </summary>
         public void Record(ActionData data)
         {
+            if (this.context != null && this.context.IsCancellationRequested)
+            {
+                throw new AbortException("The operation is aborted.");
+            }
+
             if (this.RootData == null)
             {
                 this.RootData = data;

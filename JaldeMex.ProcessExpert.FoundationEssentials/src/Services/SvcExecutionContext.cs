@@ -111,7 +111,29 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             get { return this.ServiceHub.ResourceProvider; }
         }
 
-        public bool IsCancellationRequested { get; set; }
+        /// <summary>The invocations a client asked to stop (IHostingService.CancelInvocation) while they run.</summary>
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<Guid, bool> cancelledInvocations = new System.Collections.Concurrent.ConcurrentDictionary<Guid, bool>();
+
+        public static void Cancel(Guid invocationId)
+        {
+            cancelledInvocations[invocationId] = true;
+        }
+
+        /// <summary>The invocation has ended: a stop asked for it no longer applies.</summary>
+        public static void Forget(Guid invocationId)
+        {
+            bool unused;
+            cancelledInvocations.TryRemove(invocationId, out unused);
+        }
+
+        private bool cancellationRequested;
+
+        /// <summary>Set by the job itself, or asked by the client for the invocation the context runs.</summary>
+        public bool IsCancellationRequested
+        {
+            get { return this.cancellationRequested || (this.Info != null && this.Info.InvocationInfo != null && cancelledInvocations.ContainsKey(this.Info.InvocationInfo.InvocationId)); }
+            set { this.cancellationRequested = value; }
+        }
 
         /// <summary>
         /// True once DoNotCommit was called: the transaction ends in a rollback.
