@@ -645,7 +645,8 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             var factory = new System.ServiceModel.DuplexChannelFactory<ICommandService>(new System.ServiceModel.InstanceContext(new Answering { Answer = r => answer((Project.Source.Feedback.ImportConflictPageTemplateFeedbackRequest)r) }),
                 FoundationUtils.WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new System.ServiceModel.EndpointAddress(Kernel.Handler.Addresses[typeof(ICommandService)]));
-            var imported = server.Send(server.SessionId, factory.CreateChannel(), system, s => s.ExecuteCommand(new ImportProjects { Target = root, RootNodeItem = tree, ImportFile = file }));
+            // A session of its own: the channel's end ends the session it carries.
+            var imported = server.Send(ServerFixture.Register(System.Guid.NewGuid()), factory.CreateChannel(), system, s => s.ExecuteCommand(new ImportProjects { Target = root, RootNodeItem = tree, ImportFile = file }));
             factory.Abort();
             return imported;
         }
