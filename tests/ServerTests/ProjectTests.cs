@@ -785,5 +785,32 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(new[] { "Mapping with SameCard_1_A_1:SamePump_1 is skipped because HW Mapping Types are not compatible." }, result.InvalidMappings);
             Assert.Empty(store.All<Executable.HardwareMapping>().Where(m => m.Parent.Key == key));
         }
+
+        [Fact]
+        public void AGenerateAndBuildWhoseClientCancelsWhenAskedAboutCompileErrorsComesBackWithOnlyItsBuildAborted()
+        {
+            var executable = MappedExecutableWithoutIoDevice();
+            // The project's compile errors, as a compile leaves them: the command asks the client whether to build.
+            ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => c.DataProvider.Open<Executable.Executable>(executable.Key).Parent.TargetProject.CompileErrors = true);
+            var session = ServerFixture.Register(System.Guid.NewGuid());
+            var invocation = System.Guid.NewGuid();
+            var hosting = new System.ServiceModel.ChannelFactory<CommunicationContracts.ServiceContract.IHostingService>(FoundationUtils.WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new System.ServiceModel.EndpointAddress(Kernel.Handler.Addresses[typeof(CommunicationContracts.ServiceContract.IHostingService)]));
+            // The user aborts the operation while the question is open, and the answer goes back all the same.
+            var factory = new System.ServiceModel.DuplexChannelFactory<ICommandService>(new System.ServiceModel.InstanceContext(new Answering { Answer = r => { hosting.CreateChannel().CancelInvocation(session, invocation); return new Project.Feedback.GenerateFeedbackReply { Result = r is Project.Feedback.GenerateFeedback }; } }),
+                FoundationUtils.WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new System.ServiceModel.EndpointAddress(Kernel.Handler.Addresses[typeof(ICommandService)]));
+
+            var result = server.Send(session, factory.CreateChannel(), Sup, s =>
+            {
+                System.ServiceModel.OperationContext.Current.OutgoingMessageHeaders.Add(System.ServiceModel.Channels.MessageHeader.CreateHeader("InvocationID", "urn:pe", invocation));
+                return s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key });
+            });
+            factory.Abort();
+            hosting.Abort();
+
+            // The build's first record of an action ends it, and the executable is marked in error.
+            Assert.IsType<Executable.GenerateAndBuildAbortFault>(result.Fault);
+            var aborted = Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key);
+            Assert.Equal(new object[] { "Generation is completed but only the build is aborted!", Core.Enums.ValidityStatusType.Error, Executable.BuiltState.NotBuilt }, new object[] { result.ReasonForFailure, aborted.ValidityStatus, aborted.BuiltState });
+        }
     }
 }

@@ -63,9 +63,11 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         {
             // Nested in a transaction of the same system, the request joins it, as a nested transaction
             // of the same process does: a transaction of its own would wait on the rows the enclosing one wrote.
+            // Should the enclosing one roll back, the request is run again, in a transaction of its own, after it.
             if (this.enclosing != null && SvcExecutionContext.Current?.DataProvider == this.enclosing)
             {
                 request();
+                SvcExecutionContext.Current.ExecuteIfTransactionAborted(() => this.ExecuteTransaction(request));
                 return;
             }
 
