@@ -99,6 +99,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// <param name="result">Result instance</param>
         protected override void AfterExecution(ToolCommandResultBase result)
         {
+            base.AfterExecution(result);
         }
 
     }

@@ -239,6 +239,27 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             Trace.WriteLine("SavePage: Preparing the result");
             return result;
         }
+
+        protected override void AfterExecution(ToolCommandResultBase result)
+        {
+            base.AfterExecution(result);
+            SavePageResult savePageResult = (result as SavePageResult);
+            if ((savePageResult != null))
+            {
+                savePageResult.FilesModified = this.GetModifiedFiles(savePageResult);
+            }
+        }
+
+        /// <summary>
+        /// The files the release found modified, each put on the server (by its path there), and those it deleted (by an empty path).
+        /// </summary>
+        private Dictionary<string, string> GetModifiedFiles(SavePageResult result)
+        {
+            var files = (result.ModifiedFiles ?? new List<string>()).ToDictionary(file => file, file => Connector.FileTransferClient.PutFileNewName(Path.Combine(LocalPath, file), "$Temp", string.Empty, Path.GetExtension(file)));
+            (result.DeletedFiles ?? new List<string>()).ForEach(file => files[file] = string.Empty);
+            return files;
+        }
+
         private void UpdateTheGenieMetaData(PageObject pageObject, InstanceInfo instanceInfo)
         {
             pageObject.SetMetadata("_PSX_GenieRef_", instanceInfo.TypeReference);

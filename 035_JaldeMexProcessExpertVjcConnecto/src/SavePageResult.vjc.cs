@@ -13,6 +13,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// <summary>
         /// Gets or sets the files the save modified, by file name: the path of each.
         /// </summary>
+        [System.Runtime.Serialization.DataMember]
         public Dictionary<string, string> FilesModified { get; set; }
 
         /// <summary>
