@@ -785,5 +785,28 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(new[] { "Mapping with SameCard_1_A_1:SamePump_1 is skipped because HW Mapping Types are not compatible." }, result.InvalidMappings);
             Assert.Empty(store.All<Executable.HardwareMapping>().Where(m => m.Parent.Key == key));
         }
+
+        [Fact]
+        public void APageSavedWhileItsProjectIsAlsoGeneratedKeepsTheObjectsDrawnInTheToolInAPendingContainer()
+        {
+            var page = NewPage();
+            var project = page.ParentProject;
+            server.Send(Sup, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = project.Key, ContainerKey = page.Key }));
+            using (new SupervisionMachine())
+            {
+                var started = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.StartPageRefinement { ProjectKey = project.Key, ContainerKey = page.Key }));
+                Assert.True(started.IsSuccess, started.ReasonForFailure);
+                // The engineer draws an object on the page open in the tool.
+                new Vjc.Tools.Page(new Vjc.Tools.VjcProject(System.IO.Path.GetTempPath(), Vjc.Tools.ProjectState.Workspace), page.Identifier).PasteGenie("lib/pumps/pump", new System.Windows.Point(10, 20));
+
+                var saved = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.SavePageRefinement { ProjectKey = project.Key, ContainerKey = page.Key, AdditionalInfo = "Save" }));
+
+                // The project has two edit sessions (the generation's and the refinement's): the page's saved file waits in a pending container.
+                Assert.True(saved.IsSuccess, saved.ReasonForFailure);
+                string drawn = null;
+                ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => (drawn = System.IO.File.ReadAllText(c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).PagePendingContainers.Single(p => p.PageKey == page.Key).GetPendingConatinerFiles()[page.Identifier + ".ctg"])) == null);
+                Assert.Contains("pumps|pump", drawn);
+            }
+        }
     }
 }
