@@ -124,7 +124,7 @@ namespace JaldeMex.ProcessExpert.Repository
 
         public IList<string> Files
         {
-            get { return this.files.AsReadOnly(); }
+            get { return this.files; }
         }
 
         private string Location
@@ -210,7 +210,7 @@ namespace JaldeMex.ProcessExpert.Repository
         {
             if (!this.ContainFile(file))
             {
-                throw new FileNotFoundException("The content " + this.identifier + " holds no file " + file, file);
+                return null;
             }
 
             var stored = this.PathOf(file);

@@ -812,5 +812,36 @@ namespace JaldeMex.ProcessExpert.Tests
             var aborted = Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key);
             Assert.Equal(new object[] { "Generation is completed but only the build is aborted!", Core.Enums.ValidityStatusType.Error, Executable.BuiltState.NotBuilt }, new object[] { result.ReasonForFailure, aborted.ValidityStatus, aborted.BuiltState });
         }
+
+        [Fact]
+        public void APageSavedWhileItsProjectIsAlsoGeneratedKeepsTheObjectsDrawnInTheToolInAPendingContainerThatAnUpdateMergesIntoThePage()
+        {
+            var page = NewPage();
+            var project = page.ParentProject;
+            server.Send(Sup, s => s.ExecuteCommand(new GenerateContainer { Target = page, ProjectKey = project.Key, ContainerKey = page.Key }));
+            using (new SupervisionMachine())
+            {
+                var started = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.StartPageRefinement { ProjectKey = project.Key, ContainerKey = page.Key }));
+                Assert.True(started.IsSuccess, started.ReasonForFailure);
+                // The engineer draws an object on the page open in the tool.
+                new Vjc.Tools.Page(new Vjc.Tools.VjcProject(System.IO.Path.GetTempPath(), Vjc.Tools.ProjectState.Workspace), page.Identifier).PasteGenie("lib/pumps/pump", new System.Windows.Point(10, 20));
+
+                var saved = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.SavePageRefinement { ProjectKey = project.Key, ContainerKey = page.Key, AdditionalInfo = "Save" }));
+
+                // The project has two edit sessions (the generation's and the refinement's): the page's saved file waits in a pending container.
+                Assert.True(saved.IsSuccess, saved.ReasonForFailure);
+                string drawn = null;
+                ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => (drawn = System.IO.File.ReadAllText(c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).PagePendingContainers.Single(p => p.PageKey == page.Key).GetPendingConatinerFiles()[page.Identifier + ".ctg"])) == null);
+                Assert.Contains("pumps|pump", drawn);
+
+                var updated = server.Send(Sup, s => s.ExecuteCommand(new Vjc.Project.Commands.UpdatePageRefinement { ProjectKey = project.Key, ContainerKey = page.Key }));
+
+                // The pending container's files are merged into the page and the container removed.
+                Assert.Null(updated.Fault);
+                Assert.Empty(Store.First<Vjc.Project.VjcProject>("%ID = ?", project.Key).PagePendingContainers);
+                ServiceHub.Instance.Run(Sup, new ContextInfo { System = Sup }, c => (drawn = System.IO.File.ReadAllText(c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).Generated.GetFile(page.Identifier + ".ctg").FullName)) == null);
+                Assert.Contains("pumps|pump", drawn);
+            }
+        }
     }
 }
