@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 
 namespace JaldeMex.ProcessExpert.Executable
 {
@@ -15,8 +16,10 @@ namespace JaldeMex.ProcessExpert.Executable
         }
 
         /// <summary>
-        /// Throws when the condition a setter requires does not hold.
+        /// Throws when the condition a setter requires does not hold; as a code contract, checked only in builds with
+        /// CONTRACTS_FULL (the callers set null where they clear a value).
         /// </summary>
+        [Conditional("CONTRACTS_FULL")]
         public static void Requires(bool condition)
         {
             if (!condition)

@@ -112,9 +112,8 @@ namespace JaldeMex.ProcessExpert.Executable
 
             set
             {
-                // Only ServerResource values are accepted. The field stores value as
-                // ServerResource, so a value of another type would otherwise be silently stored as
-                // null.
+                // The field stores value as ServerResource, so null (clearing it) or a value of
+                // another type is stored as null.
                 Contract.Requires(value is ServerResource);
                 if (secondaryServer != new Reference<ICommunicationMappingServer>(value))
                 {

@@ -825,5 +825,64 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(Executable.BuiltState.NotBuilt, Store.First<Vjc.Executable.VjcExecutable>("%ID = ?", executable.Key).BuiltState);
             Assert.Equal(new[] { "ERROR:" + page }, errlog.Select(r => r["E_TYPE"] + ":" + r["E_PAGE"]));
         }
+
+        /// <summary>
+        /// An OFS service on the station's hardware and a Modbus TCP device of the topology at 127.0.0.2, from templates as the template
+        /// editor makes them (TopologyTests); the device's Modbus TCP server.
+        /// </summary>
+        private Topology.MbTcpServer OfsTopology()
+        {
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) }, c =>
+            {
+                var ethernet = (Templatization.Interface)Templatization.Root.CreateTemplate(null, typeof(Templatization.Interface).FullName, "$EthernetDevice", new Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Ethernet");
+                ethernet.UpdateType(Core.Enums.InterfaceType.TcpIpModbus);
+                var template = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$ModbusTCPDevice", new Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Modbus TCP Device");
+                template.CreateAttribute("Hardware Family", "Modbus TCP Device");
+                template.CreateInclude(ethernet, null, new Templatization.Position(0, 0), Core.Enums.RoleType.A);
+                template.CreateParameter(new Templatization.Position(0, 60), null, Core.Enums.CanonicalType.String, "IPAddress", null, "Parameter", false, true);
+                var ofs = (Templatization.Template)Templatization.Root.CreateTemplate(null, typeof(Templatization.Facets.Generic).FullName, "$OFS", new Version(1, 0, 0), Templatization.StateType.Approved, "Create", "OFS");
+                ofs.CreateAttribute("Hardware Family", "OFS");
+                c.ServiceHub.MessageBus.Publish(Templatization.Root.Instance, new Templatization.Events.TemplateCreatedEvent(new List<Templatization.BaseTemplate> { ethernet, template, ofs }, Templatization.TemplateAction.Create) { Compile = true });
+                return true;
+            });
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new Topology.Commands.CreateOfsService { Target = Store.All<Topology.ComputerHardware>().Single() })).IsSuccess);
+            var device = server.Send(Sys, s => s.ExecuteCommand(new Topology.Commands.CreateModbusTcpDevice { Target = Store.First<Topology.DomainRoot>() }));
+            Assert.True(device.IsSuccess, device.ReasonForFailure);
+            var address = server.Send(Sys, s => s.ExecuteCommand(new Core.Commands.Update { Target = Store.All<Topology.ModbusTcpDevice>().Single(), Arguments = new Topology.Commands.Arguments.UpdateParameterArgs { Expression = "Expression", ParameterName = "IPAddress", NewValue = "127.0.0.2" } }));
+            Assert.True(address.IsSuccess, address.ReasonForFailure);
+            return Store.All<Topology.MbTcpServer>().Single();
+        }
+
+        [Fact]
+        public void AnOfsIoDeviceMappedToAModbusDeviceIsWrittenToTheOfsConfigurationOfItsBuiltExecutable()
+        {
+            var executable = MappedExecutable();
+            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == Store.First<Executable.ExecutableGroup>("%ID = ?", executable.Parent.Key).TargetProject.Key);
+            CreateService<CreateIoServer>(cluster);
+            var ioServer = Store.All<Vjc.Project.IoServer>().Single(s => s.Parent.Key == cluster.Key);
+            server.Send(Sys, s => s.ExecuteCommand(new CreateIoDevice { Target = new Vjc.Project.IoDevices { TargetKey = ioServer.Key } }));
+            server.Send(Sys, s => s.ExecuteCommand(new CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+            var device = Store.All<Vjc.Project.IoDevice>().Single(d => d.Parent.Key == ioServer.Key);
+            server.Send(Sys, s => s.ExecuteCommand(new LinkIoDeviceTagContainer { Target = Store.All<Vjc.Project.TagContainer>().Single(t => t.Parent.Key == cluster.Key), SelectedDevices = new List<Vjc.Project.IoDevice> { device } }));
+            var modbus = OfsTopology();
+            var station = Store.All<Topology.StationNode>().First();
+            var io = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.MapService { Target = executable, Engine = station, Service = ioServer }));
+            Assert.True(io.IsSuccess, io.ReasonForFailure);
+            var info = new Topology.Transient.IoDeviceCommunicationMappingInfo { Client = device, Server = modbus };
+            var mapped = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.MapCommunication { Target = executable, MappingInfo = new List<Topology.Transient.CommunicationMappingInfo> { info } }));
+            Assert.True(mapped.IsSuccess, mapped.ReasonForFailure);
+
+            var result = GenerateAndBuildInATool(executable, out _);
+
+            Assert.True(result is Executable.Commands.GenerateAndBuildResult, result.ReasonForFailure);
+            var files = new List<string>();
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var content = c.DataProvider.Open<Vjc.Executable.VjcExecutable>(executable.Key).OfsContent;
+                files.AddRange(content.Files.Select(f => f + ":" + File.ReadAllText(content.GetFile(f).FullName)));
+                return true;
+            });
+            Assert.Equal(new[] { station.Key + ".ofs.txt:[Node " + station.Key + "]\nOptimizeModbus=0\n" + device.Address + "=OFSOPC:127.0.0.2/U port=" + station.TcpListeningPort + "\n" }, files.Select(f => f.Replace("\r", "")));
+        }
     }
 }
