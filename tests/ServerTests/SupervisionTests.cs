@@ -878,11 +878,14 @@ namespace JaldeMex.ProcessExpert.Tests
             var files = new List<string>();
             ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
             {
-                var content = c.DataProvider.Open<Vjc.Executable.VjcExecutable>(executable.Key).OfsContent;
-                files.AddRange(content.Files.Select(f => f + ":" + File.ReadAllText(content.GetFile(f).FullName)));
+                // The OFS files, then the device's row in the units table beside them in the executable's content.
+                var built = c.DataProvider.Open<Vjc.Executable.VjcExecutable>(executable.Key);
+                files.AddRange(built.OfsContent.Files.Select(f => f + ":" + File.ReadAllText(built.OfsContent.GetFile(f).FullName).Replace("\r", "")));
+                var units = built.Content.GetFile("units.DBF");
+                files.AddRange(new VjcProject(units.DirectoryName, ProjectState.Directory).ListRecords("units").Select(r => r["NAME"] + "=" + r["PROTOCOL"] + ":" + r["ADDR"]));
                 return true;
             });
-            Assert.Equal(new[] { station.Key + ".ofs.txt:[Node " + station.Key + "]\nOptimizeModbus=0\n" + device.Address + "=OFSOPC:127.0.0.2/U port=" + station.TcpListeningPort + "\n" }, files.Select(f => f.Replace("\r", "")));
+            Assert.Equal(new[] { station.Key + ".ofs.txt:[Node " + station.Key + "]\nOptimizeModbus=0\n" + device.Address + "=OFSOPC:127.0.0.2/U port=" + station.TcpListeningPort + "\n", device.Identifier + "=OFSOPC:" + device.Address }, files);
         }
     }
 }
