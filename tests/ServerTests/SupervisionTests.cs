@@ -35,7 +35,17 @@ namespace JaldeMex.ProcessExpert.Tests
             ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => { ProjectDomainRoot.CreateRootOnSystemCreation(null, null); Executable.DomainRoot.CreateRootOnSystemCreation(null, null); return true; });
         }
 
-        private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
+        private static Context store;
+
+        /// <summary>A fresh view of the system; the one before it gives its connection back (the data store's pool is shared with the server).</summary>
+        private static Context Store
+        {
+            get
+            {
+                store?.Dispose();
+                return store = new Context(ServerFixture.ConnectionString, Sys);
+            }
+        }
 
         /// <summary>A supervision project created as the client creates one, under the project root.</summary>
         private Vjc.Project.VjcProject CreateSupervision()
@@ -861,7 +871,7 @@ namespace JaldeMex.ProcessExpert.Tests
             CreateService<CreateIoServer>(cluster);
             var ioServer = Store.All<Vjc.Project.IoServer>().Single(s => s.Parent.Key == cluster.Key);
             server.Send(Sys, s => s.ExecuteCommand(new CreateIoDevice { Target = new Vjc.Project.IoDevices { TargetKey = ioServer.Key } }));
-            server.Send(Sys, s => s.ExecuteCommand(new CreateTagContainer { Target = new Vjc.Project.Tags { TargetKey = cluster.Key } }));
+            server.Send(Sys, s => s.ExecuteCommand(new CreateTagContainer { Target = cluster, NewTagContainerName = "OfsTags" }));
             var device = Store.All<Vjc.Project.IoDevice>().Single(d => d.Parent.Key == ioServer.Key);
             server.Send(Sys, s => s.ExecuteCommand(new LinkIoDeviceTagContainer { Target = Store.All<Vjc.Project.TagContainer>().Single(t => t.Parent.Key == cluster.Key), SelectedDevices = new List<Vjc.Project.IoDevice> { device } }));
             var modbus = OfsTopology();
