@@ -8,7 +8,8 @@
 // context with a null, empty or "GLOBAL" name uses for everything. Databases and tables are
 // created when first used (CreateDatabase/DeleteDatabase do it explicitly).
 // A context works in one transaction per database until Commit or Rollback; new, modified and
-// evicted entities are written before each query and at Commit. Context.Current (thread-bound,
+// evicted entities are written before each query and at Commit (Commit also writes an entity whose
+// list member was changed in place since it was read or written). Context.Current (thread-bound,
 // else CurrentResolver) is the context new entities join and references open through.
 // Hooks for the host: CommittedChanges (after each commit), EntityNotFound (the exception Open
 // throws for a missing key), OwnerResolver/OwnerId and LockChanged (locks, see Locking.cs),
@@ -253,6 +254,7 @@ namespace JaldeMex.ProcessExpert.Data
         /// </summary>
         public void Commit()
         {
+            this.MarkListsChangedInPlace();
             this.Flush();
             var committed = this.changes.Values.ToList();
             foreach (var store in this.stores.Values)
@@ -269,6 +271,7 @@ namespace JaldeMex.ProcessExpert.Data
                 if (change.State == EntityState.Deleted)
                 {
                     this.identity.Remove(entity.Key);
+                    this.listContents.Remove(entity);
                 }
 
                 entity.Status = change.State == EntityState.Deleted ? EntityState.Deleted : EntityState.Unchanged;
@@ -310,6 +313,7 @@ namespace JaldeMex.ProcessExpert.Data
             this.pending.Clear();
             this.changes.Clear();
             this.written.Clear();
+            this.listContents.Clear();
         }
 
         public string Directory(string database)
@@ -515,11 +519,13 @@ namespace JaldeMex.ProcessExpert.Data
                             store.Insert(map, entity, this);
                             entity.Status = EntityState.Unchanged;
                             this.written.Add(entity);
+                            this.KeepListContents(entity);
                         }
                         else if (entity.Status == EntityState.Modified)
                         {
                             store.Update(map, entity, this);
                             entity.Status = EntityState.Unchanged;
+                            this.KeepListContents(entity);
                         }
                     }
                 }
@@ -531,6 +537,56 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         private readonly HashSet<Entity> written = new HashSet<Entity>();
+
+        /// <summary>
+        /// The contents of the list members (serialized columns) of each entity as last read or
+        /// written, by column: a list changed in place (list[i] = value) runs no setter.
+        /// </summary>
+        private readonly Dictionary<Entity, object[][]> listContents = new Dictionary<Entity, object[][]>();
+
+        private void KeepListContents(Entity entity)
+        {
+            var columns = Registry.Map(entity.GetType()).Columns;
+            object[][] contents = null;
+            for (int i = 0; i < columns.Count; i++)
+            {
+                var list = columns[i].Kind == ColumnKind.Serialized ? columns[i].Field.GetValue(entity) as ICollection : null;
+                if (list != null)
+                {
+                    (contents ?? (contents = new object[columns.Count][]))[i] = list.Cast<object>().ToArray();
+                }
+            }
+
+            if (contents != null)
+            {
+                this.listContents[entity] = contents;
+            }
+            else
+            {
+                this.listContents.Remove(entity);
+            }
+        }
+
+        /// <summary>
+        /// Marks modified the entities not to be written yet whose list members no longer hold
+        /// what was read or written, so that the commit writes them.
+        /// </summary>
+        private void MarkListsChangedInPlace()
+        {
+            foreach (var pair in this.listContents.Where(p => p.Key.Status == EntityState.Unchanged).ToList())
+            {
+                var columns = Registry.Map(pair.Key.GetType()).Columns;
+                for (int i = 0; i < columns.Count; i++)
+                {
+                    var list = columns[i].Field.GetValue(pair.Key) as ICollection;
+                    if (pair.Value[i] != null && (list == null || !list.Cast<object>().SequenceEqual(pair.Value[i])))
+                    {
+                        this.MarkModified(pair.Key, null, null, null, false);
+                        break;
+                    }
+                }
+            }
+        }
 
         private bool IsWritten(Entity entity)
         {
@@ -709,6 +765,8 @@ namespace JaldeMex.ProcessExpert.Data
                     var column = map.Columns[i];
                     column.Field.SetValue(pair.Key, Values.FromDb(column, pair.Value[i + 1], pair.Key, this));
                 }
+
+                this.KeepListContents(pair.Key);
             }
         }
 

@@ -81,5 +81,21 @@ namespace JaldeMex.ProcessExpert.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AListMemberChangedInPlaceIsWrittenAtTheCommit()
+        {
+            var context = Open();
+            var facet = new Vjc.Project.GenieProjectFacet(new Vjc.Common.InstanceReference("Mixer_1", "MixerGenie", null));
+            facet.AnimationObjects.Add(1);
+            context.Commit();
+
+            // What VjcBulkUpdate's SwapValues does with a genie the graphics builder swapped.
+            context = Open();
+            context.Open<Vjc.Project.GenieProjectFacet>(facet.Key).AnimationObjects[0] = 2;
+            context.Commit();
+
+            Assert.Equal(new short[] { 2 }, Open().Open<Vjc.Project.GenieProjectFacet>(facet.Key).AnimationObjects);
+        }
     }
 }

@@ -698,6 +698,8 @@ namespace JaldeMex.ProcessExpert.Tests
 
             var placed = Assert.Single(genies);
             Assert.Equal(new object[] { (short)2, "Mixers/lib/motor", "MixerPanel_1 (MixerGenie, MixerPanel_1)" }, new object[] { placed.Key, placed.Value.TypeReference, placed.Value.Reference.ToString() });
+            // The facet's animation object swapped in place (VjcBulkUpdate's SwapValues) is stored.
+            Assert.Equal(new short[] { 2 }, new Context(ServerFixture.ConnectionString, Items).All<Vjc.Project.GenieProjectFacet>().Single(f => f.InstanceKey == instance.Key).AnimationObjects);
         }
 
         [Fact]
