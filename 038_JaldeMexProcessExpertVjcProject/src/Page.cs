@@ -1366,7 +1366,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         private Content GetIncludeBasedonName(string contentName)
         {
             Content content =
-                Domain.GetIncludeProjects()
+                PageEditSession.GetIncludeProjects()
                     .FirstOrDefault(inc => inc.Identifier.Equals(contentName, StringComparison.OrdinalIgnoreCase));
 
             return content;

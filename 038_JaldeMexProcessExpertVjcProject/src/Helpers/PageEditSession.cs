@@ -504,7 +504,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             // Include projects are matched to the genie's catalog name without regard to case. The
             // method returns null when the template has no genie element or when no include
             // matches.
-            return gene == null ? null : Domain.GetIncludeProjects().FirstOrDefault(inc => inc.Identifier.Equals(gene.Catalog, StringComparison.OrdinalIgnoreCase));
+            return gene == null ? null : GetIncludeProjects().FirstOrDefault(inc => inc.Identifier.Equals(gene.Catalog, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>The include projects: the Global repository's, looked up in a context of the Global system.</summary>
+        internal static List<Content> GetIncludeProjects()
+        {
+            List<Content> includes = null;
+            SvcExecutionContext.Current.ServiceHub.CreateNewExecutionContextScope(Context.GlobalName, SvcExecutionContext.Current.Info).ExecuteRequest(() => includes = Domain.GetIncludeProjects().ToList());
+            return includes;
         }
 
 
