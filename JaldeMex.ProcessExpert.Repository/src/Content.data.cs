@@ -25,7 +25,7 @@ namespace JaldeMex.ProcessExpert.Repository
         /// <summary>The root folder of the scope (a top folder named after it), made when first asked.</summary>
         public static Folder GetRoot(Scope scope)
         {
-            return GetFolder(new[] { scope.ToString() });
+            return GetFolder(new[] { (scope == Scope.All ? Scope.Global : scope).ToString() });
         }
 
         /// <summary>Where a domain keeps the contents of a class: the domain's folder, then the class's.</summary>

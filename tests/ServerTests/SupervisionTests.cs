@@ -421,6 +421,7 @@ namespace JaldeMex.ProcessExpert.Tests
             {
                 content = DomainRoot.CreateGlobalContent<GlobalProjectContent>(name, "1.0", DomainRoot.GetBaseHierarchy("Templatization", typeof(GlobalProjectContent)));
                 content.AddFile("catalog.xml", new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<Catalog><Library Identifier='lib'><Genie Identifier='motor'><Property Identifier='EQUIP'/><Property Identifier='Speed'/></Genie></Library></Catalog>")));
+                content.AddFile("project.ctz", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/SupervisionTool/Resources/Blank.ctz"));
                 return true;
             });
             return content;
