@@ -16,7 +16,9 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Services
         public static IEnumerable<Type> GetKnownTypes()
         {
             var types = new List<Type>();
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            // Only this assembly and those that reference it can hold tool contracts.
+            var own = typeof(ToolCommandBase).Assembly;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && (a == own || a.GetReferencedAssemblies().Any(r => r.Name == own.GetName().Name))))
             {
                 try
                 {
