@@ -244,7 +244,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         {
             base.AfterExecution(result);
             SavePageResult savePageResult = (result as SavePageResult);
-            if ((savePageResult != null))
+            if (savePageResult != null)
             {
                 savePageResult.FilesModified = this.GetModifiedFiles(savePageResult);
             }

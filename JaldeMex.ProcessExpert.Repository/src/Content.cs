@@ -122,6 +122,7 @@ namespace JaldeMex.ProcessExpert.Repository
             set { Folder old = this.parent; this.parent = value; this.OnModified("Parent", value, old); }
         }
 
+        /// <summary>The names of the content's files; cleared by an owner that lets the content go.</summary>
         public IList<string> Files
         {
             get { return this.files; }
@@ -204,7 +205,8 @@ namespace JaldeMex.ProcessExpert.Repository
         /// <summary>
         /// The file to work on: a copy under its name in the content's working folder (the folder
         /// holds the content's files by name, as the tools read them), taken again from the store
-        /// when the stored file is newer; AddFile takes the copy back into the content.
+        /// when the stored file is newer; AddFile takes the copy back into the content. Null for a
+        /// file the content doesn't hold.
         /// </summary>
         public FileInfo GetFile(string file)
         {

@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.Repository
 
     public static partial class DomainRoot
     {
-        /// <summary>The root folder of the scope (a top folder named after it), made when first asked.</summary>
+        /// <summary>The root folder of the scope (a top folder named after it; All's is the Global root), made when first asked.</summary>
         public static Folder GetRoot(Scope scope)
         {
             return GetFolder(new[] { (scope == Scope.All ? Scope.Global : scope).ToString() });
