@@ -17,7 +17,8 @@ namespace JaldeMex.VmHost
             {
                 // system\key\file: the file as the content repository keeps it, under its file id (Content.FileId) in the system's data folder.
                 var parts = relativePath.Split('\\', '/');
-                return Path.Combine(JaldeMex.ProcessExpert.Data.Context.DataDirectory, JaldeMex.ProcessExpert.Data.Naming.SqlNames.Sanitize(parts[0]), "Repository", parts[1], JaldeMex.ProcessExpert.Repository.Content.FileId(parts[2]).ToString());
+                var id = new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(parts[2].ToUpperInvariant())));
+                return Path.Combine(JaldeMex.ProcessExpert.Data.Context.DataDirectory, JaldeMex.ProcessExpert.Data.Naming.SqlNames.Sanitize(parts[0]), "Repository", parts[1], id.ToString());
             }
 
             return knownFolder == "$Absolute" ? relativePath : Path.Combine(Path.GetTempPath(), knownFolder ?? string.Empty, relativePath ?? string.Empty);
