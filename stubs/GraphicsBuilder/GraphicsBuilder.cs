@@ -15,6 +15,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Xml.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.Remoting;
@@ -98,6 +99,8 @@ namespace GraphicsBuilder
                 File.Copy("/bin/cat", file);
             }
             graphicsProcess = Process.Start(new ProcessStartInfo(file) { UseShellExecute = false, RedirectStandardInput = true });
+            // An automation server's activation returns once its process runs: under its own name, once the child has loaded the program.
+            SpinWait.SpinUntil(() => Process.GetProcessesByName("CtDraw32").Any(p => p.Id == graphicsProcess.Id), 5000);
         }
     }
 

@@ -448,24 +448,33 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>
-        /// A machine of the supervision tool: the tool installed there as its installer leaves it (its registry key and ini),
-        /// its host agent (the stand-in) registering the slot the server's tool configuration declares (the tests'
-        /// configuration, its tool the supervision tool), and the tool's connector connected to the server and prepared as
-        /// the machine prepares it when it starts the tool. Disposed, the slot and the host agent are gone.
+        /// A machine of the supervision tool: the tool installed there (see <see cref="Install"/>), its host agent (the
+        /// stand-in) registering the slot the server's tool configuration declares (the tests' configuration, its tool the
+        /// supervision tool), and the tool's connector connected to the server and prepared as the machine prepares it when
+        /// it starts the tool. Disposed, or failing while it is built, the slot and the host agent are gone.
         /// </summary>
         internal sealed class SupervisionMachine : System.IDisposable
         {
-            public SupervisionMachine()
+            /// <summary>
+            /// Installs the supervision tool as its installer leaves a machine (its registry key, its ini, a master.dbf that
+            /// links no project, the compiler stand-in in its bin folder) at the test assembly's start, before part 045 reads
+            /// the installation (once per process); the tests' data directory starts empty.
+            /// </summary>
+            [System.Runtime.CompilerServices.ModuleInitializer]
+            internal static void Install()
             {
                 var install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "vjc_tool");
-                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(install, "User"));
-                var master = System.IO.Path.Combine(install, "User", "master.dbf");
-                if (!System.IO.File.Exists(master))
+                foreach (var earlier in new[] { install, Context.DataDirectory })
                 {
-                    // The tool's list of linked projects, as its installer leaves it: none yet.
-                    new Vjc.Tools.Dbf.SupervisionDbf(System.IO.Path.GetDirectoryName(master)).DeleteAllRows(master);
+                    if (System.IO.Directory.Exists(earlier))
+                    {
+                        System.IO.Directory.Delete(earlier, true);
+                    }
                 }
 
+                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(install, "User"));
+                var master = System.IO.Path.Combine(install, "User", "master.dbf");
+                new Vjc.Tools.Dbf.SupervisionDbf(System.IO.Path.GetDirectoryName(master)).DeleteAllRows(master);
                 System.IO.File.WriteAllText(System.IO.Path.Combine(install, "Citect.ini"), "[CtEdit]\r\nUser=" + System.IO.Path.Combine(install, "User") + "\r\nData=" + install + "\r\nBin=" + System.AppDomain.CurrentDomain.BaseDirectory + "\r\nUpgrade=0\r\n");
                 using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Citect\SCADA Installs\8.0"))
                 {
@@ -473,7 +482,10 @@ namespace JaldeMex.ProcessExpert.Tests
                     key.SetValue("BinFolder", System.AppDomain.CurrentDomain.BaseDirectory);
                 }
                 System.IO.File.Copy(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, @"../../../../stubs/SupervisionCompiler/bin/Debug/CtCmp32.exe"), System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "CtCmp32.exe"), true);
+            }
 
+            public SupervisionMachine()
+            {
                 var tool = typeof(Vjc.Connector.ToolConnector).GetCustomAttributes(typeof(VmEssentials.Connector.ToolConnectorAttribute), false).Cast<VmEssentials.Connector.ToolConnectorAttribute>().Single().ToolId;
                 var configuration = FoundationServices.PlatformServiceHub.Instance.Configuration;
                 var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".config");
@@ -481,16 +493,23 @@ namespace JaldeMex.ProcessExpert.Tests
                 FoundationServices.PlatformServiceHub.Instance.Configuration = new FoundationUtils.Configuration.ConfigurationFile(false, file);
                 Host.Register(Kernel.Handler.Addresses[typeof(VmEssentials.Services.IHostAgentService)], "Server", 5);
                 FoundationServices.PlatformServiceHub.Instance.Configuration = configuration;
-                Slot = Vjc.Connector.VmCommands.VjcToolConnector.GetAllScadaToolSlots().Single();
-
-                connector = new Vjc.Connector.ToolConnector(new VmEssentials.Connector.ConstructorInfo { ToolInfo = Slot.ToolInfo, VmInfo = new VmEssentials.Info.VmInfo("MockupVm.4.4"), Logger = NLog.LogManager.GetLogger("Vm"), TerminalSessionId = 11 });
-                var service = Kernel.Handler.Addresses[typeof(VmEssentials.Services.IToolConnectorService)];
-                connector.Connect("Server", new System.UriBuilder(service) { Port = service.Port - 2, Path = "/" }.Uri.ToString(), "localhost", 0, 5);
-                var transfer = new VmHost.FileTransfer();
-                connector.Assign(transfer, new RepositoryCache.Provider(transfer, new FoundationUtils.Configuration.ReadOnlyConfiguration()), new VmHost.WindowManager(), null);
-                // Prepared as the machine's agent prepares a tool (the connector's contract): the session's first
-                // preparation, which reads the projects the tool lists and resets it.
-                connector.PrepareAfterCanExecute();
+                try
+                {
+                    Slot = Vjc.Connector.VmCommands.VjcToolConnector.GetAllScadaToolSlots().Single();
+                    connector = new Vjc.Connector.ToolConnector(new VmEssentials.Connector.ConstructorInfo { ToolInfo = Slot.ToolInfo, VmInfo = new VmEssentials.Info.VmInfo("MockupVm.4.4"), Logger = NLog.LogManager.GetLogger("Vm"), TerminalSessionId = 11 });
+                    var service = Kernel.Handler.Addresses[typeof(VmEssentials.Services.IToolConnectorService)];
+                    connector.Connect("Server", new System.UriBuilder(service) { Port = service.Port - 2, Path = "/" }.Uri.ToString(), "localhost", 0, 5);
+                    var transfer = new VmHost.FileTransfer();
+                    connector.Assign(transfer, new RepositoryCache.Provider(transfer, new FoundationUtils.Configuration.ReadOnlyConfiguration()), new VmHost.WindowManager(), null);
+                    // Prepared as the machine's agent prepares a tool (the connector's contract): the session's first
+                    // preparation, which reads the projects the tool lists and resets it.
+                    connector.PrepareAfterCanExecute();
+                }
+                catch
+                {
+                    Dispose();
+                    throw;
+                }
             }
 
             private readonly Vjc.Connector.ToolConnector connector;
@@ -501,9 +520,12 @@ namespace JaldeMex.ProcessExpert.Tests
 
             public void Dispose()
             {
-                FoundationServices.PlatformServiceHub.Instance.ResourceManager.Remove(Slot.Identity);
+                foreach (var slot in Vjc.Connector.VmCommands.VjcToolConnector.GetAllScadaToolSlots())
+                {
+                    FoundationServices.PlatformServiceHub.Instance.ResourceManager.Remove(slot.Identity);
+                }
                 Host.Service.UnregisterHostAgent(Host.HostAgentInfo);
-                connector.Dispose();
+                connector?.Dispose();
             }
         }
 

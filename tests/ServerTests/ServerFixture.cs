@@ -152,3 +152,12 @@ namespace JaldeMex.ProcessExpert.Tests
         }
     }
 }
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Marks a method the runtime runs when the test assembly is loaded (the compiler's module initializer; net48 lacks the type).</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
