@@ -8,7 +8,6 @@ using JaldeMex.ProcessExpert.Systems;
 using Npgsql;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Systems.Commands;
-using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -76,12 +75,8 @@ namespace JaldeMex.ProcessExpert.Tests
             var moved = ((ResultObject<Group>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new CreateGroup { Target = root }))).Result;
             var into = ((ResultObject<Group>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new CreateGroup { Target = root }))).Result;
 
-            // The source list's entities would arrive as detached copies: the move runs in the server's context.
-            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, null, c => new Move<Node>
-            {
-                Target = c.DataProvider.First<Group>("Identifier = ?", into.Identifier),
-                SourceList = new List<object> { c.DataProvider.First<Group>("Identifier = ?", moved.Identifier) }
-            }.Execute().IsSuccess));
+            var result = server.Send(Context.GlobalName, s => s.ExecuteCommand(new Move<Node> { Target = into, SourceList = new List<object> { moved } }));
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
 
             Assert.Equal(into.Key, new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Group>("Identifier = ?", moved.Identifier).Parent.Key);
         }

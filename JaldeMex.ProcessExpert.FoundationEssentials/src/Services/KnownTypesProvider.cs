@@ -70,6 +70,17 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                     types.Add(typeof(ResultValue<>).MakeGenericType(type));
                 }
 
+                // A generic command is sent closed over the contracts its parameters are bound to
+                // (Move<T> where T : Node as Move<Node>).
+                foreach (Type command in LoadedTypes().Where(t => t.IsGenericTypeDefinition && !t.IsAbstract && typeof(CommandInfo).IsAssignableFrom(t)).ToList())
+                {
+                    Type[] bound = command.GetGenericArguments().Select(a => a.GetGenericParameterConstraints().FirstOrDefault(types.Contains)).ToArray();
+                    if (bound.All(b => b != null))
+                    {
+                        types.Add(command.MakeGenericType(bound));
+                    }
+                }
+
                 cachedAssemblies = loaded;
                 return cached = types;
             }
