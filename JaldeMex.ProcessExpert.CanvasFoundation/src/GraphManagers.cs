@@ -51,9 +51,15 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers
 
         public virtual YNodeBase CreateNode(object nodeObject) => null;
 
+        /// <summary>Draws the nodes of the model objects a canvas loads: their node objects, then each new node in the graph.</summary>
         public virtual void DrawNodes(IList nodes)
         {
             CreateNodeObjectsWithBindedAndNonBindedPorts(nodes);
+            foreach (var node in NodeCollection.GetNewNodes())
+            {
+                node.CreateNode();
+            }
+
             ContentLoaded = true;
         }
 
@@ -76,7 +82,6 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers
             }
 
             NodeCollection.Nodes.Add(node);
-            OnNodeCreated(node);
             if (createBindings)
             {
                 AddBinding(nodeObject);
@@ -129,7 +134,8 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers
             }
         }
 
-        protected virtual void OnNodeCreated(YNodeBase sender)
+        /// <summary>A node of this manager is in the graph (its graph node, control and ports made).</summary>
+        protected internal virtual void OnNodeCreated(YNodeBase sender)
         {
         }
 

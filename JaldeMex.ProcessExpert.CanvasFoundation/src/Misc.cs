@@ -54,6 +54,9 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Styles
         public object ViewModel { get; }
         public string StyleResourceKey { get; set; }
         public yWorks.Geometry.SizeD Size { get; set; }
+
+        /// <summary>The control the port shows.</summary>
+        public object Control { get; set; }
     }
 
     /// <summary>The style of a node drawn by a control: the view model the control shows.</summary>

@@ -68,23 +68,27 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
         /// <summary>The nodes placed beside this one, that move with it.</summary>
         public List<YNodeBase> MovableChildren { get; } = new List<YNodeBase>();
 
+        /// <summary>Where the node stands; setting it moves the graph node (the nodes' SetLocation overrides set it).</summary>
         public Point Location
         {
             get => GetLocation();
-            set => SetLocation(value);
+            set
+            {
+                if (Node != null && Canvas.Graph.Contains(Node))
+                {
+                    Canvas.Graph.SetNodeLayout(Node, new RectD(value.X, value.Y, Node.Layout.Width, Node.Layout.Height));
+                }
+            }
         }
 
         public virtual Point GetLocation() => Node == null ? new Point() : new Point(Node.Layout.X, Node.Layout.Y);
 
         public virtual void SetLocation(Point location, bool saveChange = true)
         {
-            if (Node != null && Canvas.Graph.Contains(Node))
+            Location = location;
+            if (saveChange && Node != null && Canvas.Graph.Contains(Node))
             {
-                Canvas.Graph.SetNodeLayout(Node, new RectD(location.X, location.Y, Node.Layout.Width, Node.Layout.Height));
-                if (saveChange)
-                {
-                    SaveGraphicalLocation();
-                }
+                SaveGraphicalLocation();
             }
         }
 
@@ -122,12 +126,23 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             return includeChildPorts ? ports.SelectMany(p => new[] { p }.Concat(p.GetChildPorts())).ToList() : ports;
         }
 
+        /// <summary>
+        /// Puts the node in the graph: the binder's control for its view model (at the position the control keeps),
+        /// the graph node tagged with the view model, its ports; then its content manager is told.
+        /// </summary>
         public virtual void CreateNode()
         {
             var control = Canvas.CreateNodeControl(ViewModel);
-            Node = Canvas.Graph.CreateNode(new RectD(0, 0, 100, 40), new NodeControlStyleBase(ViewModel) { Control = control }, control);
+            var position = control?.Position ?? new Point();
+            Node = Canvas.Graph.CreateNode(new RectD(position.X, position.Y, 100, 40), new NodeControlStyleBase(ViewModel) { Control = control }, ViewModel);
+            if (control != null)
+            {
+                control.Item = Node;
+            }
+
             Canvas.GraphItemsMapper.Add(this);
             CreatePorts();
+            Owner?.OnNodeCreated(this);
         }
 
         /// <summary>Removes the ports whose view models have left the node and re-creates the ports of the given one.</summary>
@@ -254,7 +269,13 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
                 return;
             }
 
-            Port = Canvas.Graph.AddPort(Owner.Node, location ?? CalculateLocation(), null, this);
+            style = style ?? GetPortStyle();
+            Port = Canvas.Graph.AddPort(Owner.Node, location ?? CalculateLocation(), style, style.ViewModel);
+            if (style.Control is YPortControlBase control)
+            {
+                control.Item = Port;
+            }
+
             Canvas.GraphItemsMapper.Add(this);
         }
 
@@ -277,8 +298,12 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             }
         }
 
-        /// <summary>The style that shows this port's control.</summary>
-        public virtual PortControlStyleBase GetPortStyle() => new PortControlStyleBase(GetPortControlViewModel());
+        /// <summary>The style that shows this port's control: the binder's control for the port's view model.</summary>
+        public virtual PortControlStyleBase GetPortStyle()
+        {
+            var viewModel = GetPortControlViewModel();
+            return new PortControlStyleBase(viewModel) { Control = Canvas.CreatePortControl(viewModel) };
+        }
 
         public void ApplyPortStyle(PortControlStyleBase style, SizeD size)
         {
@@ -295,6 +320,10 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.Model
             if (Port != null && Canvas.Graph.Contains(Port))
             {
                 Canvas.Graph.SetStyle(Port, style);
+                if (style?.Control is YPortControlBase control)
+                {
+                    control.Item = Port;
+                }
             }
         }
 

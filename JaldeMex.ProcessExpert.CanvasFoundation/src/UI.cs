@@ -1,8 +1,11 @@
 // The graph control of the editors: holds the canvas model through its managers and maps graph items back to it.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
 using JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers;
@@ -157,7 +160,11 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.UI
 
         public virtual bool IsMoveViewportInputModeEnabled() => true;
 
-        internal YNodeControlBase CreateNodeControl(object viewModel) => null;
+        /// <summary>The control of a node's view model, made by the graph's binder.</summary>
+        internal YNodeControlBase CreateNodeControl(object viewModel) => (GraphBinder as Core.Binder.DefaultGraphEditorBinder)?.NewNode(viewModel);
+
+        /// <summary>The control of a port's view model, made by the graph's binder.</summary>
+        internal YPortControlBase CreatePortControl(object viewModel) => (GraphBinder as Core.Binder.DefaultGraphEditorBinder)?.NewPort(viewModel);
 
         protected virtual void InitializeManagers()
         {
@@ -174,9 +181,40 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.UI
 
     public class YBaseGraphEditor : YBaseGraph
     {
+        public static readonly DependencyProperty EditorBinderProperty = DependencyProperty.Register(nameof(EditorBinder), typeof(object), typeof(YBaseGraphEditor), new PropertyMetadata(null, (d, e) => ((YBaseGraphEditor)d).SetEditorBinder(e.NewValue)));
+        public static readonly DependencyProperty NodesSourceProperty = DependencyProperty.Register(nameof(NodesSource), typeof(IList), typeof(YBaseGraphEditor), new PropertyMetadata(null, (d, e) => ((YBaseGraphEditor)d).OnNodesSourceChanged((IList)e.OldValue, (IList)e.NewValue)));
+        public static readonly DependencyProperty EdgesSourceProperty = DependencyProperty.Register(nameof(EdgesSource), typeof(IList), typeof(YBaseGraphEditor), new PropertyMetadata(null, (d, e) => ((YBaseGraphEditor)d).OnEdgesSourceChanged((IList)e.OldValue, (IList)e.NewValue)));
+
         public YBaseGraphEditor()
         {
+            // The editor's view model (the DataContext) gives the binder, the model objects of the nodes and the
+            // bindings of the edges: the template editor's as Binder, Elements and Bindings, the link editor's as
+            // GraphBinder, Instances and Edges.
+            SetBinding(EditorBinderProperty, FirstOf("Binder", "GraphBinder"));
+            SetBinding(NodesSourceProperty, FirstOf("Elements", "Instances"));
+            SetBinding(EdgesSourceProperty, FirstOf("Bindings", "Edges"));
             InitializeEditorEvents();
+        }
+
+        /// <summary>The binder that makes the controls of the nodes and ports; it gets this graph as its BaseGraph.</summary>
+        public object EditorBinder
+        {
+            get => GetValue(EditorBinderProperty);
+            set => SetValue(EditorBinderProperty, value);
+        }
+
+        /// <summary>The model objects whose nodes the content manager draws; nodes added to it are drawn too.</summary>
+        public IList NodesSource
+        {
+            get => (IList)GetValue(NodesSourceProperty);
+            set => SetValue(NodesSourceProperty, value);
+        }
+
+        /// <summary>The bindings whose edges join the nodes' ports; bindings added to it get their edges too.</summary>
+        public IList EdgesSource
+        {
+            get => (IList)GetValue(EdgesSourceProperty);
+            set => SetValue(EdgesSourceProperty, value);
         }
 
         public virtual void SwitchView(bool simplifiedView)
@@ -263,6 +301,104 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.UI
             else if (Graph.Contains(node))
             {
                 Graph.Remove(node);
+            }
+        }
+
+        private static PriorityBinding FirstOf(params string[] paths)
+        {
+            var binding = new PriorityBinding();
+            foreach (var path in paths)
+            {
+                binding.Bindings.Add(new Binding(path) { Mode = BindingMode.OneWay });
+            }
+
+            return binding;
+        }
+
+        private void SetEditorBinder(object binder)
+        {
+            GraphBinder = binder;
+            if (binder is Core.Binder.YDefaultGraphBinder graphBinder)
+            {
+                graphBinder.BaseGraph = this;
+                OnEditorBinderChanged();
+            }
+        }
+
+        /// <summary>
+        /// Loads the nodes of a new source: the content manager draws them; once they are in the graph (at the
+        /// render priority) OnNodesLoaded runs and the edges of the edge source follow.
+        /// </summary>
+        private void OnNodesSourceChanged(IList oldNodes, IList newNodes)
+        {
+            if (oldNodes is INotifyCollectionChanged oldSource)
+            {
+                oldSource.CollectionChanged -= OnNodesCollectionChanged;
+            }
+
+            if (newNodes is INotifyCollectionChanged newSource)
+            {
+                newSource.CollectionChanged += OnNodesCollectionChanged;
+            }
+
+            if (newNodes != null && ContentManager != null)
+            {
+                ContentManager.DrawNodes(newNodes);
+                Dispatcher.BeginInvoke(RenderPriority, new Action(() =>
+                {
+                    OnNodesLoaded(ContentManager);
+                    LoadEdges();
+                }));
+            }
+        }
+
+        private void OnEdgesSourceChanged(IList oldEdges, IList newEdges)
+        {
+            if (oldEdges is INotifyCollectionChanged oldSource)
+            {
+                oldSource.CollectionChanged -= OnEdgesCollectionChanged;
+            }
+
+            if (newEdges is INotifyCollectionChanged newSource)
+            {
+                newSource.CollectionChanged += OnEdgesCollectionChanged;
+            }
+        }
+
+        /// <summary>The edges of the bindings whose ports are in the graph; then OnEdgesLoaded runs.</summary>
+        private void LoadEdges()
+        {
+            AddEdges(EdgesSource);
+            OnEdgesLoaded(ContentManager);
+        }
+
+        /// <summary>Adds the edge of each binding that has none yet.</summary>
+        private void AddEdges(IList bindings)
+        {
+            foreach (var binding in (bindings ?? new object[0]).Cast<object>().ToList())
+            {
+                if (!ContentManager.Edges.Any(edge => edge.Binding == binding))
+                {
+                    ContentManager.AddBinding(binding);
+                }
+            }
+        }
+
+        /// <summary>The nodes added to the source are drawn by the content manager.</summary>
+        private void OnNodesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Add && ContentManager != null)
+            {
+                ContentManager.DrawNodes(e.NewItems);
+            }
+        }
+
+        /// <summary>The bindings added to the source get their edges once their nodes are in the graph (at the render priority).</summary>
+        private void OnEdgesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Add && ContentManager != null)
+            {
+                Dispatcher.BeginInvoke(RenderPriority, new Action(() => AddEdges(e.NewItems)));
             }
         }
 
