@@ -276,6 +276,7 @@ namespace JaldeMex.ProcessExpert.Data
 
                 entity.Status = change.State == EntityState.Deleted ? EntityState.Deleted : EntityState.Unchanged;
                 entity.Gone = change.State == EntityState.Deleted;
+                change.After = entity.Gone ? null : entity.Row;
             }
 
             foreach (var change in committed)
@@ -287,6 +288,56 @@ namespace JaldeMex.ProcessExpert.Data
             if (handler != null && committed.Count > 0)
             {
                 handler(this, new CommittedEventArgs(this, committed));
+            }
+        }
+
+        /// <summary>
+        /// Puts back the column values that committed <paramref name="changes"/> replaced (<paramref name="undo"/>),
+        /// or applies them again: an entity they added is removed (added again), one they deleted is
+        /// brought back under its key (deleted again).
+        /// </summary>
+        public void Restore(IEnumerable<EntityChange> changes, bool undo)
+        {
+            // Every entity is there before any column is set, as when loading: columns open the entities they hold.
+            var restored = new List<KeyValuePair<Entity, object[]>>();
+            foreach (var change in changes)
+            {
+                var row = undo ? change.Before : change.After;
+                var type = change.Entity.GetType();
+                var entity = (Entity)this.OpenMany(type, new[] { change.Key }).FirstOrDefault();
+                if (row == null)
+                {
+                    if (entity != null)
+                    {
+                        this.MarkDeleted(entity);
+                    }
+
+                    continue;
+                }
+
+                if (entity == null)
+                {
+                    entity = Create(type);
+                    entity.Key = change.Key;
+                    entity.BoundContext = this;
+                    entity.Status = EntityState.New;
+                    this.identity[entity.Key] = entity;
+                    this.pending.Add(entity);
+                    this.Change(entity).State = EntityState.Added;
+                }
+
+                restored.Add(new KeyValuePair<Entity, object[]>(entity, row));
+            }
+
+            foreach (var pair in restored)
+            {
+                var columns = Registry.Map(pair.Key.GetType()).Columns;
+                for (int i = 0; i < columns.Count; i++)
+                {
+                    columns[i].Field.SetValue(pair.Key, Values.FromDb(columns[i], pair.Value[i], pair.Key, this));
+                }
+
+                this.MarkModified(pair.Key, null, null, null, false);
             }
         }
 
@@ -516,14 +567,14 @@ namespace JaldeMex.ProcessExpert.Data
                         }
                         else if (entity.Status == EntityState.New)
                         {
-                            store.Insert(map, entity, this);
+                            entity.Row = store.Insert(map, entity, this);
                             entity.Status = EntityState.Unchanged;
                             this.written.Add(entity);
                             this.KeepListContents(entity);
                         }
                         else if (entity.Status == EntityState.Modified)
                         {
-                            store.Update(map, entity, this);
+                            entity.Row = store.Update(map, entity, this);
                             entity.Status = EntityState.Unchanged;
                             this.KeepListContents(entity);
                         }
@@ -766,6 +817,8 @@ namespace JaldeMex.ProcessExpert.Data
                     column.Field.SetValue(pair.Key, Values.FromDb(column, pair.Value[i + 1], pair.Key, this));
                 }
 
+                pair.Key.Row = pair.Value.Skip(1).ToArray();
+
                 this.KeepListContents(pair.Key);
             }
         }
@@ -864,7 +917,7 @@ namespace JaldeMex.ProcessExpert.Data
             EntityChange change;
             if (!this.changes.TryGetValue(entity, out change))
             {
-                change = new EntityChange(entity, EntityState.Unchanged);
+                change = new EntityChange(entity, EntityState.Unchanged) { Before = entity.Row };
                 this.changes[entity] = change;
             }
 

@@ -151,6 +151,11 @@ namespace JaldeMex.ProcessExpert.Data
         internal bool Gone { get; set; }
 
         /// <summary>
+        /// Its column values as last read from or written to its database.
+        /// </summary>
+        internal object[] Row { get; set; }
+
+        /// <summary>
         /// Added (new in this transaction), Modified, Evicted (to be removed), Deleted (removed) or
         /// Unchanged.
         /// </summary>

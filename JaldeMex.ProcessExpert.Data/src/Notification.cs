@@ -111,6 +111,14 @@ namespace JaldeMex.ProcessExpert.Data.Notification
         [DataMember]
         public IList<DataChange> PropertyChanges { get; set; }
 
+        /// <summary>The entity's column values before the commit; null for an entity it added.</summary>
+        [IgnoreDataMember]
+        public object[] Before { get; internal set; }
+
+        /// <summary>The entity's column values after the commit; null for an entity it deleted.</summary>
+        [IgnoreDataMember]
+        public object[] After { get; internal set; }
+
         public bool IsParentChanged
         {
             get { return this.Changed("Parent"); }

@@ -296,7 +296,8 @@ namespace JaldeMex.ProcessExpert.Data
             return result;
         }
 
-        public void Insert(ClassMap map, Entity entity, Context context)
+        /// <returns>The column values written.</returns>
+        public object[] Insert(ClassMap map, Entity entity, Context context)
         {
             this.EnsureTable(map);
             var columns = map.Columns;
@@ -305,15 +306,17 @@ namespace JaldeMex.ProcessExpert.Data
             var values = new List<object> { entity.Key, entity.GetType().FullName };
             values.AddRange(columns.Select(c => Values.ToDb(c, c.Field.GetValue(entity))));
             this.Execute(sql, values.ToArray());
+            return values.Skip(2).ToArray();
         }
 
-        public void Update(ClassMap map, Entity entity, Context context)
+        /// <returns>The column values written.</returns>
+        public object[] Update(ClassMap map, Entity entity, Context context)
         {
             this.EnsureTable(map);
             var columns = map.Columns;
             if (columns.Count == 0)
             {
-                return;
+                return new object[0];
             }
 
             var sql = "UPDATE ONLY " + map.QualifiedName + " SET " +
@@ -321,6 +324,7 @@ namespace JaldeMex.ProcessExpert.Data
             var values = new List<object> { entity.Key };
             values.AddRange(columns.Select(c => Values.ToDb(c, c.Field.GetValue(entity))));
             this.Execute(sql, values.ToArray());
+            return values.Skip(1).ToArray();
         }
 
         public void Delete(ClassMap map, long key)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.ServiceModel;
 using System.Xml.Linq;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
@@ -10,6 +11,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Queries;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Templatization;
 using JaldeMex.ProcessExpert.Templatization.Commands;
+using JaldeMex.ProcessExpert.Templatization.Commands.Generic;
 using JaldeMex.ProcessExpert.Templatization.Queries;
 using Xunit;
 
@@ -213,6 +215,30 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.True(server.Send("Global", s => s.ExecuteCommand(new UnlockTemplate { Target = template })).IsSuccess);
             Assert.True(edit(other).IsSuccess);
+        }
+
+        [Fact]
+        public void AParametersEditedValueIsUndoneAndRedoneUntilTheTemplateIsSaved()
+        {
+            var template = Stored<Template>(NewTemplate());
+            var parameter = (Parameter)Run<Element>(new CreateParameter { Aggregate = template, Identifier = "Speed", Position = new Position(30, 120) });
+            var old = Stored<Parameter>(parameter).DefaultValue;
+            // The editor's frame sends its caller id with each call: its undo stack is its own.
+            var caller = System.ServiceModel.Channels.MessageHeader.CreateHeader("CallerID", "urn:pe", Guid.NewGuid());
+            Func<CommandInfo, Result> send = command => server.Send("Global", s => { OperationContext.Current.OutgoingMessageHeaders.Add(caller); return s.ExecuteCommand(command); });
+            Func<bool> canUndo = () => (bool)((ResultObject<object>)server.Send<IQueryService, Result>(server.Queries, "Global", q => { OperationContext.Current.OutgoingMessageHeaders.Add(caller); return q.ExecuteQuery(new CanUndo()); })).Result;
+
+            Assert.True(send(new UpdateElementProperty { Aggregate = template, Element = parameter, Property = "DefaultValue", Value = "7" }).IsSuccess);
+            Assert.True(send(new Undo { Aggregate = template }).IsSuccess);
+            Assert.Equal(old, Stored<Parameter>(parameter).DefaultValue);
+            Assert.False(canUndo());
+
+            Assert.True(send(new Redo { Aggregate = template }).IsSuccess);
+            Assert.Equal("7", Stored<Parameter>(parameter).DefaultValue);
+            Assert.True(canUndo());
+
+            Assert.True(send(new SaveTemplate { Target = template, Original = template, Locations = new List<Entity>(), NewIdentifier = template.Identifier, NewVersion = new Version(1, 1, 0), NewState = template.State, OldState = template.State }).IsSuccess);
+            Assert.False(canUndo());
         }
     }
 

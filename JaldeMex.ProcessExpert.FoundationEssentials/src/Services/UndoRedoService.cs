@@ -2,6 +2,8 @@
 // how to undo and redo one change; the pointer is the last step done, the steps after it can be redone.
 using System;
 using System.Collections.Generic;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Notification;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 {
@@ -122,6 +124,39 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             {
                 return database != null && this.logs.TryGetValue(database, out data) ? data : null;
             }
+        }
+
+        /// <summary>
+        /// When the class of <paramref name="command"/> is [Undoable] and not [SkipUndo]: once the
+        /// transaction of <paramref name="context"/> commits, what it committed becomes one step of the
+        /// caller's stack in the undo log of <paramref name="database"/>. Undoing the step puts back
+        /// what its changes replaced, redoing applies them again, in the transaction that runs it.
+        /// </summary>
+        public void RecordOnCommit(object command, SvcExecutionContext context, string database)
+        {
+            Type type = command.GetType();
+            if (!type.IsDefined(typeof(UndoableAttribute), true) || type.IsDefined(typeof(SkipUndoAttribute), false))
+            {
+                return;
+            }
+
+            var changes = new List<EntityChange>();
+            EventHandler<CommittedEventArgs> committed = (sender, e) =>
+            {
+                if (e.Context == context.DataProvider)
+                {
+                    changes.AddRange(e.Changes);
+                }
+            };
+            Context.CommittedChanges += committed;
+            context.ExecuteOnTransactionEnd(() => Context.CommittedChanges -= committed);
+            context.ExecuteIfTransactionCommitted(() =>
+            {
+                if (changes.Count > 0)
+                {
+                    this.GetOrCreate(database).Record(context.Info.InvocationInfo.CallerId, new UndoRedoStep(() => Context.Current.Restore(changes, true), () => Context.Current.Restore(changes, false)));
+                }
+            });
         }
 
         public UndoRedoData GetOrCreate(string database)
