@@ -275,7 +275,6 @@ namespace JaldeMex.ProcessExpert.Data
                 }
 
                 entity.Status = change.State == EntityState.Deleted ? EntityState.Deleted : EntityState.Unchanged;
-                entity.Gone = change.State == EntityState.Deleted;
             }
 
             foreach (var change in committed)

@@ -34,15 +34,15 @@ namespace JaldeMex.ProcessExpert.Data
     public enum EntityState
     {
         Unchanged,
-        New,
         Added,
+        New = Added,
         Created = Added,
         Modified,
-        Updated,
+        Updated = Modified,
         Deleted,
+        Evicted = Deleted,
+        Removed = Deleted,
         Delete,
-        Evicted,
-        Removed,
         Discarded,
         Suppressed,
         Nonexistent,
@@ -146,13 +146,8 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         /// <summary>
-        /// Set once the deletion of the entity is committed.
-        /// </summary>
-        internal bool Gone { get; set; }
-
-        /// <summary>
-        /// Added (new in this transaction), Modified, Evicted (to be removed), Deleted (removed) or
-        /// Unchanged.
+        /// Added (new in this transaction), Modified, Deleted (removed in this transaction or
+        /// before) or Unchanged.
         /// </summary>
         public EntityState EntityState
         {
@@ -160,7 +155,7 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 if (this.status == EntityState.Deleted)
                 {
-                    return this.Gone ? EntityState.Deleted : EntityState.Evicted;
+                    return EntityState.Deleted;
                 }
 
                 var state = this.CommitState;
@@ -172,7 +167,6 @@ namespace JaldeMex.ProcessExpert.Data
                 switch (value)
                 {
                     case EntityState.Modified:
-                    case EntityState.Updated:
                         // Written again at the next flush, though no member changed.
                         if (this.context != null)
                         {
@@ -186,8 +180,6 @@ namespace JaldeMex.ProcessExpert.Data
                         break;
                     case EntityState.Deleted:
                     case EntityState.Delete:
-                    case EntityState.Evicted:
-                    case EntityState.Removed:
                         this.Evict();
                         break;
                     case EntityState.Unchanged:

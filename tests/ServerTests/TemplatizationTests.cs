@@ -214,6 +214,42 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(server.Send("Global", s => s.ExecuteCommand(new UnlockTemplate { Target = template })).IsSuccess);
             Assert.True(edit(other).IsSuccess);
         }
+
+        /// <summary>A template including another one, whose parameter the include exposes.</summary>
+        private Element NewInclude(BaseTemplate template, string parameter)
+        {
+            var included = Stored<Template>(NewTemplate());
+            Run<Element>(new CreateParameter { Aggregate = included, Identifier = parameter, Position = new Position(30, 120) });
+            return Run<Element>(new CreateInclude { Aggregate = template, BaseTemplate = Stored<BaseTemplate>(included), Position = new Position(100, 100) });
+        }
+
+        [Fact]
+        public void TemplateEditorCommandsAnswerTheElementsTheyCreateAndDelete()
+        {
+            var template = NewTemplate();
+            var exposed = Stored<Include>(NewInclude(template, "Speed")).Members.Collect<ExposedParameter>().Single(p => p.Identifier == "Speed");
+
+            var created = Run<Templatization.Commands.Generic.ExpectedObjectsResult>(new CreateBoundedParameter { Aggregate = Stored<Template>(template), Target = exposed });
+            var parameter = Assert.Single(created.ExpectedObjects.OfType<Parameter>());
+            Assert.Single(created.ExpectedObjects.OfType<Binding>());
+
+            var deleted = Run<Templatization.Commands.Generic.ExpectedObjectsResult>(new Templatization.Commands.Generic.DeleteElements { Aggregate = Stored<Template>(template), Targets = new List<object> { parameter } });
+            Assert.Equal(parameter.Key, Assert.Single(deleted.ObsoleteObjects.OfType<Parameter>()).Key);
+        }
+
+        [Fact]
+        public void AnIncludeUpdatedWithAutoDeferIsAnsweredObsoleteAndTheNewTemplatesParameterDeferred()
+        {
+            var template = NewTemplate();
+            var include = NewInclude(template, "Speed");
+            var changed = Stored<Template>(NewTemplate());
+            Run<Element>(new CreateParameter { Aggregate = changed, Identifier = "Level", Position = new Position(30, 120) });
+
+            var result = Run<Templatization.Commands.Generic.ExpectedObjectsResult>(new UpdateElement { Aggregate = Stored<Template>(template), Target = Stored<Element>(include), Reference = changed, IsAutoDeferred = true });
+
+            Assert.Contains(result.ObsoleteObjects.OfType<Include>(), e => e.Key == include.Key);
+            Assert.Single(Stored<Template>(template).Elements.OfType<DeferredParameter>());
+        }
     }
 
     /// <summary>The template library protected by its offline password (a fixture of its own: the password stays).</summary>
