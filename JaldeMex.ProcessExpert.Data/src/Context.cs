@@ -275,8 +275,7 @@ namespace JaldeMex.ProcessExpert.Data
                 }
 
                 entity.Status = change.State == EntityState.Deleted ? EntityState.Deleted : EntityState.Unchanged;
-                entity.Gone = change.State == EntityState.Deleted;
-                change.After = entity.Gone ? null : entity.Row;
+                change.After = change.State == EntityState.Deleted ? null : entity.Row;
             }
 
             foreach (var change in committed)
