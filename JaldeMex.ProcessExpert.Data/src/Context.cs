@@ -11,8 +11,8 @@
 // evicted entities are written before each query and at Commit (Commit also writes an entity whose
 // list member was changed in place since it was read or written). Context.Current (thread-bound,
 // else CurrentResolver) is the context new entities join and references open through.
-// Hooks for the host: CommittedChanges (after each commit), EntityNotFound (the exception Open
-// throws for a missing key), OwnerResolver/OwnerId and LockChanged (locks, see Locking.cs),
+// Hooks for the host: Committing (as each commit starts), CommittedChanges (after each commit),
+// EntityNotFound (the exception Open throws for a missing key), OwnerResolver/OwnerId and LockChanged (locks, see Locking.cs),
 // DataDirectory (root of Directory(database)). Keys are bigint from a sequence per database, each
 // system's in a block of its own, so a key names one entity across databases.
 using System;
@@ -114,6 +114,9 @@ namespace JaldeMex.ProcessExpert.Data
 
         /// <summary>Gives the current context when none is bound to the thread.</summary>
         public static Func<Context> CurrentResolver { get; set; }
+
+        /// <summary>Called as each commit starts, before it writes: the host publishes the changes it holds.</summary>
+        public static Action<Context> Committing { get; set; }
 
         /// <summary>Raised after each commit with the changes it wrote.</summary>
         public static event EventHandler<CommittedEventArgs> CommittedChanges;
@@ -254,6 +257,7 @@ namespace JaldeMex.ProcessExpert.Data
         /// </summary>
         public void Commit()
         {
+            Committing?.Invoke(this);
             this.MarkListsChangedInPlace();
             this.Flush();
             var committed = this.changes.Values.ToList();

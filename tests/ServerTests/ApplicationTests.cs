@@ -226,6 +226,20 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnInstanceRenamedOverTheServiceFreesItsOldNameForAnother()
+        {
+            var renamed = NewInstance("Cooler");
+            long key = 0;
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance("Cooler", "1.0.0").Key) > 0);
+            var other = Store.First<ApplicationInstance>("%ID = ?", key);
+            Assert.True(Send(s => s.ExecuteCommand(new Update { Target = renamed, Arguments = new UpdateParameterArgs { Expression = "Expression", ParameterName = "$Name", NewValue = "C101", InstanceRenameOnF2 = true } })).IsSuccess);
+            var result = Send(s => s.ExecuteCommand(new Update { Target = other, Arguments = new UpdateParameterArgs { Expression = "Expression", ParameterName = "$Name", NewValue = renamed.Identifier, InstanceRenameOnF2 = true } }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Equal(renamed.Identifier, Store.First<ApplicationInstance>("%ID = ?", other.Key).Identifier);
+        }
+
+        [Fact]
         public void TwoInstancesAreLinkedThroughTheirNullInterfaces()
         {
             var source = NewInstance("Pump");

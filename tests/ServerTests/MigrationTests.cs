@@ -59,8 +59,15 @@ namespace JaldeMex.ProcessExpert.Tests
             var stored = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<GlobalContent>("Signature = ?", signature);
             Assert.Equal("Pump.Faceplate", stored.Identifier);
             Assert.Equal("GlobalContent", stored.Parent.Identifier);
+            // A system of the export with a supervision project: the project migrated gets its executable group.
+            var system = Directory.CreateDirectory(Path.Combine(export, "Systems", "Migrated")).FullName;
+            File.WriteAllText(Path.Combine(system, "System.xml.part"), "<Part><Object id=\"1\" type=\"" + typeof(Systems.PeSystem).FullName + "\" Identifier=\"Migrated\" /></Part>");
+            Directory.CreateDirectory(Path.Combine(system, "Project"));
+            File.WriteAllText(Path.Combine(system, "Project", "Projects.xml"), "<Formatter><Part name=\"P1\"><Object id=\"1\" type=\"" + typeof(Vjc.Project.VjcProject).FullName + "\" Identifier=\"P1\"><Clusters /></Object></Part></Formatter>");
             Assert.True(Run(new MigrateAll(), export));
             Assert.Single(new Context(ServerFixture.ConnectionString, Context.GlobalName).Where<GlobalContent>("Signature = ?", signature));
+            var migrated = new Context(ServerFixture.ConnectionString, new Context(ServerFixture.ConnectionString, Context.GlobalName).All<Systems.PeSystem>().Single(s => s.Identifier == "Migrated").Namespace);
+            Assert.Equal(migrated.All<Vjc.Project.VjcProject>().Single().Key, Assert.Single(migrated.All<Executable.ExecutableGroup>()).TargetProject.Key);
         }
 
         [Fact]

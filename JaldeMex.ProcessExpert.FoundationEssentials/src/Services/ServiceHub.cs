@@ -180,6 +180,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             IDataProvider dataProvider = this.DataProviderFactory(system);
             ILockProvider lockProvider = this.LockProviderFactory == null ? null : this.LockProviderFactory(dataProvider, info);
             var context = new SvcExecutionContext(this, dataProvider, lockProvider, info);
+            // The commit or rollback is announced in the transaction's context (identifier pools, licence capacity).
+            context.ExecuteIfTransactionCommitted(() => this.MessageBus.Publish<object, ServiceExecutionCompletionNotification>(this, new ServiceExecutionCompletionNotification(info.InvocationInfo.InvocationId, TransactionStatus.Commit)));
+            context.ExecuteIfTransactionAborted(() => this.MessageBus.Publish<object, ServiceExecutionCompletionNotification>(this, new ServiceExecutionCompletionNotification(info.InvocationInfo.InvocationId, TransactionStatus.Abort)));
             try
             {
                 return this.Within(context, () =>

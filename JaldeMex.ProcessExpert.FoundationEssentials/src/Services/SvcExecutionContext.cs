@@ -76,6 +76,15 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         private readonly List<NotificationItemBase> pending = new List<NotificationItemBase>();
         private readonly List<Action> preCommit = new List<Action>();
 
+        // Each entity change is published once in its state, with the changes its handlers make after it.
+        private readonly Dictionary<Data.Notification.EntityChange, EntityState> published = new Dictionary<Data.Notification.EntityChange, EntityState>();
+
+        static SvcExecutionContext()
+        {
+            // A commit the job makes on its data provider itself publishes what it holds first, as the transaction's end does.
+            Context.Committing = c => (current != null && current.DataProvider == c ? current : null)?.RunPreCommit();
+        }
+
         public SvcExecutionContext(IServiceHub serviceHub, IDataProvider dataProvider, ILockProvider lockProvider, ContextInfo info)
         {
             this.ServiceHub = serviceHub;
@@ -265,8 +274,6 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
         private void RunPreCommit()
         {
-            // Each entity change is published once in its state, with the changes its handlers make after it.
-            var published = new Dictionary<Data.Notification.EntityChange, EntityState>();
             var context = this.DataProvider as Context;
             while (true)
             {
