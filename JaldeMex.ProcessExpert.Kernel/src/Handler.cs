@@ -102,6 +102,8 @@ namespace JaldeMex.ProcessExpert.Kernel
                     // The entity type ids that export trees carry (NodeItem.TypeId): one per entity class loaded.
                     short typeId = 0;
                     TypeCache.Current.SyncEntityTypeIdMap(Data.Registry.EntityTypes().Select(t => t.FullName).Distinct().OrderBy(n => n, StringComparer.Ordinal).ToDictionary(n => ++typeId, n => n));
+                    // The parts' data is made ready (the template root) before the services open.
+                    SetState(ServerStatus.Available, "Available");
                     if (openHosts)
                     {
                         Open(typeof(HostingService));
@@ -114,6 +116,9 @@ namespace JaldeMex.ProcessExpert.Kernel
                             Open(ReflectionModelServices.GetPartType(part).Value);
                         }
                     }
+                    // The server runs (the identifier pools are loaded), then its timed work begins (the backup schedules).
+                    SetState(ServerStatus.Running, "Running");
+                    SetState(ServerStatus.Runtime, "Runtime");
                     PlatformServiceHub.ServerStartCount++;
                     SetState(ServerStatus.Started, "Started");
                 }

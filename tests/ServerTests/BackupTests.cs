@@ -6,9 +6,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.Systems.Commands;
 using JaldeMex.ProcessExpert.Systems.Feedback;
-using JaldeMex.ProcessExpert.Systems.Source;
-using JaldeMex.ProcessExpert.Systems.Source.Messages;
-using System.Reflection;
+using JaldeMex.ProcessExpert.FoundationUtils.Source.Extensibility.AboutDataAccess;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 using Xunit;
 
@@ -71,25 +69,23 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void TheSchedulersTickBacksUpASystemDueNow()
+        public void AScheduleDueInAFewMinutesBacksUpTheSystemOnTheRunningServer()
         {
             var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
             var system = Global<PeSystem>("Identifier = ?", name);
             var directory = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName())).FullName;
-            if (System.DateTime.Now.Second > 50)
+            // The scheduler ticks at the start of each minute from the second one after the server's start on, and
+            // its first tick after a change reloads the schedules, moving on a time already passed: three minutes
+            // on is the first minute sure to follow both.
+            var due = System.DateTime.Now.AddMinutes(3);
+            var schedule = new BackupScheduleWrapper { IsBackupEnabled = true, Frequency = "Daily", BackupPath = System.IO.Path.Combine(directory, "auto.sbf"), BackupTime = new System.TimeSpan(due.Hour, due.Minute, 0).Ticks };
+            Assert.Null(FoundationServices.PlatformServiceHub.Instance.AboutBoxManagement.UpdateBackupSchedule(schedule, new PeSystemWrapper { Key = system.Key, Identifier = system.Identifier }, true));
+
+            var until = due.AddMinutes(1);
+            while (System.IO.Directory.GetFiles(directory, "auto(*).sbf").Length == 0 && System.DateTime.Now < until)
             {
-                System.Threading.Thread.Sleep(10000);
+                System.Threading.Thread.Sleep(1000);
             }
-
-            BackupSchedule schedule = null;
-            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, null, c =>
-            {
-                schedule = new BackupSchedule(system.Key) { IsBackupEnabled = true, Frequency = "Daily", BackupPath = System.IO.Path.Combine(directory, "auto.sbf"), NextBackupRunSchedule = System.DateTime.Now.AddSeconds(5) };
-                return true;
-            }));
-            BackupSchedulerService.HandleSystemBackupScheduleChanged(schedule, new BackupScheduleChanged(system.Key));
-            typeof(BackupSchedulerService).GetMethod("OnTimedEvent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, null });
-
             Assert.Single(System.IO.Directory.GetFiles(directory, "auto(*).sbf"));
         }
 

@@ -216,6 +216,16 @@ namespace JaldeMex.ProcessExpert.Tests
         }
     }
 
+    /// <summary>The template root of a freshly started server (a fixture of its own: no test has asked for the root).</summary>
+    public class TemplateRootAtStartTests : IClassFixture<ServerFixture>
+    {
+        [Fact]
+        public void AStartedServerHoldsTheGlobalTemplateRootBeforeAnyClientAsks()
+        {
+            Assert.True(new Context(ServerFixture.ConnectionString, Context.GlobalName).Any<Root>());
+        }
+    }
+
     /// <summary>The template library protected by its offline password (a fixture of its own: the password stays).</summary>
     public class TemplateProtectionTests : IClassFixture<ServerFixture>
     {
