@@ -88,7 +88,8 @@ namespace GraphicsBuilder
 
         private static void StartGraphicsProcess()
         {
-            if (graphicsProcess != null && !graphicsProcess.HasExited)
+            // The running program serves the new object; one that a shutdown has just killed ends within a moment.
+            if (graphicsProcess != null && !graphicsProcess.WaitForExit(200))
             {
                 return;
             }
