@@ -34,8 +34,10 @@ namespace JaldeMex.ProcessExpert.Tests
 
         private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
 
+        private T SendAnswering<T>(string system, Func<FeedbackRequest, FeedbackReply> answer, Func<ICommandService, T> call) => SendAnswering(server, system, answer, call);
+
         /// <summary>A client whose callback answers the server's feedback requests with <paramref name="answer"/>.</summary>
-        private T SendAnswering<T>(string system, Func<FeedbackRequest, FeedbackReply> answer, Func<ICommandService, T> call)
+        internal static T SendAnswering<T>(ServerFixture server, string system, Func<FeedbackRequest, FeedbackReply> answer, Func<ICommandService, T> call)
         {
             var factory = new DuplexChannelFactory<ICommandService>(new InstanceContext(new Answering { Answer = answer }),
                 WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(), new EndpointAddress(Handler.Addresses[typeof(ICommandService)]));

@@ -29,8 +29,8 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>
-        /// Runs a command as the command service runs a client's; Mono's duplex channel can't carry
-        /// the client's answer to the server's question, so the test answers it here.
+        /// Runs a command in this process as the command service runs a client's, for a command the service's contract
+        /// cannot carry (CancelBackup, CancelRestore, TopologyTests' CreateNic).
         /// </summary>
         internal static Result Run(ServerFixture server, FoundationEssentials.Commands.CommandInfo command, string system, System.Guid invocation = default(System.Guid))
         {
@@ -38,6 +38,19 @@ namespace JaldeMex.ProcessExpert.Tests
             invocation = invocation == default(System.Guid) ? System.Guid.NewGuid() : invocation;
             var info = new InvocationInfo { InvocationId = invocation, CallerId = invocation };
             return CommandService.Run(command, new ContextInfo(session, system, null, info, server.SessionId, invocation, "localhost"), false);
+        }
+
+        /// <summary>
+        /// Sends a command as the client does, under its invocation, the client's dialogs answering the server's
+        /// questions with <paramref name="answer"/>.
+        /// </summary>
+        private Result Send(FoundationEssentials.Commands.CommandInfo command, string system, System.Func<FeedbackRequest, FeedbackReply> answer, System.Guid invocation = default(System.Guid))
+        {
+            return ApplicationTests.SendAnswering(server, system, answer, s =>
+            {
+                System.ServiceModel.OperationContext.Current.OutgoingMessageHeaders.Add(System.ServiceModel.Channels.MessageHeader.CreateHeader("InvocationID", "urn:pe", invocation));
+                return s.ExecuteCommand(command);
+            });
         }
 
         [Fact]
@@ -48,7 +61,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(ServiceHub.Instance.Run(system.Namespace, null, c => { new UsageContainer(null, null, "backed up"); return true; }));
 
             string file = null;
-            ClientFeedbackProvider.Channel = request =>
+            System.Func<FeedbackRequest, FeedbackReply> dialog = request =>
             {
                 var transfer = (RestoreBackupFeedback)request;
                 if (transfer.PathInfo == null)
@@ -60,11 +73,11 @@ namespace JaldeMex.ProcessExpert.Tests
                 return new RestoreBackupFeedBackReply { IsSuccess = true };
             };
 
-            var backup = Run(server, new Backup { Target = system, Description = "before the change" }, system.Namespace);
+            var backup = Send(new Backup { Target = system, Description = "before the change" }, system.Namespace, dialog);
             Assert.True(backup.IsSuccess, backup.ReasonForFailure);
             Assert.True(System.IO.File.Exists(file));
 
-            var restore = Run(server, new Restore { Target = Global<Root>(null), Identifier = "Restored" }, Context.GlobalName);
+            var restore = Send(new Restore { Target = Global<Root>(null), Identifier = "Restored" }, Context.GlobalName, dialog);
             Assert.True(restore.IsSuccess, restore.ReasonForFailure);
             var restored = Global<PeSystem>("Identifier = ?", "Restored");
             Assert.True(new Context(ServerFixture.ConnectionString, restored.Namespace).Any<UsageContainer>("UsageDescription = ?", "backed up"));
@@ -110,7 +123,7 @@ namespace JaldeMex.ProcessExpert.Tests
             whileBackingUp = () => Assert.True(Run(server, new CancelBackup { Target = system }, system.Namespace, invocation).IsSuccess);
             try
             {
-                var backup = Run(server, new Backup { Target = system }, system.Namespace, invocation);
+                var backup = Send(new Backup { Target = system }, system.Namespace, r => null, invocation);
                 Assert.True(backup.IsSuccess);
                 Assert.Equal("Backup Aborted", backup.ReasonForFailure);
             }
@@ -131,14 +144,14 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             var system = Global<PeSystem>("Identifier = ?", SystemsTests.Console("Systems", "Create").Split(':')[1].Trim());
             string file = null;
-            ClientFeedbackProvider.Channel = request => new RestoreBackupFeedBackReply { IsSuccess = true, PathInfo = file = file ?? ((RestoreBackupFeedback)request).PathInfo };
-            Assert.True(Run(server, new Backup { Target = system }, system.Namespace).IsSuccess);
+            System.Func<FeedbackRequest, FeedbackReply> dialog = request => new RestoreBackupFeedBackReply { IsSuccess = true, PathInfo = file = file ?? ((RestoreBackupFeedback)request).PathInfo };
+            Assert.True(Send(new Backup { Target = system }, system.Namespace, dialog).IsSuccess);
 
             var invocation = System.Guid.NewGuid();
             whileBackingUp = () => Assert.True(Run(server, new CancelRestore { Target = system }, Context.GlobalName, invocation).IsSuccess);
             try
             {
-                Assert.True(Run(server, new Restore { Target = Global<Root>(null), Identifier = "Cancelled" }, Context.GlobalName, invocation).IsSuccess);
+                Assert.True(Send(new Restore { Target = Global<Root>(null), Identifier = "Cancelled" }, Context.GlobalName, dialog, invocation).IsSuccess);
                 Assert.False(new Context(ServerFixture.ConnectionString, Context.GlobalName).Any<PeSystem>("Identifier = ?", "Cancelled"));
             }
             finally

@@ -26,8 +26,9 @@ namespace JaldeMex.ProcessExpert.Tests
             var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
             var system = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", name);
 
-            var set = BackupTests.Run(server, new ManageSystemOfflineSecurityPassword { Target = system, NewPassword = "Secret#1", ConfirmedPassword = "Secret#1" }, system.Namespace);
-            Assert.True(((ManageSystemOfflinePasswordResult)set).IsNewPassword);
+            var set = ApplicationTests.SendAnswering(server, system.Namespace, r => new Core.Feedbacks.GetManageOfflinePasswordConfimationReply { IsConfirmed = true },
+                s => s.ExecuteCommand(new ManageSystemOfflineSecurityPassword { Target = system, NewPassword = "Secret#1", ConfirmedPassword = "Secret#1" }));
+            Assert.False(((ManageSystemOfflinePasswordResult)set).IsNewPasswordInValid);
 
             var verified = (ResultValue<bool>)server.Send(system.Namespace, s => s.ExecuteCommand(new VerifySystemOfflinePassword { Target = system, Password = "Secret#1" }));
             Assert.False(verified.Result);

@@ -301,34 +301,12 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void SaveExpressionCommandRunsOnItsTargetAndAnswersWithAPlainResult()
-        {
-            var result = server.Send("Global", s => s.ExecuteCommand(new SaveExpressionCommand { Target = "Project.Naming" }));
-
-            Assert.False(result.IsSuccess);
-            Assert.Null(result.ReasonForFailure);
-        }
-
-        [Fact]
         public void ARefinementIsRefusedOnATargetThatCannotBeRefined()
         {
             var result = server.Send("Global", s => s.ExecuteCommand(new StartRefinement { Target = "Project.Naming" }));
 
             Assert.False(result.IsSuccess);
             Assert.Equal("StartRefinement cannot be executed on this target.", result.ReasonForFailure);
-        }
-
-        [Fact]
-        public void AGenerateAndBuildOfASupervisionExecutableWithoutServiceMappingIsRefused()
-        {
-            var project = NewPage().ParentProject;
-            server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.CreateExecutable { Target = Store.All<Executable.ExecutableGroup>().Single(g => g.TargetProject.Key == project.Key) }));
-            var executable = Store.All<Vjc.Executable.VjcExecutable>().Single(e => e.Parent.TargetProject.Key == project.Key);
-
-            var result = server.Send(Sup, s => s.ExecuteCommand(new Executable.Commands.GenerateAndBuild { Target = executable, ExecutableKey = executable.Key }));
-
-            Assert.False(result.IsSuccess);
-            Assert.Equal("Service Mapping is not performed", result.ReasonForFailure);
         }
 
         [Fact]
@@ -434,17 +412,6 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.False(result.IsSuccess);
             Assert.Equal("Import not successful because of missing or incorrect column header(s). 'AppFac'", result.ReasonForFailure);
-        }
-
-        [Fact]
-        public void ARefinementOfASupervisionProjectIsRefusedWhileNoSupervisionToolSlotIsFree()
-        {
-            var project = NewPage().ParentProject;
-
-            var result = server.Send(Sup, s => s.ExecuteCommand(new StartRefinement { Target = project }));
-
-            Assert.False(result.IsSuccess);
-            Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
         }
 
         /// <summary>

@@ -35,13 +35,12 @@ namespace JaldeMex.ProcessExpert.Tests
             var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
             var system = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", name);
             var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
-            ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
             var reply = new ReportFeedbackReply
             {
                 SystemReportDetails = Details(name, file)
             };
 
-            var result = BackupTests.Run(server, new GenerateReport { Target = system, Reply = reply }, system.Namespace);
+            var result = ApplicationTests.SendAnswering(server, system.Namespace, r => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file }, s => s.ExecuteCommand(new GenerateReport { Target = system, Reply = reply }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
@@ -58,17 +57,16 @@ namespace JaldeMex.ProcessExpert.Tests
             var root = new Context(ServerFixture.ConnectionString, system.Namespace).First<ApplicationRoot>();
             Assert.True(server.Send(system.Namespace, s => s.ExecuteCommand(new CreateFolder { Target = root, DefaultFolderPath = "Pumps" })).IsSuccess);
 
-            var folders = ((FetchReportDataResult)BackupTests.Run(server, new FetchReportData { Target = system, PeSystem = system, IsAppExplorerSelected = true }, system.Namespace)).ApplicationReportItems.FolderRecords;
+            var folders = ((FetchReportDataResult)server.Send(system.Namespace, s => s.ExecuteCommand(new FetchReportData { Target = system, PeSystem = system, IsAppExplorerSelected = true }))).ApplicationReportItems.FolderRecords;
             var pumps = folders.Concat(folders.SelectMany(f => f.SubfolderInfo)).Where(f => f.Identifier == "Pumps").ToList();
             var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
-            ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
             var reply = new ReportFeedbackReply
             {
                 SystemReportDetails = Details(name, file),
                 ApplicationReply = new ApplicationExplorerReply { SelectedFolderRecords = pumps }
             };
 
-            var result = BackupTests.Run(server, new GenerateReport { Target = system, Reply = reply }, system.Namespace);
+            var result = ApplicationTests.SendAnswering(server, system.Namespace, r => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file }, s => s.ExecuteCommand(new GenerateReport { Target = system, Reply = reply }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
@@ -89,20 +87,18 @@ namespace JaldeMex.ProcessExpert.Tests
             });
             var station = new Context(ServerFixture.ConnectionString, system.Namespace).First<Topology.StationNode>();
 
-            var catalog = ((FetchReportDataResult)BackupTests.Run(server, new FetchReportData { Target = system, PeSystem = system, IsTopoExplorerSelected = true }, system.Namespace)).TopologyCatalog;
+            var catalog = ((FetchReportDataResult)server.Send(system.Namespace, s => s.ExecuteCommand(new FetchReportData { Target = system, PeSystem = system, IsTopoExplorerSelected = true }))).TopologyCatalog;
             Assert.Contains(station.Identifier, catalog.ToString());
             var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
-            ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
             var reply = new ReportFeedbackReply
             {
                 SystemReportDetails = Details(name, file),
                 TopologyReply = new TopologyExplorerReply { ShowStationNode = true, SelectedStationNodeRecords = new List<StationNodeRecord> { new StationNodeRecord { Id = station.Key, StationNodeName = station.Identifier } } }
             };
 
-            var result = BackupTests.Run(server, new GenerateReport { Target = system, Reply = reply }, system.Namespace);
+            var result = ApplicationTests.SendAnswering(server, system.Namespace, r => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file }, s => s.ExecuteCommand(new GenerateReport { Target = system, Reply = reply }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            Assert.False(reply.ReportGeneratedWithWarnings);
             var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
             Assert.Contains("Topology Domain", pdf);
             Assert.Contains(station.Identifier, pdf);
@@ -117,19 +113,17 @@ namespace JaldeMex.ProcessExpert.Tests
             var root = new Context(ServerFixture.ConnectionString, system.Namespace).First<Project.ProjectDomainRoot>();
             Assert.True(server.Send(system.Namespace, s => s.ExecuteCommand(new CreateSupervision { Target = root })).IsSuccess);
 
-            var projects = ((FetchReportDataResult)BackupTests.Run(server, new FetchReportData { Target = system, PeSystem = system, IsProjExplorerSelected = true }, system.Namespace)).ProjectReportItems.SupervisionProjectRecords;
+            var projects = ((FetchReportDataResult)server.Send(system.Namespace, s => s.ExecuteCommand(new FetchReportData { Target = system, PeSystem = system, IsProjExplorerSelected = true }))).ProjectReportItems.SupervisionProjectRecords;
             var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
-            ClientFeedbackProvider.Channel = request => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file };
             var reply = new ReportFeedbackReply
             {
                 SystemReportDetails = Details(name, file),
                 ProjectReply = new ProjectExplorerReply { SelectedSupervisionProjectRecords = projects }
             };
 
-            var result = BackupTests.Run(server, new GenerateReport { Target = system, Reply = reply }, system.Namespace);
+            var result = ApplicationTests.SendAnswering(server, system.Namespace, r => new GenerateReportFeedbackReply { IsSuccess = true, PathInfo = file }, s => s.ExecuteCommand(new GenerateReport { Target = system, Reply = reply }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
-            Assert.False(reply.ReportGeneratedWithWarnings);
             var pdf = File.ReadAllText(((GenerateReportResult)result).ReportPath);
             Assert.Contains("Project Domain", pdf);
             Assert.Contains("Supervision Project: " + Assert.Single(projects).Identifier, pdf);

@@ -47,6 +47,9 @@ namespace JaldeMex.ProcessExpert.Tests
             factory = new DuplexChannelFactory<ICommandService>(new InstanceContext(this), WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(ICommandService)]));
             Commands = factory.CreateChannel();
+            // Mono's channel connects when made but sends its preamble only when opened, and the service's listener
+            // takes no other client (ApplicationTests' SendAnswering) until it has read it: opened now.
+            ((ICommunicationObject)Commands).Open();
             queryFactory = new ChannelFactory<IQueryService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(IQueryService)]));
             Queries = queryFactory.CreateChannel();

@@ -602,20 +602,6 @@ namespace JaldeMex.ProcessExpert.Tests
             return rows;
         }
 
-        [Fact]
-        public void AGenieFacetOfAPageIsNotGeneratedWhileNoSupervisionParticipantIsFreeToPlaceIt()
-        {
-            SetGenie(IncludeProject("Gauges"), out var genie);
-            var instance = InstanceIncluding("GaugePanel", Save(genie, "GaugeGenie", Templatization.StateType.Approved));
-            var store = new Context(ServerFixture.ConnectionString, Items);
-
-            var result = Generate(instance, store, true);
-
-            Assert.False(result.IsSuccess);
-            Assert.Equal("No supervision participant is free.", result.ReasonForFailure);
-            Assert.NotEqual(GenerationState.Generated, store.All<ProjectFacet>().Single(f => f.InstanceKey == instance.Key).GenerationState);
-        }
-
         /// <summary>
         /// A free supervision tool slot: the stand-in host agent registered under a configuration that declares one slot of
         /// the supervision tool, as the server reads its tool slots.

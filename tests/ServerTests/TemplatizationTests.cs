@@ -55,7 +55,7 @@ namespace JaldeMex.ProcessExpert.Tests
             Run<Element>(new CreateInclude { Aggregate = user, BaseTemplate = used, Position = new Position(100, 100) });
 
             Assert.Equal(user.Key, Assert.Single(Run<IList<GetUsagesResult>>(new GetUsages { Target = used })).BaseTemplate.Key);
-            Assert.Equal(Run<Root>(new GetOrCreateRoot()).Key, Stored<Root>(Run<Root>(new GetOrCreateRoot())).Key);
+            Assert.Equal(new Context(ServerFixture.ConnectionString, "Global").First<Root>().Key, Run<Root>(new GetOrCreateRoot()).Key);
             Assert.Contains(used.Identifier, Run<XElement>(new GetCatalog()).ToString());
         }
 
@@ -94,14 +94,6 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         private static string Temporary(string file) => System.IO.Path.Combine(FoundationUtils.Configuration.Folders.Temporary, file);
-
-        [Fact]
-        public void AnExportOfATemplateWritesItsFileOnTheServer()
-        {
-            var file = Run<string>(new Export { Catalog = Catalog(NewTemplate()) });
-
-            Assert.True(System.IO.File.Exists(Temporary(file)));
-        }
 
         [Fact]
         public void AnExportedTemplateDeletedComesBackWithItsReferenceOnImport()

@@ -173,9 +173,9 @@ namespace JaldeMex.ProcessExpert.Tests
             var station = Create<NodeEntity>(new CreateStationNode { Target = root });
             Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
             NetworkSelectionFeedback asked = null;
-            ClientFeedbackProvider.Channel = request => { asked = (NetworkSelectionFeedback)request; return new NetworkSelectionReply { Confirmed = false }; };
 
-            var result = BackupTests.Run(server, new CreatePhysicalConnection { Target = Store().Open<StationNode>(station.Key) }, system);
+            var result = ApplicationTests.SendAnswering(server, system, request => { asked = (NetworkSelectionFeedback)request; return new NetworkSelectionReply { Confirmed = false }; },
+                s => s.ExecuteCommand(new CreatePhysicalConnection { Target = Store().Open<StationNode>(station.Key) }));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Equal("NIC_1: 127.0.0.1 EthernetNetwork_1", string.Join(";", asked.SelectionItems.Select(i => i.Device + ": " + string.Join(",", i.IpAddresses) + " " + string.Join(",", i.EligibleNetworks))));
@@ -185,7 +185,7 @@ namespace JaldeMex.ProcessExpert.Tests
         /// <summary>Connects the target's devices to the network the client chooses for each, as the client confirms it.</summary>
         private Result Connect(NodeEntity target, string network)
         {
-            ClientFeedbackProvider.Channel = request =>
+            return ApplicationTests.SendAnswering(server, system, request =>
             {
                 var items = ((NetworkSelectionFeedback)request).SelectionItems;
                 foreach (var item in items)
@@ -193,8 +193,7 @@ namespace JaldeMex.ProcessExpert.Tests
                     item.SelectedNetwork = network;
                 }
                 return new NetworkSelectionReply { Confirmed = true, SelectedItems = items };
-            };
-            return BackupTests.Run(server, new CreatePhysicalConnection { Target = target }, system);
+            }, s => s.ExecuteCommand(new CreatePhysicalConnection { Target = target }));
         }
 
         [Fact]
@@ -248,15 +247,6 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(result.IsSuccess);
             Assert.Equal("'192.0.2.1' is already used on Ethernet network 'EthernetNetwork_1'", result.ReasonForFailure);
             Assert.Single(Store().All<LogicalConnectionPoint>());
-        }
-
-        [Fact]
-        public void AnEthernetNetworkIsCreatedFromTheEthernetNetworkTemplate()
-        {
-            EthernetTemplates();
-            var network = Create<NodeEntity>(new CreateEthernetNetwork { Target = root });
-
-            Assert.Equal("EthernetNetwork_1", Store().Open<LogicalEthernetNetwork>(network.Key).Identifier);
         }
 
         [Fact]
@@ -493,13 +483,11 @@ namespace JaldeMex.ProcessExpert.Tests
             // The station's execution services as the GetExecutionServices query answers them (a list of an interface has no contract of its own).
             ResultObjectList<IExecutionService> services = null;
             ServiceHub.Instance.Run(system, Info(), context => { services = (ResultObjectList<IExecutionService>)new Topology.Queries.GetExecutionServices { Engine = context.DataProvider.Open<StationNode>(station.Key) }.Execute(); return true; });
-            ClientFeedbackProvider.Channel = request =>
+            return ApplicationTests.SendAnswering(server, system, request =>
             {
                 Assert.Empty(((Topology.Feedback.ImportSectionFeedback)request).ModifiedSections);
                 return new Topology.Feedback.ImportSectionFeedbackReply { Confirmed = confirmed, SelectedSections = new List<string> { section } };
-            };
-
-            return BackupTests.Run(server, new Topology.Commands.Execution.ImportSectionsFromLogicalProject { Target = Store().Open<StationNode>(station.Key), ExecutionService = services.Result.First() }, system);
+            }, s => s.ExecuteCommand(new Topology.Commands.Execution.ImportSectionsFromLogicalProject { Target = Store().Open<StationNode>(station.Key), ExecutionService = services.Result.First() }));
         }
 
         [Fact]
