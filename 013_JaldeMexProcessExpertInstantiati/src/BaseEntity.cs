@@ -72,16 +72,20 @@ namespace JaldeMex.ProcessExpert.Instantiation
             }
         }
 
+        [NonSerialized]
+        private bool showLock;
+
         /// <summary>
-        /// ShowLock is computed and serialized for display only; its setter discards the value so
-        /// deserializing it changes nothing.
+        /// ShowLock is computed on the server and serialized for display only; a client's copy (no
+        /// execution context) shows the mark it was given: the value it came with, then the lock
+        /// changes the server pushes.
         /// </summary>
         [NotifyChange]
         [DataMember]
         public bool ShowLock
         {
-            get { return IsLockedForModification(); }
-            set { }
+            get { return FoundationEssentials.Services.SvcExecutionContext.Current == null ? showLock : IsLockedForModification(); }
+            set { showLock = value; }
         }
         /// <summary>
         /// Subclasses override this to report a lock; the base never locks.

@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using System.Diagnostics;
 using System.Runtime.Serialization;
@@ -261,8 +262,10 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         /// <summary>
-        /// Brings this copy up to date with a newer copy of the same entity; overrides copy their
-        /// members after the base, whose setters queue the change events.
+        /// Brings this copy up to date with a newer copy of the same entity, or with a change the
+        /// server committed to it (a PropertyChange: the member of that name takes its new value, a
+        /// reference through UpdateOneToOneRelationship); overrides copy their members after the
+        /// base, whose setters queue the change events.
         /// </summary>
         public virtual void Reload(object newValue)
         {
@@ -271,6 +274,12 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 this.key = entity.key;
                 this.OnPropertyChanged(new PropertyChangedEventArgs("Key"));
+            }
+
+            var change = newValue as Notification.PropertyChange;
+            if (change != null && change.Key == this.key)
+            {
+                this.Apply(change);
             }
         }
 
@@ -310,6 +319,54 @@ namespace JaldeMex.ProcessExpert.Data
                     return;
                 }
             }
+        }
+
+        /// <summary>
+        /// Sets the member a committed change names: a stored member's field (a reference through
+        /// UpdateOneToOneRelationship), else the property of that name (ShowLock); the change event
+        /// is queued when the value changed. Lists and members sent as text only are left as they are.
+        /// </summary>
+        private void Apply(Notification.PropertyChange change)
+        {
+            var column = Registry.Map(this.GetType()).Find(change.Name);
+            if (column != null && column.Kind == ObjectModel.ColumnKind.Reference)
+            {
+                this.UpdateOneToOneRelationship(change.Name, Convert.ToInt64(change.NewValue ?? 0L, CultureInfo.InvariantCulture));
+                return;
+            }
+
+            var field = column != null && column.Kind <= ObjectModel.ColumnKind.TimeSpan ? column.Field : null;
+            var property = column == null ? this.GetType().GetProperty(change.Name, BindingFlags.Instance | BindingFlags.Public) : null;
+            var type = field != null ? field.FieldType : property != null && property.CanWrite ? property.PropertyType : null;
+            type = type == null ? null : Nullable.GetUnderlyingType(type) ?? type;
+            var value = change.NewValue;
+            if (type == null || (value != null && !type.IsInstanceOfType(value) && !type.IsEnum && type != typeof(TimeSpan) && !typeof(IConvertible).IsAssignableFrom(type)))
+            {
+                return;
+            }
+
+            if (value != null && !type.IsInstanceOfType(value))
+            {
+                value = type.IsEnum ? Enum.Parse(type, value.ToString())
+                    : type == typeof(TimeSpan) ? TimeSpan.Parse(value.ToString(), CultureInfo.InvariantCulture)
+                    : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            }
+
+            if (Equals(field != null ? field.GetValue(this) : property.GetValue(this, null), value))
+            {
+                return;
+            }
+
+            if (field != null)
+            {
+                field.SetValue(this, value);
+            }
+            else
+            {
+                property.SetValue(this, value, null);
+            }
+
+            this.OnPropertyChanged(new PropertyChangedEventArgs(change.Name));
         }
 
         /// <summary>

@@ -214,9 +214,15 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             return pending.Task.Result;
         }
 
+        /// <summary>
+        /// A notification of the server: the changes a commit wrote (a CommittedChanges, an
+        /// EntityChangeItem) first reach the copies of the object store, then the items the subscribers.
+        /// </summary>
         void ICommandServiceCallback.Notify(Guid originClient, object notification)
         {
-            var item = ClientNotificationPublisher.Unpack(notification) as NotificationItemBase;
+            object received = ClientNotificationPublisher.Unpack(notification);
+            this.ObjectStore.Apply(received);
+            var item = received as NotificationItemBase;
             if (item != null)
             {
                 this.NotificationPublisher.Publish(item);

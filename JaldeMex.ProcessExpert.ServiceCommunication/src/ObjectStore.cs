@@ -1,13 +1,18 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using JaldeMex.ProcessExpert.CachingBase;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Notification;
+using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
 
 namespace JaldeMex.ProcessExpert.ServiceCommunication
 {
     /// <summary>
     /// The client's cache of the server objects it received, per editing session (Guid.Empty:
-    /// outside any). Objects are held weakly and dropped when they report their deletion.
+    /// outside any). Objects are held weakly and dropped when they report their deletion. The
+    /// changes the server's commits wrote reach the copies it holds (<see cref="Apply"/>).
     /// </summary>
     public class ObjectStore
     {
@@ -40,15 +45,14 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
         }
 
         /// <summary>
-        /// Keeps the cachable objects found in a server's answer: the answer itself, the value a
-        /// result carries (its Result property) or the items of a list.
+        /// Keeps the cachable objects (and the entities) found in a server's answer: the answer
+        /// itself, the value a result carries (its Result property) or the items of a list.
         /// </summary>
         public void Register(object received, Guid editingSessionId)
         {
-            var cachable = received as ICachable;
-            if (cachable != null)
+            if (received is ICachable || received is Entity)
             {
-                this.Add(cachable, editingSessionId);
+                this.Add(received, editingSessionId);
                 return;
             }
 
@@ -57,10 +61,9 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             {
                 foreach (var item in list)
                 {
-                    var cachableItem = item as ICachable;
-                    if (cachableItem != null)
+                    if (item is ICachable || item is Entity)
                     {
-                        this.Add(cachableItem, editingSessionId);
+                        this.Add(item, editingSessionId);
                     }
                 }
 
@@ -74,9 +77,62 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             }
         }
 
-        private void Add(ICachable cachable, Guid editingSessionId)
+        /// <summary>
+        /// Applies the changes a commit wrote (a CommittedChanges, or the change of an
+        /// EntityChangeItem) to the copies the store holds of the entities they name, in every
+        /// editing session (keys of different systems never meet): a deleted entity's copy is
+        /// evicted (OnDelete), a changed member reloaded with its new value (a reference through
+        /// UpdateOneToOneRelationship); then each copy raises its queued change events.
+        /// </summary>
+        public void Apply(object received)
         {
-            var uid = cachable.UId;
+            var committed = received as CommittedChanges;
+            var item = received as EntityChangeItem;
+            var changes = committed != null ? committed.Changes : item != null && item.Change != null ? new List<DataChange> { item.Change } : null;
+            if (changes == null)
+            {
+                return;
+            }
+
+            var changed = new List<Entity>();
+            foreach (var change in changes)
+            {
+                var entityChange = change as EntityChange;
+                foreach (var copy in this.CopiesOf(change))
+                {
+                    if (entityChange != null && entityChange.State == EntityState.Deleted)
+                    {
+                        copy.OnDelete();
+                        continue;
+                    }
+
+                    foreach (var propertyChange in entityChange != null ? entityChange.PropertyChanges.OfType<PropertyChange>() : new[] { change as PropertyChange })
+                    {
+                        copy.Reload(propertyChange);
+                    }
+
+                    changed.Add(copy);
+                }
+            }
+
+            foreach (var copy in changed.Distinct())
+            {
+                copy.FlushEventsQueue();
+            }
+        }
+
+        private List<Entity> CopiesOf(DataChange change)
+        {
+            lock (this.objects)
+            {
+                return this.objects.Where(o => o.Key.Item1.Id == change.Key && o.Key.Item1.TypeName != null && o.Key.Item1.TypeName.StartsWith(change.Type + ",", StringComparison.Ordinal))
+                    .Select(o => o.Value.Target as Entity).Where(e => e != null).ToList();
+            }
+        }
+
+        private void Add(object cachable, Guid editingSessionId)
+        {
+            var uid = cachable is ICachable ? ((ICachable)cachable).UId : ((Entity)cachable).UId;
             if (uid == null)
             {
                 return;
@@ -95,7 +151,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                 this.EntityCreated(this, new FoundationEssentials.EntityCreatedEventArgs(uid, editingSessionId));
             }
 
-            cachable.Deleted += (sender, e) =>
+            EventHandler deleted = (sender, e) =>
             {
                 lock (this.objects)
                 {
@@ -106,6 +162,14 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                     }
                 }
             };
+            if (cachable is ICachable)
+            {
+                ((ICachable)cachable).Deleted += deleted;
+            }
+            else
+            {
+                ((Entity)cachable).Deleted += deleted;
+            }
         }
     }
 }

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml;
+using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.Data.Notification;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
@@ -54,8 +56,36 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             }
         }
 
+        /// <summary>
+        /// Sends what a commit wrote: the changes themselves (the clients' object stores apply
+        /// them), then an <see cref="EntityChangeItem"/> per change, to every client: a modified
+        /// entity's each member change, an added or deleted entity's whole change; and a
+        /// <see cref="LongEditionChangeSummary"/> when the commit ended an editing session.
+        /// </summary>
+        public void PushCommittedChanges(Guid originClient, CommittedChanges changes, bool editionEnd)
+        {
+            this.PushNotification(originClient, changes);
+            foreach (DataChange change in changes.Changes.SelectMany(c => c is EntityChange && ((EntityChange)c).State == EntityState.Modified ? ((EntityChange)c).PropertyChanges : new[] { c }))
+            {
+                this.PushNotification(originClient, new EntityChangeItem { Change = change, IsToAll = true, OriginClient = originClient });
+            }
+
+            if (editionEnd)
+            {
+                this.PushNotification(originClient, new LongEditionChangeSummary { IsToAll = true, OriginClient = originClient });
+            }
+        }
+
         public void PushNotification(Guid originClient, object notification)
         {
+            var item = notification as NotificationItemBase;
+            bool toAll = item == null || item.IsToAll || originClient == Guid.Empty;
+            var receivers = this.sessions.ActiveSessions.OfType<ClientSession>().Where(s => s.Callback != null && (toAll || s.SessionId == originClient)).ToList();
+            if (receivers.Count == 0)
+            {
+                return;
+            }
+
             string packed;
             try
             {
@@ -67,15 +97,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                 return;
             }
 
-            var item = notification as NotificationItemBase;
-            bool toAll = item == null || item.IsToAll || originClient == Guid.Empty;
-            foreach (ClientSession session in this.sessions.ActiveSessions.OfType<ClientSession>())
+            foreach (ClientSession session in receivers)
             {
-                if (session.Callback == null || (!toAll && session.SessionId != originClient))
-                {
-                    continue;
-                }
-
                 try
                 {
                     session.Callback(originClient, packed);

@@ -155,7 +155,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
             SvcExecutionContext current = SvcExecutionContext.Current;
             var changes = new CommittedChanges { Database = e.Context.Database, Changes = e.Changes.Cast<DataChange>().ToList() };
-            this.ClientNotificationPublisher.PushNotification(current == null ? Guid.Empty : current.Info.ClientId, changes);
+            bool editionEnd = current != null && EditingSession.Find(current.Info.InvocationInfo.InMemoryLongEditionId)?.DataProvider == e.Context;
+            this.ClientNotificationPublisher.PushCommittedChanges(current == null ? Guid.Empty : current.Info.ClientId, changes, editionEnd);
         }
 
         /// <summary>
