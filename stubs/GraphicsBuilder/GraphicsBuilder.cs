@@ -88,8 +88,8 @@ namespace GraphicsBuilder
 
         private static void StartGraphicsProcess()
         {
-            // The running program serves the new object; one that a shutdown has just killed ends within a moment.
-            if (graphicsProcess != null && !graphicsProcess.WaitForExit(200))
+            // The running program, seen under its name, serves the new object; one that a shutdown has just killed ends within a moment.
+            if (graphicsProcess != null && !graphicsProcess.WaitForExit(200) && Process.GetProcessesByName("CtDraw32").Any(p => p.Id == graphicsProcess.Id))
             {
                 return;
             }

@@ -35,7 +35,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             var text = new StringWriter(CultureInfo.InvariantCulture);
             using (XmlWriter writer = XmlWriter.Create(text))
             {
-                new DataContractSerializer(typeof(object), KnownTypesProvider.GetKnownTypes(null)).WriteObject(writer, notification);
+                Serializer().WriteObject(writer, notification);
             }
 
             return Packed + text;
@@ -52,8 +52,23 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
             using (XmlReader reader = XmlReader.Create(new StringReader(text.Substring(Packed.Length))))
             {
-                return new DataContractSerializer(typeof(object), KnownTypesProvider.GetKnownTypes(null)).ReadObject(reader);
+                return Serializer().ReadObject(reader);
             }
+        }
+
+        private static Tuple<object, DataContractSerializer> serializer;
+
+        /// <summary>The serializer of the known types, made again only when they change (it reads them once).</summary>
+        private static DataContractSerializer Serializer()
+        {
+            var types = KnownTypesProvider.GetKnownTypes(null);
+            var current = serializer;
+            if (current == null || current.Item1 != types)
+            {
+                serializer = current = Tuple.Create<object, DataContractSerializer>(types, new DataContractSerializer(typeof(object), types));
+            }
+
+            return current.Item2;
         }
 
         /// <summary>
