@@ -83,13 +83,13 @@ namespace JaldeMex.ProcessExpert.Systems
         /// <value>The cancelation token.</value>
         private static bool CancelationToken
         {
-            // The flag is keyed by the invocation id of the current service call, so concurrent
-            // backups and restores each keep their own flag. Reading it throws if no value was
-            // stored for this invocation, so each operation sets it to false before anything reads
-            // it.
-            get { return CancelationHolder[SvcExecutionContext.Current.Info.InvocationInfo.InvocationId]; }
+            // The flag is keyed by the caller of the current service call (the client's frame), so
+            // the cancel its dialog sends reaches the backup or restore it started, and concurrent
+            // ones of other callers each keep their own flag. Reading it throws if no value was
+            // stored for this caller, so each operation sets it to false before anything reads it.
+            get { return CancelationHolder[SvcExecutionContext.Current.Info.CallerId]; }
 
-            set { CancelationHolder[SvcExecutionContext.Current.Info.InvocationInfo.InvocationId] = value; }
+            set { CancelationHolder[SvcExecutionContext.Current.Info.CallerId] = value; }
         }
 
         private static JaldeMex.ProcessExpert.Data.Context Context { get { return SvcExecutionContext.Current.DataProvider as JaldeMex.ProcessExpert.Data.Context; } }

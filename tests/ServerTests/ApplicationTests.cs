@@ -178,6 +178,15 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Single(Store.All<ApplicationFolder>().Where(f => f.Identifier == "Copied"));
         }
 
+        [Fact]
+        public void TheAboutWindowCountsEachSystemsInstances()
+        {
+            var system = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Systems.PeSystem>("Identifier = ?", SystemsTests.Console("Systems", "Create").Split(':')[1].Trim());
+            NewInstance("Counted", system.Namespace);
+            var result = server.Send(server.Queries, Context.GlobalName, q => q.ExecuteQuery(new Application.Queries.GetInstanceCountDetails()));
+            Assert.Equal(1, ((ResultObject<IList<SystemInstanceCountDetails>>)result).Result.Single(s => s.SystemName == system.Identifier).InstanceCount);
+        }
+
         /// <summary>
         /// An instance of a template made and saved (compiled) in the global system, put in place by the test's own
         /// call in the server's context, as CreateInstance creates each item past the licence's reservation.

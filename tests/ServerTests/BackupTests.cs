@@ -27,8 +27,8 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>
-        /// Runs a command in this process as the command service runs a client's, for a command the service's contract
-        /// cannot carry (CancelBackup, CancelRestore, TopologyTests' CreateNic).
+        /// Runs a command in this process as the command service runs a client's, for a command no client sends
+        /// (TopologyTests' CreateNic).
         /// </summary>
         internal static Result Run(ServerFixture server, FoundationEssentials.Commands.CommandInfo command, string system, System.Guid invocation = default(System.Guid))
         {
@@ -39,14 +39,14 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         /// <summary>
-        /// Sends a command as the client does, under its invocation, the client's dialogs answering the server's
-        /// questions with <paramref name="answer"/>.
+        /// Sends a command as the client does, from its caller (the frame of the dialog), the client's dialogs answering
+        /// the server's questions with <paramref name="answer"/>.
         /// </summary>
-        private Result Send(FoundationEssentials.Commands.CommandInfo command, string system, System.Func<FeedbackRequest, FeedbackReply> answer, System.Guid invocation = default(System.Guid))
+        private Result Send(FoundationEssentials.Commands.CommandInfo command, string system, System.Func<FeedbackRequest, FeedbackReply> answer, System.Guid caller = default(System.Guid))
         {
             return ApplicationTests.SendAnswering(server, system, answer, s =>
             {
-                System.ServiceModel.OperationContext.Current.OutgoingMessageHeaders.Add(System.ServiceModel.Channels.MessageHeader.CreateHeader("InvocationID", "urn:pe", invocation));
+                System.ServiceModel.OperationContext.Current.OutgoingMessageHeaders.Add(System.ServiceModel.Channels.MessageHeader.CreateHeader("CallerID", "urn:pe", caller));
                 return s.ExecuteCommand(command);
             });
         }
@@ -86,6 +86,8 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
             var system = Global<PeSystem>("Identifier = ?", name);
+            // Backed up from the client first, as its backup dialog does: the schedule may be saved after it.
+            Assert.True(Send(new Backup { Target = system }, system.Namespace, r => new RestoreBackupFeedBackReply { IsSuccess = true }).IsSuccess);
             var directory = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName())).FullName;
             // The scheduler ticks at the start of each minute from the second one after the server's start on, and
             // its first tick after a change reloads the schedules, moving on a time already passed: three minutes
@@ -111,15 +113,15 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void ABackupCancelledUnderItsInvocationIsAborted()
+        public void ABackupCancelledByItsCallerIsAborted()
         {
             var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
             var system = Global<PeSystem>("Identifier = ?", name);
-            var invocation = System.Guid.NewGuid();
-            whileBackingUp = () => Assert.True(Run(server, new CancelBackup { Target = system }, system.Namespace, invocation).IsSuccess);
+            var caller = System.Guid.NewGuid();
+            whileBackingUp = () => Assert.True(Send(new CancelBackup { Target = system }, Context.GlobalName, r => null, caller).IsSuccess);
             try
             {
-                var backup = Send(new Backup { Target = system }, system.Namespace, r => null, invocation);
+                var backup = Send(new Backup { Target = system }, system.Namespace, r => null, caller);
                 Assert.True(backup.IsSuccess);
                 Assert.Equal("Backup Aborted", backup.ReasonForFailure);
             }
@@ -136,18 +138,18 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void ARestoreCancelledUnderItsInvocationLeavesNoSystem()
+        public void ARestoreCancelledByItsCallerLeavesNoSystem()
         {
             var system = Global<PeSystem>("Identifier = ?", SystemsTests.Console("Systems", "Create").Split(':')[1].Trim());
             string file = null;
             System.Func<FeedbackRequest, FeedbackReply> dialog = request => new RestoreBackupFeedBackReply { IsSuccess = true, PathInfo = file = file ?? ((RestoreBackupFeedback)request).PathInfo };
             Assert.True(Send(new Backup { Target = system }, system.Namespace, dialog).IsSuccess);
 
-            var invocation = System.Guid.NewGuid();
-            whileBackingUp = () => Assert.True(Run(server, new CancelRestore { Target = system }, Context.GlobalName, invocation).IsSuccess);
+            var caller = System.Guid.NewGuid();
+            whileBackingUp = () => Assert.True(Send(new CancelRestore { Target = system }, Context.GlobalName, r => null, caller).IsSuccess);
             try
             {
-                Assert.True(Send(new Restore { Target = Global<Root>(null), Identifier = "Cancelled" }, Context.GlobalName, dialog, invocation).IsSuccess);
+                Assert.True(Send(new Restore { Target = Global<Root>(null), Identifier = "Cancelled" }, Context.GlobalName, dialog, caller).IsSuccess);
                 Assert.False(new Context(ServerFixture.ConnectionString, Context.GlobalName).Any<PeSystem>("Identifier = ?", "Cancelled"));
             }
             finally

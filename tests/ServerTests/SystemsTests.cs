@@ -56,6 +56,13 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void TheSystemsExplorerGetsTheSystemsRoot()
+        {
+            var result = server.Send(server.Queries, Context.GlobalName, q => q.ExecuteQuery(new Systems.Queries.GetSystemsRoot()));
+            Assert.Equal(new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Root>().Key, ((ResultObject<Root>)result).Result.Key);
+        }
+
+        [Fact]
         public void AClientCreatesAGroupAndASystemInIt()
         {
             var root = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Root>();

@@ -96,6 +96,11 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
 
                 return new ResultObject<string> { IsSuccess = false, ReasonForFailure = ex.Message };
             }
+            finally
+            {
+                // As the scheduler does after its own backups: schedules of this system may be saved again.
+                SvcExecutionContext.Current.ServiceHub.MessageBus.Publish(this.System, new AfterSystemBackup(this.System.Namespace));
+            }
         }
     }
 }

@@ -18,6 +18,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         private static readonly string[] Foundations = { "FoundationEssentials", "JaldeMex.ProcessExpert.Data" };
 
         private static readonly Type[] Values = { typeof(string), typeof(int), typeof(long), typeof(bool), typeof(double), typeof(Guid), typeof(DateTime), typeof(object), typeof(System.Xml.Linq.XElement) };
+        private static readonly Type[] Results = { typeof(ResultObject<>), typeof(ResultObjectList<>), typeof(ResultValue<>) };
         private static List<Type> cached = new List<Type>();
         private static int cachedAssemblies;
 
@@ -40,13 +41,15 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                 var types = new List<Type>();
                 foreach (Type type in LoadedTypes())
                 {
+                    // A command or query travels marked or not: Mono's serializer carries an unmarked one's
+                    // public read/write members (GetSystemsRoot).
                     var contract = type.GetCustomAttribute<DataContractAttribute>(false);
-                    if (contract == null || type.IsGenericTypeDefinition || (type.IsAbstract && type.IsSealed))
+                    if ((contract == null && (type.IsAbstract || !typeof(CommandInfo).IsAssignableFrom(type))) || type.IsGenericTypeDefinition || (type.IsAbstract && type.IsSealed))
                     {
                         continue;
                     }
 
-                    string name = (contract.Namespace ?? type.Namespace) + "/" + (contract.Name ?? type.Name);
+                    string name = (contract?.Namespace ?? type.Namespace) + "/" + (contract?.Name ?? type.Name);
                     if (seen.Add(name))
                     {
                         types.Add(type);
@@ -81,8 +84,41 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                     }
                 }
 
+                // The closed results the loaded assemblies' code names (ResultObject<IList<SystemInstanceCountDetails>>):
+                // their metadata's type specifications; one a contract name, as a list and its interface share it.
+                var exporter = new XsdDataContractExporter();
+                var names = new HashSet<XmlQualifiedName>(types.Where(t => t.IsGenericType && typeof(Result).IsAssignableFrom(t)).Select(exporter.GetSchemaTypeName));
+                types.AddRange(AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && UsesFoundations(a)).SelectMany(a => a.GetModules()).SelectMany(TypeSpecifications)
+                    .Where(t => t.IsGenericType && !t.ContainsGenericParameters && Results.Contains(t.GetGenericTypeDefinition()) && names.Add(exporter.GetSchemaTypeName(t))).ToList());
+
                 cachedAssemblies = loaded;
                 return cached = types;
+            }
+        }
+
+        /// <summary>The types a module's metadata specifies (its closed generics among them), from its first token on.</summary>
+        private static IEnumerable<Type> TypeSpecifications(Module module)
+        {
+            for (int token = 0x1B000001; ; token++)
+            {
+                Type type = null;
+                try
+                {
+                    type = module.ResolveType(token);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    yield break;
+                }
+                catch (Exception)
+                {
+                    // One that names an assembly not here, or a method's type parameter.
+                }
+
+                if (type != null)
+                {
+                    yield return type;
+                }
             }
         }
 
