@@ -11,7 +11,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 {
     /// <summary>
     /// The data contracts a command, its targets, its result, a feedback or a notification may be
-    /// of: the [DataContract] classes of the loaded assemblies built on this framework or the data layer.
+    /// of: the [DataContract] classes and the command and query classes of the loaded assemblies built
+    /// on this framework or the data layer, and the closed results over them or that their code names.
     /// </summary>
     public static class KnownTypesProvider
     {
