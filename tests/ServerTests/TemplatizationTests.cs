@@ -255,6 +255,34 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(parameter.Key, Assert.Single(deleted.ObsoleteObjects.OfType<Parameter>()).Key);
         }
 
+        /// <summary>A query's answer as the template editor gets it from the query service.</summary>
+        private Result Ask(QueryInfo query)
+        {
+            return server.Send<IQueryService, Result>(server.Queries, "Global", q => q.ExecuteQuery(query));
+        }
+
+        [Fact]
+        public void TheTemplateEditorsFirstLoadAnswersTheStoredGroupsAndTemplatesAndATemplatesTaxonomyItsIncludes()
+        {
+            var template = NewTemplate();
+            var include = NewInclude(template, "Speed");
+
+            var loaded = ((ResultObject<IEnumerable<Entity>>)Ask(new LoadTemplateData())).Result.ToList();
+            Assert.Contains(loaded.OfType<Root>(), r => r.Key == new Context(ServerFixture.ConnectionString, "Global").First<Root>().Key);
+            Assert.Contains(loaded.OfType<BaseTemplate>(), t => t.Key == template.Key);
+            Assert.Contains(((ResultObject<IEnumerable<Entity>>)Ask(new GetTaxonomy { Target = template })).Result, e => e.Key == include.Key);
+        }
+
+        [Fact]
+        public void AnswersOfOneContractNameOrOfAGenericBaseArriveAsTheTypesTheClientReads()
+        {
+            var template = Stored<Template>(NewTemplate());
+            Assert.Empty(((ResultObject<IList<string>>)Ask(new GetExternalReferencesSystems { Target = template })).Result);
+            Assert.NotNull(((ResultObject<List<string>>)Ask(new GetSupportedTypes { Target = new Context(ServerFixture.ConnectionString, "Global").First<Root>() })).Result);
+            var values = ((ResultObject<IDictionary<Templatization.Attribute, List<string>>>)Ask(new GetAttributesValues { Target = template })).Result;
+            Assert.Equal(template.Attributes.Select(a => a.Key), values.Keys.Select(a => a.Key));
+        }
+
         [Fact]
         public void AnIncludeUpdatedWithAutoDeferIsAnsweredObsoleteAndTheNewTemplatesParameterDeferred()
         {

@@ -26,9 +26,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         }
 
         /// <summary>
-        /// The notification as the text of its data contract (with the known types of the loaded
-        /// assemblies), so that it crosses a callback that knows no types; a notification that
-        /// can't be written fails here, before anything is sent.
+        /// The notification (or a <see cref="PackedResult"/>'s result) as the text of its data contract
+        /// (with the known types of the loaded assemblies and the <see cref="TypeNameResolver"/>), so
+        /// that it crosses a callback that knows no types; a notification that can't be written fails
+        /// here, before anything is sent.
         /// </summary>
         public static string Pack(object notification)
         {
@@ -65,7 +66,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             var current = serializer;
             if (current == null || current.Item1 != types)
             {
-                serializer = current = Tuple.Create<object, DataContractSerializer>(types, new DataContractSerializer(typeof(object), types));
+                serializer = current = Tuple.Create<object, DataContractSerializer>(types, new DataContractSerializer(typeof(object), types.Concat(new[] { typeof(MemoryStream) }), int.MaxValue, false, false, null, new TypeNameResolver()));
             }
 
             return current.Item2;

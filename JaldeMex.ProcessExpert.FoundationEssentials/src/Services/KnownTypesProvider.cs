@@ -173,7 +173,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
     /// <summary>
     /// Lets a type that is no known type (a closed generic such as ResultObject of a domain
-    /// class) cross the wire under its own .NET name; both ends use it.
+    /// class) cross the wire under its own .NET name, encoded as an XML name; the packed results
+    /// and notifications are written and read with it.
     /// </summary>
     public class TypeNameResolver : DataContractResolver
     {
@@ -187,7 +188,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             }
 
             var dictionary = new XmlDictionary();
-            typeName = dictionary.Add(type.FullName);
+            typeName = dictionary.Add(XmlConvert.EncodeLocalName(type.FullName));
             typeNamespace = dictionary.Add(Prefix + type.Assembly.GetName().Name);
             return true;
         }
@@ -198,6 +199,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             {
                 string assemblyName = typeNamespace.Substring(Prefix.Length);
                 Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == assemblyName) ?? Assembly.Load(assemblyName);
+                typeName = XmlConvert.DecodeName(typeName);
                 Type type = assembly.GetType(typeName, false) ?? Type.GetType(typeName + ", " + assemblyName, false);
                 if (type != null && !KnownTypesProvider.UsesFoundations(type.Assembly))
                 {
@@ -208,6 +210,63 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             }
 
             return knownTypeResolver.ResolveName(typeName, typeNamespace, declaredType, null);
+        }
+    }
+
+    /// <summary>
+    /// A generic result (ResultObject of IEnumerable of Entity) as the text its data contract is
+    /// written to with the <see cref="TypeNameResolver"/>: Mono's WCF serializer applies no resolver,
+    /// and its known types hold one closed result per contract name (IList, List and IEnumerable of a
+    /// type share theirs).
+    /// </summary>
+    [DataContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.DataContracts")]
+    public class PackedResult : Result
+    {
+        [DataMember]
+        public string Text { get; set; }
+    }
+
+    /// <summary>Packs each generic result the services send into a <see cref="PackedResult"/>, and unpacks it on receipt.</summary>
+    public class ResultPacker : IDataContractSurrogate
+    {
+        public Type GetDataContractType(Type type)
+        {
+            return type.IsGenericType && typeof(Result).IsAssignableFrom(type) ? typeof(PackedResult) : type;
+        }
+
+        public object GetObjectToSerialize(object obj, Type targetType)
+        {
+            return obj is Result && obj.GetType().IsGenericType ? new PackedResult { Text = ClientNotificationPublisher.Pack(obj) } : obj;
+        }
+
+        public object GetDeserializedObject(object obj, Type targetType)
+        {
+            var packed = obj as PackedResult;
+            return packed == null ? obj : ClientNotificationPublisher.Unpack(packed.Text);
+        }
+
+        public object GetCustomDataToExport(MemberInfo memberInfo, Type dataContractType)
+        {
+            return null;
+        }
+
+        public object GetCustomDataToExport(Type clrType, Type dataContractType)
+        {
+            return null;
+        }
+
+        public void GetKnownCustomDataTypes(System.Collections.ObjectModel.Collection<Type> customDataTypes)
+        {
+        }
+
+        public Type GetReferencedTypeOnImport(string typeName, string typeNamespace, object customData)
+        {
+            return null;
+        }
+
+        public System.CodeDom.CodeTypeDeclaration ProcessImportedType(System.CodeDom.CodeTypeDeclaration typeDeclaration, System.CodeDom.CodeCompileUnit compileUnit)
+        {
+            return typeDeclaration;
         }
     }
 }

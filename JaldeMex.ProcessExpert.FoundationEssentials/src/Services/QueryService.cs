@@ -14,49 +14,56 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     /// </summary>
     [ServiceContract(Namespace = "JaldeMex.ProcessExpert.FoundationEssentials.Services")]
     [ServiceKnownType("GetKnownTypes", typeof(KnownTypesProvider))]
-    [TypeNameResolverBehavior]
     public interface IQueryService
     {
         [OperationContract]
         [FaultContract(typeof(ServerInternalFault))]
+        [DataContractFormat, TypeNameResolverBehavior]
         Result ExecuteQuery(QueryInfo query);
 
         /// <summary>The user commands bound to the model for the trigger, initialized on it.</summary>
         [OperationContract]
         [FaultContract(typeof(ServerInternalFault))]
+        [DataContractFormat, TypeNameResolverBehavior]
         Result GetServerCommands(object sourceModel, CommandTriggers trigger, CommandInvokingEnvironments environment, CommandTriggerArgs args);
 
         /// <summary>The multi-target commands bound to the model for the trigger, initialized on the selection.</summary>
         [OperationContract]
         [FaultContract(typeof(ServerInternalFault))]
+        [DataContractFormat, TypeNameResolverBehavior]
         Result GetMultiselectionCommands(object sourceModel, IList<object> selectedModels, CommandTriggers trigger, CommandInvokingEnvironments environment, CommandTriggerArgs args);
 
         /// <summary>The given commands initialized on their targets, in the same order.</summary>
         [OperationContract]
         [FaultContract(typeof(ServerInternalFault))]
+        [DataContractFormat, TypeNameResolverBehavior]
         Result GetInitializeCommands(List<UserCommand> commands);
     }
 
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false, IncludeExceptionDetailInFaults = false)]
     public class QueryService : IQueryService
     {
+        [DataContractFormat]
         public Result ExecuteQuery(QueryInfo query)
         {
             return CommandService.Fault(() => CommandService.Run(query, CommandService.CallerInfo(), false), r => r);
         }
 
+        [DataContractFormat]
         public Result GetServerCommands(object sourceModel, CommandTriggers trigger, CommandInvokingEnvironments environment, CommandTriggerArgs args)
         {
             var context = new CommandContext { Triggers = trigger, CallingEnvironment = environment, TriggerArgs = args };
             return Initialize<CommandInfo>(sourceModel, target => ServiceHub.Instance.CommandRegistry.GetCommands(target, context).OfType<UserCommand>().ToList<CommandInfo>(), null);
         }
 
+        [DataContractFormat]
         public Result GetMultiselectionCommands(object sourceModel, IList<object> selectedModels, CommandTriggers trigger, CommandInvokingEnvironments environment, CommandTriggerArgs args)
         {
             var context = new CommandContext { Triggers = trigger, CallingEnvironment = environment, TriggerArgs = args };
             return Initialize<CommandInfo>(sourceModel, target => ServiceHub.Instance.CommandRegistry.GetCommands(target, context).OfType<StaticMultitargetCommand>().ToList<CommandInfo>(), selectedModels);
         }
 
+        [DataContractFormat]
         public Result GetInitializeCommands(List<UserCommand> commands)
         {
             return Initialize<UserCommand>(null, target => commands, null);
