@@ -94,8 +94,14 @@ namespace JaldeMex.ProcessExpert.CommandsCore
                     continue;
                 }
 
+                // A menu offers the commands bound for its trigger, not all those of its frame's category.
                 var binding = type.GetCustomAttributes<CommandBindingAttribute>(false)
-                    .First(b => b.Matches(target, context.Triggers, context.CallingEnvironment));
+                    .FirstOrDefault(b => b.Matches(target, context.Triggers, context.CallingEnvironment));
+                if (binding == null)
+                {
+                    continue;
+                }
+
                 command.AllTargets = selectedItems ?? new List<object> { target };
                 command.Trigger = context.Triggers;
                 command.DisplayCategory = binding.DisplayCategory;

@@ -7,6 +7,7 @@ using JaldeMex.ProcessExpert.Application.Commands.Feedbacks;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Core.DataObjects;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.FoundationUtils.Configuration;
@@ -79,14 +80,17 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void CreateInstanceIsRefusedByTheLicenceAndCreatesNothing()
+        public void CreateInstanceAndTemplatesDroppedOnAFolderAreRefusedByTheLicenceAndCreateNothing()
         {
             var args = new InstanceCreationArgs { InstanceCreationItem = new List<CreateInstanceItem> { new CreateInstanceItem { TemplateIdentifier = "Pump", TemplateVersion = "1.0" } } };
             var before = Store.All<ApplicationInstance>().Count();
             var result = server.Send(Sys, s => s.ExecuteCommand(new CreateInstance { Target = Store.First<ApplicationRoot>(), Arguments = args }));
+            // The explorer's drop (DragDropUtility) reaches CreateInstance by its trigger.
+            var dropped = server.Send(Sys, s => s.TryExecuteCommandUsingTrigger(Store.First<ApplicationRoot>(), CommandTriggers.Creation, args, CommandInvokingEnvironments.Ui));
 
             Assert.False(result.IsSuccess);
             Assert.StartsWith("Aborting operation, license limit has reached or license not available.", result.ReasonForFailure);
+            Assert.StartsWith("Aborting operation, license limit has reached or license not available.", dropped.ReasonForFailure);
             Assert.Equal(before, Store.All<ApplicationInstance>().Count());
         }
     
@@ -227,13 +231,19 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void AnInstanceRenamedOverTheServiceIsStoredUnderItsNewName()
+        public void AnInstanceRenamedInTheExplorerIsStoredUnderItsNewNameAndANameTakenIsRefused()
         {
             var instance = NewInstance("Heater");
-            var result = Send(s => s.ExecuteCommand(new Update { Target = instance, Arguments = new UpdateParameterArgs { Expression = "Expression", ParameterName = "$Name", NewValue = "H101", InstanceRenameOnF2 = true } }));
+            long key = 0;
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c => (key = c.DataProvider.First<ApplicationRoot>().CreateInstance("Heater", "1.0.0").Key) > 0);
+            // As InstanceViewModel.UpdateProperty sends a rename.
+            Func<ApplicationInstance, Result> rename = target => Send(s => s.TryExecuteCommandUsingTrigger(target, CommandTriggers.UpdateInstanceByIdentifier,
+                new UpdateParameterArgs { Expression = "Expression", Path = string.Empty, ParameterName = "$Name", OldValue = target.Identifier, NewValue = "H101", InstanceEditionFromExplorer = true }, CommandInvokingEnvironments.Client));
+            var result = rename(instance);
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Equal("H101", Store.First<ApplicationInstance>("%ID = ?", instance.Key).Identifier);
+            Assert.Equal("Identifier is not unique.", rename(Store.First<ApplicationInstance>("%ID = ?", key)).ReasonForFailure);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.Systems;
 using Npgsql;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.Systems.Commands;
 using Xunit;
@@ -60,6 +61,15 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             var result = server.Send(server.Queries, Context.GlobalName, q => q.ExecuteQuery(new Systems.Queries.GetSystemsRoot()));
             Assert.Equal(new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Root>().Key, ((ResultObject<Root>)result).Result.Key);
+        }
+
+        [Fact]
+        public void TheSystemsExplorersContextMenuOnTheRootOffersItsBoundCommands()
+        {
+            var root = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Root>();
+            var result = server.Send(server.Queries, Context.GlobalName, q => q.GetServerCommands(root, CommandTriggers.ContextMenu, CommandInvokingEnvironments.Client, null));
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.Contains(((ResultObjectList<CommandInfo>)result).Result, c => c is Core.Commands.Update);
         }
 
         [Fact]

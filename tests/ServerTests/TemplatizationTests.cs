@@ -276,11 +276,11 @@ namespace JaldeMex.ProcessExpert.Tests
         [Fact]
         public void AnswersOfOneContractNameOrOfAGenericBaseArriveAsTheTypesTheClientReads()
         {
-            var template = Stored<Template>(NewTemplate());
+            var template = Stored<Templatization.Facets.StationNode>(NewTemplate(typeof(Templatization.Facets.StationNode)));
             Assert.Empty(((ResultObject<IList<string>>)Ask(new GetExternalReferencesSystems { Target = template })).Result);
-            Assert.NotNull(((ResultObject<List<string>>)Ask(new GetSupportedTypes { Target = new Context(ServerFixture.ConnectionString, "Global").First<Root>() })).Result);
+            Assert.Contains(typeof(Templatization.Composites.Application).FullName, ((ResultObject<List<string>>)Ask(new GetSupportedTypes { Target = new Context(ServerFixture.ConnectionString, "Global").First<Root>() })).Result);
             var values = ((ResultObject<IDictionary<Templatization.Attribute, List<string>>>)Ask(new GetAttributesValues { Target = template })).Result;
-            Assert.Equal(template.Attributes.Select(a => a.Key), values.Keys.Select(a => a.Key));
+            Assert.Contains("Platform Server", Assert.Single(values, v => v.Key.Identifier == "Hardware Family").Value);
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace JaldeMex.ProcessExpert.Application.Commands
     /// tree.
     /// </summary>
     [CommandBinding(typeof(ApplicationRoot), CommandTriggers.RightClick, CommandInvokingEnvironments.NavigationControl, "Application")]
-    [CommandBinding(typeof(ApplicationFolder), CommandTriggers.RightClick, CommandInvokingEnvironments.NavigationControl, "Application")]
+    [CommandBinding(typeof(ApplicationFolder), CommandTriggers.RightClick | CommandTriggers.Creation, CommandInvokingEnvironments.NavigationControl | CommandInvokingEnvironments.Ui, "Application")]
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Application.Commands")]
     public class CreateInstance : StaticTargetCommandWithArgs
     {

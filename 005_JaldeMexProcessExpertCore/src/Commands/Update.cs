@@ -5,7 +5,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 
 namespace JaldeMex.ProcessExpert.Core.Commands
 {
-    [CommandBinding(typeof(IUpdatable), CommandTriggers.ContextMenu)]
+    [CommandBinding(typeof(IUpdatable), CommandTriggers.ContextMenu | CommandTriggers.PropertyChanged | CommandTriggers.OnUpdateAsync | CommandTriggers.Editor)]
     [DataContract(Name = "Update", Namespace = "JaldeMex.ProcessExpert.Core.Commands")]
     public class Update : StaticTargetCommandWithArgs
     {

@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.Project.Commands
     /// Facet move to target container
     /// </summary>
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Project.Commands")]
-    [CommandBinding(typeof(Container), CommandTriggers.FacetDrop, CommandInvokingEnvironments.NavigationPane, "Project")]
+    [CommandBinding(typeof(Container), CommandTriggers.FacetDrop | CommandTriggers.Move, CommandInvokingEnvironments.NavigationPane | CommandInvokingEnvironments.Client, "Project")]
     public class MoveFacet : StaticTargetCommandWithArgs
     {
         #region IValidCommand Members

@@ -11,11 +11,11 @@ using JaldeMex.ProcessExpert.Core.Commands;
 namespace JaldeMex.ProcessExpert.Topology.Commands
 {
     [CommandBinding(typeof(DomainRoot),
-                    CommandTriggers.Menu,
+                    CommandTriggers.Menu | CommandTriggers.MoveItems,
                     CommandInvokingEnvironments.Design,
                     "Topology", false)]
     [CommandBinding(typeof(TopologyFolder),
-                    CommandTriggers.Menu,
+                    CommandTriggers.Menu | CommandTriggers.MoveItems,
                     CommandInvokingEnvironments.Design,
                     "Topology", false)]
     [DataContract(Namespace = "JaldeMex.ProcessExpert.Topology.Commands")]

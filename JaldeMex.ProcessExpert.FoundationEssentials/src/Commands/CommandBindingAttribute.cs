@@ -174,10 +174,10 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
         Execute = Programmatic, InvokedFromSource = Programmatic, UserNonIterating = Programmatic, OpenCommand = Programmatic,
         FirstTimeExecutionOfAppStarted = Programmatic, SecurityTrail = Programmatic, VisibilityActivity = Programmatic,
         Property = PropertyChanged, UpdateParameter = PropertyChanged, UpdateInstanceByIdentifier = PropertyChanged,
-        TryUpdatePropertyOnEntity = PropertyChanged, EntityModificationInGrid = PropertyChanged, ContainerDataChanged = PropertyChanged,
+        TryUpdatePropertyOnEntity = PropertyChanged, EntityModificationInGrid = PropertyChanged, ContainerDataChanged = FacetDrop,
         ApplicationInstanceRenameCommit = PropertyChanged,
         MoveItems = Move, FacetsMove = Move,
-        ImportFromCatalog = DragDrop, LinkCreationOnEmptyInterface = DragDrop,
+        ImportFromCatalog = DragDrop, LinkCreationOnEmptyInterface = RightClick,
         GraphEditor = Editor, GraphCommandsOnApplicationLinkEditor = Editor,
         All = ~0L
     }

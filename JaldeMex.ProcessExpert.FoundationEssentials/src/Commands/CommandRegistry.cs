@@ -31,13 +31,18 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Commands
 
         /// <summary>
         /// New instances of the commands bound to the target for the context's trigger and
-        /// environment, in their display order, with the target and the trigger's arguments set.
+        /// environment, and, where the context names an ExecContextName, of those bound to it under
+        /// that category whatever their trigger and environment; in their display order, with the
+        /// target and the trigger's arguments set.
         /// </summary>
         public IEnumerable<CommandInfo> GetCommands(object target, CommandContext context)
         {
             foreach (var binding in this.Bindings()
-                .Where(b => b.Item2.Matches(target, context.Triggers, context.CallingEnvironment))
-                .OrderBy(b => b.Item2.DisplayCategory).ThenBy(b => b.Item2.DisplayOrder))
+                .Where(b => b.Item2.Matches(target, context.Triggers, context.CallingEnvironment)
+                    || (!string.IsNullOrEmpty(context.ExecContextName) && b.Item2.Category == context.ExecContextName && b.Item2.TargetType.IsInstanceOfType(target)))
+                .OrderBy(b => b.Item2.DisplayCategory).ThenBy(b => b.Item2.DisplayOrder)
+                // A binding that names the trigger comes before one bound to every trigger.
+                .ThenBy(b => b.Item2.Triggers == CommandTriggers.All))
             {
                 var command = (CommandInfo)Activator.CreateInstance(binding.Item1, true);
                 command.Target = target;

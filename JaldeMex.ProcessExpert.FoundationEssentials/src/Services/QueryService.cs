@@ -88,7 +88,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                         command.AllTargets = (selection ?? command.AllTargets)?.Select(t => CommandService.Resolve(context.DataProvider, t)).ToList();
                         CommandService.ResolveMembers(context.DataProvider, command);
                         command.Initialize();
-                        command.IsEnabled = command.CanExecute();
+                        command.IsEnabled = Enabled(command);
                         command.ValidateVisibility();
                     }
 
@@ -96,6 +96,20 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                 });
                 return result;
             }, r => r);
+        }
+
+        /// <summary>A command that can't tell on the menu's arguments (it throws) is offered disabled, with the reason.</summary>
+        private static bool Enabled(CommandInfo command)
+        {
+            try
+            {
+                return command.CanExecute();
+            }
+            catch (Exception ex)
+            {
+                command.ReasonIfDisabled = ex.Message;
+                return false;
+            }
         }
     }
 }
