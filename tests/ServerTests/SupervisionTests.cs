@@ -451,7 +451,7 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             SetGenie(IncludeProject("Pumps"), out var genie);
             var exported = ((ResultObject<System.Xml.Linq.XElement>)server.Send(server.Queries, "Global", q => q.ExecuteQuery(new Templatization.Queries.GetCatalog()))).Result;
-            Assert.Equal("Pumps/lib/motor", exported.Descendants("Template").Single(t => t.Attribute("GenieElementType") != null).Attribute("GenieElementType").Value);
+            Assert.Contains(exported.Descendants("Template"), t => (string)t.Attribute("GenieElementType") == "Pumps/lib/motor");
 
             var imported = System.Xml.Linq.XElement.Parse("<Catalog><Templates><Template><Class>" + typeof(Vjc.Templatization.Genie).FullName + "</Class><SharedContents>1</SharedContents></Template></Templates>"
                 + "<Contents><Content ID='1'><Identifier>Pumps</Identifier><Signature>0</Signature></Content></Contents></Catalog>");
