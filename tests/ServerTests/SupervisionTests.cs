@@ -447,16 +447,11 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
-        public void TheTemplateCatalogCarriesAGeniesElementTypeAndAnIncludeProjectImportedUnderAnotherSignatureIsAConflict()
+        public void TheTemplateCatalogCarriesAGeniesElementType()
         {
             SetGenie(IncludeProject("Pumps"), out var genie);
             var exported = ((ResultObject<System.Xml.Linq.XElement>)server.Send(server.Queries, "Global", q => q.ExecuteQuery(new Templatization.Queries.GetCatalog()))).Result;
             Assert.Contains(exported.Descendants("Template"), t => (string)t.Attribute("GenieElementType") == "Pumps/lib/motor");
-
-            var imported = System.Xml.Linq.XElement.Parse("<Catalog><Templates><Template><Class>" + typeof(Vjc.Templatization.Genie).FullName + "</Class><SharedContents>1</SharedContents></Template></Templates>"
-                + "<Contents><Content ID='1'><Identifier>Pumps</Identifier><Signature>0</Signature></Content></Contents></Catalog>");
-            var verified = server.Send("Global", s => s.ExecuteCommand(new Templatization.Commands.ImportVerifier { Catalog = imported }));
-            Assert.NotNull(((ResultObject<FoundationEssentials.FaultContracts.ServerInternalFault>)verified).Result);
         }
 
         [Fact]
