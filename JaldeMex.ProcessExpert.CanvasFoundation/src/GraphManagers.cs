@@ -119,7 +119,7 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.GraphManagers
 
         protected virtual void AddNodeInstance(object nodeObject) => AddNode(nodeObject, false);
 
-        protected virtual void RemoveNode(object nodeObject)
+        protected internal virtual void RemoveNode(object nodeObject)
         {
             foreach (var node in NodeCollection.Nodes.Where(n => n.ViewModel == nodeObject).ToList())
             {

@@ -384,21 +384,36 @@ namespace JaldeMex.ProcessExpert.CanvasFoundation.UI
             }
         }
 
-        /// <summary>The nodes added to the source are drawn by the content manager.</summary>
+        /// <summary>The nodes added to the source are drawn by the content manager; the nodes removed from it are removed by it.</summary>
         private void OnNodesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (e.Action == NotifyCollectionChangedAction.Add && ContentManager != null)
             {
                 ContentManager.DrawNodes(e.NewItems);
             }
+            else if (e.Action == NotifyCollectionChangedAction.Remove && ContentManager != null)
+            {
+                foreach (var nodeObject in e.OldItems)
+                {
+                    ContentManager.RemoveNode(nodeObject);
+                }
+            }
         }
 
-        /// <summary>The bindings added to the source get their edges once their nodes are in the graph (at the render priority).</summary>
+        /// <summary>The bindings added to the source get their edges once their nodes are in the graph (at the render priority); the edges of the bindings removed from it are removed and disposed.</summary>
         private void OnEdgesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (e.Action == NotifyCollectionChangedAction.Add && ContentManager != null)
             {
                 Dispatcher.BeginInvoke(RenderPriority, new Action(() => AddEdges(e.NewItems)));
+            }
+            else if (e.Action == NotifyCollectionChangedAction.Remove && ContentManager != null)
+            {
+                foreach (var edge in ContentManager.Edges.Where(edge => e.OldItems.Contains(edge.Binding)).ToList())
+                {
+                    ContentManager.Edges.Remove(edge);
+                    edge.Dispose();
+                }
             }
         }
 

@@ -265,7 +265,8 @@ namespace JaldeMex.ProcessExpert.Tests
         {
             var source = NewInstance("Pump");
             var destination = NewInstance("Tank");
-            var result = Send(s => s.ExecuteCommand(new CreateLink { Target = source, Arguments = new CreateLinkArgs { SourceInstance = source, SourceInterface = source.ExposedInterfaces.Single(i => i.FullPath == "NullInterfaceRoleA"), DestinationInstance = destination, DestinationInterface = destination.ExposedInterfaces.Single(i => i.FullPath == "NullInterfaceRoleB") } }));
+            var args = new CreateLinkArgs { SourceInstance = source, SourceInterface = source.ExposedInterfaces.Single(i => i.FullPath == "NullInterfaceRoleA"), DestinationInstance = destination, DestinationInterface = destination.ExposedInterfaces.Single(i => i.FullPath == "NullInterfaceRoleB") };
+            var result = Send(s => s.TryExecuteCommandUsingTrigger(source, CommandTriggers.LinkCreationOnEmptyInterface, args, CommandInvokingEnvironments.All));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Equal(destination.Key, Assert.Single(Store.First<ApplicationInstance>("%ID = ?", source.Key).InterfaceLinks).DestinationInstance.Key);

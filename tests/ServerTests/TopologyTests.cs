@@ -5,6 +5,7 @@ using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.Commands;
 using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
+using JaldeMex.ProcessExpert.FoundationEssentials.Commands;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Templatization;
@@ -459,7 +460,7 @@ namespace JaldeMex.ProcessExpert.Tests
             var inner = CreateFolder(outer);
             var args = new MoveArgs { MovedItem = new List<Core.DataObjects.MoveOperationItem> { new Core.DataObjects.MoveOperationItem { MovedEntity = inner, LatestParent = root } } };
 
-            var result = server.Send(system, s => s.ExecuteCommand(new Topology.Commands.Move { Target = root, Arguments = args }));
+            var result = server.Send(system, s => s.TryExecuteCommandUsingTrigger(root, CommandTriggers.MoveItems, args, CommandInvokingEnvironments.All));
 
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             Assert.Contains("Folder_1 is renamed to Folder_1_1.", ((ResultObject<System.Xml.Linq.XElement>)result).Result.ToString());
