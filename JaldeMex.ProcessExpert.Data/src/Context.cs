@@ -115,6 +115,12 @@ namespace JaldeMex.ProcessExpert.Data
         /// <summary>Gives the current context when none is bound to the thread.</summary>
         public static Func<Context> CurrentResolver { get; set; }
 
+        /// <summary>
+        /// Gives a copy that no context loaded (a client's copy) the entities of the keys its
+        /// references hold: called with the copy, the entities' type and their keys.
+        /// </summary>
+        public static Func<Entity, Type, IList<long>, IEnumerable<object>> CopyLoader { get; set; }
+
         /// <summary>Called as each commit starts, before it writes: the host publishes the changes it holds.</summary>
         public static Action<Context> Committing { get; set; }
 

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Diagnostics;
 using System.Runtime.Serialization;
@@ -261,8 +262,9 @@ namespace JaldeMex.ProcessExpert.Data
         /// <summary>
         /// Brings this copy up to date with a newer copy of the same entity, or with a change the
         /// server committed to it (a PropertyChange: the member of that name takes its new value, a
-        /// reference through UpdateOneToOneRelationship); overrides copy their members after the
-        /// base, whose setters queue the change events.
+        /// reference through UpdateOneToOneRelationship; a CollectionChange: the list of that name
+        /// takes its keys); overrides copy their members after the base, whose setters queue the
+        /// change events.
         /// </summary>
         public virtual void Reload(object newValue)
         {
@@ -277,6 +279,13 @@ namespace JaldeMex.ProcessExpert.Data
             if (change != null && change.Key == this.key)
             {
                 this.Apply(change);
+            }
+
+            var list = newValue as Notification.CollectionChange;
+            var column = list != null && list.Key == this.key ? Registry.Map(this.GetType()).Find(list.Name) : null;
+            if (column != null && column.Kind == ObjectModel.ColumnKind.References)
+            {
+                (column.Field.GetValue(this) as IReferencesMember)?.ApplyKeys(list.Keys);
             }
         }
 
@@ -367,20 +376,37 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         /// <summary>
-        /// Raises the change events queued since the last flush, each name once, in order.
+        /// Raises the change events queued since the last flush, each name once, in order, then
+        /// those its lists queued.
         /// </summary>
         public virtual void FlushEventsQueue()
         {
             var queued = this.eventsQueue;
-            if (queued == null || queued.Count == 0)
-            {
-                return;
-            }
-
             this.eventsQueue = null;
-            foreach (var name in queued)
+            foreach (var name in queued ?? new List<string>())
             {
                 this.RaisePropertyChanged(new PropertyChangedEventArgs(name));
+            }
+
+            foreach (var column in Registry.Map(this.GetType()).Columns.Where(c => c.Kind == ObjectModel.ColumnKind.References))
+            {
+                (column.Field.GetValue(this) as IReferencesMember)?.FlushEventsQueue();
+            }
+        }
+
+        /// <summary>
+        /// A copy that arrives (a client's) is the owner of its references, through which they load.
+        /// </summary>
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext streaming)
+        {
+            foreach (var column in Registry.Map(this.GetType()).Columns.Where(c => c.Kind == ObjectModel.ColumnKind.Reference || c.Kind == ObjectModel.ColumnKind.References))
+            {
+                var member = column.Field.GetValue(this) as IReferenceMember;
+                if (member != null)
+                {
+                    member.Owner = this;
+                }
             }
         }
 

@@ -1,8 +1,9 @@
 // Reference<T> and References<T>: a persistent member pointing at one or many entities by key.
 // The key is what the database column and the wire hold; the target is opened lazily, through the
-// context that loaded the owner (else the current one). A list edited by its owner's code reports
-// each change at once (CollectionChanged); one refreshed as a client's cached copy (ApplyChanges,
-// ClearReferences) queues its change until FlushEventsQueue.
+// context that loaded the owner (else the current one; a client's copy, through Context.CopyLoader).
+// A list edited by its owner's code reports each change at once (CollectionChanged); one refreshed
+// as a client's cached copy (ApplyChanges, ApplyKeys, ClearReferences) queues its change until
+// FlushEventsQueue.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +16,9 @@ namespace JaldeMex.ProcessExpert.Data
     internal interface IReferenceMember
     {
         Context Loader { get; set; }
+
+        /// <summary>The copy that holds the member, set as it is deserialized.</summary>
+        Entity Owner { get; set; }
     }
 
     internal interface IReferenceKey
@@ -33,6 +37,9 @@ namespace JaldeMex.ProcessExpert.Data
 
         [NonSerialized]
         private Context loader;
+
+        [NonSerialized]
+        private Entity owner;
 
         public Reference(T value)
         {
@@ -56,6 +63,12 @@ namespace JaldeMex.ProcessExpert.Data
         {
             get { return this.loader; }
             set { this.loader = value; }
+        }
+
+        Entity IReferenceMember.Owner
+        {
+            get { return this.owner; }
+            set { this.owner = value; }
         }
 
         public long Key
@@ -82,6 +95,10 @@ namespace JaldeMex.ProcessExpert.Data
                     if (context != null)
                     {
                         this.value = context.Open(typeof(T), this.key) as T;
+                    }
+                    else if (Context.CopyLoader != null && this.owner != null)
+                    {
+                        this.value = Context.CopyLoader(this.owner, typeof(T), new[] { this.key }).FirstOrDefault() as T;
                     }
                 }
 
@@ -180,6 +197,10 @@ namespace JaldeMex.ProcessExpert.Data
         IList<long> Keys { get; }
 
         void Bind(Entity owner, string name);
+
+        void ApplyKeys(IList<long> newKeys);
+
+        void FlushEventsQueue();
     }
 
     /// <summary>
@@ -209,6 +230,9 @@ namespace JaldeMex.ProcessExpert.Data
 
         [NonSerialized]
         private bool resetQueued;
+
+        [NonSerialized]
+        private List<NotifyCollectionChangedEventArgs> queued;
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
@@ -247,6 +271,12 @@ namespace JaldeMex.ProcessExpert.Data
         {
             get { return this.loader; }
             set { this.loader = value; }
+        }
+
+        Entity IReferenceMember.Owner
+        {
+            get { return this.owner; }
+            set { this.owner = value; }
         }
 
         IList<long> IReferencesMember.Keys
@@ -293,14 +323,23 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 if (this.items == null)
                 {
-                    var context = this.loader ?? (this.owner == null ? null : this.owner.BoundContext) ?? Context.Current;
-                    this.items = context == null
-                        ? new List<T>()
-                        : context.OpenMany(typeof(T), this.keys).OfType<T>().ToList();
+                    this.items = this.Load(this.keys);
                 }
 
                 return this.items;
             }
+        }
+
+        /// <summary>
+        /// The entities of the keys: through the context that loaded the owner (else the current
+        /// one), or, for a copy no context loaded, through the CopyLoader.
+        /// </summary>
+        private List<T> Load(IList<long> keys)
+        {
+            var context = this.loader ?? (this.owner == null ? null : this.owner.BoundContext) ?? Context.Current;
+            var loaded = context != null ? context.OpenMany(typeof(T), keys)
+                : Context.CopyLoader != null && this.owner != null ? Context.CopyLoader(this.owner, typeof(T), keys) : Enumerable.Empty<object>();
+            return loaded.OfType<T>().ToList();
         }
 
         public T this[int index]
@@ -420,7 +459,37 @@ namespace JaldeMex.ProcessExpert.Data
         }
 
         /// <summary>
-        /// Reports the change queued by ApplyChanges or ClearReferences.
+        /// Takes the keys a committed change of the list left (a cached copy following the
+        /// commits): the entries whose keys left are removed, those whose keys came are loaded and
+        /// inserted where they stand; each change is reported at the next FlushEventsQueue. The
+        /// owner is not marked modified.
+        /// </summary>
+        void IReferencesMember.ApplyKeys(IList<long> newKeys)
+        {
+            var entries = this.Items;
+            this.queued = this.queued ?? new List<NotifyCollectionChangedEventArgs>();
+            for (int i = entries.Count - 1; i >= 0; i--)
+            {
+                if (!newKeys.Contains(KeyOf(entries[i])))
+                {
+                    this.queued.Add(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, entries[i], i));
+                    entries.RemoveAt(i);
+                }
+            }
+
+            var came = newKeys.Except(entries.Select(KeyOf)).ToList();
+            foreach (var item in (came.Count == 0 ? new List<T>() : this.Load(came)).OrderBy(e => newKeys.IndexOf(KeyOf(e))))
+            {
+                int index = Math.Min(newKeys.IndexOf(KeyOf(item)), entries.Count);
+                entries.Insert(index, item);
+                this.queued.Add(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
+            }
+
+            this.keys = entries.Select(KeyOf).ToList();
+        }
+
+        /// <summary>
+        /// Reports the changes queued by ApplyChanges, ApplyKeys or ClearReferences.
         /// </summary>
         public void FlushEventsQueue()
         {
@@ -428,6 +497,13 @@ namespace JaldeMex.ProcessExpert.Data
             {
                 this.resetQueued = false;
                 this.Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            }
+
+            var changes = this.queued;
+            this.queued = null;
+            foreach (var change in changes ?? new List<NotifyCollectionChangedEventArgs>())
+            {
+                this.Raise(change);
             }
         }
 

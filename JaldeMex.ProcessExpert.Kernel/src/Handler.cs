@@ -110,6 +110,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                         Open(typeof(CommandService));
                         Open(typeof(QueryService));
                         Open(typeof(EditingSessionHost));
+                        Open(typeof(ObjectStoreService));
                         var serviceContract = typeof(IService).FullName;
                         foreach (var part in catalog.Parts.Where(p => p.ExportDefinitions.Any(e => e.ContractName == serviceContract)))
                         {

@@ -58,9 +58,10 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
     /// Talks to the server over WCF net.tcp. The server's address is the one given to
     /// <see cref="InitializeProxyFactory"/> (a host name or a net.tcp URI), its port the "hosting"
     /// section's servicePort unless the URI names one. The server hosts IHostingService at that
-    /// port and ICommandService at the next (Mono's net.tcp can't share a port between hosts);
-    /// any other contract Xyz at the port the "hosting" section's XyzPort gives (default: the
-    /// next one again). Each call carries the headers the server reads its caller from
+    /// port and ICommandService at the next (Mono's net.tcp can't share a port between hosts),
+    /// IEditingSessionService at the third after it and IObjectStoreService at the fourth; any
+    /// other contract Xyz at the port the "hosting" section's XyzPort gives (default: the
+    /// second). Each call carries the headers the server reads its caller from
     /// (SessionID, ClientID, MachineName, CallerName, System, InvocationID, CallerID); the
     /// command service is duplex: its callbacks (notifications, feedback requests) reach
     /// <see cref="NotificationPublisher"/>.
@@ -82,7 +83,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             this.configuration = configuration;
             this.NotificationPublisher = new NotificationPublisher(dispatcher);
             this.Session = new CommunicationSession(this);
-            this.ObjectStore = new ObjectStore();
+            this.ObjectStore = new ObjectStore { Service = (system, editingSessionId) => this.GetService<IObjectStoreService>(system, null, editingSessionId) };
             this.State = CommunicationState.Created;
         }
 
@@ -161,7 +162,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                 throw new CommunicationProcessingException("The communication with the server is not initialized.");
             }
 
-            return (T)new TranslatingProxy(typeof(T), () => this.Channel<T>(system, domain, editingSessionId), key => this.Drop(key), Key(typeof(T), system, editingSessionId), answer => this.ObjectStore.Register(answer, editingSessionId)).GetTransparentProxy();
+            return (T)new TranslatingProxy(typeof(T), () => this.Channel<T>(system, domain, editingSessionId), key => this.Drop(key), Key(typeof(T), system, editingSessionId), answer => this.ObjectStore.Register(answer, editingSessionId, system)).GetTransparentProxy();
         }
 
         public IDisposable CreateInvocationContextScope(object proxy)
@@ -264,6 +265,10 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             else if (contract == typeof(IEditingSessionService))
             {
                 port += 3;
+            }
+            else if (contract == typeof(IObjectStoreService))
+            {
+                port += 4;
             }
             else if (contract != typeof(IHostingService))
             {

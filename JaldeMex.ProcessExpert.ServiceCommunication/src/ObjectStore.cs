@@ -2,20 +2,35 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using JaldeMex.ProcessExpert.CachingBase;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Notification;
 using JaldeMex.ProcessExpert.FoundationEssentials.ClientNotification;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 
 namespace JaldeMex.ProcessExpert.ServiceCommunication
 {
     /// <summary>
     /// The client's cache of the server objects it received, per editing session (Guid.Empty:
-    /// outside any). Objects are held weakly and dropped when they report their deletion. The
-    /// changes the server's commits wrote reach the copies it holds (<see cref="Apply"/>).
+    /// outside any). Objects are held weakly and dropped when they report their deletion; one
+    /// that arrives for an identity held brings the held copy up to date. The changes the server's
+    /// commits wrote reach the copies it holds (<see cref="Apply"/>). A copy's references load
+    /// through the store (Context.CopyLoader): the objects it holds, the rest from the object
+    /// store service of the system the copy came from.
     /// </summary>
     public class ObjectStore
     {
+        private static readonly ConditionalWeakTable<Entity, Tuple<ObjectStore, string, Guid>> Origins = new ConditionalWeakTable<Entity, Tuple<ObjectStore, string, Guid>>();
+
+        static ObjectStore()
+        {
+            Context.CopyLoader = Load;
+        }
+
+        /// <summary>The object store service of a system and editing session.</summary>
+        internal Func<string, Guid, IObjectStoreService> Service { get; set; }
+
         /// <summary>
         /// Raised when an object of an identity the store didn't hold reaches it: a new entity
         /// reaches the client first in the answer of the command that created it.
@@ -46,13 +61,14 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
 
         /// <summary>
         /// Keeps the cachable objects (and the entities) found in a server's answer: the answer
-        /// itself, the value a result carries (its Result property) or the items of a list.
+        /// itself, the value a result carries (its Result property) or the items of a list; the
+        /// system is the one that answered.
         /// </summary>
-        public void Register(object received, Guid editingSessionId)
+        public void Register(object received, Guid editingSessionId, string system = null)
         {
             if (received is ICachable || received is Entity)
             {
-                this.Add(received, editingSessionId);
+                this.Add(received, editingSessionId, system);
                 return;
             }
 
@@ -63,7 +79,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                 {
                     if (item is ICachable || item is Entity)
                     {
-                        this.Add(item, editingSessionId);
+                        this.Add(item, editingSessionId, system);
                     }
                 }
 
@@ -73,7 +89,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             var resultProperty = received == null ? null : received.GetType().GetProperty("Result");
             if (resultProperty != null && resultProperty.GetIndexParameters().Length == 0)
             {
-                this.Register(resultProperty.GetValue(received, null), editingSessionId);
+                this.Register(resultProperty.GetValue(received, null), editingSessionId, system);
             }
         }
 
@@ -82,7 +98,8 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
         /// EntityChangeItem) to the copies the store holds of the entities they name, in every
         /// editing session (keys of different systems never meet): a deleted entity's copy is
         /// evicted (OnDelete), a changed member reloaded with its new value (a reference through
-        /// UpdateOneToOneRelationship); then each copy raises its queued change events.
+        /// UpdateOneToOneRelationship, a list through its keys); then each copy raises its queued
+        /// change events.
         /// </summary>
         public void Apply(object received)
         {
@@ -106,7 +123,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                         continue;
                     }
 
-                    foreach (var propertyChange in entityChange != null ? entityChange.PropertyChanges.OfType<PropertyChange>() : new[] { change as PropertyChange })
+                    foreach (var propertyChange in entityChange != null ? entityChange.PropertyChanges : new[] { change })
                     {
                         copy.Reload(propertyChange);
                     }
@@ -130,7 +147,37 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             }
         }
 
-        private void Add(object cachable, Guid editingSessionId)
+        /// <summary>
+        /// The entities of the keys a copy's reference holds: those the copy's store holds, the
+        /// others from one call of the object store service of the copy's system (the answer is
+        /// registered as it arrives).
+        /// </summary>
+        private static IEnumerable<object> Load(Entity copy, Type type, IList<long> keys)
+        {
+            Tuple<ObjectStore, string, Guid> origin;
+            if (!Origins.TryGetValue(copy, out origin))
+            {
+                return Enumerable.Empty<object>();
+            }
+
+            var store = origin.Item1;
+            var missing = keys.Where(k => store.Held(type, k, origin.Item3) == null).ToList();
+            var arrived = missing.Count == 0 || origin.Item2 == null || store.Service == null ? null
+                : store.Service(origin.Item2, origin.Item3).GetUncachedObjects(missing.Select(k => new FoundationEssentials.ObjUid(origin.Item2, type, k)).ToList());
+            var loaded = keys.Select(k => store.Held(type, k, origin.Item3)).Where(o => o != null).ToList();
+            GC.KeepAlive(arrived);
+            return loaded;
+        }
+
+        private object Held(Type type, long key, Guid editingSessionId)
+        {
+            lock (this.objects)
+            {
+                return this.objects.Where(o => o.Key.Item1.Id == key && o.Key.Item2 == editingSessionId).Select(o => o.Value.Target).FirstOrDefault(type.IsInstanceOfType);
+            }
+        }
+
+        private void Add(object cachable, Guid editingSessionId, string system)
         {
             var uid = cachable is ICachable ? ((ICachable)cachable).UId : ((Entity)cachable).UId;
             if (uid == null)
@@ -140,10 +187,29 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
 
             var key = Tuple.Create(uid, editingSessionId);
             bool created;
+            Entity held;
             lock (this.objects)
             {
+                WeakReference reference;
+                held = this.objects.TryGetValue(key, out reference) ? reference.Target as Entity : null;
                 created = !this.objects.ContainsKey(key);
-                this.objects[key] = new WeakReference(cachable);
+                if (held == null || held == cachable)
+                {
+                    this.objects[key] = new WeakReference(cachable);
+                }
+            }
+
+            if (cachable is Entity)
+            {
+                Origins.Remove((Entity)cachable);
+                Origins.Add((Entity)cachable, Tuple.Create(this, system, editingSessionId));
+            }
+
+            if (held != null && held != cachable && cachable is Entity)
+            {
+                held.Reload(cachable);
+                held.FlushEventsQueue();
+                return;
             }
 
             if (created && this.EntityCreated != null)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading;
@@ -16,6 +17,7 @@ using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.ServiceCommunication;
+using JaldeMex.ProcessExpert.Systems;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -25,12 +27,11 @@ namespace JaldeMex.ProcessExpert.Tests
     /// session the server holds, keeps the copies it received in its object store and the server's notifications bring
     /// them up to date.
     /// </summary>
-    public class ClientNotificationTests : IClassFixture<ServerFixture>, IDisposable
+    public class ClientNotificationTests : IClassFixture<ServerFixture>
     {
         private const string Sys = "NotifyTest";
         private readonly ServerFixture server;
         private readonly CommunicationServiceObject client = new CommunicationServiceObject(null);
-        private readonly DuplexChannelFactory<ICommandService> commands;
 
         public ClientNotificationTests(ServerFixture server)
         {
@@ -39,20 +40,18 @@ namespace JaldeMex.ProcessExpert.Tests
             ServerFixture.Register(client.Session.ClientId);
             // The fixture's client first: a duplex channel opened before any other to the command service hangs under Mono.
             server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = Store.First<ApplicationRoot>(), DefaultFolderPath = "First" }));
-            commands = new DuplexChannelFactory<ICommandService>(new InstanceContext(client), WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
-                new EndpointAddress(Handler.Addresses[typeof(ICommandService)]));
+            client.InitializeProxyFactory("localhost", TimeSpan.FromSeconds(5));
         }
 
         private static Context Store => new Context(ServerFixture.ConnectionString, Sys);
 
         /// <summary>
-        /// The client creates a folder over the command service, its communication object taking the server's calls
-        /// back; the copy the answer brings goes to its store as its own channels put it there.
+        /// The client creates a folder over its command service, its communication object taking the server's calls
+        /// back; the copy the answer brings goes to its store.
         /// </summary>
         private ApplicationFolder NewFolder(string name)
         {
-            var result = (ResultObject<Folder>)server.Send(client.Session.ClientId, commands.CreateChannel(), Sys, s => s.ExecuteCommand(new CreateFolder { Target = Store.First<ApplicationRoot>(), DefaultFolderPath = name }));
-            client.ObjectStore.Register(result, Guid.Empty);
+            var result = (ResultObject<Folder>)client.GetService<ICommandService>(Sys, null, Guid.Empty).ExecuteCommand(new CreateFolder { Target = Store.First<ApplicationRoot>(), DefaultFolderPath = name });
             var copy = (ApplicationFolder)result.Result;
             Assert.Same(copy, client.ObjectStore.GetCachedObject(copy.UId, Guid.Empty));
             return copy;
@@ -84,9 +83,37 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(SpinWait.SpinUntil(() => copy.ShowLock, 5000), "the copy shows the lock");
         }
 
-        public void Dispose()
+        private Root SystemsRoot()
         {
-            commands.Abort();
+            return ((ResultObject<Root>)client.GetService<IQueryService>(Context.GlobalName, null, Guid.Empty).ExecuteQuery(new Systems.Queries.GetSystemsRoot())).Result;
+        }
+
+        [Fact]
+        public void AClientsCopiesLoadTheirListsAndReferencesFromTheServer()
+        {
+            var stored = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Root>();
+            Assert.Equal(stored.Children.Select(c => c.Identifier), SystemsRoot().Children.Select(c => c.Identifier));
+            Assert.NotEmpty(stored.Children);
+
+            Assert.Equal(Store.First<ApplicationRoot>().Key, NewFolder("Pumps").Parent.Key);
+            var uid = new FoundationEssentials.ObjUid(Sys, typeof(ApplicationRoot), Store.First<ApplicationRoot>().Key);
+            Assert.Equal(uid.Id, ((ApplicationRoot)Assert.Single((List<object>)client.GetService<IObjectStoreService>(Sys, null, Guid.Empty).GetUncachedObjects(new List<FoundationEssentials.ObjUid> { uid }))).Key);
+        }
+
+        [Fact]
+        public void AGroupAnotherSessionCreatesArrivesInTheClientsCopyOfTheSystemsRoot()
+        {
+            // A command over the client's channel gives its session the server's calls back.
+            NewFolder("Listening");
+            var root = SystemsRoot();
+            var added = new ConcurrentQueue<object>();
+            ((INotifyCollectionChanged)root.Children).CollectionChanged += (s, e) => { if (e.Action == NotifyCollectionChangedAction.Add) { added.Enqueue(e.NewItems[0]); } };
+
+            var stored = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Root>();
+            var group = ((ResultObject<Group>)server.Send(Context.GlobalName, s => s.ExecuteCommand(new Systems.Commands.CreateGroup { Target = stored }))).Result;
+
+            Assert.True(SpinWait.SpinUntil(() => added.OfType<Group>().Any(g => g.Key == group.Key), 5000), "the root's copy tells of the group");
+            Assert.Contains(root.Children, c => c.Key == group.Key && c.Identifier == group.Identifier);
         }
     }
 }

@@ -53,6 +53,7 @@ namespace JaldeMex.ProcessExpert.Tests
             queryFactory = new ChannelFactory<IQueryService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(IQueryService)]));
             Queries = queryFactory.CreateChannel();
+            ((ICommunicationObject)Queries).Open();
             editingFactory = new ChannelFactory<IEditingSessionService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(IEditingSessionService)]));
             EditingSessions = editingFactory.CreateChannel();

@@ -92,6 +92,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
                 types.AddRange(AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && UsesFoundations(a)).SelectMany(a => a.GetModules()).SelectMany(TypeSpecifications)
                     .Where(t => t.IsGenericType && !t.ContainsGenericParameters && Results.Contains(t.GetGenericTypeDefinition()) && names.Add(exporter.GetSchemaTypeName(t))).ToList());
 
+                // The object store service answers the objects asked as a list of object.
+                types.Add(typeof(List<object>));
                 cachedAssemblies = loaded;
                 return cached = types;
             }
