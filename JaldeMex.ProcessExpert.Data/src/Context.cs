@@ -85,6 +85,7 @@ namespace JaldeMex.ProcessExpert.Data
         private readonly Dictionary<long, Entity> identity = new Dictionary<long, Entity>();
         private readonly List<Entity> pending = new List<Entity>();
         private readonly Dictionary<Entity, EntityChange> changes = new Dictionary<Entity, EntityChange>();
+        private readonly Dictionary<Entity, object[]> checkpoint = new Dictionary<Entity, object[]>();
         private readonly Dictionary<string, Store> stores = new Dictionary<string, Store>(StringComparer.OrdinalIgnoreCase);
         private readonly string connectionString;
         private string database;
@@ -274,6 +275,7 @@ namespace JaldeMex.ProcessExpert.Data
 
             this.ReleaseTransactionLocks();
             this.changes.Clear();
+            this.checkpoint.Clear();
             this.written.Clear();
             foreach (var change in committed)
             {
@@ -303,7 +305,8 @@ namespace JaldeMex.ProcessExpert.Data
         /// <summary>
         /// Puts back the column values that committed <paramref name="changes"/> replaced (<paramref name="undo"/>),
         /// or applies them again: an entity they added is removed (added again), one they deleted is
-        /// brought back under its key (deleted again).
+        /// brought back under its key (deleted again). Each member put back to another value is
+        /// recorded as a setter records it (a PropertyChange, a CollectionChange for a list).
         /// </summary>
         public void Restore(IEnumerable<EntityChange> changes, bool undo)
         {
@@ -343,11 +346,54 @@ namespace JaldeMex.ProcessExpert.Data
                 var columns = Registry.Map(pair.Key.GetType()).Columns;
                 for (int i = 0; i < columns.Count; i++)
                 {
-                    columns[i].Field.SetValue(pair.Key, Values.FromDb(columns[i], pair.Value[i], pair.Key, this));
+                    var old = columns[i].Field.GetValue(pair.Key);
+                    var value = Values.FromDb(columns[i], pair.Value[i], pair.Key, this);
+                    columns[i].Field.SetValue(pair.Key, value);
+                    if (!SameValue(Values.ToDb(columns[i], old), pair.Value[i]))
+                    {
+                        this.MarkModified(pair.Key, columns[i].Name, value, old, false);
+                    }
                 }
 
                 this.MarkModified(pair.Key, null, null, null, false);
             }
+        }
+
+        private static bool SameValue(object before, object after)
+        {
+            var list = before as IEnumerable;
+            return list != null && after is IEnumerable && !(before is string)
+                ? list.Cast<object>().SequenceEqual(((IEnumerable)after).Cast<object>())
+                : Equals(before, after) || (before != null && after != null && Convert.ToString(before, CultureInfo.InvariantCulture) == Convert.ToString(after, CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// Writes what is pending and answers what changed since the last checkpoint of the
+        /// transaction (or its start): each entity's column values then (Before) and now (After).
+        /// An editing session takes one after each job it keeps: that job's changes.
+        /// </summary>
+        public IList<EntityChange> Checkpoint()
+        {
+            this.Flush();
+            var since = new List<EntityChange>();
+            foreach (var change in this.changes.Values)
+            {
+                var entity = (Entity)change.Entity;
+                object[] before;
+                if (!this.checkpoint.TryGetValue(entity, out before))
+                {
+                    before = change.Before;
+                }
+
+                var after = change.State == EntityState.Deleted ? null : entity.Row;
+                if (before != after)
+                {
+                    since.Add(new EntityChange(entity, change.State) { Before = before, After = after });
+                    this.checkpoint[entity] = after;
+                }
+            }
+
+            return since;
         }
 
         /// <summary>
@@ -372,6 +418,7 @@ namespace JaldeMex.ProcessExpert.Data
             this.identity.Clear();
             this.pending.Clear();
             this.changes.Clear();
+            this.checkpoint.Clear();
             this.written.Clear();
             this.listContents.Clear();
         }

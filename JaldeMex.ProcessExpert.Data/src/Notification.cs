@@ -146,5 +146,9 @@ namespace JaldeMex.ProcessExpert.Data.Notification
 
         [DataMember]
         public List<DataChange> Changes { get; set; }
+
+        /// <summary>The editing session whose uncommitted changes these are; Guid.Empty for a commit's.</summary>
+        [DataMember]
+        public System.Guid EditingSessionId { get; set; }
     }
 }

@@ -342,9 +342,9 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             private readonly Func<object> channel;
             private readonly Action<string> drop;
             private readonly string key;
-            private readonly Action<object> received;
+            private readonly Func<object, object> received;
 
-            public TranslatingProxy(Type contract, Func<object> channel, Action<string> drop, string key, Action<object> received) : base(contract)
+            public TranslatingProxy(Type contract, Func<object> channel, Action<string> drop, string key, Func<object, object> received) : base(contract)
             {
                 this.channel = channel;
                 this.drop = drop;
@@ -379,8 +379,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
                         throw Translate(ex);
                     }
 
-                    object result = method.Invoke(target, args);
-                    this.received(result);
+                    object result = this.received(method.Invoke(target, args));
                     return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
                 }
                 catch (TargetInvocationException ex)

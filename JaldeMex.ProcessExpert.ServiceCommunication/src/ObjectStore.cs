@@ -2,7 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using JaldeMex.ProcessExpert.CachingBase;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Notification;
@@ -61,42 +63,62 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
 
         /// <summary>
         /// Keeps the cachable objects (and the entities) found in a server's answer: the answer
-        /// itself, the value a result carries (its Result property) or the items of a list; the
-        /// system is the one that answered.
+        /// itself, the items of a list or what its data members (a result's Result) hold; the
+        /// system is the one that answered. Where the store holds a copy of an identity, that copy
+        /// takes the place of the newer one in the answer; the answer, or the copy held, is returned.
         /// </summary>
-        public void Register(object received, Guid editingSessionId, string system = null)
+        public object Register(object received, Guid editingSessionId, string system = null)
+        {
+            return this.Register(received, editingSessionId, system, new HashSet<object>());
+        }
+
+        private object Register(object received, Guid editingSessionId, string system, HashSet<object> seen)
         {
             if (received is ICachable || received is Entity)
             {
-                this.Add(received, editingSessionId, system);
-                return;
+                return this.Add(received, editingSessionId, system);
             }
 
-            var list = received as IEnumerable;
-            if (list != null && !(received is string))
+            var items = received as IEnumerable;
+            if (items != null && !(received is string))
             {
-                foreach (var item in list)
+                var list = received as IList;
+                int index = 0;
+                foreach (var item in items.Cast<object>().ToList())
                 {
-                    if (item is ICachable || item is Entity)
+                    var held = item is ICachable || item is Entity ? this.Add(item, editingSessionId, system) : item;
+                    if (held != item && list != null && !list.IsReadOnly)
                     {
-                        this.Add(item, editingSessionId, system);
+                        list[index] = held;
                     }
+
+                    index++;
                 }
 
-                return;
+                return received;
             }
 
-            var resultProperty = received == null ? null : received.GetType().GetProperty("Result");
-            if (resultProperty != null && resultProperty.GetIndexParameters().Length == 0)
+            foreach (var member in received == null || received.GetType().IsPrimitive || !seen.Add(received) ? new PropertyInfo[0] : received.GetType().GetProperties())
             {
-                this.Register(resultProperty.GetValue(received, null), editingSessionId, system);
+                if ((member.Name == "Result" || member.IsDefined(typeof(DataMemberAttribute), true)) && member.CanRead && member.GetIndexParameters().Length == 0)
+                {
+                    var value = member.GetValue(received, null);
+                    var held = this.Register(value, editingSessionId, system, seen);
+                    if (held != value && member.CanWrite)
+                    {
+                        member.SetValue(received, held, null);
+                    }
+                }
             }
+
+            return received;
         }
 
         /// <summary>
         /// Applies the changes a commit wrote (a CommittedChanges, or the change of an
         /// EntityChangeItem) to the copies the store holds of the entities they name, in every
-        /// editing session (keys of different systems never meet): a deleted entity's copy is
+        /// editing session (keys of different systems never meet); the changes an editing session
+        /// keeps (a CommittedChanges tagged with its id) to its copies only: a deleted entity's copy is
         /// evicted (OnDelete), a changed member reloaded with its new value (a reference through
         /// UpdateOneToOneRelationship, a list through its keys); then each copy raises its queued
         /// change events.
@@ -104,6 +126,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
         public void Apply(object received)
         {
             var committed = received as CommittedChanges;
+            var editingSessionId = committed == null ? Guid.Empty : committed.EditingSessionId;
             var item = received as EntityChangeItem;
             var changes = committed != null ? committed.Changes : item != null && item.Change != null ? new List<DataChange> { item.Change } : null;
             if (changes == null)
@@ -115,7 +138,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             foreach (var change in changes)
             {
                 var entityChange = change as EntityChange;
-                foreach (var copy in this.CopiesOf(change))
+                foreach (var copy in this.CopiesOf(change, editingSessionId))
                 {
                     if (entityChange != null && entityChange.State == EntityState.Deleted)
                     {
@@ -138,11 +161,11 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             }
         }
 
-        private List<Entity> CopiesOf(DataChange change)
+        private List<Entity> CopiesOf(DataChange change, Guid editingSessionId)
         {
             lock (this.objects)
             {
-                return this.objects.Where(o => o.Key.Item1.Id == change.Key && o.Key.Item1.TypeName != null && o.Key.Item1.TypeName.StartsWith(change.Type + ",", StringComparison.Ordinal))
+                return this.objects.Where(o => o.Key.Item1.Id == change.Key && (editingSessionId == Guid.Empty || o.Key.Item2 == editingSessionId) && o.Key.Item1.TypeName != null && o.Key.Item1.TypeName.StartsWith(change.Type + ",", StringComparison.Ordinal))
                     .Select(o => o.Value.Target as Entity).Where(e => e != null).ToList();
             }
         }
@@ -177,12 +200,12 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             }
         }
 
-        private void Add(object cachable, Guid editingSessionId, string system)
+        private object Add(object cachable, Guid editingSessionId, string system)
         {
             var uid = cachable is ICachable ? ((ICachable)cachable).UId : ((Entity)cachable).UId;
             if (uid == null)
             {
-                return;
+                return cachable;
             }
 
             var key = Tuple.Create(uid, editingSessionId);
@@ -209,7 +232,7 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             {
                 held.Reload(cachable);
                 held.FlushEventsQueue();
-                return;
+                return held;
             }
 
             if (created && this.EntityCreated != null)
@@ -236,6 +259,8 @@ namespace JaldeMex.ProcessExpert.ServiceCommunication
             {
                 ((Entity)cachable).Deleted += deleted;
             }
+
+            return cachable;
         }
     }
 }

@@ -18,6 +18,7 @@ using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Kernel;
 using JaldeMex.ProcessExpert.ServiceCommunication;
 using JaldeMex.ProcessExpert.Systems;
+using JaldeMex.ProcessExpert.Templatization.Commands.Generic;
 using Xunit;
 
 namespace JaldeMex.ProcessExpert.Tests
@@ -114,6 +115,53 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.True(SpinWait.SpinUntil(() => added.OfType<Group>().Any(g => g.Key == group.Key), 5000), "the root's copy tells of the group");
             Assert.Contains(root.Children, c => c.Key == group.Key && c.Identifier == group.Identifier);
+        }
+
+        /// <summary>A template of the global system created over the client's command service: the client holds the copy answered.</summary>
+        private Templatization.BaseTemplate NewTemplate()
+        {
+            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => Templatization.Root.GetOrCreateRoot() != null));
+            return ((ResultObject<Templatization.BaseTemplate>)Templates(Guid.Empty).ExecuteCommand(new Templatization.Commands.CreateTemplate { Type = typeof(Templatization.Composites.Application).FullName })).Result;
+        }
+
+        private ICommandService Templates(Guid edition) => client.GetService<ICommandService>(Context.GlobalName, null, edition);
+
+        private static List<string> StoredElements(Templatization.BaseTemplate template) =>
+            new Context(ServerFixture.ConnectionString, Context.GlobalName).First<Templatization.BaseTemplate>("%ID = ?", template.Key).Elements.Select(e => e.Identifier).ToList();
+
+        [Fact]
+        public void TheTemplateEditorsCopyListsItsElementsAndTakesItsEditingSessionsEditsAndUndo()
+        {
+            var template = NewTemplate();
+            var edition = client.Session.InitInMemoryLongEdition(Context.GlobalName);
+            var commands = Templates(edition);
+            var copy = ((ResultObject<Templatization.Commands.GetTemplateResult>)commands.ExecuteCommand(new Templatization.Commands.GetAndLockTemplate { Target = template, Edit = true })).Result.BaseTemplate;
+            Assert.NotEmpty(StoredElements(template));
+            Assert.Equal(StoredElements(template), copy.Elements.Select(e => e.Identifier));
+
+            var changes = new ConcurrentQueue<NotifyCollectionChangedEventArgs>();
+            ((INotifyCollectionChanged)copy.Elements).CollectionChanged += (s, e) => changes.Enqueue(e);
+            Func<NotifyCollectionChangedAction, bool> told = action => SpinWait.SpinUntil(() => changes.Any(e => e.Action == action && (e.NewItems ?? e.OldItems).OfType<Templatization.Element>().Any(p => p.Identifier == "Level")), 5000);
+            Assert.True(commands.ExecuteCommand(new Templatization.Commands.CreateParameter { Aggregate = copy, Identifier = "Level", Position = new Templatization.Position(30, 120) }).IsSuccess);
+            Assert.True(told(NotifyCollectionChangedAction.Add), "the copy tells of the parameter created in the session");
+
+            Assert.True(commands.ExecuteCommand(new Templatization.Commands.Undo { Aggregate = copy }).IsSuccess);
+            Assert.True(told(NotifyCollectionChangedAction.Remove), "the copy tells of the parameter the undo took out");
+            client.Session.RollbackInMemoryLongEdition(Context.GlobalName, edition);
+        }
+
+        [Fact]
+        public void AnElementCreatedOnAHeldTemplateIsAnsweredAsTheCopyInItsListAndTakesLaterChanges()
+        {
+            var template = NewTemplate();
+            Assert.Equal(StoredElements(template), template.Elements.Select(e => e.Identifier));
+
+            var parameter = (Templatization.Parameter)((ResultObject<Templatization.Element>)Templates(Guid.Empty).ExecuteCommand(new Templatization.Commands.CreateParameter { Aggregate = template, Identifier = "Flow", Position = new Templatization.Position(30, 120) })).Result;
+            Assert.True(SpinWait.SpinUntil(() => template.Elements.Any(e => e.Identifier == "Flow"), 5000), "the template's copy lists the parameter");
+            Assert.Same(parameter, template.Elements.Single(e => e.Identifier == "Flow"));
+
+            Assert.True(Templates(Guid.Empty).ExecuteCommand(new UpdateElementProperty { Aggregate = template, Element = parameter, Property = "DefaultValue", Value = "12.5" }).IsSuccess);
+            Assert.True(SpinWait.SpinUntil(() => parameter.DefaultValue == "12.5", 5000), "the answer's copy takes the change");
         }
     }
 }

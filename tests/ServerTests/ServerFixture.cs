@@ -57,6 +57,7 @@ namespace JaldeMex.ProcessExpert.Tests
             editingFactory = new ChannelFactory<IEditingSessionService>(WcfBindingHelper.CreateTcpIpBindingWithNoSecurityMaxTimeout(),
                 new EndpointAddress(Handler.Addresses[typeof(IEditingSessionService)]));
             EditingSessions = editingFactory.CreateChannel();
+            ((ICommunicationObject)EditingSessions).Open();
         }
 
         private static long installations;

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Locking;
+using JaldeMex.ProcessExpert.Data.Notification;
 using JaldeMex.ProcessExpert.FoundationEssentials.Messaging;
 
 namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
@@ -11,7 +14,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
     /// data store kept open across the calls that name it (header InMemoryLongEditionID). What
     /// its commands do stays uncommitted until the client commits it (or saves and goes on); a
     /// command that fails, or a rollback, drops the whole edition's changes. Each end is published
-    /// as a <see cref="ServiceExecutionCompletionNotification"/> on the message bus.
+    /// as a <see cref="ServiceExecutionCompletionNotification"/> on the message bus; after each job
+    /// it keeps, its pending changes go to the clients tagged with its id (their copies under it).
     /// </summary>
     public sealed class EditingSession
     {
@@ -29,6 +33,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         public string System { get; private set; }
 
         public IDataProvider DataProvider { get; private set; }
+
+        /// <summary>Takes the changes the running job leaves in the edition, once it is kept (its undo step).</summary>
+        internal Action<IList<EntityChange>> Kept { get; set; }
 
         public static EditingSession Start(ServiceHub hub, string system)
         {
@@ -54,6 +61,9 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         {
             lock (this)
             {
+                var edition = this.DataProvider as Context;
+                edition?.Checkpoint();
+                this.Kept = null;
                 var context = new SvcExecutionContext(hub, this.DataProvider, lockProvider, info);
                 bool done;
                 try
@@ -74,9 +84,21 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
 
                 if (done)
                 {
+                    var kept = edition?.Checkpoint();
                     hub.Within(context, () =>
                     {
+                        if (kept != null && kept.Count > 0)
+                        {
+                            this.Kept?.Invoke(kept);
+                        }
+
                         hub.MessageBus.Publish<object, ServiceExecutionCompletionNotification>(hub, new ServiceExecutionCompletionNotification(this.Id, TransactionStatus.Success));
+                        var pending = edition == null ? new List<DataChange>() : edition.PendingChanges.Cast<DataChange>().ToList();
+                        if (pending.Count > 0)
+                        {
+                            hub.ClientNotificationPublisher.PushNotification(info.ClientId, new CommittedChanges { Database = edition.Database, Changes = pending, EditingSessionId = this.Id });
+                        }
+
                         return true;
                     });
                 }

@@ -129,7 +129,8 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
         /// <summary>
         /// When the class of <paramref name="command"/> is [Undoable] and not [SkipUndo]: once the
         /// transaction of <paramref name="context"/> commits, what it committed becomes one step of the
-        /// caller's stack in the undo log of <paramref name="database"/>. Undoing the step puts back
+        /// caller's stack in the undo log of <paramref name="database"/> (in an editing session: what
+        /// the job leaves in the edition once it is kept). Undoing the step puts back
         /// what its changes replaced, redoing applies them again, in the transaction that runs it.
         /// </summary>
         public void RecordOnCommit(object command, SvcExecutionContext context, string database)
@@ -137,6 +138,15 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             Type type = command.GetType();
             if (!type.IsDefined(typeof(UndoableAttribute), true) || type.IsDefined(typeof(SkipUndoAttribute), false))
             {
+                return;
+            }
+
+            Action<IList<EntityChange>> record = kept => this.GetOrCreate(database).Record(context.Info.InvocationInfo.CallerId, new UndoRedoStep(() => Context.Current.Restore(kept, true), () => Context.Current.Restore(kept, false)));
+            var edition = EditingSession.Find(context.Info.InvocationInfo.InMemoryLongEditionId);
+            if (edition != null)
+            {
+                // An editing session commits no job: the step is what the job leaves in the edition.
+                edition.Kept = record;
                 return;
             }
 
@@ -154,7 +164,7 @@ namespace JaldeMex.ProcessExpert.FoundationEssentials.Services
             {
                 if (changes.Count > 0)
                 {
-                    this.GetOrCreate(database).Record(context.Info.InvocationInfo.CallerId, new UndoRedoStep(() => Context.Current.Restore(changes, true), () => Context.Current.Restore(changes, false)));
+                    record(changes);
                 }
             });
         }
