@@ -57,6 +57,8 @@ namespace JaldeMex.ProcessExpert.Kernel
 
         public static CompositionContainer Container { get; private set; }
 
+        private const int MinPoolThreads = 200;
+
         public static void Start(bool loadExtensions, bool openHosts, string user)
         {
             Start(loadExtensions, openHosts, user == null ? null : new LoggedInUser { LoginId = user, DisplayName = user });
@@ -106,6 +108,10 @@ namespace JaldeMex.ProcessExpert.Kernel
                     SetState(ServerStatus.Available, "Available");
                     if (openHosts)
                     {
+                        // Mono's net.tcp listeners and sessions each hold a pool thread, blocked until a completion
+                        // that another pool thread runs: without threads at hand the pool grows too slowly and a
+                        // new client's connection waits past its timeout.
+                        System.Threading.ThreadPool.SetMinThreads(MinPoolThreads, MinPoolThreads);
                         Open(typeof(HostingService));
                         Open(typeof(CommandService));
                         Open(typeof(QueryService));
