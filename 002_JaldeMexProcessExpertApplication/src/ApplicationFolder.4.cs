@@ -541,6 +541,7 @@ namespace JaldeMex.ProcessExpert.Application
       // If the subfolder list is null, it goes to GetSubfolder as null.
       GetSubfolder(applicationFolderRecord?.ApplicationSubfoldersRecords, isCsv).ForEach(subfolder => folder.SubfolderInfo.Add(subfolder));
       GetInstanceRecord(applicationFolderRecord, isCsv).ForEach(instance => folder.InstanceRecords.Add(instance));
+      ValidateFolder(folder);
       ValidateParentFolder(folder);
       return folder;
     }
