@@ -121,7 +121,7 @@ namespace JaldeMex.ProcessExpert.Application
             else
             {
                 // If not, look up the matching template using identifier, version
-                applicationInstanceInfo.Template = Templatization.Domain.GetTemplateWithState(instanceRecord.RootRecord?.TemplateIdentifier?.Trim(), Version.Parse(instanceRecord.RootRecord?.TemplateVersion?.Trim()));
+                applicationInstanceInfo.Template = string.IsNullOrEmpty(instanceRecord.RootRecord?.TemplateVersion?.Trim()) ? null : Templatization.Domain.GetTemplateWithState(instanceRecord.RootRecord?.TemplateIdentifier?.Trim(), Version.Parse(instanceRecord.RootRecord?.TemplateVersion?.Trim()));
                 if (this.Templates != null)
                 {
                     this.Templates.Add(templateKey, applicationInstanceInfo?.Template);
@@ -139,6 +139,7 @@ namespace JaldeMex.ProcessExpert.Application
         {
             this.IsCsv = formatter is CsvFormatter;
             this.LockForViewing(base.Identifier, "viewing");
+            bool viewingLocked = true;
             IContextInfo scopeContextInfo = SvcExecutionContext.Current.Info;
             ImportFeedbackReply importReply = null;
             IMultiCommitContextScope transactionScope = null;
@@ -149,9 +150,9 @@ namespace JaldeMex.ProcessExpert.Application
 
             var workspaceRoot = AssetWorkspaceRoot.Instance;
 
-            transactionScope = SvcExecutionContext.Current.ServiceHub.CreateNewMultiCommitContextScope(base.Database, scopeContextInfo);
             try
             {
+                transactionScope = SvcExecutionContext.Current.ServiceHub.CreateNewMultiCommitContextScope(base.Database, scopeContextInfo);
                 var appImportableObjectInfo = new AppImportableObjectInfo();
                 int missingItems = 0;
                 IList<IExternalizable> appFolderRecordInfo = ImportHelper.Deserialize(formatter);
@@ -170,8 +171,9 @@ namespace JaldeMex.ProcessExpert.Application
                 importReply = (ImportFeedbackReply)SvcExecutionContext.Current.ServiceHub.ClientFeedbackProvider.GetFeedback(importFeedback);
                 // The viewing lock taken at the start is released as soon as the user answers the
                 // feedback, whether they confirm or cancel. If Deserialize or the feedback call
-                // throws, this line is not reached.
+                // throws, the finally block releases it instead.
                 SvcExecutionContext.Current.LockProvider.Unlock(this, LockScope.Que, LockMode.Viewing);
+                viewingLocked = false;
                 bool templateLocked = false;
                 List<ConflictWorkSpaceRecordInfo> conflictWorkSpaceRecords;
                 ImportResult importResult;
@@ -193,7 +195,7 @@ namespace JaldeMex.ProcessExpert.Application
 
                     // The workspace lock result is kept. Once any lock reports a locked template,
                     // the flag stays true and the folder lock result cannot clear it.
-                    templateLocked = templateLocked || this.LockItemsForImport(transactionScope, importReply.ImportableObjectInfo);
+                    templateLocked = this.LockItemsForImport(transactionScope, importReply.ImportableObjectInfo) || templateLocked;
                     importResult = new ImportResult();
                     instanceToWorkSpaceMap = new Dictionary<KeyValuePair<string, string>, List<AssetWorkspaceInstanceRecord>>();
                     listOfLinkedInstances = new Dictionary<ApplicationInstanceRecord, long>();
@@ -286,7 +288,12 @@ namespace JaldeMex.ProcessExpert.Application
                     ApplicationSizeLicenseTransactionManager.Commit(result.Result.InstancesSummaryInfo.Created);
                 }
 
-                // The scope is created before the try block and disposed here whether the import
+                if (viewingLocked)
+                {
+                    SvcExecutionContext.Current.LockProvider.Unlock(this, LockScope.Que, LockMode.Viewing);
+                }
+
+                // The scope is created in the try block and disposed here whether the import
                 // was confirmed, cancelled or aborted.
                 transactionScope?.Dispose();
             }
