@@ -420,7 +420,7 @@ namespace JaldeMex.ProcessExpert.Application
                             if (isFirstTimeRecordCheck)
                             {
                                 var notProcessedInterfaces =
-                                        InterfaceLinksRecords.Except(processedNullInterfaceLinkRecords) ??
+                                        InterfaceLinksRecords != null ? InterfaceLinksRecords.Except(processedNullInterfaceLinkRecords) :
                                                 instanceRecord.InterfaceLinkRecords;
 
                                 ProcessUnprocessedInterfaceRecords(linkSummary, notProcessedInterfaces, instanceRecord);
@@ -471,8 +471,9 @@ namespace JaldeMex.ProcessExpert.Application
             if (IsSourceMatching(sourceLinkRecord, sourceInstance))
             {
                 // The first link whose destination matches is used. A destination that is not an
-                // ApplicationInstance reaches IsDestinationMatching as null.
+                // ApplicationInstance is skipped.
                 var link = sourceInstance.InterfaceLinks.FirstOrDefault(item =>
+                        item.DestinationInstance is ApplicationInstance &&
                         IsDestinationMatching(sourceLinkRecord,
                                 item.DestinationInstance as ApplicationInstance));
 
