@@ -152,6 +152,12 @@ namespace JaldeMex.ProcessExpert.Application
                 name = IdentifierManager.GetInstanceUniqueName(this, templateIdentifier, hierarchical);
             } else {
                 name = uniqueIdentifier;
+                string instanceIdentifier = CreateInstanceIdentifier(name, hierarchical);
+                if (!IdentifierManager.IsInstanceIdentifierUnique(instanceIdentifier, templateIdentifier))
+                {
+                    string newIdentifierExceptionMessage = "Not able to create instance." + Environment.NewLine + "Identifier is not unique.";
+                    throw new IdentifierNotValidException(instanceIdentifier, newIdentifierExceptionMessage);
+                }
             }
 
             return CreateInstanceInternal(templateIdentifier, templateVersion, name, hierarchical);
