@@ -331,13 +331,13 @@ namespace JaldeMex.ProcessExpert.Application
             if (newGraphicalLocation < maxGraphicalLocation)
             {
                 var lockedItmes = new List<ApplicationFolder>();
-                var existingLocation = this.Folders.OfType<ApplicationFolder>().Where(folder => folder.GraphicalLocation == newGraphicalLocation).ToList();
+                var existingLocation = this.Folders.OfType<ApplicationFolder>().Where(folder => folder.GraphicalLocation == newGraphicalLocation + 1).ToList();
 
                 if (existingLocation.Count > 0)
                 {
-                    // First throws when every folder at this location has a child of the checked
-                    // type. nextFolder is not used afterwards.
-                    var nextFolder = existingLocation.Where(folder => !(folder.Folders.Any(x => x.GetType().BaseType.BaseType == typeof(Folder)))).OrderBy(folder => folder.Folders.Count()).First();
+                    // nextFolder is null when every folder at this location has a child of the
+                    // checked type. nextFolder is not used afterwards.
+                    var nextFolder = existingLocation.Where(folder => !(folder.Folders.Any(x => x.GetType().BaseType.BaseType == typeof(Folder)))).OrderBy(folder => folder.Folders.Count()).FirstOrDefault();
 
                     // Only folders whose children derive from Folder two levels up are
                     // moved into the freed location.
