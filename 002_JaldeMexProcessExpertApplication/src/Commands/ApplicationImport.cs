@@ -42,8 +42,8 @@ namespace JaldeMex.ProcessExpert.Application.Commands
             // ActualFilepath gives the extension and the schema check, while Filepath is the file
             // that is actually read.
             String extensionOfExportFile = Path.GetExtension(ActualFilepath);
-            // The comparison is exact and case-sensitive, so ".CSV" skips the schema check.
-            if (!string.IsNullOrEmpty(extensionOfExportFile) && extensionOfExportFile.Equals(".csv"))
+            // The comparison ignores case, so ".CSV" also gets the schema check.
+            if (!string.IsNullOrEmpty(extensionOfExportFile) && extensionOfExportFile.Equals(".csv", StringComparison.OrdinalIgnoreCase))
             {
                 ImportCsvValidationHelper importCsvValidationHelper = new ImportCsvValidationHelper(Filepath);
 
