@@ -116,14 +116,14 @@ namespace JaldeMex.ProcessExpert.Application.Commands
                         // parent.
                         long saveParentKey = movedObject.MovedEntity is ApplicationInstance ? ((ApplicationInstance)movedObject.MovedEntity).Parent.Key : ((ApplicationFolder)movedObject.MovedEntity).Parent.Key;
 
-                        // The running flag is passed in and returned, so a true result means no
-                        // item has failed so far, not only this one.
-                        itemMoved = MoveItem(movedObject, detailedSummary, itemMoved, movedItemKeys);
+                        // This item's result is kept apart from the running flag, which stays
+                        // false once any item has failed.
+                        bool currentItemMoved = MoveItem(movedObject, detailedSummary, true, movedItemKeys);
+                        itemMoved = itemMoved && currentItemMoved;
 
-                        if (itemMoved)
+                        if (currentItemMoved)
                         {
-                            // Once an earlier item fails, later items are no longer recorded here
-                            // even if they move, since the flag stays false.
+                            // Each item that moves is recorded here, even after an earlier failure.
                             movedItems.Add(movedObject.MovedEntity, saveParentKey);
                         }
 
