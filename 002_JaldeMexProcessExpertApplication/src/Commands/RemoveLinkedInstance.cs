@@ -67,12 +67,16 @@ namespace JaldeMex.ProcessExpert.Application.Commands
                 foreach (long key in args.LinkKeys)
                 {
                     InterfaceLink link = SvcExecutionContext.Current.DataProvider.Open<InterfaceLink>(key);
+                    if (link == null)
+                    {
+                        continue;
+                    }
+
                     // The link is used after deletion to build the message, so its source and
                     // destination must still be readable once deleted.
                     Instantiation.Domain.DeleteInterfaceLink(link);
 
-                    // A key that opens to null fails here on the property reads, ending the loop
-                    // partway with earlier links already deleted.
+                    // A key that opens to null is skipped above, so the property reads here see a link.
                     string notificationData = string.Format(System.Globalization.CultureInfo.InvariantCulture, "Link is deleted between {0}[{1}] and {2}[{3}]", link.SourceInstance.Identifier, link.SourceInterface.Identifier, link.DestinationInstance.Identifier, link.DestinationInterface.Identifier);
                     NotificationHelper.SendNotification("Delete Link", targetFullName, notificationData, "Instance");
                 }
