@@ -104,7 +104,7 @@ namespace JaldeMex.ProcessExpert.Application
         /// </summary>
         private static void UpdateGraphicalLocationOnReorder(ApplicationFolder folder, int graphicalLocation)
         {
-            foreach (var applicationFolder in folder.Parent.Folders.ToList().Select(f => f as ApplicationFolder).Where(applicationFolder => applicationFolder.GraphicalLocation > graphicalLocation))
+            foreach (var applicationFolder in folder.Parent.Folders.ToList().OfType<ApplicationFolder>().Where(applicationFolder => applicationFolder.GraphicalLocation > graphicalLocation))
             {
                 applicationFolder.GraphicalLocation++;
             }
