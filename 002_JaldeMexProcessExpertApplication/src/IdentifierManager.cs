@@ -307,8 +307,14 @@ namespace JaldeMex.ProcessExpert.Application
             IdentifierPool pool;
             string upperDatabaseName = system.Namespace.ToUpperInvariant();
             // Only a pool that already exists is rebuilt; a restored database with no pool yet is
-            // loaded lazily on first use. This lookup is done without locking IdentifierPools.
-            if (IdentifierPools.TryGetValue(upperDatabaseName, out pool))
+            // loaded lazily on first use. This lookup is done under the IdentifierPools lock.
+            bool poolExists;
+            lock (IdentifierPools)
+            {
+                poolExists = IdentifierPools.TryGetValue(upperDatabaseName, out pool);
+            }
+
+            if (poolExists)
             {
                 // The restored identifiers are added with no transaction id, so they count as
                 // committed at once. Entries already in the pool are not cleared first.
@@ -317,7 +323,10 @@ namespace JaldeMex.ProcessExpert.Application
                     // The load is tagged with this invocation id so that its completion
                     // notification is not applied as a commit or rollback.
                     poolCreationContextGuid = SvcExecutionContext.Current.Info.InvocationInfo.InvocationId;
-                    ((IEnumerable<IdentifierParameter>)SvcExecutionContext.Current.DataProvider.All<IdentifierParameter>()).ForEach(pool.AddInitialIdentifier); 
+                    lock (pool)
+                    {
+                        ((IEnumerable<IdentifierParameter>)SvcExecutionContext.Current.DataProvider.All<IdentifierParameter>()).ForEach(pool.AddInitialIdentifier);
+                    }
                 });
             }
         }
