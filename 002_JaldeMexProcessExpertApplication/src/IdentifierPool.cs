@@ -277,8 +277,14 @@ namespace JaldeMex.ProcessExpert.Application
             // base to satisfy the rollback.
             // If the Key already exists, it is a basic operation of swapping two identifiers.
             ParameterLite  existingParameter = GetOrCreateParameter(parameter, oldValue);
-            // Throws KeyNotFoundException if oldValue is not pooled, because GetOrCreateParameter
-            // then returns null without creating an entry.
+            // If oldValue is not pooled, GetOrCreateParameter returns null without creating an
+            // entry, so the new value is added as a new entry instead.
+            if (existingParameter == null)
+            {
+                AddIdentifier(parameter, newValue);
+                return;
+            }
+
             List<ParameterLite> existingParameters = Identifiers[oldValue];
             existingParameters.Remove(existingParameter);
 
