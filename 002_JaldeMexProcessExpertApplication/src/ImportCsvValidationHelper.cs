@@ -314,8 +314,8 @@ namespace JaldeMex.ProcessExpert.Application
         /// <returns> Header row.</returns>
         private string GetHeaderRow(StreamReader reader)
         {
-            // Blank and comment rows between a section row and its header row are skipped; null is
-            // returned if the file ends first.
+            // Blank and comment rows between a section row and its header row are skipped; an empty
+            // string is returned if the file ends first.
             string columnName = reader.ReadLine();
             while (columnName != null)
             {
@@ -327,7 +327,7 @@ namespace JaldeMex.ProcessExpert.Application
                 columnName = reader.ReadLine();
             }
 
-            return columnName;
+            return columnName ?? string.Empty;
         }
 
         /// <summary>

@@ -151,6 +151,17 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void ACsvEndingOnASectionRowIsRefusedForItsMissingHeader()
+        {
+            string file = Path.Combine(Folders.Temporary, Path.GetRandomFileName() + ".csv");
+            File.WriteAllText(file, ":Folders\r\n");
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new ApplicationImport { Target = Store.First<ApplicationRoot>(), Filepath = file, ActualFilepath = "app.csv" }));
+
+            Assert.Contains("Header row must start with a colon", result.ReasonForFailure);
+        }
+
+        [Fact]
         public void CreateWorkSpaceAddsAnAssetWorkspaceOfAFreeName()
         {
             var result = server.Send(Sys, s => s.ExecuteCommand(new CreateWorkSpace { Target = Store.First<AssetWorkspaceRoot>() }));
