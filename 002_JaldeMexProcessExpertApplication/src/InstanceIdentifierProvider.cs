@@ -166,6 +166,22 @@ namespace JaldeMex.ProcessExpert.Application
                     MethodInfo mInfo = typeof(string).GetMethod("Concat", argsType);
                     ilGenerator.EmitCall(OpCodes.Call, mInfo, null);
                 }
+                else
+                {
+                    ilGenerator.Emit(OpCodes.Ldc_I4, parameters.Length);
+                    ilGenerator.Emit(OpCodes.Newarr, typeof(string));
+
+                    for (int i = 0; i < parameters.Length; i++)
+                    {
+                        ilGenerator.Emit(OpCodes.Dup);
+                        ilGenerator.Emit(OpCodes.Ldc_I4, i);
+                        ilGenerator.Emit(OpCodes.Ldloc, (short)i);
+                        ilGenerator.Emit(OpCodes.Stelem_Ref);
+                    }
+
+                    MethodInfo concatInfo = typeof(string).GetMethod("Concat", new Type[] { typeof(string[]) });
+                    ilGenerator.EmitCall(OpCodes.Call, concatInfo, null);
+                }
 
                 // The result is stored in the last local and then loaded back as the return value.
                 ilGenerator.Emit(OpCodes.Stloc_S, parameters.Length);
