@@ -74,14 +74,13 @@ namespace JaldeMex.ProcessExpert.Application
 							link.DestinationPath + "\\" + link.DestinationInstanceName,
 							System.StringComparison.OrdinalIgnoreCase);
 					
-						// Only an empty identifier is filled, and the source side is tried first,
-						// so one instance fills at most one end per pass; a link whose ends both
-						// match the same instance gets its destination from a later pass or
-						// another instance.
+						// Only an empty identifier is filled, and each end is checked on its own,
+						// so a link whose ends both match the same instance gets both filled by
+						// that instance.
 						if (string.IsNullOrEmpty(link.SourceInstanceIdentifier) && isSourceMatching
 							&& applicationInstance.RootRecord.TemplateIdentifier == link.SourceInstanceTemplateIdentifier)
 							link.SetInstanceIdentifier(link, applicationInstance.RootRecord.Identifier, true);
-						else if (string.IsNullOrEmpty(link.DestinationInstanceIdentifier) && isDestinationMatching
+						if (string.IsNullOrEmpty(link.DestinationInstanceIdentifier) && isDestinationMatching
 							     && applicationInstance.RootRecord.TemplateIdentifier ==
 							     link.DestinationInstanceTemplateIdentifier)
 							link.SetInstanceIdentifier(link, applicationInstance.RootRecord.Identifier, false);
