@@ -52,7 +52,7 @@ namespace JaldeMex.ProcessExpert.Application
                 SerializeResult serializeResult = new SerializeResult();
                 multiCommitScope.ExecuteTransaction(() =>
                 {
-                    serializeResult = RequestForExternalize(arguments.MovedItems, filePath);
+                    serializeResult = RequestForExternalize(arguments.MovedItems, filePath) ?? new SerializeResult();
                 });
 
                 // The first item's type decides the wording for the whole batch, so a batch is
@@ -70,7 +70,7 @@ namespace JaldeMex.ProcessExpert.Application
 
                 // With nothing serialized there is nothing to read back, and deserializeResult
                 // stays null.
-                if (serializeResult.MovedItems.Count > 0)
+                if (serializeResult.MovedItems?.Count > 0)
                 {
                     // The temporary file is read into the target folder named by its key and
                     // runtime type. The cast yields null when the returned result is not a
@@ -93,10 +93,10 @@ namespace JaldeMex.ProcessExpert.Application
 
                 bool shouldSkipTransaction = false;
 
-                // A locked target folder or an empty set of serialized items stops the move before
-                // deletion. The source is then left as it was, because nothing, or not everything,
-                // reached the target.
-                if ((deserializeResult != null && deserializeResult.Result.LockedTargets.Count > 0) || serializeResult.MovedItems.Count == 0)
+                // A failed or missing internalization, a locked target folder or an empty set of
+                // serialized items stops the move before deletion. The source is then left as it
+                // was, because nothing, or not everything, reached the target.
+                if (deserializeResult == null || !deserializeResult.IsSuccess || deserializeResult.Result.LockedTargets.Count > 0 || (serializeResult.MovedItems?.Count ?? 0) == 0)
                 {
                     SvcExecutionContext.Current.AuditProvider.Failed("Not successful");
                     result.Result.Message = "Move not successful. Please see the notification panel for details.";
