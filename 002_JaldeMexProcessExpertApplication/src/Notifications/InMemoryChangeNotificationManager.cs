@@ -109,9 +109,9 @@ namespace JaldeMex.ProcessExpert.Application.Notifications
 
             foreach (var propertyChangeNotificationItem in PropertyChangeNotificationItemList)
             {
-               // Matching is by attribute name alone, across all long editions and identifiers;
-               // only the first match is touched.
-               if (propertyChangeNotificationItem.Attribute == attribute)
+               // Matching is by attribute name, identifier and current long edition; only the first
+               // match is touched.
+               if (propertyChangeNotificationItem.Attribute == attribute && propertyChangeNotificationItem.Identifier == identifier && propertyChangeNotificationItem.InMemoryLongEditionId == SvcExecutionContext.Current.Info.InvocationInfo.InMemoryLongEditionId)
                {
                   // A change back to the recorded original cancels out, so the pending item is
                   // dropped. Example: A to B then B to A leaves nothing.
