@@ -175,7 +175,7 @@ namespace JaldeMex.ProcessExpert.Application
                 // Optimistic concurrency check. The system must still exist under the same
                 // identifier, and an existing schedule must still have the next run time the
                 // client last saw.
-                if (peSystem == null || peSystem.Identifier != selectedpeSystem.Identifier || (schedule != null && schedule.NextBackupRunSchedule != scheduleWrapper.NextBackupRunSchedule)) //Checking whether the pesystem has been changed or deleted.
+                if (peSystem == null || peSystem.Identifier != selectedpeSystem.Identifier || (schedule != null && schedule.NextBackupRunSchedule != scheduleWrapper.NextBackupRunSchedule) || (!isNew && schedule == null)) //Checking whether the pesystem has been changed or deleted.
                 {
                     saveResult = "Conflict";
                 }
@@ -189,8 +189,8 @@ namespace JaldeMex.ProcessExpert.Application
                         schedule.Evict();
                         return;
                     }
-                    // When isNew is false and no enabled schedule exists, schedule is null and the
-                    // assignments below fail.
+                    // When isNew is false and no enabled schedule exists, the conflict check above
+                    // has already set saveResult, so schedule is not null here.
                     if (isNew)
                     {
                         schedule = new BackupSchedule(selectedpeSystem.Key);
