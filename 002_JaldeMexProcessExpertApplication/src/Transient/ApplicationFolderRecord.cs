@@ -493,8 +493,9 @@ namespace JaldeMex.ProcessExpert.Application.Transient
                 {
                     notificationMessage = string.Format(
                                             CultureInfo.InvariantCulture,
-                                            "Unable to import {0} because of missing {1}. - " + exception.Message,
-                                            this.Identifier);
+                                            "Unable to import {0}. - {1}",
+                                            this.Identifier,
+                                            exception.Message);
                 }
             }
             else
@@ -519,8 +520,9 @@ namespace JaldeMex.ProcessExpert.Application.Transient
                 {
                     notificationMessage = string.Format(
                                             CultureInfo.InvariantCulture,
-                                            "Unable to import {0} because of missing {1}. - " + exception.Message,
-                                            this.Identifier);
+                                            "Unable to import {0}. - {1}",
+                                            this.Identifier,
+                                            exception.Message);
                 }
             }
 
