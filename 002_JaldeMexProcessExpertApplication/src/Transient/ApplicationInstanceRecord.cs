@@ -592,7 +592,7 @@ namespace JaldeMex.ProcessExpert.Application.Transient
             {
                 var reason = string.Format(CultureInfo.InvariantCulture, "{0} ({1} [{2}]) cannot be updated in the specified location [{3}].", this.RootRecord.Identifier, this.RootRecord.TemplateIdentifier, this.RootRecord.TemplateVersion, this.Location);
                 // The path is built from the folder and identifier for display.
-                NotificationHelper.SendNotification("Update", parentFolder.FullPath + @"\" + this.RootRecord.Identifier, reason, "Instance", false);
+                NotificationHelper.SendNotification("Update", (parentFolder?.FullPath ?? this.ParentPath) + @"\" + this.RootRecord.Identifier, reason, "Instance", false);
                 ++importResult.InstancesSummaryInfo.Warnings;
             }
 
