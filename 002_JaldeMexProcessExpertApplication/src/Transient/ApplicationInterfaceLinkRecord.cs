@@ -927,6 +927,19 @@ namespace JaldeMex.ProcessExpert.Application.Transient
                     Domain.DeleteInterfaceLink(interfaceLink);
                     InterfaceLink newCreatedInterfaceLink = Domain.CreateInterfaceLink(sourceInstance, sourceInterface, newDestinationInstance, newDestinationInterface);
 
+                    // When the new link is not created, the old link is put back and the update fails.
+                    if (newCreatedInterfaceLink == null)
+                    {
+                        InterfaceLink restoredLink = Domain.CreateInterfaceLink(interfaceLink.SourceInstance, interfaceLink.SourceInterface, interfaceLink.DestinationInstance, interfaceLink.DestinationInterface);
+                        if (restoredLink != null && restoredLink.InterfaceLinkBindingType != interfaceLink.InterfaceLinkBindingType)
+                        {
+                            restoredLink.InterfaceLinkBindingType = interfaceLink.InterfaceLinkBindingType;
+                        }
+
+                        this.NotifyLinkFailure(sourceInstance, linkSummary, "Update", string.Empty);
+                        return false;
+                    }
+
                     BindingType result;
                     if (Enum.TryParse(this.BindingType, true, out result) && newCreatedInterfaceLink != null)
                     {
