@@ -206,8 +206,11 @@ namespace JaldeMex.ProcessExpert.Application
 			{
 				multiCommitScope.ExecuteTransaction(() =>
 				                                    	{
-				                                    		replaceTemplateSummaries = UpdateReplaceTemplateInternal(instances, optionalInformation, true, ref success, ref templateNotUpdated, out linkDeletedFlag, result);
-				                                    		SvcExecutionContext.Current.AuditProvider.Success("Completed");
+				                                    		replaceTemplateSummaries = UpdateReplaceTemplateInternal(instances, optionalInformation, singleCommit, ref success, ref templateNotUpdated, out linkDeletedFlag, result);
+				                                    		if (!singleCommit)
+				                                    		{
+				                                    			NotifyCompletionStatus(success, templateNotUpdated || linkDeletedFlag);
+				                                    		}
 				                                    	});
 			}
 			linkDeleted = linkDeletedFlag;
