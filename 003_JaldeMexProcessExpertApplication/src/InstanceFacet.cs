@@ -188,8 +188,8 @@ namespace JaldeMex.ProcessExpert.Application
 		/// </remarks>
 		public override void Reload(object newValue)
 		{
-			// Reload requires both _template and _usagecount to be non-null on newValue and on
-			// this object. Reading .Key or calling Update on a null reference throws.
+			// A relationship whose reference is null on newValue or on this object is skipped,
+			// since reading .Key or calling Update on a null reference throws.
 			base.Reload(newValue);
 			InstanceFacet newinstancefacet = newValue as InstanceFacet;
 			if (newinstancefacet != null)
@@ -198,10 +198,16 @@ namespace JaldeMex.ProcessExpert.Application
 				this.InstanceIdentifier = newinstancefacet.InstanceIdentifier;
 				// Only the key is copied. The relationship override raises
 				// PropertyChanged("Template") only if Update reports that the key changed.
-				this.UpdateOneToOneRelationship("Template", newinstancefacet._template.Key);
+				if (newinstancefacet._template != null && this._template != null)
+				{
+					this.UpdateOneToOneRelationship("Template", newinstancefacet._template.Key);
+				}
 				this.TemplateIdentifier = newinstancefacet.TemplateIdentifier;
 				this.ParticipantBaseType = newinstancefacet.ParticipantBaseType;
-				this.UpdateOneToOneRelationship("UsageCount", newinstancefacet._usagecount.Key);
+				if (newinstancefacet._usagecount != null && this._usagecount != null)
+				{
+					this.UpdateOneToOneRelationship("UsageCount", newinstancefacet._usagecount.Key);
+				}
 
 				// The eager values are copied after the keys, so the cached objects match the keys
 				// that were just set.
