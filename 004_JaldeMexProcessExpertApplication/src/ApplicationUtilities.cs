@@ -273,9 +273,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea
                 }
             }
 
-            // If neither source yields a list, combinedList stays null and GetModifiedEditorFrames
-            // throws when it enumerates it.
-            return GetModifiedEditorFrames(combinedList);
+            // If neither source yields a list, an empty list is checked and the result is empty.
+            return GetModifiedEditorFrames(combinedList ?? new List<IViewFrame>());
         }
 
         /// <summary>
