@@ -44,9 +44,9 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
         void LoadFolderHierarchy(LazyApplicationFolderViewModel targetFolderViewModel)
         {
            targetFolderViewModel.ForceLoadChildren();
-            // Only lazy parents are descended into; a lazy parent that is not an application
-            // folder comes through the cast as null.
-            foreach(var item in targetFolderViewModel.AllChildren.Where(item => item is ILazyParentViewModel))
+            // Only lazy application folder children are descended into; other lazy parents
+            // are skipped.
+            foreach(var item in targetFolderViewModel.AllChildren.Where(item => item is LazyApplicationFolderViewModel))
             {
                 LoadFolderHierarchy(item as LazyApplicationFolderViewModel);
             }
