@@ -146,6 +146,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
             if (saveFileDialog.ShowDialog() == true)
             {
                 userSelectedPath = saveFileDialog.FileName;
+                isPathAvailable = true;
                 MessageBoxResult csvSelection = MessageBoxResult.OK;
                 // Only CSV exports show the warning first. Choosing Cancel there returns a failed
                 // Result without exporting.
@@ -363,8 +364,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
                             else
                             {
                                 // Cancelling the second dialog sends IsPathAvailable = false to
-                                // the server. Nothing in this class ever sets the field back to
-                                // true, so it stays false on later runs of this same instance.
+                                // the server. Execute sets the field back to true when a new
+                                // export run starts.
                                 this.isPathAvailable = false;
                             }
                         }
