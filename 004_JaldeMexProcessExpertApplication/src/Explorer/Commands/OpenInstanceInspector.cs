@@ -87,9 +87,9 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
                 var searchResultPopoutFrameViewModel = (commandTarget.ParentItemViewModel.Frame.Content as FrameViewModel).InnerWorkspace.AllFrames.FirstOrDefault(x => x.IsActive);
                 if (searchResultPopoutFrameViewModel != null)
                 {
-                    // The frame was selected for being active, so this release runs only if the
-                    // frame's state changes between the lookup and this test.
-                    if (!searchResultPopoutFrameViewModel.IsActive)
+                    // The frame was selected for being active, so the lock is released while the
+                    // frame remains active.
+                    if (searchResultPopoutFrameViewModel.IsActive)
                     {
                         commandTarget.Frame.DomainObjectService.ExecuteCommand(new ReleaseViewFrameLock { Target = commandTarget.Model });
                     }
