@@ -106,7 +106,10 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Commands
             var pasteData = CopyPasteHelper.RetrieveDataInternalFormat();
             // Copied into a list so the arguments do not depend on later changes to the clipboard
             // data.
-            arguments.PasteDataItems = pasteData.ToList();
+            if (pasteData != null)
+            {
+                arguments.PasteDataItems = pasteData.ToList();
+            }
             return arguments;
         }
     }
