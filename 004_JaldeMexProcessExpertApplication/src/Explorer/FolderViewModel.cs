@@ -253,9 +253,9 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 
       private void SetAreaValue(string value)
       {
-         // The displayed value is captured before the update so it can be written back if the
+         // The model's area is captured before the update so it can be written back if the
          // server rejects the change.
-         var oldvalue = Area;
+         var oldvalue = folder.Area;
          UpdateProperty(() => Area, CommandInvokingEnvironments.FullDuplex, value).ProceedWith(args =>
          {
             IsBusy = false;
