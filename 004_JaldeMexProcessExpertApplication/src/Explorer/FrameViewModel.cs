@@ -1138,8 +1138,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
             }
 
             // Intermediate segments are expanded one by one; after a miss folderViewModel stays
-            // null, and every later lookup would then throw.
-            for (int i = 1; i < count - 1; i++)
+            // null, and the walk stops there.
+            for (int i = 1; i < count - 1 && folderViewModel != null; i++)
             {
                 folderViewModel = GetBaseItemViewModelByIdentifier(folderViewModel, pathlist[i]);
 
@@ -1157,7 +1157,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
             }
 
             var selectedFolderViewModel = default(ExplorerTreeItemViewModel);
-            if (count > 1)
+            if (count > 1 && folderViewModel != null)
             {
                 selectedFolderViewModel = (BaseItemViewModel)GetBaseItemViewModelByIdentifier(folderViewModel, pathlist[count - 1]);
             }
@@ -1445,7 +1445,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                     count = pathlist.Count();
                 }
 
-                for (int i = 1; i < count - 1; i++)
+                for (int i = 1; i < count - 1 && rootFolderViewModel != null; i++)
                 {
                     rootFolderViewModel = GetBaseItemViewModelByIdentifier(rootFolderViewModel, pathlist[i]);
                     if (rootFolderViewModel != null)
@@ -1570,7 +1570,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                     count = pathlist.Count();
                 }
 
-                for (int i = 1; i < count - 1; i++)
+                for (int i = 1; i < count - 1 && rootFolderViewModel != null; i++)
                 {
                     rootFolderViewModel = GetBaseItemViewModelByIdentifier(rootFolderViewModel, pathlist[i]);
                     if (rootFolderViewModel != null)
@@ -1662,7 +1662,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
         {
             if (this.instanceValue != null)
             {
-                this.NavigateToApplicationBrowserInstance(this.instanceValue, ApplicationUtilities.GetFullPath(this.instanceValue.Parent));
+                var instanceParentFullPath = ApplicationUtilities.GetFullPath(this.instanceValue.Parent);
+                if (!this.rootViewModel.IsRoot)
+                {
+                    instanceParentFullPath = GetPathOfExplorerRootFolder(instanceParentFullPath, this.rootViewModel);
+                }
+
+                this.NavigateToApplicationBrowserInstance(this.instanceValue, instanceParentFullPath);
                 this.instanceValue = null;
 
                 // Unsubscribe from LoadComplete event after use
@@ -1683,9 +1689,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 
             if (!string.IsNullOrWhiteSpace(folderPath) && folderPath.StartsWith("Root", StringComparison.OrdinalIgnoreCase))
             {
-                // Replace swaps every "Root" occurrence in the path, not just the prefix, for the
-                // database name.
-                folderPath = folderPath.Replace("Root", applicationFolder.Database);
+                // Only the leading "Root" is swapped for the database name.
+                folderPath = applicationFolder.Database + folderPath.Substring("Root".Length);
             }
 
             string detailedMessage = string.Format(CultureInfo.CurrentCulture, Resources.ApplicationTextResources.SearchedFolderNotFound, folderPath);
@@ -1717,7 +1722,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 
             if (!string.IsNullOrWhiteSpace(instancePath) && instancePath.StartsWith("Root", StringComparison.OrdinalIgnoreCase))
             {
-                instancePath = instancePath.Replace("Root", applicationFolder.Database);
+                instancePath = applicationFolder.Database + instancePath.Substring("Root".Length);
             }
 
             StringBuilder messageBoxHeader = new StringBuilder();
@@ -1754,7 +1759,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                 pathlist = folderFullPath.Split('|');
             }
 
-            for (int i = 1; i < pathlist.Count() - 1; i++)
+            for (int i = 1; i < pathlist.Count() - 1 && folderViewModel != null; i++)
             {
                 folderViewModel = GetBaseItemViewModelByIdentifier(folderViewModel, pathlist[i]);
 
@@ -1772,7 +1777,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
             }
 
             var editFolderViewModel = default(IExplorerTreeItemViewModel);
-            if (pathlist.Count() > 1)
+            if (pathlist.Count() > 1 && folderViewModel != null)
             {
                 editFolderViewModel = GetBaseItemViewModelByIdentifier(folderViewModel, pathlist[pathlist.Count() - 1]);
             }
@@ -1836,7 +1841,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                     pathlist = instanceParentFullPath.Split('|');
                 }
 
-                for (int i = 1; i < pathlist.Count() - 1; i++)
+                for (int i = 1; i < pathlist.Count() - 1 && folderViewModel != null; i++)
                 {
                     folderViewModel = GetBaseItemViewModelByIdentifier(folderViewModel, pathlist[i]);
                     if (folderViewModel != null)
