@@ -501,7 +501,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 
             // Re-raises the model's property name so bindings to same-named view model properties
             // update.
-            RaiseViewModelPropertyChanged(() => e.PropertyName);
+            RaiseViewModelPropertyChanged(e.PropertyName);
             // Recomputed on every model change, because folder aliases or hierarchy may have
             // changed.
             Alias = GetAlias();
@@ -891,6 +891,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
 
                 // int.MaxValue means no explicit position. In that case the frame goes to the
                 // right-clicked work area, the active frame's work area, or the first work area.
+                editorFrame = null;
                 if (index != int.MaxValue)
                 {
                     index = GetWorkFrameIndex(index, targetFrame, frame, propertyFrame);
@@ -899,8 +900,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                 {
                     if (IsOpenedByRightClick)
                     {
-                        // If the target work area is not in this workspace, editorFrame keeps its
-                        // earlier value, which may be null or a different frame.
+                        // If the target work area is not in this workspace, the frame opens in the
+                        // first work area instead.
                         GetWorkArea(targetWorkArea, frame, propertyFrame);
                     }
                     else
@@ -915,6 +916,11 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                             editorFrame = frame.FirstOrDefaultWorkArea.OpenFrame(propertyFrame);
                         }
                     }
+                }
+
+                if (editorFrame == null)
+                {
+                    editorFrame = frame.FirstOrDefaultWorkArea.OpenFrame(propertyFrame);
                 }
 
                 editorFrame.LoadData();
@@ -1428,9 +1434,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer
                 if (expression != exp)
                 {
                     expression = exp;
-                    // The untrimmed value is passed on here, while the trimmed value is stored
-                    // locally.
-                    CommandInvocation commandInvocation = UpdateItemIdentifier(value);
+                    CommandInvocation commandInvocation = UpdateItemIdentifier(exp);
                     commandInvocation.ProceedWith(
                         args =>
                         {
