@@ -104,12 +104,15 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search
 
             service.ExecuteQuery(q).ProceedWith(result =>
             {
-                // Results of any other type are ignored, so IsSearching stays true and no results
-                // are shown.
+                // Results of any other type complete the search with no results.
                 var commandResult = result as ResultObject<IList<ApplicationNodePath>>;
                 if (commandResult != null)
                 {
                     DispatchHelper.DispatcherQueueBackground(() => SearchResults(commandResult.Result, queryValue));
+                }
+                else
+                {
+                    DispatchHelper.DispatcherQueueBackground(() => SearchResults(new List<ApplicationNodePath>(), queryValue));
                 }
             });
         }
@@ -126,9 +129,9 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Search
             if (isSearchedInFolder)
             {
                 rootPath = root.GetFullPathSeparatedByBackslash();
-                // Builds a prefix with the database name in place of "Root" and a trailing
+                // Builds a prefix with the database name in place of the leading "Root" and a trailing
                 // backslash. The trailing backslash stops folder "A" from matching sibling "AB".
-                rootPath = rootPath.Replace("Root", root.Database) + "\\";
+                rootPath = (rootPath.StartsWith("Root", StringComparison.Ordinal) ? root.Database + rootPath.Substring("Root".Length) : rootPath) + "\\";
             }
 
             // Folders are ordered by path and then by identifier. Instances are ordered by
