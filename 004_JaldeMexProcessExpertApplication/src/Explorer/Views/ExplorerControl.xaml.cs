@@ -44,8 +44,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Views
         protected override void OnPropertyChanged(System.Windows.DependencyPropertyChangedEventArgs e)
         {
             // Tag is compared as the text "True", so a bool true or a "True" string both remove
-            // the docked panes; Tag must not be null when this property changes.
-            if (e.Property.Name == "Tag" && Tag.ToString() == "True")
+            // the docked panes; a null Tag leaves the panes in place.
+            if (e.Property.Name == "Tag" && Tag != null && Tag.ToString() == "True")
             {
                 DockingBehavior.RemovePanes(this.ChildrenOfType<RadPaneGroup>());
             }
