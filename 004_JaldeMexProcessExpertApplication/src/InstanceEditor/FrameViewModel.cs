@@ -327,7 +327,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
         {
             get
             {
-                return !saveButtonSelected;
+                return saveButtonSelected;
             }
         }
 
