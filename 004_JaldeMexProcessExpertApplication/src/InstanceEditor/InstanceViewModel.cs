@@ -104,7 +104,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
         {
             get
             {
-                return this.instance.Template.Description;
+                return this.instance.Description;
             }
         }
 
