@@ -119,7 +119,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
 
             this.expression = parameter.Expression;
             this.parentPath = PathHelper.GetParameterFullPath(parameter);
-            EnumValues = parameter.Enumerations;
+            EnumValues = new List<Enumeration>(parameter.Enumerations);
             IList<Enumeration> enums = new List<Enumeration>();
             foreach (var entry in EnumValues)
             {
@@ -322,16 +322,19 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
 
             set
             {
-                Enumeration enumchanged = (Enumeration)value;
+                Enumeration? enumchanged = value as Enumeration?;
                 // Names are compared case-insensitively. Picking the same entry again changes
                 // nothing and sends nothing.
-                if (!string.Equals(((Enumeration)this.enumValue).Name, enumchanged.Name, StringComparison.OrdinalIgnoreCase))
+                if (!string.Equals((this.enumValue as Enumeration?)?.Name, enumchanged?.Name, StringComparison.OrdinalIgnoreCase))
                 {
                     this.enumValue = value;
 
                     // The numeric value, in invariant culture, is pushed through the Expression
                     // setter, which converts, validates and sends it to the server.
-                    this.Expression = enumchanged.Value.ToString(CultureInfo.InvariantCulture);
+                    if (enumchanged != null)
+                    {
+                        this.Expression = enumchanged.Value.Value.ToString(CultureInfo.InvariantCulture);
+                    }
 
                     this.RaiseViewModelPropertyChanged(() => this.EnumValue);
                 }
