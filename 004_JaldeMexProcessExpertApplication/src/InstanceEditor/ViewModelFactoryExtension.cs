@@ -102,14 +102,16 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
 			}
 
 			// A cached entry whose target has been collected is rebuilt with the current frame.
-			if (!this.instanceCache[model].IsAlive)
+			var result = this.instanceCache[model].Target as InstanceViewModel;
+			if (result == null)
 			{
 				var viewModel = new InstanceViewModel(model, frame);
 				this.instanceCache[model] = new WeakReference(viewModel);
+				result = viewModel;
 			}
 			// The new view model is held only by the local variable and the weak reference until
 			// it is returned.
-			return this.instanceCache[model].Target as InstanceViewModel;
+			return result;
 		}
 
 		private ParameterViewModel GetParameterViewModel(InstanceParameter model, BaseItemViewModel parentViewModel, IViewFrame frame)
@@ -122,14 +124,16 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor
 
 			// When a collected entry is rebuilt, it takes the parent and frame of this call, not
 			// those of the first creation.
-			if (!this.parameterCache[model].IsAlive)
+			var result = this.parameterCache[model].Target as ParameterViewModel;
+			if (result == null)
 			{
 				var viewModel = new ParameterViewModel(model, parentViewModel, frame);
 				this.parameterCache[model] = new WeakReference(viewModel);
+				result = viewModel;
 			}
 			// The returned object is a strong reference, which keeps the view model alive while
 			// the caller holds it.
-			return this.parameterCache[model].Target as ParameterViewModel;
+			return result;
 		}
 
 		#endregion
