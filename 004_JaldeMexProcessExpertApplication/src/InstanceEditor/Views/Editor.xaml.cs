@@ -634,20 +634,22 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor.Views
 
             // Subscribe to the lost focus event of the cell to resume the instance name edition
             RoutedEventHandler cellLostFocusEventHandler = null;
+            var clickedCell = gridViewCell;
             // The handler removes itself on first use, so each click leaves at most one LostFocus
             // subscription on that cell.
             cellLostFocusEventHandler = (send, args) =>
             {
-                if (gridViewCell != null)
+                if (clickedCell != null)
                 {
                     // here the identifier is the one to be edited
                     if (instanceNameEditing && !parameterGridEnterKeyDown)
                     {
-                        gridViewCell.IsCurrent = true;
+                        instanceNameEditing = false;
+                        clickedCell.IsCurrent = true;
                         ParameterGrid.BeginEdit();
                     }
 
-                    gridViewCell.LostFocus -= cellLostFocusEventHandler;
+                    clickedCell.LostFocus -= cellLostFocusEventHandler;
                 }
             };
 
@@ -673,6 +675,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor.Views
                 // Enter or Tab marks the edit as committed, so LostFocus does not reopen the name
                 // editor.
                 parameterGridEnterKeyDown = true;
+                instanceNameEditing = false;
             }
         }
 
@@ -690,8 +693,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor.Views
             // Cleared at the start of every edit, so an Enter or Tab from an earlier edit does not
             // stop this one from resuming.
             parameterGridEnterKeyDown = false;
-            // "$Name" marks the instance-name parameter. Once set, the flag is never cleared in
-            // this class.
+            // "$Name" marks the instance-name parameter. The flag is cleared when the edit is
+            // resumed or committed with Enter or Tab.
             if (((ParameterViewModel)e.Row.Item).Identifier == "$Name")
             {
                 instanceNameEditing = true;
