@@ -77,7 +77,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor.Views
                             {
                                 gridForeachColumn.IsVisible = false;
                                 ColumnGroupDescriptor descriptor = new ColumnGroupDescriptor { Column = gridForeachColumn };
-                                grid.GroupDescriptors.Add(descriptor);
+                                if (!grid.GroupDescriptors.OfType<ColumnGroupDescriptor>().Any(g => g.Column == gridForeachColumn))
+                                    grid.GroupDescriptors.Add(descriptor);
                             }
                             else
                                 gridForeachColumn.IsVisible = true;
