@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
@@ -131,10 +132,10 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
                             if (result != null && result.Result != null)
                             {
                                 // Duplicates are removed before the lists go to the project
-                                // manager. If any list is null, Any() throws.
-                                var modifiedApplicationInstances = result.Result.ModifiedItems?.Distinct().ToList();
-                                var deletedApplicationInstances = result.Result.DeletedItems?.Distinct().ToList();
-                                var applicationInstancesInModifiedLinks = result.Result.LinkedItems?.Distinct().ToList();
+                                // manager. A null list is treated as empty.
+                                var modifiedApplicationInstances = DistinctOrEmpty(result.Result.ModifiedItems);
+                                var deletedApplicationInstances = DistinctOrEmpty(result.Result.DeletedItems);
+                                var applicationInstancesInModifiedLinks = DistinctOrEmpty(result.Result.LinkedItems);
                                 // The project manager is only notified when the import actually
                                 // added, changed, deleted or relinked something.
                                 if (modifiedApplicationInstances.Any() || deletedApplicationInstances.Any() || applicationInstancesInModifiedLinks.Any())
@@ -150,6 +151,11 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
             }
 
             return new Result { IsSuccess = true };
+        }
+
+        private static List<T> DistinctOrEmpty<T>(IEnumerable<T> items)
+        {
+            return items?.Distinct().ToList() ?? new List<T>();
         }
 
         private void ShowImportResult(Result res, WorkSpaceViewModel baseItemViewModel, IViewFrame frame)
