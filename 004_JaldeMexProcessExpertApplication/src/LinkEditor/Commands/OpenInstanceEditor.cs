@@ -31,9 +31,10 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Commands
             // A target that is not an instance is ignored but still reported as success.
             if (instanceViewModel == null) return new Result { IsSuccess = true };
             // Finds the application explorer frame for the same system as the instance, because
-            // editing goes through that explorer's context. If no such frame exists, the cast on
-            // the next line fails.
+            // editing goes through that explorer's context. If no such frame exists, the command
+            // reports failure.
             var applicationExplorerFrame = instanceViewModel.Frame.RootWorkspace.AllFrames.ToList().FirstOrDefault(x => x.InternalName.Equals("ApplicationExplorer") && x.System == ((InstanceViewModel)Target).Frame.System);
+            if (applicationExplorerFrame == null) return new Result { IsSuccess = false };
             ((ApplicationExplorerContext)((IContextProvider)applicationExplorerFrame).ContextInfo).EditExplorerItem(instanceViewModel.ApplicationInstanceModel);
             return new Result { IsSuccess = true };
         }
