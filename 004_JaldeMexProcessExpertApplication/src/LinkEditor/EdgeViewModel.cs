@@ -157,12 +157,14 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                     Link = LinkModel,
                 };
 
+                var previousDestinationInstance = LinkModel.DestinationInstance;
+
                 Frame.DomainObjectService.ExecuteCommand(new MoveLink { Arguments = moveLinkArgs })
                 .ProceedWith(result =>
                 {
-                    // Both the link's destination instance, as read after the move, and the target
+                    // Both the link's destination instance, as read before the move, and the target
                     // instance are reported as changed, so both nodes can refresh.
-                    UpdateParentViewModel(new List<Instance> { LinkModel.DestinationInstance, destinationInterfaceViewModel.InterfaceModel.Instance });
+                    UpdateParentViewModel(new List<Instance> { previousDestinationInstance, destinationInterfaceViewModel.InterfaceModel.Instance });
                     // Reloading the particular edge only with selection.
                     var frame = Frame.Content as FrameViewModel;
                     if (frame != null)
