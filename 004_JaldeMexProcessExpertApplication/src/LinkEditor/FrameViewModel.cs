@@ -218,8 +218,12 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                 return;
 
             var instanceViewModel = draggedItemsContext.Items.FirstOrDefault() as ExplorerInstanceViewModel;
+            if (instanceViewModel == null)
+                return;
             ApplicationInstance instance = null;
             instance = instanceViewModel.Model as ApplicationInstance;
+            if (instance == null)
+                return;
             LinkEditor.Views.BaseLinkEditorGraph baseLinkEditor =
                     dragDropInformation.DropTarget as LinkEditor.Views.BaseLinkEditorGraph;
             // A leftover orphan node is removed from the graph and from the node list before the
@@ -440,14 +444,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                 // throws here.
                 foreach (InstanceViewModel viewmodel in ((FrameViewModel)dragDropInformation.DropHandler).Instances)
                 {
-                    if (((ApplicationInstance)viewmodel.Model).Key == instance.Key)
+                    if (instance != null && ((ApplicationInstance)viewmodel.Model).Key == instance.Key)
                     {
                         alreadyDropped = true;
                         break;
                     }
                 }
-                // instance is checked for null only after the loop above has already used
-                // instance.Key.
+                // A null instance is refused here; the loop above skips the key comparison for it.
                 if (instance != null && draggedItemsContext.UiContext == "ApplicationExplorer" && alreadyDropped == false && EditMode)
                 {
                     // Valid only when this view model is the drop handler and the drop lands on
@@ -1074,7 +1077,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                     // Keyed by instance, so an instance dragged both on its own and inside a
                     // dragged folder is placed and locked only once.
                     var instancePositionMap = new Dictionary<ApplicationInstance, Point>();
-                    Point oldValue = new Point();
+                    Point oldValue = new Point(double.NaN, double.NaN);
                     var lstTransEntityInfo = new List<TransientEntityInfo>();
                     Point originalDropPoint = !e.DropGraphKnowPosition.HasValue ? new Point(0, 0) :
                         new Point(e.DropGraphKnowPosition.Value.X, e.DropGraphKnowPosition.Value.Y);
@@ -1194,14 +1197,14 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
 
 
         /// <summary>
-        /// Lays out a multi-instance drop as a grid of 440-unit columns and 200-unit rows; a zero
-        /// oldValue (within 0.01) starts a new drop, returns the drop point itself and resets the
-        /// shared row and column counters, so each drop must begin with oldValue at the origin.
+        /// Lays out a multi-instance drop as a grid of 440-unit columns and 200-unit rows; a NaN
+        /// oldValue starts a new drop, returns the drop point itself and resets the shared row and
+        /// column counters, so each drop must begin with oldValue at NaN.
         /// </summary>
         private static Point CalculateDropPoint(Point originalPoint, Point oldValue)
         {
             Point returnValue;
-            if (Math.Abs(oldValue.X) < 0.01 && Math.Abs(oldValue.Y) < 0.01)
+            if (double.IsNaN(oldValue.X))
             {
                 returnValue = originalPoint;
                 _columnCount = 1;
@@ -2029,7 +2032,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
         /// </summary>
         public void HandleNewlyAddedNode(LinkedInstancePosition position)
         {
-            InstanceViewModel targetViewModel = Instances.FirstOrDefault(x => x.ApplicationInstanceModel.Key == position.Key);
+            InstanceViewModel targetViewModel = Instances.FirstOrDefault(x => x.ApplicationInstanceModel.Key == position.InstanceKey);
             if (targetViewModel != null)
             {
                 targetViewModel.SubscribeToPositionChange(position);
