@@ -137,7 +137,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
             var position = new Point(this.instanceInfo.Position.X, this.instanceInfo.Position.Y);
             // Compare at two decimals, the same precision Position stores. A stored position that
             // is written back does not move the node again.
-            if (Math.Round(position.X, 2) != Math.Round(this.GraphicalPosition.X, 2) && Math.Round(position.Y, 2) != Math.Round(this.GraphicalPosition.Y, 2))
+            if (Math.Round(position.X, 2) != Math.Round(this.GraphicalPosition.X, 2) || Math.Round(position.Y, 2) != Math.Round(this.GraphicalPosition.Y, 2))
             {
                 this.GraphicalPosition = new Point(this.instanceInfo.Position.X, this.instanceInfo.Position.Y);
                 var parentFrame = this.Frame.Content as FrameViewModel;
@@ -813,6 +813,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                     continue;
                 }
             }
+            elementViewModel.Visibility = elementViewModel.Interfaces.Any(item => item.Visibility) || elementViewModel.Elements.Any(item => item.Visibility);
         }
 
         public void ApplyFiltersOnReload(bool isDisabledFiltered, bool isUnlinkedFiltered)
