@@ -115,7 +115,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor
                     if (sourcePort != null && ((destinationPort.IsNullInterface || sourcePort.IsNullInterface) 
                         && (((InstanceMember)sourcePort.Model).Instance.Identifier == ((InstanceMember)destinationPort.Model).Instance.Identifier 
                         && ((InstanceMember)sourcePort.Model).Instance.Template.Identifier == ((InstanceMember)destinationPort.Model).Instance.Template.Identifier 
-                        || destinationPort.IsNullInterface && !sourcePort.IsNullInterface || !sourcePort.IsNullInterface && destinationPort.IsNullInterface || ((InstanceInterface)destinationPort.Model).Role == ((InstanceInterface)sourcePort.Model).Role)))
+                        || destinationPort.IsNullInterface && !sourcePort.IsNullInterface || sourcePort.IsNullInterface && !destinationPort.IsNullInterface || ((InstanceInterface)destinationPort.Model).Role == ((InstanceInterface)sourcePort.Model).Role)))
                     {
                         // Returning the destination means the graph refuses the link; an empty
                         // list means it allows it.
