@@ -38,8 +38,8 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.Views
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             // The guard only applies when Tag changes and its text is "True". It then removes the
-            // RadPaneGroup panes below this control. If Tag is set to null, ToString would throw.
-            if (e.Property.Name == "Tag" && this.Tag.ToString() == "True")
+            // RadPaneGroup panes below this control. A null Tag is skipped.
+            if (e.Property.Name == "Tag" && this.Tag != null && this.Tag.ToString() == "True")
             {
                 DockingBehavior.RemovePanes(this.ChildrenOfType<RadPaneGroup>());
             }
