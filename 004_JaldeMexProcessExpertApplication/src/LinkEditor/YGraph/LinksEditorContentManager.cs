@@ -181,6 +181,17 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.YGraph
                     }
                 }
             }
+            else if ((sender.ViewModel as InstanceViewModel)?.IsCenterNode == true)
+            {
+                // A centre node with a stored position also counts as placed, so queued nodes
+                // are placed now.
+                isMainNodePlaced = true;
+                foreach (var node in nonPlacedNodes)
+                {
+                    FindPosition(node);
+                }
+                nonPlacedNodes.Clear();
+            }
         }
 
         /// <summary>
@@ -458,7 +469,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.YGraph
             // gives None, which is the left side.
             PortDirection portDirection = PortDirection.None;
             InterfaceViewModel interfaceViewModel = portViewModel as InterfaceViewModel;
-            if (interfaceViewModel != null && interfaceViewModel.RightPort.Visibility && interfaceViewModel.RightPort.IsEnable)
+            if (interfaceViewModel != null && interfaceViewModel.RightPort != null && interfaceViewModel.RightPort.Visibility && interfaceViewModel.RightPort.IsEnable)
             {
                 if(interfaceViewModel.RightPort is RightOutPortViewModel || (interfaceViewModel.RightPort is RightInPortViewModel))
                 {
