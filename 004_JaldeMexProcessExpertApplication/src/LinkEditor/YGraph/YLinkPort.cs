@@ -62,16 +62,24 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.LinkEditor.YGraph
             return 5.5;
         }
 
+        private int _mappedEdgeCount;
+
         public override void EdgeAdded()
         {
-            // Marks the template as having edges and clears the mark when one edge is deleted,
-            // even if other edges remain on it.
+            // Marks the template as having edges and clears the mark only when the last edge on
+            // this port is deleted.
+            _mappedEdgeCount++;
             PortTemplate.HasMappedEdges = true;
         }
 
         public override void EdgeDeleted()
         {
-            PortTemplate.HasMappedEdges = false;
+            if (_mappedEdgeCount > 0)
+            {
+                _mappedEdgeCount--;
+            }
+
+            PortTemplate.HasMappedEdges = _mappedEdgeCount > 0;
         }
 
         #endregion Protected methods
