@@ -85,7 +85,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Source.Editors.LinkEditor.A
                 if (!HasErrors)
                 {
                     // More than one selection takes the multi-select menu; otherwise the single
-                    // SelectedItem is used, which must not be null.
+                    // SelectedItem is used, when there is one.
                     if (SelectedWorkSpaces != null && SelectedWorkSpaces.Count > 1)
                     {
                         List<IViewModel> selectedViewModels = SelectedWorkSpaces.OfType<IViewModel>().ToList();
@@ -100,7 +100,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Source.Editors.LinkEditor.A
 
                         commands = Frame.DomainObjectService.GetContextMenuCommandsForSelection(selected.Model, selected, ObservableViewModelBase.SelectedModelToViewModelMap(selectedViewModels));
                     }
-                    else
+                    else if (SelectedItem != null)
                         commands = Frame.DomainObjectService.GetContextMenuCommands(SelectedItem.Model, SelectedItem);
                 }
 
