@@ -28,8 +28,11 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Source
                 frame.IsClosable = false;
             }
 
-            // Content is dereferenced here even when the check above found it null.
-            frame.Content.Title = system.Identifier;
+            // Content is dereferenced here only when it has been set.
+            if (frame.Content != null)
+            {
+                frame.Content.Title = system.Identifier;
+            }
             frame.IconResourceKey = "Application";
             frame.LoadData();
             // Only when the frame ended up owned elsewhere and the area already holds a frame to
