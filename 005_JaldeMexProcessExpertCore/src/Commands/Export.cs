@@ -70,7 +70,14 @@ namespace JaldeMex.ProcessExpert.Core.Commands
         {
             string cannotReason;
             // Only Target is checked; entries in AllTargets are not asked CanExport.
-            bool isEnabled = ((IExportable)this.Target).CanExport(out cannotReason);
+            var exportable = this.Target as IExportable;
+            if (exportable == null)
+            {
+                this.ReasonIfDisabled = "The target cannot be exported.";
+                return false;
+            }
+
+            bool isEnabled = exportable.CanExport(out cannotReason);
             this.ReasonIfDisabled = cannotReason;
 
             return isEnabled;
