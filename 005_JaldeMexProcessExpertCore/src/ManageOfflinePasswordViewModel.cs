@@ -86,7 +86,7 @@ namespace JaldeMex.ProcessExpert.Core
                 else
                 {
                     // assign data to this object, to update data binded UI.
-                    this.ShowErrorIcon = true;
+                    this.ShowErrorIcon = false;
                     this.password = value;
                     this.IsVerified = true;
                     this.PasswordError = null;
@@ -118,9 +118,9 @@ namespace JaldeMex.ProcessExpert.Core
             set
             {
                 this.showErrorIcon = value;
-                // The raised name does not match the property name ShowErrorIcon, so bindings on
-                // ShowErrorIcon are not refreshed by this setter.
-                this.OnPropertyChanged("showErrorIcon");
+                // The raised name matches the property name ShowErrorIcon, so bindings on
+                // ShowErrorIcon are refreshed by this setter.
+                this.OnPropertyChanged("ShowErrorIcon");
             }
         }
 
