@@ -178,9 +178,9 @@ namespace JaldeMex.ProcessExpert.Core.Queries
         /// <param name="columnMap">Dictionary containing aliases for columns.</param>
         private static void BuildExpression(CacheFilterValue cacheFilterValue, StringBuilder filterExpressionBuilder, CacheColumnFilter filter, QueryExpression expression, Dictionary<string, string> columnMap)
         {
-            // Only string values get underscore escaping and wildcard wrapping; other types are
-            // bound as they are.
-            string value = cacheFilterValue.Value as string;
+            // The value is read as a string for underscore escaping and wildcard wrapping; the
+            // other operators bind the original value as it is.
+            string value = Convert.ToString(cacheFilterValue.Value);
             string parameter = GetParameterForFilterDescriptors(cacheFilterValue);
             string columnName = ResolveColumnName(filter.ColumnName, columnMap);
 
@@ -222,12 +222,16 @@ namespace JaldeMex.ProcessExpert.Core.Queries
             }
             else
             {
-                // A single value, or null for the IS NULL forms, is bound to one "?". The
-                // operators that add no placeholder still push a parameter here.
+                // A single value is bound to one "?". The IS NULL and empty forms add no
+                // placeholder and no parameter.
                 if (cacheFilterValue.Values == null)
                 {
-                    filterExpressionBuilder.Append("?");
-                    expression.Parameters.Add(cacheFilterValue.Value);
+                    if (cacheFilterValue.Operator != FilterOperator.IsNull && cacheFilterValue.Operator != FilterOperator.IsNotNull
+                        && cacheFilterValue.Operator != FilterOperator.IsEmpty && cacheFilterValue.Operator != FilterOperator.IsNotEmpty)
+                    {
+                        filterExpressionBuilder.Append("?");
+                        expression.Parameters.Add(cacheFilterValue.Value);
+                    }
                 }
                 else
                 {
