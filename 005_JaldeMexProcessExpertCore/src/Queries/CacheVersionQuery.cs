@@ -41,9 +41,9 @@ namespace JaldeMex.ProcessExpert.Core.Queries
             }
 
             registryKey = Registry.LocalMachine.OpenSubKey(installRegistryPath);
-            // A key without a "Version" value throws on ToString rather than returning the
-            // fallback text.
-            version.Result = registryKey == null ? "ECOSTRUXURE HybridDCS database not available" : registryKey.GetValue("Version").ToString();
+            // A key without a "Version" value returns the fallback text.
+            object versionValue = registryKey == null ? null : registryKey.GetValue("Version");
+            version.Result = versionValue == null ? "ECOSTRUXURE HybridDCS database not available" : versionValue.ToString();
             return version;
         }
     }
