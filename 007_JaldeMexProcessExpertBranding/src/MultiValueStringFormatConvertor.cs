@@ -17,10 +17,17 @@ namespace JaldeMex.ProcessExpert.Branding
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            var parameters = values.Select((a, i) => new { Value = a, Index = i })
-               .Where(b => b.Index > 0)
-               .Select(c => c.Value).ToArray();
-            return string.Format(values[0].ToString(), parameters);
+            try
+            {
+                var parameters = values.Select((a, i) => new { Value = a, Index = i })
+                   .Where(b => b.Index > 0)
+                   .Select(c => c.Value).ToArray();
+                return string.Format(values[0].ToString(), parameters);
+            }
+            catch (Exception)
+            {
+                return Binding.DoNothing;
+            }
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
