@@ -28,7 +28,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.Commands
             // an IMultitargetPasteHandler.
             var multitargetPasteHandler = this.SelectedObjects.Cast<IViewModel>().ToList();
             ((IMultitargetPasteHandler)multitargetPasteHandler.First().Frame.Content).DoPaste(multitargetPasteHandler, this.InnerCommand);
-            return new Result { IsSuccess = false };
+            return new Result { IsSuccess = true };
         }
 
         public override bool CanExecute()
