@@ -23,8 +23,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.Commands
 
         protected void InitializeVirtualizedSelectionCommand(ISelectableItemContainer container)
         {
-            // Only select-all mode is handled; otherwise the inner command is left untouched and
-            // works from the explicit selection.
+            // Only select-all mode fills the key lists; otherwise the inner command is only taken
+            // out of select-all mode and works from the explicit selection.
             if( container.SelectAllMode )
             {
                 // InnerCommand must hold a TInnerCommand here, or the cast throws
@@ -49,6 +49,14 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.Commands
                 foreach( var item in excludedItems )
                 {
                     virtualCommand.ExcludedItemKeys.Add( ((Entity)((IViewModel)item).Model).Key );
+                }
+            }
+            else
+            {
+                var previousCommand = InnerCommand as TInnerCommand;
+                if( previousCommand != null )
+                {
+                    previousCommand.AllItemsSelected = false;
                 }
             }
         }
