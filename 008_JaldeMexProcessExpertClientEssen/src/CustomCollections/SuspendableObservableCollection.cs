@@ -178,6 +178,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.CustomCollections
             // through the suspension check below.
             this.Items.Insert(index, item);
 
+            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
         }
 
