@@ -85,8 +85,15 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.Exceptions
             get
             {
                 // Every read of Message rereads the config file, so it reflects the current
-                // address but can throw if the file or address is unusable.
-                this.Read();
+                // address; if the file or address is unusable, the base message is returned.
+                try
+                {
+                    this.Read();
+                }
+                catch (Exception)
+                {
+                    return base.Message;
+                }
 
                 return string.Format(
                     CultureInfo.CurrentCulture, // Using current culture for message as these are info that might be relevant to operator
