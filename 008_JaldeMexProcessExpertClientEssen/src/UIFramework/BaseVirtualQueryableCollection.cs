@@ -312,6 +312,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             // the grid shows no rows instead of waiting on placeholders.
             invocation.HandleFaults(result =>
                 {
+                    this.pendingQueries.Remove(query);
                     if (!this.pendingQueries.Any())
                     {
                         this.Requesting = false;
