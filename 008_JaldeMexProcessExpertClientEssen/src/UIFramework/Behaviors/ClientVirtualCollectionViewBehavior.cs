@@ -154,10 +154,10 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Behaviors
                 {
                     // In multi-column sorting, only the clicked column's old entry is dropped, so
                     // the other columns keep their order and direction. This lookup matches
-                    // PropertyName to UniqueName, while the entry added below uses the filter
-                    // member. Removing a null entry when nothing matched is passed straight to
+                    // PropertyName to the filter member, as does the entry added below.
+                    // Removing a null entry when nothing matched is passed straight to
                     // Remove.
-                    var sortDescription = itemsController.SortDescriptions.FirstOrDefault(item => item.PropertyName.Equals(e.Column.UniqueName));
+                    var sortDescription = itemsController.SortDescriptions.FirstOrDefault(item => item.PropertyName.Equals(((MemberColumnFilterDescriptor)e.Column.ColumnFilterDescriptor).Member));
                     itemsController.SortDescriptions.Remove(sortDescription);
                 }
                 else
