@@ -119,9 +119,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.BusyCursorSync
                 callback.BusyAction.Invoke();
             }
 
-            // Dispatcher.Invoke blocks while holding the lock. If the UI thread is waiting for
-            // this same lock, the two can deadlock.
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            // OnSynchronize is queued on the UI dispatcher without waiting, so the lock is not
+            // held while blocking on the UI thread.
+            Application.Current.Dispatcher.BeginInvoke((Action)(() =>
             {
                 if (this.OnSynchronize != null)
                 {
