@@ -160,6 +160,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         {
             ClientContext.Instance.Logger.Trace(CultureInfo.InvariantCulture, "{0}#{1}", target.GetType().Name, target.GetHashCode());
 
+            bool commit = false;
             lock (this)
             {
                 ClosureResult result = (ClosureResult)sender;
@@ -173,8 +174,13 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 }
                 else if (IsClosed)
                 {
-                    CommitClosure();
+                    commit = true;
                 }
+            }
+
+            if (commit)
+            {
+                CommitClosure();
             }
         }
 
