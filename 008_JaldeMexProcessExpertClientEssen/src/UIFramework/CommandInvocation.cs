@@ -271,17 +271,23 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 InvocationContext.Current.CallerName = callerName;
                 InvocationContext.Current.InvocationId = InvocationId;
 
-                // Subscribed only for the span of the call; if the call throws, Unsubscribe below
-                // is skipped and this object stays subscribed.
+                // Subscribed only for the span of the call; Unsubscribe below runs even if the
+                // call throws.
                 ClientContext.Instance.Host.CommunicationObject.NotificationPublisher.
                     Subscribe<FeedbackRequest>(this);
 
                 var st = new Stopwatch();
-                st.Start();
-                Result result = tryExecute ? proxy.TryExecuteCommandUsingTrigger(cmdTarget, cmdTrigger, cmdTriggerArgs, cmdInvokingEnv) : proxy.ExecuteCommand(command);
-                st.Stop();
-
-                ClientContext.Instance.Host.CommunicationObject.NotificationPublisher.Unsubscribe(this);
+                Result result;
+                try
+                {
+                    st.Start();
+                    result = tryExecute ? proxy.TryExecuteCommandUsingTrigger(cmdTarget, cmdTrigger, cmdTriggerArgs, cmdInvokingEnv) : proxy.ExecuteCommand(command);
+                    st.Stop();
+                }
+                finally
+                {
+                    ClientContext.Instance.Host.CommunicationObject.NotificationPublisher.Unsubscribe(this);
+                }
 
                 // With no CommandInfo, as with trigger invocations, the invocation id names the
                 // entry instead.
