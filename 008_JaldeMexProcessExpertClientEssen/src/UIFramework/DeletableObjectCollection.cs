@@ -35,11 +35,10 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             {
                 return;
             }
-            // The given list becomes the tracking list itself, replacing any items added before,
-            // so later additions also go into the caller's list.
-            this.itemViewModels = list;
+            // Each item of the given list joins the tracking list, after any items added before.
             foreach (T item in list)
             {
+                this.itemViewModels.Add(item);
                 base.Add(item);
                 item.ModelDeleted += Delete;
             }
