@@ -39,8 +39,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 DragDataContainer dragDataContainer = data.GetData(typeof(DragDataContainer)) as DragDataContainer;
                 if (dragDataContainer != null)
                 {
-                    Frames.AddRange(dragDataContainer.Frames);
-                    Areas.AddRange(dragDataContainer.Areas);
+                    Frames.AddRange(dragDataContainer.Frames.Where(f => f != null));
+                    Areas.AddRange(dragDataContainer.Areas.Where(a => a != null));
                     Objects.AddRange(dragDataContainer.Objects);
                 }
                 else
