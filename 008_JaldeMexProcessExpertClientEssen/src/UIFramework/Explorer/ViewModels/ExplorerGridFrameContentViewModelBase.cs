@@ -159,9 +159,12 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
 
       protected override void CleanUpmanagedResources()
       {
-         // GridItems is expected to be set by now; it is unsubscribed before disposal so disposing
-         // raises no handler calls.
-         GridItems.CollectionChanged -= OnGridItemsCollectionChanged;
+         // GridItems may still be unset if the data context was never loaded; it is unsubscribed
+         // before disposal so disposing raises no handler calls.
+         if (GridItems != null)
+         {
+            GridItems.CollectionChanged -= OnGridItemsCollectionChanged;
+         }
 
          IDisposable disposableItems = this.GridItems as IDisposable;
          if (disposableItems != null)
