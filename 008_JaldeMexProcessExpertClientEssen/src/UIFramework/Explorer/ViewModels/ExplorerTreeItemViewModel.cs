@@ -61,8 +61,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
                 new RelayCommand<ChangeValueEventArgs>(ProcessChangeName);
 
             SubscribeToCanvasEvents = false;
-            // Items whose model is not IIdentifiable start with a null NodeIdentifier, which the
-            // Identifier setter later dereferences.
+            // Items whose model is not IIdentifiable start with a null NodeIdentifier.
             var model1 = model as IIdentifiable;
             IdentifierKey = "Identifier";
             if (model1 != null)
@@ -373,9 +372,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Explorer.ViewModel
                 }
 
                 // The value is trimmed before comparing, so " abc " against "abc" only refreshes
-                // the bound text and sends no server update. NodeIdentifier must be non-null here
-                // or Equals throws.
-                if (NodeIdentifier.Equals(identifier))
+                // the bound text and sends no server update. A null NodeIdentifier is compared
+                // without throwing.
+                if (string.Equals(NodeIdentifier, identifier))
                 {
                     // reset back to original 
                     AsyncRaiseViewModelPropertyChanged(10, "Identifier");
