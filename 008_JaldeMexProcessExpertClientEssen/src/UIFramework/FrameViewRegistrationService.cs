@@ -113,10 +113,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 return;
             }
 
-            // The indexer throws when no view is registered for the id, unlike the other lookups,
-            // which check ContainsKey first.
-            var weakReference = FrameViews[frameId];
-            if (!weakReference.IsAlive)
+            // Returns without merging when no view is registered for the id.
+            WeakReference weakReference;
+            if (!FrameViews.TryGetValue(frameId, out weakReference) || !weakReference.IsAlive)
             {
                 return;
             }
