@@ -209,7 +209,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework {
           // Set before the command runs so the UI shows the new name at once. The model keeps the
           // old name until the command succeeds, and the concurrency revert below relies on that.
           this.NodeIdentifier = identifier;
-          var commandInvocation = this.UpdateItemIdentifier(value);
+          var commandInvocation = this.UpdateItemIdentifier(identifier);
           commandInvocation.ProceedWith(args => {
             this.RemoveValidationErrors(Utilities.Property<string>.Name(() => Identifier));
             this.RaiseViewModelPropertyChanged<string>(() => Identifier);
