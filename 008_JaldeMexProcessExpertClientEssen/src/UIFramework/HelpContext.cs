@@ -218,12 +218,14 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     if (loadAndValidateTheXml)
                     {
                         XmlReaderSettings appSettings = new XmlReaderSettings();
-                        // The schema file is added under the XML Schema namespace; a missing
+                        // The schema file is added under its own target namespace; a missing
                         // schema file throws and is reported below as a corrupt help file.
-                        appSettings.Schemas.Add("http://www.w3.org/2001/XMLSchema", mappingFileSchema);
+                        appSettings.Schemas.Add(null, mappingFileSchema);
                         appSettings.ValidationType = ValidationType.Schema;
-                        XmlReader reader = XmlReader.Create(mappingFilePath, appSettings);
-                        mappingDoc.Load(reader);
+                        using (XmlReader reader = XmlReader.Create(mappingFilePath, appSettings))
+                        {
+                            mappingDoc.Load(reader);
+                        }
                         // The handler does nothing, so validation errors are swallowed and loading
                         // goes on.
                         mappingDoc.Validate(new ValidationEventHandler(HelpValidationEventHandler));
