@@ -4,6 +4,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
+    using System.Threading;
     using System.Threading.Tasks;
     using Microsoft.Win32;
     using JaldeMex.ProcessExpert.CommonResources.Resources;
@@ -22,9 +23,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers
         /// <param name="selectFile">The select file.</param>
         public static void ProcessSelectFile(IDomainObjectService service, SelectFile selectFile)
         {
-            // The dialog and the upload run on a separate task, so the caller returns before the
+            // The dialog and the upload run on a separate STA thread, so the caller returns before the
             // user picks a file.
-            var task = new Task(() =>
+            var thread = new Thread(() =>
             {
                 var replyObject = new SelectFileReply();
                 var openFileDialog = new OpenFileDialog
@@ -36,19 +37,27 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers
 
                 // ShowDialog returns null or false on cancel; the reply is still posted, only
                 // without a path or identifier.
-                bool? result = openFileDialog.ShowDialog();
-                if (result == true)
+                try
                 {
-                    var fileTransferClient = ClientContext.Instance.Host.FileTransferClient;
-                    replyObject.ServerFilepath = fileTransferClient.PutFile(openFileDialog.FileName, selectFile.KnownFolder, selectFile.RelativePath);
-                    replyObject.Identifier = openFileDialog.SafeFileName;
+                    bool? result = openFileDialog.ShowDialog();
+                    if (result == true)
+                    {
+                        var fileTransferClient = ClientContext.Instance.Host.FileTransferClient;
+                        replyObject.ServerFilepath = fileTransferClient.PutFile(openFileDialog.FileName, selectFile.KnownFolder, selectFile.RelativePath);
+                        replyObject.Identifier = openFileDialog.SafeFileName;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    ClientContext.Instance.Logger.LogException(LogLevel.Error, ex.Message, ex);
                 }
 
                 // Feedback is always posted, so the service receives a reply even when nothing was
                 // selected.
                 service.PostFeedback(replyObject);
             });
-            task.Start();
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
         }
 
         /// <summary>
