@@ -34,9 +34,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework.Helpers
             IBusyIndicator busyVm;
             SetBusyFalse(viewModel, out busyVm);
 
-            // The caller's callback is not passed on, so a null callback is given to the message
-            // service here.
-            ClientContext.Instance.Host.MessageService.ShowMessageBlockingOnlyOwnerFrame(viewModel.Frame, messageBoxText, caption, titleIconResourceKey, button, icon, defaultResult, null);
+            // The caller's callback is passed on to the message service here.
+            ClientContext.Instance.Host.MessageService.ShowMessageBlockingOnlyOwnerFrame(viewModel.Frame, messageBoxText, caption, titleIconResourceKey, button, icon, defaultResult, callback);
 
             // No result is available here, so the indicator is always resumed once the call
             // returns.
