@@ -120,7 +120,12 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     }
 
                     // wait for the event signaled by host agent when the host is completely initializated
-                    new EventWaitHandle(false, EventResetMode.ManualReset, "9B941514-88A0-40F5-AB15-A3EA26B08902").WaitOne();
+                    using (EventWaitHandle ready = new EventWaitHandle(false, EventResetMode.ManualReset, "9B941514-88A0-40F5-AB15-A3EA26B08902"))
+                    {
+                        while (!ready.WaitOne(1000) && process != null && !process.HasExited)
+                        {
+                        }
+                    }
 
                     // Checked after the wait so a process that exited during startup is reported
                     // as a failure.
@@ -208,9 +213,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             }
             finally
             {
-                // A mutex created here only for the test is disposed so it does not itself look
+                // The handle opened here only for the test is disposed so it does not itself look
                 // like a running instance.
-                if ((testMutex != null) && dosentExists)
+                if (testMutex != null)
                 {
                     testMutex.Dispose();
                     testMutex = null;
