@@ -982,7 +982,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             cancelEvent.WaitOne();
             if (!this.ChildrenLoaded)
             {
-                this.AllChildren.AddRange(this.collection);
+                lock (this.syncObject)
+                {
+                    this.AllChildren.AddRange(this.collection);
+                }
+
                 this.ChildrenLoaded = true;
                 this.IsBusy = false;
             }
