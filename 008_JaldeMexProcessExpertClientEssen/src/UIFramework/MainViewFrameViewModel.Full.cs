@@ -47,8 +47,23 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 
         public override ClosureResult TryClose()
         {
-            PutBack();
+            // The frame stays here while an extracted window is open, so CanClose can still find it.
+            if (!HasOpenExtractedWindow())
+            {
+                PutBack();
+            }
             return base.TryClose();
+        }
+
+        private bool HasOpenExtractedWindow()
+        {
+            if (this.MainWorkspace == null)
+            {
+                return false;
+            }
+            var frame = this.MainWorkspace.AllFrames.FirstOrDefault();
+            var viewModel = frame != null ? frame.Content as WrapContainerViewModel : null;
+            return viewModel != null && viewModel.HideRetractButton && !viewModel.IsSaveCalledFromExtractedWindow;
         }
 
         private void PutBack()
