@@ -206,6 +206,11 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// </summary>
         private void ExecuteSetPassword()
         {
+            if (!this.Validate())
+            {
+                return;
+            }
+
             // The icon key is read once on the calling thread and captured for the confirmation
             // box shown later on the dispatcher.
             string iconPath = Frame.IconResourceKey;
