@@ -453,7 +453,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 this.InnerTask.Start(TaskScheduler.Default);
             }
 
-            ActiveInvocations.Add(this);
+            lock (activeInvocations) ActiveInvocations.Add(this);
         }
         
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "Gerenric catch is required here")]
@@ -495,7 +495,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             
             // Removed before callbacks run so an abort cannot target an invocation that has
             // already finished.
-            ActiveInvocations.Remove(this);
+            lock (activeInvocations) ActiveInvocations.Remove(this);
             if (result != null && result.Fault != null)
             {
                 UnsubscribeBusyCursorSyncHandler();
@@ -538,16 +538,20 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         internal static void AbortActiveInvocations()
         {
             // Iterates over a copy because the shared list is modified inside the loop.
-            foreach (var invocation in ActiveInvocations.ToList())
+            List<ServiceInvocation> invocations;
+            lock (activeInvocations) invocations = ActiveInvocations.ToList();
+            foreach (var invocation in invocations)
             {
                 invocation.Abort();
-                ActiveInvocations.Remove(invocation);
+                lock (activeInvocations) ActiveInvocations.Remove(invocation);
             }
         }
 
         internal static void AbortActiveInvocationsOfFrame(Guid frameId)
         {
-            foreach(var invocation in ActiveInvocations.Where(i => i.FrameId == frameId).ToList())
+            List<ServiceInvocation> frameInvocations;
+            lock (activeInvocations) frameInvocations = ActiveInvocations.Where(i => i.FrameId == frameId).ToList();
+            foreach(var invocation in frameInvocations)
             {
                 invocation.Abort();
             }
@@ -670,7 +674,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             {
                 if (disposing)
                 {
-                    ActiveInvocations.Remove(this);
+                    lock (activeInvocations) ActiveInvocations.Remove(this);
                     this.InvocationCompletedCallbacks.Clear();
                     this.faultHandlerAttachedEvent.Dispose();
                 }
