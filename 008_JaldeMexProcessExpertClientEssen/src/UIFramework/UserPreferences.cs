@@ -109,7 +109,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 		private static bool LoadDataFromRegistry(RadGridView grid, bool clearGroups, string[] gridSettingsArray, string[] gridOrderValueArray, int i)
 		{
 			// The condition clearGroups is always true, when i =0. This is to clear the group descriptors. Later for consecuitive columns, clearGroups == false.
-			if ((!clearGroups) && grid.GroupDescriptors.Any())
+			if (!clearGroups)
 			{
 				grid.GroupDescriptors.Clear();
 				clearGroups = true;
