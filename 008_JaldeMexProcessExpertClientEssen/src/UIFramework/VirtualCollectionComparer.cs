@@ -119,10 +119,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                         value2 = x;
                         value1 = y;
                     }
-                    // The first operand reads the property by its raw name while the second reads
-                    // it through the column mapping.
+                    // Both operands read the property by its raw name.
                     result = String.Compare(value1.GetValue(sortDescription.PropertyName),
-                        (value2).GetValue(controller.GetColumnMappingFromBinding(sortDescription.PropertyName)), StringComparison.OrdinalIgnoreCase);
+                        (value2).GetValue(sortDescription.PropertyName), StringComparison.OrdinalIgnoreCase);
                 }
                 else
                 {
