@@ -189,9 +189,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                                             IEnumerable<ColumnFilterDataItem> gridFilters,
                                             bool filterOnlyFolders = false)
         {
-            // Without a main controller the default filters are not applied and the input list is
-            // used as is.
-            IList<ILazyItemViewModel> actualFilteredList = this.mainController == null ? items : items.Where(item => this.mainController.DefaultFiltersRunner(item.Model)).ToList();
+            // Without a main controller the default filters are not applied and a copy of the
+            // input list is used.
+            IList<ILazyItemViewModel> actualFilteredList = this.mainController == null ? new List<ILazyItemViewModel>(items) : items.Where(item => this.mainController.DefaultFiltersRunner(item.Model)).ToList();
             var filteredViewModels = new List<ILazyItemViewModel>(actualFilteredList);
 
             foreach (ColumnFilterDataItem filterDataItem in gridFilters)
