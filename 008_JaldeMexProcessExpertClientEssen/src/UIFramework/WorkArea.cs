@@ -498,7 +498,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 // OpenFrame remembered a sibling position in frameInsertIndex.
                 if (insertIndex > frames.Count)
                 {
-                    insertIndex = frameInsertIndex != -1 ? frameInsertIndex : frames.Count;
+                    insertIndex = frameInsertIndex != -1 && frameInsertIndex <= frames.Count ? frameInsertIndex : frames.Count;
                 }
 
                 // remember state if frame used to be selected 
@@ -974,8 +974,12 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 
         public HelpContext GetHelpContext(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // One frame must be active. First throws when none is, including for an empty area.
-            var activeFrame = frames.First(frame => frame.IsActive);
+            // When no frame is active, including for an empty area, there is no help context.
+            var activeFrame = frames.FirstOrDefault(frame => frame.IsActive);
+            if (activeFrame == null)
+            {
+                return null;
+            }
             var contextualHelpProvider = activeFrame.Content as IContextualHelpProvider;
             if (contextualHelpProvider != null)
             {
