@@ -43,6 +43,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         private WorkArea owner;
         private string titleToolTip;
         private readonly ViewFrameSession frameSession;
+        private readonly bool ownsFrameSession;
         private bool isFullScreen;
 
         public event EventHandler Closed;
@@ -152,6 +153,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             // domain object service.
             if (param.Session == null)
             {
+                ownsFrameSession = true;
                 if (param.IsMultiViewFrame)
                 {
                     frameSession = new MultiViewFrameSession(this);
@@ -585,7 +587,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     Content.Dispose();
                 }
 
-                if (frameSession != null)
+                if (frameSession != null && ownsFrameSession)
                 {
                     frameSession.Dispose();
                 }
@@ -809,13 +811,16 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         protected override void CleanUpmanagedResources()
         {
             RegisterForDragDrop = false;
-            // Content is only released if it allows disposal; the session is disposed here too,
-            // after CommitClosure has already disposed it.
+            // Content is only released if it allows disposal; a session created by this frame is
+            // disposed here too, after CommitClosure has already disposed it.
             if (Content.CanDispose)
             {
                 Content = null;
             }
-            frameSession.Dispose();
+            if (ownsFrameSession)
+            {
+                frameSession.Dispose();
+            }
 
             base.CleanUpmanagedResources();
         }
