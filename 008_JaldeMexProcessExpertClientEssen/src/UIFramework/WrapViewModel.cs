@@ -317,6 +317,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     // A failed handshake or missing client certificate comes out of here as
                     // ClientEntityCertificateNotFoundException, which the first catch handles.
                     this.ValidateClientCertificate(sslStream);
+
+                    sslStream.Close();
+                    tcpClient.Close();
                 }
                 else
                 {
@@ -376,8 +379,8 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 }
             }
 
-            // On success the TCP client and SSL stream are left open; this method returns only
-            // whether the connection and handshake got through.
+            // On success the TCP client and SSL stream are closed after the handshake; this method
+            // returns only whether the connection and handshake got through.
             return result;
         }
 
