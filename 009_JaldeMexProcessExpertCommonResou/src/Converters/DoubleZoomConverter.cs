@@ -32,9 +32,10 @@ namespace JaldeMex.ProcessExpert.CommonResources.Converters
         {
             double convertedValue;
 
-            // TryParse uses the current culture, so input such as "1,5" may parse differently on
-            // machines with different regional settings.
-            if( double.TryParse( value.ToString(), out convertedValue ) )
+            // The invariant culture is tried first, matching the format produced by Convert; other
+            // input such as "1,5" falls back to the current culture.
+            if( double.TryParse( value.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out convertedValue )
+                || double.TryParse( value.ToString(), out convertedValue ) )
             {
                 // Clamps the entered zoom to the 50 to 200 range, e.g. 250 becomes 200 and 10
                 // becomes 50.
