@@ -84,7 +84,7 @@ namespace JaldeMex.ProcessExpert.Executable.Commands
                     record.Complete = true;
             }
 
-            return new Result();
+            return new Result { IsSuccess = true };
         }
     }
 }
