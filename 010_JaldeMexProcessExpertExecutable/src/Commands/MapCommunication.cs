@@ -115,21 +115,20 @@ namespace JaldeMex.ProcessExpert.Executable.Commands
         public override Result Execute()
         {
             var executable = (Executable)Target;
-            // The mapping is created before the size check below, so the exception is raised after
-            // creation has already run.
+            // Only a Modbus TCP first entry is checked, and only when both its read size and
+            // its write size are 0.
+            var firstModbusInfo = MappingInfo == null ? null : MappingInfo.FirstOrDefault() as MbTcpMappingInfo;
+            if (firstModbusInfo != null && firstModbusInfo.ReadSize == 0 && firstModbusInfo.WriteSize == 0)
+            {
+                throw new ServerException("Both 'Read size' and 'Write size' cannot be 0.");
+            }
+
+            // The mapping is created after the size check above.
             ExecutableGroup.CreateCommunicationMapping(executable, MappingInfo);
             var clientName = string.Empty;
             var serverName = string.Empty;
             if (MappingInfo.Any())
             {
-                // Only a Modbus TCP first entry is checked, and only when both its read size and
-                // its write size are 0.
-                var firstModbusInfo = MappingInfo.FirstOrDefault() as MbTcpMappingInfo;
-                if (firstModbusInfo != null && firstModbusInfo.ReadSize == 0 && firstModbusInfo.WriteSize == 0)
-                {
-                    throw new ServerException("Both 'Read size' and 'Write size' cannot be 0.");
-                }
-
                 clientName = MappingInfo[0].Client.ClientResourceIdentifier;
                 serverName = ((Topology.ServerResource)MappingInfo[0].Server).Parent.Identifier;
                 var ioDeviceInfo = MappingInfo[0] as IoDeviceCommunicationMappingInfo;
