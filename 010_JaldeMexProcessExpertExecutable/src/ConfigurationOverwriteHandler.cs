@@ -52,7 +52,8 @@ namespace JaldeMex.ProcessExpert.Executable
         /// <summary>
         /// Restores saved variables onto the first peer-to-peer mapping of the executable whose key
         /// matches a holder in the list, and whose client block matches a saved variable's block
-        /// key. Only that one variable is restored and returned. Returns null when nothing matches.
+        /// key. Every such variable of that holder is restored and the last one is returned. Returns
+        /// null when nothing matches.
         /// </summary>
         private static MappedVariables CreateVariableMapping(Executable executable, List<VariableHolderInfo> list)
         {
@@ -68,6 +69,7 @@ namespace JaldeMex.ProcessExpert.Executable
                     continue;
                 }
 
+                MappedVariables result = null;
                 foreach (var variable in item.Variables)
                 {
                     // Blocks are matched by their read and write descriptions. Two blocks with
@@ -79,9 +81,9 @@ namespace JaldeMex.ProcessExpert.Executable
                     }
 
                     // When the holder has exactly one variable mapping, that mapping is evicted
-                    // before the saved variable is added. If the holder has zero mappings or more
-                    // than one, nothing is evicted.
-                    if (mapping.MappingHolder.VariableMappings.Count == 1)
+                    // before the first saved variable is added. If the holder has zero mappings or
+                    // more than one, nothing is evicted.
+                    if (result == null && mapping.MappingHolder.VariableMappings.Count == 1)
                     {
                         mapping.MappingHolder.VariableMappings.First().Evict();
                     }
@@ -97,7 +99,12 @@ namespace JaldeMex.ProcessExpert.Executable
                         VariableUsage = (VariableUsage)variable[VariableHolderInfo.Usage],
                         VarType = (string)variable[VariableHolderInfo.Type],
                     };
-                    return v;
+                    result = v;
+                }
+
+                if (result != null)
+                {
+                    return result;
                 }
             }
 
