@@ -814,6 +814,7 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 mappingItem.Device.LockForModification(mappingItem.Device.Identifier, "Hardware Mapping");
                 this.AddMapping(mappingItem);
+                mappingItem.Device.RegisterUsage(this, "Hardware Mapping");
             }
 
             for (int i = 0; i < oldMappingItems.Count; i++)
@@ -851,7 +852,9 @@ namespace JaldeMex.ProcessExpert.Executable
             this.RemoveMapping(secondMappingItem.HardwareMapping);
 
             this.AddMapping(firstMapping);
+            firstMapping.Device.RegisterUsage(this, "Hardware Mapping");
             this.AddMapping(secondMapping);
+            secondMapping.Device.RegisterUsage(this, "Hardware Mapping");
 
             // Each message reports the facet moving from the other mapping's device and path to
             // its own new one.
