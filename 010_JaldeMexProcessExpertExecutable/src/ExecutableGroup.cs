@@ -190,10 +190,11 @@ namespace JaldeMex.ProcessExpert.Executable
                     string.Format(CultureInfo.InvariantCulture, "{0} {1}", "Create",
                         "Executable"), "Executable"))
             {
-                // Complete is set before the executable is made, so the record counts as complete
-                // even if creation throws.
+                // Complete is set after the executable is made, so the record counts as complete
+                // only if creation succeeds.
+                var executable = CreateExecutable();
                 transactionRecord.Complete = true;
-                return CreateExecutable();
+                return executable;
             }
         }
 
