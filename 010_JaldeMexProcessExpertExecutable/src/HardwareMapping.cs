@@ -197,6 +197,7 @@ namespace JaldeMex.ProcessExpert.Executable
             writer.Write("MappingInterfaceFullPath", this.MappingInterface.FullPath);
 
             writer.Write("ProjectFacetIdentifier", this.ProjectFacet.Identifier);
+            writer.Write("ProjectFacetTemplateIdentifier", this.ProjectFacet.TemplateIdentifier);
             writer.Write("ProjectFacetContainerIdentifier", this.ProjectFacet.Parent.Identifier);
             writer.Write("ProjectFacetParentProjectIdentifier", this.ProjectFacet.Parent.ParentProject.Identifier);
             writer.Write("AssignmentInterfaceFullPath", this.AssignmentInterface.FullPath);
