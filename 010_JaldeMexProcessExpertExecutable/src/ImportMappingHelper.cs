@@ -593,7 +593,7 @@ namespace JaldeMex.ProcessExpert.Executable
                     if (hardwareMappingToUpdate != null)
                         {
                         // Moves the existing mapping onto the interface of the target mapping.
-                        UpdateMappingItem updateMappingItem = this.UpdateMappingItem(unMappedHardwareIfAvailable.Device, unMappedHardwareIfAvailable, hardwareMappingToUpdate.MappingInterface);
+                        UpdateMappingItem updateMappingItem = this.UpdateMappingItem(hardwareMappingToUpdate.Device, unMappedHardwareIfAvailable, hardwareMappingToUpdate.MappingInterface);
                             var checkExistingMapping = this.executable.HardwareMappings.FirstOrDefault(p => p.MappingInterface.Key == topologyInterfaceFromCsv.InstanceInterface.Key);
                         if (checkExistingMapping != null)
                         {
@@ -651,7 +651,7 @@ namespace JaldeMex.ProcessExpert.Executable
                 // the parts before '/' differ, or when the parts after it are equal. For example
                 // "A/x" against "A/y" passes, but "A/x" against "A/x" and "A/x" against "B/y" are
                 // flagged.
-                if (hardwareInterfaceType != null && facetInterfaceType != null && (!string.Equals(hardwareInterfaceType[0], facetInterfaceType[0], StringComparison.OrdinalIgnoreCase) || string.Equals(hardwareInterfaceType[1], facetInterfaceType[1], StringComparison.OrdinalIgnoreCase)))
+                if (hardwareInterfaceType != null && facetInterfaceType != null && (hardwareInterfaceType.Length < 2 || facetInterfaceType.Length < 2 || !string.Equals(hardwareInterfaceType[0], facetInterfaceType[0], StringComparison.OrdinalIgnoreCase) || string.Equals(hardwareInterfaceType[1], facetInterfaceType[1], StringComparison.OrdinalIgnoreCase)))
             {
                 var failedReason = string.Format("Mappingof hardware interface" + importData.ProjectFacetType + "is not compatible with hardware mapping type" + importData.HardwareMappingType);
                 importData.FailedReason = failedReason;
