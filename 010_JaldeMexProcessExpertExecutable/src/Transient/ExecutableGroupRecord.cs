@@ -144,7 +144,7 @@ namespace JaldeMex.ProcessExpert.Executable.Transient
             Project project = SvcExecutionContext.Current.DataProvider.Where<Project>("Identifier = ?", Identifier).FirstOrDefault(); 
             if(project != null)
             {
-                ExecutableGroup executableGroup = SvcExecutionContext.Current.DataProvider.First<ExecutableGroup>("TargetProject = ?", project);
+                ExecutableGroup executableGroup = SvcExecutionContext.Current.DataProvider.Where<ExecutableGroup>("TargetProject = ?", project).FirstOrDefault() ?? DomainRoot.Instance.GetOrCreateGroup(project);
                 Executables.ForEach(s => s.Parent = executableGroup);
             }
             foreach (ExecutableRecord executableRecord in Executables)
