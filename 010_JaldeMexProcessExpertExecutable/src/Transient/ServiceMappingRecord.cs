@@ -128,8 +128,8 @@ namespace JaldeMex.ProcessExpert.Executable.Transient
       }
 
       
-      // If the project or service is not found, PeService keeps its prior value and the key lookup
-      // below uses it.
+      // If the project or service is not found, PeService keeps its prior value; when that is null
+      // the import cannot go on.
       var serviceProject = SvcExecutionContext.Current.DataProvider.Where<Project.Project>("Identifier = ?", ServiceProjectIdentifier).FirstOrDefault();
       if (serviceProject != null)
       {
@@ -141,6 +141,11 @@ namespace JaldeMex.ProcessExpert.Executable.Transient
             break;
           }
         }
+      }
+
+      if (PeService == null)
+      {
+        throw new ExportImportException(string.Format(CultureInfo.InvariantCulture, "{0} does not exist", ServiceIdentifier));
       }
 
       // An existing mapping for the same service is never overwritten; only a warning is returned.
