@@ -100,9 +100,12 @@ namespace JaldeMex.ProcessExpert.Executable
       {
          this.Parent = null;
 
-         // This uses the backing field directly, so the collection must already have been loaded
-         // through VariableMappings or this throws.
-         this.variableMappings.Clear();
+         // This uses the backing field directly; a collection never loaded through
+         // VariableMappings has nothing to clear.
+         if (this.variableMappings != null)
+         {
+            this.variableMappings.Clear();
+         }
 
          base.Evict();
       }
