@@ -141,11 +141,19 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
                 }
             }
 
-            // Text after the last newline is kept for the next call. For "a\nb", "a" is queued and
+            // Text after the last newline is kept for the next call, unless the remote end has
+            // closed, in which case it is queued as the final line. For "a\nb", "a" is queued and
             // "b" is held back.
             if (startIndex < sb.Length)
             {
-                this.partialLastLine = sb.ToString(startIndex, sb.Length - startIndex);
+                if (networkChecked)
+                {
+                    this.buffered.Enqueue(sb.ToString(startIndex, sb.Length - startIndex).TrimEnd('\r', '\n'));
+                }
+                else
+                {
+                    this.partialLastLine = sb.ToString(startIndex, sb.Length - startIndex);
+                }
             }
         }
     }
