@@ -20,6 +20,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         private Dispatcher mainThreadDispatcher;
         private Action frozenUiCallback;
         private int threadCount;
+        private int probeGeneration;
         #endregion
 
         #region Constructor
@@ -56,10 +57,14 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
                 {
                     // Render priority runs the probe ahead of input and background items, so only
                     // a blocked or flooded UI thread delays it.
+                    var generation = probeGeneration;
                     mainThreadDispatcher.InvokeAsync(
                         () =>
                         {
-                            uiTaskExecuted = true;
+                            if (generation == probeGeneration)
+                            {
+                                uiTaskExecuted = true;
+                            }
                         }, DispatcherPriority.Render);
                     uiTaskScheduled = true;
                     uiTaskScheduleTime = DateTime.Now;
@@ -107,6 +112,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         /// </summary>
         public void Initialize(Dispatcher threadDispatcher, Action callback)
         {
+            Interlocked.Increment(ref probeGeneration);
             uiTaskExecuted = false;
             uiTaskScheduled = false;
             mainThreadDispatcher = threadDispatcher;
