@@ -182,6 +182,45 @@ namespace JaldeMex.ProcessExpert.Collections
                         d.Dispose();
                     }
                     break;
+                case NotifyCollectionChangedAction.Replace:
+                    var replaceIdx = offset + ncceArgs.NewStartingIndex;
+                    var replacement = new TDestination[ncceArgs.NewItems.Count];
+                    for (int i = 0; i < replacement.Length; i++) replacement[i] = sourceEntry.Transform(ncceArgs.NewItems[i]);
+                    var replaced = transformed.Skip(replaceIdx).Take(replacement.Length).ToArray();
+                    for (int i = 0; i < replacement.Length; i++) transformed[replaceIdx + i] = replacement[i];
+                    OnPropertyChanged("Item[]");
+                    OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, replacement, replaced, replaceIdx));
+
+                    foreach (IDisposable d in replaced.OfType<IDisposable>())
+                    {
+                        d.Dispose();
+                    }
+                    break;
+                case NotifyCollectionChangedAction.Move:
+                    var moveFrom = offset + ncceArgs.OldStartingIndex;
+                    var moveTo = offset + ncceArgs.NewStartingIndex;
+                    var moved = transformed.Skip(moveFrom).Take(ncceArgs.OldItems.Count).ToArray();
+                    for (int i = 0; i < moved.Length; i++) moved[i] = moved[i] ?? sourceEntry.Transform(ncceArgs.OldItems[i]);
+                    transformed.RemoveRange(moveFrom, moved.Length);
+                    transformed.InsertRange(moveTo, moved);
+                    OnPropertyChanged("Item[]");
+                    OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, moved, moveTo, moveFrom));
+                    break;
+                case NotifyCollectionChangedAction.Reset:
+                    var laterCount = sources.SkipWhile(s => s != sourceEntry).Skip(1).Sum(s => s.Count);
+                    var oldCount = transformed.Count - offset - laterCount;
+                    var cleared = transformed.Skip(offset).Take(oldCount).ToArray();
+                    transformed.RemoveRange(offset, oldCount);
+                    transformed.InsertRange(offset, new TDestination[sourceEntry.Count]);
+                    OnPropertyChanged("Count");
+                    OnPropertyChanged("Item[]");
+                    OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+
+                    foreach (IDisposable d in cleared.OfType<IDisposable>())
+                    {
+                        d.Dispose();
+                    }
+                    break;
                 default:
                     throw new NotImplementedException();
             }
