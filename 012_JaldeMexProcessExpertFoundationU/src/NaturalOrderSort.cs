@@ -102,9 +102,11 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
                 {
                     // Two digit runs are compared by numeric value, so "007" and "7" are equal
                     // here.
-                    int intFristValue = int.Parse(fristValue, CultureInfo.InvariantCulture);
-                    int intSecondValue = int.Parse(secondValue, CultureInfo.InvariantCulture);
-                    compareToResult = intFristValue.CompareTo(intSecondValue);
+                    string intFristValue = fristValue.Substring(0, value1_post).TrimStart('0');
+                    string intSecondValue = secondValue.Substring(0, value2_post).TrimStart('0');
+                    compareToResult = intFristValue.Length != intSecondValue.Length
+                        ? intFristValue.Length.CompareTo(intSecondValue.Length)
+                        : Math.Sign(string.CompareOrdinal(intFristValue, intSecondValue));
                 }
                 else
                 {
