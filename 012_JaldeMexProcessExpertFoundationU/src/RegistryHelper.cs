@@ -37,7 +37,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         /// <returns>Object of the specified registry key value.</returns>
         public static string GetRegistryKeyValue(string regKeyPath, string keyName, bool currentUserKey)
         {
-            var registryKey = currentUserKey ? CreateCurrentUserRegistryKey(regKeyPath) : Registry.LocalMachine.OpenSubKey(regKeyPath);
+            var registryKey = currentUserKey ? CreateCurrentUserRegistryKey(regKeyPath) : RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).OpenSubKey(regKeyPath);
             return registryKey?.GetValue(keyName) as string;
         }
 
