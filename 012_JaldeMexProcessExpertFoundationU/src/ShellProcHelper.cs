@@ -18,7 +18,8 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         [PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
         public static bool ExecProcAndWait(string procName, string cmdLineArgs, bool runAs)
         {
-            // The process is started directly, without the shell, with no window. The process
+            // The process is started directly, without the shell and with no window, unless run as
+            // administrator. The process
             // object is not disposed here.
             Process proc = new Process();
             proc.StartInfo.UseShellExecute = false;
@@ -29,6 +30,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
             if (runAs)
             {
                 // To run process as administrator this must be set to "runas"
+                proc.StartInfo.UseShellExecute = true;
                 proc.StartInfo.Verb = "runas";
             }
 
