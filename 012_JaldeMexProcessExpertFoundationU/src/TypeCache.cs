@@ -91,7 +91,11 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         public short GetEntityTypeId(Type type)
         {
             // A type with no id gives 0, the default for short.
-            this.typeMap.TryGetValue(type, out short typeId);
+            short typeId;
+            lock (this)
+            {
+                this.typeMap.TryGetValue(type, out typeId);
+            }
             return typeId;
         }
 
@@ -102,7 +106,10 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         public bool IsDataContract(object entity)
         {
             if (entity == null) throw new ArgumentNullException("entity");
-            return this.dataContractCache.Contains(entity.GetType());
+            lock (this)
+            {
+                return this.dataContractCache.Contains(entity.GetType());
+            }
         }
 
         /// <summary>
@@ -110,7 +117,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
         /// </summary>
         public void SyncEntityTypeIdMap(Dictionary<short, string> updatedMap)
         {
-            // Only this method locks; the getters read the maps without the lock.
+            // The readers of typeMap and dataContractCache take the same lock.
             lock (this)
             {
                 // The caller's dictionary is kept as it is, so later changes to it show in
