@@ -401,6 +401,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
         {
             var context = (Context)SvcExecutionContext.Current.DataProvider;
             var document = LoadCatalog(catalog);
+            var mappings = new List<KeyValuePair<long, long>>();
             foreach (var entry in document.Element("Catalog").Elements())
             {
                 // Each entry throws if its Id, Signature or Role element is missing or malformed,
@@ -412,15 +413,32 @@ namespace JaldeMex.ProcessExpert.Instantiation
                 // otherwise.
                 if (!Enum.TryParse(entry.Element("Role").Value, true, out role)) role = RoleType.Null;
                 var currentKey = context.First<Templatization.Interface>("Signature = ?", signature)[role].Key;
+                mappings.Add(new KeyValuePair<long, long>(refKey, currentKey));
+            }
 
+            // Old keys are first moved to interim negative values, so a new key that equals a
+            // later entry's old key is not rewritten a second time.
+            foreach (var mapping in mappings)
+            {
                 using (var statement = context.CreateStatement())
                 {
                     statement.Prepare(@"
                 Update JaldeMex_ProcessExpert_Instantiation.InstanceInterface set Port = ?
                  WHERE Port = ?");
-                    // If a new key equals an old key of a later entry, that later update also
-                    // catches rows already rewritten, since entries are applied one by one.
-                    using (statement.Execute(currentKey, refKey))
+                    using (statement.Execute(-mapping.Key - 1, mapping.Key))
+                    {
+                    }
+                }
+            }
+
+            foreach (var mapping in mappings)
+            {
+                using (var statement = context.CreateStatement())
+                {
+                    statement.Prepare(@"
+                Update JaldeMex_ProcessExpert_Instantiation.InstanceInterface set Port = ?
+                 WHERE Port = ?");
+                    using (statement.Execute(mapping.Value, -mapping.Key - 1))
                     {
                     }
                 }
@@ -431,6 +449,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
         {
             var context = (Context)SvcExecutionContext.Current.DataProvider;
             var document = LoadCatalog(catalog);
+            var mappings = new List<KeyValuePair<long, long>>();
             foreach (var entry in document.Element("Catalog").Elements())
             {
                 var refKey = entry.Attribute("Id").Value.ToLong();
@@ -438,74 +457,83 @@ namespace JaldeMex.ProcessExpert.Instantiation
                 // First is used, so with several templates sharing a signature the one the
                 // provider returns first wins.
                 var currentKey = context.First<Templatization.Template>("Signature = ?", signature).Key;
-
-                using (var statement = context.CreateStatement())
-                {
-                    statement.Prepare(@"
-                Update JaldeMex_ProcessExpert_Instantiation.Instance set Template = ?
-                 WHERE Template = ?");
-                    using (statement.Execute(currentKey, refKey))
-                    {
-                    }
-                }
+                mappings.Add(new KeyValuePair<long, long>(refKey, currentKey));
             }
+
+            RemapKeys(context, @"
+                Update JaldeMex_ProcessExpert_Instantiation.Instance set Template = ?
+                 WHERE Template = ?", mappings);
         }
 
         private static void FixInstanceFacetRef(string  catalog)
         {
             var context = (Context)SvcExecutionContext.Current.DataProvider;
             var document = LoadCatalog(catalog);
+            var mappings = new List<KeyValuePair<long, long>>();
             foreach (var entry in document.Element("Catalog").Elements())
             {
                 var refKey = entry.Attribute("Id").Value.ToLong();
                 var signature = new Guid(entry.Element("Signature").Value);
                 // The same template mapping is applied to both InstanceFacet and InstanceStruct.
                 var currentKey = context.First<Templatization.Template>("Signature = ?", signature).Key;
-
-                using (var statement = context.CreateStatement())
-                {
-                    statement.Prepare(@"
-                Update JaldeMex_ProcessExpert_Application.InstanceFacet set Template = ?
-                 WHERE Template = ?");
-                    using (statement.Execute(currentKey, refKey))
-                    {
-                    }
-                }
-
-                using (var statement = context.CreateStatement())
-                {
-                    statement.Prepare(@"
-                Update JaldeMex_ProcessExpert_Instantiation.InstanceStruct set Template = ?
-                 WHERE Template = ?");
-                    using (statement.Execute(currentKey, refKey))
-                    {
-                    }
-                }
+                mappings.Add(new KeyValuePair<long, long>(refKey, currentKey));
             }
+
+            RemapKeys(context, @"
+                Update JaldeMex_ProcessExpert_Application.InstanceFacet set Template = ?
+                 WHERE Template = ?", mappings);
+            RemapKeys(context, @"
+                Update JaldeMex_ProcessExpert_Instantiation.InstanceStruct set Template = ?
+                 WHERE Template = ?", mappings);
         }
 
         private static void FixLocalContentRefrence(string  catalog)
         {
             var context = (Context)SvcExecutionContext.Current.DataProvider;
             var document = LoadCatalog(catalog);
+            var mappings = new List<KeyValuePair<long, long>>();
             foreach (var entry in document.Element("Catalog").Elements())
             {
                 // Content is matched by Identifier, not by signature or version.
                 var refKey = entry.Attribute("Id").Value.ToLong();
                 var uid = entry.Element("Identifier").Value.ToString();
                 var currentKey = context.First<GlobalContent>("Identifier = ?", uid).Key;
+                mappings.Add(new KeyValuePair<long, long>(refKey, currentKey));
+            }
 
+            RemapKeys(context, @"
+                 Update JaldeMex_ProcessExpert_Repository.LocalContentReference set Content = ?
+                 WHERE Content = ?", mappings);
+        }
+
+        /// <summary>
+        /// Runs the update (new key, old key) for each mapping. Old keys are first moved to interim
+        /// negative values, so a new key that equals a later entry's old key is not rewritten a
+        /// second time.
+        /// </summary>
+        private static void RemapKeys(Context context, string sql, List<KeyValuePair<long, long>> mappings)
+        {
+            foreach (var mapping in mappings)
+            {
                 using (var statement = context.CreateStatement())
                 {
-                    statement.Prepare(@"
-                 Update JaldeMex_ProcessExpert_Repository.LocalContentReference set Content = ?
-                 WHERE Content = ?");
-                    using (statement.Execute(currentKey, refKey))
+                    statement.Prepare(sql);
+                    using (statement.Execute(-mapping.Key - 1, mapping.Key))
                     {
                     }
                 }
             }
 
+            foreach (var mapping in mappings)
+            {
+                using (var statement = context.CreateStatement())
+                {
+                    statement.Prepare(sql);
+                    using (statement.Execute(mapping.Value, -mapping.Key - 1))
+                    {
+                    }
+                }
+            }
         }
         /// <summary>
         /// Reconciles conflict parameters on every instance in the given context.
