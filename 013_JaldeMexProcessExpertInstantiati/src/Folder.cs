@@ -687,6 +687,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
             // be walked. The links are deleted only after the folder is gone.
             var links = item.GetAllInterfaceLinks();
             folders.Remove(item);
+            CheckHasValidInstances(false);
             item.Evict();
             DeleteInterfaceLinks(links);
         }
