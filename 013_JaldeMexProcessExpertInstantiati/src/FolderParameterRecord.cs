@@ -97,8 +97,8 @@ namespace JaldeMex.ProcessExpert.Instantiation
             if (reader is CompactXmlDeserializer)
             {
                 this.Identifier = reader.Read<string>("Identifier", ValueMode.Optional);
-                this.Description = reader.Read<string>("Description", ValueMode.Optional);
-                this.Value = reader.Read<string>("Value", ValueMode.Optional);
+                this.Description = Unquote(reader.Read<string>("Description", ValueMode.Optional));
+                this.Value = Unquote(reader.Read<string>("Value", ValueMode.Optional));
             }
             else
             {
@@ -150,6 +150,14 @@ namespace JaldeMex.ProcessExpert.Instantiation
                         }
                     }
             }
+        }
+        private static string Unquote(string value)
+        {
+            if (!string.IsNullOrEmpty(value) && value.Length > 1 && value.StartsWith("\"") && value.EndsWith("\""))
+            {
+                value = value.Substring(1, value.Length - 2).Replace("\"\"", "\"");
+            }
+            return value;
         }
         public void Write(IWriter writer)
         {
