@@ -1087,6 +1087,8 @@ namespace JaldeMex.ProcessExpert.Instantiation
                 // Needed because SyncExposedParameter, SyncLinkedInstances and
                 // ExecuteMagicFunctions can come back into this method.
                 this.isupdateProcessRunning = true;
+                try
+                {
 
                 ////Whenever there is any change in the SOLVER, the HasMagicFunction's value should be set.
                 this.HasMagicFunction = this.SolverInstance.HasMagicFunction();
@@ -1106,10 +1108,13 @@ namespace JaldeMex.ProcessExpert.Instantiation
 
                 ////Sync Linked Instance interfaces and its element data.
                 SyncLinkedInstances();
-
+                }
+                finally
+                {
                 // The flag is cleared before OnHybridModelUpdated, so an override of that hook can
                 // start a full sync again.
                 this.isupdateProcessRunning = false;
+                }
 
                 OnHybridModelUpdated();
             }
@@ -1742,10 +1747,14 @@ namespace JaldeMex.ProcessExpert.Instantiation
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "oldValue", Justification = "Ok, oldValue not required to be used in this handler")]
         private void OnParentChanged(string propName, Folder oldValue)
         {
-            // Moving to the root (null parent) leaves the stored hierarchy unchanged.
+            // Moving to the root (null parent) clears the stored hierarchy.
             if (this.Parent != null)
             {
                 this.UpdateFolderHierarchy(this.Parent);
+            }
+            else
+            {
+                this.folderHierarchy.Clear();
             }
         }
 
