@@ -344,6 +344,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
             }
 
             this.Field = null;
+            this.checkSumCache = null;
         }
         
 
