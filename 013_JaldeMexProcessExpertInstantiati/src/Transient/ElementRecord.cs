@@ -196,9 +196,17 @@ namespace JaldeMex.ProcessExpert.Instantiation.Transient
         /// <param name="writer">The writer.</param>
         public virtual void WriteContents(IWriter writer)
         {
-            // The overload is picked at runtime, and the only overload here takes a
-            // CompactXmlSerializer.
+            // The overload is picked at runtime, and the overloads here take a
+            // CompactXmlSerializer or a CsvSerializer.
             this.WriteContentsInternal((dynamic)writer);
+        }
+
+        /// <summary>
+        /// Write Contents Internal
+        /// </summary>
+        /// <param name="writer">The Csv writer.</param>
+        private void WriteContentsInternal(CsvSerializer writer)
+        {
         }
 
         /// <summary>
