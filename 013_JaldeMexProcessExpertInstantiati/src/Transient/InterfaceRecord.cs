@@ -45,7 +45,7 @@ namespace JaldeMex.ProcessExpert.Instantiation.Transient
         {
             writer.Write<string>("Alias", this.Alias, ValueMode.Required);
             writer.Write<string>("Identifier", this.Identifier, ValueMode.Required);
-            writer.Write<string>(PathLabel, this.Path, ValueMode.Required);
+            writer.Write<string>(PathLabel, this.Path ?? string.Empty, ValueMode.Required);
         }
     }
 }
