@@ -461,8 +461,15 @@ namespace JaldeMex.ProcessExpert.Instantiation
                 // The list is refilled in place rather than replaced, so the Enumerations setter
                 // is bypassed and no "Enumerations" notification is raised here. Listeners that
                 // hold this list instance see the new items directly.
+                if (_enumerations == null)
+                {
+                    _enumerations = new List<Enumeration>();
+                }
                 Enumerations.Clear();
-                Enumerations.AddRange(parameter.Enumerations);
+                if (parameter.Enumerations != null)
+                {
+                    Enumerations.AddRange(parameter.Enumerations);
+                }
                 Expression = parameter.Expression;
                 Type = parameter.Type;
                 Value = parameter.Value;
@@ -635,12 +642,24 @@ namespace JaldeMex.ProcessExpert.Instantiation
             {
                 InterfaceLinkBindingType = link.InterfaceLinkBindingType;
 
-                UpdateOneToOneRelationship("SourceInstance", link._sourceinstance.Key);
-                UpdateOneToOneRelationship("SourceInterface", link._sourceinterface.Key);
+                if (link._sourceinstance != null)
+                {
+                    UpdateOneToOneRelationship("SourceInstance", link._sourceinstance.Key);
+                }
+                if (link._sourceinterface != null)
+                {
+                    UpdateOneToOneRelationship("SourceInterface", link._sourceinterface.Key);
+                }
                 SourceInterfaceFullPath = link.SourceInterfaceFullPath;
 
-                UpdateOneToOneRelationship("DestinationInstance", link._destinationinstance.Key);
-                UpdateOneToOneRelationship("DestinationInterface", link._destinationinterface.Key);
+                if (link._destinationinstance != null)
+                {
+                    UpdateOneToOneRelationship("DestinationInstance", link._destinationinstance.Key);
+                }
+                if (link._destinationinterface != null)
+                {
+                    UpdateOneToOneRelationship("DestinationInterface", link._destinationinterface.Key);
+                }
                 DestinationInterfaceFullPath = link.DestinationInterfaceFullPath;
             }
         }
