@@ -165,8 +165,9 @@ namespace JaldeMex.ProcessExpert.Instantiation
 				this.Instances.ApplyChanges(instance.Instances);
 				this.Folders.ApplyChanges(instance.Folders);
 				// The parent goes through the relationship path, so its event fires only when the
-				// key changes. The source's _parent must not be null.
-				this.UpdateOneToOneRelationship("Parent", instance._parent.Key);
+				// key changes. A source without a parent reference leaves the parent untouched.
+				if (instance._parent != null)
+					this.UpdateOneToOneRelationship("Parent", instance._parent.Key);
 				this.HasValidInstance = instance.HasValidInstance;
 				this.Alias = instance.Alias;
 				this.Area = instance.Area;
@@ -190,7 +191,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
 			{
 				// Update reports whether the key changed; only then is a notification raised,
 				// named with the caller's spelling.
-				if(this._parent.Update(relatedObjectId))
+				if(this._parent != null && this._parent.Update(relatedObjectId))
 				{
 					this.OnPropertyChanged(new PropertyChangedEventArgs(relationship));
 				}
