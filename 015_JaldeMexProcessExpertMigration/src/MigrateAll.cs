@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using System.IO;
 using JaldeMex.ProcessExpert.FoundationEssentials.KernelCommands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 
@@ -21,10 +22,10 @@ namespace JaldeMex.ProcessExpert.Migration
         {
             if (args == null || args.Length == 0)
             {
-                // Unlike MigrateLibrary, the configured path is used exactly as configured, not
-                // resolved against the assembly folder.
+                // Like MigrateLibrary, a relative configured path is resolved against the
+                // assembly folder.
                 var configuration = SvcExecutionContext.Current.ServiceHub.Configuration.GetParameterValue("templates", "import");
-                args = new[] { configuration };
+                args = new[] { Path.GetFullPath(Path.Combine(FoundationUtils.AssemblyHelper.GetPath(typeof(MigrateAll).Assembly), configuration)) };
             }
 
             Measure("Migrate", () => Internalize(args));
