@@ -388,14 +388,14 @@ namespace JaldeMex.ProcessExpert.Systems
                 var actualBackupDate = nextbackupDate.Date;
 
                 // GetClosestRunDate gives today when today is listed, so a time already passed
-                // moves the run on by seven days.
+                // moves the run on to the next listed weekday.
                 if (actualBackupDate == DateTime.Now.Date)
                 {
                     if (DateTime.Now.TimeOfDay > timeInterval)
                     {
                         // next weekday closest.
                         //Backup Schedule for the nextDay.
-                        var currentDate = DateTime.Now.Date.AddDays(7);
+                        var currentDate = Enumerable.Range(1, 7).Select(d => DateTime.Now.Date.AddDays(d)).First(d => weeklyDays.Contains(d.DayOfWeek));
                         //Backup Time of the day.
                         return new DateTime(currentDate.Year, currentDate.Month, currentDate.Day, timeInterval.Hours, timeInterval.Minutes, 0);
                     }
@@ -454,7 +454,7 @@ namespace JaldeMex.ProcessExpert.Systems
                     {
                         // next weekday closest.
                         //Backup Schedule for the nextDay.
-                        var currentDate = DateTime.Now.Date.AddDays(7);
+                        var currentDate = Enumerable.Range(1, 7).Select(d => DateTime.Now.Date.AddDays(d)).First(d => weeklyDays.Contains(d.DayOfWeek));
                         //Backup Time of the day.
                         DateTime retValue = new DateTime(currentDate.Year, currentDate.Month, currentDate.Day, timeInterval.Hours, timeInterval.Minutes, 0);
                         return retValue;
@@ -487,9 +487,8 @@ namespace JaldeMex.ProcessExpert.Systems
                     if (dayCount < backupDay)
                     {                        
                         backupDay = dayCount;
-                        // When clamping applies, the month moves forward but the year stays the
-                        // same.
-                        currentMonthNumber = DateTime.Now.Month == 12 ? 1 : DateTime.Now.Month + 1;
+                        // When clamping applies, the run stays in this month on its last day.
+                        currentMonthNumber = currnetDate.Month;
                         DateTime retValue =  new DateTime(currnetDate.Year, currentMonthNumber, backupDay, timeInterval.Hours, timeInterval.Minutes, 0);
                         return retValue;
                     }
