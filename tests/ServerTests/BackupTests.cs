@@ -138,6 +138,15 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void ARestoreWhoseFileTransferFailsIsReportedAsFailed()
+        {
+            var restore = Send(new Restore { Target = Global<Root>(null), Identifier = "NeverRestored" }, Context.GlobalName, r => new RestoreBackupFeedBackReply { IsSuccess = false });
+
+            Assert.False(restore.IsSuccess);
+            Assert.False(new Context(ServerFixture.ConnectionString, Context.GlobalName).Any<PeSystem>("Identifier = ?", "NeverRestored"));
+        }
+
+        [Fact]
         public void ARestoreCancelledByItsCallerLeavesNoSystem()
         {
             var system = Global<PeSystem>("Identifier = ?", SystemsTests.Console("Systems", "Create").Split(':')[1].Trim());

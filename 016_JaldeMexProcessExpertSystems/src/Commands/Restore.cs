@@ -89,9 +89,9 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
                     else
                     {
                         SvcExecutionContext.Current.AuditProvider.Failed("Not successful");
-                        // A transfer that failed without an abort still reports IsSuccess true,
+                        // A transfer that failed without an abort reports IsSuccess false,
                         // with the reason carried in ReasonForFailure.
-                        return new ResultObject<string> { IsSuccess = true, ReasonForFailure = "File Transfer Aborted" };
+                        return new ResultObject<string> { IsSuccess = false, ReasonForFailure = "File Transfer Aborted" };
                     }
                 }
 
