@@ -181,9 +181,8 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
                     var current = WindowsIdentity.GetCurrent();
                     var principal = new WindowsPrincipal(current);
                     var accessControl = Directory.GetAccessControl(directoryPath);
-                    // Only explicit rules are read; inherited rules are excluded by the second
-                    // argument.
-                    foreach (FileSystemAccessRule accessRule in accessControl.GetAccessRules(true, false, typeof(SecurityIdentifier)))
+                    // Both explicit and inherited rules are read.
+                    foreach (FileSystemAccessRule accessRule in accessControl.GetAccessRules(true, true, typeof(SecurityIdentifier)))
                     {
                         // A rule counts when it names the current user or any group the user
                         // belongs to.
