@@ -399,8 +399,8 @@ namespace JaldeMex.ProcessExpert.Systems
                 // stored.
                 Uri uri = new Uri(dbPath);
 
-                //// If not a UNC Path.
-                if (!uri.IsUnc)
+                //// If a file path and not a UNC Path.
+                if (uri.IsFile && !uri.IsUnc)
                 {
                     string currentMachineName = GetCurrentMachineName();
 
