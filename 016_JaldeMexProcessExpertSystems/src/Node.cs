@@ -234,8 +234,6 @@ namespace JaldeMex.ProcessExpert.Systems
         {
             base.Read(reader);
             Identifier = reader.Read<string>("Identifier");
-            // Loaded nodes are announced in the same way as newly created ones.
-            NotifyCreation();
         }
 
         #region IDeletable Members
