@@ -592,6 +592,8 @@ namespace JaldeMex.ProcessExpert.Systems
                 {
                     NotifyHeaderUpdate();
 
+                    Root.Instance.LockForModification(Root.Instance.Identifier);
+
                     ModificationDateTime = DateTime.Now;
                     ModifiedBy = string.Format(CultureInfo.InvariantCulture, "{0}", SvcExecutionContext.Current.Info.Session.User);
 
@@ -691,14 +693,9 @@ namespace JaldeMex.ProcessExpert.Systems
                 SvcExecutionContext.Current.AuditProvider.Record(data);
                 NotificationHelper.SendCompletionStatus(TrailState.Success);
             }
-            else
-            {
-                base.Update(args);
-            }
-
             // Enabling offline security also forces EnforceSecurity on. Disabling it leaves
             // EnforceSecurity unchanged.
-            if (args.Expression.Equals("EnforceOfflineSecurity"))
+            else if (args.Expression.Equals("EnforceOfflineSecurity"))
             {
                 var data = new ActionData()
                 {
