@@ -24,15 +24,16 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// </summary>
         private static Lazy<ReportGeneratorBroker> lazyInstance = new Lazy<ReportGeneratorBroker>(() =>
         {
-            return new ReportGeneratorBroker();
+            ReportGeneratorBroker broker = new ReportGeneratorBroker();
+            broker.Initialize();
+            return broker;
         });
         public static ReportGeneratorBroker Instance
         {
             get
             {
-                // The Initialize call below runs on every access to Instance, not only the first.
+                // Initialize runs once, inside the Lazy factory, when the instance is first built.
                 ReportGeneratorBroker instance = lazyInstance.Value;
-                instance.Initialize();
                 return instance;
             }
         }
