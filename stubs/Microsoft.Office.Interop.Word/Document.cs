@@ -65,6 +65,11 @@ namespace Microsoft.Office.Interop.Word
         {
             Body.Blocks.Clear();
         }
+
+        public void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
+        {
+            Close();
+        }
     }
 
     public class PageSetup

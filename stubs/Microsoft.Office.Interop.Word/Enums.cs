@@ -23,6 +23,8 @@ namespace Microsoft.Office.Interop.Word
 
     public enum WdParagraphAlignment { wdAlignParagraphLeft, wdAlignParagraphCenter, wdAlignParagraphRight }
 
+    public enum WdSaveOptions { wdDoNotSaveChanges }
+
     public enum WdUnits { wdCharacter }
 }
 

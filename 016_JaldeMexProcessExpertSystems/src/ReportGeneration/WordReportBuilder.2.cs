@@ -46,7 +46,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                     // Create Word application
                     application = new Microsoft.Office.Interop.Word.Application { Visible = false };
-                    document = new Document();
 
                     // Create new document
                     document = application.Documents.Add(ref missingValue, ref missingValue, ref missingValue, ref missingValue);
@@ -124,6 +123,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     document.Close();
 
                     application.Application.Quit(ref missingValue, ref missingValue, ref missingValue);
+                    Marshal.ReleaseComObject(application);
+                    application = null;
                 }
                 catch (AbortException abortException)
                 {
@@ -145,6 +146,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                     if (application != null)
                     {
+                        QuitWord(application);
+
                         Marshal.ReleaseComObject(application);
                     }
                 }
@@ -176,7 +179,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                         // Create Word application
                         application = new Microsoft.Office.Interop.Word.Application { Visible = false };
-                        document = new Document();
 
                         // Create new document
                         document = application.Documents.Add(ref missingValue, ref missingValue, ref missingValue, ref missingValue);
@@ -246,6 +248,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         document.Close();
 
                         application.Application.Quit(ref missingValue, ref missingValue, ref missingValue);
+                        Marshal.ReleaseComObject(application);
+                        application = null;
                     }
                     catch (AbortException abortException)
                     {
@@ -267,6 +271,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                         if (application != null)
                         {
+                            QuitWord(application);
+
                             Marshal.ReleaseComObject(application);
                         }
                     }
@@ -297,7 +303,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                     // Create Word application
                     application = new Microsoft.Office.Interop.Word.Application { Visible = false };
-                    document = new Document();
 
                     // Create new document
                     document = application.Documents.Add(ref missingValue, ref missingValue, ref missingValue, ref missingValue);
@@ -393,6 +398,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     document.Close();
 
                     application.Application.Quit(ref missingValue, ref missingValue, ref missingValue);
+                    Marshal.ReleaseComObject(application);
+                    application = null;
                 }
                 catch (AbortException abortException)
                 {
@@ -414,6 +421,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                     if (application != null)
                     {
+                        QuitWord(application);
+
                         Marshal.ReleaseComObject(application);
                     }
                 }
@@ -445,7 +454,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                         // Create Word application
                         application = new Microsoft.Office.Interop.Word.Application { Visible = false };
-                        document = new Document();
 
                         // Create new document
                         document = application.Documents.Add(ref missingValue, ref missingValue, ref missingValue, ref missingValue);
@@ -554,6 +562,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         document.Close();
 
                         application.Application.Quit(ref missingValue, ref missingValue, ref missingValue);
+                        Marshal.ReleaseComObject(application);
+                        application = null;
                     }
                     catch (AbortException abortException)
                     {
@@ -575,6 +585,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                         if (application != null)
                         {
+                            QuitWord(application);
+
                             Marshal.ReleaseComObject(application);
                         }
                     }
