@@ -26,14 +26,13 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             {
                 Microsoft.Office.Interop.Word.Application wordApp = null;
                 Document document = null;
+                var wordQuit = false;
                 try
                 {
                     // Create a new instance of Word and start a new document
                     object missingValue = Missing.Value;
                     wordApp = new Microsoft.Office.Interop.Word.Application();
-                    // This Document object is replaced by the one returned from Documents.Add, so
-                    // only the added document is saved, closed and released below.
-                    document = new Document();
+                    // Only the document returned from Documents.Add is saved, closed and released below.
 
                     wordApp.Visible = false;
                     // Missing.Value passed by ref lets Word apply its own defaults for the
@@ -78,6 +77,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                     // Quit consumes all the resources and clears the cache
                     wordApp.Quit(ref missingValue, ref missingValue, ref missingValue);
+                    wordQuit = true;
                 }
                 catch (AbortException exception)
                 {
@@ -97,9 +97,25 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 {
                     // ReleaseComObject runs whether or not the save succeeded, so the runtime
                     // callable wrappers are dropped on every path. If an exception occurs before
-                    // Quit, the Word process itself is not quit here.
+                    // Quit, the Word process is quit here without saving changes.
                     if (document != null) Marshal.ReleaseComObject(document);
-                    if (wordApp != null) Marshal.ReleaseComObject(wordApp);
+                    if (wordApp != null)
+                    {
+                        if (!wordQuit)
+                        {
+                            try
+                            {
+                                object doNotSave = WdSaveOptions.wdDoNotSaveChanges;
+                                object missingArg = Missing.Value;
+                                wordApp.Quit(ref doNotSave, ref missingArg, ref missingArg);
+                            }
+                            catch (COMException)
+                            {
+                                Reply.ReportGeneratedWithWarnings = true;
+                            }
+                        }
+                        Marshal.ReleaseComObject(wordApp);
+                    }
                 }
             }
         }
