@@ -28,18 +28,18 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 // release whatever was actually obtained, even if startup fails partway.
                 Microsoft.Office.Interop.Word.Application wordApplication = null;
                 Microsoft.Office.Interop.Word.Document document = null;
+                bool wordQuit = false;
                 try
                 {
                     // Missing.Value is passed for the optional COM arguments of Documents.Add and
                     // Quit, so Word uses its own defaults.
                     object missingValue = global::System.Reflection.Missing.Value;
                     wordApplication = new Microsoft.Office.Interop.Word.Application();
-                    document = new Microsoft.Office.Interop.Word.Document();
                     // Word runs hidden, so the document is built without showing any window.
                     wordApplication.Visible = false;
 
                     // The document that is saved and closed later is the one returned by
-                    // Documents.Add, and this assignment replaces the earlier reference.
+                    // Documents.Add.
                     document = wordApplication.Documents.Add(ref missingValue, ref missingValue, ref missingValue, ref missingValue);
                     SetPageSizeAndOrientation(document);
                     SetPageMargins(document, 0f, (float)20, (float)20, 0f);
@@ -82,6 +82,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // The document is closed before the application quits.
                     document.Close();
                     wordApplication.Application.Quit(ref missingValue, ref missingValue, ref missingValue);
+                    wordQuit = true;
                 }
                 catch (AbortException ex)
                 {
@@ -90,13 +91,19 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 catch (Exception)
                 {
                     // Any failure outside the per-project handling, such as starting Word, adding
-                    // the document or saving, lands here. Because of that, Close and Quit are
-                    // skipped on this path.
+                    // the document or saving, lands here. Close and Quit are skipped on this
+                    // path; the finally block quits Word without saving.
                     Reply.ReportGeneratedWithWarnings = true;
                     SupervisionProjectNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding supervision project information to the report"));
                 }
                 finally
                 {
+                    // Word is shut down without saving if it was not already quit above.
+                    if (!wordQuit)
+                    {
+                        QuitWord(wordApplication);
+                    }
+
                     // The COM references are released on every path: success, warning or abort.
                     if (document != null)
                         global::System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
