@@ -96,7 +96,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     Object oMissing = Missing.Value;
 
                     wordApplication = new Microsoft.Office.Interop.Word.Application();
-                    document = new Microsoft.Office.Interop.Word.Document();
                     // Word runs hidden so that no window appears while the report is built.
                     wordApplication.Visible = false;
 
@@ -260,17 +259,19 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
                 catch (AbortException abortException)
                 {
+                    QuitWord(wordApplication);
                     throw abortException;
                 }
                 catch (Exception ex)
                 {
                     this.Reply.ReportGeneratedWithWarnings = true;
                     this.TemplateNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding global template details to the report"));
+                    QuitWord(wordApplication);
                 }
                 finally
                 {
                     // The references are released even when building the table failed; when an
-                    // exception is thrown before Quit, the Word instance itself is not quit here.
+                    // exception is thrown before Quit, the catch blocks above quit Word.
                     if (document != null)
                     {
                         Marshal.ReleaseComObject(document);
@@ -300,7 +301,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     Object oMissing = Missing.Value;
 
                     wordApplication = new Microsoft.Office.Interop.Word.Application();
-                    document = new Microsoft.Office.Interop.Word.Document();
                     wordApplication.Visible = false;
 
                     document = wordApplication.Documents.Add(ref oMissing, ref oMissing, ref oMissing, ref oMissing);
@@ -356,12 +356,14 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
                 catch (AbortException abortException)
                 {
+                    QuitWord(wordApplication);
                     throw abortException;
                 }
                 catch (Exception ex)
                 {
                     this.Reply.ReportGeneratedWithWarnings = true;
                     this.TemplateNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding global template change history to the report"));
+                    QuitWord(wordApplication);
                 }
                 finally
                 {
