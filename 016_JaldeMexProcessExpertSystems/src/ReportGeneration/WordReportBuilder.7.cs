@@ -76,7 +76,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // omitted and use its default.
                     object missing = global::System.Reflection.Missing.Value;
                     wordApplication = new Microsoft.Office.Interop.Word.Application();
-                    document = (Microsoft.Office.Interop.Word.Document)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00020906-0000-0000-C000-000000000046")));
                     // Word runs hidden, because the document is built without user interaction.
                     wordApplication.Visible = false;
                     document = wordApplication.Documents.Add(ref missing, ref missing, ref missing, ref missing);
@@ -100,9 +99,8 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         PrintPhysicalConnections(document);
                     }
 
-                    // The document is closed and Word is quit only on the success path. If an
-                    // exception occurs earlier, only the references are released in the finally
-                    // block.
+                    // The document is closed and Word is quit here on the success path. If an
+                    // exception occurs earlier, the catch blocks quit Word without saving.
                     missing = SaveWordDocument(document, filePath, missing);
 
                     ((_Document)document).Close();
@@ -110,12 +108,14 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
                 catch (AbortException exception)
                 {
+                    QuitWord(wordApplication);
                     throw exception;
                 }
                 catch (Exception)
                 {
                     Reply.ReportGeneratedWithWarnings = true;
                     EthernetNetworkNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding ethernet network information to the report"));
+                    QuitWord(wordApplication);
                 }
                 finally
                 {
@@ -235,7 +235,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 {
                     object missing = global::System.Reflection.Missing.Value;
                     wordApplication = new Microsoft.Office.Interop.Word.Application();
-                    document = (Microsoft.Office.Interop.Word.Document)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00020906-0000-0000-C000-000000000046")));
                     wordApplication.Visible = false;
                     document = wordApplication.Documents.Add(ref missing, ref missing, ref missing, ref missing);
 
@@ -268,6 +267,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
                 catch (AbortException exception)
                 {
+                    QuitWord(wordApplication);
                     throw exception;
                 }
                 catch (Exception)
@@ -277,6 +277,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // document creation and saving.
                     Reply.ReportGeneratedWithWarnings = true;
                     ControllerNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding controller information to the report"));
+                    QuitWord(wordApplication);
                 }
                 finally
                 {
@@ -424,7 +425,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 {
                     object missing = global::System.Reflection.Missing.Value;
                     wordApplication = new Microsoft.Office.Interop.Word.Application();
-                    document = (Microsoft.Office.Interop.Word.Document)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00020906-0000-0000-C000-000000000046")));
                     wordApplication.Visible = false;
                     document = wordApplication.Documents.Add(ref missing, ref missing, ref missing, ref missing);
 
@@ -458,6 +458,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
                 catch (AbortException exception)
                 {
+                    QuitWord(wordApplication);
                     throw exception;
                 }
                 catch (Exception)
@@ -466,6 +467,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // This single message replaces any per-node messages that were not yet
                     // reached, because the failure ends this section's file.
                     StationNodeNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding station node information to the report"));
+                    QuitWord(wordApplication);
                 }
                 finally
                 {
