@@ -28,7 +28,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             {
                 object missing = Missing.Value;
                 application = new Microsoft.Office.Interop.Word.Application();
-                document = new Microsoft.Office.Interop.Word.Document();
                 application.Visible = false;
                 document = application.Documents.Add(ref missing, ref missing, ref missing, ref missing);
                 this.SetPageSizeAndOrientation(document);
@@ -62,12 +61,14 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 // AbortException is rethrown so a cancellation stops the whole report. Any other
                 // failure only marks the reply as having warnings, and the remaining sections
                 // still run.
+                QuitWord(application);
                 throw exception;
             }
             catch (Exception)
             {
                 this.Reply.ReportGeneratedWithWarnings = true;
                 this.PRMNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding prm device information to the report", new object[0]));
+                QuitWord(application);
             }
             finally
             {
@@ -82,6 +83,23 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 {
                     Marshal.ReleaseComObject(application);
                 }
+            }
+        }
+
+        private static void QuitWord(Microsoft.Office.Interop.Word.Application application)
+        {
+            if (application == null)
+            {
+                return;
+            }
+            object saveChanges = WdSaveOptions.wdDoNotSaveChanges;
+            object missing = Missing.Value;
+            try
+            {
+                application.Application.Quit(ref saveChanges, ref missing, ref missing);
+            }
+            catch (COMException)
+            {
             }
         }
 
@@ -187,7 +205,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             {
                 object missing = Missing.Value;
                 application = new Microsoft.Office.Interop.Word.Application();
-                document = new Microsoft.Office.Interop.Word.Document();
                 application.Visible = false;
                 document = application.Documents.Add(ref missing, ref missing, ref missing, ref missing);
                 this.SetPageSizeAndOrientation(document);
@@ -211,12 +228,14 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             }
             catch (AbortException exception)
             {
+                QuitWord(application);
                 throw exception;
             }
             catch (Exception)
             {
                 this.Reply.ReportGeneratedWithWarnings = true;
                 this.DeviceIONotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding device IO information to the report", new object[0]));
+                QuitWord(application);
             }
             finally
             {
@@ -319,7 +338,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             {
                 object missing = Missing.Value;
                 application = new Microsoft.Office.Interop.Word.Application();
-                document = new Microsoft.Office.Interop.Word.Document();
                 application.Visible = false;
                 document = application.Documents.Add(ref missing, ref missing, ref missing, ref missing);
                 this.SetPageSizeAndOrientation(document);
@@ -353,12 +371,14 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             }
             catch (AbortException exception)
             {
+                QuitWord(application);
                 throw exception;
             }
             catch (Exception)
             {
                 this.Reply.ReportGeneratedWithWarnings = true;
                 this.STBIslandNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding STB island information to the report", new object[0]));
+                QuitWord(application);
             }
             finally
             {
@@ -566,7 +586,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             {
                 object missing = Missing.Value;
                 application = new Microsoft.Office.Interop.Word.Application();
-                document = new Microsoft.Office.Interop.Word.Document();
                 application.Visible = false;
                 document = application.Documents.Add(ref missing, ref missing, ref missing, ref missing);
                 this.SetPageSizeAndOrientation(document);
@@ -591,11 +610,13 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             }
             catch (AbortException exception)
             {
+                QuitWord(application);
                 throw exception;
             }
             catch (Exception exception2)
             {
                 this.Reply.ReportGeneratedWithWarnings = true;
+                QuitWord(application);
                 throw exception2;
             }
             finally
