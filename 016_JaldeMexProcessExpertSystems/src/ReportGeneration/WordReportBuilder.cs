@@ -409,7 +409,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 Object missingValue = Missing.Value;
 
                 application = new Microsoft.Office.Interop.Word.Application();
-                document = new Microsoft.Office.Interop.Word.Document();
                 application.Visible = false;
 
                 // Missing.Value fills the optional COM parameters so that Word uses its defaults.
@@ -433,10 +432,12 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             {
                 // Cover page failures are rethrown, unlike the folder section. A broken cover page
                 // therefore stops the whole report.
+                CloseWithoutSaving(document, application);
                 throw ab;
             }
             catch (Exception ex)
             {
+                CloseWithoutSaving(document, application);
                 Reply.ReportGeneratedWithWarnings = true;
                 throw ex;
             }
@@ -579,7 +580,6 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 Object missingValue = Missing.Value;
 
                 application = new Microsoft.Office.Interop.Word.Application();
-                document = new Microsoft.Office.Interop.Word.Document();
                 application.Visible = false;
 
                 document = application.Documents.Add(ref missingValue, ref missingValue, ref missingValue, ref missingValue);
@@ -610,10 +610,9 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // newly added last row.
                     table1.Rows.Add(ref missingValue);
                     // This keeps the path up to the last backslash, for example
-                    // "Plant\Area\Folder" becomes "Plant\Area". A path with no backslash makes
-                    // LastIndexOf return -1 and Substring throw. The catch below then turns that
-                    // into a warning notification.
-                    string parentPath = record.FullPath.Substring(0, record.FullPath.LastIndexOf("\\"));
+                    // "Plant\Area\Folder" becomes "Plant\Area". A path with no backslash has an
+                    // empty location.
+                    string parentPath = record.FullPath.LastIndexOf("\\") >= 0 ? record.FullPath.Substring(0, record.FullPath.LastIndexOf("\\")) : String.Empty;
                     AddCell(table1, row, 1, record.Identifier);
                     AddCell(table1, row, 2, parentPath);
                     AddCell(table1, row, 3, record.Alias);
@@ -635,10 +634,12 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
             }
             catch (AbortException ab)
             {
+                CloseWithoutSaving(document, application);
                 throw ab;
             }
             catch (Exception ex)
             {
+                CloseWithoutSaving(document, application);
                 Reply.ReportGeneratedWithWarnings = true;
                 ApplicationNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Error occurred while adding selected application folders to the report"));
             }
@@ -647,6 +648,14 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 if (document != null) { Marshal.ReleaseComObject(document); }
                 if (application != null) { Marshal.ReleaseComObject(application); }
             }
+        }
+
+        private static void CloseWithoutSaving(Microsoft.Office.Interop.Word.Document document, Microsoft.Office.Interop.Word.Application application)
+        {
+            object doNotSave = WdSaveOptions.wdDoNotSaveChanges;
+            object missing = Missing.Value;
+            try { if (document != null) { document.Close(ref doNotSave, ref missing, ref missing); } } catch (COMException) { }
+            try { if (application != null) { application.Application.Quit(ref doNotSave, ref missing, ref missing); } } catch (COMException) { }
         }
         #endregion
     }
