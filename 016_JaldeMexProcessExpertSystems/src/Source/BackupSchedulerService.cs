@@ -204,13 +204,28 @@ namespace JaldeMex.ProcessExpert.Systems.Source
                         var peSystem = allPeSystems.FirstOrDefault(p => p.Key == system.SystemKey);
                         if (peSystem != null)
                         {
-                            StartBackup(system, peSystem);
+                            try
+                            {
+                                StartBackup(system, peSystem);
+                            }
+                            catch (Exception ex)
+                            {
+                                var message = $"Scheduled backup could not be started for {peSystem.Identifier}: {ex.Message}";
+                                SvcExecutionContext.Current.ServiceHub.Logger.Info(message);
+                                SvcExecutionContext.Current.AuditProvider.RecordEvent(TrailSeverity.Information, message);
+                            }
                         }
                     }
                 });
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                GetScope().ExecuteRequest(() =>
+                {
+                    var message = $"Scheduled backup check failed: {ex.Message}";
+                    SvcExecutionContext.Current.ServiceHub.Logger.Info(message);
+                    SvcExecutionContext.Current.AuditProvider.RecordEvent(TrailSeverity.Information, message);
+                });
             }
             finally
             {
@@ -262,6 +277,8 @@ namespace JaldeMex.ProcessExpert.Systems.Source
                 GetScope().ExecuteRequest(() =>
                 {
                     InProgressBackup.Add(system.SystemKey);
+                    try
+                    {
                     bool reSchdule = false;
                     // A stored retry count means this run is a retry, so the attempt number
                     // continues from it.
@@ -299,6 +316,7 @@ namespace JaldeMex.ProcessExpert.Systems.Source
                         else
                         {
                             reSchdule = false;
+                            Retries.Remove(system.SystemKey);
                         }
                     }
                     else
@@ -323,9 +341,13 @@ namespace JaldeMex.ProcessExpert.Systems.Source
 
                     // reSchdule selects the retry timing over the regular next run.
                     system.UpdateNextBackupRunSchedule(reSchdule);
-                    // Cleanup and AfterSystemBackup are only reached when nothing above throws.
-                    peSystem.ReleaseModificationLock();
-                    InProgressBackup.Remove(system.SystemKey);
+                    }
+                    finally
+                    {
+                        // Cleanup always runs; AfterSystemBackup is only reached when nothing above throws.
+                        peSystem.ReleaseModificationLock();
+                        InProgressBackup.Remove(system.SystemKey);
+                    }
                     SvcExecutionContext.Current.ServiceHub.MessageBus.Publish(peSystem, new AfterSystemBackup(peSystem.Namespace));
                 });
             }
