@@ -69,9 +69,9 @@ namespace JaldeMex.ProcessExpert.Project.Commands
                 }
 
                 transactionRecord.Complete = true;
-                // Reported as success even after analysis errors. Callers must read
-                // CompletedWithAnalyzeErrors and ValidationResults to see them.
-                generationResult.IsSuccess = true;
+                // Reported as success even after analysis errors, but not after other errors.
+                // Callers must read CompletedWithAnalyzeErrors and ValidationResults to see them.
+                generationResult.IsSuccess = !generationResult.CompletedWithErrors;
                 return generationResult;
             }
         }
