@@ -742,6 +742,10 @@ namespace JaldeMex.ProcessExpert.Project
 					{
 						container.AddProjectFacet(source);
 					}
+					else
+					{
+						countFails++;
+					}
 				}
 
 				container.ReorderProjectFacets();
@@ -1073,7 +1077,7 @@ namespace JaldeMex.ProcessExpert.Project
 			return new XAssignment
 			{
 				ProjectFacet = assignment,
-				InstanceFacet = assignment.InstanceFacet.FullPath,
+				InstanceFacet = assignment.InstanceFacet != null ? assignment.InstanceFacet.FullPath : null,
 				InstanceIdentifier = assignment.InstanceIdentifier,
 				TemplateIdentifier = assignment.TemplateIdentifier,
 				TemplateVersion = new Version(assignment.TemplateVersion),
