@@ -388,9 +388,9 @@ namespace JaldeMex.ProcessExpert.Project
         {
             get
             {
-                // A null backing field yields a new empty list on each read, so adding to the
-                // returned list is lost until a list is assigned.
-                return resolvedConflicts != null ? resolvedConflicts : new List<PageTemplateConflictResolved>();
+                // A null backing field is replaced by a new empty list that is kept, so entries
+                // added to the returned list are stored.
+                return resolvedConflicts ?? (resolvedConflicts = new List<PageTemplateConflictResolved>());
             }
 
             set
