@@ -828,7 +828,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
                         // Rows are matched by UId.Id against the candidate key, and only instance
                         // rows with a model are checked. This runs under LockedUpdate so the
                         // visible collection is not changed while it is being searched.
-                        item = visibleItems.FirstOrDefault(i => i.Model != null && ((Instance)i.Model).UId.Id == info.InstanceKey);
+                        item = visibleItems.FirstOrDefault(i => i.Model is Instance && ((Instance)i.Model).UId.Id == info.InstanceKey);
                     }
 
                     if (item != null)
