@@ -200,6 +200,8 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor
 				bool isAnalysisControlEnabled = ((bool)args.AddedItems[0]);
 				if (((this.IsEnableProjectAnalysis == isAnalysisControlEnabled)))
 				{
+					IsEnableAnalysisNewValue = isAnalysisControlEnabled;
+					IsEnableAnalysisChanged = false;
 					return;
 				}
 				IsEnableAnalysisNewValue = isAnalysisControlEnabled;
