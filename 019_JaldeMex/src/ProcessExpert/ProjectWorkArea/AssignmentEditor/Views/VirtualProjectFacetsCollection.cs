@@ -229,10 +229,10 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
                 {
                     // The shown text of each filter item decides the comparison against 0: the
                     // Assigned text gives "not equal to 0", any other text gives "equal to 0".
-                    // Every item is joined with And.
+                    // Every item is joined with Or.
                     customFilter.Filters.Add(itemFilter.Value.ToString() == ProjectTextResources.Assigned
-                        ? new CacheFilterValue { Value = 0, Operator = FilterOperator.IsNotEqualTo, LogicalCondition = LogicalOperator.And }
-                        : new CacheFilterValue { Value = 0, Operator = FilterOperator.IsEqualTo, LogicalCondition = LogicalOperator.And });
+                        ? new CacheFilterValue { Value = 0, Operator = FilterOperator.IsNotEqualTo, LogicalCondition = LogicalOperator.Or }
+                        : new CacheFilterValue { Value = 0, Operator = FilterOperator.IsEqualTo, LogicalCondition = LogicalOperator.Or });
                 }
             }
 
