@@ -77,7 +77,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
             GridViewRowPreviewMouseUpCommand = new RelayCommand<MouseEventArgs>(OnGridViewRowPreviewMouseUpCommand);
             MakeReadOnly = false;
             // The result is thrown away; the call only runs the progress-state parse early, so an
-            // invalid state fails at construction rather than at first binding.
+            // unknown non-empty state fails at construction rather than at first binding.
             UpdateProgressStatusTooltip();
             this.DiscardSelectAllMode = true;
         }
@@ -206,9 +206,13 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
 
         protected virtual string UpdateProgressStatusTooltip()
         {
-            // Enum.Parse throws on a null, empty or unknown state, and the constructor calls this
-            // method, so construction needs a model with a parseable ProgressState. States without
-            // a case give a null tooltip.
+            // A null or empty state gives a null tooltip. Enum.Parse throws on an unknown state, and
+            // the constructor calls this method, so construction needs a model whose ProgressState
+            // is empty or parseable. States without a case give a null tooltip.
+            if (string.IsNullOrEmpty(ProgresState))
+            {
+                return null;
+            }
             switch ((ContainerProgressState)System.Enum.Parse(typeof(ContainerProgressState), ProgresState))
             {
                 case ContainerProgressState.NoAssignment:
