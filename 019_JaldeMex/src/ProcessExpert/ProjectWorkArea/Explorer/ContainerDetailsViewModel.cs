@@ -548,8 +548,8 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 // A facet dragged from outside the selected container travels alone. A facet
                 // dragged from inside the selected container carries the whole grid selection,
                 // which may leave out the grabbed facet itself if it is not selected.
-                // SelectedContainer must be an ExplorerContainerViewModelBase here.
-                if (viewModel.ContainerName != ((ExplorerContainerViewModelBase)SelectedContainer).Identifier)
+                // With no container selected, the grabbed facet travels alone.
+                if (!(SelectedContainer is ExplorerContainerViewModelBase) || viewModel.ContainerName != ((ExplorerContainerViewModelBase)SelectedContainer).Identifier)
                 {
                     exchangeData.ProjectFacets.Add((ProjectFacet)viewModel.Model);
                 }
