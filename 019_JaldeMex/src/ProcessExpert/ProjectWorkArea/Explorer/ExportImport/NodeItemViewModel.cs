@@ -282,11 +282,11 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
                         // FindProjectParent can return null when no ancestor is a Project.
                         NodeItemViewModel nodeViewModel = this.FindProjectParent();
 
-                        if (this.NodeItem.IsSelected)
+                        if (nodeViewModel != null && this.NodeItem.IsSelected)
                         {
                             nodeViewModel.NumberOfContainersThatExists++;
                         }
-                        else
+                        else if (nodeViewModel != null)
                         {
                             nodeViewModel.NumberOfContainersThatExists--;
                         }
@@ -363,7 +363,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
         private NodeItemViewModel FindProjectParent()
         {
             NodeItemViewModel nodeViewModel = this.Parent;
-            while (nodeViewModel != null && !TypeCache.Current.GetEntityType(nodeViewModel.NodeItem.TypeId).IsSubclassOf(typeof(Project)))
+            while (nodeViewModel != null && TypeCache.Current.GetEntityType(nodeViewModel.NodeItem.TypeId)?.IsSubclassOf(typeof(Project)) != true)
             {
                 nodeViewModel = nodeViewModel.Parent;
             }
@@ -409,14 +409,14 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
                     }
                 }
 
-                // The type can be null. The IsSubclassOf call in the condition below runs before
-                // the null checks, so an unknown type id throws there.
+                // The type can be null. Each use of it in the condition below is guarded by a
+                // null check.
                 Type entityType = TypeCache.Current.GetEntityType(node.NodeItem.TypeId);
                 // Only invalid, export, Project-derived or executable children follow the parent
                 // here. An executable's "Built Participant Project" node does not match unless it
                 // is invalid, export or Project-derived.
                 if (node.Validity != Validity.Valid || node.IsExport
-                    || entityType.IsSubclassOf(typeof(Project))
+                    || (entityType != null && entityType.IsSubclassOf(typeof(Project)))
                     || (entityType != null && (string.Equals(entityType.Name, "VjcExecutable", StringComparison.OrdinalIgnoreCase) ||
                     string.Equals(entityType.Name, "UnityExecutable", StringComparison.OrdinalIgnoreCase)) && node.Identifier != "Built Participant Project"))
                 {
@@ -449,7 +449,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
                 foreach (NodeItemViewModel node in nodeItemViewModel.ChildrenList)
                 {
                     Type entityType = TypeCache.Current.GetEntityType(node.NodeItem.TypeId);
-                    if (string.Equals(entityType.Name, "VjcExecutable", StringComparison.OrdinalIgnoreCase) || string.Equals(entityType.Name, "UnityExecutable", StringComparison.OrdinalIgnoreCase))
+                    if (entityType != null && (string.Equals(entityType.Name, "VjcExecutable", StringComparison.OrdinalIgnoreCase) || string.Equals(entityType.Name, "UnityExecutable", StringComparison.OrdinalIgnoreCase)))
                     {
                         if (node.Identifier == "Built Participant Project")
                         {
