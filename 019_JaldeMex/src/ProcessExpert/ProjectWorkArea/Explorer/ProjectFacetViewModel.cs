@@ -431,11 +431,11 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                 // DropTarget is cast without a check, so this method assumes it is only called
                 // with a facet row as the drop target.
                 var targetProject = ((ProjectFacetViewModel)dragDropInformation.DropTarget).ProjectFacet.Parent.ParentProject.Identifier;
-                // The branch is taken when the target lies outside the dragged selection and
-                // reordering is off, or when this target facet cannot be moved. Only then is a
+                // The branch is taken when the target lies outside the dragged selection or
+                // reordering is on, and this target facet can be moved. Only then is a
                 // move allowed, and only if both facets belong to the same project and the dragged
                 // facet itself can move. Every other combination is refused.
-                if ((!IsDroppingOnSelectedItems(dragDropInformation) && !AllowFacetReorder) || !AllowFacetMovement)
+                if ((!IsDroppingOnSelectedItems(dragDropInformation) || AllowFacetReorder) && AllowFacetMovement)
                 {
                     if ((sourceProject == targetProject) && data.AllowFacetMovement)
                     {
