@@ -67,7 +67,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Views
         /// </summary>
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
-            if (e.Property.Name == "Tag" && Tag.ToString() == "True")
+            if (e.Property.Name == "Tag" && Tag != null && Tag.ToString() == "True")
             {
                 DockingBehavior.RemovePanes(this.ChildrenOfType<RadPaneGroup>());
             }
