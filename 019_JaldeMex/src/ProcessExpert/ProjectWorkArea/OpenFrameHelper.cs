@@ -34,9 +34,11 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea
                 viewFrame.IsClosable = false;
             }
 
-            // Content is dereferenced here even when the check above found it null, so a null
-            // Content throws at this point.
-            viewFrame.Content.Title = system.Identifier;
+            // The title is set only when the frame has content.
+            if (viewFrame.Content != null)
+            {
+                viewFrame.Content.Title = system.Identifier;
+            }
             viewFrame.IconResourceKey = "Project";
             // Forces a garbage collection for this frame, since the project explorer can hold a
             // large view model.
