@@ -70,15 +70,18 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Source.Editors.AssignmentEditor
                                         if (container != null)
                                         {
                                             // FirstOrDefault returns null when the container has
-                                            // no facet with facetKey, and the next statement then
-                                            // dereferences it.
+                                            // no facet with facetKey, and no navigation then
+                                            // occurs.
                                             var InstanceFacet = container.ProjectFacets.FirstOrDefault(item => item.Key == facetKey);
                                             // The path joins project and container identifiers
                                             // with a dot, e.g. "P1" and "C7" give "P1.C7".
                                             string controlpath = selectedProject.Identifier + "." + container.Identifier;
-                                            ((ProjectExplorerViewModel)frame.Content).NavigateToProject(
-                                                selectedProject.Model as ControlProject, InstanceFacet.InstanceFacet,
-                                                controlpath, InstanceFacet);
+                                            if (InstanceFacet != null)
+                                            {
+                                                ((ProjectExplorerViewModel)frame.Content).NavigateToProject(
+                                                    selectedProject.Model as ControlProject, InstanceFacet.InstanceFacet,
+                                                    controlpath, InstanceFacet);
+                                            }
                                         }
                                     }
 
