@@ -153,13 +153,15 @@ namespace JaldeMex.ProcessExpert.Repository.VmCommands
         {
             var accessContentResult = result as AccessContentResult;
             // Release results are stored on the result, so any other result type is rejected
-            // before the cache is touched.
+            // after the cache is released as Read.
             if (accessContentResult == null)
             {
+                AfterException();
                 throw new InvalidOperationException(String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} must returns AccessContentResult", this.GetType().FullName));
             }
             if (Behavior == Behavior.Undefined)
             {
+                AfterException();
                 throw new InvalidOperationException(String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} must change the behavior before returning", this.GetType().FullName));
             }
             if (accessContentResult.HasSucceeded)
