@@ -371,8 +371,11 @@ namespace JaldeMex.ProcessExpert.RepositoryCache
 
                 if (!File.Exists(retainFilePath))
                 {
-                    this.fileTransferClient.GetFile(retainFilePath, AbsoluteKnown, Path.Combine(this.serverStorageFolder, copyFilesInfo.Value.ToString()));
-                    this.cache.Add(copyFilesInfo.Key, new CacheInfo(retainFilePath, FileState.Synced, copyFilesInfo.Value));
+                    if (copyFilesInfo.Key != null)
+                    {
+                        this.fileTransferClient.GetFile(retainFilePath, AbsoluteKnown, Path.Combine(this.serverStorageFolder, copyFilesInfo.Value.ToString()));
+                        this.cache.Add(copyFilesInfo.Key, new CacheInfo(retainFilePath, FileState.Synced, copyFilesInfo.Value));
+                    }
                 }
                 else
                 {
