@@ -117,11 +117,13 @@ namespace JaldeMex.ProcessExpert.RepositoryCache
             // Only the first call ever sets the root folder, so the database and key of that first
             // call choose the folder for every later call on this instance.
             this.Init(contentInfo.Database, contentInfo.Key); 
-            if (forceRefresh)
+            Content refreshedContent;
+            if (forceRefresh && this.continuationCache.TryGetValue(continuationId, out refreshedContent))
             {
-                // Dropping the continued copy makes the lookup below miss, so a free or new copy
+                // Dropping and aborting the continued copy makes the lookup below miss, so a free or new copy
                 // is taken and re-initialised instead of reusing the continued one.
                 this.continuationCache.Remove(continuationId);
+                refreshedContent.Abort();
             }
 
             Trace.WriteLine("Repository Cache: Continuation ID" + continuationId);
