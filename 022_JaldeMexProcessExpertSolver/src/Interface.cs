@@ -104,7 +104,7 @@ namespace JaldeMex.ProcessExpert.Solver
                 // call dereferences it.
                 var correspondingRole = oppositeRole.Objects.OfType<Role>().FirstOrDefault(r => r.Identifier == nestedRole.Identifier);
 
-                if (!CanCreateLink(nestedRole, correspondingRole, out errorMsg))
+                if (!CanCreateLink(nestedRole, correspondingRole, out errorMsg, newLink))
                 {
                     return false;
                 }
@@ -196,8 +196,8 @@ namespace JaldeMex.ProcessExpert.Solver
         }
 
         /// <summary>
-        /// This undoes CreateLinkForRoles. Same-instance links are removed from both internal
-        /// lists, while cross-instance links go through the solver. Nested roles are then unlinked,
+        /// This undoes CreateLinkForRoles. Same-instance and equipment links are removed from both
+        /// internal lists, while other cross-instance links go through the solver. Nested roles are then unlinked,
         /// the connection info is refreshed, and the bound values are cleared.
         /// </summary>
         public static void RemoveLink(Role role, Role oppositeRole)
@@ -208,7 +208,7 @@ namespace JaldeMex.ProcessExpert.Solver
             }
             var root1 = (Template)role.RootParent;
             var root2 = (Template)oppositeRole.RootParent;
-            if (root1.InstanceId == root2.InstanceId)
+            if (role.Type == InterfaceType.Equipment || root1.InstanceId == root2.InstanceId)
             {
                 role.InternalLinkedRoles.Remove(oppositeRole);
                 oppositeRole.InternalLinkedRoles.Remove(role);
