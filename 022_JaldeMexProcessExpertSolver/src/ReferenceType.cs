@@ -223,8 +223,8 @@ namespace JaldeMex.ProcessExpert.Solver
                 this.CheckParameterForLoop(parameter, 0, ref parameterStact, ref loops);
             }
 
-            // A component is recorded even when it holds a single parameter, so any parameters
-            // make this return true; callers must check the path lengths to tell real loops.
+            // A component is recorded only when it holds more than one parameter or a parameter
+            // that depends on itself.
             return loops.Count > 0;
         }
 
@@ -392,7 +392,6 @@ namespace JaldeMex.ProcessExpert.Solver
             {
                 Parameter parameterInLoop;
                 LoopInfo path = new LoopInfo();
-                loops.Add(path);
 
                 do
                 {
@@ -400,6 +399,11 @@ namespace JaldeMex.ProcessExpert.Solver
                     path.Path.Add(parameterInLoop);
                 }
                 while (!ReferenceEquals(parameterInLoop, parameter));
+
+                if (path.Path.Count > 1 || parameter.Dependents.Contains(parameter))
+                {
+                    loops.Add(path);
+                }
             }
         }
     }
