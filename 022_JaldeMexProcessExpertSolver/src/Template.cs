@@ -401,9 +401,12 @@ namespace JaldeMex.ProcessExpert.Solver
                         }
                     }
 
-                    // The area is copied from the parent, which assumes an enabled template
-                    // re-enabling itself has a Template parent.
-                    AreaParameter.SetValue(((Template)this.Parent).AreaParameter);
+                    // The area is copied from the parent when the template has a Template
+                    // parent.
+                    if (this.Parent is Template parentTemplate)
+                    {
+                        AreaParameter.SetValue(parentTemplate.AreaParameter);
+                    }
                 }
             }
         }
@@ -477,7 +480,7 @@ namespace JaldeMex.ProcessExpert.Solver
                             connectedArgument.ConnectedInstanceIdentifier = parameter.GetStringValue();
                             break;
 
-                        case "$InstanceDesc":
+                        case "$Description":
                             connectedArgument.ConnectedInstanceDescription = parameter.GetStringValue();
                             break;
                     }
