@@ -494,6 +494,7 @@ namespace JaldeMex.ProcessExpert.Application
 		public Result Import(IFormatter formatter, ImportableObjectInfo importableObjectInfo = null)
 		{
 			this.LockForViewing(this.Identifier, "viewing");
+			bool viewingLocked = true;
 
 			var contextInfo = SvcExecutionContext.Current.Info;
 			ImportFeedbackReply importFeedbackReply = null;
@@ -501,12 +502,12 @@ namespace JaldeMex.ProcessExpert.Application
 			var importResultObj = new ResultObject<ImportResult> { Result = new ImportResult() };
 			ApplicationRoot application = ApplicationRoot.Instance;
 
-			// The scope is created outside the try block, yet it is still disposed in finally
-			// through the null-conditional call.
-			scope = SvcExecutionContext.Current.ServiceHub.CreateNewMultiCommitContextScope(
-						this.Database, contextInfo);
+			// The scope is created inside the try block and disposed in finally through the
+			// null-conditional call.
 			try
 			{
+				scope = SvcExecutionContext.Current.ServiceHub.CreateNewMultiCommitContextScope(
+						this.Database, contextInfo);
 				// Deserializes the externalizable records from the CSV file and collects the importable item based on the records
 				// Gets the import preview to the user and takes the confimation
 				AppImportableObjectInfo importableItem = new AppImportableObjectInfo();
@@ -521,6 +522,7 @@ namespace JaldeMex.ProcessExpert.Application
 				// Whether the import is cancelled, in either case Unlocks the AssetWorkpace and lock with LockMode.Structural which has been set by feedback
 				// unlocks with same LockMode(Structural) to avoid various issue
 				SvcExecutionContext.Current.LockProvider.Unlock(this, LockScope.Deep, LockMode.Structural);
+				viewingLocked = false;
 				bool isItemsAlreadyLocked = false;
 				
 				// Confirmation is obtained after import preview to import if it is confirmed
@@ -608,6 +610,11 @@ namespace JaldeMex.ProcessExpert.Application
 					// This runs in finally, so created instances are counted even after an
 					// AbortException. It commits the Created count held by the result.
 					ApplicationSizeLicenseTransactionManager.Commit(importResultObj.Result.InstancesSummaryInfo.Created);
+				}
+
+				if (viewingLocked)
+				{
+					SvcExecutionContext.Current.LockProvider.Unlock(this, LockScope.Deep, LockMode.Structural);
 				}
 
 				scope?.Dispose();
