@@ -153,9 +153,10 @@ namespace JaldeMex.ProcessExpert.Application {
                 NodeInstancesPositions.ApplyChanges(a.NodeInstancesPositions);
                 Facets.ApplyChanges(a.Facets);
                 IsHierarchical = a.IsHierarchical;
-                // Reads the key of the other object's wrapper without a null check, so that
-                // wrapper must be present on newValue.
-                UpdateOneToOneRelationship("UsageCount", a._usagecount.Key);
+                // The key is synced only when the wrapper is present on both objects.
+                if (a._usagecount != null && _usagecount != null) {
+                    UpdateOneToOneRelationship("UsageCount", a._usagecount.Key);
+                }
                 ProgressState = a.ProgressState;
                 ModifiedInstanceParameters.ApplyChanges(a.ModifiedInstanceParameters);
                 UsageCountk__EagerBackingProperty = a.UsageCountk__EagerBackingProperty;
