@@ -593,8 +593,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
 
             set
             {
-                // The trimmed value is stored and compared, but the untrimmed value is what
-                // UpdateItemIdentifier receives.
+                // The trimmed value is stored, compared and sent to UpdateItemIdentifier.
                 string newValue = value.Trim();
                 // A set with an unchanged value still runs while editing, so that a cancelled
                 // rename can leave edit mode and re-raise Expression.
@@ -606,7 +605,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
                         // text at once; on ConcurrentUsageFault it is put back in
                         // OnInvocationCompleted.
                         this.expression = newValue;
-                        var invocation = this.UpdateItemIdentifier(value);
+                        var invocation = this.UpdateItemIdentifier(newValue);
                         invocation.ProceedWith(result =>
                         {
                             this.RemoveValidationErrors("Expression");
