@@ -316,9 +316,10 @@ namespace JaldeMex.ProcessExpert.Instantiation
 				this.IsInterfaceElementRuleValid = instance.IsInterfaceElementRuleValid;
 				this.IsInterfaceRuleValid = instance.IsInterfaceRuleValid;
 				this.IsValid = instance.IsValid;
-				// Both references are refreshed by key through UpdateOneToOneRelationship. Neither
-				// _parent nor _template may be null on the source.
-				this.UpdateOneToOneRelationship("Parent", instance._parent.Key);
+				// Both references are refreshed by key through UpdateOneToOneRelationship. A source
+				// without a parent reference leaves the parent untouched; _template may not be null.
+				if (instance._parent != null)
+					this.UpdateOneToOneRelationship("Parent", instance._parent.Key);
 				this.UpdateOneToOneRelationship("Template", instance._template.Key);
 				this.FolderHierarchy.ApplyChanges(instance.FolderHierarchy);
 				// This is a plain assignment and raises no event.
@@ -346,7 +347,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
 		{
 			if (string.Compare(relationship, "Parent", StringComparison.OrdinalIgnoreCase) == 0)
 			{
-				if(this._parent.Update(relatedObjectId))
+				if(this._parent != null && this._parent.Update(relatedObjectId))
 				{
 					this.OnPropertyChanged(new PropertyChangedEventArgs(relationship));
 				}
