@@ -42,7 +42,7 @@ namespace JaldeMex.ProcessExpert.Solver
                 }
             }
 
-            var valueToSet = (isODD == 1 | toReturn).ToString();
+            var valueToSet = toReturn.ToString();
 
             Output.SetValue(valueToSet);
         }

@@ -64,6 +64,17 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnXorWithASingleFalseInputIsFalse()
+        {
+            var xor = new XorFunction("Xor", 1);
+            new Pump().AddObject(xor);
+
+            xor.SetParameterValue("In", "false", CanonicalType.Boolean);
+
+            Assert.Equal("False", xor.Output.GetStringValue());
+        }
+
+        [Fact]
         public void ARuleRequiringAFunctionsOutputHoldsOnlyWhileTheOutputIsSet()
         {
             var add = AddIn(new Pump());
