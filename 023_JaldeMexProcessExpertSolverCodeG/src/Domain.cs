@@ -105,8 +105,8 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
             List<string> sourceFilesToCompile = new List<string>();
             foreach (CompiledTemplate compiledTemplate in compiledTemplates)
             {
-                // Templates are attached before compiling. If compilation fails, they stay linked
-                // to this assembly, and the import handler will not pick them up again.
+                // Templates are attached before compiling. If compilation fails with an ordinary
+                // error, they are detached again so the import handler can pick them up later.
                 compiledAssembly.AddSourceClass(compiledTemplate);
                 sourceFilesToCompile.Add(compiledTemplate.SourceCodePath);
             }
@@ -157,7 +157,11 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
                         string.Format(CultureInfo.InvariantCulture,
                             "Template compilation Failed. First failure message is: \r\n {0}",
                             result.Errors[0]));
-                    // Any other compile error is only logged; the caller sees no failure.
+                    // Any other compile error is logged and the templates are detached again.
+                    foreach (CompiledTemplate compiledTemplate in compiledTemplates)
+                    {
+                        compiledAssembly.RemoveSourceClass(compiledTemplate);
+                    }
                     return;
                 }
                 // Checked only after a successful compile, and against the count loaded before
@@ -220,7 +224,10 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
                 if (compiledTemplate != null)
                 {
                     //unreference from the assembly
-                    compiledTemplate.Assembly.RemoveSourceClass(compiledTemplate);
+                    if (compiledTemplate.Assembly != null)
+                    {
+                        compiledTemplate.Assembly.RemoveSourceClass(compiledTemplate);
+                    }
                     
                     //Notify the data provider that it should not use the instance in its cache.
                     compiledTemplate.Evict();
