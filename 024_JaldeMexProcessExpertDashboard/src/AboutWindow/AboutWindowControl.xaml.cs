@@ -131,9 +131,9 @@ namespace JaldeMex.ProcessExpert.Dashboard.AboutWindow
         {
             RadGridView systemDetailsGridView = sender as RadGridView;
 
-            if (systemDetailsGridView != null && systemDetailsGridView.Uid == "AB_SystemDetailsGrid")
+            if (systemDetailsGridView != null && systemDetailsGridView.IsLoaded && systemDetailsGridView.Uid == "AB_SystemDetailsGrid")
             {
-                // Settings are saved whenever the Systems grid is shown or hidden, such as on tab
+                // Settings are saved whenever a loaded Systems grid is shown or hidden, such as on tab
                 // switches, since its templated instance may be rebuilt and would otherwise lose
                 // changes.
                 Persistence.UserPreferences.SaveUserSettings(systemDetailsGridView, systemDetailsGridView.Uid);
