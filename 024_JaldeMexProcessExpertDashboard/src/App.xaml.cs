@@ -271,7 +271,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
         this.logger = LogManager.GetLogger("SecurityLog");
       }
 
-      this.logger.Error(string.Format(CultureInfo.InvariantCulture, message, "Security log"));
+      this.logger.Error(message);
     }
 
     private static void LoadNLogLayoutRenderer(string name, Type type)
