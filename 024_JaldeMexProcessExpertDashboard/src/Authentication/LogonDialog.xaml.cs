@@ -137,13 +137,13 @@ namespace JaldeMex.ProcessExpert.Dashboard.Authentication
         {
             if (e.Key == Key.F1 && Keyboard.Modifiers == ModifierKeys.Shift)
             {
-                string documentPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\User Guides\"));
+                string documentPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\User Guides\" + (BrandingResourceMapper.IsInstalledProductLite ? "LTGspg.chm" : "PEGspg.chm")));
                 string helpFileLTOffline = BrandingResourceMapper.IsInstalledProductLite ? "LTGspg_D-SE-0077910.htm" : "PEGspg_D-SE-0077910.htm";
                 string helpFileHDOffline = BrandingResourceMapper.IsInstalledProductLite ? "LTGspg_D-SE-0049310.htm" : "PEGspg_D-SE-0049310.htm";
                 // A hidden exit button picks the first help page, a visible one the second; the
                 // Lite flag picks the prefix of each.
                 string HelpFileName = this.ApplicationExit.Visibility != Visibility.Visible ? helpFileLTOffline : helpFileHDOffline;
-                // The check is made on the folder path; File.Exists returns false for a directory.
+                // The check is made on the help file that holds the topic.
                 if (System.IO.File.Exists(documentPath))
                 {
                     System.Windows.Forms.Help.ShowHelp(null, documentPath, HelpFileName);
