@@ -39,10 +39,10 @@ namespace JaldeMex.ProcessExpert.Dashboard.Authentication
             {
                 // The guides are looked for in a "User Guides" folder beside the application's
                 // base directory.
-                string documentPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\User Guides\"));
+                string documentPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\User Guides\" + (BrandingResourceMapper.IsInstalledProductLite ? "LTInstal.chm" : "PEInstal.chm")));
                 string helpFileOffline = BrandingResourceMapper.IsInstalledProductLite ? "LTInstal_D-SE-0077911.htm" : "PEInstal_D-SE-0077911.htm";
-                // The check is made on the folder path; File.Exists returns false for a directory,
-                // so this branch shows "Help File Not Found".
+                // The check is made on the help file that holds the topic; if it is missing, the
+                // else branch shows "Help File Not Found".
                 if (System.IO.File.Exists(documentPath))
                 {
                     System.Windows.Forms.Help.ShowHelp(null, documentPath, helpFileOffline);
