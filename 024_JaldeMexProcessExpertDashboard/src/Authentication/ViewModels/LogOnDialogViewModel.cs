@@ -334,7 +334,7 @@ namespace JaldeMex.ProcessExpert.Dashboard.Authentication.ViewModels
             Status = AuthenticationStatus.Authenticating;
             // The authenticator is built from the same credentials before the service call starts.
             CreateAuthenticator(passwordBox.SecurePassword);
-            this.worker.RunWorkerAsync(passwordBox);
+            this.worker.RunWorkerAsync(passwordBox.SecurePassword);
         }
 
         /// <summary>
@@ -344,10 +344,10 @@ namespace JaldeMex.ProcessExpert.Dashboard.Authentication.ViewModels
         /// <param name="e">The <see cref="DoWorkEventArgs" /> instance containing the event data.</param>
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            var passwordBox = e.Argument as PasswordBox;
+            var password = e.Argument as SecureString;
             // The service result becomes Result and is cast back to AuthenticationStatus on
             // completion.
-            e.Result = this.logOnService.LogOn(this.credentialsId, passwordBox.SecurePassword, this.IsLogOnDialog);
+            e.Result = this.logOnService.LogOn(this.credentialsId, password, this.IsLogOnDialog);
         }
 
         /// <summary>
