@@ -222,7 +222,7 @@ namespace JaldeMex.ProcessExpert.Dashboard.Authentication.ViewModels
         {
             service.ShowLogonDialog();
             UpdateDisplay(service.LoggedInUser);
-            if (LogOnSucceeded != null)
+            if (LogOnSucceeded != null && service.LoggedInUser != null)
             {
                 LogOnSucceeded(this, EventArgs.Empty);
             }
