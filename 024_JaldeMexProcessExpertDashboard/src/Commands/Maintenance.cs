@@ -27,9 +27,9 @@ namespace JaldeMex.ProcessExpert.Dashboard.Commands
         /// <param name="args">Arguments</param>
         public override bool Execute(string[] args)
         {
-            // A user who is not in the Maintenance role is logged off; only the Maintenance role
-            // gets the password prompt.
-            if (Shell.MaintenanceUser != TerminalUserRoles.Maintenance)
+            // A user already in the mode (any role but the logged-off User) is logged off, leaving
+            // the mode; the logged-off User gets the password prompt.
+            if (Shell.MaintenanceUser != TerminalUserRoles.User)
             {
                 Shell.LogOffCurrentUser();
             }
