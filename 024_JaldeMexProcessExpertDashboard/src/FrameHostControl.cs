@@ -381,13 +381,13 @@ namespace JaldeMex.ProcessExpert.Dashboard
                 var rptLeft = Template.FindName("PART_RepeatLeft", this) as RepeatButton;
                 if (rptLeft != null)
                 {
-                    rptLeft.Click += (a, d) => scrollViewer.LineRight();
+                    rptLeft.Click += (a, d) => scrollViewer.LineLeft();
                 }
 
                 var rptRight = Template.FindName("PART_RepeatRight", this) as RepeatButton;
                 if (rptRight != null)
                 {
-                    rptRight.Click += (a, d) => scrollViewer.LineLeft();
+                    rptRight.Click += (a, d) => scrollViewer.LineRight();
                 }
 
                 // Workaround for keeping scrollViewer in Position:
