@@ -201,6 +201,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
 
         public MainWindow()
         {
+            InitializeComponent();
             DataContext = this;
         }
 
