@@ -304,7 +304,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
             this.messages[this.messages.Count - 1].Add(brush, strs[0]);
             for (int i = 1; i < strs.Length; i++)
             {
-                if (this.messages.Count == MaxLines)
+                if (this.messages.Count >= MaxLines)
                 {
                     this.messages.RemoveRange(0, MaxLines / 10);
                 }
@@ -718,7 +718,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
         {
             // Counts whole character rows up from the bottom padding. For example, with height
             // 200, click Y 190 and row height 12, ceil(8/12) = 1 gives currentLineNumber - 1.
-            row = Math.Min(this.messages.Count, this.currentLineNumber - (int)Math.Ceiling((this.ActualHeight - point.Y - BottomPadding) / this.charHeight));
+            row = Math.Min(this.messages.Count - 1, this.currentLineNumber - (int)Math.Ceiling((this.ActualHeight - point.Y - BottomPadding) / this.charHeight));
             // When scrolled to the bottom, the empty last line is not drawn, so rows are shifted
             // up by one.
             if (this.currentLineNumber == this.messages.Count && this.messages[this.messages.Count - 1].IsEmpty())
