@@ -268,7 +268,7 @@ namespace JaldeMex.ProcessExpert.Dashboard.Persistence
             {
                     if (column is GridViewDataColumn) 
                     {
-                        if (columnOrders != null && columnWidths != null)
+                        if (columnOrders != null && columnWidths != null && j < columnOrders.Length && j < columnWidths.Length && !string.IsNullOrEmpty(columnOrders[j]) && !string.IsNullOrEmpty(columnWidths[j]))
                         {
                             // Clear current grouping
                             if (groupingDone == false)
@@ -281,7 +281,7 @@ namespace JaldeMex.ProcessExpert.Dashboard.Persistence
                             }
                             
                             // Stored values are parsed with the invariant culture, so a malformed
-                            // or short list throws here and stops the load part way.
+                            // list throws here and stops the load part way.
                             grid.Columns[j].DisplayIndex = int.Parse(columnOrders[j], CultureInfo.InvariantCulture);
 
                             if (columnWidths[j].ToString() == "Auto")
@@ -300,7 +300,7 @@ namespace JaldeMex.ProcessExpert.Dashboard.Persistence
                                 grid.Columns[j].Width = double.Parse(columnWidths[j], CultureInfo.InvariantCulture);
                             }
                             
-                            if (columnDisplay != null)
+                            if (columnDisplay != null && j < columnDisplay.Length && !string.IsNullOrEmpty(columnDisplay[j]))
                             {
                                 // Visibility is applied before grouping, so a grouped column ends
                                 // up hidden even when it was stored as visible.
