@@ -11,16 +11,19 @@ namespace JaldeMex.ProcessExpert.Dashboard
         {
             this.InitializeComponent();
             SystemBackupViewModel systemBackupViewModel = SystemBackupViewModel.Instance;
-            // Without any systems, the view shows a message and closes its parent window. Parent
-            // is only a Window if the view is already hosted directly in one.
+            // Without any systems, the view shows a message and closes its parent window. The
+            // window is only known once the view has been loaded into it.
             if (systemBackupViewModel.PeSystems == null || systemBackupViewModel.PeSystems.Count == 0)
             {
                 MessageBox.Show("No system has been created yet.", "System Backup Scheduler");
-                Window parentWindow = this.Parent as Window;
-                if (parentWindow != null)
+                this.Loaded += (sender, e) =>
                 {
-                    parentWindow.Close();
-                }
+                    Window parentWindow = Window.GetWindow(this);
+                    if (parentWindow != null)
+                    {
+                        parentWindow.Close();
+                    }
+                };
 
                 return;
             }
