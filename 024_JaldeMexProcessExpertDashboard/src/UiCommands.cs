@@ -63,6 +63,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
         private readonly bool engineeringClientFileExists;
         private readonly bool operationClientFileExists;
         private bool isDbOperation;
+        private Task lastCommandTask;
 
         public static Window OwnerWindow { get; set; }
         public ConfigurationFile ConfigurationFile { get; set; }
@@ -239,12 +240,18 @@ namespace JaldeMex.ProcessExpert.Dashboard
                 {
                     Task.Factory.StartNew(() =>
                     {
-                        Process proc = new Process { StartInfo = new ProcessStartInfo { FileName = configuratorPath, WorkingDirectory = combinedPath, Arguments = Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture) } };
-                        proc.Start();
-                        proc.WaitForExit();
-                        EnableSystemTray(true);
-                        AuthenticateCommandHandler.IsWindowLaunching = false;
-                        enableMenuGlobalFlag = true;
+                        try
+                        {
+                            Process proc = new Process { StartInfo = new ProcessStartInfo { FileName = configuratorPath, WorkingDirectory = combinedPath, Arguments = Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture) } };
+                            proc.Start();
+                            proc.WaitForExit();
+                        }
+                        finally
+                        {
+                            EnableSystemTray(true);
+                            AuthenticateCommandHandler.IsWindowLaunching = false;
+                            enableMenuGlobalFlag = true;
+                        }
                     });
                 });
             }
@@ -461,14 +468,14 @@ namespace JaldeMex.ProcessExpert.Dashboard
 
         /// <summary>
         /// Clears the migration summary, runs the restore without marking it as a database
-        /// operation, then starts the server. The start is queued right away on its own task and
-        /// does not wait for the restore to finish.
+        /// operation, then starts the server. The start is queued to run after the restore task
+        /// finishes.
         /// </summary>
         private void PostMigrateDatbase(string mdbkPath)
         {
             summary.Clear();
             ExecuteCommand(new RestoreDatabase(), new[] { mdbkPath }, string.Empty, false);
-            StartExecute();
+            lastCommandTask.ContinueWith(t => StartExecute());
         }
 
         private bool RestoreMigratedDatabaseCanExecute()
@@ -605,11 +612,17 @@ namespace JaldeMex.ProcessExpert.Dashboard
         /// </summary>
         private void ShowHelpExecute()
         {
+            var previousMenuFlag = enableMenuGlobalFlag;
             AuthenticateCommandHandler.IsWindowLaunching = true;
             enableMenuGlobalFlag = false;
             ShowHelpFile();
             AuthenticateCommandHandler.IsWindowLaunching = false;
-            enableMenuGlobalFlag = true;
+            // Menus come back only if they were enabled before; a running database operation
+            // enables them itself when it ends.
+            if (previousMenuFlag)
+            {
+                enableMenuGlobalFlag = true;
+            }
         }
 
         /// <summary>
@@ -679,7 +692,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
                 taskPremigration.ContinueWith(res =>
                 {
                     // check if task run successfully
-                    if (migrationStatus && PlatformServiceHub.Instance.Logger != null)
+                    if (PlatformServiceHub.Instance.Logger != null)
                     {
                         if (res.Exception != null)
                         {
@@ -688,7 +701,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
                             Handler.Stop();
                         }
 
-                        if (taskPremigration.IsCompleted)
+                        if (migrationStatus && !res.IsFaulted)
                         {
                             Handler.Stop();
                             ExecuteCommand(new BackupDatabase(), new[] { argument }, string.Empty, false);
@@ -808,7 +821,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
         private void ExecuteCommand(Command cmd, string[] args, string action = "", bool isDBoperation = false)
         {
             UpdateDbActions(action, isDBoperation);
-            Task.Factory.StartNew(() =>
+            lastCommandTask = Task.Factory.StartNew(() =>
             {
                 Terminal.Busy();
                 enableMenuGlobalFlag = false;
