@@ -295,15 +295,16 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                 if (bookMarkPageViewModel != null)
                 {
                     // A row added since the last save is simply dropped from the pending adds. A
-                    // row that was loaded earlier is instead recorded by FileType for deletion, so
-                    // its FileType should be the persisted one.
+                    // row that was loaded earlier is instead recorded for deletion by the FileType
+                    // of its model, the persisted one, as the row's FileType may have been edited.
                     if (this.NewBookmarkPageSettings.Contains(bookMarkPageViewModel))
                     {
                         this.NewBookmarkPageSettings.Remove(bookMarkPageViewModel);
                     }
                     else
                     {
-                        this.DeletedBookmarkPageSettings.Add(bookMarkPageViewModel.FileType);
+                        var persisted = bookMarkPageViewModel.Model as BookmarkPageSetting;
+                        this.DeletedBookmarkPageSettings.Add(persisted != null ? persisted.FileType : bookMarkPageViewModel.FileType);
                     }
 
                     this.BookmarkPagesList.Remove(bookMarkPageViewModel);
