@@ -46,17 +46,17 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
         }
 
         /// <summary>
-        /// A change made directly on the template, with no reference sender, checks all of its
-        /// references. A change that comes from a reference leaves the other references as they
-        /// are.
+        /// A change made directly on the template, with no reference sender, sets all of its
+        /// references to the template's state. A change that comes from a reference leaves the
+        /// other references as they are.
         /// </summary>
         void OnCheckChange(CatalogReferenceViewModel sender)
         {
-            if (IsChecked && sender == null)
+            if (sender == null)
             {
                 foreach (var reference in References)
                 {
-                    reference.CheckByLogic(true);
+                    reference.CheckByLogic(IsChecked);
                 }
             }
         }
