@@ -278,9 +278,15 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
         private void LoadHierarchy(XContainer catalog)
         {
             // The root folder is only the first Folder child of the catalog. GetGroupViewModel
-            // does not accept a null element, so a catalog without a Folder child fails here
-            // rather than reaching the null check below.
-            var root = this.GetRootViewModel(catalog.Element(XCatalog.Folder));
+            // does not accept a null element, so a catalog without a Folder child returns here
+            // without building a hierarchy.
+            var rootElement = catalog.Element(XCatalog.Folder);
+            if (rootElement == null)
+            {
+                return;
+            }
+
+            var root = this.GetRootViewModel(rootElement);
             if (root == null)
             {
                 return;
