@@ -31,8 +31,8 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer.Commands
 
         public override bool CanExecute()
         {
-            // Every CanExecute call appends the clipboard content again without clearing, so
-            // repeated checks make the list grow and pasting inserts duplicates.
+            // Every CanExecute call replaces the list with the current clipboard content.
+            copiedSettings.Clear();
             GetClipboardContent();
             return copiedSettings.Any();
         }
