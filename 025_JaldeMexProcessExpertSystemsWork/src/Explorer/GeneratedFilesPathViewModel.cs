@@ -175,10 +175,10 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
 					computerNameLocation = projectLocation[0];
 					projectNameLocation = projectLocation[1];
 				}
-				Uri checkPath = new Uri(projectNameLocation);
+				Uri checkPath = string.IsNullOrEmpty(projectNameLocation) ? null : new Uri(projectNameLocation);
 				// A UNC path already names its machine, so it is used as is, whatever the computer
-				// name.
-				if (checkPath.IsUnc)
+				// name. An empty path is also used as is.
+				if (checkPath == null || checkPath.IsUnc)
 				{
 					this.ExportLocation = projectNameLocation;
 				}
