@@ -35,6 +35,18 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
         /// Font
         /// </summary>
         private Font baseFontNormal;
+        /// <summary>
+        /// Font of the page numbers, which are drawn straight onto the page and the template
+        /// </summary>
+        private BaseFont baseFontPageNumber;
+        /// <summary>
+        /// Placeholder for the total page count, filled in when the document closes
+        /// </summary>
+        private PdfTemplate totalPagesTemplate;
+        /// <summary>
+        /// Number of the last page finished
+        /// </summary>
+        private int lastPageNumber;
 
         /// <summary>
         /// PDF Page
@@ -51,6 +63,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                 // footer instead of being rebuilt per page.
                 baseFontBold = new Font(Font.FontFamily.HELVETICA, 12, Font.BOLD, BaseColor.BLACK);
                 baseFontNormal = new Font(Font.FontFamily.HELVETICA, 12, Font.NORMAL, BaseColor.BLACK);
+                baseFontPageNumber = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
         }
 
         /// <summary>
@@ -66,6 +79,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                 // Kept as the writer's direct content so lines stroked here are drawn on top of
                 // the page flow, at absolute coordinates.
                 cb = writer.DirectContent;
+                totalPagesTemplate = cb.CreateTemplate(40, 16);
             }
             catch (DocumentException de)
             {
@@ -178,9 +192,8 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                 //Middle
                 PdfPCell fooderCell = new PdfPCell(footerLeft);
 
-                //Right side
-                Phrase right = new Phrase("Page " + writer.PageNumber.ToString() + " of 1", baseFontNormal);
-                PdfPCell rightCell = new PdfPCell(right);
+                //Right side: the page number is drawn below, after the table
+                PdfPCell rightCell = new PdfPCell();
 
                 leftCell.HorizontalAlignment = Element.ALIGN_LEFT;
                 fooderCell.HorizontalAlignment = Element.ALIGN_CENTER;
@@ -204,6 +217,17 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                 // The table's top is placed 35 pt above the page bottom, which puts the footer
                 // between the separator line at 50 pt and the logo at 0.
                 footerTbl.WriteSelectedRows(0, -1, 20, document.PageSize.GetBottom(35), writer.DirectContent);
+
+                // "Page n of " ends where the total page count template starts, 40 pt before the
+                // table's right edge, on the first text line of the footer.
+                string pageText = "Page " + writer.PageNumber.ToString() + " of ";
+                cb.BeginText();
+                cb.SetFontAndSize(baseFontPageNumber, 12);
+                cb.SetTextMatrix(document.PageSize.GetRight(62) - baseFontPageNumber.GetWidthPoint(pageText, 12), document.PageSize.GetBottom(21));
+                cb.ShowText(pageText);
+                cb.EndText();
+                cb.AddTemplate(totalPagesTemplate, document.PageSize.GetRight(62), document.PageSize.GetBottom(21));
+                lastPageNumber = writer.PageNumber;
 
                 cb.MoveTo(20, document.PageSize.GetBottom(50));
                 cb.LineTo(document.PageSize.Width - 20, document.PageSize.GetBottom(50));
@@ -234,6 +258,11 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
             try
             {
                 base.OnCloseDocument(writer, document);
+                totalPagesTemplate.BeginText();
+                totalPagesTemplate.SetFontAndSize(baseFontPageNumber, 12);
+                totalPagesTemplate.SetTextMatrix(0, 0);
+                totalPagesTemplate.ShowText(lastPageNumber.ToString());
+                totalPagesTemplate.EndText();
             }
             catch (DocumentException de)
             {
