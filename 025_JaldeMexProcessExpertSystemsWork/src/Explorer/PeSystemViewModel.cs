@@ -555,6 +555,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                 if (this.CreateBackupDialogViewModel.ErrorState)
                 {
                     this.CreateBackupDialogViewModel.Dispose();
+                    Frame.DomainObjectService.ExecuteCommand(new ReleaseLock { Target = this.Model });
                     return;
                 }
 
