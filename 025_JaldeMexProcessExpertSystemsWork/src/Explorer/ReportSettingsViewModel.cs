@@ -555,10 +555,12 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                   if (FileFormat.Equals("pdf"))
                   {
                      IsPdfReport = true;
+                     IsWordReport = false;
                   }
                   else if (FileFormat.Equals("doc"))
                   {
                      IsWordReport = true;
+                     IsPdfReport = false;
                   }
                }
             }
@@ -644,20 +646,21 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                   {
                      // The image is loaded only to read its size. A file that exists but is not a
                      // readable image throws here, inside validation.
-                     System.Drawing.Image img = System.Drawing.Image.FromFile(LogoClientPath);
-
-                     // The logo must fit within 350 pixels wide and 175 high, so 400x100 fails on
-                     // width and 300x200 fails on height. The width check runs first, so an image
-                     // too large both ways reports only the width error.
-                     if (img.Width > 350)
+                     using (System.Drawing.Image img = System.Drawing.Image.FromFile(LogoClientPath))
                      {
-                        this.LogoClientPath = string.Empty;
-                        result = SystemsTextResources.MaximumLogoWidth;
-                     }
-                     else if (img.Height > 175)
-                     {
-                        this.LogoClientPath = string.Empty;
-                        result = SystemsTextResources.MaximumLogoHeight;
+                        // The logo must fit within 350 pixels wide and 175 high, so 400x100 fails on
+                        // width and 300x200 fails on height. The width check runs first, so an image
+                        // too large both ways reports only the width error.
+                        if (img.Width > 350)
+                        {
+                           this.LogoClientPath = string.Empty;
+                           result = SystemsTextResources.MaximumLogoWidth;
+                        }
+                        else if (img.Height > 175)
+                        {
+                           this.LogoClientPath = string.Empty;
+                           result = SystemsTextResources.MaximumLogoHeight;
+                        }
                      }
                   }
 
