@@ -574,6 +574,12 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
             var invocation = this.viewModel.Frame.DomainObjectService.ExecuteCommand(new GenerateRestoreIdentifier { Target = systemIdentifier });
             // A fault shows its reason to the user and releases the lock.
             invocation.HandleFaults(x => this.OnValidateRestoreSystemIdentifier(invocation, systemIdentifier));
+            if (invocation.Result.IsSuccess == false)
+            {
+                this.ErrorState = true;
+                return;
+            }
+
             this.restoredIdentifier = ((ResultObject<string>)invocation.Result).Result;
      
             // The identifiers are compared case-insensitively, so a change in case alone does not
@@ -708,13 +714,14 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
             transferWorker.DoWork += (sender, args) =>
                 {
                     var fileTransferClient = (FileTransferClient)ClientContext.Instance.Host.FileTransferClient;
-                    args.Result = fileTransferClient.PutFileNewName(clientFilepath, "$Temp", string.Empty, fileExtension, transferWorker);
+                    var serverFile = fileTransferClient.PutFileNewName(clientFilepath, "$Temp", string.Empty, fileExtension, transferWorker);
+                    args.Result = serverFile;
                     // Cancellation is only checked after PutFileNewName returns, so a cancelled
                     // upload still runs to completion before the temp file on the server is
                     // deleted.
                     if (transferWorker.CancellationPending == true)
                     {
-                        FilesHelper.DeleteTempFileFromServer(fileTransferClient.PutFileNewName(clientFilepath, "$Temp", string.Empty, fileExtension, transferWorker));
+                        FilesHelper.DeleteTempFileFromServer(serverFile);
                         args.Cancel = true;
                     }
                 };
