@@ -100,9 +100,9 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
         private bool IsFirstTimeLoad { get; set; }
 
         /// <summary>
-        /// The node type decides which editor pane is visible. Only the non-matching branch clears
-        /// both flags, so switching from document settings to the path node leaves
-        /// IsDocumentSettings true.
+        /// The node type decides which editor pane is visible. Each matching branch clears the
+        /// other pane's flag, and the non-matching branch clears both, so only one pane is
+        /// shown at a time.
         /// </summary>
         public SystemSettingsViewModel SelectedTreeItem
         {
@@ -118,6 +118,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                     if (selectedTreeItem != null && selectedTreeItem.Model is DocumentViewerSetting)
                     {
                         IsDocumentSettings = true;
+                        IsExportPathSettings = false;
                         // Only the first selection loads; later selections keep the rows the user
                         // is editing.
                         if (IsFirstTimeLoad)
@@ -129,6 +130,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                     else if (selectedTreeItem != null && selectedTreeItem.Model is GeneratedFilesPathSetting)
                     {
                         IsExportPathSettings = true;
+                        IsDocumentSettings = false;
                         // The path view model only exists on the Lite product, and the path node
                         // is filtered out of the tree otherwise, so this check guards the Lite
                         // case.
@@ -553,9 +555,9 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
 
         public HelpContext GetHelpContext(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // Assumes a node is selected; this throws if help is requested before selection, for
-            // example while the tree is still loading.
-            if (this.selectedTreeItem.Model is GeneratedFilesPathSetting)
+            // Without a selected node, for example while the tree is still loading, the general
+            // settings help is returned.
+            if (this.selectedTreeItem != null && this.selectedTreeItem.Model is GeneratedFilesPathSetting)
             {
               return new HelpContext("SE.SystemPathSettings", false, string.Empty);
             }
