@@ -23,6 +23,9 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Source.Explorer.Views
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1805:DoNotInitializeUnnecessarily", Justification = "reviewed")]
 		List<string> xpsFiles = new List<string>();
 
+		/// <summary>	Cover page package currently shown in the viewer </summary>
+		XpsDocument coverDocument;
+
 		/// <summary>	Initializes a new instance of the ReportDialog class.</summary>
 		public ReportDialog()
 		{
@@ -126,7 +129,11 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Source.Explorer.Views
 					this.xpsFiles.Add(path);
 					var doc = new XpsDocument(path, FileAccess.Read);
 					this.DocViewer.Document = doc.GetFixedDocumentSequence();
-					doc.Close();
+					if (this.coverDocument != null)
+					{
+						this.coverDocument.Close();
+					}
+					this.coverDocument = doc;
 
 				}
 			}
@@ -139,6 +146,11 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Source.Explorer.Views
 		/// <param name="e">Event arguments</param>
 		private void BaseModalDialog_Unloaded(object sender, RoutedEventArgs e)
 		{
+			if (this.coverDocument != null)
+			{
+				this.coverDocument.Close();
+				this.coverDocument = null;
+			}
 			if (this.xpsFiles != null && this.xpsFiles.Any())
 			{
 				foreach (var xpsFile in this.xpsFiles)
