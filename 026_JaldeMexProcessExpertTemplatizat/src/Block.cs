@@ -351,8 +351,10 @@ namespace JaldeMex.ProcessExpert.Templatization
          var complex = this.GetOrCreateCompartment(compartment);
 
          // In the complex case the reference is looked up in the compartment, not the block, and
-         // Owner is not reassigned, unlike CreateMember(Complex, …).
+         // Owner is reassigned to this block, as in CreateMember(Complex, …).
          var pin = complex.InsertMemberBefore<T>(identifier, reference);
+
+         pin.Owner = this;
 
          pin.Direction = direction;
          pin.Type = type;
