@@ -143,6 +143,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
         {
             return new ResultValue<bool>
                 {
+                    IsSuccess = true,
                     Result = Root.Instance.UpdateContent(this.ContentKeys)
                 };
         }
