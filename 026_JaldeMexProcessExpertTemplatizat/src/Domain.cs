@@ -57,6 +57,11 @@ namespace JaldeMex.ProcessExpert.Templatization
         /// </summary>
         private static List<BaseTemplate> BaseTemplatesListToPublish { get; set; }
 
+        /// <summary>
+        /// Serializes folder updates that share the list of templates to publish.
+        /// </summary>
+        private static readonly object publishListLock = new object();
+
         #region Updates
 
         /// <summary>
@@ -75,6 +80,7 @@ namespace JaldeMex.ProcessExpert.Templatization
             // Starts the Template activity report
             SvcExecutionContext.Current.AuditProvider.Progress("In-Progress");
 
+            Monitor.Enter(publishListLock);
             try
             {
                 // The static list collects every template updated in this call so that one
@@ -126,6 +132,8 @@ namespace JaldeMex.ProcessExpert.Templatization
             }
             finally
             {
+                Monitor.Exit(publishListLock);
+
                 // The scope is disposed even when a chunk throws. It exists only when more than
                 // 100 templates were listed.
                 if (multiCommitScope != null)
@@ -295,15 +303,14 @@ namespace JaldeMex.ProcessExpert.Templatization
             {
                 if (isRootElement)
                 {
-                    // When NewVersion is missing, reading newVersion.Value here throws before any
-                    // notification is sent.
-                    NotificationHelper.SendNotification("Not successful", identifier.Value, string.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion.Value), identifier.Value, false);
-                    NotificationHelper.SendNotification("Not successful", identifier.Value, string.Format(CultureInfo.InvariantCulture, "{0} in the path \\{1} is not updated. {2}", Helper.Format(identifier.Value, version.Value.ToString()), path.Value, string.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion.Value)));
+                    // When NewVersion is missing, the messages show an empty new version.
+                    NotificationHelper.SendNotification("Not successful", identifier.Value, string.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion?.Value), identifier.Value, false);
+                    NotificationHelper.SendNotification("Not successful", identifier.Value, string.Format(CultureInfo.InvariantCulture, "{0} in the path \\{1} is not updated. {2}", Helper.Format(identifier.Value, version.Value.ToString()), path.Value, string.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion?.Value)));
                     if (isFolderTemplatesUpdate)
                     {
                         if (result != null)
                         {
-                            result.AddWarningMessage($"{String.Format(CultureInfo.InvariantCulture, "{0} in the path \\{1} is not updated. {2}", Helper.Format(identifier.Value, version.Value.ToString()), path.Value, String.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion.Value))}");
+                            result.AddWarningMessage($"{String.Format(CultureInfo.InvariantCulture, "{0} in the path \\{1} is not updated. {2}", Helper.Format(identifier.Value, version.Value.ToString()), path.Value, String.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion?.Value))}");
                             result.isWarning = true;
                         }
                         return;
@@ -312,7 +319,7 @@ namespace JaldeMex.ProcessExpert.Templatization
                     // Outside a folder update, a conflict on the root template cancels the whole
                     // operation. A conflict on a dependency instead falls through to
                     // ValidateVersion below.
-                    throw new OperationCanceledException(string.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion.Value));
+                    throw new OperationCanceledException(string.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion?.Value));
                 }
 
                 if (newVersion != null)
@@ -327,6 +334,10 @@ namespace JaldeMex.ProcessExpert.Templatization
                 if (!isRootElement)
                 {
                     ValidateVersion(version, newVersion, identifier, result, isFolderTemplatesUpdate);
+                    if (isFolderTemplatesUpdate && new Version(version.Value).CompareTo(new Version(newVersion.Value)) >= 0)
+                    {
+                        return;
+                    }
                 }
 
                 // Dependencies are a comma-separated list of catalog IDs. A missing element is
@@ -730,9 +741,13 @@ namespace JaldeMex.ProcessExpert.Templatization
                 NotificationHelper.SendNotification("Not successful", identifier.Value, string.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion.Value), identifier.Value, false);
                 if (isFolderTemplatesUpdate)
                 {
-                    // In a folder update the conflict is only recorded, and isWarning is not set
-                    // here, so the caller's status does not change.
+                    // In a folder update the conflict is recorded as a warning, and the caller
+                    // skips this template.
                     updateFolderTemplateResult?.AddWarningMessage(String.Format(CultureInfo.InvariantCulture, "{0} with new version {1} already exists \n", identifier.Value, newVersion.Value));
+                    if (updateFolderTemplateResult != null)
+                    {
+                        updateFolderTemplateResult.isWarning = true;
+                    }
                     return;
                 }
 
@@ -2227,6 +2242,8 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             if (catalog != null)
             {
+                var overrideMap = new Dictionary<string, string>();
+
                 // load will check
                 foreach (var conflictOverriding in GetUpdateAndReplaceContent(catalog))
                 {
@@ -2240,9 +2257,10 @@ namespace JaldeMex.ProcessExpert.Templatization
                         // update
                         if (conflictOverriding.Name == ("Override"))
                         {
-                            // Each Override sets the formatter value again, so only the last
-                            // override mapping is kept.
-                            formatter.SetValue<Dictionary<string, string>>("Override", new Dictionary<string, string> { { sigToBeOverrided, sigToOverride } });
+                            // Each Override adds its mapping, and the formatter value holds all
+                            // override mappings collected so far.
+                            overrideMap[sigToBeOverrided] = sigToOverride;
+                            formatter.SetValue<Dictionary<string, string>>("Override", new Dictionary<string, string>(overrideMap));
                         }
 
                         // replace, globalcontents record the contents will be synchronized with content repository
