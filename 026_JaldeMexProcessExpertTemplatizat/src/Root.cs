@@ -396,15 +396,14 @@ namespace JaldeMex.ProcessExpert.Templatization
                 var group1 = groups[i];
                 for (int j = 0; j < groups.Length; j++)
                 {
-                    if (j == i)
+                    if (j == i || group1 == null || groups[j] == null)
                     {
                         continue;
                     }
 
                     var group2 = groups[j];
-                    // Cleared slots stay null and still serve as group1 in later passes, so the
-                    // descendants of a removed group are still found through their removed
-                    // ancestor.
+                    // Cleared slots are skipped; the descendants of a removed group are still
+                    // found through the kept ancestor that removed it.
                     if (group1.IsAncestorOf(group2))
                     {
                         groups[j] = null;

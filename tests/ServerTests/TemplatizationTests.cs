@@ -82,6 +82,16 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Single(Stored<Interface>(outer).Bindings);
         }
 
+        [Fact]
+        public void AFolderChosenWithItsSubfolderGivesTheCatalog()
+        {
+            NewTemplate();
+            var folder = Run<Folder>(new CreateFolder { Aggregate = Run<Root>(new GetOrCreateRoot()) });
+            var subfolder = Run<Folder>(new CreateFolder { Aggregate = folder });
+
+            Assert.NotNull(Run<XElement>(new GetCatalog { Targets = new List<object> { folder, subfolder } }));
+        }
+
         /// <summary>The catalog of a template as the work area sends it to export or import.</summary>
         private XElement Catalog(BaseTemplate template)
         {
