@@ -149,12 +149,9 @@ namespace JaldeMex.ProcessExpert.Templatization
                 
                 DeleteBindings(__DisablePin);
 
-                if (__DisabledCompartment != null)
+                if (__DisabledCompartment != null && __DisabledCompartment.Members.Contains(__DisablePin))
                 {
-                    if (__DisabledCompartment.Members.Contains(__DisablePin))
-                    {
-                        __DisabledCompartment.DeleteMember(__DisablePin);
-                    }
+                    __DisabledCompartment.DeleteMember(__DisablePin);
                 }
                 else
                 {
@@ -1137,11 +1134,14 @@ namespace JaldeMex.ProcessExpert.Templatization
                     Variable __Pin = GetVariablePin(configuredElement, element);
                     if (__Pin != null)
                     {
-                        // This assumes the pin can take a binding; when CanCreateBinding refuses,
-                        // the method returns null and setting its members throws.
+                        // When CanCreateBinding refuses, the method returns null and no input
+                        // value is configured.
                         InputValue __InputValue = CreateBoundedInputValue(__Pin);
-                        __InputValue.Value = configuredElement.Attributes["Value"];
-                        __InputValue.Description = configuredElement.Attributes["Description"];
+                        if (__InputValue != null)
+                        {
+                            __InputValue.Value = configuredElement.Attributes["Value"];
+                            __InputValue.Description = configuredElement.Attributes["Description"];
+                        }
                     }
                 }
                 else if (configuredElement.ConnectionType == "Binding" && configuredElement.Attributes.ContainsKey("Source") &&
