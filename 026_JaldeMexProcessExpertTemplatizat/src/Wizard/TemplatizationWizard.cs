@@ -454,8 +454,8 @@ namespace JaldeMex.ProcessExpert.Templatization.Wizard
                 }
 
                 columns = columns + GetNodeWidth(constituent);
-                // Y uses startPointY plus maxWidth, not the current row's yposition.
-                constituent.Position = new Position(columns, startPointY + maxWidth);
+                // Y uses the current row's yposition.
+                constituent.Position = new Position(columns, yposition);
 
                 column++;
                 if (rightMappingOfConstituentAndBlocks.ContainsKey(constituent))
