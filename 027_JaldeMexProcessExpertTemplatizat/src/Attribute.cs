@@ -60,7 +60,7 @@ namespace JaldeMex.ProcessExpert.Templatization
 
                 /// <summary>
                 /// The values are copied into the existing list, so listeners keep their reference
-                /// and no "Values" event fires.
+                /// and no "Values" event fires. If there is no list yet, a new one is set.
                 /// </summary>
                 public override void Reload(object newValue)
                 {
@@ -69,12 +69,16 @@ namespace JaldeMex.ProcessExpert.Templatization
                         if (c != null)
                         {
                                 Identifier = c.Identifier;
-                                // Clear and then AddRange need both lists to be non-null, or this
-                                // throws. A duplicate string in the source is kept as a duplicate.
-                                Values.Clear();
+                                // A missing list is created and a null source list copies nothing.
+                                // A duplicate string in the source is kept as a duplicate.
+                                if (Values == null)
+                                        Values = new List<string>();
+                                else
+                                        Values.Clear();
                                 // The strings are copied, but the source list itself is not
                                 // shared.
-                                Values.AddRange(c.Values);
+                                if (c.Values != null)
+                                        Values.AddRange(c.Values);
                         }
                 }
 
