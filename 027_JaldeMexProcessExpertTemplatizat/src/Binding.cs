@@ -70,10 +70,12 @@ namespace JaldeMex.ProcessExpert.Templatization
                         if (c != null)
                         {
                                 // Source is updated before Destination, then the type is set. Each
-                                // step can raise its own event, and a null reference on the source
-                                // object throws.
-                                UpdateOneToOneRelationship("Source", c._source.Key);
-                                UpdateOneToOneRelationship("Destination", c._destination.Key);
+                                // step can raise its own event; a null reference on the source
+                                // object has no key to copy.
+                                if (null != c._source)
+                                        UpdateOneToOneRelationship("Source", c._source.Key);
+                                if (null != c._destination)
+                                        UpdateOneToOneRelationship("Destination", c._destination.Key);
                                 BindingType = c.BindingType;
                         }
                 }
