@@ -44,9 +44,9 @@ namespace JaldeMex.ProcessExpert.Templatization
                         var c = newValue as Column;
                         if (c != null)
                         {
-                                // This reads c._member.Key without a null check, so a source with
-                                // no member reference throws here.
-                                UpdateOneToOneRelationship("Member", c._member.Key);
+                                // A source with no member reference has no member key to copy.
+                                if (null != c._member)
+                                        UpdateOneToOneRelationship("Member", c._member.Key);
                         }
                 }
 
