@@ -180,8 +180,8 @@ namespace JaldeMex.ProcessExpert.Templatization
     }
 
     /// <summary>
-    /// Reload copies every inspector setting except Enumerations, which keeps its current list. It
-    /// then updates the Target link, which requires data._target to be non-null.
+    /// Reload copies every inspector setting, including Enumerations. It
+    /// then updates the Target link when data._target is non-null.
     /// </summary>
     public override void Reload(object newValue)
     {
@@ -195,6 +195,7 @@ namespace JaldeMex.ProcessExpert.Templatization
         Type = data.Type;
         Description = data.Description;
         DefaultValue = data.DefaultValue;
+        Enumerations = data.Enumerations;
         Format = data.Format;
         Validation = data.Validation;
         IsLocked = data.IsLocked;
@@ -202,7 +203,10 @@ namespace JaldeMex.ProcessExpert.Templatization
         IsDeferred = data.IsDeferred;
 
         //Reload one-to-one relationship
-        UpdateOneToOneRelationship("Target", data._target.Key);
+        if (data._target != null)
+        {
+          UpdateOneToOneRelationship("Target", data._target.Key);
+        }
       }
     }
 
