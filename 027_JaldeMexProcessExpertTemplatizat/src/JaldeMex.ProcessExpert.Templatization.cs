@@ -544,7 +544,10 @@ namespace JaldeMex.ProcessExpert.Templatization
 				// The content reference is routed through UpdateOneToOneRelationship so that
 				// PropertyChanged fires only when the key really changes. This reads the key of
 				// v's reference directly.
-				UpdateOneToOneRelationship("PrivateContent", v._privatecontent.Key);
+				if (v._privatecontent != null)
+				{
+					UpdateOneToOneRelationship("PrivateContent", v._privatecontent.Key);
+				}
 				this.SharedContents.ApplyChanges(v.SharedContents);
 			}
 		}
@@ -670,7 +673,10 @@ namespace JaldeMex.ProcessExpert.Templatization
 				this.Identifier = v.Identifier;
 				// The parent link goes through UpdateOneToOneRelationship so that the change event
 				// fires only on a real change of key.
-				this.UpdateOneToOneRelationship("Parent", v._parent.Key);
+				if (v._parent != null)
+				{
+					this.UpdateOneToOneRelationship("Parent", v._parent.Key);
+				}
 			}
 		}
 
