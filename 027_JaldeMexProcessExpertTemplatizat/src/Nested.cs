@@ -92,8 +92,9 @@ namespace JaldeMex.ProcessExpert.Templatization
                                 // Only Always and Target can raise events during a reload. The
                                 // other three are copied without notification.
                                 Always = c.Always;
-                                // A source whose _target is null throws here.
-                                UpdateOneToOneRelationship("Target", c._target.Key);
+                                // A source whose _target is null has no target key to copy.
+                                if (c._target != null)
+                                        UpdateOneToOneRelationship("Target", c._target.Key);
                                 Role = c.Role;
                                 Cardinality = c.Cardinality;
                                 Interface = c.Interface;
