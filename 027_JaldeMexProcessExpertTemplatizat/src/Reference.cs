@@ -56,8 +56,8 @@ namespace JaldeMex.ProcessExpert.Templatization
     }
 
     /// <summary>
-    /// The link is updated before the eager copy, and both come from the same incoming object. This
-    /// requires data._target to be non-null.
+    /// The link is updated before the eager copy, and both come from the same incoming object. The
+    /// link is updated only when data._target is non-null.
     /// </summary>
     public override void Reload(object newValue)
     {
@@ -67,7 +67,10 @@ namespace JaldeMex.ProcessExpert.Templatization
       if (data != null)
       {
         //OneToOneRelationship
-        UpdateOneToOneRelationship("Target", data._target.Key);
+        if (data._target != null)
+        {
+          UpdateOneToOneRelationship("Target", data._target.Key);
+        }
 
         Targetk__EagerBackingProperty = data.Targetk__EagerBackingProperty;
       }
