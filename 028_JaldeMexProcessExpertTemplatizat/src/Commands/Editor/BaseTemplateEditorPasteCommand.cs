@@ -60,9 +60,6 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
                 // When a template with equipment cannot take the paste, the disabled reason
                 // reports that the maximum limit was exceeded.
                 ReasonIfDisabled = Strings.MaxLimitExceeded;
-                // On the toolbar trigger, Paste is still called from inside the enabled check.
-                if (Trigger == CommandTriggers.ToolStrip)
-                    context.Paste();
             }
         }
 
