@@ -245,6 +245,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
             {
                 // This check also builds the view model that Execute shows, so its state at this
                 // moment is what the dialog displays.
+                this.viewModel?.Dispose();
                 this.viewModel = this.GetViewModel();
                 // A null Collection still enables the command; only a non-null empty one disables
                 // it.
