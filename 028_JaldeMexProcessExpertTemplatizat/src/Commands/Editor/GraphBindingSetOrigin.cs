@@ -35,10 +35,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
                 GraphMemberViewModel member = Context.BindingDestinationCached as GraphMemberViewModel;
                 if (member != null)
                 {
-                    // Members are labelled with the full identifier of their model plus only the
-                    // last character of their own identifier. An empty identifier throws here,
-                    // because the index would be -1.
-                    var fullIdentifier = $"{Helper.GetFullIdentifier(member.Model, (IIdentifiable)member.Model, Context)}.{identifier[identifier.Length - 1].ToString()}";
+                    // Members are labelled with the full identifier of their model, which already
+                    // ends with their own identifier.
+                    var fullIdentifier = Helper.GetFullIdentifier(member.Model, (IIdentifiable)member.Model, Context);
                     DisplayName = string.Format(Strings.CreateBindingToDestination, fullIdentifier);
                 }
                 else
