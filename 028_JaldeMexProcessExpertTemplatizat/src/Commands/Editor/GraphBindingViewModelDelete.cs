@@ -65,9 +65,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 		public void Handle()
 		{
 			YBaseGraph baseGraph = ((YDefaultGraphBinder)this.Context.Editor.Graph.Binder).BaseGraph;
-			// Does nothing while the simplified view is shown; a missing base graph does not block
-			// the command.
-			if (baseGraph == null || !baseGraph.ContentManager.IsViewSimplified)
+			// Does nothing while the simplified view is shown or while there is no base graph.
+			if (baseGraph != null && !baseGraph.ContentManager.IsViewSimplified)
 			{
 				// For an interface template, the graph deletes its selected edges itself and no
 				// bindings are collected here.
@@ -85,8 +84,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 				this.selectedConnectorGroups = this.GetSelectedConnectorGroups();
 				ISelectionModel<IEdge> selectedEdges = ((GraphControl)((YDefaultGraphBinder)this.Context.Editor.Graph.Binder).BaseGraph).Selection.SelectedEdges;
 				YBaseGraphEditor baseEditor = (YBaseGraphEditor)((YDefaultGraphBinder)this.Context.Editor.Graph.Binder).BaseGraph;
-				// Once any dialog has been answered, HandleConfirmationInEditMode deletes without
-				// asking again, even if the answer was No.
+				// Once any dialog has been answered, HandleConfirmationInEditMode does not ask
+				// again and deletes only when the answer was Yes.
 				bool confirmationShown = false;
 				string confirmationMessage = string.Format(CultureInfo.CurrentCulture, Strings.DeleteMultipleItem, new object[0]);
 				string confirmationTitle = TextResources.ActionDelete;
@@ -128,6 +127,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 			{
 				// A dialog already shown above counts as handled, so the user is never asked twice
 				// for one delete.
+				if (confirmationShown && !this.SkipConfirmation && !this.DeleteConfirmed)
+				{
+					return;
+				}
 				if (this.SkipConfirmation || confirmationShown)
 				{
 					this.DeleteConfirmed = true;
