@@ -96,8 +96,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
 
             var bindingsVmInSelectionStack = this.Context.Editor.SelectionStack.OfType<IDeletableBindingViewModel>();
             // When the stack holds only bindings, the element path is skipped. An empty stack also
-            // matches, since zero equals zero.
-            if (this.Context.Editor.SelectionStack.Count() == bindingsVmInSelectionStack.Count())
+            // matches, unless deletable elements were given as explicit targets.
+            if (this.Context.Editor.SelectionStack.Count() == bindingsVmInSelectionStack.Count()
+                && (this.Context.Editor.SelectionStack.Any() || !this.AllTargets.OfType<IDeletableViewModel>().Any()))
             {
                 onlyBindingElements = true;
             }
