@@ -291,14 +291,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
 
         private void AddChild(TVm item, int index)
         {
-            // Appends when indexes are ignored or the list is empty. Otherwise an out-of-range
-            // index drops the item without notice.
+            // Appends when indexes are ignored or the list is empty. Otherwise an index past the
+            // end appends, and a negative index drops the item without notice.
             if (IgnoreIndex || Collection.Count == 0)
                 Collection.Add(item);
             else
             {
-                if (index >=0 && Collection.Count >= index)
-                    Collection.Insert(index, item);
+                if (index >=0)
+                    Collection.Insert(Math.Min(index, Collection.Count), item);
             }
         }
 
