@@ -131,15 +131,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
 
         public override void OnEditorModeChange()
         {
-            // Waiting tools are registered again and the list is then cleared. A tool still
-            // outside Edit mode is added back during the loop and then lost by Clear. Iterating
-            // over a live list that the loop adds to would throw, so this relies on OfType/Where
-            // being evaluated lazily over the same list.
-            foreach (IEditorTool tool in unboundTools.OfType<IEditorTool>().Where(t => t.IsOnlyEditMode))
+            // Waiting tools are copied out and the list is cleared before they are registered
+            // again, so a tool still outside Edit mode is added back to the list and kept.
+            var waitingTools = unboundTools.OfType<IEditorTool>().Where(t => t.IsOnlyEditMode).ToList();
+            unboundTools.Clear();
+            foreach (IEditorTool tool in waitingTools)
             {
                 OnRegisteredTool(tool);
             }
-            unboundTools.Clear();
         }
     }
 }
