@@ -159,13 +159,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
 
         public override void OnEditorModeChange()
         {
-            // Held-back tools go through registration again and the list is then cleared. A tool
-            // that is still not in Edit mode is added back and then lost by Clear.
-            foreach (IEditorTool tool in unboundTools.OfType<IEditorTool>().Where(t => t.IsOnlyEditMode))
+            // Held-back tools are taken from the list and go through registration again. A tool
+            // that is still not in Edit mode is added back to the list.
+            var heldBackTools = unboundTools.OfType<IEditorTool>().Where(t => t.IsOnlyEditMode).ToList();
+            unboundTools.Clear();
+            foreach (IEditorTool tool in heldBackTools)
             {
                 OnRegisteredTool(tool);
             }
-            unboundTools.Clear();
         }
     }
 }
