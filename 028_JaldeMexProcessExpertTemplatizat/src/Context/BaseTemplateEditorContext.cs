@@ -366,14 +366,19 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
             var firstAllTarget = elements.FirstOrDefault();
             var allTargets = elements.Select(item => (object) item.Model).ToList();
 
-            // Nothing runs unless updateFromChild is set and at least one element is given; the
-            // frame is locked and layout paused before this check, even when nothing runs.
+            // Nothing runs unless updateFromChild is set and at least one element is given; when
+            // nothing runs, the layout is resumed and the frame is unlocked again.
             if (allTargets.Any() && updateFromChild)
             {
                 var isAutoDeferred = Helper.GetAutoDeferredSettings();
 
                 ExecuteWithFeedback(firstAllTarget as IFeedbackHandler, new UpdateElement { AllTargets = allTargets, Reference = reference, RoleType = roleType, IsAutoDeferred = isAutoDeferred},
                     OnAffectedBindingsCommandExecuted, firstAllTarget);
+            }
+            else
+            {
+                Editor.Graph.ResumeLayout();
+                ViewFrame.LockUnlock(null);
             }
         }
 
@@ -811,9 +816,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
                 // Obsolete objects are removed before expected ones are added, and bindings before
                 // elements, so no connection is left pointing at an element that has already left
                 // the canvas.
-                var templateGraphElements = result.Result.ObsoleteObjects.OfType<Element>().ToList();
+                var templateGraphElements = result.Result.ObsoleteObjects?.OfType<Element>().ToList() ?? new List<Element>();
 
-                var bindings = result.Result.ObsoleteObjects.OfType<Binding>().ToList();
+                var bindings = result.Result.ObsoleteObjects?.OfType<Binding>().ToList() ?? new List<Binding>();
 
                 Graph.TryDeleteBindings(bindings);
 
