@@ -302,8 +302,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         public override void Search(Data.Entity sender)
         {            
             // The frame stays locked until the background search finishes; every path below
-            // unlocks it, apart from the early return when the sender is neither a reference nor a
-            // group.
+            // unlocks it.
             ViewFrame.LockUnlock(new FrameContentLock());
             // The lookup runs on a thread pool thread; UI changes are queued back to the
             // dispatcher.
@@ -323,6 +322,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
             Templatization.Group group = reference != null ? reference.Parent : sender as Templatization.Group;
             if (group == null)
             {
+                DispatchHelper.DispatcherQueueBackground(() => ViewFrame.LockUnlock(null));
                 return;
             }
             Stack<Node> childrenParentStack = new Stack<Node>();
@@ -408,9 +408,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
                                                         return;
                                                     }
 
-                                                    // info.Result must not be null here, or this line
-                                                    // throws.
-                                                    if (info != null && info.Result.IsSuccess)
+                                                    // A missing or failed result leaves the folder untouched.
+                                                    if (info != null && info.Result != null && info.Result.IsSuccess)
                                                     {                                                      
                                                         updateFolder.ExpandInnerContent();
                                                         ResultObject<BaseTemplate> result = info.Result as ResultObject<BaseTemplate>;
