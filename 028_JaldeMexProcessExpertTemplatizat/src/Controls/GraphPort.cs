@@ -8,10 +8,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls
         #region Dependency Properties
 
         /// <summary>
-        /// Registered with a Style type and a null default.
+        /// Registered with a double type and a zero default.
         /// </summary>
         public static readonly DependencyProperty PathStyleProperty =
-            DependencyProperty.Register("PathStyle", typeof(Style), typeof(GraphPort), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("PathStyle", typeof(double), typeof(GraphPort), new FrameworkPropertyMetadata(0.0));
 
         #endregion
 
