@@ -117,12 +117,12 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls
 
         void FilterDescriptorsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // When managed filters are applied (true), every filter counts as a user filter;
-            // otherwise only those beyond the managed count do, e.g. 5 filters with 3 managed
-            // counts as user filters.
+            // When managed filters are applied (true), only those beyond the managed count are
+            // user filters, e.g. 5 filters with 3 managed counts as user filters; otherwise every
+            // filter counts as a user filter.
             HasUserFilterDescriptors = DisableFilterDescriptors
-                                           ? FilterDescriptors.Count > 0
-                                           : FilterDescriptors.Count > FilterDescriptorsManaged.Count;
+                                           ? FilterDescriptors.Count > FilterDescriptorsManaged.Count
+                                           : FilterDescriptors.Count > 0;
         }
 
         private static void OnDisableFilterDescriptorsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
