@@ -31,6 +31,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager
         internal event GraphPortImplode PortImploded;
         internal event GraphPortAlignmentChange PortAlignmentChanged;
 
+        private readonly List<GraphConstituentViewModel> subscribedConstituents = new List<GraphConstituentViewModel>();
+
         public YTemplateContentManager(YGraphTemplatizationControl graph)
             : base(graph)
         {
@@ -409,6 +411,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager
                     // change of IsExcluded to false add the node through
                     // OnViewModelPropertyChanged.
                     constituent.PropertyChanged += OnViewModelPropertyChanged;
+                    subscribedConstituents.Add(constituent);
 
                     if (!constituent.IsExcluded)
                     {
@@ -551,13 +554,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager
 
             if (nodeBlock != null)
             {
-                YPortBase port = nodeBlock.GetPorts(true).Find(p => p.ViewModel == portViewModel);
-
-                if (port != null)
+                nodeBlock.GetPorts(true).FindAll(p => p.ViewModel == portViewModel).ForEach(port =>
                 {
                     port.Alignment = port.Alignment == PortAlignment.Left ? PortAlignment.Right : PortAlignment.Left;
                     port.RepositionPort();
-                }
+                });
 
                 // This is raised even when no port matched, so listeners still refresh the node.
                 if (PortAlignmentChanged != null)
@@ -633,6 +634,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager
                     (node.ViewModel as GraphObject).PropertyChanged -= OnViewModelPropertyChanged;
                 }
             });
+
+            subscribedConstituents.ForEach(constituent => constituent.PropertyChanged -= OnViewModelPropertyChanged);
+            subscribedConstituents.Clear();
 
             base.Dispose();
         }
