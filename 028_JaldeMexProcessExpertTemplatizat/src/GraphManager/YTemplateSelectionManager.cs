@@ -570,16 +570,20 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager
         {
             if (edge != null)
             {
-                // The indexer throws KeyNotFoundException when a selected edge was never
-                // highlighted, because its style is then missing from the map.
-                var style = this.OriginalEdgeStyleMap[edge];
-                Canvas.Graph.SetStyle(edge, style);
+                // A selected edge that was never highlighted has no stored style and keeps its
+                // current style.
+                IEdgeStyle style;
+                if (this.OriginalEdgeStyleMap.TryGetValue(edge, out style))
+                {
+                    Canvas.Graph.SetStyle(edge, style);
+                }
+                TemplateCanvas.Selection.SelectedEdges.SetSelected(edge, false);
 
                 var edgeColl = TemplateCanvas.Selection.SelectedEdges;
                 if (edgeColl.Any())
                 {
-                    // This recursion ends only when the selection shrinks; restoring a style does
-                    // not deselect the edge, so the same edge can be found on every call.
+                    // This recursion ends when the selection is empty; each call deselects its
+                    // edge, so the selection shrinks on every call.
                     ClearSelectedEdge(edgeColl.FirstOrDefault());
                 }
             }
