@@ -403,9 +403,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Model
 
             if (memberViewModel.LeftPort is PortInterface)
             {
-                // This branch passes the right port as the template even though the test is on the
-                // left port; the port is still added to the input list on the left side.
-                this.InputPorts.Add(this.CreatePort(PortDirection.OUTPUT, PortAlignment.LEFT, memberViewModel.RightPort, portViewModel));
+                // This branch passes the left interface port as the template; the port is added to
+                // the input list on the left side.
+                this.InputPorts.Add(this.CreatePort(PortDirection.OUTPUT, PortAlignment.LEFT, memberViewModel.LeftPort, portViewModel));
             }
             else if (this.HasOnlyLeftPort(memberViewModel))
             {
@@ -746,7 +746,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Model
                 {
                     // Handlers are removed from each compartment and from the block collection,
                     // matching the places where CreatePortsTree attached them.
-                    if (block.CollectionAdapter.Collection != null)
+                    if (block.CollectionAdapter != null && block.CollectionAdapter.Collection != null)
                     {
                         foreach (var obj in block.CollectionAdapter.Collection)
                         {
