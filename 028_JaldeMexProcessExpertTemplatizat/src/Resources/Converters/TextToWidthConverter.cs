@@ -91,12 +91,12 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Converters
             // of throwing.
             var finalSize = 0.0f;
 
-            // A value that is not this collection type gives null here, and the Count check below
-            // then throws.
+            // A value that is not this collection type gives null here, and is treated as not
+            // ready.
             var bindings = value as ObservableCollection<GraphConnectorViewModel>;
 
             // An empty collection also means there is no text to measure yet.
-            if (parameter == null || bindings.Count == 0)
+            if (parameter == null || bindings == null || bindings.Count == 0)
             {
                 // first stage of bindings when these are not initialized
                 finalSize = 0.0f;
