@@ -13,6 +13,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Triggers
     /// </summary>
     public class ScrollTrigger : TriggerBase<FrameworkElement>
     {
+        private Grid hookedGrid;
+
         #region Overridden methods
 
         /// <summary>
@@ -47,6 +49,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Triggers
                 // Only direct children of that Grid are searched; scroll bars nested deeper are
                 // not hooked.
                 Grid yGraphGrid = VisualTreeHelperEx.FindVisualChild<Grid>(yGraphTemplatizationControl);
+                hookedGrid = yGraphGrid;
 
                 foreach (object scrollBar in yGraphGrid.Children)
                 {
@@ -63,12 +66,12 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Triggers
         /// </summary>
         protected void OnAssociatedObjectUnLoaded(object sender, RoutedEventArgs e)
         {
-            // Repeats the load-time search to unhook the same handlers so the graph's scroll bars
+            // Uses the grid found at load time to unhook the same handlers so the graph's scroll bars
             // do not keep this trigger alive.
-            YGraphTemplatizationControl yGraphTemplatizationControl = GetGraph();
-            if (yGraphTemplatizationControl != null)
+            Grid yGraphGrid = hookedGrid;
+            if (yGraphGrid != null)
             {
-                Grid yGraphGrid = VisualTreeHelperEx.FindVisualChild<Grid>(yGraphTemplatizationControl);
+                hookedGrid = null;
 
                 foreach (object scrollBar in yGraphGrid.Children)
                 {
