@@ -47,6 +47,12 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views
             // Subscribes to a static event, so the view model keeps a reference to this dialog
             // until it is unsubscribed.
             DuplicateTemplateViewModel.TemplateAlreadyExistsValidationErrorOccuredEvent += OnTemplateAlreadyExistsValidationError;
+            Loaded += (s, e) =>
+            {
+                DuplicateTemplateViewModel.TemplateAlreadyExistsValidationErrorOccuredEvent -= OnTemplateAlreadyExistsValidationError;
+                DuplicateTemplateViewModel.TemplateAlreadyExistsValidationErrorOccuredEvent += OnTemplateAlreadyExistsValidationError;
+            };
+            Unloaded += (s, e) => DuplicateTemplateViewModel.TemplateAlreadyExistsValidationErrorOccuredEvent -= OnTemplateAlreadyExistsValidationError;
         }
         #endregion // constructor
 
