@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views.Explorer
         /// IsLoading defaults to true, so the loading overlay shows until a caller clears the flag.
         /// </summary>
         public static readonly DependencyProperty IsLoadingProperty =
-            DependencyProperty.Register("IsLoading", typeof(bool), typeof(SaveLocationDialog), new FrameworkPropertyMetadata(true, IsLoadingChange));
+            DependencyProperty.Register("IsLoading", typeof(bool), typeof(SaveTemplateLocationDialog), new FrameworkPropertyMetadata(true, IsLoadingChange));
 
         public bool IsLoading
         {
