@@ -23,14 +23,18 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views
                 if (!string.IsNullOrEmpty(text))
                 {
                     // Parsed with the invariant culture, so "1,000" fails. An out-of-range number
-                    // such as "99999999999" throws OverflowException, which the catch below does
-                    // not handle.
+                    // such as "99999999999" throws OverflowException, which is reported below as
+                    // out of range.
                     result = int.Parse(text, CultureInfo.InvariantCulture);
                 }
             }
             catch (FormatException e)
             {
                 return new ValidationResult(false, string.Format(CultureInfo.CurrentCulture, Strings.IllegalCharacters, e.Message));
+            }
+            catch (OverflowException)
+            {
+                return new ValidationResult(false, string.Format(CultureInfo.InvariantCulture, Strings.ValueInRange, this.Min, this.Max));
             }
 
             if (result < this.Min || result > this.Max)
