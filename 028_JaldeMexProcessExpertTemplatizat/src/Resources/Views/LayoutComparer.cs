@@ -14,10 +14,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Views
         {
             var xGroup = x.DataContext as GraphGroup;
             var yGroup = y.DataContext as GraphGroup;
-            // If either node is not a group, the result is -1 whatever the argument order, so the
-            // ordering is not symmetric for such nodes.
+            // Nodes that are not groups sort before groups and compare equal to each other.
             if ((xGroup == null) || (yGroup == null))
-                return -1;
+                return (xGroup == null) ? ((yGroup == null) ? 0 : -1) : 1;
             return NaturalOrderSort.AlphanumericCompare(xGroup.Identifier, yGroup.Identifier);
         }
     }
