@@ -22,7 +22,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         public static string GetRelativePathWithBlockIdentifier(Element sender, BaseTemplateEditorContext context)
         {
-            return string.Format(CultureInfo.InvariantCulture, "{0}{1}", GetRelativeBlock(sender, context).Identifier, GetRelativePath(sender, context));
+            var block = GetRelativeBlock(sender, context);
+            return string.Format(CultureInfo.InvariantCulture, "{0}{1}", block != null ? block.Identifier : string.Empty, GetRelativePath(sender, context));
         }
 
         /// <summary>
