@@ -801,15 +801,15 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                         this.TemplateReferencesDictionary.Remove(baseTemplateKey);
 
                         // deletedTemplateViewModel can be null here. SetLastVersion is called
-                        // before the null check and dereferences item.Model.
+                        // only after the null check, since it dereferences item.Model.
                         BrowserItemTemplateViewModel deletedTemplateViewModel = this.FlatCollection.FirstOrDefault(i => i.Model.Equals(baseTemplateKey));
                         this.FlatCollection.Remove(deletedTemplateViewModel);
 
-                        // Sets the state to the last state
-                        this.SetLastVersion(deletedTemplateViewModel, false);
-
                         if (deletedTemplateViewModel != null)
                         {
+                            // Sets the state to the last state
+                            this.SetLastVersion(deletedTemplateViewModel, false);
+
                             this.TemplatesViewModelsDictionary.Remove(baseTemplateKey);
                         }
                     }
@@ -913,9 +913,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             BaseTemplate templateKey;
             BrowserItemTemplateViewModel newViewModel;
-            // For a target not yet tracked, the old target's entry is replaced by a list holding
-            // only this reference. References still pointing at the old target drop out of the
-            // dictionary.
+            // For a target not yet tracked, a new entry holding only this reference is added.
+            // The old target keeps its entry while other references still point at it.
             if (!this.TemplateReferencesDictionary.ContainsKey(target))
             {
                 // Copy list of referesces from the old target
@@ -926,18 +925,33 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     return;
                 }
 
-                this.TemplateReferencesDictionary.Remove(templateKey);
-                this.TemplateReferencesDictionary.Add(target, new List<Reference> { referenceViewModel.Model });
+                List<Reference> oldReferences;
+                if (this.TemplateReferencesDictionary.TryGetValue(templateKey, out oldReferences))
+                {
+                    oldReferences.Remove(referenceViewModel.Model);
+                }
 
-                // Remove old target view model
-                this.FlatCollection.Remove(referenceViewModel.BrowserItemTemplateViewModel);
+                bool oldTargetUnused = oldReferences == null || oldReferences.Count == 0;
+                if (oldTargetUnused)
+                {
+                    this.TemplateReferencesDictionary.Remove(templateKey);
+
+                    // Remove old target view model
+                    this.FlatCollection.Remove(referenceViewModel.BrowserItemTemplateViewModel);
+                }
+
+                this.TemplateReferencesDictionary.Add(target, new List<Reference> { referenceViewModel.Model });
 
                 // Create new target viewModel
                 newViewModel = new BrowserItemTemplateViewModel(target, this.Frame);
                 this.FlatCollection.Add(newViewModel);
 
                 // Update dictionary
-                this.TemplatesViewModelsDictionary.Remove(templateKey);
+                if (oldTargetUnused)
+                {
+                    this.TemplatesViewModelsDictionary.Remove(templateKey);
+                }
+
                 this.TemplatesViewModelsDictionary.Add(target, newViewModel);
 
                 // Update targetviewmodel
