@@ -53,9 +53,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 Context.Graph.Elements.CollectionChanged += ElementsCollectionChanged;
             }
 
-            // Parameter.Category is dereferenced here without the null check the Category getter
-            // uses.
-            if (Parameter.Category.Identifier.Equals("$System"))
+            // Parameter.Category is checked for null here, as the Category getter does.
+            if (Parameter.Category != null && Parameter.Category.Identifier.Equals("$System"))
             {
                 IsSystemParameter = true;
             }
@@ -231,11 +230,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     defaultValueViewModel = value;
 
                     // A list choice is stored as its Value and not as the Enumeration object. The
-                    // emptiness check formats with the invariant culture, but the stored text uses
-                    // the current culture.
+                    // emptiness check and the stored text both use the invariant culture.
                     if (value is Enumeration && ((Enumeration)value).Value.ToString(CultureInfo.InvariantCulture).Length > 0)
                     {
-                        this.Context.UpdateElementProperty(this.Parameter, "DefaultValue", ((Enumeration)value).Value.ToString(CultureInfo.CurrentCulture), ProcessChangeDefaultValueResult);
+                        this.Context.UpdateElementProperty(this.Parameter, "DefaultValue", ((Enumeration)value).Value.ToString(CultureInfo.InvariantCulture), ProcessChangeDefaultValueResult);
                     }
                     else
                     {
