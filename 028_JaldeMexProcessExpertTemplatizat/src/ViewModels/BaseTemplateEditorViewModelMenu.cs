@@ -611,8 +611,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 			ParentTemplateEditor.Owner.IsSelected = true;
 			var templateView = ParentTemplateEditor.Graph.Elements.OfType<GraphIncludeViewModel>()
 													 .FirstOrDefault(e => e.Target.Identifier.Equals(Original.Identifier));
-			// Throws if the parent graph has no include of this template.
-			ParentTemplateEditor.Context.Search(templateView.Model);
+			// Nothing is searched if the parent graph has no include of this template.
+			if (templateView != null)
+			{
+				ParentTemplateEditor.Context.Search(templateView.Model);
+			}
 		}
 	}
 }
