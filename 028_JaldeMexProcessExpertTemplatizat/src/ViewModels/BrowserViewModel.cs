@@ -200,6 +200,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
                 if (target != null)
                 {
+                    if (activeTemplate == null)
+                    {
+                        return;
+                    }
                     if ((target as IIdentifiable).Identifier.Equals(activeTemplate.Identifier) || RootTemplate.Equals(activeTemplate.Identifier) || !IsSave)
                     {
                         InvocateValidateSupportedTemplate(target, templateArray, viewModels);
