@@ -251,6 +251,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             }
             // Must come after the templates are loaded, because references resolve their Target
             // through map.
+            targets.Clear();
             LoadHierarchy(catalog);
             // When some hierarchy items matched the requested entities, only those are checked;
             // otherwise every root item is checked.
