@@ -89,9 +89,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 if (includeDocument != value)
                 {
                     includeDocument = value;
-                    // Before the tree has loaded, documentItem is null. The flag is still stored
-                    // and takes effect in LoadTreeItems.
-                    if (documentItem != null)
+                    // Before the tree has loaded, documentItem is null or CompositeItems is empty.
+                    // The flag is still stored and takes effect in LoadTreeItems.
+                    if (documentItem != null && this.CompositeItems.Any())
                     {
                         if (includeDocument)
                         {
@@ -140,10 +140,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                         identifier = item.Identifier.Replace(templateIdentifier, mainPage.TemplateIdentifier);
                     }
 
-                    // Add throws on a duplicate key, so two items with the same identifier and
-                    // element name in the tree would stop the load.
-                    retainedOptionalValues.Add(identifier, item.IsOptional);
-                    retainedDescription.Add(identifier, item.Description);
+                    // Two items with the same identifier and element name share one key; the
+                    // later item's values are kept.
+                    retainedOptionalValues[identifier] = item.IsOptional;
+                    retainedDescription[identifier] = item.Description;
                 }
             }
 
