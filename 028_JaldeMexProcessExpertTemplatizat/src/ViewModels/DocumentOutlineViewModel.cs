@@ -70,8 +70,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 if(category != null)
                     category.Children.Add(item);
             }
-            // Empty categories are hidden; only startup runs this, so a category that empties or
-            // fills later keeps its visibility until it is called again.
+            // Empty categories are hidden; additions and deletions run this again so that
+            // visibility follows later changes.
             PurgeCategoriesVisibility();
             // Categories is assigned only after it is filled, so the view receives the complete
             // tree in a single change.
@@ -145,6 +145,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var category = GetCategory(item.GraphObject.Model.GetType());
             if (category != null)
                 category.Children.Add(item);
+            PurgeCategoriesVisibility();
         }
 
         /// <summary>
@@ -161,6 +162,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                         category.Children.Remove((CategorizerChildViewModel) item);
                 }
             }
+            PurgeCategoriesVisibility();
         }
 
         private DocumentOutlineCategoryViewModel GetCategory(Type type)
