@@ -47,8 +47,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 				return false;
 			}
 
-			// The same-folder and same-parent checks apply only to a single dragged node; with
-			// several nodes they are skipped.
+			if (source.Any(item => item.Equals(targetFolder)))
+			{
+				feedback = Strings.DropSameFolder;
+				return false;
+			}
+
+			// The same-parent check applies only to a single dragged node; with
+			// several nodes it is skipped.
 			if (source.Count == 1)
 			{
 				Node sourceNode = source.First();
