@@ -489,7 +489,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // LoadTemplates yields only the root view model, or null when the root identifier is
             // not in the catalog. Dependencies hang under the root and are also collected in
             // AllDependencies.
-            this.allTemplates = this.LoadTemplates(catalog);
+            this.allTemplates = this.LoadTemplates(catalog) ?? new List<DuplicateTemplateViewModel>();
             foreach (var item in allTemplates)
             {
                 Items.SortedAdd(item, comparer);
