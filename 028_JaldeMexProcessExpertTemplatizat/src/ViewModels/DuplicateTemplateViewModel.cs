@@ -1131,7 +1131,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // Checks only when both new values are filled and no load or replacement is in
             // progress, since a replacement sets existing identifier/version pairs that would fail
             // uniqueness.
-            if (string.IsNullOrWhiteSpace(this.NewIdentifier) || string.IsNullOrWhiteSpace(this.NewVersion) || this.ParentDialogViewModel.IsLoadingInProgress || this.replacingTemplate)
+            System.Version parsedNewVersion;
+            if (string.IsNullOrWhiteSpace(this.NewIdentifier) || string.IsNullOrWhiteSpace(this.NewVersion) || this.ParentDialogViewModel.IsLoadingInProgress || this.replacingTemplate || !System.Version.TryParse(this.newVersion, out parsedNewVersion))
             {
                 return error;
             }
@@ -1152,7 +1153,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     Identifier = this.Identifier,
                     Version = new System.Version(this.Version),
                     NewIdentifier = this.NewIdentifier,
-                    NewVersion = new System.Version(this.newVersion),
+                    NewVersion = parsedNewVersion,
                     ValidateIdentifierFormat = true,
                     ProposeNewVersion = newVersionSet
                 });
