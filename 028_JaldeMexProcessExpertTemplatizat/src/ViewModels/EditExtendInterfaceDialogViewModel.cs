@@ -461,7 +461,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 case SaveOption.NewBuild:
                     // A missing entry shows the placeholder, not an error. With the placeholder,
-                    // Major, Minor and Build read "?" and int.Parse in SaveTemplate would fail.
+                    // Major, Minor and Build read "?" and SaveTemplate does not save.
                     this.Version = this.versions[1] == null ? UndefinedVersion : this.versions[1].ToString();
                     this.IsAllowEdit = false;
                     break;
@@ -787,6 +787,15 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         private void SaveTemplate()
         {
+            int major, minor, build;
+            if (this.locations == null
+                || !int.TryParse(this.Major, NumberStyles.Integer, CultureInfo.InvariantCulture, out major)
+                || !int.TryParse(this.Minor, NumberStyles.Integer, CultureInfo.InvariantCulture, out minor)
+                || !int.TryParse(this.Build, NumberStyles.Integer, CultureInfo.InvariantCulture, out build))
+            {
+                return;
+            }
+
             this.Context.ExecuteWithFeedback(this.BaseTemplateEditorContext.Editor.AggregateViewModel, new SaveTemplate()
             {
                 Target = this.Aggregate,
@@ -794,7 +803,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 Locations = this.locations.Cast<Entity>().ToList(),
                 Original = this.Original,
                 NewIdentifier = this.Original.Identifier,
-                NewVersion = new Version(int.Parse(this.Major, CultureInfo.InvariantCulture), int.Parse(this.Minor, CultureInfo.InvariantCulture), int.Parse(this.Build, CultureInfo.InvariantCulture)),
+                NewVersion = new Version(major, minor, build),
                 NewState = this.SelectedState,
                 OldState = this.OldSelectedState,
                 NewChangeDescription = this.ChangeDescription,
