@@ -210,11 +210,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     // A null original element falls through to the command lookup, which then
                     // returns the plain facet editor topic because its command argument is null.
                     // Commands whose target is a rules table are skipped here.
-                    if (_frameworkElement == null || (_originalSourceCommand != null && (_originalSourceCommand as ContextMenuCommand).UserCommand != null
+                    if (_frameworkElement == null || (_originalSourceCommand is ContextMenuCommand && (_originalSourceCommand as ContextMenuCommand).UserCommand != null
                     && (!((_originalSourceCommand as ContextMenuCommand).UserCommand.Target is RulesTableViewModel))))
                     {
-                        // Casts the command to ContextMenuCommand without checking, so a
-                        // ClientCommand of another type would fail inside this call.
+                        // Only a ContextMenuCommand or null reaches this call, so its cast to
+                        // ContextMenuCommand holds.
                         _context = GetHelpContext(_originalSourceCommand);
 
                     }
@@ -353,9 +353,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
             // Handles only items with no help item of their own, and leaves template explorer
-            // frames to other providers; the source is cast directly, so a non-FrameworkElement
-            // source throws.
-            return (item.HelpItem == null && !(((FrameworkElement)item.Source).DataContext is IViewFrame));
+            // frames to other providers; a source that is not a FrameworkElement is not handled.
+            return (item.HelpItem == null && item.Source is FrameworkElement && !(((FrameworkElement)item.Source).DataContext is IViewFrame));
         }
 
         #endregion
