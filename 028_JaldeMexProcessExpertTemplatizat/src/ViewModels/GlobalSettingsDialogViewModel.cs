@@ -511,8 +511,13 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         public void AutoDeferredSelectionChanged(System.Windows.Controls.SelectionChangedEventArgs args)
         {
             // Each selection change is expected to add one item and remove one; a change with an
-            // empty AddedItems or RemovedItems, such as the first binding of the list, throws
+            // empty AddedItems or RemovedItems, such as the first binding of the list, is ignored
             // here.
+            if (args.AddedItems.Count == 0 || args.RemovedItems.Count == 0)
+            {
+                return;
+            }
+
             this.newValue = (bool)args.AddedItems[0];
             this.oldValue = (bool)args.RemovedItems[0];
 
@@ -634,9 +639,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             if (templateEditorSettingViewModel != null && templateEditorSettingViewModel.IsSettingModified)
             {
-                // newValue is already a bool; the text comparison leaves it unchanged and only
-                // fixes it as true or false.
-                if (this.newValue.ToString().Equals("true", StringComparison.InvariantCultureIgnoreCase))
+                // The editor value is taken from its own selected index; index 0 stands for true
+                // and index 1 for false.
+                if (templateEditorSettingViewModel.SelectedIndex == 0)
                 {
                     this.newValue = true;
                 }
