@@ -202,7 +202,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         protected override void CleanUpmanagedResources()
         {
-            (this.Context as BaseTemplateEditorContext)?.Graph?.UnregisterObject(this);
+            (((IContextProvider)this.Frame)?.ContextInfo as BaseTemplateEditorContext)?.Graph?.UnregisterObject(this);
             base.CleanUpmanagedResources();
         }
     }
