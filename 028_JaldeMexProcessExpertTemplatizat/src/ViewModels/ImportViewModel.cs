@@ -228,9 +228,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         private void OnCatalogVerified(CommandInvocation invocation, object[] args)
         {
             // A fault is only returned here; it is left to the invocation to report it, and the
-            // dialog stays locked.
+            // dialog is unlocked.
             if (invocation.Result.Fault != null)
             {
+                IsLock = false;
                 return;
             }
 
@@ -565,8 +566,6 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     Mouse.OverrideCursor = null;
                 }
             });
-
-            CloseDialog(MessageBoxResult.OK);
         }
 
         /// <summary>
