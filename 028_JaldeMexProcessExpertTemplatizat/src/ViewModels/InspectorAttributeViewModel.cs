@@ -119,7 +119,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             // Keeps free-text entries that match no choice, then appends the selected choices. For
             // "x;A" with choices A and B where B is selected, the result is "x;B".
-            var currentValues = this.CurrentValue.Split(';').Where(a => !string.IsNullOrEmpty(a)).Where(s => attributeValues.All(a => a.Value != s)).Where(a => !string.IsNullOrEmpty(a)).ToList();
+            var currentValues = this.CurrentValue.Split(';').Where(a => !string.IsNullOrEmpty(a)).Where(s => attributeValues.All(a => !string.Equals(a.Value, s, StringComparison.CurrentCultureIgnoreCase))).Where(a => !string.IsNullOrEmpty(a)).ToList();
             currentValues.AddRange(attributeValues.Where(v => v.IsSelected).Select(v => v.Value).Distinct());
             // false here avoids rebuilding the selection that is currently being edited.
             this.UpdateAttribute(string.Join(";", currentValues), false);
