@@ -257,9 +257,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 							Context.UpdateElementProperty(Model, "DefaultValue", ((Enumeration)value).Value.ToString(CultureInfo.InvariantCulture), null, TemplatizationContext.GetCommandHandler(this, false, "DefaultValueViewModel"));
 						}
 
-                        // The enumeration path returns early, so it raises no
-                        // DefaultValueViewModel change and does not recompute the browse
+                        // The enumeration path returns early, so it does not recompute the browse
                         // visibility.
+                        RaiseViewModelPropertyChanged(() => DefaultValueViewModel);
                         return;
                     }
                     else 
@@ -385,6 +385,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     // The first entry that is neither special format is the free slot, and it is
                     // overwritten with the new value so the list keeps one custom entry.
                     var formatToChange = formatValues.FirstOrDefault(x => !x.Equals("Content Repository") && !x.Equals("Url"));
+                    if (formatToChange == null)
+                    {
+                        UpdateTypeString();
+                        formatToChange = formatValues.FirstOrDefault(x => !x.Equals("Content Repository") && !x.Equals("Url"));
+                    }
 
                     var indexFormatToChange = FormatValues.IndexOf(formatToChange);
                     FormatValues[indexFormatToChange] = value;
