@@ -290,10 +290,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // updates the tool set.
             this.Tools.RegisterTool(this.GetBrowserInstance());
             base.UpdateToolsOnEditorModeChange();
-            // Only an inspector that is empty after the mode change is reset; one still showing a
-            // selected element keeps it.
-            if (this.InspectorRoleA.Model == null) this.UpdateInspector(true);
-            if (this.InspectorRoleB.Model == null) this.UpdateInspector(false);
+            // Only an inspector that is empty or showing its placeholder after the mode change is
+            // reset; one still showing a selected element keeps it.
+            if (this.InspectorRoleA.Model == null || this.InspectorRoleA.Model is InspectorElementaryDummy) this.UpdateInspector(true);
+            if (this.InspectorRoleB.Model == null || this.InspectorRoleB.Model is InspectorElementaryDummy) this.UpdateInspector(false);
         }
 
         /// <summary>
