@@ -286,13 +286,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
          if (invocation.Result.IsSuccess)
          {
             Elementary elem = null;
-            // Loops until the new elementary is found by identifier in the port of the same role;
-            // if it never appears, this loop does not end.
-            while (elem == null)
+            // Looks up the new elementary by identifier in the port of the same role; if it is not
+            // found, the view model stays uncreated.
+            var port = BaseTemplate.Elements.OfType<Port>().FirstOrDefault(x => x.Role == portRole);
+            if (port != null)
             {
-               elem = BaseTemplate.Elements.OfType<Port>().Where(x => x.Role == portRole)
-                  .FirstOrDefault().Members.OfType<Elementary>().FirstOrDefault(x => x.Identifier == this.identifier);
+               elem = port.Members.OfType<Elementary>().FirstOrDefault(x => x.Identifier == this.identifier);
             }
+            if (elem == null) return;
 
             this.Model = elem;
             isElementaryCreated = true;
