@@ -455,10 +455,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             this.IsRenamed = false;
             this.IsEditing = false;
-            // Here IsRenamed is already false, so this assignment does not save or change the
-            // field. The real reset happens when the view writes the old text back, which the
-            // oldValue skip below handles.
-            this.Identifier = this.BaseTemplate.Identifier;
+            // Here IsRenamed is already false, so the field is reset directly without a save.
+            // A later write of the old text from the view is handled by the oldValue skip below.
+            this.identifier = this.BaseTemplate.Identifier;
+            this.RaiseViewModelPropertyChanged("Identifier");
             this.Purge("Identifier");
 
             // Set after the Identifier write on purpose, so that write cannot consume the skip.
@@ -660,8 +660,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 // A fault other than concurrent use keeps the user in edit mode with the error
                 // shown, so the name can be fixed. Concurrent use instead drops the edit and
-                // restores the saved identifier, though the setter applies that only while
-                // IsRenamed is true.
+                // restores the saved identifier.
                 if (result.Result != null && !(result.Result.Fault is ConcurrentUsageFault))
                 {
                     this.ValidateObject(result.Result, "Identifier");
@@ -670,7 +669,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 }
                 else
                 {
-                    this.Identifier = this.BaseTemplate.Identifier;
+                    this.identifier = this.BaseTemplate.Identifier;
+                    this.RaiseViewModelPropertyChanged("Identifier");
                 }
             }
             else
