@@ -295,7 +295,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 HighlightedReference = item;
                 DispatchHelper.DispatcherQueueBackground(() =>
                 {
-                    HighlightedReference.Edit = false;
+                    if (HighlightedReference != null)
+                    {
+                        HighlightedReference.Edit = false;
+                    }
                     HighlightedReference = null;
                     item.IsSelected = true;
                 });
@@ -519,9 +522,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             foreach (var filterItem in filters)
             {
+                var lastIsOr = false;
                 foreach (var filter in filterItem.Filters)
                 {
                     var filterValueList = filter.Values;
+                    lastIsOr = filter.LogicalOperator == FilterCompositionLogicalOperator.Or;
 
                     // For an Or condition, searching restarts from the rows kept by earlier
                     // conditions, if there are any. For an And condition, results gathered so far
@@ -612,7 +617,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 }
 
                 // all the filters with the same columnname will be added to the Parent list if it is not already present. This is required to create the AND condition manually. 
-                if (resultList.Any())
+                if (resultList.Any() || lastIsOr)
                 {
                     filterList.Clear();
                     filterList.AddRange(resultList);
