@@ -117,6 +117,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         private void DisposeLocations()
         {
+            if (Locations == null)
+            {
+                return;
+            }
+
             // Works over a copy because each item's Dispose runs while the collection is still
             // filled. Clear then empties it in one step.
             foreach (LocationsExplorerItemViewModel item in Locations.ToList())
@@ -124,8 +129,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 item.Dispose();
             }
 
-            // Locations is null until the first query returns, so this method relies on
-            // LoadLocations having finished.
+            // Locations is null until the first query returns; that case returns early above.
             Locations.Clear();
         }
 
