@@ -430,7 +430,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         private void GotRoot(CommandInvocation invocation, object[] args)
         {
             var result = invocation.Result as ResultObject<Root>;
-            if (result == null)
+            if ((result == null) || !result.IsSuccess || (result.Result == null))
             {
                 // When the root cannot be fetched, the dialog goes into an error state. Load never
                 // runs, so the dialog stays locked.
