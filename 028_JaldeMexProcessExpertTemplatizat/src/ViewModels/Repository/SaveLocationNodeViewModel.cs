@@ -73,7 +73,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
                 isChecked = value;
                 RaiseViewModelPropertyChanged("IsChecked");
                 // Every change of the check, including unchecking, is reported to the owning pane,
-                // which calls Preselect and the callback whenever the node is not null.
+                // which reads IsChecked to tell a check from an uncheck.
                 parent.OnSelectionChange(this);
             }
         }
