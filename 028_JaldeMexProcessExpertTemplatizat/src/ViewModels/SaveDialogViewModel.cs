@@ -551,6 +551,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 return;
             }
             
+            int number;
+            if (!new[] { this.Major, this.Minor, this.Build }.All(p => int.TryParse(p, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)))
+            {
+                var message = string.Format(CultureInfo.CurrentCulture, Strings.VersionInvalid, this.Version);
+                this.Context.ShowMessageBlockingAll(message, new MessageDialog { CommandHeader = CommonResources.Resources.TextResources.LabelError, Title = string.Format(CultureInfo.CurrentCulture, Strings.TemplateFormat, this.BaseTemplate.Identifier, this.Version), AssociatedTargets = new List<object> { this.BaseTemplate } }, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK);
+                return;
+            }
+
             if (string.IsNullOrEmpty(this.ChangeDescription) || string.IsNullOrWhiteSpace(this.ChangeDescription))
             {
                 var message = string.Format(CultureInfo.CurrentCulture, Strings.EmptyValueError, Strings.ChangeDescription);
