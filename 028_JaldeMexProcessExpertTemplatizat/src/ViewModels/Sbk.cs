@@ -103,8 +103,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     File.Copy(file, importFile);
                 };
 
-            worker.RunWorkerCompleted += delegate
+            worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args)
                 {
+                    if (args.Error != null)
+                    {
+                        import.IsLock = false;
+                        return;
+                    }
+
                     // The embedded catalog must be replaced before upload so the server receives
                     // the catalog generated for this import.
                     UpdateCatalog(importFile, import);
@@ -246,7 +252,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 // Reading the package properties rejects topology and project packages before any
                 // catalog is read.
-                using (Package package = Package.Open(file))
+                using (Package package = Package.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     string description = package.PackageProperties.Description;
                     sbkName = Path.GetFileName(file);
@@ -255,9 +261,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     if (description != null)
                     {
                         // The description is expected as "type:id"; a description with no colon
-                        // throws when reading the second part.
+                        // has an empty id.
                         string typeId = description.Split(':')[0];
-                        string id = description.Split(':')[1];
+                        string id = description.IndexOf(':') >= 0 ? description.Split(':')[1] : string.Empty;
                         if (typeId == Strings.TopologyID)
                         {
                             throw new FileFormatException(
