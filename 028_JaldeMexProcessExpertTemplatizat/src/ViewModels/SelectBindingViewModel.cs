@@ -204,6 +204,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 // Suggestions are suppressed once a history entry has been picked, i.e. when
                 // SelectedTextValue is non-empty.
+                this.currentSearchText = value;
                 bool showHistory = true;
                 if (!string.IsNullOrWhiteSpace(this.SelectedTextValue))
                 {
