@@ -106,7 +106,8 @@ using System.Collections.Specialized;
             // contexts keep the alias or default name.
             if (this.Context is TemplateExplorerContext)
             {
-                this.UpdateDeferredIdentifiers(collection.Enumerable.OfType<TaxonomyExplorerItemViewModel>());
+                Application.Current.Dispatcher.Invoke(
+                    new Action(() => this.UpdateDeferredIdentifiers(collection.Enumerable.OfType<TaxonomyExplorerItemViewModel>())));
             }
 
             // Items are updated on the UI thread at render priority, after the taxonomy is cached.
@@ -159,12 +160,25 @@ using System.Collections.Specialized;
                 // Each base template is queried at most once. The check runs before recursing into
                 // the results, which stops repeated lookups and endless recursion on cyclic
                 // taxonomies.
-                if (!this.mapper.ContainsKey(baseTemplate))
+                bool missing;
+                lock (this.mapper)
+                {
+                    missing = !this.mapper.ContainsKey(baseTemplate);
+                }
+
+                if (missing)
                 {
                     // The result is materialized with ToList so the cached sequence is not re-run
                     // against the service on each read.
                     var result = ((ResultObject<IEnumerable<Entity>>)((ServiceInvocation)this.Context.ViewFrame.DomainObjectService.ExecuteQuery(new GetTaxonomy { Target = baseTemplate })).Result).Result.ToList();
-                    this.mapper.Add(baseTemplate, result); // Update mapper
+                    lock (this.mapper)
+                    {
+                        if (!this.mapper.ContainsKey(baseTemplate))
+                        {
+                            this.mapper.Add(baseTemplate, result); // Update mapper
+                        }
+                    }
+
                     // The returned entities are expanded recursively, so templates reachable
                     // through them are also cached before the UI reads them.
                     this.UpdateTaxonomy(result); // Process result
@@ -181,7 +195,10 @@ using System.Collections.Specialized;
         {
             // Throws KeyNotFoundException if UpdateTaxonomy has not yet cached this item's base
             // template.
-            return this.mapper[sender.BaseTemplate];
+            lock (this.mapper)
+            {
+                return this.mapper[sender.BaseTemplate];
+            }
         }
 
         /// <summary>
@@ -190,7 +207,10 @@ using System.Collections.Specialized;
         protected override void CleanUpmanagedResources()
         {
             this.Adapter.Dispose();
-            this.mapper.Clear();
+            lock (this.mapper)
+            {
+                this.mapper.Clear();
+            }
             base.CleanUpmanagedResources();
         }
 
@@ -222,7 +242,7 @@ using System.Collections.Specialized;
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
             // Only handle help if the help item is not set and the data context is not an IViewFrame
-            return item.HelpItem == null && !(((FrameworkElement)item.Source).DataContext is IViewFrame);
+            return item.HelpItem == null && !(item.Source is FrameworkElement source && source.DataContext is IViewFrame);
         }
 
         #endregion Methods 
