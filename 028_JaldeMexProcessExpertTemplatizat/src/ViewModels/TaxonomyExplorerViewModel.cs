@@ -104,6 +104,6 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         ///   <c>true</c> if the specified item can handle; otherwise, <c>false</c>.
         /// </returns>
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext) => item.HelpItem == null &&
-                                                                                                      !(((FrameworkElement)item.Source).DataContext is IViewFrame);
+                                                                                                      !(item.Source is FrameworkElement source && source.DataContext is IViewFrame);
     }
 }
