@@ -924,7 +924,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             // Only the instance currently registered as the global explorer clears the
             // registration, so disposing a group explorer leaves the global one in place.
-            if (TemplatizationContext.Explorer.Equals(this))
+            if (this.Equals(TemplatizationContext.Explorer))
             {
                 TemplatizationContext.SetGlobalExplorer(null);
             }
