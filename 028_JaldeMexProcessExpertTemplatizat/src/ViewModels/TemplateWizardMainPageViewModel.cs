@@ -220,6 +220,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                         {
                             UpdateValidatedFields();
                         }
+                        else
+                        {
+                            EnableNext = false;
+                            ValidateObject(invocation.Result, "TemplateIdentifier");
+                        }
                     });
 
                     // Any server fault becomes a validation error on the identifier field and
@@ -284,6 +289,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 // version retries the check.
                 if (version != value || InvalidVersion)
                 {
+                    Version parsedVersion;
+                    if (!Version.TryParse(value, out parsedVersion))
+                    {
+                        InvalidVersion = true;
+                        EnableNext = false;
+                        return;
+                    }
+
                     //* When the Template Identifier is valid the version fields are updated 
                     //* through the callback 
                     if (string.IsNullOrWhiteSpace(Helper.ValidateIdentifierFormat(templateIdentifier)))
@@ -575,8 +588,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         #region Overrides of TemplateWizardPageBaseViewModel
         /// <summary>
-        /// When the identifier changed since the last acceptance, the server is queried once more
-        /// with any exception ignored; the decision rests only on the current validation errors.
+        /// When the identifier changed since the last acceptance, the server is queried once more;
+        /// a rejection or exception blocks navigation, otherwise the current validation errors decide.
         /// </summary>
         public override bool CanGotoNextPage()
         {
@@ -584,9 +597,18 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 try
                 {
-                    CommitIdentifierChanges();
+                    var result = CommitIdentifierChanges();
+                    if (result == null || !result.IsSuccess)
+                    {
+                        EnableNext = false;
+                        if (result != null)
+                        {
+                            ValidateObject(result, "TemplateIdentifier");
+                        }
+                        return false;
+                    }
                 }
-                catch(Exception) { }
+                catch(Exception) { return false; }
             }
             return !HasErrors;
         }
