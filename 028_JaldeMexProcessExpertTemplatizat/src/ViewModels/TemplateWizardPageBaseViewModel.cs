@@ -218,9 +218,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// <param name="mainPageViewModel"></param>
         protected TemplateWizardPageBaseViewModel(TemplateWizardPageBaseViewModel mainPageViewModel)
         {
-            // This constructor leaves Context, SubPages and ParentFrame null and ignores its
-            // argument, so UpdateMenu on such a page throws a NullReferenceException unless a
-            // derived class sets these up.
+            // This constructor shares the main page's Context; SubPages and ParentFrame stay null
+            // unless a derived class sets them up.
+            this.Context = mainPageViewModel?.Context;
             this.CanDisplayTab = true;
         }
 
