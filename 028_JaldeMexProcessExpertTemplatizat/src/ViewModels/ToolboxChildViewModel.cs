@@ -95,10 +95,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// <returns>if this instance can handle the specified item returns <c>true</c>, otherwise <c>false</c>.</returns>
         public virtual bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // The source is cast directly, so a source that is not a FrameworkElement throws
-            // instead of returning false. Elements bound to the view frame itself are left to
-            // other providers.
-            return item.HelpItem == null && !(((FrameworkElement)item.Source).DataContext is IViewFrame);
+            // A source that is not a FrameworkElement is not handled. Elements bound to the
+            // view frame itself are left to other providers.
+            var element = item.Source as FrameworkElement;
+            return item.HelpItem == null && element != null && !(element.DataContext is IViewFrame);
         }
 
         #endregion
