@@ -316,10 +316,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     foreach (var dependency in Dependencies)
                     {
                         // Dependencies with no proposed version are left alone. A nested setter
-                        // sets UpdateInProcess back to false early, before this loop finishes.
+                        // sets UpdateInProcess back to false, so it is set again after it.
                         if (!string.IsNullOrEmpty(dependency.NewVersion))
                         {
                             dependency.NewTemplateVersionStrategy = value;
+                            updateDialog.UpdateInProcess = true;
                             // Called explicitly as well, because the setter above skips
                             // SetNewVersion when the dependency already has this strategy.
                             dependency.SetNewVersion(value);
