@@ -360,13 +360,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         private void LoadRootInfo()
         {
-            // The root item is disposed as soon as the tree has been built, yet it stays in
-            // ParentTemplates, which the view still binds to.
-            using (var item = new UpdateTemplatesParentInfoViewModel(Model, StateMessage))
-            {
-                ParentTemplates.Add(item);
-                LoadChildTemplatesInfo(original, item);
-            }
+            // The root item stays in ParentTemplates, which the view binds to.
+            var item = new UpdateTemplatesParentInfoViewModel(Model, StateMessage);
+            ParentTemplates.Add(item);
+            LoadChildTemplatesInfo(original, item);
         }
 
         /// <summary>
