@@ -527,8 +527,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// <summary>
         /// Applies only to output pins: removes from this pin's element list every element already
         /// chosen by a variable with the same role, so two outputs do not drive the same interface
-        /// element. The list passed in may include this variable itself, whose own selection is
-        /// then removed too.
+        /// element. The list passed in may include this variable itself, which is skipped so its
+        /// own selection stays.
         /// </summary>
         public void ValidateInterfacePins(List<WizardConfigureElementVariableViewModel> variableViewModels)
         {
@@ -539,7 +539,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 if (currentInterfaceRoleViewModel != null)
                 {
                     var selectedInterfacePorts = new List<string>();
-                    foreach (var variableViewModel in variableViewModels.Where(x => x.VariableConnectionTypePropertyViewModels.FirstOrDefault(p => p is InterfaceConnectionTypePropertyViewModel && p.AttributeName.Equals(Strings.Role) && !String.IsNullOrWhiteSpace(p.AttributeValue) && p.AttributeValue.Equals(currentInterfaceRoleViewModel)) != null))
+                    foreach (var variableViewModel in variableViewModels.Where(x => x != this && x.VariableConnectionTypePropertyViewModels.FirstOrDefault(p => p is InterfaceConnectionTypePropertyViewModel && p.AttributeName.Equals(Strings.Role) && !String.IsNullOrWhiteSpace(p.AttributeValue) && p.AttributeValue.Equals(currentInterfaceRoleViewModel)) != null))
                     {
                         var variableViewModelConnectionType = variableViewModel.VariableConnectionTypePropertyViewModels.FirstOrDefault(x => x.AttributeName.Equals(Strings.Element)) as InterfaceConnectionTypePropertyViewModel;
                         if (variableViewModelConnectionType != null)
