@@ -247,10 +247,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                             if ((variableItemViewModel.PinDirectionType == DirectionType.Input  || variableItemViewModel.PinDirectionType == DirectionType.Both))
                             {
                                 
-                                // Add throws when the key already exists, so two variables whose
-                                // calculated pin names match would throw here. The other branches
-                                // check ContainsKey first.
-                                pins.Add(variableItemViewModel.GetCalculatedPinName(variableItemViewModel, "\\"),Strings.Element);
+                                // Like the other branches, ContainsKey is checked first, so two
+                                // variables whose calculated pin names match add the pin once.
+                                string variablePin = variableItemViewModel.GetCalculatedPinName(variableItemViewModel, "\\");
+                                if (!pins.ContainsKey(variablePin))
+                                    pins.Add(variablePin, Strings.Element);
                             }
                         }
 
@@ -306,7 +307,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                             }
 
                             // Parameter type
-                            if (variableItemViewModel.SelectedConnectionType.Equals(Strings.ConnectionTypeParameter))
+                            if (Strings.ConnectionTypeParameter.Equals(variableItemViewModel.SelectedConnectionType))
                             {
                                 string identifierAttribute = GetConnectionPropertyViewModelForAttribute(variableItemViewModel, "Identifier")?.AttributeValue;
                                 if (!string.IsNullOrWhiteSpace(identifierAttribute) && !pins.ContainsKey(identifierAttribute))
@@ -316,7 +317,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                             }
 
                             // Interface
-                            else if (variableItemViewModel.SelectedConnectionType.Equals(Strings.ConnectionTypeInterface))
+                            else if (Strings.ConnectionTypeInterface.Equals(variableItemViewModel.SelectedConnectionType))
                             {
                                 var interfaceConnectionPropertyViewModel =
                                     variableItemViewModel.VariableConnectionTypePropertyViewModels
@@ -375,8 +376,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             {
                 if (wizardItemViewModel.IsConnectionTypeHidden || ReferenceEquals(wizardItemViewModel, this.SelectedVariableItem))
                     continue;
-                // Here too a null SelectedConnectionType throws.
-                if (wizardItemViewModel.SelectedConnectionType.Equals(Strings.ConnectionTypeInterface))
+                // A null SelectedConnectionType is not an interface and is skipped.
+                if (Strings.ConnectionTypeInterface.Equals(wizardItemViewModel.SelectedConnectionType))
                 {
                     var interfaceConnectionPropertyViewModel =
                         wizardItemViewModel.VariableConnectionTypePropertyViewModels
