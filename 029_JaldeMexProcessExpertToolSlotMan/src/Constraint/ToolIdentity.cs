@@ -58,9 +58,10 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.Constraint
 
                     // The slot is available on host agent and in used by the client
                     var hostAgent = toolSlot.HostAgent;
-                    // With a host agent present, this result replaces the int.MaxValue set above,
-                    // so a slot on neither client nor server still gets 30.
-                    if (hostAgent != null)
+                    // With a host agent present, a slot on the client or the server
+                    // gets its resistance from the host agent.
+                    if (hostAgent != null &&
+                        (toolSlot.SameComputer(SERVERNAME) || toolSlot.SameComputer(client)))
                     {
                         result = CalculateResistanceBasedonHostAgent(toolSlot, client, hostAgent);
                     }
