@@ -60,6 +60,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.Constraint
                     // Case of Local slot but for WTS session different to this one !
                 }
                 else if (this.UiNeeded && ts.SameComputer("localhost") &&
+                         SvcExecutionContext.Current.Info != null &&
                          ts.TerminalSessionId != SvcExecutionContext.Current.Info.Session.TerminalSessionId)
                 {
                     result = int.MaxValue;
