@@ -43,29 +43,32 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         public void Register(string identity)
         {
             IToolConnector ci = OperationContext.Current.GetCallbackChannel<IToolConnector>();
-            // When a connector registers again, it gets a fresh entry. The old entry's Alive event
-            // is disposed, and its result and timestamps are discarded.
-            if (this.registeredTools.ContainsKey(identity))
+            lock (this.registrySync)
             {
-                this.registeredTools[identity].Alive?.Dispose();
-                this.registeredTools.Remove(identity);
+                // When a connector registers again, it gets a fresh entry. The old entry's Alive event
+                // is disposed, and its result and timestamps are discarded.
+                if (this.registeredTools.ContainsKey(identity))
+                {
+                    this.registeredTools[identity].Alive?.Dispose();
+                    this.registeredTools.Remove(identity);
+                }
+
+                // An existing lock is kept, so a thread already holding it in TestAlive still
+                // serialises with later tests of the same identity.
+                if (!this.locks.ContainsKey(identity))
+                {
+                    this.locks.Add(identity, new object());
+                }
+
+                TestedCallback<IToolConnector> testedCallback = new TestedCallback<IToolConnector>
+                {
+                    Alive = new ManualResetEvent(false),
+                    InvocationEvent = new ManualResetEvent(false),
+                    Callback = ci
+                };
+
+                this.registeredTools.Add(identity, testedCallback);
             }
-
-            // An existing lock is kept, so a thread already holding it in TestAlive still
-            // serialises with later tests of the same identity.
-            if (!this.locks.ContainsKey(identity))
-            {
-                this.locks.Add(identity, new object());
-            }
-
-            TestedCallback<IToolConnector> testedCallback = new TestedCallback<IToolConnector>
-            {
-                Alive = new ManualResetEvent(false),
-                InvocationEvent = new ManualResetEvent(false),
-                Callback = ci
-            };
-
-            this.registeredTools.Add(identity, testedCallback);
         }
 
         public void RegisterHostAgent(HostAgentInfo info, int heartbeat)
@@ -79,35 +82,38 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
                 ConnectionHeartbeat = heartbeat;
             }
 
-            if (this.registeredHostAgents.ContainsKey(info))
+            lock (this.registrySync)
             {
-                this.registeredHostAgents[info].Alive.Dispose();
-                this.registeredHostAgents.Remove(info);
-            }
-
-            // Only one agent is kept per machine name. Any older registration for the same machine
-            // is dropped, even when its HostAgentInfo key is different.
-            foreach (var hai in this.registeredHostAgents.Keys.ToList())
-            {
-                if (info.MachineName == hai.MachineName)
+                if (this.registeredHostAgents.ContainsKey(info))
                 {
-                    this.registeredHostAgents[hai].Alive.Dispose();
-                    this.registeredHostAgents.Remove(hai);
+                    this.registeredHostAgents[info].Alive.Dispose();
+                    this.registeredHostAgents.Remove(info);
                 }
+
+                // Only one agent is kept per machine name. Any older registration for the same machine
+                // is dropped, even when its HostAgentInfo key is different.
+                foreach (var hai in this.registeredHostAgents.Keys.ToList())
+                {
+                    if (info.MachineName == hai.MachineName)
+                    {
+                        this.registeredHostAgents[hai].Alive.Dispose();
+                        this.registeredHostAgents.Remove(hai);
+                    }
+                }
+
+                if (!this.locks.ContainsKey(info.MachineName))
+                {
+                    this.locks.Add(info.MachineName, new object());
+                }
+
+                TestedCallback<IHostAgent> testedCallback = new TestedCallback<IHostAgent>
+                {
+                    Alive = new ManualResetEvent(false),
+                    Callback = wi
+                };
+
+                this.registeredHostAgents.Add(info, testedCallback);
             }
-
-            if (!this.locks.ContainsKey(info.MachineName))
-            {
-                this.locks.Add(info.MachineName, new object());
-            }
-
-            TestedCallback<IHostAgent> testedCallback = new TestedCallback<IHostAgent>
-            {
-                Alive = new ManualResetEvent(false),
-                Callback = wi
-            };
-
-            this.registeredHostAgents.Add(info, testedCallback);
         }
 
         /// <summary>
@@ -116,29 +122,35 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         /// <param name="identity">The tool identity.</param>
         public void Unregister(string identity)
         {
-            if (this.registeredTools.ContainsKey(identity))
+            lock (this.registrySync)
             {
-                this.registeredTools[identity].Alive.Dispose();
-                this.registeredTools.Remove(identity);
-            }
+                if (this.registeredTools.ContainsKey(identity))
+                {
+                    this.registeredTools[identity].Alive.Dispose();
+                    this.registeredTools.Remove(identity);
+                }
 
-            if (this.locks.ContainsKey(identity))
-            {
-                this.locks.Remove(identity);
+                if (this.locks.ContainsKey(identity))
+                {
+                    this.locks.Remove(identity);
+                }
             }
         }
 
         public void UnregisterHostAgent(HostAgentInfo info)
         {
-            if (this.registeredHostAgents.ContainsKey(info))
+            lock (this.registrySync)
             {
-                this.registeredHostAgents[info].Alive.Dispose();
-                this.registeredHostAgents.Remove(info);
-            }
+                if (this.registeredHostAgents.ContainsKey(info))
+                {
+                    this.registeredHostAgents[info].Alive.Dispose();
+                    this.registeredHostAgents.Remove(info);
+                }
 
-            if (this.locks.ContainsKey(info.MachineName))
-            {
-                this.locks.Remove(info.MachineName);
+                if (this.locks.ContainsKey(info.MachineName))
+                {
+                    this.locks.Remove(info.MachineName);
+                }
             }
         }
 
@@ -149,15 +161,18 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         public void Verify(string identity)
         {
             IToolConnector ci = OperationContext.Current.GetCallbackChannel<IToolConnector>();
-            if (this.registeredTools.ContainsKey(identity))
+            lock (this.registrySync)
             {
-                this.registeredTools[identity].Callback = ci;
-                this.registeredTools[identity].LastReceived = DateTime.Now;
-                this.registeredTools[identity].Alive.Set();
-
-                if (this.registeredTools[identity].InvocationInProgress)
+                if (this.registeredTools.ContainsKey(identity))
                 {
-                    this.registeredTools[identity].InvocationEvent.Set();
+                    this.registeredTools[identity].Callback = ci;
+                    this.registeredTools[identity].LastReceived = DateTime.Now;
+                    this.registeredTools[identity].Alive.Set();
+
+                    if (this.registeredTools[identity].InvocationInProgress)
+                    {
+                        this.registeredTools[identity].InvocationEvent.Set();
+                    }
                 }
             }
         }
@@ -183,27 +198,36 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
             IToolConnector ci = OperationContext.Current.GetCallbackChannel<IToolConnector>();
             // This indexer throws KeyNotFoundException when the identity is not registered, unlike
             // Verify, which checks first.
-            this.registeredTools[identity].Callback = ci;
-            this.registeredTools[identity].Result = result;
-            this.registeredTools[identity].LastReceived = DateTime.Now;
-            this.registeredTools[identity].Alive.Set();
-
-            if (this.registeredTools[identity].InvocationInProgress)
+            lock (this.registrySync)
             {
-                this.registeredTools[identity].InvocationEvent.Set();
+                this.registeredTools[identity].Callback = ci;
+                this.registeredTools[identity].Result = result;
+                this.registeredTools[identity].LastReceived = DateTime.Now;
+                this.registeredTools[identity].Alive.Set();
+
+                if (this.registeredTools[identity].InvocationInProgress)
+                {
+                    this.registeredTools[identity].InvocationEvent.Set();
+                }
             }
         }
 
         public void VerifyHostAgent(HostAgentInfo info)
         {
             IHostAgent wi = OperationContext.Current.GetCallbackChannel<IHostAgent>();
-            if (this.registeredHostAgents.ContainsKey(info))
+            bool isKnown;
+            lock (this.registrySync)
             {
-                this.registeredHostAgents[info].Callback = wi;
-                this.registeredHostAgents[info].LastReceived = DateTime.Now;
-                this.registeredHostAgents[info].Alive.Set();
+                isKnown = this.registeredHostAgents.ContainsKey(info);
+                if (isKnown)
+                {
+                    this.registeredHostAgents[info].Callback = wi;
+                    this.registeredHostAgents[info].LastReceived = DateTime.Now;
+                    this.registeredHostAgents[info].Alive.Set();
+                }
             }
-            else
+
+            if (!isKnown)
             {
                 // An agent that is not known is asked to register, instead of being ignored.
                 wi.RequestRegister();
@@ -214,11 +238,14 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         {
             // This is a substring match: every tool whose identity contains the VM identity is
             // removed. Their Alive events are not disposed here.
-            var keys = this.registeredTools.Where(tool => tool.Key.Contains(vmIdentity)).Select(tool => tool.Key).ToList();
-
-            foreach (var k in keys)
+            lock (this.registrySync)
             {
-                this.registeredTools.Remove(k);
+                var keys = this.registeredTools.Where(tool => tool.Key.Contains(vmIdentity)).Select(tool => tool.Key).ToList();
+
+                foreach (var k in keys)
+                {
+                    this.registeredTools.Remove(k);
+                }
             }
         }
 
@@ -228,7 +255,11 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
 
             var machineName = Constants.MachineFromToolIdentity(identity);
 
-            var info = this.registeredHostAgents.Keys.FirstOrDefault(k => k.MachineName.Equals(machineName, StringComparison.Ordinal));
+            HostAgentInfo info;
+            lock (this.registrySync)
+            {
+                info = this.registeredHostAgents.Keys.FirstOrDefault(k => k.MachineName.Equals(machineName, StringComparison.Ordinal));
+            }
 #pragma warning disable CS0252 // Possible unintended reference comparison; left hand side needs cast
             if (info != null)
             {
@@ -253,9 +284,12 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
             // Remote agents must answer a probe through TestAlive.
             if (info.MachineName.Equals("localhost", StringComparison.OrdinalIgnoreCase))
             {
-                if (this.registeredHostAgents != null && this.registeredHostAgents.ContainsKey(info))
+                lock (this.registrySync)
                 {
-                    wi = this.registeredHostAgents[info].Callback;
+                    if (this.registeredHostAgents != null && this.registeredHostAgents.ContainsKey(info))
+                    {
+                        wi = this.registeredHostAgents[info].Callback;
+                    }
                 }
             }
             else
@@ -270,7 +304,13 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         {
             IHostAgent wi = null;
 
-            foreach (var hai in this.registeredHostAgents)
+            List<KeyValuePair<HostAgentInfo, TestedCallback<IHostAgent>>> agents;
+            lock (this.registrySync)
+            {
+                agents = this.registeredHostAgents.ToList();
+            }
+
+            foreach (var hai in agents)
             {
                 if (hai.Key.MachineName.Equals(machineName, StringComparison.OrdinalIgnoreCase))
                 {
@@ -353,7 +393,11 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         /// <returns>The invocation result.</returns>
         public ToolCommandResultBase Execute(string identity, Action call, Func<bool> ignoreSilence, Func<bool> validateCommunicationChannels)
         {
-            var entry = this.registeredTools[identity];
+            TestedCallback<IToolConnector> entry;
+            lock (this.registrySync)
+            {
+                entry = this.registeredTools[identity];
+            }
             // Result and the event are cleared before the call goes out. That way a result or
             // signal left over from an earlier invocation cannot end this wait.
             entry.Result = null;
@@ -429,18 +473,27 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
 
         private readonly Dictionary<string, object> locks = new Dictionary<string, object>();
 
+        private readonly object registrySync = new object();
+
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "We want to catch all exceptions")]
         private T TestAlive<T, TKey>(IReadOnlyDictionary<TKey, TestedCallback<T>> entries, TKey key, Action<T> aliveAction, Func<bool> ignoreSilence)
             where T : class
         {
             TestedCallback<T> tc;
+            object keyLock = null;
+            bool isTestable;
 
             // Locks are keyed by key.ToString(). A registration is tested only when there is a
             // lock for it; otherwise the result is null. For host agents, the locks are added
             // under MachineName, so this match depends on how HostAgentInfo.ToString is written.
-            if (entries.TryGetValue(key, out tc) && this.locks.ContainsKey(key.ToString()))
+            lock (this.registrySync)
             {
-                lock (this.locks[key.ToString()])
+                isTestable = entries.TryGetValue(key, out tc) && this.locks.TryGetValue(key.ToString(), out keyLock);
+            }
+
+            if (isTestable)
+            {
+                lock (keyLock)
                 {
                     // The window is two heartbeats in ticks: a heartbeat of 5 gives 10 seconds.
                     // Only an entry heard from inside that window gets a single quick probe.
@@ -482,7 +535,13 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
 
                         // The entry is looked up again on every pass, so that an Unregister or
                         // VmFailed during the wait ends it early.
-                        if (!entries.TryGetValue(key, out tc))
+                        bool isRegistered;
+                        lock (this.registrySync)
+                        {
+                            isRegistered = entries.TryGetValue(key, out tc);
+                        }
+
+                        if (!isRegistered)
                         {
                             // the entry has been removed - there is no sense to continue
                             PlatformServiceHub.Instance.Logger.Trace("Registration of {0} is removed", key);
@@ -500,7 +559,13 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
         public bool IsToolTypeRegistered(string toolType, string machineName, string identity)
         {
             var isAlreadyUsed = false;
-            foreach (var tool in this.registeredTools)
+            List<KeyValuePair<string, TestedCallback<IToolConnector>>> tools;
+            lock (this.registrySync)
+            {
+                tools = this.registeredTools.ToList();
+            }
+
+            foreach (var tool in tools)
             {
                 // Matching uses substrings, so a tool type or machine name that appears inside
                 // another identity also counts as a match.
@@ -606,7 +671,13 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
             // [1] throws IndexOutOfRangeException.
             var identityArray = identity.Split(new[] { " session" }, StringSplitOptions.RemoveEmptyEntries);
             var currentToolSessionId = identityArray[1].Trim();
-            foreach (var tool in this.registeredTools)
+            List<KeyValuePair<string, TestedCallback<IToolConnector>>> tools;
+            lock (this.registrySync)
+            {
+                tools = this.registeredTools.ToList();
+            }
+
+            foreach (var tool in tools)
             {
                 var tArray = tool.Key.Split(new[] { " session" }, StringSplitOptions.RemoveEmptyEntries);
                 var tSessionId = tArray[1].Trim();
