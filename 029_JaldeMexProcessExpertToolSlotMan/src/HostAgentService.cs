@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
@@ -32,6 +33,8 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager {
   [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
   [AutoIntegrate]
   public class HostAgentService : IHostAgentService {
+    private static readonly ConcurrentDictionary<Tuple<string, string, int>, Tuple<bool, bool>> registeredFlags = new ConcurrentDictionary<Tuple<string, string, int>, Tuple<bool, bool>>();
+
     /// <summary>
     /// Ping
     /// </summary>
@@ -52,6 +55,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager {
       // The host agent is registered before its slots are added, so slot creation can refer to a
       // known host agent.
       Extension.Instance.RegisterHostAgent(info, heartbeat);
+      registeredFlags[Tuple.Create(toolCreator, info.MachineName, info.TerminalSessionID)] = Tuple.Create(isRequestFromRemoteClient, isRequestFromOC);
 
       // The terminal session comes from the host agent info itself. isRequestFromClient is false
       // here, so the server-side tool configuration is chosen.
@@ -65,11 +69,15 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager {
     /// <param name="info">Config</param>
     /// <param name="terminalsessionID">Terminal session id</param>
     public void Unregister(string toolCreator, HostAgentInfo info, int terminalsessionID) {
-      // Slots are removed under the same configuration flags RegisterTools uses when called from
-      // Register (not from a client, not remote, not OC), so the identities computed here match
-      // the ones added there. If the configuration has changed since registration, some slots are
-      // not found.
-      var vmInfo = GetToolsConfiguration(false, false, PlatformServiceHub.Instance.ModeOfServerStart == ServerStartMode.Background, false);
+      // Slots are removed under the same configuration flags RegisterTools used when called from
+      // Register (not from a client; remote and OC flags as recorded there), so the identities
+      // computed here match the ones added there. If the configuration has changed since
+      // registration, some slots are not found.
+      Tuple<bool, bool> flags;
+      if (!registeredFlags.TryRemove(Tuple.Create(toolCreator, info.MachineName, terminalsessionID), out flags)) {
+        flags = Tuple.Create(false, false);
+      }
+      var vmInfo = GetToolsConfiguration(false, flags.Item1, PlatformServiceHub.Instance.ModeOfServerStart == ServerStartMode.Background, flags.Item2);
       int index = 0;
 
       foreach (ToolInfo toolInfo in vmInfo.Tools.Values) {
