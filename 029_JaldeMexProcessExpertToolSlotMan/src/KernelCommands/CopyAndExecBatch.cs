@@ -81,7 +81,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 				// plus one separator. For example, "C:\b" and "C:\b\x\y.txt" give "x\y.txt".
 				IList<string> files = Directory
 					.EnumerateFiles(batchPath, "*", SearchOption.AllDirectories)
-					.Select(f => f.Substring(batchPath.Length + 1))
+					.Select(f => f.Substring(batchPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1))
 					.ToList();
 
 				// Above 10 files the operator must confirm. Cancel still returns true, so it
