@@ -67,7 +67,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 					parameters.Add(args[i], args[i + 1]);
 				}
 
-				if (parameters.Count != 0)
+				if (parameters.Count != 0 && agent != null)
 				{
 					// Parameters are applied only when a clone matching all of them exists.
 					// Otherwise nothing is changed.
