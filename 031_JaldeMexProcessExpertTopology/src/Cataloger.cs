@@ -1263,7 +1263,7 @@ namespace JaldeMex.ProcessExpert.Topology
                     // has that identifier, All returns true and the template is reported
                     // unresolved.
                     if (systemTemplates.All(t => t.Version != Value.Parse<Version>(components[1])))
-                        unresolvedTemplates.Add(components[0], components[1]);
+                        unresolvedTemplates[components[0]] = components[1];
                 }
             }
 
