@@ -277,9 +277,9 @@ namespace JaldeMex.ProcessExpert.Topology
                 // When an area has no explicit address, it continues where the previous line
                 // ended. For example, a previous line at 100 with size 20 gives 120. With no
                 // addresses at all, index 0 throws.
-                var readAddress = this.ReadAddresses.Count > index ? this.ReadAddresses[index].ToUInt() : ioScannerLines[index - 1].ReadAddress.ToUInt() + ioScannerLines[index - 1].ReadSize;
+                var readAddress = this.ReadAddresses.Count > index ? this.ReadAddresses[index].ToUInt() : ioScannerLines[ioScannerLines.Count - 1].ReadAddress.ToUInt() + ioScannerLines[ioScannerLines.Count - 1].ReadSize;
                 var readSize = (uint)(this.ReadSizes.Count > index ? this.ReadSizes[index].ToUInt() : 0);
-                var writeAddress = this.WriteAddresses.Count > index ? this.WriteAddresses[index].ToUInt() : ioScannerLines[index - 1].WriteAddress.ToUInt() + ioScannerLines[index - 1].WriteSize;
+                var writeAddress = this.WriteAddresses.Count > index ? this.WriteAddresses[index].ToUInt() : ioScannerLines[ioScannerLines.Count - 1].WriteAddress.ToUInt() + ioScannerLines[ioScannerLines.Count - 1].WriteSize;
                 var writeSize = (uint)(this.WriteSizes.Count > index ? this.WriteSizes[index].ToUInt() : 0);
 
                 // The loop always runs at least once, so an area with zero read and write size
