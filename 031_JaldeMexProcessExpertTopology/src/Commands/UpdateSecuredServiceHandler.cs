@@ -46,9 +46,9 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
                 }
                 else
                 {
-                    // FirstOrDefault adds null to the list when nothing matches, so the loop below
-                    // then dereferences a null handler.
-                    taretSecuredServiceHandlers.Add(securedServiceHandlers.FirstOrDefault(x => x.ServiceType == ServiceEntityType));
+                    // Only the first matching handler, if any, is taken; with no match the list
+                    // stays empty.
+                    taretSecuredServiceHandlers = securedServiceHandlers.Where(x => x.ServiceType == ServiceEntityType).Take(1).ToList();
                 }
 
                 foreach (ISecuredServiceHandler securedServiceHandler in taretSecuredServiceHandlers)
