@@ -656,8 +656,6 @@ namespace JaldeMex.ProcessExpert.Topology
             writer.Write<DateTime>("ExecutionDateTime", this.ExecutionDateTime);
             writer.Write<DateTime>("EditOnlineDateTime", this.EditOnlineDateTime);
             writer.Write<DateTime>("SyncDateTime", this.SyncDateTime);
-            writer.WriteFragment("DeployedContent", this.DeployedContent.Signature.ToString(), this.DeployedContent);
-
             // With no content there is no folder path, so LastDeployedPath is not written and Read
             // skips the hierarchy step.
             if (this.DeployedContent == null)
@@ -665,12 +663,14 @@ namespace JaldeMex.ProcessExpert.Topology
                 return;
             }
 
+            writer.WriteFragment("DeployedContent", this.DeployedContent.Signature.ToString(), this.DeployedContent);
+
             // The path is collected from the immediate parent folder upward to the root.
             var path = new List<string>();
             var containingFolder = this.DeployedContent.Parent;
             while (containingFolder != null)
             {
-                path.Add(containingFolder.Identifier);
+                path.Insert(0, containingFolder.Identifier);
                 containingFolder = containingFolder.Parent;
             }
 
