@@ -120,49 +120,53 @@ namespace JaldeMex.ProcessExpert.Topology
         /// <param name="value">The new value.</param>
         protected override void OnInstanceParameterUpdated(string parameterFullPath, string value)
         {
-            // The flag is held for the whole update, including ApplyTemplate, and is cleared only
-            // on a normal return; an exception leaves it set.
+            // The flag is held for the whole update, including ApplyTemplate, and is cleared
+            // even when an exception is thrown.
             this.HasImplicitParameterHandled = true;
-
-            switch (parameterFullPath)
+            try
             {
-                case "$Name":
-                    this.Identifier = this.ReferenceInstance.Identifier;
-                    break;
-                case "$Description":
-                    this.Description = this.ReferenceInstance.Description;
-                    break;
-                case "$Area":
-                    this.Area = this.ReferenceInstance.Area;
-                    break;
-                case "IPAddress":
-                    // IP address and subnet mask always go to the first built-in socket, and are
-                    // ignored if it is not Ethernet. An empty list throws here.
-                    var socket1 = this.builtInCommunicationSockets[0] as EthernetSocket;
-                    if (socket1 != null)
-                    {
-                        socket1.Address = value;
-                    }
+                switch (parameterFullPath)
+                {
+                    case "$Name":
+                        this.Identifier = this.ReferenceInstance.Identifier;
+                        break;
+                    case "$Description":
+                        this.Description = this.ReferenceInstance.Description;
+                        break;
+                    case "$Area":
+                        this.Area = this.ReferenceInstance.Area;
+                        break;
+                    case "IPAddress":
+                        // IP address and subnet mask always go to the first built-in socket, and are
+                        // ignored if it is not Ethernet or the list is empty.
+                        var socket1 = this.builtInCommunicationSockets.Count > 0 ? this.builtInCommunicationSockets[0] as EthernetSocket : null;
+                        if (socket1 != null)
+                        {
+                            socket1.Address = value;
+                        }
 
-                    break;
-                case "SubnetMask":
-                // Both spellings of the subnet parameter name are accepted and update the same
-                // socket.
-                case "SubNetMask":
-                    var socket2 = this.builtInCommunicationSockets[0] as EthernetSocket;
-                    if (socket2 != null)
-                    {
-                        socket2.SubnetMask = value;
-                    }
+                        break;
+                    case "SubnetMask":
+                    // Both spellings of the subnet parameter name are accepted and update the same
+                    // socket.
+                    case "SubNetMask":
+                        var socket2 = this.builtInCommunicationSockets.Count > 0 ? this.builtInCommunicationSockets[0] as EthernetSocket : null;
+                        if (socket2 != null)
+                        {
+                            socket2.SubnetMask = value;
+                        }
 
-                    break;
+                        break;
+                }
+
+                // The template is applied after every parameter update, including parameter names not
+                // matched by any case above.
+                this.ApplyTemplate();
             }
-
-            // The template is applied after every parameter update, including parameter names not
-            // matched by any case above.
-            this.ApplyTemplate();
-
-            this.HasImplicitParameterHandled = false;
+            finally
+            {
+                this.HasImplicitParameterHandled = false;
+            }
         }
 
         /// <summary>
