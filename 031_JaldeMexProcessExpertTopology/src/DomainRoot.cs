@@ -166,6 +166,7 @@ namespace JaldeMex.ProcessExpert.Topology
             bool templateNotUpdated = false;
             bool success = false;
             List<object> deletedDevice = new List<object>();
+            List<object> lockedDevices = new List<object>();
 
             string assignment = "Update Template" == operation ? "Update" : "Replace";
             string target = string.Format(CultureInfo.InvariantCulture, "{0} {1}", assignment, "Device Template");
@@ -184,10 +185,11 @@ namespace JaldeMex.ProcessExpert.Topology
                     Type type = TypeCache.Current.GetType(deviceType);
                     var rootEntity = (BaseEntity)SvcExecutionContext.Current.DataProvider.Open(type, updatableItem.EntityKey);
                     // Runs the mapping check before locking. If this check throws anything other
-                    // than the two caught exceptions, the whole update aborts with no locks taken
-                    // yet.
+                    // than the two caught exceptions, the whole update aborts and the locks taken
+                    // so far are released.
                     new IsEntityInvolvedInMapping { Target = rootEntity, Identifier = rootEntity.Identifier }.Execute();
                     rootEntity.LockForModification(rootEntity.Identifier);
+                    lockedDevices.Add(item);
                     // The first pass also sets success, so a run where every lock succeeds but
                     // every template lookup fails still reports "Completed with warnings".
                     success = true;
@@ -219,6 +221,11 @@ namespace JaldeMex.ProcessExpert.Topology
                         "Instance");
 
                     templateNotUpdated = true;
+                }
+                catch (Exception)
+                {
+                    ProcessUnlockUpdateTemplate(lockedDevices);
+                    throw;
                 }
             }
 
