@@ -567,7 +567,7 @@ Justification = "Supression is OK here")]
                 var instance = this.ReferenceInstance;
                 if (instance != null)
                 {
-                    instance.SetParameterValue("$Description", this.Identifier);
+                    instance.SetParameterValue("$Description", this.Description);
                 }
             }
 
