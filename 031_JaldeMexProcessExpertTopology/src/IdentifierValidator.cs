@@ -23,6 +23,12 @@ namespace JaldeMex.ProcessExpert.Topology
         /// </summary>
         private static readonly IDictionary<Type, AutoResetEvent> ValidatorLockEvents = new Dictionary<Type, AutoResetEvent>();
 
+        /// <summary>
+        /// Execution context and entity type pairs whose event is currently held until transaction end;
+        /// guarded by locking on the set itself.
+        /// </summary>
+        private static readonly HashSet<Tuple<object, Type>> HeldValidatorLocks = new HashSet<Tuple<object, Type>>();
+
         internal static AutoResetEvent GetValidatorLockEvent(Type entityType)
         {
             AutoResetEvent lockEvent;
@@ -92,7 +98,17 @@ namespace JaldeMex.ProcessExpert.Topology
         {
             bool valueFound = true;
 
-            if (entity != null)
+            Tuple<object, Type> held = entity != null ? Tuple.Create((object)SvcExecutionContext.Current, entity.GetType()) : null;
+            bool alreadyHeld = false;
+            if (held != null)
+            {
+                lock (HeldValidatorLocks)
+                {
+                    alreadyHeld = HeldValidatorLocks.Contains(held);
+                }
+            }
+
+            if (entity != null && !alreadyHeld)
             {
                 AutoResetEvent lockEvent = GetValidatorLockEvent(entity.GetType());
                 // Waits up to 5 seconds for another validation of the same entity type to finish,
@@ -105,7 +121,20 @@ namespace JaldeMex.ProcessExpert.Topology
 
                 // The event is released only when the current transaction ends, so the check and
                 // the commit of the new identifier stay atomic with respect to other validators.
-                SvcExecutionContext.Current.ExecuteOnTransactionEnd(() => lockEvent.Set());
+                lock (HeldValidatorLocks)
+                {
+                    HeldValidatorLocks.Add(held);
+                }
+
+                SvcExecutionContext.Current.ExecuteOnTransactionEnd(() =>
+                {
+                    lock (HeldValidatorLocks)
+                    {
+                        HeldValidatorLocks.Remove(held);
+                    }
+
+                    lockEvent.Set();
+                });
             }
 
             foreach (var existingEntity in existing)
