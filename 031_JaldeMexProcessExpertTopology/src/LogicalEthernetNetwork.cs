@@ -146,12 +146,17 @@ namespace JaldeMex.ProcessExpert.Topology
 
         private void OnImplicitParameterUpdated(string parameterFullPath, string value)
         {
-            // The flag is raised only for the duration of the helper call. If the helper throws,
-            // it stays true and later identifier, description or area changes stop syncing to the
-            // instance.
+            // The flag is raised only for the duration of the helper call, and is lowered again
+            // even when the helper throws.
             hasImplicitParameterHandled = true;
-            EntityUpdateHelper.OnImplicitParameterUpdated(this, parameterFullPath, value);
-            hasImplicitParameterHandled = false;
+            try
+            {
+                EntityUpdateHelper.OnImplicitParameterUpdated(this, parameterFullPath, value);
+            }
+            finally
+            {
+                hasImplicitParameterHandled = false;
+            }
         }
 
         /// <summary>
@@ -582,9 +587,8 @@ namespace JaldeMex.ProcessExpert.Topology
         {
             if (!hasImplicitParameterHandled)
             {
-                // The description parameter is set to the Identifier, not to the description
-                // value.
-                ReferenceInstance?.SetParameterValue("$Description", Identifier);
+                // The description parameter is set to the description value.
+                ReferenceInstance?.SetParameterValue("$Description", Description);
             }
             base.OnDescriptionChanged(propName, oldValue);
         }
@@ -599,7 +603,7 @@ namespace JaldeMex.ProcessExpert.Topology
             if (!hasImplicitParameterHandled)
             {
                 // Unlike the other change hooks, the base OnAreaChanged is not called here.
-                ReferenceInstance?.SetParameterValue("$Area", Identifier);
+                ReferenceInstance?.SetParameterValue("$Area", Area);
             }
         }
 
