@@ -44,9 +44,13 @@ namespace JaldeMex.ProcessExpert.Topology.Queries
             // the engine's modules.
             if (communicationModuleFileInfo != null)
             {
-                // The reader from OpenText is not disposed here, so the file handle stays open
-                // until it is collected.
-                var controllerModuleElement = XElement.Load(communicationModuleFileInfo.OpenText());
+                // The reader from OpenText is disposed once the document is loaded, so the file
+                // handle is released.
+                XElement controllerModuleElement;
+                using (var reader = communicationModuleFileInfo.OpenText())
+                {
+                    controllerModuleElement = XElement.Load(reader);
+                }
 
                 foreach (var controllerModuleCandidate in controllerModuleElement.Descendants("Module"))
                 {
