@@ -31,14 +31,14 @@ namespace JaldeMex.ProcessExpert.Topology
         }
 
         /// <summary>
-        /// Despite its name, this reads the per-handler key, not the key written by
+        /// Reads the system-level key, the same key written by
         /// StoreSystemSessionPassword.
         /// </summary>
         [SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "Suppression is ok , it is reviewed")]
         public static SecureString RetrieveSystemSessionPassword(ServiceHandler securedServiceHandler)
         {
             var system = securedServiceHandler.Database.GetSystemFromNamespace();
-            var identifier = system.Key + "_" + securedServiceHandler.Key;
+            var identifier = system.Key.ToString(System.Globalization.CultureInfo.InvariantCulture);
             var password = SvcExecutionContext.Current.Info.Session.ReadData(identifier);
             // Null when nothing is stored. The cast throws if the key holds a value that is not a
             // SecureString.
