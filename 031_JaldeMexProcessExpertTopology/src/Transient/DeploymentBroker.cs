@@ -123,9 +123,14 @@ namespace JaldeMex.ProcessExpert.Topology.Transient
         /// <returns>Deployment context given the parameters, or null if no deployment service is available.</returns>
         public DeploymentContext GetDeploymentContext(IEngine target, string serviceType)
         {
-            // First throws when no extension supports this engine and service type, so the null
+            // Null is returned when no extension supports this engine and service type; the null
             // return below covers only the case of an extension returning no services.
-            var supportedExtension = deployExtensions.First(e => e.IsSupported(target, serviceType));
+            var supportedExtension = deployExtensions.FirstOrDefault(e => e.IsSupported(target, serviceType));
+            if (supportedExtension == null)
+            {
+                return null;
+            }
+
             var deployServices = supportedExtension.GetDeployService(target);
 
             if (deployServices.Any())
