@@ -179,8 +179,8 @@ namespace JaldeMex.ProcessExpert.Topology.Transient
       /// </summary>
       public void CreateDeploymentInfo()
       {
-         // The rebuilt DeploymentInfo gets a fresh DeploymentMetadata and null DeployedContent;
-         // the content read earlier stays only in DeployedContent, and EngineIdentifier is not
+         // The rebuilt DeploymentInfo gets a fresh DeploymentMetadata and the DeployedContent
+         // read earlier, and EngineIdentifier is not
          // copied.
          this.DeploymentInformation = new DeploymentInfo(new DeploymentMetadata())
          {
@@ -191,7 +191,7 @@ namespace JaldeMex.ProcessExpert.Topology.Transient
             ExecutionDateTime = this.ExecutionDateTime,
             EditOnlineDateTime = this.EditOnlineDateTime,
             SyncDateTime = this.SyncDateTime,
-            DeployedContent = null
+            DeployedContent = this.DeployedContent
          };
       }
    }
