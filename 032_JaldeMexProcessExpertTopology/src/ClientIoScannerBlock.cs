@@ -171,9 +171,10 @@ namespace JaldeMex.ProcessExpert.Topology
 			var newObject = newValue as ClientIoScannerBlock;
 			if(newObject != null)
             {
-                // Source is relinked before the scalar fields. Reading Key assumes the incoming
-                // wrapper is not null.
-                UpdateOneToOneRelationship("Source", newObject._source.Key);
+                // Source is relinked before the scalar fields, only when the incoming
+                // wrapper is present.
+                if(newObject._source != null)
+                    UpdateOneToOneRelationship("Source", newObject._source.Key);
 				LocalReadAddress = newObject.LocalReadAddress;
 				LocalWriteAddress = newObject.LocalWriteAddress;
 				FreeReadSize = newObject.FreeReadSize;
