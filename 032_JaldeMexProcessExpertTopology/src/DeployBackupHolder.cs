@@ -56,9 +56,9 @@ namespace JaldeMex.ProcessExpert.Topology
 			if(newObject != null)
             {
 				DeploymentInformationKey = newObject.DeploymentInformationKey;
-                // Assumes the incoming object has a non-null reference wrapper; a null one would
-                // throw here.
-                UpdateOneToOneRelationship("DeployTemporaryContent", newObject._deploytemporarycontent.Key);
+                // The relationship is updated only when the incoming object has a reference wrapper.
+                if(newObject._deploytemporarycontent != null)
+                    UpdateOneToOneRelationship("DeployTemporaryContent", newObject._deploytemporarycontent.Key);
 			}
 		}
 
