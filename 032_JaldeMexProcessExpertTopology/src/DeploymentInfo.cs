@@ -167,9 +167,11 @@ namespace JaldeMex.ProcessExpert.Topology
             {
                 // Relationships are refreshed before and after the scalar values, so listeners may
                 // see Metadata and LastDeployed change before the signatures do. Each call reads
-                // Key from the incoming wrapper, which must not be null.
-                UpdateOneToOneRelationship("Metadata", newObject._metadata.Key);
-                UpdateOneToOneRelationship("LastDeployed", newObject._lastdeployed.Key);
+                // Key from the incoming wrapper and is skipped when that wrapper is absent.
+                if(newObject._metadata != null)
+                    UpdateOneToOneRelationship("Metadata", newObject._metadata.Key);
+                if(newObject._lastdeployed != null)
+                    UpdateOneToOneRelationship("LastDeployed", newObject._lastdeployed.Key);
 				TargetSignature = newObject.TargetSignature;
 				SafeSignature = newObject.SafeSignature;
 				HardwareIdentifier = newObject.HardwareIdentifier;
@@ -179,7 +181,8 @@ namespace JaldeMex.ProcessExpert.Topology
 				EditOnlineDateTime = newObject.EditOnlineDateTime;
 				SyncDateTime = newObject.SyncDateTime;
                 // DeployedContent is updated last, after all timestamps have been copied.
-                UpdateOneToOneRelationship("DeployedContent", newObject._deployedcontent.Key);
+                if(newObject._deployedcontent != null)
+                    UpdateOneToOneRelationship("DeployedContent", newObject._deployedcontent.Key);
 			}
 		}
 
