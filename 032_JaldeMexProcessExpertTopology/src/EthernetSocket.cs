@@ -48,8 +48,9 @@ namespace JaldeMex.ProcessExpert.Topology
 			var newObject = newValue as EthernetSocket;
 			if(newObject != null)
             {
-                // Requires the incoming wrapper to be non-null, since its Key is read directly.
-                UpdateOneToOneRelationship("ConnectionPoint", newObject._connectionpoint.Key);
+                // Only read the incoming Key when the incoming wrapper was set.
+                if(newObject._connectionpoint != null)
+                    UpdateOneToOneRelationship("ConnectionPoint", newObject._connectionpoint.Key);
 				SubnetMask = newObject.SubnetMask;
 			}
 		}
