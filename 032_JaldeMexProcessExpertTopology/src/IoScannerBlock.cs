@@ -300,21 +300,35 @@ namespace JaldeMex.ProcessExpert.Topology
             {
                 ReadDescription = inst.ReadDescription;
                 WriteDescription = inst.WriteDescription;
-                // The incoming _owner must not be null, or this line throws before any of the
-                // later fields are copied.
-                UpdateOneToOneRelationship("Owner", inst._owner.Key);
+                // An incoming _owner that is null leaves the current owner reference untouched.
+                if (inst._owner != null)
+                    UpdateOneToOneRelationship("Owner", inst._owner.Key);
                 ServiceType = inst.ServiceType;
                 // The list is refilled in place, keeping the same instance, so no ReadAddresses
-                // notification is raised and holders of the list see the new contents. This
-                // requires both lists to be non-null.
-                ReadAddresses.Clear();
-                // A duplicate address in the source is copied as-is; AddRange neither removes nor
-                // reorders entries.
-                ReadAddresses.AddRange(inst.ReadAddresses);
-                WriteAddresses.Clear();
-                // The same in-place refill as ReadAddresses; clearing first keeps entries left
-                // over from the old value from piling up.
-                WriteAddresses.AddRange(inst.WriteAddresses);
+                // notification is raised and holders of the list see the new contents. When
+                // either list is null, the list is replaced by a copy (or null) instead.
+                if (ReadAddresses != null && inst.ReadAddresses != null)
+                {
+                    ReadAddresses.Clear();
+                    // A duplicate address in the source is copied as-is; AddRange neither removes nor
+                    // reorders entries.
+                    ReadAddresses.AddRange(inst.ReadAddresses);
+                }
+                else
+                {
+                    ReadAddresses = inst.ReadAddresses != null ? new List<string>(inst.ReadAddresses) : null;
+                }
+                if (WriteAddresses != null && inst.WriteAddresses != null)
+                {
+                    WriteAddresses.Clear();
+                    // The same in-place refill as ReadAddresses; clearing first keeps entries left
+                    // over from the old value from piling up.
+                    WriteAddresses.AddRange(inst.WriteAddresses);
+                }
+                else
+                {
+                    WriteAddresses = inst.WriteAddresses != null ? new List<string>(inst.WriteAddresses) : null;
+                }
                 // Sizes are copied after the address lists, but nothing here checks that they
                 // match the list contents.
                 TotalReadSize = inst.TotalReadSize;
