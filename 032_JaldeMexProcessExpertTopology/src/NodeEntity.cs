@@ -50,9 +50,12 @@ namespace JaldeMex.ProcessExpert.Topology
             NodeEntity inst= newValue as NodeEntity;
             if(inst != null)
             {
-                // The incoming _parentfolder must not be null; the notification for ParentFolder
+                // An incoming _parentfolder that is null is skipped; the notification for ParentFolder
                 // is raised only when the key changes.
-                UpdateOneToOneRelationship("ParentFolder", inst._parentfolder.Key);
+                if (inst._parentfolder != null)
+                {
+                    UpdateOneToOneRelationship("ParentFolder", inst._parentfolder.Key);
+                }
             }
         }
 
