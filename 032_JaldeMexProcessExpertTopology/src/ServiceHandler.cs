@@ -70,9 +70,12 @@ namespace JaldeMex.ProcessExpert.Topology
             ServiceHandler inst= newValue as ServiceHandler;
             if(inst != null)
             {
-                // The relationship is updated before the engine; the incoming _referenceinstance
-                // must not be null.
-                UpdateOneToOneRelationship("ReferenceInstance", inst._referenceinstance.Key);
+                // The relationship is updated before the engine, when the incoming _referenceinstance
+                // is present.
+                if (inst._referenceinstance != null)
+                {
+                    UpdateOneToOneRelationship("ReferenceInstance", inst._referenceinstance.Key);
+                }
                 // The engine object from the copy is shared rather than cloned.
                 Engine = inst.Engine;
             }
