@@ -126,8 +126,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Controls
             // When DisableFilterDescriptors is false the managed ones are not applied, so any
             // descriptor at all counts as a user filter.
             HasUserFilterDescriptors = DisableFilterDescriptors
-                ? FilterDescriptors.Count > 0
-                : FilterDescriptors.Count > FilterDescriptorsManaged.Count;
+                ? FilterDescriptors.Count > FilterDescriptorsManaged.Count
+                : FilterDescriptors.Count > 0;
         }
 
         /// <summary>
