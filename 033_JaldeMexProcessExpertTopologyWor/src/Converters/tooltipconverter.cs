@@ -29,7 +29,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Converters
 
             // Order matters. Each step appends to the text so far, after a "\r", except the
             // invalid name and invalid action steps, which replace everything built before them.
-            var result = PrepareStatus(isImport, status, ipConflicts, templateConflicts);
+            var result = PrepareStatus(status, isImport, ipConflicts, templateConflicts);
             result = PrepareConflictsIp(ipConflicts, result);
             result = PrepareTemplateConflicts(templateConflicts, result);
             result = PrepareInvalidNames(invalidNames, result);
