@@ -341,6 +341,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Catalog
         public void ChangeToTree()
         {
             IsConflictView = false;
+            RaiseViewModelPropertyChanged(() => IsColumnsVisible);
+            RaiseViewModelPropertyChanged(() => IsPathColumnVisible);
             IsListView = false;
             IsTreeView = true;
             UpdateCommands();
@@ -349,6 +351,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Catalog
         public void ChangeToList()
         {
             IsConflictView = false;
+            RaiseViewModelPropertyChanged(() => IsColumnsVisible);
+            RaiseViewModelPropertyChanged(() => IsPathColumnVisible);
             IsTreeView = false;
             IsListView = true;
             UpdateCommands();
@@ -363,6 +367,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Catalog
             base.LoadCatalog(catalog, args);
             IsConflictView = false;
             IsListView = false;
+            IsTreeView = true;
             ShowDetails = false;
         }
 
