@@ -146,7 +146,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Catalog
             {
                 // The package is opened with System.IO.Packaging only to read its Description and
                 // validate it; the entries are then read separately with DotNetZip.
-                using (var package = Package.Open(file))
+                using (var package = Package.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     // Create a reader so that we can verify the sbk and if the target exist
                     var description = package.PackageProperties.Description;
