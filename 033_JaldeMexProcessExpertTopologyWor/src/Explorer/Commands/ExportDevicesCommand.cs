@@ -84,7 +84,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
         public override bool CanExecute()
         {
             // Export is disabled when more than one item is selected.
-            if (((IViewModel)this.Target).Frame.Content is FrameViewModel)
+            if (this.Target is IViewModel && ((IViewModel)this.Target).Frame.Content is FrameViewModel)
             {
                 var fvm = ((IViewModel)this.Target).Frame.Content as FrameViewModel;
                 if (fvm.SelectedItems.Count > 1)
