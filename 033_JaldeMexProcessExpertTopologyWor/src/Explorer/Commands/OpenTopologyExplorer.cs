@@ -35,8 +35,12 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
         public override Result Execute()
         {
             // The command is also bound to ILazyParentViewModel, but Execute casts to
-            // PeSystemViewModel, so a target of the other type fails here.
-            PeSystemViewModel systemViewModel = (PeSystemViewModel)Target;
+            // PeSystemViewModel, so a target of the other type returns an unsuccessful result.
+            PeSystemViewModel systemViewModel = Target as PeSystemViewModel;
+            if (systemViewModel == null)
+            {
+                return new Result {IsSuccess = false};
+            }
             PeSystem system = systemViewModel.Model;
             DomainObjectService dos = new DomainObjectService(systemViewModel.Frame.System, systemViewModel.Frame.Domain, Guid.NewGuid(), string.Empty, CommandInvokingEnvironments.None);
             // The explorer opens only through the OpenExplorer callback, after the offline
