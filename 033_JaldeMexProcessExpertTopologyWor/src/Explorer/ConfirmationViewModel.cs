@@ -941,10 +941,15 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
                             () =>
                             {
                                 // Clears the busy state for both success and failure, and the
-                                // IsBusy setter re-enables the operation. The failure branches
-                                // below can disable it again.
+                                // IsBusy setter re-enables the operation, unless no address is
+                                // selected or the status query is still running. The failure
+                                // branches below can disable it again.
                                 this.IsCalculatingSafeSignature = false;
                                 this.IsBusy = false;
+                                if (this.SelectedAddress == null || !this.AllowReconnect)
+                                {
+                                    this.AllowOperation = false;
+                                }
 
                                 if (invocation.Result != null && !invocation.Result.IsSuccess)
                                 {
@@ -962,7 +967,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
                                     // reports the engine as not reachable.
                                     if (signatureResult.SkippedSignatureCalculation)
                                     {
-                                        this.AllowOperation = true;
+                                        this.AllowOperation = this.SelectedAddress != null && this.AllowReconnect;
                                     }
                                     else
                                     {
@@ -1044,9 +1049,9 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         {
             var modules = new List<CommunicationModuleViewModel>();
             var commModuleInvocation = this.domainObjectService.ExecuteQuery(new GetCommunicationModulesFromBuiltProfile { Target = this.CurrentDeployable, ServiceMappedEngine = this.Engine });
-            // The cast assumes the query returned a list result, and iterating it assumes the list
-            // is not null.
-            this.hotStandbyCommunicationModuleInformation = ((ResultObject<List<CommunicationModuleInfo>>)commModuleInvocation.Result).Result;
+            // A failed query or a missing list leaves the module list empty.
+            var commModuleResult = commModuleInvocation.Result as ResultObject<List<CommunicationModuleInfo>>;
+            this.hotStandbyCommunicationModuleInformation = commModuleResult != null && commModuleResult.IsSuccess && commModuleResult.Result != null ? commModuleResult.Result : new List<CommunicationModuleInfo>();
 
             foreach (var commModuleInfo in this.hotStandbyCommunicationModuleInformation)
             {
@@ -1112,8 +1117,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
                 var commandResultInvocation = this.domainObjectService.ExecuteQuery(query);
 
                 // LoadEngineDetails runs for a returned result, and ShowErrorMessage handles
-                // faults. LoadEngineDetails ignores results that are not successful, so after a
-                // fault the loading state stays as set above.
+                // faults. Both clear the loading state set above when the query fails.
                 commandResultInvocation.ProceedWith(this.LoadEngineDetails);
                 commandResultInvocation.HandleFaults(this.ShowErrorMessage);
             }
@@ -1129,6 +1133,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         /// <param name="commandResult">Result of command execution.</param>
         private void ShowErrorMessage(Result commandResult)
         {
+            this.HandleEngineStatusFailure();
+
             // Only resource faults are shown to the user. Other faults are not reported here.
             if (commandResult.Fault is ResourceFault)
             {
@@ -1173,12 +1179,12 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             Justification = "Reviewed. Suppression is OK here.")]
         private void LoadEngineDetails(Result res)
         {
-            // Any result that is not a successful EngineInformation leaves the dialog unchanged,
-            // including the loading indicator, the disabled address picker and the blocked
-            // reconnect button.
+            // Any result that is not a successful EngineInformation clears the loading state and
+            // keeps the operation blocked.
             var engineInfoResult = res as ResultObject<EngineInformation>;
             if (engineInfoResult == null || !engineInfoResult.IsSuccess)
             {
+                this.HandleEngineStatusFailure();
                 return;
             }
 
@@ -1240,7 +1246,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
                     }
                     else
                     {
-                        this.rolePropertyViewModel.StandbyValue = engineInfoResult.Result.StandbyEngineRoleAndState.EngineRole;
+                        this.rolePropertyViewModel.StandbyValue = engineInfoResult.Result.StandbyEngineRoleAndState != null ? engineInfoResult.Result.StandbyEngineRoleAndState.EngineRole : TextResources.NotDetectedState;
                     }
                 }
                 else
@@ -1268,6 +1274,20 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             ConfirmationPanelFormatter.FormatConfirmationPanel(this.Operation, this);
             // Only after formatting does the busy overlay clear and reconnect become available
             // again.
+            this.IsMessageBusy = false;
+            this.AllowReconnect = true;
+            this.ReconnectToolTipInformation = Resources.TopologyTextResources.ReconnectTooltip;
+        }
+
+        /// <summary>
+        /// Clears the loading state after the engine status could not be obtained.
+        /// </summary>
+        private void HandleEngineStatusFailure()
+        {
+            this.SetLoadingIndicator(false);
+            this.AllowOperation = false;
+            this.ToolTipInformation = Resources.TopologyTextResources.EngineNotReachable;
+            this.ipAddressPropertyViewModel.EnableIpSelection = true;
             this.IsMessageBusy = false;
             this.AllowReconnect = true;
             this.ReconnectToolTipInformation = Resources.TopologyTextResources.ReconnectTooltip;
