@@ -192,7 +192,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import
                 // Skip. If some items still cannot be shown as all overridden, the box is forced
                 // to unchecked.
                 SetAllConflictsAs(CatalogItemConflict.Skip);
-                if(!AllEquipmentsSameConflict(CatalogItemConflict.Override))
+                if(!PlainCatalogEquipments.All(i => i.Conflict.Equals(CatalogItemConflict.Override)))
                 {
                     overrideAll = false;
                     RaiseViewModelPropertyChanged("OverrideAll");
@@ -602,7 +602,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Import
         {
             // IsLock is released whatever the outcome, so a failed or unexpected result still
             // unlocks the buttons locked by the rename command.
-            if (invocation.Result.IsSuccess)
+            if (invocation.Result != null && invocation.Result.IsSuccess)
             {
                 var result = invocation.Result as ResultObject<List<string>>;
                 if (result != null)
