@@ -39,7 +39,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             // goes to the supervision group.
             enforceSecurityProperty.GroupName = this.GroupName;
 
-            if (!ShowEnforceSecurity)
+            if (ShowEnforceSecurity)
             {
                 enforceSecurityProperty.Visibility = Visibility.Visible;
             }
