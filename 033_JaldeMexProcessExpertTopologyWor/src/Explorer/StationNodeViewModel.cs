@@ -620,14 +620,15 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
         public override bool EditionInProgress
         {
             // With several service handlers, the flag is recomputed on each read. It is true while
-            // any frame whose title starts with this identifier holds an online-editing container
+            // any frame whose title is this identifier, alone or followed by a " [service]" suffix,
+            // holds an online-editing container
             // or image frame. With one handler it returns the last stored value.
             get
             {
                 if (ServiceHandlersData.Count > 1)
                 {
                     if (InnerWorkspace.FirstOrDefaultWorkArea.Frames.Where(
-                        x => x.ViewTitle.StartsWith(Identifier) && 
+                        x => (x.ViewTitle == Identifier || x.ViewTitle.StartsWith(Identifier + " [", StringComparison.Ordinal)) && 
                             (x.Content is RefineOnlineWrapContainerViewModel || x.Content is ImageFrame)).Any())
                     {
                         refineOnlineEditionInProgress = true;
@@ -851,9 +852,9 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
 
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // Handles help only for elements bound directly to this view model. The cast throws if
-            // the source is not a FrameworkElement.
-            return ((FrameworkElement)item.OriginalSource).DataContext == this;
+            // Handles help only for elements bound directly to this view model. A source that is
+            // not a FrameworkElement is not handled.
+            return item.OriginalSource is FrameworkElement && ((FrameworkElement)item.OriginalSource).DataContext == this;
         }
 
         public override bool CanShowProperties()
