@@ -154,11 +154,12 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
 
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // If OriginalSource is not a FrameworkElement the cast yields null and reading
-            // DataContext throws, so callers must pass an element.
-            return (item.OriginalSource as FrameworkElement).DataContext == this
+            // If OriginalSource is not a FrameworkElement the cast yields null and this node
+            // does not handle the request.
+            var element = item.OriginalSource as FrameworkElement;
+            return element != null && element.DataContext == this
                    ||
-                   (item.OriginalSource as FrameworkElement) is VirtualizingTabPanel;
+                   element is VirtualizingTabPanel;
         }
 
         #endregion
