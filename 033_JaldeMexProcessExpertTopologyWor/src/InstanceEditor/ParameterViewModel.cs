@@ -172,9 +172,9 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.InstanceEditor
                 var enumeration = (Core.Enumeration)value;
                 object oldValue = this.enumValue;
                 // Comparison is by enumeration name, ignoring case; picking the same entry again
-                // does nothing and raises no change. The cast assumes enumValue is already set,
-                // which the constructor only does for enumeration parameters with a matching name.
-                if (!String.Equals(((Core.Enumeration)this.enumValue).Name, enumeration.Name, StringComparison.OrdinalIgnoreCase))
+                // does nothing and raises no change. When no entry is selected yet, any entry
+                // counts as a change.
+                if (this.enumValue == null || !String.Equals(((Core.Enumeration)this.enumValue).Name, enumeration.Name, StringComparison.OrdinalIgnoreCase))
                 {
                     this.enumValue = value;
                     // Reset before assigning Expression so a stale cancel from an earlier edit
@@ -409,6 +409,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.InstanceEditor
                     }
                     catch (Exception e)
                     {
+                        this.communicationMapCheckExecuted = false;
                         this.validationError = e.Message;
                         this.hasValidationError = true;
                         throw new Exception(this.validationError);
@@ -764,9 +765,12 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.InstanceEditor
                 if (this.Identifier.Equals("EnableDHCP", StringComparison.OrdinalIgnoreCase))
                 {
                     bool isEnableDhcpExpTrue = this.Expression.Equals("true", StringComparison.OrdinalIgnoreCase);
-                    bool isDtmExpTrue = identifyByDevNameParam.Expression.Equals("true", StringComparison.InvariantCultureIgnoreCase);
+                    bool isDtmExpTrue = identifyByDevNameParam != null && identifyByDevNameParam.Expression.Equals("true", StringComparison.InvariantCultureIgnoreCase);
 
-                    identifyByDevNameParam.IsValueCellEnable = isEnableDhcpExpTrue;
+                    if (identifyByDevNameParam != null)
+                    {
+                        identifyByDevNameParam.IsValueCellEnable = isEnableDhcpExpTrue;
+                    }
 
                     if (macAddressParam != null)
                     {
