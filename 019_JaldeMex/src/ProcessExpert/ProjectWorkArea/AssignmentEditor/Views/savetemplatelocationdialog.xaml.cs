@@ -17,7 +17,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
         /// Dependency property indicating whether the dialog is loading.
         /// </summary>
         public static readonly DependencyProperty IsLoadingProperty =
-           DependencyProperty.Register("IsLoading", typeof(bool), typeof(SaveLocationDialog), new FrameworkPropertyMetadata(true, IsLoadingChange));
+           DependencyProperty.Register("IsLoading", typeof(bool), typeof(SaveTemplateLocationDialog), new FrameworkPropertyMetadata(true, IsLoadingChange));
         /// <summary>
         /// The result stays Cancel unless Invoked supplies another value; closing through cancel
         /// leaves it unchanged.
@@ -43,9 +43,6 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
         /// <param name="e">The Dependency property changed event args.</param>
         private static void IsLoadingChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // The property's owner type is SaveLocationDialog, yet the callback casts the object
-            // to SaveTemplateLocationDialog. It therefore assumes only this dialog ever carries
-            // the value.
             var window = (SaveTemplateLocationDialog)d;
             var isLoading = (bool)e.NewValue;
             // The overlay that spans the whole grid is visible while loading, covering the list
