@@ -4,6 +4,7 @@ using System.Linq;
 using JaldeMex.ProcessExpert.ClientEssentials.UIFramework;
 using JaldeMex.ProcessExpert.Collections;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.SystemsWorkArea.Source.Resources;
 using JaldeMex.ProcessExpert.Utilities;
 using JaldeMex.ProcessExpert.Utilities.MVVM;
@@ -329,7 +330,8 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
                 else
                 {
                     //we know that the FileType data value is the unique key in the database, so we wont pass the whole object but just the FileType string.
-                    bookMarkViewModel.DeletedBookmarkPageSettings.Add(item.FileType);
+                    var persisted = item.Model as BookmarkPageSetting;
+                    bookMarkViewModel.DeletedBookmarkPageSettings.Add(persisted != null ? persisted.FileType : item.FileType);
                 }
 
                 bookMarkViewModel.BookmarkPagesList.Remove(item);
