@@ -453,10 +453,12 @@ namespace JaldeMex.ProcessExpert.Templatization
 
             if (entity != null)
             {
-                // Both the source and this instance must hold non-null reference fields, because
-                // Key and Update are called on them directly.
-                UpdateOneToOneRelationship("Owner", entity._owner.Key);
-                UpdateOneToOneRelationship("Complex", entity._complex.Key);
+                // This instance must hold non-null reference fields, because Update is called on
+                // them directly; a null reference on the source has no key to copy.
+                if (entity._owner != null)
+                    UpdateOneToOneRelationship("Owner", entity._owner.Key);
+                if (entity._complex != null)
+                    UpdateOneToOneRelationship("Complex", entity._complex.Key);
 
                 this.Identifier = entity.Identifier;
                 this.IsHidden = entity.IsHidden;
@@ -806,8 +808,9 @@ namespace JaldeMex.ProcessExpert.Templatization
 
             if (entity != null)
             {
-                // The source and this instance must both hold a non-null _owner.
-                UpdateOneToOneRelationship("Owner", entity._owner.Key);
+                // This instance must hold a non-null _owner; a source without one is skipped.
+                if (entity._owner != null)
+                    UpdateOneToOneRelationship("Owner", entity._owner.Key);
 
                 this.Identifier = entity.Identifier;
                 this.Description = entity.Description;
@@ -1002,7 +1005,8 @@ namespace JaldeMex.ProcessExpert.Templatization
 
                 // The category is re-pointed by key, so a notice is raised only if the key
                 // differs.
-                UpdateOneToOneRelationship("Category", entity._category.Key);
+                if (entity._category != null)
+                    UpdateOneToOneRelationship("Category", entity._category.Key);
 
                 // The list is refilled in place rather than replaced, so code holding this list
                 // sees the new entries. Both lists must be non-null, because Clear and AddRange
