@@ -60,8 +60,9 @@ namespace JaldeMex.ProcessExpert.Templatization
                                 // Type is copied without notification. Target may raise an event
                                 // through the relationship update.
                                 Type = c.Type;
-                                // A source whose _target is null throws here.
-                                UpdateOneToOneRelationship("Target", c._target.Key);
+                                // A source whose _target is null has no target key to copy.
+                                if (c._target != null)
+                                        UpdateOneToOneRelationship("Target", c._target.Key);
                         }
                 }
 
