@@ -107,9 +107,9 @@ namespace JaldeMex.ProcessExpert.Templatization
                                 Interface = c.Interface;
                                 Role = c.Role;
                                 IsExploded = c.IsExploded;
-                                // This reads c._target.Key directly, so a source with no target
-                                // reference throws.
-                                UpdateOneToOneRelationship("Target", c._target.Key);
+                                // A source with no target reference has no target key to copy.
+                                if (c._target != null)
+                                        UpdateOneToOneRelationship("Target", c._target.Key);
                         }
                 }
 
