@@ -104,7 +104,10 @@ namespace JaldeMex.ProcessExpert.Templatization
         Version = data.Version;
 
         //OneToOneRelationship
-        UpdateOneToOneRelationship("Target", data._target.Key);
+        if (data._target != null)
+        {
+          UpdateOneToOneRelationship("Target", data._target.Key);
+        }
         Always = data.Always;
         Default = data.Default;
       }
