@@ -49,7 +49,10 @@ namespace JaldeMex.ProcessExpert.Templatization
       if (data != null)
       {
         //OneToOneRelationship
-        UpdateOneToOneRelationship("Target", data._target.Key);
+        if (data._target != null)
+        {
+          UpdateOneToOneRelationship("Target", data._target.Key);
+        }
       }
     }
 
