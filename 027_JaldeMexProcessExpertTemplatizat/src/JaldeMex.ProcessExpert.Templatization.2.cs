@@ -701,7 +701,10 @@ namespace JaldeMex.ProcessExpert.Templatization
 				this.Signature = v.Signature;
 				// The target link is changed through UpdateOneToOneRelationship so that an event
 				// fires only when the key differs.
-				this.UpdateOneToOneRelationship("Target", v._target.Key);
+				if (v._target != null)
+				{
+					this.UpdateOneToOneRelationship("Target", v._target.Key);
+				}
 			}
 		}
 
@@ -864,7 +867,10 @@ namespace JaldeMex.ProcessExpert.Templatization
 				this.IsExploded = v.IsExploded;
 				// The target key is applied before Role, Cardinality and Interface. Only
 				// IsExploded and a change of Target raise events here.
-				this.UpdateOneToOneRelationship("Target", v._target.Key);
+				if (v._target != null)
+				{
+					this.UpdateOneToOneRelationship("Target", v._target.Key);
+				}
 				this.Role = v.Role;
 				this.Cardinality = v.Cardinality;
 				this.Interface = v.Interface;
