@@ -100,7 +100,10 @@ namespace JaldeMex.ProcessExpert.Templatization
       if (data != null)
       {
         //OneToOneRelationship
-        UpdateOneToOneRelationship("UserSettings", data._usersettings.Key);
+        if (data._usersettings != null)
+        {
+          UpdateOneToOneRelationship("UserSettings", data._usersettings.Key);
+        }
           EnforceOfflineSecurity = data.EnforceOfflineSecurity;
           IsControlEntityProtected = data.IsControlEntityProtected;
           AccessPhraseHash = data.AccessPhraseHash;
