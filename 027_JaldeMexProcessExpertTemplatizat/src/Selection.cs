@@ -79,7 +79,10 @@ namespace JaldeMex.ProcessExpert.Templatization
         Direction = data.Direction;
         Type = data.Type;
 
-        UpdateOneToOneRelationship("Target", data._target.Key);
+        if (data._target != null)
+        {
+          UpdateOneToOneRelationship("Target", data._target.Key);
+        }
       }
     }
 
