@@ -178,9 +178,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // Assumes item.Source is a FrameworkElement; anything else throws an invalid cast
-            // here. Frames are excluded here even though GetHelpContext has a topic for them.
-            return item.HelpItem == null && !(((FrameworkElement)item.Source).DataContext is IViewFrame);
+            // An item.Source that is not a FrameworkElement is not handled.
+            // Frames are excluded here even though GetHelpContext has a topic for them.
+            return item.HelpItem == null && item.Source is FrameworkElement && !(((FrameworkElement)item.Source).DataContext is IViewFrame);
         }
     }
 }
