@@ -77,10 +77,10 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.ExternalRefer
 
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // Throws if Source is not a FrameworkElement, unlike GetHelpContext, which checks with
-            // as.
-            var source = (FrameworkElement)item.Source;
-            return item.HelpItem == null && !(source.DataContext is IViewFrame);
+            // Like GetHelpContext, Source is checked with as; a source that is not a
+            // FrameworkElement is not handled.
+            var source = item.Source as FrameworkElement;
+            return item.HelpItem == null && source != null && !(source.DataContext is IViewFrame);
         }
         #endregion
     }
