@@ -128,12 +128,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.ExternalRefer
 
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // A direct cast: a Source that is not a FrameworkElement throws here, though
-            // GetHelpContext allows it.
-            var source = (System.Windows.FrameworkElement)item.Source;
+            // A Source that is not a FrameworkElement is handled, as GetHelpContext allows it.
+            var source = item.Source as System.Windows.FrameworkElement;
             // Handles help only when no help item is set and the source is not bound to a view
             // frame.
-            return item.HelpItem == null && !(source.DataContext is IViewFrame);
+            return item.HelpItem == null && !(source != null && source.DataContext is IViewFrame);
         }
         #endregion
     }
