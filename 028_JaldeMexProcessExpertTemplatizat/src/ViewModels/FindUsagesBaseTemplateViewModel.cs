@@ -119,11 +119,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         }
 
         /// <summary>
-        /// The cast throws if the help source is not a FrameworkElement.
+        /// A help source that is not a FrameworkElement is not handled.
         /// </summary>
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            return (item.HelpItem == null) && (!(((FrameworkElement)item.Source).DataContext is IViewFrame));
+            return (item.HelpItem == null) && item.Source is FrameworkElement && (!(((FrameworkElement)item.Source).DataContext is IViewFrame));
         }
 
 
