@@ -70,12 +70,12 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         }
 
         /// <summary>
-        /// Handled only when no help item is set and the source is not a frame itself; Source is
-        /// cast directly and must be a FrameworkElement.
+        /// Handled only when no help item is set and the source is not a frame itself; a Source
+        /// that is not a FrameworkElement is not handled.
         /// </summary>
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            return (item.HelpItem == null) && (!(((FrameworkElement)item.Source).DataContext is IViewFrame));
+            return (item.HelpItem == null) && item.Source is FrameworkElement && (!(((FrameworkElement)item.Source).DataContext is IViewFrame));
         }
     }
 }
