@@ -88,11 +88,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         }
 
         /// <summary>
-        /// Source is cast directly, so a non-FrameworkElement source throws.
+        /// A source that is not a FrameworkElement is not handled.
         /// </summary>
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            return (item.HelpItem == null) && (!(((FrameworkElement)item.Source).DataContext is IViewFrame));
+            return (item.HelpItem == null) && item.Source is FrameworkElement && (!(((FrameworkElement)item.Source).DataContext is IViewFrame));
         }
 	}
 }
