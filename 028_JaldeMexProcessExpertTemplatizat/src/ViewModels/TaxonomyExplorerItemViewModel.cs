@@ -219,9 +219,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // The cast requires Source to be a FrameworkElement. Help invoked on the view frame
-            // itself is left to other providers.
-            return item.HelpItem == null && !(((FrameworkElement)item.Source).DataContext is IViewFrame);
+            // A Source that is not a FrameworkElement is not handled. Help invoked on the view
+            // frame itself is left to other providers.
+            return item.HelpItem == null && item.Source is FrameworkElement && !(((FrameworkElement)item.Source).DataContext is IViewFrame);
         }
 
         #endregion
