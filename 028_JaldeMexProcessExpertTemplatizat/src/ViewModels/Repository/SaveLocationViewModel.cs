@@ -133,9 +133,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
         private void RecheckSelection()
         {
             ClearSelection();
-            // After clearing, the first root entry is checked again; if there is none, nothing
+            // After clearing, the first root entry is preselected again; if there is none, nothing
             // happens.
-            OnSelectionChange(Adapter.Collection.FirstOrDefault() as SaveLocationNodeViewModel);
+            Preselect(Adapter.Collection.FirstOrDefault() as SaveLocationNodeViewModel);
         }
 
         /// <summary>
@@ -143,6 +143,15 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
         /// </summary>
         /// <param name="obj">The object.</param>
         public void OnSelectionChange(SaveLocationNodeViewModel obj)
+        {
+            // An unchecked node is not preselected.
+            if(obj != null && obj.IsChecked)
+            {
+                Preselect(obj);
+            }
+        }
+
+        private void Preselect(SaveLocationNodeViewModel obj)
         {
             if(obj != null)
             {
