@@ -131,9 +131,8 @@ namespace JaldeMex.ProcessExpert.Topology
             // older data without a path just keeps the detached content.
             if (DeployTemporaryContent != null && !string.IsNullOrWhiteSpace(lastBackupContentPath))
             {
-                // Write collected the folders from the nearest parent up to the root, so the split
-                // segments arrive leaf-first. For example, "B//A" splits into B then A, and
-                // CreateHierarchy receives them in that order.
+                // Write collected the folders from the root down to the nearest parent, so the split
+                // segments arrive root-first, the order CreateHierarchy expects.
                 Repository.DomainRoot.GetRoot(Scope.Temporary).CreateHierarchy(lastBackupContentPath.Split(new string[] { "//" }, StringSplitOptions.None)).Add(DeployTemporaryContent);
             }
         }
@@ -160,9 +159,9 @@ namespace JaldeMex.ProcessExpert.Topology
                 Folder contentParent = DeployTemporaryContent.Parent;
                 while (contentParent != null)
                 {
-                    // Walks from the immediate parent up to the root, so the list runs nearest
-                    // folder first. The separator "//" must match the split in Read.
-                    backupContentPath.Add(contentParent.Identifier);
+                    // Walks from the immediate parent up to the root, inserting at the front so
+                    // the list runs root first. The separator "//" must match the split in Read.
+                    backupContentPath.Insert(0, contentParent.Identifier);
                     contentParent = contentParent.Parent;
                 }
 
