@@ -262,8 +262,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
             // The help request is claimed only when the clicked element's data context is this
-            // frame. OriginalSource must be a FrameworkElement, or the cast throws.
-            return ((FrameworkElement)item.OriginalSource).DataContext == this;
+            // frame. A source that is not a FrameworkElement is not handled.
+            return item.OriginalSource is FrameworkElement && ((FrameworkElement)item.OriginalSource).DataContext == this;
         }
         #endregion
 
