@@ -188,10 +188,10 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         /// </returns>
         public bool CanHandle(ContextualHelpData item, ContextualHelpInvokeContext invokeContext)
         {
-            // Throws when the source is not a FrameworkElement. Clicks on a VirtualizingTabPanel
+            // A source that is not a FrameworkElement is not handled. Clicks on a VirtualizingTabPanel
             // are also taken by the root.
-            return ((FrameworkElement)item.OriginalSource).DataContext == this ||
-                (FrameworkElement)item.OriginalSource is VirtualizingTabPanel;
+            return item.OriginalSource is FrameworkElement && ((FrameworkElement)item.OriginalSource).DataContext == this ||
+                item.OriginalSource is VirtualizingTabPanel;
         }
     }
 }
