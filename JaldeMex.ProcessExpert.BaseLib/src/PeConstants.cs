@@ -8,7 +8,7 @@ namespace JaldeMex.ProcessExpert.BaseLib
     {
         public const string EditMenuItem = "EditMenuItem";
         public const string ExportMenuItem = "ExportMenuItem";
-        public const string PrintMenuItem = "PrintMenuItem";
+        public const string PrintMenuItem = "Tws.$PrintMenuItem";
         public const string InspectMenu = "InspectMenu";
 
         /// <summary>
