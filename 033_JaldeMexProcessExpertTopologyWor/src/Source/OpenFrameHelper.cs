@@ -29,9 +29,11 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Source
                 viewFrame.IsClosable = false;
             }
 
-            // Content is used here without a null check, so OpenFrame must return a frame with
-            // content.
-            viewFrame.Content.Title = system.Identifier;
+            // The title is set only when the frame already has content.
+            if (viewFrame.Content != null)
+            {
+                viewFrame.Content.Title = system.Identifier;
+            }
             viewFrame.IconResourceKey = "Topology";
             viewFrame.LoadData();
             return viewFrame;
