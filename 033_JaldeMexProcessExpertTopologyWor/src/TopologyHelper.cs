@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Security;
 using System.Windows;
 using System.Xml.Linq;
@@ -466,6 +467,14 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea
                 errorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, JaldeMex.ProcessExpert.TopologyWorkArea.Resources.TopologyTextResources.FailureMessage, ex.Message);
             }
             catch (SecurityException ex)
+            {
+                errorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, JaldeMex.ProcessExpert.TopologyWorkArea.Resources.TopologyTextResources.FailureMessage, ex.Message);
+            }
+            catch (FormatException ex)
+            {
+                errorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, JaldeMex.ProcessExpert.TopologyWorkArea.Resources.TopologyTextResources.FailureMessage, ex.Message);
+            }
+            catch (SocketException ex)
             {
                 errorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, JaldeMex.ProcessExpert.TopologyWorkArea.Resources.TopologyTextResources.FailureMessage, ex.Message);
             }
