@@ -123,8 +123,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                     result.HasSucceeded = true;
                 }
 
-                // Re-registration happens only when no exception was thrown; after a failure the
-                // handler stays detached.
+                // Re-registration happens here when no exception was thrown; after a failure the
+                // catch below re-registers the handler.
                 connector.RegisterOnVjcRestart(connector.OnVjcRestarted);
             }
             catch (Exception ex)
@@ -135,6 +135,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                 stopwatch.Elapsed("Compile Project error : {0}", ex.StackTrace);
                 stopwatch.Elapsed("Compile Project error : {0}", ex.InnerException?.Message);
                 result.HasSucceeded = false;
+                connector.RegisterOnVjcRestart(connector.OnVjcRestarted);
                 throw new Exception("Unable to perform the action in the Participant. Please contact JaldeMex support.");
             }
 
