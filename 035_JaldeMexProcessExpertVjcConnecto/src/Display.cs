@@ -32,7 +32,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// </summary>
         private static readonly string[] ModalDialogTitles = new string[]
         {
-            "First dbf record", "CTPROJ"
+            "First dbf record", "CTPROJ", "Open Page", "Open Project"
         };
 
         /// <summary>
