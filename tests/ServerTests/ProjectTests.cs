@@ -469,7 +469,9 @@ namespace JaldeMex.ProcessExpert.Tests
                     var transfer = new VmHost.FileTransfer();
                     connector.Assign(transfer, new RepositoryCache.Provider(transfer, new FoundationUtils.Configuration.ReadOnlyConfiguration()), new VmHost.WindowManager(), null);
                     // Prepared as the machine's agent prepares a tool (the connector's contract): the session's first
-                    // preparation, which reads the projects the tool lists and resets it.
+                    // preparation, which reads the projects the tool lists and resets it, with no graphics program running,
+                    // as the agent's CanExecute asks (one that an earlier machine of this process left running shut first).
+                    Vjc.Tools.VjcSession.Installed.ShutdownSession();
                     connector.PrepareAfterCanExecute();
                 }
                 catch

@@ -269,10 +269,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector
         {
             if (!instanceAvailable)
             {
-                // Runs preparation with the stored panel handles; availability is set true even
-                // when preparation returned false.
-                PreparationStage(false, citectStudioPanelHandle, citectGraphicsBuilderPanelHandle);
-                instanceAvailable = true;
+                // Runs preparation with the stored panel handles; availability follows the
+                // preparation result.
+                bool prepared = PreparationStage(false, citectStudioPanelHandle, citectGraphicsBuilderPanelHandle);
+                instanceAvailable = prepared;
             }
         }
 
