@@ -95,7 +95,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             // anything is created or deleted under it.
             string intermediateProjLocation = CombineWithinFolder(LocalPath, nameAndSignature);
             // An existing folder is taken as a complete cache hit and reused without comparing its
-            // content; a partly written folder would also be reused.
+            // content; a failed fetch below leaves no folder behind.
             if (Directory.Exists(intermediateProjLocation))
             {
                 return new VjcProject(include.Name, intermediateProjLocation);
@@ -141,6 +141,17 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                 }
 
                 return proj;
+            }
+            catch
+            {
+                // A failed fetch removes its partly written folder, so it is not taken as a cache
+                // hit later.
+                if (Directory.Exists(intermediateProjLocation))
+                {
+                    Directory.Delete(intermediateProjLocation, true);
+                }
+
+                throw;
             }
             finally
             {
