@@ -75,6 +75,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                     {
                         foreach (var animationObject in updateInfo.UpdateObjects)
                         {
+                            if (swappedGenies.ContainsValue(animationObject))
+                            {
+                                continue;
+                            }
+
                             // Objects also listed for deletion are not updated.
                             if ((updateInfo.DeleteObjects != null) && updateInfo.DeleteObjects.Contains(animationObject))
                             {
@@ -157,9 +162,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                             // Add throws if the same old number is swapped twice within one page.
                             swappedGenies.Add(animationObject, pageObject.AnimationNumber);
                         }
-                        var updateGenieProperties = Task.Run(() => UpdateGenieProperties(pageObject, val));
-                        var updateMetaData = Task.Run(() => UpdateTheGenieMetaData(pageObject, val));
-                        Task.WaitAll(updateGenieProperties, updateMetaData);
+                        UpdateGenieProperties(pageObject, val);
+                        UpdateTheGenieMetaData(pageObject, val);
                     }
                 }
                 else
