@@ -91,6 +91,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                     {
                         // References whose metadata was rewritten are collected in results.
                         this.RefreshFacets(obj.Key, obj.Value, results, pageInfo.PageName);
+                        if (results.Contains(obj.Key))
+                        {
+                            updated.AddRange(obj.Value);
+                        }
                     }
                 }
 
