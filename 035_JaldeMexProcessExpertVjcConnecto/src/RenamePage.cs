@@ -116,7 +116,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                         File.Move(oldPageFilePath, newPageFilePath);
                         Connector!.Logger.Trace("RenamePage Move File:" + oldPageFilePath);
                     }
-                    else if(File.Exists(oldPageFilePath))
+                    else if(File.Exists(oldPageFilePath)
+                        && !string.Equals(Path.GetFullPath(oldPageFilePath), Path.GetFullPath(newPageFilePath), StringComparison.OrdinalIgnoreCase))
                     {
                         File.Delete(oldPageFilePath);
                         Connector!.Logger.Trace("RenamePage Delete File:" + oldPageFilePath);
