@@ -138,11 +138,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                             // Add throws if the same old number is recorded twice.
                             swappedGenies.Add(animationObject, pageObject.AnimationNumber);
                         }
-                        // Parameters and metadata are written in parallel, and both must finish
+                        // Parameters and metadata are written in turn, and both must finish
                         // before the next genie is processed.
-                        var updateGenieProperties = Task.Run(() => UpdateGenieProperties(pageObject, val));
-                        var updateMetaData = Task.Run(() => UpdateTheGenieMetaData(pageObject, val));
-                        Task.WaitAll(updateGenieProperties, updateMetaData);
+                        UpdateGenieProperties(pageObject, val);
+                        UpdateTheGenieMetaData(pageObject, val);
                     }
                 }
                 else
@@ -202,6 +201,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                                 // because it miss some specific data needed to the replace operation.
                                 // SO, we do not need to try to update it, if the animation object (genie) does not exist anymore.
                                 // US965999 [VE/VC 2.0] Reorg. should not change derived equipment to standard equipment
+                                continue;
+                            }
+
+                            if (swappedGenies.ContainsValue(animationObject))
+                            {
                                 continue;
                             }
 
