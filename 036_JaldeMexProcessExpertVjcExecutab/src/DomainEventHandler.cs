@@ -408,12 +408,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                 if (((IoDeviceServer)communicationMapping.Server).Parent.RootEntity.Key == serviceHandler.Engine.Key)
                 {
                     // The primary handler match deletes the mapping together with its secondary
-                    // part; break ends the search after the first matching mapping.
+                    // part; the search goes on with the remaining mappings.
                     if (communicationMapping.TargetServiceHandler?.Key.Equals(serviceHandler.Key) == true)
                     {
                         communicationMapping.Parent.DeleteCommunicationMapping(communicationMapping);
-                        DeleteSecondaryCommunicationMapping(communicationMapping);
-                        break;
+                        continue;
                     }
 
                     // A secondary handler match removes only the secondary part and keeps the
@@ -421,7 +420,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                     if (communicationMapping.TargetSecondaryServiceHandler?.Key.Equals(serviceHandler.Key) == true)
                     {
                         DeleteSecondaryCommunicationMapping(communicationMapping);
-                        break;
+                        continue;
                     }
                 }
             }
