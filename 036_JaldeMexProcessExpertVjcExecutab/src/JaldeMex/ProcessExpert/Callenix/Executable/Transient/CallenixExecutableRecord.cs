@@ -408,7 +408,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Transient
                if (!engineNames.Contains(service.Engine.Identifier))
                {
                   UpdateDeploymentInformation(service);
-                  foreach (var deploymentRecord in DeploymentRecords)
+                  foreach (var deploymentRecord in (DeploymentRecords ?? new List<DeploymentRecord>()).Where(r => r.DeploymentInfo != null))
                   {
                      deploymentRecord.DeploymentInfo.Services = Executable.GetDeployableServiceEntities(service.Engine);
                   }
@@ -426,7 +426,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Transient
             var executionService = service.Engine.GetServices<SupervisionService>().FirstOrDefault();
             var deploymentData = new DeploymentData();
 
-            if (incrementalDeploymentRecord != null)
+            if (incrementalDeploymentRecord != null && executionService != null &&
+                string.Equals(incrementalDeploymentRecord.EngineIdentifier, service.Engine.Identifier, StringComparison.OrdinalIgnoreCase))
             {
                deploymentData.ExecutableKey = Executable.Key;
                var incrementalDeploymentInfoRecord = GetRecord(incrementalDeploymentRecord);
