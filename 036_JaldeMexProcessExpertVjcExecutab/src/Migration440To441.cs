@@ -15,10 +15,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
 
         public bool CanMigrate(System.Version fromVersion, System.Version toVersion)
         {
-            // Accepts only 4.4.1 as source and 4.5.0 as target, the same pair Migration441To450
-            // accepts.
-            if (fromVersion.Major == 4 && fromVersion.Minor == 4 && fromVersion.Build == 1
-                && toVersion.Major == 4 && toVersion.Minor == 5 && toVersion.Build == 0)
+            // Accepts only 4.4.0 as source and 4.4.1 as target.
+            if (fromVersion.Major == 4 && fromVersion.Minor == 4 && fromVersion.Build == 0
+                && toVersion.Major == 4 && toVersion.Minor == 4 && toVersion.Build == 1)
             {
                 return true;
             }
