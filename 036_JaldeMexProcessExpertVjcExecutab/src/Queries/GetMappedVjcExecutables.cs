@@ -39,7 +39,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable.Queries
          {
             // An executable is included if any of its service mappings runs on the target engine;
             // engines are compared by Key.
-            var servicemap = executable.ServiceMappings.FirstOrDefault(servicemappings => servicemappings != null && servicemappings.Engine.Key == targetEngine.Key);
+            var servicemap = executable.ServiceMappings.FirstOrDefault(servicemappings => servicemappings != null && servicemappings.Engine != null && servicemappings.Engine.Key == targetEngine.Key);
             if (servicemap != null)
             {
                // Projects with no matching executable never appear in the dictionary, so an engine
