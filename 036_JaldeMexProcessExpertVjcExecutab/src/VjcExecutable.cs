@@ -1299,10 +1299,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             // 2, the earlier failure stays only as a warning.
             if (unreachableCommunicationModules == stationNode.CommunicationModules.Count)
             {
-                // The engine identifier comes from the last map built. If the station has no
-                // communication modules, 0 == 0 holds, and this line reads a map left over from an
-                // earlier station, or null on the first one.
-                notReachbleStations.Add(engineIpAddressMap.EngineIdentifier);
+                // The engine identifier comes from the station itself. If the station has no
+                // communication modules, 0 == 0 holds and the station is marked unreachable.
+                notReachbleStations.Add(stationNode.Identifier);
                 foreach (string warningMessage in warningMessageList)
                 {
                     deployResultForStationNode.AddErrorMessage(warningMessage);
