@@ -50,7 +50,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
 
             VjcExecutable source = newValue as VjcExecutable;
             // A value that is not a VjcExecutable leaves the OfsContent relationship unchanged.
-            if (source != null)
+            if (source != null && source._ofscontent != null)
             {
                 UpdateOneToOneRelationship("OfsContent", source._ofscontent.Key);
             }
