@@ -272,9 +272,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public override void Write(IWriter writer)
         {
             base.Write(writer);
-            // DatabasePort is not written or read here, so externalized data carries only what the
-            // base class and these two fields hold.
+            // Externalized data carries what the base class and these three fields hold.
             writer.Write("Mode", this.Mode);
+            writer.Write("DatabasePort", this.DatabasePort);
             writer.Write("ExtendedMemory", this.ExtendedMemory);
         }
 
@@ -288,6 +288,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // Assigning through the properties raises OnModified for any value that differs from
             // the current one.
             this.Mode = (Mode)reader.Read<Mode>("Mode");
+            this.DatabasePort = (int)reader.Read<int>("DatabasePort");
             this.ExtendedMemory = (bool)reader.Read<bool>("ExtendedMemory");
         }
     }
