@@ -747,8 +747,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
                 foreach (IoServer ioServices in IoServices.OfType<IoServer>())
                 {
-                    IoDevice ioDevice = ioServices.IoDevices.FirstOrDefault(device => item.IoDevices.Contains(device));
-                    if (ioDevice != null)
+                    foreach (IoDevice ioDevice in ioServices.IoDevices.Where(device => item.IoDevices.Contains(device)).ToList())
                     {
                         ioDevice.TagContainer = null;
                     }
