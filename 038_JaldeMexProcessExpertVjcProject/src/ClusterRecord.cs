@@ -236,7 +236,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             }
             // For an existing project, unchecked containers are still imported through the
             // overload that takes no node.
-            if (!newProject)
+            if (!newProject && clusterNode != null)
             {
                 var unSelectedTagContainers = GetSelectedTagContainers(clusterNode, false);
                 foreach (var tagProject in Tags.Where(s => unSelectedTagContainers.Contains(s.Identifier)))
