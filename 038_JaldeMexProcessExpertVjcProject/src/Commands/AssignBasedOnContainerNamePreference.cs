@@ -113,6 +113,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Commands
 
                     if (record.Complete)
                     {
+                        calculateNameResult.IsSuccess = true;
                         SvcExecutionContext.Current.AuditProvider.Success("Completed");
                     }
                 }
