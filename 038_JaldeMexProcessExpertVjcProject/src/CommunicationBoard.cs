@@ -255,10 +255,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
             // Port links are broken before removal: an IoDevice of the server that the port lists
             // gets its CommunicationPort cleared, so no device keeps pointing at a port that is
-            // gone. Only the first such device is cleared; FirstOrDefault stops at the first
-            // match.
-            IoDevice device = Parent.IoDevices.FirstOrDefault(dev => item.IoDevices.Contains(dev));
-            if (device != null)
+            // gone. Every such device is cleared.
+            foreach (IoDevice device in Parent.IoDevices.Where(dev => item.IoDevices.Contains(dev)).ToList())
                 device.CommunicationPort = null;
             // The port is taken out of the board's list before it is evicted, so the later
             // eviction runs on a port that this board no longer lists.
