@@ -352,10 +352,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         #region Functions for Create wizards
 
         public void AttachIoDevices( IList<IoDevice> ioDevices ) {
-            // Each pass reads the first remaining entry. The loop ends only if clearing a device's
-            // CommunicationPort also takes it out of this list.
+            // Each pass reads the first remaining entry, clears its CommunicationPort and takes it
+            // out of this list if clearing the link did not already do so.
             while ( aqc.Count > 0 ) {
-                aqc[0].CommunicationPort = null;
+                var first = aqc[0];
+                first.CommunicationPort = null;
+                aqc.Remove( first );
             }
             // Linking each device to this port comes before AddRange, so the devices point here
             // before this list holds them.
