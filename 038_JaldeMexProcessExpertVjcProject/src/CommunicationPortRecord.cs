@@ -18,8 +18,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public CommunicationPortRecord(CommunicationPort communicationPort)
             : base(communicationPort)
         {
-            // PortNumber and SpecialOptions are not copied from the port here; they are only set
-            // by Read.
+            // PortNumber and SpecialOptions are copied from the port here; Read also sets them.
+            PortNumber = communicationPort.PortNumber;
+            SpecialOptions = communicationPort.SpecialOptions;
             IoDevices = (from s in communicationPort.IoDevices select new IoDeviceRecord(s)).ToList();
         }
 
