@@ -253,8 +253,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             return GetImplicitGeneration(namePathParameter, nameIdParameter);
         }
         /// <summary>
-        /// Returns true in exactly two cases. The first is NamePath "." with NameID ".". The second
-        /// is an empty NamePath with NameID ".". NamePath "." with an empty NameID gives false.
+        /// Returns true in exactly three cases. The first is NamePath "." with NameID ".". The second
+        /// is an empty NamePath with NameID ".". The third is NamePath "." with an empty NameID.
         /// Count() here counts characters, so ".." or ".x" do not match.
         /// </summary>
         private static bool GetImplicitGeneration(string namePathParameter, string nameIdParameter)
@@ -272,6 +272,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                     // "." returns true.
                     if (string.IsNullOrEmpty(namePathParameter) && !string.IsNullOrEmpty(nameIdParameter) &&
                         nameIdParameter.Count() == 1 && (nameIdParameter[0]).Equals('.')) return true;
+                }
+                else
+                {
+                    return true;
                 }
             }
             else
