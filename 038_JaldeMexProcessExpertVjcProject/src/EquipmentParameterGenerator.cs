@@ -182,7 +182,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                         this.Updates.LoadEquipData(firstCluster);
                     }
 
-                    EquipmentParameters tempEquipParamData = tempEquipParams.FirstOrDefault(x => x.ElementKey == implicitElementData.Key);
+                    EquipmentParameters tempEquipParamData = firstCluster != null && EquipmentParameterGeneratorHelper.GetEquipParamDictionary(firstCluster).TryGetValue(this.Facet.Key.ToString(), out tempEquipParams)
+                        ? tempEquipParams.FirstOrDefault(x => x.ElementKey == implicitElementData.Key) : null;
                     if (tempEquipParamData != null)
                     {
                         EquipmentParameterGeneratorHelper.RemoveDeletedElement(firstCluster, equipmentParameterTable, tempEquipParams, tempEquipParamData);
