@@ -168,13 +168,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // The static flag is cleared so the next element starts undetected.
             EquipmentElementGeneratorHelper.IsReservedCharsUsed = false; // reset the nameId and namePath detection
             var equipment = string.Empty;
-            // If only one part is non-empty it is used alone. Otherwise the path part and the id
-            // part are joined with ".".
+            // If only one part is non-empty it is used alone. If both are non-empty the path part
+            // and the id part are joined with ".".
             if (!string.IsNullOrEmpty(equipmentFromNamePath) && string.IsNullOrEmpty(equipmentFromNameId))
                 equipment = equipmentFromNamePath;
             else if (string.IsNullOrEmpty(equipmentFromNamePath) && !string.IsNullOrEmpty(equipmentFromNameId))
                 equipment = equipmentFromNameId;
-            else
+            else if (!string.IsNullOrEmpty(equipmentFromNamePath) && !string.IsNullOrEmpty(equipmentFromNameId))
                 equipment = equipmentFromNamePath + "." + equipmentFromNameId;//explicit
             // Uniqueness is checked against the last folder key, so folderPath needs at least one
             // entry or ElementAt throws.
