@@ -115,6 +115,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
         {
             var folderLevelName = string.Empty;
             var instanceLevelName = string.Empty;
+            var isInstanceLevelTruncated = false;
 
             foreach (var rule in implicitEquipmentRules)
             {
@@ -147,11 +148,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
                     if (!generator.IsLevelCharacterTrunctated && level.Length > instanceRule.MaxLengthPerLevel)
                     {
                         generator.IsLevelCharacterTrunctated = true;
-                        generator.LevelTruncatedIndex = folderPath.Count - 1;
+                        isInstanceLevelTruncated = true;
                     }
 
                     instanceLevelName = updates.EquipmentHierarchyGenerator.GetEquipmentNameAfterRules(folderPath.ElementAt(folderPath.Count - 1), (int)instanceRule.MaxLengthPerLevel, @"\");
                 }
+            }
+
+            if (isInstanceLevelTruncated)
+            {
+                generator.LevelTruncatedIndex = string.IsNullOrEmpty(folderLevelName) ? 0 : folderLevelName.Split('.').Length;
             }
 
             // Name is a shared static. Each call overwrites it, so concurrent generations would
