@@ -315,6 +315,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
 
                         page.Parent.ProcessIncludeSupervisionProjects(new List<Content> { subSupervisionProject });
                     }
+                    else
+                    {
+                        PageManagement.CreatePageRecords(subSupervisionProjectUpdater.Project, page.Identifier, "", "", false);
+                    }
 
                     //this page is full, so create page in subsupervisionproject
                     //move the page to sub supervision project
