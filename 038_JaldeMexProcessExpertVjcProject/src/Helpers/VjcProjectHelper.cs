@@ -131,10 +131,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             using (var reader = new StreamReader(csvFilePath))
             {
                 var header = reader.ReadLine().Split(',');
-                // With &&, the template is rejected only when both headers are wrong, and only the
+                // With ||, the template is rejected when either header is wrong, and only the
                 // first header is compared without regard to case. A header with one column throws
-                // once the first test is true, and an empty file throws on ReadLine.
-                if (!header[0].Equals("Page Name", StringComparison.OrdinalIgnoreCase) &&
+                // once the first test is false, and an empty file throws on ReadLine.
+                if (!header[0].Equals("Page Name", StringComparison.OrdinalIgnoreCase) ||
                     !(header[1].Equals("Page Description")))
                 {
                     error = "Csv file template is incorrect";
@@ -1199,7 +1199,7 @@ container.ProjectFacets.Where(x => x.InstanceKey == projectFacet.InstanceKey && 
                 genieElement.GenieParameters.Where(x => x.IsMarkedAsCluster || x.IsMarkedAsEquipment).Any())
             {
                 // Implicit equipment is keyed by the instance key and any other type by the facet
-                // key. This is the reverse of the choice made in UpdateEmptyGenieClusterName.
+                // key. This is the same choice as made in UpdateEmptyGenieClusterName.
                 long value = facet.EquipmentGenerationType == EquipmentGenerationType.Implicit ? facet.InstanceKey : facet.Key;
                 if (cluster.EquipHierarchyData == null)
                 {
@@ -1357,10 +1357,10 @@ container.ProjectFacets.Where(x => x.InstanceKey == projectFacet.InstanceKey && 
                         try
                         {
                             bool isImplicit = (facet as SupervisionProjectFacet).EquipmentGenerationType == EquipmentGenerationType.Implicit;
-                            // Implicit equipment is keyed by the facet key, and any other type by
-                            // the instance key. This must match the keys used when
+                            // Implicit equipment is keyed by the instance key, and any other type by
+                            // the facet key. This must match the keys used when
                             // InstanceFolderMap was filled.
-                            string genieFacetKey = isImplicit ? facet.Key.ToString() : facet.InstanceKey.ToString();
+                            string genieFacetKey = isImplicit ? facet.InstanceKey.ToString() : facet.Key.ToString();
                             if (genieFacetDictionary.ContainsKey(genieFacetKey) || equipmentParameterDictionary.ContainsKey(facet.Key.ToString()))
                             {
                                 var projects = GetValidGeneratedDataFacetsOfGenie(facet, updates);
@@ -1447,7 +1447,10 @@ container.ProjectFacets.Where(x => x.InstanceKey == projectFacet.InstanceKey && 
                                                 }
                                             }
 
-                                            (facet as GenieProjectFacet).ClusterKey = cluster.Key;
+                                            if (cluster != null)
+                                            {
+                                                (facet as GenieProjectFacet).ClusterKey = cluster.Key;
+                                            }
                                         }
                                     }
 
