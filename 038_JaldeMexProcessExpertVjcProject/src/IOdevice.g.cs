@@ -417,12 +417,20 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 			{
 				UpdateIoDeviceRecord("PORT", CommunicationPort.Identifier);
 			}
+			else
+			{
+				IoDeviceRecord.Remove("PORT");
+			}
 
 			UpdateIoDeviceRecord("MODE", Enum.GetName(StartupMode.GetType(), StartupMode));
 
 			if (!(string.IsNullOrEmpty(Priority)))
 			{
 				UpdateIoDeviceRecord("PRIORITY", Priority);
+			}
+			else
+			{
+				IoDeviceRecord.Remove("PRIORITY");
 			}
 
 			UpdateIoDeviceRecord("MEMORY", Memory.ToString(CultureInfo.InvariantCulture));
