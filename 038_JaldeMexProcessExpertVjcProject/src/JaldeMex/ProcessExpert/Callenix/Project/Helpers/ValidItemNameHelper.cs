@@ -77,6 +77,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
                     if(parameters.Any())
                     {
                         itemParams = parameters.ToList();
+                        oldName = facet.EquipmentName;
                     }
                 }               
             }           
@@ -118,7 +119,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
                         equipItemDictionary.TryGetValue(equipName, out itemParams);
                         // The name match ignores case, so "FT-101" and "ft-101" clash. Entries
                         // with a null item name never match.
-                        var duplicateParameters = itemParams.Where(x => x.ItemName != null && x.ItemName.Equals(itemNameParameter.GetStringValue(), System.StringComparison.OrdinalIgnoreCase));
+                        var duplicateParameters = itemParams.Where(x => x.ItemName != null && !(x.FacetKey == facet.Key && x.TagName == element.Identifier) && x.ItemName.Equals(itemNameParameter.GetStringValue(), System.StringComparison.OrdinalIgnoreCase));
                         if(duplicateParameters.Any())
                         {
                             var itemdef = duplicateParameters.FirstOrDefault(x => x.ItemName != null);
