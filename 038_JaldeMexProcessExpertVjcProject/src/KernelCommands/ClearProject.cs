@@ -108,10 +108,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.KernelCommands
             }
 
             //Check for the existence of KeepRefine flag
+            this.keepRefine = false;
             if (args.Any(arg => arg.Equals(KeepRefineFlag)))
             {
-                // The flag is matched case-sensitively anywhere in args. The field is never reset,
-                // so once set it stays true for any later Execute on the same instance.
+                // The flag is matched case-sensitively anywhere in args. The field is reset on
+                // each Execute, so it only applies to the run that passed the flag.
                 this.keepRefine = true;
             }
 
