@@ -55,7 +55,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.KernelCommands
             }
             if (currents.Count == 3)
             {
-                VjcProject project = dataProvider.All<VjcProject>().FirstOrDefault(p => p.Identifier.Equals(currents[2], StringComparison.OrdinalIgnoreCase));
+                VjcProject project = dataProvider.All<VjcProject>().FirstOrDefault(p => p.Identifier.Equals(currents[1], StringComparison.OrdinalIgnoreCase));
                 if (project != null)
                 {
                     List<string> pages = new List<string> {string.Empty};
