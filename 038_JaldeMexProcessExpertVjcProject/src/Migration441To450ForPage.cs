@@ -181,7 +181,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                         System.Globalization.CultureInfo.InvariantCulture,
                         "Unable to update the Genie properties of Page {0} for the facet {1} of Project {2} due to the following reason {3} ",
                         projectIdentifier,
-                        genieFacet.Identifier,
+                        genieFacet?.Identifier,
                         page.Parent.Identifier,
                         exception.Message);
                     result.SummaryType = MessageType.Warning;
