@@ -1779,9 +1779,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             GenieProjectFacet pf = (GenieProjectFacet)base.InternalizeAssignment(assignment);
             XProperty animationobjects = assignment.Properties.FirstOrDefault(p => p.Name == "AnimationObjects");
             // The stored value is a ';' list of shorts, written by ExternalizeAssignment. A
-            // missing property gives an empty list. An empty or non-numeric value makes
+            // missing property or an empty value gives an empty list. A non-numeric value makes
             // short.Parse throw.
-            pf.AnimationObjects = animationobjects != null ? animationobjects.Value.Split(';').Select(short.Parse).ToList() : new List<short>();
+            pf.AnimationObjects = animationobjects != null ? animationobjects.Value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(short.Parse).ToList() : new List<short>();
 
             return pf;
         }
