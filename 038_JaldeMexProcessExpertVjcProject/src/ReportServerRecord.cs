@@ -40,11 +40,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             ReportServer report = Parent.Services.OfType<ReportServer>().FirstOrDefault(s => s.Identifier == Identifier && s.Mode == Mode);
             if (report == null)
             {
-                // Only Identifier and Description are copied to a new report server; Mode is not
-                // set here.
+                // Identifier, Description and Mode are copied to a new report server.
                 report = (ReportServer)Parent.CreateReportServer(typeof(ReportServer), true);
                 report.Identifier = Identifier;
                 report.Description = Description;
+                report.Mode = Mode;
 
                 UpdatePesId(report, importProjectReference);
             }
