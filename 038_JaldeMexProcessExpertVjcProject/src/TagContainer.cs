@@ -81,9 +81,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             OfsExtension = "/U";
             OptimizeModbusValue = "Off";
             EquipmentData = new Dictionary<long, EquipmentHierarchyData>();
-            // The generator is fixed by the protocol at construction time. A later change to
-            // Protocol does not replace it here or in the AddressGenerator getter, which only
-            // fills a null field.
+            // The generator is chosen by the protocol at construction time. A later change to
+            // Protocol clears it, and the AddressGenerator getter then builds a new one.
             addressGenerator = VariableAddressGeneratorFactory.GetVaraibaleAddressGenerator(Protocol);
         }
 
@@ -142,6 +141,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 {
                     var oldValue = protocol;
                     protocol = value;
+                    addressGenerator = null;
                     OnModified("Protocol", value, oldValue);
                 }
             }
