@@ -40,11 +40,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             TrendServer trend = Parent.Services.OfType<TrendServer>().FirstOrDefault(s => s.Identifier == Identifier && s.Mode == Mode);
             if (trend == null)
             {
-                // Only Identifier and Description are copied to a new trend server; Mode is not
-                // set here.
+                // Identifier, Description and Mode are copied to a new trend server.
                 trend = (TrendServer)Parent.CreateTrendServer(typeof(TrendServer), true);
                 trend.Identifier = Identifier;
                 trend.Description = Description;
+                trend.Mode = Mode;
 
                 UpdatePesId(trend, importProjectReference);
             }
