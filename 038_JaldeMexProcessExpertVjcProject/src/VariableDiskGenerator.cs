@@ -270,9 +270,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 }
             }
 
-            // Runs even when no device was found; with a null device and more than one IO service,
-            // the redundancy step dereferences it.
-            this.CheckAndCreateDiskPlCForRedundancy(cluster, diskIoDevice);
+            // Runs only when a device was found, since the redundancy step dereferences it.
+            if (diskIoDevice != null)
+            {
+                this.CheckAndCreateDiskPlCForRedundancy(cluster, diskIoDevice);
+            }
 
             return diskIoDevice;
         }
