@@ -130,6 +130,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
 			// The target cluster is the one whose identifier equals the selected path type.
 			var cluster = ado.FirstOrDefault(i => i.Identifier == containerInformation.SelectedPathType);
+			if (cluster == null)
+			{
+				SkippedAssignment = true;
+				return instances;
+			}
 			var usedProjectFacets = cluster.Tags.SelectMany(tc => tc.ProjectFacets).ToList();
 			foreach (var instanceFacet in instanceFacets)
 			{
