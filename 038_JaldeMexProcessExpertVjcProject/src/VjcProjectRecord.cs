@@ -497,7 +497,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 bool containsContent = SvcExecutionContext.Current.DataProvider.Where<GlobalContent>("Signature = ?",Value.Parse<Guid>(global.Signature)).FirstOrDefault() != null;
                 var exportContent = global.Open("Signature = ?", Value.Parse<Guid>(global.Signature));
                 var content = Templatization.Domain.GetIncludeProjects().FirstOrDefault(c => c.Identifier == exportContent.Identifier);
-                var contentConflict = exportedNodeItem.ProjectConflicts.Any(s => s.Identifier == exportContent.Identifier);
+                var contentConflict = exportedNodeItem != null && exportedNodeItem.ProjectConflicts.Any(s => s.Identifier == exportContent.Identifier);
 
                 // When the include project exists in the domain and the user saw a version
                 // conflict for it, it is locked and replaced from the exported project.ctz.
