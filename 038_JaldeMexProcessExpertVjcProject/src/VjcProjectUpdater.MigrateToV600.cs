@@ -177,9 +177,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         public void UpdateFacetMemberRecordsDuringMigration(ProjectFacet dataProjectFacet, XAssignment assignment) {
             foreach (var participantElement in dataProjectFacet.ParticipantElements) {
                 var exportedelement = assignment.ParticipantElementRecords.FirstOrDefault(s => s.Path == participantElement.FullPath);
-                // First throws InvalidOperationException when no generated element has this path,
-                // so every participant element must have generated data.
-                var projectelement = dataProjectFacet.GeneratedData.First(element => element.Path.Equals(participantElement.FullPath));
+                // A participant element with no generated element for this path is skipped.
+                var projectelement = dataProjectFacet.GeneratedData.FirstOrDefault(element => element.Path.Equals(participantElement.FullPath));
                 if (null == exportedelement || null == projectelement) continue;
                 var settingsTable = this.CurrentProjectUpdate.GetUpdateTable(VjcObjectModelHelper.GetUpdateTableName(projectelement.ClassName));
                 var existingRecords = this.GetRecordsFromSourceProject(settingsTable.TableName);
@@ -201,8 +200,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         /// </summary>
         public void UpdateFacetMemberRecords(ProjectFacet dataProjectFacet, XAssignment assignment, string equipmentName,  ParticipantElement participantElement) {
             var exportedelement = assignment.ParticipantElementRecords.FirstOrDefault(s => s.Path == participantElement.FullPath);
-            // As above, First throws if no generated element matches the path.
-            var projectelement =dataProjectFacet.GeneratedData.First(element => element.Path.Equals(participantElement.FullPath));
+            // As above, the element is skipped if no generated element matches the path.
+            var projectelement =dataProjectFacet.GeneratedData.FirstOrDefault(element => element.Path.Equals(participantElement.FullPath));
             if ( null == exportedelement || null == projectelement) return;
             var settingsTable = ExportProjectUpdate.GetUpdateTable(VjcObjectModelHelper.GetUpdateTableName(exportedelement.ClassName));
             var settingsTableCurrent = CurrentProjectUpdate.GetUpdateTable(VjcObjectModelHelper.GetUpdateTableName(participantElement.ClassName));
