@@ -180,9 +180,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // ready to update (apply the actions we have recorded
             if (this.UnlockedProjectFacets.Count > 0)
             {
-                // tagContainer is null when this is not a TagContainer, so the lambda reaches
-                // tagContainer.Key only for facets in the list.
-                var skippedLockedFacets = facets.ToList().Where(x => x.Parent.Key == tagContainer.Key && x.IsAssignmentToBeDeleted());
+                // tagContainer is null when this is not a TagContainer, and then no facet is
+                // selected.
+                var skippedLockedFacets = facets.ToList().Where(x => tagContainer != null && x.Parent.Key == tagContainer.Key && x.IsAssignmentToBeDeleted());
                 foreach (var facet in skippedLockedFacets)
                 {
                     if (facet is SupervisionProjectFacet && ((SupervisionProjectFacet)facet).GetGenieProjectFacets(updates).Any())
