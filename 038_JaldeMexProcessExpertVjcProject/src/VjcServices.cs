@@ -124,6 +124,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                         // isAddressModified, because continue bypasses the rest of the loop body.
                         if (service is Client)
                         {
+                            address = IncrementIp(address);
+                            cdCounter++;
                             continue;
                         }
 

@@ -312,6 +312,26 @@ namespace JaldeMex.ProcessExpert.Tests
         }
     
         [Fact]
+        public void AClientTakesANetworkAddressSlotSoTheServiceAfterItGetsTheNext()
+        {
+            var project = CreateSupervision();
+            CreateService<CreateClient>(project.Clusters.Single());
+            CreateService<CreateAlarmServer>(project.Clusters.Single());
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new Generate { Target = project }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            var rows = new List<string>();
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var generated = c.DataProvider.Open<Vjc.Project.VjcProject>(project.Key).Generated.GetFile("netaddr.DBF");
+                rows.AddRange(new VjcProject(generated.DirectoryName, ProjectState.Directory).ListRecords("netaddr").Select(r => r["NAME"] + "/" + r["ADDRESS"]));
+                return true;
+            });
+            Assert.Equal(new[] { "NETADDR2/127.0.0.2" }, rows);
+        }
+
+        [Fact]
         public void AClusterIsAddedToASupervisionProject()
         {
             var project = CreateSupervision();
