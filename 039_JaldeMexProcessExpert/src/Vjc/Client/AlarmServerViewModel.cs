@@ -75,12 +75,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
       {
          get
          {
-            return this.extendedMemory;
+            return BoolToBoolEnumConverter(this.service.ExtendedMemory);
          }
 
          set
          {
-            if (this.extendedMemory != value)
+            if (this.ExtendedMemory != value)
             {
                 // The model is given a plain bool, not the enum, so the command writes the type
                 // the model stores.
