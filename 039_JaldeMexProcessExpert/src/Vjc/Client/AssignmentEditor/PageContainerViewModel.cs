@@ -112,7 +112,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
             {
                 // Only an Identifier change triggers a rebuild of the path. Other project property
                 // changes leave the path as it is.
-                FullPath = ".\\" + project.Identifier + "\\Pages";
+                FullPath = ".\\" + project.Identifier + "\\Containers";
             }
         }
 
