@@ -441,9 +441,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.AssignmentEditor
                     {
                         if (ClientContext.Instance.Host.MessageService.ShowMessageBlockingAll(this.Frame, VjcTextResources.Changeprotocol + " " + this.Identifier + " " + Vjc.Client.Resources.VjcTextResources.ProtocolChanged + " " + this.Identifier + " " + Vjc.Client.Resources.VjcTextResources.IncompatibleMapping, this.project.Identifier, this.IconResourceKey, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.OK) == MessageBoxResult.No)
                         {
-                            // IsBusy is not cleared on this path, because no command runs and so
+                            // IsBusy is cleared on this path, because no command runs and so
                             // no completion callback resets it.
                             protocolValue = currentProtocol;
+                            IsBusy = false;
                         }
                         else
                         {
