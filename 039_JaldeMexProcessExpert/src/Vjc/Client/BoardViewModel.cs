@@ -82,8 +82,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             // even before the board's own value is read.
             this.protocolValuesCollection = new ObservableCollection<string>();
             this.protocolValuesCollection.AddRange(this.protocols);
-            // Type returns protocolValue, which is still the field default here, so this check
-            // only adds an entry if that default is not one of the known protocols.
+            // Type returns protocolValue, read from the board here, so this check only adds an
+            // entry if the stored protocol is not one of the known protocols.
+            this.protocolValue = this.board.ProtocolType;
             if (!string.IsNullOrEmpty(this.Type) && !this.protocolValuesCollection.Contains(this.Type))
             {
                 this.protocolValuesCollection.Add(this.Type);
@@ -287,11 +288,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
                 DisplayName = "Description",
                 GroupName = "General"
             });
-            // This binds to a ProtocolType member on this view model, which is a different name
-            // from the Type property.
+            // This binds to the Type property on this view model.
             properties.Add(new BasePropertyDefinition
             {
-                Binding = new Binding("ProtocolType") { Source = this },
+                Binding = new Binding("Type") { Source = this },
                 DisplayName = "Type",
                 GroupName = "Attributes"
             });
