@@ -278,7 +278,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
         private string ValidateZipFile(string zipPath)
         {
             string errorMessage = null;
-            ZipFile zip = new ZipFile(zipPath);
+            ZipFile zip;
+            try
+            {
+                zip = new ZipFile(zipPath);
+            }
+            catch (ZipException exp)
+            {
+                return exp.Message;
+            }
+
             foreach (string file in this.FilesToValidate)
             {
                 if (zip.Entries.FirstOrDefault(e => e.FileName == file) == null)
