@@ -184,6 +184,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
 
         private void OnFileUploaded(string citectFileName, RunWorkerCompletedEventArgs args)
         {
+            if (args.Cancelled || args.Error != null)
+            {
+                VjcProjectViewModel.IsBusy = false;
+                return;
+            }
+
             var addWrapper = new AddIncludedProject()
             {
                 Target = this.Project,
