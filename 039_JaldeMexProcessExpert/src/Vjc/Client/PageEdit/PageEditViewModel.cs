@@ -138,8 +138,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.PageEdit
 
         public override void WindowStateChanged(bool isWindowMaximized)
         {
-            // Toolboxes are hidden while maximised, so the flag is passed through unchanged as the
-            // visibility value.
+            // Toolboxes are shown while maximised and hidden otherwise (also on Terminate), so the
+            // flag is passed through unchanged as the visibility value.
             this.HideToolBars(isWindowMaximized);
         }
 
@@ -247,10 +247,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.PageEdit
         /// <param name="point">location of the mouse release point for the paste operation</param>
         internal void PasteGenie(GenieFacetViewModel genieFacet, Point point)
         {
-            // The paste location comes from the current screen cursor position, not from point.
-            // The offsets differ for an extracted window (280, 50) and a docked one (580, 225).
-            // For example, a cursor at (1000, 600) docked gives (420, 375).
-            Point itemdims = this.Extracted ? new Point(System.Windows.Forms.Cursor.Position.X - 280, System.Windows.Forms.Cursor.Position.Y - 50) : new Point(System.Windows.Forms.Cursor.Position.X - 580, System.Windows.Forms.Cursor.Position.Y - 225);
+            // The paste location is the captured drop point, not the current cursor position.
+            Point itemdims = point;
             var commandInfo = new Vjc.Project.Commands.PasteGenie()
             {
                 Target = this.Parameters.Model,
