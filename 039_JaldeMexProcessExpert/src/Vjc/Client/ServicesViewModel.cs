@@ -120,14 +120,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
                     break;
                 case NotifyCollectionChangedAction.Remove:
 
-                    // Cast throws if a removed item is not an IoServer, unlike the OfType filter
-                    // used for Add.
-                    e.OldItems.Cast<IoServer>().ToList().ForEach(service =>
+                    // Only IoServer items are looked up; other item types in OldItems are skipped,
+                    // as with the OfType filter used for Add.
+                    e.OldItems.OfType<IoServer>().ToList().ForEach(service =>
                     {
                         // Matches by identifier ignoring case; a child that is not an
-                        // IoServerViewModel makes the `as` yield null and the property access
-                        // throw.
-                        ITreeListViewItemViewModel serviceItemVM = this.Children.FirstOrDefault(x => string.Equals((x as IoServerViewModel).Identifier, service.Identifier, StringComparison.OrdinalIgnoreCase));
+                        // IoServerViewModel is not matched.
+                        ITreeListViewItemViewModel serviceItemVM = this.Children.FirstOrDefault(x => x is IoServerViewModel && string.Equals(((IoServerViewModel)x).Identifier, service.Identifier, StringComparison.OrdinalIgnoreCase));
                         if (serviceItemVM != null)
                         {
                             this.Children.Remove(serviceItemVM);
