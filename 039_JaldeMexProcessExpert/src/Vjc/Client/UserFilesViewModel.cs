@@ -117,10 +117,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             // thread the handler is in place before it runs.
             backgroundWorker.RunWorkerAsync();
 
-            // IsBusy is cleared only when the command completes. A failed upload, where Result is
-            // null or reading Result throws, leaves IsBusy set to true.
+            // IsBusy is cleared when the command completes, or at once when the upload fails,
+            // is cancelled or gives no result.
             backgroundWorker.RunWorkerCompleted += (sender, args) =>
             {
+                if (args.Error != null || args.Cancelled || args.Result == null)
+                {
+                    this.VjcProjectViewModel.IsBusy = false;
+                    return;
+                }
+
                 var command = new AddUserFiles
                 {
                     Target = this.Project,
