@@ -179,8 +179,10 @@ public partial class TagContainer : VjcRecordContainer, IIdentifiable , IProgres
 			// List.AddRange throws ArgumentNullException for a null source.
 			DeviceAddressPlcCollection.Clear();
 			DeviceAddressPlcCollection.AddRange(value.DeviceAddressPlcCollection);
-			// Reads the other copy's reference key, so its _associatedcontrolproject must be set.
-			UpdateOneToOneRelationship("AssociatedControlProject", value._associatedcontrolproject.Key);
+			// Reads the other copy's reference key when its _associatedcontrolproject is set.
+			if (value._associatedcontrolproject != null) {
+				UpdateOneToOneRelationship("AssociatedControlProject", value._associatedcontrolproject.Key);
+			}
 		}
 	}
 
