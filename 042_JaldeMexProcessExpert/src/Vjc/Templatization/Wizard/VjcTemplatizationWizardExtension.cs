@@ -41,6 +41,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Wizard
 		public Template CreateFacet(FacetCommonParameter commonParameter, IList<FacetCreationParameter> prams)
 		{
 			Composite supervisionComposite = null;
+			this.servicesFolder = null;
+			this.genieComposite = null;
+			this.dataFacet = null;
 
 			VjcGenieFacetCreationParameter genieFacetParameter = prams.OfType<VjcGenieFacetCreationParameter>().FirstOrDefault();
 			VjcDataFacetCreationParameter dataFacetParameter = prams.OfType<VjcDataFacetCreationParameter>().FirstOrDefault();
@@ -65,8 +68,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization.Wizard
 				}
 			}
 
-			// The fields persist across calls on this instance, so a folder or facet left from an
-			// earlier call can still be non-null here.
+			// The fields are reset at the start of each call, so only a folder or facet created
+			// by this call can be non-null here.
 			if (this.servicesFolder != null)
 			{
 				string compIdentifier = commonParameter.TemplateIdentifier + "_CS";
