@@ -21,22 +21,26 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
         /// </summary>
         public override void CheckAttributeValueForCorrection()
         {
-            foreach (string bindingName in AttributeValue.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            string[] bindings = AttributeValue.Split(new[] { ';' }, StringSplitOptions.None);
+            for (int i = 0; i < bindings.Length; i++)
             {
-                // The backslash test runs on the whole value, not on the single binding, and each
-                // trimmed result replaces the whole value, so with several ';'-separated bindings
-                // only the last one that is trimmed remains.
-                if (AttributeValue.Contains("\\"))
+                string bindingName = bindings[i];
+                // Each ';'-separated binding is trimmed on its own; the others are kept.
+                if (bindingName.Contains("\\"))
                 {
                     string[] words = bindingName.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
                     var count = words.Length;
                     if (count > 2)
                     {
-                        // The Split array was taken before this assignment, so the loop goes on
-                        // over the original bindings.
-                        AttributeValue = words[count - 2] + "\\" + words[count - 1];
+                        // Only this binding's entry is replaced.
+                        bindings[i] = words[count - 2] + "\\" + words[count - 1];
                     }
                 }
+            }
+            string corrected = string.Join(";", bindings);
+            if (corrected != AttributeValue)
+            {
+                AttributeValue = corrected;
             }
         }
     }
