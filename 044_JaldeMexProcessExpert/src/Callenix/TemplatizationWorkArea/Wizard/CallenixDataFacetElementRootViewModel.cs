@@ -57,7 +57,11 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
                     break;
                 }
 
-                this.IsEquipmentTagExists(viewModel);
+                if (this.IsEquipmentTagExists(viewModel))
+                {
+                    isEquipmentExists = true;
+                    break;
+                }
             }
 
             return isEquipmentExists;
