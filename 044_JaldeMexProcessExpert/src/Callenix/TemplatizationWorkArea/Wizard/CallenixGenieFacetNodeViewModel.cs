@@ -417,7 +417,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
                     {
                         // If no valid name was ever stored, there is nothing to return to, so edit
                         // mode is reopened and the error is kept.
-                        if (!this.IsEditing && (string.IsNullOrWhiteSpace(this.lastValidIdentifier)))
+                        if (string.IsNullOrWhiteSpace(this.lastValidIdentifier))
                         {
                             this.IsEditing = true;// Allow again to changes in the name
                             return;
