@@ -214,7 +214,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard {
             // Only Vjc variable nodes are checked, so entries of other types are never removed
             // here.
             foreach (var existingViewModel in parentWizardItemViewModel.VariablesCollection.OfType<VjcGenieWizardConfigureElementVariableViewModel>()) {
-                if (!rootComposite.GenieFacetsCollection.Any(x => x.Identifier.Equals(existingViewModel.Name, comparison))) {
+                if (rootComposite == null || !rootComposite.GenieFacetsCollection.Any(x => x.Identifier.Equals(existingViewModel.Name, comparison))) {
                     viewModelsToRemove.Add(existingViewModel);
                 }
             }
