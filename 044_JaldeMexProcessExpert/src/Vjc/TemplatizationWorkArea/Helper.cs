@@ -89,7 +89,14 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea
                     ((sender, args) =>
                     {
                         // Result is the server-side path produced by the upload worker; if the
-                        // worker failed or returned nothing, this line throws.
+                        // worker failed or returned nothing, the loading state is ended.
+                        if (args.Error != null || args.Cancelled || args.Result == null)
+                        {
+                            viewModel.IsLoadingCatalog = false;
+                            viewModel.StopLoading();
+                            return;
+                        }
+
                         var argsData = args.Result.ToString();
                         viewModel.UpdateStatus(VjcTemplatizationTexts.GeneratingCatalog);
 
