@@ -96,7 +96,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 				// The selection is expected to be a wizard node; a plain node or no selection
 				// gives null here.
 				var wizardVm = templatizerVm.SelectedGenie as WizardTemplatizerNodeViewModel;
-				if (wizardVm.IsSymbol)
+				if (wizardVm != null && wizardVm.IsSymbol)
 				{
 					dragStatus.DragDropValid = true;
 					dragStatus.Effects = DragDropEffects.Move;
@@ -148,7 +148,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
 
 			// Drops are refused when no detail list is in the data or its selected genie is not a
 			// symbol.
-			if (templatizerVm == null || (templatizerVm.SelectedGenie as WizardTemplatizerNodeViewModel).IsSymbol == false)
+			if (templatizerVm == null || (templatizerVm.SelectedGenie as WizardTemplatizerNodeViewModel) == null || (templatizerVm.SelectedGenie as WizardTemplatizerNodeViewModel).IsSymbol == false)
 			{
 				dragStatus = DragStatusNone;
 			}
