@@ -227,6 +227,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
             }
             else
             {
+                if (State != PageState.Open)
+                    pageOpenTimestamp = File.GetLastWriteTime(PagePath);
                 State = PageState.Open;
             }
         }
