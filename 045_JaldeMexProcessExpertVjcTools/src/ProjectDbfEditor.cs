@@ -342,9 +342,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
 		}
 
 		/// <summary>
-		/// Waits until master.dbf exists. Only an IOException is retried, up to 6 attempts with the
-		/// delay doubling from 100 ms; if the file simply does not exist, the loop keeps polling
-		/// with no delay or limit.
+		/// Waits until master.dbf exists. Up to 6 attempts are made with the delay doubling from
+		/// 100 ms; an IOException on the last attempt is rethrown, and a file still missing after
+		/// the last attempt ends the wait.
 		/// </summary>
 		private static void VerifyMasterDbf(String masterDbfPath)
 		{
@@ -357,6 +357,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
 				try
 				{
 					projectLinkingVerified = File.Exists(masterDbfPath);
+					if (!projectLinkingVerified)
+					{
+						if (--retryCount <= 0)
+						{
+							break;
+						}
+						System.Threading.Thread.Sleep(delay);
+						delay *= 2;
+					}
 				}
 				catch (IOException)
 				{
