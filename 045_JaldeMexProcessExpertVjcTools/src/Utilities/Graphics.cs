@@ -35,9 +35,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools.Utilities
             return bmpImage;
          }
 
-         // Width and Height are in device-independent units, not pixels. At 96 DPI they match: a
+         // The zoom is computed from the pixel size, whatever the stored DPI: a
          // 400x200 image with maxPixel 100 gives zoom 0.25 and a 100x50 result.
-         double zoomLevel = Math.Min( maxPixel / bmpImage.Width, maxPixel / bmpImage.Height );
+         double zoomLevel = Math.Min( (double)maxPixel / bmpImage.PixelWidth, (double)maxPixel / bmpImage.PixelHeight );
 
          return new TransformedBitmap( bmpImage, new ScaleTransform( zoomLevel, zoomLevel ) );
       }
