@@ -561,6 +561,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
 
         private void WritePrivateProfileString(string appName, string keyName, string value, bool isSave = true)
         {
+            if (IsImplicit)
+                return;
             // AddSection leaves an existing section untouched, so this only ensures the section
             // exists before indexing it.
             configSource.Sections.AddSection(appName);
