@@ -98,9 +98,8 @@ namespace JaldeMex.ProcessExpert.Callenix.Topology
             if (supervService != null)
             {
                 this.DisplayName = supervService.DisplayName;
-                // Dereferences the other object's reference holder directly, so it must not be
-                // null there.
-                UpdateOneToOneRelationship("DeploymentInfo", supervService._deploymentinfo.Key);
+                // A missing reference holder on the other object clears the deployment link.
+                UpdateOneToOneRelationship("DeploymentInfo", supervService._deploymentinfo?.Key ?? 0);
             }
         }
 
@@ -117,6 +116,8 @@ namespace JaldeMex.ProcessExpert.Callenix.Topology
             {
                 // Change notification fires only when Update reports a change, so resetting the
                 // same key raises no event.
+                if (_deploymentinfo == null)
+                    _deploymentinfo = new Data.Reference<JaldeMex.ProcessExpert.Topology.DeploymentInfo>(0);
                 if (_deploymentinfo.Update(relatedObjectId))
                 {                    
                     base.OnPropertyChanged(new PropertyChangedEventArgs(relationship));
