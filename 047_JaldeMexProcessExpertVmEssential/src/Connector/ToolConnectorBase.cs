@@ -140,9 +140,9 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Connector
             {
                 if (disposing)
                 {
-                    // pingHelper is only created by Connect, so disposing a connector that never
-                    // connected throws NullReferenceException here.
-                    pingHelper.Dispose();
+                    // pingHelper is only created by Connect, so it is null for a connector that
+                    // never connected.
+                    pingHelper?.Dispose();
                 }
 
                 disposed = true;
@@ -359,6 +359,7 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Connector
                 {
                     // Any other exception becomes a failed result and is not logged, so
                     // ex.ToString in Error is the only record of it.
+                    result = result ?? cmd.InternalDefaultResult;
                     result.HasSucceeded = false;
                     result.Error = ex.ToString();
                 }
@@ -572,16 +573,21 @@ namespace JaldeMex.ProcessExpert.VmEssentials.Connector
                     EventHandler exitHandler = null;
                     exitHandler = (sender, args) =>
                     {
-                        // The handler fires at most once, with true, and then removes itself.
-                        if (sender is Process)
+                        // The handler fires at most once and then removes itself; it reports true
+                        // only when the exited process is still the current one.
+                        var exitedProcess = sender as Process;
+                        if (exitedProcess != null)
                         {
-                            ProcessUpdated?.Invoke(true);
+                            if (ReferenceEquals(exitedProcess, process))
+                            {
+                                ProcessUpdated?.Invoke(true);
+                            }
                             // ReSharper disable once AccessToModifiedClosure
-                            process.Exited -= exitHandler;
+                            exitedProcess.Exited -= exitHandler;
                         }
                     };
-                    // The lambda reads the process field, not a captured copy, so the process it
-                    // unsubscribes from is whichever one the field holds when the exit fires.
+                    // The lambda unsubscribes from the process that raised the event, whichever
+                    // one the field holds when the exit fires.
                     process.Exited += exitHandler;
                 }
             }
