@@ -184,9 +184,8 @@ namespace JaldeMex.ProcessExpert.VmEssentials
 
         public static string MachineFromVmIdentity(string vmIdentity)
         {
-            // A VM identity built by VmIdentity has no " on", so the whole text up to the end is
-            // returned, session part included.
-            return vmIdentity.Split(new[] { " on" }, StringSplitOptions.RemoveEmptyEntries)[0].Trim();
+            // Takes the text before any " on", then drops the " session" part, as in "PC1 session 2".
+            return vmIdentity.Split(new[] { " on" }, StringSplitOptions.RemoveEmptyEntries)[0].Trim().Split(new[] { " session" }, StringSplitOptions.RemoveEmptyEntries)[0].Trim();
         }
 
         public static string ServerAddress(string address)

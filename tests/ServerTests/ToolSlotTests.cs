@@ -184,12 +184,15 @@ namespace JaldeMex.ProcessExpert.Tests
                 var machine = host.HostAgentInfo.MachineName;
                 host.Service.NotifyStart(machine, "Start", "Starting {0}", slot.VmIdentity);
                 host.Service.NotifyEventWithUser(machine, TrailSeverity.Warning, "{0} is slow", slot.VmIdentity);
+                // Reported under the Vm's identity: the machine is the part before its session.
+                host.Service.NotifyEventWithUser(slot.VmIdentity, TrailSeverity.Warning, "{0} is idle", slot.VmIdentity);
                 host.Service.NotifyResult(machine, TrailState.Completed);
                 ServiceHub.Instance.SessionManager.Remove(session);
 
                 var trail = AuditTrail.Read(since, DateTime.MaxValue);
                 Assert.Contains(trail, e => e.User == "operator" && e.Data.State == TrailState.Running && e.Data.Message == "Starting " + slot.VmIdentity);
                 Assert.Contains(trail, e => e.User == "operator" && e.Severity == TrailSeverity.Warning && e.Data.Message == slot.VmIdentity + " is slow");
+                Assert.Contains(trail, e => e.User == "operator" && e.Data.Message == slot.VmIdentity + " is idle");
                 Assert.Contains(trail, e => e.Data.Entity == machine && e.Data.Action == "Start" && e.Data.State == TrailState.Completed);
             });
         }
