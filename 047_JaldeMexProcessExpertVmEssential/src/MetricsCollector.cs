@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -96,14 +97,17 @@ namespace JaldeMex.ProcessExpert.VmEssentials
                totalCPU = null;
            }
 
-           // processesCPU is only created by InitializeProcessCounters, so this throws if
+           // processesCPU is only created by InitializeProcessCounters, so it is null if
            // StopMetrics runs before any CollectMetrics.
-           foreach (List<PerformanceCounter> counters in processesCPU.Values)
+           if (processesCPU != null)
            {
-               counters.ForEach(counter => counter.Close());
-           }
+               foreach (List<PerformanceCounter> counters in processesCPU.Values)
+               {
+                   counters.ForEach(counter => counter.Close());
+               }
 
-           processesCPU.Clear();
+               processesCPU.Clear();
+           }
        }
 
        private Dictionary<int, Dictionary<Metrics, string>> GetProcessMetrics(string processName)
@@ -129,11 +133,11 @@ namespace JaldeMex.ProcessExpert.VmEssentials
                        information.Add(Metrics.PEAK_PAGED_MEMORY, GetMemoryInfo((ulong)process.PeakPagedMemorySize64));
                        information.Add(Metrics.PAGED_SYSTEM_MEMORY, GetMemoryInfo((ulong)process.PagedSystemMemorySize64));
                        information.Add(Metrics.PEAK_VIRTUAL_MEMORY, GetMemoryInfo((ulong)process.PeakVirtualMemorySize64));
-                       // TimeSpan.Seconds is only the seconds component (0-59), not the total, so
-                       // 125 s of CPU time logs as "5s".
-                       information.Add(Metrics.USER_PROCESSOR_TIME, process.UserProcessorTime.Seconds + "s");
-                       information.Add(Metrics.PRIVILEGED_PROCESSOR_TIME, process.PrivilegedProcessorTime.Seconds + "s");
-                       information.Add(Metrics.TOTAL_PROCESSOR_TIME, process.TotalProcessorTime.Seconds + "s");
+                       // TimeSpan.TotalSeconds is the whole duration, so 125 s of CPU time logs
+                       // as "125s".
+                       information.Add(Metrics.USER_PROCESSOR_TIME, process.UserProcessorTime.TotalSeconds + "s");
+                       information.Add(Metrics.PRIVILEGED_PROCESSOR_TIME, process.PrivilegedProcessorTime.TotalSeconds + "s");
+                       information.Add(Metrics.TOTAL_PROCESSOR_TIME, process.TotalProcessorTime.TotalSeconds + "s");
 
                        processMetrics.Add(process.Id, information);
                    }
@@ -159,8 +163,14 @@ namespace JaldeMex.ProcessExpert.VmEssentials
                var detailsOfProcess = new Dictionary<string, string>();
                foreach (PerformanceCounter counter in processesCPU[processKey])
                {
-                   var counterUsage = counter.NextValue();
-                   detailsOfProcess.Add(counter.CounterName, counterUsage.ToString());
+                   try
+                   {
+                       var counterUsage = counter.NextValue();
+                       detailsOfProcess.Add(counter.CounterName, counterUsage.ToString());
+                   }
+                   catch (InvalidOperationException)
+                   {
+                   }
                }
 
                performanceData.Add(processKey, detailsOfProcess);
@@ -214,9 +224,10 @@ namespace JaldeMex.ProcessExpert.VmEssentials
                // split.
                var filePath = SimpleLayout.Evaluate(path);
                var filename = filePath.Substring(filePath.LastIndexOf('\\') + 1);
-               // A path with no backslash makes LastIndexOf return -1, and Substring then throws
-               // here.
-               var directory = filePath.Substring(0, filePath.LastIndexOf('\\'));
+               // A path with no backslash makes LastIndexOf return -1, and the directory part is
+               // then empty.
+               var separatorIndex = filePath.LastIndexOf('\\');
+               var directory = separatorIndex < 0 ? string.Empty : filePath.Substring(0, separatorIndex);
                // Only a file-name part with "*" is treated as a pattern; a wildcard in the
                // directory part is not expanded.
                if (filename.Contains("*") && Directory.Exists(directory))
@@ -322,9 +333,18 @@ namespace JaldeMex.ProcessExpert.VmEssentials
                {
                    // The class is written only when it differs, to avoid needless calls on each
                    // tick. Matching here is exact on the process name, without the ".exe" form.
-                   if (process.PriorityClass != priority)
+                   try
                    {
-                       process.PriorityClass = priority;
+                       if (process.PriorityClass != priority)
+                       {
+                           process.PriorityClass = priority;
+                       }
+                   }
+                   catch (InvalidOperationException)
+                   {
+                   }
+                   catch (Win32Exception)
+                   {
                    }
                }
            }
