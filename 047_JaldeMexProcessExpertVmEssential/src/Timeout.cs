@@ -10,7 +10,8 @@ namespace JaldeMex.ProcessExpert.VmEssentials
     {
         public static bool TryExecute(Action func, int timeout)
         {
-            Thread thread = new Thread(() => func());
+            bool failed = false;
+            Thread thread = new Thread(() => { try { func(); } catch (Exception) { failed = true; } });
             thread.Start();
             bool joinResult = thread.Join(timeout);
             if (!joinResult)
@@ -20,7 +21,7 @@ namespace JaldeMex.ProcessExpert.VmEssentials
                 thread.Abort();
             }
 
-            return joinResult;
+            return joinResult && !failed;
         }
 
         /// <returns>Returns default(T) if no result can be returned within specified timeout. </returns>
@@ -37,7 +38,8 @@ namespace JaldeMex.ProcessExpert.VmEssentials
             T threadResult = default(T);
             // The result is only copied out if the thread finishes before the join times out;
             // otherwise the caller gets default(T).
-            Thread thread = new Thread(() => threadResult = func());
+            bool failed = false;
+            Thread thread = new Thread(() => { try { threadResult = func(); } catch (Exception) { failed = true; } });
             thread.Start();
             bool joinResult = thread.Join(timeout);
             if (!joinResult)
@@ -46,7 +48,7 @@ namespace JaldeMex.ProcessExpert.VmEssentials
             }
 
             result = threadResult;
-            return joinResult;
+            return joinResult && !failed;
         }
     }
 }
