@@ -40,7 +40,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.KernelCommands
 
         /// <summary>
         /// Completion positions are counted including the command word, so a count of 2 completes
-        /// the project and 3 completes the page, looked up from the project at index 2.
+        /// the project and 3 completes the page, looked up from the project at index 1.
         /// </summary>
         public override ICompletion GetCompletion(IList<string> currents)
         {
@@ -53,7 +53,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.KernelCommands
             }
             if (currents.Count == 3)
             {
-                VjcProject project = dataProvider.All<VjcProject>().FirstOrDefault(p => p.Identifier.Equals(currents[2], StringComparison.OrdinalIgnoreCase));
+                VjcProject project = dataProvider.All<VjcProject>().FirstOrDefault(p => p.Identifier.Equals(currents[1], StringComparison.OrdinalIgnoreCase));
                 if (project != null)
                 {
                     // The leading empty entry lets the user leave the page out and so query every
