@@ -69,9 +69,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.KernelCommands
             }
             else if (currents.Count == 3)
             {
-                // currents[2] is used as the project identifier. An unknown project gives no page
+                // currents[1] is used as the project identifier. An unknown project gives no page
                 // list.
-                var project = dataProvider.All<VjcProject>().FirstOrDefault(p => p.Identifier.Equals(currents[2], StringComparison.OrdinalIgnoreCase));
+                var project = dataProvider.All<VjcProject>().FirstOrDefault(p => p.Identifier.Equals(currents[1], StringComparison.OrdinalIgnoreCase));
                 if (project != null)
                 {
                     // The leading empty entry allows the page to be omitted, which refreshes all
