@@ -46,7 +46,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 			if (currents.Count == 3)
 			{
 				ToolSlot toolSlot = PlatformServiceHub.Instance.ResourceManager.
-					GetExtension<Extension>().GetAssociatedVm(currents[2]);
+					GetExtension<Extension>().GetAssociatedVm(currents[1]);
 
 				// Offers the screen indices 0 through NumberScreens - 1. For example, 2 screens
 				// give "0" and "1".
