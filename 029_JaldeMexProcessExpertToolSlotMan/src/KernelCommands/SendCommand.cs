@@ -33,11 +33,11 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
 				return new CompletionList(allVms);
 
 			// At the second argument, completion lists the commands that the Vm named in
-			// currents[2] supports. Nothing is offered if that Vm is unknown.
+			// currents[1] supports. Nothing is offered if that Vm is unknown.
 			if (currents != null && currents.Count == 3)
 			{
 				ToolSlot toolSlot = PlatformServiceHub.Instance.ResourceManager.
-					GetExtension<Extension>().GetAssociatedVm(currents[2]);
+					GetExtension<Extension>().GetAssociatedVm(currents[1]);
 
 				if (toolSlot != null)
 				{
