@@ -141,7 +141,7 @@ namespace JaldeMex.ProcessExpert.Kernel
                 var words = args.Length > used ? args : args.Concat(new[] { string.Empty }).ToArray();
                 typed = words[words.Length - 1];
                 line = string.Join(" ", words.Take(words.Length - 1)) + " ";
-                var completion = command.GetCompletion(words.ToList());
+                var completion = command.GetCompletion(new[] { command.FullName }.Concat(words.Skip(used)).ToList());
                 candidates = completion == null ? Enumerable.Empty<string>() : completion.Complete(typed).ToList();
             }
 

@@ -89,6 +89,8 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Contains("This Vm doesn't support Wrap protocol", Console(new Display(), slot.VmIdentity));
             Assert.Contains("nowhere not found", Console(null, "Status", "nowhere"));
             Assert.Contains(slot.VmIdentity + " is stopped", Console(null, "Status", slot.VmIdentity));
+            // The console completes the command's first argument with the Vm.
+            Assert.Equal("Vm Status " + slot.VmIdentity, Shell.Complete(new[] { "Vm", "Status" }));
 
             host.Service.Unregister("Server", host.HostAgentInfo, 7);
             Assert.Empty(PlatformServiceHub.Instance.ResourceManager.AvailableResources.OfType<ToolSlot>());
