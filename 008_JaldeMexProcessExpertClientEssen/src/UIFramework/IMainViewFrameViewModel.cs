@@ -1,36 +1,61 @@
 using System;
 using System.Collections.Generic;
-using JaldeMex.ProcessExpert.ClientEssentials.ClientNotification;
-using JaldeMex.ProcessExpert.Utilities;
 
 namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 {
     /// <summary>
-    /// Contract the client host uses to drive the main frame without depending on the concrete view
-    /// model.
+    /// View model interface that should be used in implementations that present perspective content.
     /// </summary>
-    internal interface IMainViewFrameViewModel
+    public interface IMainViewFrameViewModel
     {
-        #region Events
+        /// <summary>
+        /// Workspace used when no other workspace is specified.
+        /// </summary>
+        IWorkspace DefaultWorkspace { get; }
 
+        /// <summary>
+        /// Occurs when [login succeeded].
+        /// </summary>
         event EventHandler LoginSucceeded;
 
+        /// <summary>
+        /// Occurs when [login failed].
+        /// </summary>
         event EventHandler LoginFailed;
 
-        #endregion
-
-        #region Properties
-        IWorkspace DefaultWorkspace { get; }
-        double SplitHeight { get; set; }
-        IWorkspace NotificationWorkspace { get; }
+        /// <summary>
+        /// Gets or sets a value indicating whether this instance is primary window.
+        /// </summary>
+        /// <value><c>true</c> if this instance is primary; otherwise, <c>false</c>.</value>
         bool IsPrimary { get; set; }
-        #endregion
 
-        #region Methods
+        /// <summary>
+        /// Opens the start page.
+        /// </summary>
+        /// <param name="startPageParameters">The parameters.</param>
+        /// <returns>created frame</returns>
         IViewFrame OpenStartPage(FrameCreationParameters startPageParameters);
-        void Reload();
+
+        /// <summary>
+        /// Opens the start page.
+        /// </summary>
+        /// <param name="frame">The frame.</param>
+        void OpenStartPage(IViewFrame frame);
+
+        /// <summary>
+        /// Gets a list of all frames binded to the <paramref name="system"/>.
+        /// </summary>
+        /// <param name="system">The system.</param>
+        /// <returns>a <see cref="IEnumerable&lt;IViewFrame&gt;"/> that can be empty but not null.</returns>
         IEnumerable<IViewFrame> GetFramesBySystem(string system);
+
+        /// <summary>
+        /// Determines whether the specified frame ID is owns the frame.
+        /// </summary>
+        /// <param name="frameId">The frame ID.</param>
+        /// <returns>
+        ///   <c>true</c> if the specified frame ID owns frame; otherwise, <c>false</c>.
+        /// </returns>
         bool OwnsFrame(Guid frameId);
-        #endregion
     }
 }
