@@ -143,7 +143,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 Failed = 0
             };
 
-            #region Task: #289318. Performance issue in Supervision build for 60k I/O.
+            #region Performance issue in Supervision build for 60k I/O.
             var sWatch = new Stopwatch();
             sWatch.Start();
             #endregion
@@ -153,7 +153,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // GenerationException.
             VjcObjectModelHelper.CheckClustersExceedingMaxLimit(strategy.Clusters, this, "Generate");
 
-            //Task: #290650. Check if project has atleast one IODevice configured
+            //Check if project has atleast one IODevice configured
             var unconfiguredContainers = VjcObjectModelHelper.CheckProjectIoDeviceConfiguration(this,false,strategy);
             if (!string.IsNullOrEmpty(unconfiguredContainers))
             {
@@ -208,7 +208,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
                 SvcExecutionContext.Current.AuditProvider.Failed();
             }
-            #region Task: #289318. Performance issue in Supervision build for 60k I/O.
+            #region Performance issue in Supervision build for 60k I/O.
             sWatch.Stop();
             PlatformServiceHub.Instance.Logger.Info("VJC project Generation took" + sWatch.Elapsed.TotalSeconds.ToString() + "Seconds ");
             #endregion
