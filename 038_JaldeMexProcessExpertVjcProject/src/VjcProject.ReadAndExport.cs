@@ -128,7 +128,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
             // Clusters are processed after pages have their parent set. Migration comes last
             // because it walks clusters, Generated and its files.
-            this.ado.ForEach(this.adt);
+            this.ado.ForEach(this.SetClusterParent);
             #endregion
 
             this.UpdatePesIdDuringMigration();
@@ -137,7 +137,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// <summary>
         /// Sets a deserialized cluster's parent to this project, as the pages' is set.
         /// </summary>
-        private void adt(Cluster cluster)
+        private void SetClusterParent(Cluster cluster)
         {
             cluster.Parent = this;
         }
