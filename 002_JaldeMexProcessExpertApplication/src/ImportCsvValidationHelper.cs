@@ -369,9 +369,9 @@ namespace JaldeMex.ProcessExpert.Application
         /// <param name="result">Object of result</param>
         /// <param name="row">CSV row which is to validate</param>
         /// <param name="returnValue">Return value from the validate method</param>
-        /// <param name="flag">Whether validation is completed or not</param>
+        /// <param name="isValidationComplete">Whether validation is completed or not</param>
         /// <returns>Header line from the csv file.</returns>
-        private string ValidateRow(ResultObject<ImportResult> result, string row, string returnValue, ref bool flag)
+        private string ValidateRow(ResultObject<ImportResult> result, string row, string returnValue, ref bool isValidationComplete)
         {
             if (this.CanConsiderForImport(row))
             {
@@ -387,7 +387,7 @@ namespace JaldeMex.ProcessExpert.Application
                     result.ReasonForFailure = string.Format("Row {0}: Group header is missing or invalid.", this.lineCount);
                     result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
                     returnValue = null;
-                    flag = true;
+                    isValidationComplete = true;
                 }
                 else if (this.IsFolderHeader(rowLine))
                 {
@@ -396,7 +396,7 @@ namespace JaldeMex.ProcessExpert.Application
                     // The row is returned in its original casing; the caller does its own
                     // lower-casing and comma removal.
                     returnValue = row;
-                    flag = true;
+                    isValidationComplete = true;
                 }
                 else if (this.IsNotFolderHeader(rowLine))
                 {
@@ -404,7 +404,7 @@ namespace JaldeMex.ProcessExpert.Application
                     result.ReasonForFailure = string.Format("Row {0}: Group header is missing or invalid.", this.lineCount);
                     result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
                     returnValue = null;
-                    flag = true;
+                    isValidationComplete = true;
                 }
                 else if (this.IsNotHeader(rowLine))
                 {
@@ -412,7 +412,7 @@ namespace JaldeMex.ProcessExpert.Application
                     result.ReasonForFailure = string.Format("Row {0}: Header row must start with a colon (:).", this.lineCount);
                     result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
                     returnValue = null;
-                    flag = true;
+                    isValidationComplete = true;
                 }
                 else if (this.IsInterfaceheaderB(rowLine))
                 {
@@ -422,14 +422,14 @@ namespace JaldeMex.ProcessExpert.Application
                         result.ReasonForFailure = string.Format("Row {0}: Invalid format.", this.lineCount);
                         result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
                         returnValue = null;
-                        flag = true;
+                        isValidationComplete = true;
                     }
                 }
                 else
                 {
                     // Reached only for colon rows that none of the tests above matched; the row is
                     // skipped.
-                    flag = false;
+                    isValidationComplete = false;
                 }
             }
 
@@ -633,7 +633,7 @@ namespace JaldeMex.ProcessExpert.Application
 
             // The loop below does not stop at the first bad column, so the message reports the
             // last invalid column it met.
-            bool result1 = true;
+            bool isValid = true;
 
             // Parameter columns are "parameter" followed by digits and then a sub-field, for
             // example "Parameter1.$Value", checked after lower-casing.
@@ -645,7 +645,7 @@ namespace JaldeMex.ProcessExpert.Application
                 result.IsSuccess = false;
                 result.ReasonForFailure = string.Format("Row {0}: Header row must start with a colon (:).", this.lineCount);
                 result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
-                result1 = false;
+                isValid = false;
             }
             else
             {
@@ -676,7 +676,7 @@ namespace JaldeMex.ProcessExpert.Application
                                     result.IsSuccess = false;
                                     result.ReasonForFailure = string.Format("Row {0}: Invalid header '{1}'.", this.lineCount, currentFolderHeader);
                                     result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
-                                    result1 = false;
+                                    isValid = false;
                                 }
                             }
                             else
@@ -684,7 +684,7 @@ namespace JaldeMex.ProcessExpert.Application
                                 result.IsSuccess = false;
                                 result.ReasonForFailure = string.Format("Row {0}: Invalid header '{1}'.", this.lineCount, currentFolderHeader);
                                 result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
-                                result1 = false;
+                                isValid = false;
                             }
                         }
                     }
@@ -721,11 +721,11 @@ namespace JaldeMex.ProcessExpert.Application
                     // Final all the required information has prepared, so return false
                     result.IsSuccess = false;
                     result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
-                    result1 = false;
+                    isValid = false;
                 }
             }
 
-            return result1;
+            return isValid;
         }
 
         /// <summary>
@@ -954,7 +954,7 @@ namespace JaldeMex.ProcessExpert.Application
                 "$Identifier",
             };
 
-            bool flag = true;
+            bool isValid = true;
             // Only the presence of "$Location" and "$Identifier" is checked; any other column is
             // accepted.
             if (!workSpacesHeader.StartsWith(":"))
@@ -962,7 +962,7 @@ namespace JaldeMex.ProcessExpert.Application
                 result.IsSuccess = false;
                 result.ReasonForFailure = string.Format("Row {0}: Header row must start with a colon (:).", this.lineCount);
                 result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
-                flag = false;
+                isValid = false;
             }
             else
             {
@@ -974,11 +974,11 @@ namespace JaldeMex.ProcessExpert.Application
                     result.ReasonForFailure = string.Format("Row {0}: Required header is missing '{1}'.", this.lineCount, missingHeader);
                     result.IsSuccess = false;
                     result.Result.Message = "Import not successful." + "\n" + result.ReasonForFailure;
-                    flag = false;
+                    isValid = false;
                 }
             }
 
-            return flag;
+            return isValid;
         }
 
         /// <summary>

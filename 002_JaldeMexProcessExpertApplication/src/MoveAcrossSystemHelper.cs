@@ -81,9 +81,9 @@ namespace JaldeMex.ProcessExpert.Application
                     {
                         foreach (Folder target in deserializeResult.Result.LockedTargets)
                         {
-                            string text = string.Format(CultureInfo.InvariantCulture, "{0} is not successful - {1} locked for modification", "Move", target.Identifier);
+                            string lockedMessage = string.Format(CultureInfo.InvariantCulture, "{0} is not successful - {1} locked for modification", "Move", target.Identifier);
                             string fullPath = target.FullPath;
-                            NotificationHelper.SendNotification("Create", fullPath, text, "Folder", false);
+                            NotificationHelper.SendNotification("Create", fullPath, lockedMessage, "Folder", false);
                         }
 
                         result.Result.DetailedSummary = deserializeResult.Result.SummaryElement;
@@ -143,9 +143,9 @@ namespace JaldeMex.ProcessExpert.Application
                     string messageEntityType = deletedItem.Type == typeof(ApplicationFolder).FullName ? "Folder" : "Instance";
                     // The item was gone from its source system by the time it was serialized, so
                     // it cannot be created in the target.
-                    string text = string.Format(CultureInfo.InvariantCulture, "{0} is not created - not found in {1}.", deletedItem.Identifier, deletedItem.System);
+                    string message = string.Format(CultureInfo.InvariantCulture, "{0} is not created - not found in {1}.", deletedItem.Identifier, deletedItem.System);
                     string fullPath = deletedItem.FullPath;
-                    NotificationHelper.SendNotification("Create", fullPath, text, messageEntityType, false);
+                    NotificationHelper.SendNotification("Create", fullPath, message, messageEntityType, false);
                 }
             }
 
@@ -153,11 +153,11 @@ namespace JaldeMex.ProcessExpert.Application
             {
                 foreach (CopyPasteDataItem lockedItem in serializeResult.LockedItems)
                 {
-                    string text = string.Format(CultureInfo.InvariantCulture, "{0} is not moved - locked for modification", lockedItem.Identifier);
+                    string message = string.Format(CultureInfo.InvariantCulture, "{0} is not moved - locked for modification", lockedItem.Identifier);
                     string fullPath = lockedItem.FullPath;
                     // The caller's entity type is used here rather than the item's own type,
                     // unlike the deleted items above.
-                    NotificationHelper.SendNotification("Update", fullPath, text, entityType, false);
+                    NotificationHelper.SendNotification("Update", fullPath, message, entityType, false);
                 }
             }
         }
@@ -218,10 +218,10 @@ namespace JaldeMex.ProcessExpert.Application
             using (SimpleFormatter simpleFormatter = SimpleFormatter.OpenWrite(filePath, options))
             {
                 // Setting up the context object for externalization
-                var obj = SvcExecutionContext.Current.DataProvider.Open(Registry.GetType(movedItems[0].Type), movedItems[0].Key) as BaseEntity;
+                var firstMovedEntity = SvcExecutionContext.Current.DataProvider.Open(Registry.GetType(movedItems[0].Type), movedItems[0].Key) as BaseEntity;
                 // For an instance, its parent folder is the one that serializes. For a folder, the
                 // folder itself does. Any other type leaves the result null.
-                var folder = (obj as ApplicationInstance)?.Parent as ApplicationFolder ?? obj as ApplicationFolder;
+                var folder = (firstMovedEntity as ApplicationInstance)?.Parent as ApplicationFolder ?? firstMovedEntity as ApplicationFolder;
                 simpleFormatter.SetValue("Operation", "SerializeToTemporary");
                 if (folder != null)
                 {

@@ -570,11 +570,11 @@ namespace JaldeMex.ProcessExpert.Application
 				                    		EntityKey = instance.Key,
 				                    		LatestTemplateVersion = templateList[instance.Template.Identifier]
 				                    	}).ToList();
-			foreach (var folder1 in folder.Folders)
+			foreach (var subFolder in folder.Folders)
 			{
 				// Folders are walked recursively, and the same template cache is shared across all
 				// of them.
-				updatableInstances.AddRange(GetUpdatebleInstancesForFolder(folder1 as ApplicationFolder, templateList));
+				updatableInstances.AddRange(GetUpdatebleInstancesForFolder(subFolder as ApplicationFolder, templateList));
 			}
 			return updatableInstances;
 		}
