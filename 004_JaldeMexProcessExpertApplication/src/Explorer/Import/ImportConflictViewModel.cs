@@ -18,7 +18,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Import
         private RelayCommand updateAllCommand;
         private RelayCommand createAllCommand;
         private bool confirmation;
-        private bool ri;
+        private bool isUpdateAllEnabled;
 
         #endregion End of Private Fields
 
@@ -46,13 +46,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Import
         {
             get
             {
-                return ri;
+                return isUpdateAllEnabled;
             }
             set
             {
-                if (ri != value)
+                if (isUpdateAllEnabled != value)
                 {
-                    ri = value;
+                    isUpdateAllEnabled = value;
                     RaiseViewModelPropertyChanged("IsUpdateAllEnabled");
                 }
             }

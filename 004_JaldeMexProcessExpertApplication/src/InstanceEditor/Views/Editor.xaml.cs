@@ -131,9 +131,9 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.InstanceEditor.Views
             var point = FilterIconPath.PointToScreen(new Point(0, 0));
             FilterPopup.Placement = PlacementMode.AbsolutePoint;
             FilterPopup.HorizontalOffset = point.X;
-            FilterPopup.VerticalOffset = point.Y + 40;
-            FilterPopup.Width = 232;
-            FilterPopup.Height = 70;
+            FilterPopup.VerticalOffset = point.Y + Constants.VerticalOffset;
+            FilterPopup.Width = Constants.FilterPopupWidth;
+            FilterPopup.Height = Constants.FilterPopupHeight;
             FilterPopup.PopupAnimation = PopupAnimation.Scroll;
             FilterPopup.IsOpen = true;
         }
