@@ -96,7 +96,7 @@ namespace JaldeMex.ProcessExpert.Core
         /// </summary>
         public static bool IsValidFilepath(this int filepathToCheck, out string errorMsg)
         {
-            if (filepathToCheck > 255)
+            if (filepathToCheck > Constants.FilepathAllowedLength)
             {
                 errorMsg = "Repository File Path length should be less then or equal to 255 characters.";
                 return false;

@@ -57,9 +57,9 @@ namespace JaldeMex.ProcessExpert.Core.Commands
         {
             // When Target is null, the message built below throws on Target.GetType() instead of
             // disabling the command.
-            ICreator obj = this.Target as ICreator;
+            ICreator creator = this.Target as ICreator;
 
-            if (obj == null)
+            if (creator == null)
             {
                 this.ReasonIfDisabled = string.Format(
                     CultureInfo.CurrentCulture,
@@ -73,7 +73,7 @@ namespace JaldeMex.ProcessExpert.Core.Commands
             string cannotReason;
 
             // The creator decides and supplies the reason shown to the user.
-            if (!obj.CanCreate(typeof(T), out cannotReason))
+            if (!creator.CanCreate(typeof(T), out cannotReason))
             {
                 this.ReasonIfDisabled = cannotReason;
 

@@ -51,10 +51,10 @@ namespace JaldeMex.ProcessExpert.Core.Commands
         ///
         public override bool CanExecute()
         {
-            ITransientObject<TAggregate> obj = this.Target as ITransientObject<TAggregate>;
+            ITransientObject<TAggregate> transientTarget = this.Target as ITransientObject<TAggregate>;
 
             // The direct cast throws when RealObject is not ICreatorEx, instead of yielding null.
-            ICreatorEx<T, TAggregate> aggregate = (obj != null) ? ((ICreatorEx<T, TAggregate>)obj.RealObject) : null;
+            ICreatorEx<T, TAggregate> aggregate = (transientTarget != null) ? ((ICreatorEx<T, TAggregate>)transientTarget.RealObject) : null;
 
             if (aggregate == null)
             {

@@ -47,11 +47,11 @@ namespace JaldeMex.ProcessExpert.Core.Commands
         ///
         public override bool CanExecute()
         {
-            ITransientObject<TParent> obj = this.Target as ITransientObject<TParent>;
+            ITransientObject<TParent> transientTarget = this.Target as ITransientObject<TParent>;
 
             // An "as" cast, so a RealObject that is not ICreator disables the command rather than
             // throwing.
-            ICreator creator = (obj != null) ? obj.RealObject as ICreator : null;
+            ICreator creator = (transientTarget != null) ? transientTarget.RealObject as ICreator : null;
 
             if (creator == null)
             {
