@@ -15,7 +15,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <summary>
         /// Backing field for IsPasswordVerified.
         /// </summary>
-        private bool mv;
+        private bool isPasswordVerified;
 
         /// <summary>
         /// Identifier of the entity
@@ -46,7 +46,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     ValidateObject(result, "Password");
                     this.IsPasswordValid = false;
                 }
-                else if (value.Length < 8 || value.Length > 16)
+                else if (value.Length < CommonResources.Constants.PasswordMinLength || value.Length > CommonResources.Constants.PasswordMaxLength)
                 {
                     Result result = new Result
                     {
@@ -83,15 +83,15 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         {
             get
             {
-                return this.mv;
+                return this.isPasswordVerified;
             }
 
             set
             {
                 // Notification is raised only on an actual change of the flag.
-                if (this.mv != value)
+                if (this.isPasswordVerified != value)
                 {
-                    this.mv = value;
+                    this.isPasswordVerified = value;
                     this.RaiseViewModelPropertyChanged("IsPasswordVerified");
                 }
 

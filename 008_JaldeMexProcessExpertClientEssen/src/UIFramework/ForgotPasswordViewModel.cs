@@ -21,23 +21,23 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         /// <summary>
         /// Backing field for AuthenticationCodeValue.
         /// </summary>
-        private string mu;
+        private string authenticationCodeValue;
 
         [RaisePropertyChanged]
         public string AuthenticationCodeValue
         {
             get
             {
-                return this.mu;
+                return this.authenticationCodeValue;
             }
 
             set
             {
                 // Notification is raised only when the value actually changes, so setting the same
                 // code again does not refresh bindings.
-                if (this.mu != value)
+                if (this.authenticationCodeValue != value)
                 {
-                    this.mu = value;
+                    this.authenticationCodeValue = value;
                     this.RaiseViewModelPropertyChanged("AuthenticationCodeValue");
                 }
             }

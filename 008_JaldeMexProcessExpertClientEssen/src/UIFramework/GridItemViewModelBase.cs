@@ -226,9 +226,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework {
                 && commandInvocation.Result.Fault.GetType() == typeof(ConcurrentUsageFault)) {
               //concurrency fault revert back to previous value
               this.RemoveValidationErrors(Utilities.Property<string>.Name(() => Identifier));
-              IIdentifiable obj = this.Model as IIdentifiable;
-              if (obj != null) {
-                this.NodeIdentifier = obj.Identifier; //revert back to previous value
+              IIdentifiable identifiable = this.Model as IIdentifiable;
+              if (identifiable != null) {
+                this.NodeIdentifier = identifiable.Identifier; //revert back to previous value
               }
               this.RaiseViewModelPropertyChanged<string>(() => Identifier);
             }
@@ -313,9 +313,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework {
       // Only the Identifier property is reverted. If the model is not IIdentifiable, nothing is
       // reverted and its validation errors stay.
       if(propertyName == Utilities.Property<string>.Name(()=>Identifier)) {
-        IIdentifiable obj = this.Model as IIdentifiable;
-        if (obj != null) {
-          this.NodeIdentifier = obj.Identifier; //revert back to previous value
+        IIdentifiable identifiable = this.Model as IIdentifiable;
+        if (identifiable != null) {
+          this.NodeIdentifier = identifiable.Identifier; //revert back to previous value
           this.RemoveValidationErrors(propertyName); //revert back to original state
         }
       }
@@ -346,9 +346,9 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework {
       if (e.PropertyName == Utilities.Property<string>.Name(() => Identifier)) {
         //Identifier has been changed, update the node identifier
         Application.Current.Dispatcher.Invoke(() => {
-          IIdentifiable obj = sender as IIdentifiable;
-          if (obj != null) {
-            this.NodeIdentifier = obj.Identifier;
+          IIdentifiable identifiable = sender as IIdentifiable;
+          if (identifiable != null) {
+            this.NodeIdentifier = identifiable.Identifier;
           }
         });
       }

@@ -531,7 +531,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
 
         public bool IsUnsavedChanges()
         {
-            bool flag = false;
+            bool hasUnsavedChanges = false;
 
             var frames = FramesManager.GetAllFrames();
             foreach (var viewFrame in frames)
@@ -541,16 +541,16 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 var content = viewFrame.Content as ISalvage;
                 if (content != null)
                 {
-                    flag = content.IsUnsavedChanges;
+                    hasUnsavedChanges = content.IsUnsavedChanges;
 
-                    if (flag)
+                    if (hasUnsavedChanges)
                     {
                         break;
                     }
                 }
             }
 
-            return flag;
+            return hasUnsavedChanges;
         }
 
         public bool IsAnyModalDialogOpened()

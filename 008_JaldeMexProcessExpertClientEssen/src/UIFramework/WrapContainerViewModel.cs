@@ -1215,12 +1215,12 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             StringBuilder ClassName = new StringBuilder(1000);
             NativeMethods.GetClassName(hWndChild, ClassName, ClassName.Capacity);
             ClientContext.Instance.Logger.Info("SetParentWindow ParentWindowHandle: " + hWndNewParent.ToString() + " Process Active Window handle: " + hWndChild.ToString() + " Window Class name: " + ClassName.ToString() + " ParticipantProcessId: " + processId.ToString());
-            IntPtr result1 = NativeMethods.SetParent(hWndChild, hWndNewParent);
+            IntPtr previousParent = NativeMethods.SetParent(hWndChild, hWndNewParent);
             // If SetParent fails it is retried up to 10 times. When the process id is known, each
             // attempt waits 200 ms plus up to 200 ms for the process to become idle. When the
             // process cannot be found, the id is read back from the window and the process's main
             // window handle replaces the child handle, in case the window has changed.
-            if (result1 == IntPtr.Zero)
+            if (previousParent == IntPtr.Zero)
             {
                 Process process = null;
                 try
@@ -1236,7 +1236,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                 }
 
                 int count = 0;
-                while (result1 == IntPtr.Zero && count < 10)
+                while (previousParent == IntPtr.Zero && count < 10)
                 {
                     try
                     {
@@ -1277,7 +1277,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                             }
                         }
 
-                        result1 = NativeMethods.SetParent(hWndChild, hWndNewParent);
+                        previousParent = NativeMethods.SetParent(hWndChild, hWndNewParent);
                         count++;
                     }
                     catch (Exception exe)
