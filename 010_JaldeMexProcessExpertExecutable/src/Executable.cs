@@ -251,11 +251,11 @@ namespace JaldeMex.ProcessExpert.Executable
 
             internal set
             {
-                if (this.mf != (ExecutableGroup)value)
+                if (this.mf != value)
                 {
-                    var a = (ExecutableGroup)this.mf; 
-                    this.mf = (ExecutableGroup)value;
-                    this.OnModified("Parent", value, a, true);
+                    var oldValue = (ExecutableGroup)this.mf; 
+                    this.mf = value;
+                    this.OnModified("Parent", value, oldValue, true);
                 }
             }
         }
@@ -276,9 +276,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mg != value)
                 {
-                    var a = this.mg; 
+                    var oldValue = this.mg; 
                     this.mg = value;
-                    this.OnModified("LastBuiltTime", value, a, true);
+                    this.OnModified("LastBuiltTime", value, oldValue, true);
                 }
             }
         }
@@ -305,9 +305,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mh != value)
                 {
-                    var a = this.mh; 
+                    var oldValue = this.mh; 
                     this.mh = value;
-                    this.OnModified("BuiltState", value, a, true);
+                    this.OnModified("BuiltState", value, oldValue, true);
                 }
             }
         }
@@ -328,9 +328,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mi != value)
                 {
-                    var a = this.mi; 
+                    var oldValue = this.mi; 
                     this.mi = value;
-                    this.OnModified("ExecutionDomain", value, a, true);
+                    this.OnModified("ExecutionDomain", value, oldValue, true);
                 }
             }
         }
@@ -351,9 +351,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mj != value)
                 {
-                    var a = this.mj; 
+                    var oldValue = this.mj; 
                     this.mj = value;
-                    this.OnModified("IsMapped", value, a, true);
+                    this.OnModified("IsMapped", value, oldValue, true);
                 }
             }
         }
@@ -367,17 +367,16 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                var a = new ReadOnlyCollection<ServiceMapping>(this.mk); 
-                return a;
+                return new ReadOnlyCollection<ServiceMapping>(this.mk);
             }
 
             private set
             {
                 if (this.mk != value)
                 {
-                    var a = this.mk; 
+                    var oldValue = this.mk; 
                     this.mk = new References<ServiceMapping>(value, this, "ServiceMappings");
-                    this.OnModified("ServiceMappings", value, a, true);
+                    this.OnModified("ServiceMappings", value, oldValue, true);
                 }
             }
         }
@@ -396,17 +395,16 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                var a = new ReadOnlyCollection<HardwareMapping>(this.ml); 
-                return a;
+                return new ReadOnlyCollection<HardwareMapping>(this.ml);
             }
 
             private set
             {
                 if (this.ml != value)
                 {
-                    var a = this.ml; 
+                    var oldValue = this.ml; 
                     this.ml = new References<HardwareMapping>(value, this, "HardwareMappings");
-                    this.OnModified("HardwareMappings", value, a, true);
+                    this.OnModified("HardwareMappings", value, oldValue, true);
                 }
             }
         }
@@ -420,17 +418,16 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                var a = new ReadOnlyCollection<CommunicationMapping>(this.mm); 
-                return a;
+                return new ReadOnlyCollection<CommunicationMapping>(this.mm);
             }
 
             private set
             {
                 if (this.mm != value)
                 {
-                    var a = this.mm; 
+                    var oldValue = this.mm; 
                     this.mm = new References<CommunicationMapping>(value, this, "CommunicationMappings");
-                    this.OnModified("CommunicationMappings", value, a, true);
+                    this.OnModified("CommunicationMappings", value, oldValue, true);
                 }
             }
         }
@@ -450,9 +447,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mn != value)
                 {
-                    var a = this.mn; 
+                    var oldValue = this.mn; 
                     this.mn = new References<PeerToPeerCommunicationMapping>(value, this, "ServerChannels");
-                    this.OnModified("ServerChannels", value, a, true);
+                    this.OnModified("ServerChannels", value, oldValue, true);
                 }
             }
         }
@@ -472,9 +469,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mo != value)
                 {
-                    var a = this.mo; 
+                    var oldValue = this.mo; 
                     this.mo = new References<LogicalConfigurationSet>(value, this, "LogicalConfigurations");
-                    this.OnModified("LogicalConfigurations", value, a, true);
+                    this.OnModified("LogicalConfigurations", value, oldValue, true);
                 }
             }
         }
@@ -494,9 +491,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mp != value)
                 {
-                    var a = this.mp; 
+                    var oldValue = this.mp; 
                     this.mp = value;
-                    this.OnModified("Rebuild", value, a);
+                    this.OnModified("Rebuild", value, oldValue);
                 }
             }
         }
@@ -550,9 +547,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mq != value)
                 {
-                    var a = this.mq; 
+                    var oldValue = this.mq; 
                     this.mq = value;
-                    this.OnModified("ToolIdentity", value, a);
+                    this.OnModified("ToolIdentity", value, oldValue);
                 }
             }
         }
@@ -573,9 +570,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mr != value)
                 {
-                    var a = this.mr; 
+                    var oldValue = this.mr; 
                     this.mr = value;
-                    this.OnModified("Signature", value, a, true);
+                    this.OnModified("Signature", value, oldValue, true);
                 }
             }
         }
@@ -596,9 +593,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.ms != value)
                 {
-                    var a = this.ms; 
+                    var oldValue = this.ms; 
                     this.ms = value;
-                    this.OnModified("ValidityStatus", value, a, true);
+                    this.OnModified("ValidityStatus", value, oldValue, true);
                 }
             }
         }
@@ -624,9 +621,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mt != value)
                 {
-                    var a = this.mt; 
+                    var oldValue = this.mt; 
                     this.mt = value;
-                    this.OnModified("ExecutableGuid", value, a, true);
+                    this.OnModified("ExecutableGuid", value, oldValue, true);
                 }
             }
         }
@@ -647,9 +644,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mu != value)
                 {
-                    var a = this.mu; 
+                    var oldValue = this.mu; 
                     this.mu = value;
-                    this.OnModified("ProgressState", value, a, true);
+                    this.OnModified("ProgressState", value, oldValue, true);
                 }
             }
         }
@@ -1733,12 +1730,12 @@ namespace JaldeMex.ProcessExpert.Executable
 
                         // The limit is 32 characters. A 32-character identifier passes and a
                         // 33-character one is rejected.
-                        if (newValue.Length > 32)
+                        if (newValue.Length > Constants.IdentifierAllowedLength)
                         {
                             errorMessage = string.Format(
                                 CultureInfo.CurrentCulture,
                                 "Identifier length must be less then or equal to '{0}' characters.",
-                                32);
+                                Constants.IdentifierAllowedLength);
                             NotificationHelper.SendNotification(
                                 "Update",
                                 this.EntityFullPath,
@@ -2103,9 +2100,9 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 if (this.mv != value)
                 {
-                    var a = this.mv; 
+                    var oldValue = this.mv; 
                     this.mv = value;
-                    this.OnModified("IsConfigurationChangesDone", value, a, false);
+                    this.OnModified("IsConfigurationChangesDone", value, oldValue, false);
                 }
             }
         }
@@ -2803,10 +2800,10 @@ namespace JaldeMex.ProcessExpert.Executable
             // status is touched.
             if (currentProjectValidityStatus != ValidityStatusType.Error)
             {
-                var e = exes.FirstOrDefault(p => p.Identifier == this.Identifier);
-                if (e != null)
+                var matchingExecutable = exes.FirstOrDefault(p => p.Identifier == this.Identifier);
+                if (matchingExecutable != null)
                 {
-                    e.ValidityStatus = this.ValidityStatus;
+                    matchingExecutable.ValidityStatus = this.ValidityStatus;
                 }
 
                 if (this.Parent.TargetProject.CommitState != EntityState.Deleted)
@@ -2839,9 +2836,9 @@ namespace JaldeMex.ProcessExpert.Executable
             var context = SvcExecutionContext.Current.ServiceHub.CreateNewExecutionContextScope(this.Database, SvcExecutionContext.Current.Info);
             context.ExecuteRequest(() =>
             {
-                var g = SvcExecutionContext.Current.DataProvider.Open<Executable>(this.Key);
-                g.ValidityStatus = ValidityStatusType.Error;
-                g.Parent.TargetProject.ValidityStatus = ValidityStatusType.Error;
+                var executable = SvcExecutionContext.Current.DataProvider.Open<Executable>(this.Key);
+                executable.ValidityStatus = ValidityStatusType.Error;
+                executable.Parent.TargetProject.ValidityStatus = ValidityStatusType.Error;
             });
         }
 

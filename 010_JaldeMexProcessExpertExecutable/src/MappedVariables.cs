@@ -103,7 +103,7 @@ namespace JaldeMex.ProcessExpert.Executable
                 if (parent != value)
                 {
                     PeerToPeerCommunicationMapping current = parent;
-                    parent = (PeerToPeerCommunicationMapping)value;
+                    parent = value;
                     OnModified("Parent", value, current);
                 }
             }
