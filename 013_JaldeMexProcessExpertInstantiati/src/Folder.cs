@@ -857,14 +857,14 @@ namespace JaldeMex.ProcessExpert.Instantiation
                 SvcExecutionContext.Current.AuditProvider.Progress("In-Progress");
             }
 
-            var obj = CreateFolderParameter(identifier);
+            var folderParameter = CreateFolderParameter(identifier);
 
             if (sendProgressNotification)
             {
                 SvcExecutionContext.Current.AuditProvider.Progress("Completed");
             }
 
-            return obj;
+            return folderParameter;
         }
 
         public FolderParameter CreateFolderParameter(string identifier)
@@ -872,16 +872,16 @@ namespace JaldeMex.ProcessExpert.Instantiation
             // The parameter is created by identifier without a uniqueness check. The caller must
             // supply a unique identifier.
             this.LockForModification(Identifier);
-            var obj = new FolderParameter(identifier);
-            parameters.Add(obj);
-            obj.Parent = this;
+            var folderParameter = new FolderParameter(identifier);
+            parameters.Add(folderParameter);
+            folderParameter.Parent = this;
 
-            string message = string.Format(CultureInfo.InvariantCulture, "{0} is created", obj.Identifier);
+            string message = string.Format(CultureInfo.InvariantCulture, "{0} is created", folderParameter.Identifier);
             NotificationHelper.SendNotification("Create",
                                                 FullPath, message,
                                                 "Folder");
 
-            return obj;
+            return folderParameter;
         }
 
         #endregion

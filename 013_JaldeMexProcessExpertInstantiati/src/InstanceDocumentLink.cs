@@ -19,9 +19,9 @@ namespace JaldeMex.ProcessExpert.Instantiation
 
         protected InstanceDocumentLink(SolverItem item, Instance instance) : base(item, instance)
         {
-            var instance1 = (DocumentLinkElement)item;
+            var documentLinkElement = (DocumentLinkElement)item;
             // The template type name is fixed at construction and is not refreshed by SyncValues.
-            TemplateTypeName = ((ReferenceType)instance1.Parent).TemplateType;
+            TemplateTypeName = ((ReferenceType)documentLinkElement.Parent).TemplateType;
         }
         
         [Persistent]

@@ -172,8 +172,8 @@ namespace JaldeMex.ProcessExpert.Systems
         {
             // The nodes are enumerated once, so a lazy sequence is not evaluated repeatedly; the
             // title uses the first node only, so a mixed selection is labeled by that node.
-            var array = nodes as Node[] ?? nodes.ToArray();
-            var type = array.FirstOrDefault() is Group ? Helper.Folders : Helper.Systems;
+            var nodeArray = nodes as Node[] ?? nodes.ToArray();
+            var type = nodeArray.FirstOrDefault() is Group ? Helper.Folders : Helper.Systems;
             var title = string.Format(CultureInfo.InvariantCulture, "{0} {1}", "Move", type);
 
             Core.NotificationHelper.SendNotification(
@@ -183,8 +183,8 @@ namespace JaldeMex.ProcessExpert.Systems
             // target changes while it is being moved.
             SvcExecutionContext.Current.AuditProvider.Progress("In-Progress");
 
-            var list = array.ToList();
-            foreach (var item in list)
+            var nodeList = nodeArray.ToList();
+            foreach (var item in nodeList)
             {
                 var node = item as Group;
                 if (node != null)
@@ -205,8 +205,8 @@ namespace JaldeMex.ProcessExpert.Systems
 
             // The old parent is read before the move, because MoveNodes changes it; it is taken
             // from the first node only and requires a non-empty, parented selection.
-            var parentKey = list.First().Parent.Key;
-            group.MoveNodes(list);
+            var parentKey = nodeList.First().Parent.Key;
+            group.MoveNodes(nodeList);
 
             // Clients receive both parent keys and the keys of the moved nodes, so they can update
             // both places in the tree.
@@ -215,7 +215,7 @@ namespace JaldeMex.ProcessExpert.Systems
                 {
                     NewParentKey = group.Key,
                     OldParentKey = parentKey,
-                    MovedKeys = list.Select(item => item.Key).ToList(),
+                    MovedKeys = nodeList.Select(item => item.Key).ToList(),
                     System = SvcExecutionContext.Current.DataProvider.Database
                 },
                 true);

@@ -118,7 +118,7 @@ namespace JaldeMex.ProcessExpert.Project
 
 			set
 			{
-				if (parentProject != (Project)value)
+				if (parentProject != value)
 				{
 					OnParentProjectChanged("ParentProject", value);
 					var oldValue = parentProject;

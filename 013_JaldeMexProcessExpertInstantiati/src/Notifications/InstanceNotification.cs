@@ -25,13 +25,13 @@ namespace JaldeMex.ProcessExpert.Instantiation.Notifications
 
     public override bool Equals(object obj)
     {
-      var objectObj = obj as InstanceNotification;
-      if (objectObj == null)
+      var notification = obj as InstanceNotification;
+      if (notification == null)
       {
         return false;
       }
 
-      return Equals(objectObj);
+      return Equals(notification);
     }
   }
 }

@@ -168,11 +168,11 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
         public static bool HasWriteAccessToFolder(string directoryPath)
         {
             // Local, non-UNC paths are reported writable without checking any access rules.
-            bool flag = false;
+            bool hasWriteAccess = false;
             var path = new Uri(directoryPath);
             if (!path.IsUnc)
             {
-                flag = true;
+                hasWriteAccess = true;
             }
             else
             {
@@ -192,7 +192,7 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
                             // carrying WriteData sets the flag.
                             if ((accessRule.FileSystemRights & FileSystemRights.WriteData) > 0)
                             {
-                                flag = true;
+                                hasWriteAccess = true;
                             }
                         }
                     }
@@ -201,11 +201,11 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
                 {
                     // Any failure while reading access rules, such as an unreachable share, is
                     // treated as no write access.
-                    flag = false;
+                    hasWriteAccess = false;
                 }
             }
 
-            return flag;
+            return hasWriteAccess;
         }
 
         /// <summary>

@@ -128,9 +128,9 @@ namespace JaldeMex.ProcessExpert.Project.Helper
             var sb = new StringBuilder();
             Regex regex = new Regex(@"{\w*}");
             var matchList = regex.Matches(value);
-            foreach (var obj in matchList)
+            foreach (var match in matchList)
             {
-                sb.Append(obj);
+                sb.Append(match);
             }
 
             return sb.ToString().Replace("{", "").Replace("}", "");
