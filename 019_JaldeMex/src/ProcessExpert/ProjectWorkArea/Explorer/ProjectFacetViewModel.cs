@@ -505,15 +505,15 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                         sb.Append(",");
                     }
                     var mvfacet = sb.ToString().TrimEnd(',');
-                    var str = new StringBuilder();
-                    str.Append(ProjectTextResources.DropText);
-                    str.Append(' ');
-                    str.Append(mvfacet);
-                    str.AppendLine();
-                    str.Append(dropPosition);
-                    str.Append(' ');
-                    str.Append(((ProjectFacetViewModel)dragDropInformation.DropTarget).Identifier);
-                    overInformation.Information = str.ToString();
+                    var information = new StringBuilder();
+                    information.Append(ProjectTextResources.DropText);
+                    information.Append(' ');
+                    information.Append(mvfacet);
+                    information.AppendLine();
+                    information.Append(dropPosition);
+                    information.Append(' ');
+                    information.Append(((ProjectFacetViewModel)dragDropInformation.DropTarget).Identifier);
+                    overInformation.Information = information.ToString();
                     overInformation.ShowInformation = true;
                     overInformation.DragDropValid = true;
                     overInformation.Effects = DragDropEffects.Move;

@@ -55,7 +55,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer
                     ValidateObject(result, "SafetyPassword");
                     isSafetyPasswordValid = false;
                 }
-                else if (value.Length < 8 || value.Length > 16)
+                else if (value.Length < CommonResources.Constants.PasswordMinLength || value.Length > CommonResources.Constants.PasswordMaxLength)
                 {
                     Result result = new Result { IsSuccess = false, ReasonForFailure = CommonResources.Resources.TextResources.PasswordBaseRule };
                     ValidateObject(result, "SafetyPassword");

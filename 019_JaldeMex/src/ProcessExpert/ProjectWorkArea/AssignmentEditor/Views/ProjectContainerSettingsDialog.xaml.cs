@@ -49,14 +49,14 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
         /// <param name="e">Routed Event Arguments</param>
         private void SimulationBoxPreviewMouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // Transcription of bug 99454 (if user tries to edit while using the right click, the user should not have the edit box appear.)
+            // If user tries to edit while using the right click, the user should not have the edit box appear.
             // Instead, preview only context menu should appear.  
             e.Handled = true;
         }
 
         private void ExpressionsGridPreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // CA21783 (CR: 44633) - Handle the Ctrl+C command over the multi selected cell in the DataGrid of Container Preferences.
+            // Handle the Ctrl+C command over the multi selected cell in the DataGrid of Container Preferences.
             if (e.Key == Key.C && Keyboard.Modifiers == System.Windows.Input.ModifierKeys.Control)
             {
                 // Ctrl+C is only taken over here when the dialog's data context is a
@@ -69,7 +69,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.AssignmentEditor.Views
                     && containerPreferenceDialogViewModel.SelectedExpressions.Count > 1
                     && containerPreferenceDialogViewModel.SelectedExpressions.Count == containerPreferenceDialogViewModel.ExpressionItemsCount)
                 {
-                    // CA22206 (CR: 46796) - If there is at least one selected expression with error, the Ctrl+C command will be disabled.
+                    // If there is at least one selected expression with error, the Ctrl+C command will be disabled.
                     if (containerPreferenceDialogViewModel.SelectedExpressions.Cast<ContainerPreferenceViewModel>().Any(x => x.HasErrors))
                     {
                         // The key is left unhandled here, so the grid still receives Ctrl+C when
