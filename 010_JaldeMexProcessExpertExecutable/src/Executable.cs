@@ -52,108 +52,108 @@ namespace JaldeMex.ProcessExpert.Executable
         /// </summary>
         [Persistent]
         [DataMember(Name = "Parent")]
-        private Reference<ExecutableGroup> mf;
+        private Reference<ExecutableGroup> parentReference;
 
         /// <summary>
         /// Defines the lastBuiltTime.
         /// </summary>
         [Persistent]
-        private DateTime mg;
+        private DateTime lastBuiltTime;
 
         /// <summary>
         /// Defines the buildState.
         /// </summary>
         [Persistent]
-        private BuiltState mh;
+        private BuiltState builtState;
 
         /// <summary>
         /// Defines the executionDomain.
         /// </summary>
         [Persistent]
-        private string mi;
+        private string executionDomain;
 
         /// <summary>
         /// Defines the isMapped.
         /// </summary>
         [Persistent]
-        private bool mj;
+        private bool isMapped;
 
         /// <summary>
         /// Defines the serviceMapping.
         /// </summary>
         [Persistent]
         [DataMember(Name = "ServiceMappings")]
-        private References<ServiceMapping> mk;
+        private References<ServiceMapping> serviceMappings;
 
         /// <summary>
         /// Defines the hardwareMapping.
         /// </summary>
         [Persistent]
         [DataMember(Name = "HardwareMappings")]
-        private References<HardwareMapping> ml;
+        private References<HardwareMapping> hardwareMappings;
 
         /// <summary>
         /// Defines the communicationMappings.
         /// </summary>
         [Persistent]
         [DataMember(Name = "CommunicationMappings")]
-        private References<CommunicationMapping> mm;
+        private References<CommunicationMapping> communicationMappings;
 
         /// <summary>
         /// Defines the serverChannelMapping.
         /// </summary>
         [Persistent]
         [DataMember(Name = "ServerChannels")]
-        private References<PeerToPeerCommunicationMapping> mn;
+        private References<PeerToPeerCommunicationMapping> serverChannels;
 
         /// <summary>
         /// Defines the logicalConfigurations.
         /// </summary>
         [Persistent]
         [DataMember(Name = "LogicalConfigurations")]
-        private References<LogicalConfigurationSet> mo;
+        private References<LogicalConfigurationSet> logicalConfigurations;
 
         /// <summary>
         /// Defines the rebuild.
         /// </summary>
         [Persistent]
-        private bool mp;
+        private bool rebuild;
 
         /// <summary>
         /// Defines the toolIdentity.
         /// </summary>
         [Persistent]
-        private string mq;
+        private string toolIdentity;
 
         /// <summary>
         /// Defines the signature.
         /// </summary>
         [Persistent]
-        private string mr;
+        private string signature;
 
         /// <summary>
         /// Defines the ValidityStatus.
         /// </summary>
         [Persistent]
-        private ValidityStatusType ms;
+        private ValidityStatusType validityStatus;
 
         /// <summary>
         /// Defines the executableGuid.
         /// </summary>
         [Persistent]
-        private Guid mt;
+        private Guid executableGuid;
 
         /// <summary>
         /// Defines the progressState.
         /// </summary>
         [Persistent]
-        private string mu;
+        private string progressState;
 
         /// <summary>
         /// Defines the isConfigChangesDone.
         /// </summary>
         [Persistent]
-        private bool mv;
+        private bool isConfigurationChangesDone;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Executable"/> class.
@@ -246,15 +246,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return (ExecutableGroup)this.mf;
+                return (ExecutableGroup)this.parentReference;
             }
 
             internal set
             {
-                if (this.mf != value)
+                if (this.parentReference != value)
                 {
-                    var oldValue = (ExecutableGroup)this.mf; 
-                    this.mf = value;
+                    var oldValue = (ExecutableGroup)this.parentReference; 
+                    this.parentReference = value;
                     this.OnModified("Parent", value, oldValue, true);
                 }
             }
@@ -269,15 +269,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mg;
+                return this.lastBuiltTime;
             }
 
             set
             {
-                if (this.mg != value)
+                if (this.lastBuiltTime != value)
                 {
-                    var oldValue = this.mg; 
-                    this.mg = value;
+                    var oldValue = this.lastBuiltTime; 
+                    this.lastBuiltTime = value;
                     this.OnModified("LastBuiltTime", value, oldValue, true);
                 }
             }
@@ -298,15 +298,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mh;
+                return this.builtState;
             }
 
             private set
             {
-                if (this.mh != value)
+                if (this.builtState != value)
                 {
-                    var oldValue = this.mh; 
-                    this.mh = value;
+                    var oldValue = this.builtState; 
+                    this.builtState = value;
                     this.OnModified("BuiltState", value, oldValue, true);
                 }
             }
@@ -321,15 +321,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mi;
+                return this.executionDomain;
             }
 
             set
             {
-                if (this.mi != value)
+                if (this.executionDomain != value)
                 {
-                    var oldValue = this.mi; 
-                    this.mi = value;
+                    var oldValue = this.executionDomain; 
+                    this.executionDomain = value;
                     this.OnModified("ExecutionDomain", value, oldValue, true);
                 }
             }
@@ -344,15 +344,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mj;
+                return this.isMapped;
             }
 
             set
             {
-                if (this.mj != value)
+                if (this.isMapped != value)
                 {
-                    var oldValue = this.mj; 
-                    this.mj = value;
+                    var oldValue = this.isMapped; 
+                    this.isMapped = value;
                     this.OnModified("IsMapped", value, oldValue, true);
                 }
             }
@@ -367,15 +367,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return new ReadOnlyCollection<ServiceMapping>(this.mk);
+                return new ReadOnlyCollection<ServiceMapping>(this.serviceMappings);
             }
 
             private set
             {
-                if (this.mk != value)
+                if (this.serviceMappings != value)
                 {
-                    var oldValue = this.mk; 
-                    this.mk = new References<ServiceMapping>(value, this, "ServiceMappings");
+                    var oldValue = this.serviceMappings; 
+                    this.serviceMappings = new References<ServiceMapping>(value, this, "ServiceMappings");
                     this.OnModified("ServiceMappings", value, oldValue, true);
                 }
             }
@@ -395,15 +395,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return new ReadOnlyCollection<HardwareMapping>(this.ml);
+                return new ReadOnlyCollection<HardwareMapping>(this.hardwareMappings);
             }
 
             private set
             {
-                if (this.ml != value)
+                if (this.hardwareMappings != value)
                 {
-                    var oldValue = this.ml; 
-                    this.ml = new References<HardwareMapping>(value, this, "HardwareMappings");
+                    var oldValue = this.hardwareMappings; 
+                    this.hardwareMappings = new References<HardwareMapping>(value, this, "HardwareMappings");
                     this.OnModified("HardwareMappings", value, oldValue, true);
                 }
             }
@@ -418,15 +418,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return new ReadOnlyCollection<CommunicationMapping>(this.mm);
+                return new ReadOnlyCollection<CommunicationMapping>(this.communicationMappings);
             }
 
             private set
             {
-                if (this.mm != value)
+                if (this.communicationMappings != value)
                 {
-                    var oldValue = this.mm; 
-                    this.mm = new References<CommunicationMapping>(value, this, "CommunicationMappings");
+                    var oldValue = this.communicationMappings; 
+                    this.communicationMappings = new References<CommunicationMapping>(value, this, "CommunicationMappings");
                     this.OnModified("CommunicationMappings", value, oldValue, true);
                 }
             }
@@ -440,15 +440,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mn;
+                return this.serverChannels;
             }
 
             private set
             {
-                if (this.mn != value)
+                if (this.serverChannels != value)
                 {
-                    var oldValue = this.mn; 
-                    this.mn = new References<PeerToPeerCommunicationMapping>(value, this, "ServerChannels");
+                    var oldValue = this.serverChannels; 
+                    this.serverChannels = new References<PeerToPeerCommunicationMapping>(value, this, "ServerChannels");
                     this.OnModified("ServerChannels", value, oldValue, true);
                 }
             }
@@ -462,15 +462,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mo;
+                return this.logicalConfigurations;
             }
 
             set
             {
-                if (this.mo != value)
+                if (this.logicalConfigurations != value)
                 {
-                    var oldValue = this.mo; 
-                    this.mo = new References<LogicalConfigurationSet>(value, this, "LogicalConfigurations");
+                    var oldValue = this.logicalConfigurations; 
+                    this.logicalConfigurations = new References<LogicalConfigurationSet>(value, this, "LogicalConfigurations");
                     this.OnModified("LogicalConfigurations", value, oldValue, true);
                 }
             }
@@ -484,15 +484,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mp;
+                return this.rebuild;
             }
 
             protected set
             {
-                if (this.mp != value)
+                if (this.rebuild != value)
                 {
-                    var oldValue = this.mp; 
-                    this.mp = value;
+                    var oldValue = this.rebuild; 
+                    this.rebuild = value;
                     this.OnModified("Rebuild", value, oldValue);
                 }
             }
@@ -540,15 +540,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mq;
+                return this.toolIdentity;
             }
 
             set
             {
-                if (this.mq != value)
+                if (this.toolIdentity != value)
                 {
-                    var oldValue = this.mq; 
-                    this.mq = value;
+                    var oldValue = this.toolIdentity; 
+                    this.toolIdentity = value;
                     this.OnModified("ToolIdentity", value, oldValue);
                 }
             }
@@ -563,15 +563,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mr;
+                return this.signature;
             }
 
             private set
             {
-                if (this.mr != value)
+                if (this.signature != value)
                 {
-                    var oldValue = this.mr; 
-                    this.mr = value;
+                    var oldValue = this.signature; 
+                    this.signature = value;
                     this.OnModified("Signature", value, oldValue, true);
                 }
             }
@@ -586,15 +586,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.ms;
+                return this.validityStatus;
             }
 
             set
             {
-                if (this.ms != value)
+                if (this.validityStatus != value)
                 {
-                    var oldValue = this.ms; 
-                    this.ms = value;
+                    var oldValue = this.validityStatus; 
+                    this.validityStatus = value;
                     this.OnModified("ValidityStatus", value, oldValue, true);
                 }
             }
@@ -614,15 +614,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mt;
+                return this.executableGuid;
             }
 
             protected set
             {
-                if (this.mt != value)
+                if (this.executableGuid != value)
                 {
-                    var oldValue = this.mt; 
-                    this.mt = value;
+                    var oldValue = this.executableGuid; 
+                    this.executableGuid = value;
                     this.OnModified("ExecutableGuid", value, oldValue, true);
                 }
             }
@@ -637,15 +637,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mu;
+                return this.progressState;
             }
 
             set
             {
-                if (this.mu != value)
+                if (this.progressState != value)
                 {
-                    var oldValue = this.mu; 
-                    this.mu = value;
+                    var oldValue = this.progressState; 
+                    this.progressState = value;
                     this.OnModified("ProgressState", value, oldValue, true);
                 }
             }
@@ -744,7 +744,7 @@ namespace JaldeMex.ProcessExpert.Executable
 
                 // Items without an existing HardwareMapping, or whose key is not among this
                 // executable's mappings, are ignored.
-                var hMapping = this.ml.FirstOrDefault(m => hardwareMapping.HardwareMapping != null && m.Key == hardwareMapping.HardwareMapping.Key);
+                var hMapping = this.hardwareMappings.FirstOrDefault(m => hardwareMapping.HardwareMapping != null && m.Key == hardwareMapping.HardwareMapping.Key);
                 if (hMapping != null)
                 {
                     string oldFullPath = hMapping.Device.Identifier + "_" + this.MappingInterfaceFullPath(hMapping);
@@ -784,7 +784,7 @@ namespace JaldeMex.ProcessExpert.Executable
             var newMappingItems = new List<HardwareMapping>();
             foreach (var hardwareMapping in hardwareMappings)
             {
-                var hMapping = this.ml.FirstOrDefault(m => hardwareMapping.HardwareMapping != null && m.Key == hardwareMapping.HardwareMapping.Key);
+                var hMapping = this.hardwareMappings.FirstOrDefault(m => hardwareMapping.HardwareMapping != null && m.Key == hardwareMapping.HardwareMapping.Key);
                 if (hMapping != null)
                 {
                     var newHardwareMapping = new HardwareMapping
@@ -933,7 +933,7 @@ namespace JaldeMex.ProcessExpert.Executable
         /// </summary>
         public IList<IDeploymentService> DeployableServices
         {
-            get { return this.mk.Select(m => m.ServiceHandler).OfType<IDeploymentService>().ToList(); }
+            get { return this.serviceMappings.Select(m => m.ServiceHandler).OfType<IDeploymentService>().ToList(); }
         }
 
         /// <summary>
@@ -945,7 +945,7 @@ namespace JaldeMex.ProcessExpert.Executable
             where T : ClientResource
         {
             var communicationClients = new List<T>();
-            var serviceMapping = this.mk.FirstOrDefault();
+            var serviceMapping = this.serviceMappings.FirstOrDefault();
             var ethernetRoot = serviceMapping?.Engine as IEthernetRoot;
             if (ethernetRoot != null)
             {
@@ -1148,7 +1148,7 @@ namespace JaldeMex.ProcessExpert.Executable
             this.ServiceMappings = reader.Read<IList<ServiceMapping>>("ServiceMappings") ?? new List<ServiceMapping>();
             // Any imported service mapping marks the executable as mapped and registers usage on
             // both the engine and the service handler.
-            this.mk.ForEach(
+            this.serviceMappings.ForEach(
                 x =>
                     {
                         x.Parent = this;
@@ -1162,7 +1162,7 @@ namespace JaldeMex.ProcessExpert.Executable
             IList<CommunicationMappingRecord> communicationMappingRecords = reader.ReadCollectionByType<IList<CommunicationMappingRecord>>("CommunicationMappings") ?? new List<CommunicationMappingRecord>();
             this.InternalizeCommunicationMappings(communicationMappingRecords);
             this.HardwareMappings = reader.Read<IList<HardwareMapping>>("HardwareMappings") ?? new List<HardwareMapping>();
-            this.ml.ForEach(
+            this.hardwareMappings.ForEach(
                 s =>
                     {
                         s.Parent = this;
@@ -1182,10 +1182,10 @@ namespace JaldeMex.ProcessExpert.Executable
             writer.Write<BuiltState>("BuiltState", this.BuiltState);
             writer.Write("ExecutionDomain", this.ExecutionDomain);
             writer.Write("LastBuiltTime", this.LastBuiltTime);
-            writer.Write<IList<ServiceMapping>>("ServiceMappings", this.mk);
+            writer.Write<IList<ServiceMapping>>("ServiceMappings", this.serviceMappings);
             var builtCommunicationMappingRecords = this.BuildCommunicationMappingsForExternalize();
             writer.WriteCollectionByType<List<CommunicationMappingRecord>>("CommunicationMappings", builtCommunicationMappingRecords);
-            writer.Write<IList<HardwareMapping>>("HardwareMappings", this.ml);
+            writer.Write<IList<HardwareMapping>>("HardwareMappings", this.hardwareMappings);
         }
 
         /// <summary>
@@ -1196,7 +1196,7 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             // Only MbtcpCommunicationMapping instances are exported here. Other communication
             // mapping types are dropped unless a subclass overrides this method.
-            return this.mm.OfType<MbtcpCommunicationMapping>().Select(mappingInfo => new MbtcpCommunicationMappingRecord(mappingInfo)).Cast<CommunicationMappingRecord>().ToList();
+            return this.communicationMappings.OfType<MbtcpCommunicationMapping>().Select(mappingInfo => new MbtcpCommunicationMappingRecord(mappingInfo)).Cast<CommunicationMappingRecord>().ToList();
         }
 
         /// <summary>
@@ -1295,7 +1295,7 @@ namespace JaldeMex.ProcessExpert.Executable
         /// <returns>bool.</returns>
         public virtual bool CheckServiceMapping()
         {
-            if (!this.mk.Any())
+            if (!this.serviceMappings.Any())
             {
                 return false;
             }
@@ -1339,7 +1339,7 @@ namespace JaldeMex.ProcessExpert.Executable
         public IList<long> GetMappedEngineKeys()
         {
             var keyList = new List<long>();
-            foreach (var serviceMapping in this.mk)
+            foreach (var serviceMapping in this.serviceMappings)
             {
                 if (serviceMapping?.Engine != null)
                 {
@@ -1471,7 +1471,7 @@ namespace JaldeMex.ProcessExpert.Executable
 
             // Hardware mappings onto devices under the server's root entity are removed together
             // with the communication mapping.
-            var deletingHardwareMappings = this.ml.Where(m => ((Equipment)m.Device).RootEntity == serverEntity).ToList();
+            var deletingHardwareMappings = this.hardwareMappings.Where(m => ((Equipment)m.Device).RootEntity == serverEntity).ToList();
             foreach (var deletingHardwareMapping in deletingHardwareMappings)
             {
                 this.RemoveMapping(deletingHardwareMapping);
@@ -1595,11 +1595,11 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 this.ProgressState = ExecutableProgressState.OutOfDate.ToString();
             }
-            else if (this.ml.Count > 0 || this.mm.Count > 0)
+            else if (this.hardwareMappings.Count > 0 || this.communicationMappings.Count > 0)
             {
                 this.ProgressState = ExecutableProgressState.HardwareOrCommunicationMapped.ToString();
             }
-            else if (this.mk.Count > 0)
+            else if (this.serviceMappings.Count > 0)
             {
                 this.ProgressState = ExecutableProgressState.ServiceMapped.ToString();
             }
@@ -1833,15 +1833,15 @@ namespace JaldeMex.ProcessExpert.Executable
             // Service mappings are deleted through their deletor first, so engine and handler
             // usages are released. The copy keeps the loop valid while the deletor removes items
             // from the list.
-            foreach (var serviceMapping in this.mk.ToList())
+            foreach (var serviceMapping in this.serviceMappings.ToList())
             {
                 serviceMapping.GetDeletor().Delete(serviceMapping);
             }
 
-            this.ml.Clear();
-            this.mm.Clear();
+            this.hardwareMappings.Clear();
+            this.communicationMappings.Clear();
             this.ServerChannels.Clear();
-            this.mk.Clear();
+            this.serviceMappings.Clear();
             base.Evict();
         }
 
@@ -1901,7 +1901,7 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             // When a mapping already exists for this service, the call is a remap and the
             // deployment check applies.
-            bool checkDeployed = this.mk.Any(s => s.PeService.Key == service.Key);
+            bool checkDeployed = this.serviceMappings.Any(s => s.PeService.Key == service.Key);
             this.CreateServiceMapping(service, engine, checkDeployed);
         }
 
@@ -1931,7 +1931,7 @@ namespace JaldeMex.ProcessExpert.Executable
             string target = engine.Identifier;
             if (serviceHandlers.Any())
             {
-                var fMapping = this.mk.FirstOrDefault(e => e.PeService.Key == service.Key);
+                var fMapping = this.serviceMappings.FirstOrDefault(e => e.PeService.Key == service.Key);
                 if (fMapping != null)
                 {
                     // On a remap, the existing mapping object is kept and its engine and handler
@@ -2093,15 +2093,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.mv;
+                return this.isConfigurationChangesDone;
             }
 
             set
             {
-                if (this.mv != value)
+                if (this.isConfigurationChangesDone != value)
                 {
-                    var oldValue = this.mv; 
-                    this.mv = value;
+                    var oldValue = this.isConfigurationChangesDone; 
+                    this.isConfigurationChangesDone = value;
                     this.OnModified("IsConfigurationChangesDone", value, oldValue, false);
                 }
             }
@@ -2135,7 +2135,7 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             cannotReason = string.Empty;
             bool canGenerateAndBuild = true;
-            if (!this.mk.Any())
+            if (!this.serviceMappings.Any())
             {
                 cannotReason = "Service Mapping is not performed";
                 canGenerateAndBuild = false;
@@ -2224,7 +2224,7 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 // A service mapping only refreshes the progress state and does not mark the build
                 // out of date.
-                this.mk.Add(serviceMapping);
+                this.serviceMappings.Add(serviceMapping);
                 item.Parent = this;
                 this.UpdateProgressState(this);
             }
@@ -2233,7 +2233,7 @@ namespace JaldeMex.ProcessExpert.Executable
             if (hardwareMapping != null)
             {
                 this.SetBuiltState(BuiltState.OutOfDate);
-                this.ml.Add(hardwareMapping);
+                this.hardwareMappings.Add(hardwareMapping);
                 item.Parent = this;
             }
 
@@ -2243,7 +2243,7 @@ namespace JaldeMex.ProcessExpert.Executable
                 // A communication mapping marks the build out of date with rebuild, while a
                 // hardware mapping does not set the rebuild flag.
                 this.SetBuiltState(BuiltState.OutOfDate, true);
-                this.mm.Add(communicationMapping);
+                this.communicationMappings.Add(communicationMapping);
                 item.Parent = this;
             }
         }
@@ -2261,7 +2261,7 @@ namespace JaldeMex.ProcessExpert.Executable
             {
                 serviceMapping.LockForDeletion("Service Mapping");
                 serviceMapping.ServiceHandler.UnregisterUsage(this);
-                this.mk.Remove(serviceMapping);
+                this.serviceMappings.Remove(serviceMapping);
                 serviceMapping.Evict();
             }
 
@@ -2274,7 +2274,7 @@ namespace JaldeMex.ProcessExpert.Executable
                 hardwareMapping.Device.RootEntity.LockForModification(hardwareMapping.Device.Identifier, purpose);
                 hardwareMapping.Device.UnregisterUsage(this);
                 this.SetBuiltState(BuiltState.OutOfDate);
-                this.ml.Remove(hardwareMapping);
+                this.hardwareMappings.Remove(hardwareMapping);
                 hardwareMapping.Evict();
             }
 
@@ -2304,7 +2304,7 @@ namespace JaldeMex.ProcessExpert.Executable
                 // Rebuild is forced on even when the executable was never built, which overrides
                 // the NotBuilt rule in SetBuiltState.
                 this.Rebuild = true;
-                this.mm.Remove(communicationMapping);
+                this.communicationMappings.Remove(communicationMapping);
                 communicationMapping.Evict();
             }
 
@@ -2376,7 +2376,7 @@ namespace JaldeMex.ProcessExpert.Executable
                     string.Format(CultureInfo.InvariantCulture, "{0} {1}", "Map Service", "Executable"),
                     this.EntityType))
             {
-                var mapping = this.mk.FirstOrDefault(e => e.PeService.Key == service.Key);
+                var mapping = this.serviceMappings.FirstOrDefault(e => e.PeService.Key == service.Key);
                 if (mapping != null)
                 {
                     new IsEntityInvolvedInMapping() { Target = mapping, Identifier = "Service Mapping" }.Execute();
@@ -2417,7 +2417,7 @@ namespace JaldeMex.ProcessExpert.Executable
             // IsMapped is recomputed after removal, and the build state is reset when no service
             // mapping remains.
             this.IsMapped = this.CheckServiceMapping();
-            if (!this.mk.Any())
+            if (!this.serviceMappings.Any())
             {
                 this.ClearExecutableContent();
             }
@@ -2465,7 +2465,7 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             // The base implementation removes every hardware mapping regardless of which service
             // mapping is passed.
-            foreach (var mapping in this.ml.ToList())
+            foreach (var mapping in this.hardwareMappings.ToList())
             {
                 this.RemoveMapping(mapping);
             }
@@ -2479,7 +2479,7 @@ namespace JaldeMex.ProcessExpert.Executable
         public IList<Entity> GetDeployableServiceEntities(IEngine engine)
         {
             var serviceEntities = new List<Entity>();
-            foreach (var serviceMapping in this.mk)
+            foreach (var serviceMapping in this.serviceMappings)
             {
                 if (serviceMapping.Engine.Key == engine.Key)
                 {
@@ -2499,9 +2499,9 @@ namespace JaldeMex.ProcessExpert.Executable
             HardwareMappingInfoResult result = new HardwareMappingInfoResult();
 
             // Only the first service mapping's engine supplies the mappable devices.
-            if (this.mk.Any())
+            if (this.serviceMappings.Any())
             {
-                ServiceMapping serviceMapping = this.mk.First();
+                ServiceMapping serviceMapping = this.serviceMappings.First();
                 var devices = new List<Device>();
                 var mappableEngine = serviceMapping.Engine as IHardwareMappableDevice;
                 if (mappableEngine != null)
@@ -2511,7 +2511,7 @@ namespace JaldeMex.ProcessExpert.Executable
                     result.IsSuccess = true;
                 }
 
-                foreach (var communicationMapping in this.mm)
+                foreach (var communicationMapping in this.communicationMappings)
                 {
                     var serverResource = communicationMapping.Server as ServerResource;
                     if (serverResource != null)
@@ -2589,7 +2589,7 @@ namespace JaldeMex.ProcessExpert.Executable
                     // A set is created only when some mapped engine contains the owner equipment.
                     // Otherwise null is returned, and callers that dereference the result then
                     // fail.
-                    if (this.mk.Select(mapping => (ControllerBase)mapping.Engine).Any(controller => controller.GetEquipment(owner.Identifier) != null))
+                    if (this.serviceMappings.Select(mapping => (ControllerBase)mapping.Engine).Any(controller => controller.GetEquipment(owner.Identifier) != null))
                     {
                         equipmentConfig = new LogicalConfigurationSet(owner);
                         this.LogicalConfigurations.Add(equipmentConfig);
@@ -2677,7 +2677,7 @@ namespace JaldeMex.ProcessExpert.Executable
             engine.LockForModification(engine.Identifier, "Communication Mapping");
             // A client and server pair maps to at most one communication mapping. Usages are
             // registered only when the mapping is first created.
-            var communicationMapping = this.mm.FirstOrDefault(m => m.Client == info.Client && m.Server == info.Server);
+            var communicationMapping = this.communicationMappings.FirstOrDefault(m => m.Client == info.Client && m.Server == info.Server);
             if (communicationMapping == null)
             {
                 communicationMapping = new CommunicationMapping { Client = info.Client, Server = info.Server };
@@ -2719,7 +2719,7 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             var engine = ((ServerResource)info.Server).Parent.RootEntity;
             engine.LockForModification(engine.Identifier, "Communication Mapping");
-            return this.mm.FirstOrDefault(m => m.Client == info.Client && m.Server == info.Server);
+            return this.communicationMappings.FirstOrDefault(m => m.Client == info.Client && m.Server == info.Server);
         }
 
         /// <summary>
@@ -2775,11 +2775,11 @@ namespace JaldeMex.ProcessExpert.Executable
             if (info.IsPeerToPeer)
             {
                 // Peer-to-peer mappings also have to match the partner executable's key.
-                mapping = this.mm.OfType<PeerToPeerCommunicationMapping>().FirstOrDefault(m => m.Client == info.Client && m.Server == info.Server && m.PartnerExecutable.Key == info.ServerExecutableKey);
+                mapping = this.communicationMappings.OfType<PeerToPeerCommunicationMapping>().FirstOrDefault(m => m.Client == info.Client && m.Server == info.Server && m.PartnerExecutable.Key == info.ServerExecutableKey);
             }
             else
             {
-                mapping = this.mm.FirstOrDefault(m => m.Client == info.Client && m.Server == info.Server);
+                mapping = this.communicationMappings.FirstOrDefault(m => m.Client == info.Client && m.Server == info.Server);
             }
 
             return mapping;

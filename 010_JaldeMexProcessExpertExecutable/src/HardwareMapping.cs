@@ -28,16 +28,16 @@ namespace JaldeMex.ProcessExpert.Executable
         /// </summary>
         [DataMember(Name = "AssignmentInterface")]
         [Persistent]
-        private Reference<AssignmentInterface> rq;
+        private Reference<AssignmentInterface> assignmentInterfaceReference;
         [DataMember(Name = "ProjectFacet")]
         [Persistent]
-        private Reference<ProjectFacet> rr;
+        private Reference<ProjectFacet> projectFacetReference;
         [DataMember(Name = "MappingInterface")]
         [Persistent]
-        private Reference<InstanceInterface> rs;
+        private Reference<InstanceInterface> mappingInterfaceReference;
         [DataMember(Name = "Device")]
         [Persistent]
-        private Reference<Device> rt;
+        private Reference<Device> deviceReference;
 
         /// <summary>
         /// Gets or sets the reference <see cref="AssignmentInterface"/>.
@@ -48,17 +48,17 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.rq;
+                return this.assignmentInterfaceReference;
             }
 
             set
             {
                 // Every setter raises OnModified only when the value actually changes, so Read can
                 // assign values without extra checks.
-                if (this.rq != value)
+                if (this.assignmentInterfaceReference != value)
                 {
-                    AssignmentInterface oldValue = this.rq;
-                    this.rq = value;
+                    AssignmentInterface oldValue = this.assignmentInterfaceReference;
+                    this.assignmentInterfaceReference = value;
                     this.OnModified("AssignmentInterface", value, oldValue, true);
                 }
             }
@@ -73,15 +73,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.rr;
+                return this.projectFacetReference;
             }
 
             set
             {
-                if (this.rr != value)
+                if (this.projectFacetReference != value)
                 {
-                    ProjectFacet oldValue = this.rr;
-                    this.rr = value;
+                    ProjectFacet oldValue = this.projectFacetReference;
+                    this.projectFacetReference = value;
                     this.OnModified("ProjectFacet", value, oldValue, true);
                 }
             }
@@ -96,15 +96,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.rs;
+                return this.mappingInterfaceReference;
             }
 
             set
             {
-                if (this.rs != value)
+                if (this.mappingInterfaceReference != value)
                 {
-                    InstanceInterface oldValue = this.rs;
-                    this.rs = value;
+                    InstanceInterface oldValue = this.mappingInterfaceReference;
+                    this.mappingInterfaceReference = value;
                     this.OnModified("MappingInterface", value, oldValue, true);
                 }
             }
@@ -119,15 +119,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.rt;
+                return this.deviceReference;
             }
 
             set
             {
-                if (this.rt != value)
+                if (this.deviceReference != value)
                 {
-                    Device oldValue = this.rt;
-                    this.rt = value;
+                    Device oldValue = this.deviceReference;
+                    this.deviceReference = value;
                     this.OnModified("Device", value, oldValue, true);
                 }
             }

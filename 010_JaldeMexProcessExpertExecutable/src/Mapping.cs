@@ -33,7 +33,7 @@ namespace JaldeMex.ProcessExpert.Executable
         /// </summary>
         [DataMember(Name = "Parent")]
         [Persistent]
-        private Reference<Executable> rw;
+        private Reference<Executable> parentReference;
 
         #endregion
 
@@ -47,17 +47,17 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.rw;
+                return this.parentReference;
             }
 
             internal set
             {
                 // Change notification fires only on a real change, so assigning the current parent
                 // again raises nothing.
-                if (this.rw != value)
+                if (this.parentReference != value)
                 {
-                    Executable oldValue = this.rw;
-                    this.rw = value;
+                    Executable oldValue = this.parentReference;
+                    this.parentReference = value;
                     this.OnModified("Parent", value, oldValue, true);
                 }
             }

@@ -24,13 +24,13 @@ namespace JaldeMex.ProcessExpert.Executable
     {
         [DataMember(Name = "ServiceHandler")]
         [Persistent]
-        private Reference<ServiceHandler> rx;
+        private Reference<ServiceHandler> serviceHandlerReference;
         [DataMember(Name = "PeService")]
         [Persistent]
-        private Reference<PeService> ry;
+        private Reference<PeService> peServiceReference;
         [DataMember(Name = "Engine")]
         [Persistent]
-        private Reference<IEngine> rz;
+        private Reference<IEngine> engineReference;
 
         /// <summary>
         /// Gets or sets the reference <see cref="ServiceHandler"/>.
@@ -40,15 +40,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.rx;
+                return this.serviceHandlerReference;
             }
 
             set
             {
-                if (this.rx != value)
+                if (this.serviceHandlerReference != value)
                 {
-                    ServiceHandler oldValue = this.rx;
-                    this.rx = value;
+                    ServiceHandler oldValue = this.serviceHandlerReference;
+                    this.serviceHandlerReference = value;
                     this.OnModified("ServiceHandler", value, oldValue, true);
                 }
             }
@@ -62,15 +62,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.ry;
+                return this.peServiceReference;
             }
 
             set
             {
-                if (this.ry != value)
+                if (this.peServiceReference != value)
                 {
-                    PeService oldValue = this.ry;
-                    this.ry = value;
+                    PeService oldValue = this.peServiceReference;
+                    this.peServiceReference = value;
                     this.OnModified("PeService", value, oldValue, true);
                 }
             }
@@ -84,15 +84,15 @@ namespace JaldeMex.ProcessExpert.Executable
         {
             get
             {
-                return this.rz?.Value;
+                return this.engineReference?.Value;
             }
 
             set
             {
-                if (this.rz != new Reference<IEngine>(value))
+                if (this.engineReference != new Reference<IEngine>(value))
                 {
-                    IEngine oldValue = this.rz?.Value;
-                    this.rz = new Reference<IEngine>(value);
+                    IEngine oldValue = this.engineReference?.Value;
+                    this.engineReference = new Reference<IEngine>(value);
                     this.OnModified("Engine", value, oldValue, true);
                 }
             }
