@@ -33,19 +33,19 @@ namespace JaldeMex.ProcessExpert.Core.DataObjects
         /// </summary>
         [Persistent]
         [DataMember(Name = "ReferredEntity")]
-        Reference<Entity> bo;
+        Reference<Entity> referredEntityReference;
         [Persistent]
         public Entity ReferredEntity
         {
-            get { return bo; }
+            get { return referredEntityReference; }
             private set
             {
                 // Raises OnModified only when the value really changes, so assigning the same
                 // value does not mark the entity modified.
-                if (this.bo != value)
+                if (this.referredEntityReference != value)
                 {
-                    var old = this.bo;
-                    this.bo = value;
+                    var old = this.referredEntityReference;
+                    this.referredEntityReference = value;
                     // Passes the new value before the old value.
                     OnModified("ReferredEntity", value, old, true);
                 }
@@ -53,21 +53,21 @@ namespace JaldeMex.ProcessExpert.Core.DataObjects
         }
 
         /// <summary>
-        /// Same pattern as bo. Keep the DataMember name stable.
+        /// Same pattern as referredEntityReference. Keep the DataMember name stable.
         /// </summary>
         [Persistent]
         [DataMember(Name = "DependentEntity")]
-        Reference<Entity> bp;
+        Reference<Entity> dependentEntityReference;
         [Persistent]
         public Entity DependentEntity
         {
-            get { return bp; }
+            get { return dependentEntityReference; }
             private set
             {
-                if (this.bp != value)
+                if (this.dependentEntityReference != value)
                 {
-                    var old = this.bp;
-                    this.bp = value;
+                    var old = this.dependentEntityReference;
+                    this.dependentEntityReference = value;
                     OnModified("DependentEntity", value, old, true);
                 }
             }
@@ -78,19 +78,19 @@ namespace JaldeMex.ProcessExpert.Core.DataObjects
         /// instead.
         /// </summary>
         [Persistent]
-        string bq;
+        string usageDescription;
         [DataMember]
         [Persistent]
         public string UsageDescription
         {
-            get { return bq; }
+            get { return usageDescription; }
             private set
             {
                 // Ordinal string comparison. Null to empty counts as a change.
-                if (this.bq != value)
+                if (this.usageDescription != value)
                 {
-                    var old = this.bq;
-                    this.bq = value;
+                    var old = this.usageDescription;
+                    this.usageDescription = value;
                     OnModified("UsageDescription", value, old, true);
                 }
             }
