@@ -37,7 +37,7 @@ namespace JaldeMex.ProcessExpert.Systems
         /// </summary>
         [Persistent]
         [DataMember(Name = "Children")]
-        private References<Node> fx;
+        private References<Node> children;
 
         /// <summary>
         /// Gets the children of the folder.
@@ -49,15 +49,15 @@ namespace JaldeMex.ProcessExpert.Systems
         {
             // Returns the live list. Add and Remove calls on it change the folder without going
             // through the setter.
-            get { return fx; }
+            get { return children; }
             // Wraps the given list in a new References bound to this folder. It raises OnModified
             // only when a different list instance is assigned.
             private set
             {
-                if (!ReferenceEquals(fx, value))
+                if (!ReferenceEquals(children, value))
                 {
-                    IList<Node> oldValue = fx;
-                    fx = new References<Node>(value, this, "Children", false);
+                    IList<Node> oldValue = children;
+                    children = new References<Node>(value, this, "Children", false);
                     OnModified("Children", value, oldValue, true);
                 }
             }

@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Systems
 
         [DataMember(Name = "Parent")]
         [Persistent]
-        private Reference<Group> gk;
+        private Reference<Group> parentReference;
 
         [Persistent]
         /// <summary>
@@ -33,22 +33,22 @@ namespace JaldeMex.ProcessExpert.Systems
         /// <value>The parent group.</value>
         public Group Parent
         {
-            get { return gk; }
+            get { return parentReference; }
             internal set
             {
                 // Compares the stored references rather than the Group objects, so reassigning the
                 // same parent does not raise OnModified.
-                if (gk != (Reference<Group>)value)
+                if (parentReference != (Reference<Group>)value)
                 {
-                    Group oldValue = gk;
-                    gk = value;
+                    Group oldValue = parentReference;
+                    parentReference = value;
                     OnModified("Parent", value, oldValue, true);
                 }
             }
         }
 
         [Persistent]
-        private string gl;
+        private string identifier;
 
         [Persistent]
         [DataMember]
@@ -58,13 +58,13 @@ namespace JaldeMex.ProcessExpert.Systems
         /// <value>The name of the identifier.</value>
         public string Identifier
         {
-            get { return gl; }
+            get { return identifier; }
             set
             {
-                if (gl != value)
+                if (identifier != value)
                 {
-                    string oldValue = gl;
-                    gl = value;
+                    string oldValue = identifier;
+                    identifier = value;
                     OnModified("Identifier", value, oldValue, true);
 
                 }
