@@ -498,7 +498,7 @@ namespace JaldeMex.ProcessExpert.Application
         /// </summary>
         public static Object LockObject { get { return lockObject; } }
 
-        private int kx;
+        private int graphicalLocation;
 
         /// <summary>
         /// Gets or sets the graphical location.
@@ -510,17 +510,17 @@ namespace JaldeMex.ProcessExpert.Application
         {
             get
             {
-                return kx;
+                return graphicalLocation;
             }
 
             set
             {
                 // OnModified is raised only on an actual change, and it receives the new value
                 // before the old one.
-                if (kx != value)
+                if (graphicalLocation != value)
                 {
-                    var old = kx;
-                    kx = value;
+                    var old = graphicalLocation;
+                    graphicalLocation = value;
                     OnModified("GraphicalLocation", value, old, true);
                 }
             }
