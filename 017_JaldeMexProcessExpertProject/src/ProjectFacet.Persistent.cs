@@ -52,41 +52,41 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         /// <summary>EagerLoad: True</summary>
         [DataMember(Name = "InstanceFacet")]
         [Persistent(Indexed = true)]
-        private Reference<InstanceFacet> eq;
+        private Reference<InstanceFacet> instanceFacetReference;
         /// <summary>EagerLoad: True</summary>
         [DataMember(Name = "MappingInterfaces")]
         [Persistent]
-        private References<AssignmentInterface> er;
+        private References<AssignmentInterface> mappingInterfaces;
 
         [Persistent]
-        private AssignmentState es;
+        private AssignmentState assignmentState;
         [Persistent]
-        private GenerationState et;
+        private GenerationState generationState;
         [Persistent]
-        private GenerationState eu;
+        private GenerationState lastGenerationState;
         [Persistent]
-        private string ev;
+        private string templateIdentifier;
         [Persistent]
-        private string ew;
+        private string templateVersion;
         [Persistent(Indexed = true)]
         [DataMember(Name = "Parent")]
-        private Reference<Container> ex;
+        private Reference<Container> parentReference;
         [Persistent]
-        private long ey;
+        private long internalOrder;
         [Persistent]
-        private long ez;
+        private long previousContainerId;
         [Persistent]
-        private string fa;
+        private string generationResult;
         [Persistent]
-        private Reference<LocalContent> fb;
+        private Reference<LocalContent> contentReference;
         [Persistent]
-        private IList<ElementData> fc;
+        private IList<ElementData> generatedData;
         [Persistent]
-        private string fe;
+        private string instanceIdentifier;
         [Persistent]
-        private string ff;
+        private string instanceTemplateIdentifier;
         [Persistent]
-        private string fg;
+        private string path;
         
         /// <summary>EagerLoad: True</summary>
         [Persistent(Indexed = true)]
@@ -100,12 +100,12 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return ((InstanceFacet)this.eq);}
+                return ((InstanceFacet)this.instanceFacetReference);}
             private set {
 
-                if ((this.eq != ((Reference<InstanceFacet>)(value)))) {
-                    InstanceFacet old = ((InstanceFacet)this.eq);
-                    this.eq = ((Reference<InstanceFacet>)(value));
+                if ((this.instanceFacetReference != ((Reference<InstanceFacet>)(value)))) {
+                    InstanceFacet old = ((InstanceFacet)this.instanceFacetReference);
+                    this.instanceFacetReference = ((Reference<InstanceFacet>)(value));
                     this.OnModified("InstanceFacet", value, old, true);
                 }
             }
@@ -125,13 +125,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.er;
+                return this.mappingInterfaces;
             }
             set {
 
-                if ((((Object)(this.er)) != value)) {
-                    IList<AssignmentInterface> old = this.er;
-                    this.er = new References<AssignmentInterface>(value, this, "MappingInterfaces", false);
+                if ((((Object)(this.mappingInterfaces)) != value)) {
+                    IList<AssignmentInterface> old = this.mappingInterfaces;
+                    this.mappingInterfaces = new References<AssignmentInterface>(value, this, "MappingInterfaces", false);
                     this.OnModified("MappingInterfaces", value, old, true);
                 }
             }
@@ -148,13 +148,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.es;
+                return this.assignmentState;
             }
             set {
 
-                if ((this.es != value)) {
-                    AssignmentState old = this.es;
-                    this.es = value;
+                if ((this.assignmentState != value)) {
+                    AssignmentState old = this.assignmentState;
+                    this.assignmentState = value;
                     this.OnModified("AssignmentState", value, old, true);
                 }
             }
@@ -171,13 +171,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.et;
+                return this.generationState;
             }
             set {
 
-                if ((this.et != value)) {
-                    GenerationState old = this.et;
-                    this.et = value;
+                if ((this.generationState != value)) {
+                    GenerationState old = this.generationState;
+                    this.generationState = value;
                     this.OnModified("GenerationState", value, old, true);
                 }
             }
@@ -195,13 +195,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.eu;
+                return this.lastGenerationState;
             }
             set {
 
-                if ((this.eu != value)) {
-                    GenerationState old = this.eu;
-                    this.eu = value;
+                if ((this.lastGenerationState != value)) {
+                    GenerationState old = this.lastGenerationState;
+                    this.lastGenerationState = value;
                     this.OnModified("LastGenerationState", value, old, false);
                 }
             }
@@ -219,13 +219,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.ev;
+                return this.templateIdentifier;
             }
             protected set {
 
-                if ((this.ev != value)) {
-                    string old = this.ev;
-                    this.ev = value;
+                if ((this.templateIdentifier != value)) {
+                    string old = this.templateIdentifier;
+                    this.templateIdentifier = value;
                     this.OnModified("TemplateIdentifier", value, old, true);
                 }
             }
@@ -250,13 +250,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.ew;
+                return this.templateVersion;
             }
             set {
 
-                if ((this.ew != value)) {
-                    string old = this.ew;
-                    this.ew = value;
+                if ((this.templateVersion != value)) {
+                    string old = this.templateVersion;
+                    this.templateVersion = value;
                     this.OnModified("TemplateVersion", value, old, false);
                 }
             }
@@ -273,12 +273,12 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return ((Container)this.ex);}
+                return ((Container)this.parentReference);}
             set {
 
-                if ((this.ex != ((Reference<Container>)(value)))) {
-                    Container old = ((Container)this.ex);
-                    this.ex = ((Reference<Container>)(value));
+                if ((this.parentReference != ((Reference<Container>)(value)))) {
+                    Container old = ((Container)this.parentReference);
+                    this.parentReference = ((Reference<Container>)(value));
                     this.OnModified("Parent", value, old, true);
                 }
             }
@@ -295,13 +295,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.ey;
+                return this.internalOrder;
             }
             set {
 
-                if ((this.ey != value)) {
-                    long old = this.ey;
-                    this.ey = value;
+                if ((this.internalOrder != value)) {
+                    long old = this.internalOrder;
+                    this.internalOrder = value;
                     this.OnModified("InternalOrder", value, old, true);
                 }
             }
@@ -318,13 +318,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.ez;
+                return this.previousContainerId;
             }
             set {
 
-                if ((this.ez != value)) {
-                    long old = this.ez;
-                    this.ez = value;
+                if ((this.previousContainerId != value)) {
+                    long old = this.previousContainerId;
+                    this.previousContainerId = value;
                     this.OnModified("PreviousContainerId", value, old, false);
                 }
             }
@@ -341,13 +341,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.fa;
+                return this.generationResult;
             }
             set {
 
-                if ((this.fa != value)) {
-                    string old = this.fa;
-                    this.fa = value;
+                if ((this.generationResult != value)) {
+                    string old = this.generationResult;
+                    this.generationResult = value;
                     this.OnModified("GenerationResult", value, old, false);
                 }
             }
@@ -364,12 +364,12 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return ((LocalContent)this.fb);}
+                return ((LocalContent)this.contentReference);}
             set {
 
-                if ((this.fb != ((Reference<LocalContent>)(value)))) {
-                    LocalContent old = ((LocalContent)this.fb);
-                    this.fb = ((Reference<LocalContent>)(value));
+                if ((this.contentReference != ((Reference<LocalContent>)(value)))) {
+                    LocalContent old = ((LocalContent)this.contentReference);
+                    this.contentReference = ((Reference<LocalContent>)(value));
                     this.OnModified("Content", value, old, false);
                 }
             }
@@ -387,20 +387,20 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.fc;
+                return this.generatedData;
             }
             set {
 
-                if ((((Object)(this.fc)) != value)) {
-                    IList<ElementData> old = this.fc;
-                    this.fc = value;
+                if ((((Object)(this.generatedData)) != value)) {
+                    IList<ElementData> old = this.generatedData;
+                    this.generatedData = value;
                     this.OnModified("GeneratedData", value, old, false);
                 }
             }
         }
         #pragma warning disable 649
         [Persistent]
-        private bool fd;
+        private bool isCompositeFacet;
         #pragma warning restore 649
 
         /// <summary>Indicates whether the solver instance was a composite when the facet was assigned.</summary>
@@ -414,13 +414,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.fd;
+                return this.isCompositeFacet;
             }
             private set {
 
-                if ((this.fd != value)) {
-                    bool old = this.fd;
-                    this.fd = value;
+                if ((this.isCompositeFacet != value)) {
+                    bool old = this.isCompositeFacet;
+                    this.isCompositeFacet = value;
                     this.OnModified("IsCompositeFacet", value, old, false);
                 }
             }
@@ -437,13 +437,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.fe;
+                return this.instanceIdentifier;
             }
             private set {
 
-                if ((this.fe != value)) {
-                    string old = this.fe;
-                    this.fe = value;
+                if ((this.instanceIdentifier != value)) {
+                    string old = this.instanceIdentifier;
+                    this.instanceIdentifier = value;
                     this.OnModified("InstanceIdentifier", value, old, true);
                 }
             }
@@ -461,13 +461,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.ff;
+                return this.instanceTemplateIdentifier;
             }
             private set {
 
-                if ((this.ff != value)) {
-                    string old = this.ff;
-                    this.ff = value;
+                if ((this.instanceTemplateIdentifier != value)) {
+                    string old = this.instanceTemplateIdentifier;
+                    this.instanceTemplateIdentifier = value;
                     this.OnModified("InstanceTemplateIdentifier", value, old, true);
                 }
             }
@@ -485,13 +485,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.fg;
+                return this.path;
             }
             private set {
 
-                if ((this.fg != value)) {
-                    string old = this.fg;
-                    this.fg = value;
+                if ((this.path != value)) {
+                    string old = this.path;
+                    this.path = value;
                     this.OnModified("Path", value, old, true);
                 }
             }
@@ -530,7 +530,7 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         }
         #pragma warning disable 649
         [Persistent]
-        private long fh;
+        private long instanceKey;
         #pragma warning restore 649
 
         [Persistent]
@@ -539,13 +539,13 @@ using Composite = JaldeMex.ProcessExpert.Solver.Composite;
         
             get {
 
-                return this.fh;
+                return this.instanceKey;
             }
             private set {
 
-                if ((this.fh != value)) {
-                    long old = this.fh;
-                    this.fh = value;
+                if ((this.instanceKey != value)) {
+                    long old = this.instanceKey;
+                    this.instanceKey = value;
                     this.OnModified("InstanceKey", value, old, true);
                 }
             }
