@@ -43,20 +43,20 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 			{
 				// Data always goes to the first tag container of the first cluster. One is created
 				// when that cluster has no tag container yet.
-				if (ado[0].Tags.Count <= 0)
+				if (clusters[0].Tags.Count <= 0)
 				{
-					ado[0].CreateTagContainer(null, true);
+					clusters[0].CreateTagContainer(null, true);
 				}
 				
-				instances.AddRange(ado[0].Tags[0].Assign(dataFacets));
+				instances.AddRange(clusters[0].Tags[0].Assign(dataFacets));
 			}
 			if (serverEvents.Any())
 			{
-				instances.AddRange(ado[0].ServerEvents.Assign(serverEvents));
+				instances.AddRange(clusters[0].ServerEvents.Assign(serverEvents));
 			}
 			if (clientEvents.Any())
 			{
-				instances.AddRange(ado[0].ClientEvents.Assign(clientEvents));
+				instances.AddRange(clusters[0].ClientEvents.Assign(clientEvents));
 			}
 			// The same instance can come back from several facets or targets, so duplicates are
 			// removed before returning.
@@ -73,7 +73,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 		{
 			var list = new List<ProcessExpert.Project.Project>();
 
-			foreach (Cluster c in ado)
+			foreach (Cluster c in clusters)
 			{
 				foreach (TagContainer tc in c.Tags)
 				{
@@ -90,7 +90,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 		public override Container GetSupportedContainer(long projectKey)
 		{
 			Container container = null;
-			foreach (Cluster c in ado)
+			foreach (Cluster c in clusters)
 			{
 				foreach (TagContainer tc in c.Tags)
 				{
@@ -129,7 +129,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 			var dataFacets = new List<InstanceFacet>();
 
 			// The target cluster is the one whose identifier equals the selected path type.
-			var cluster = ado.FirstOrDefault(i => i.Identifier == containerInformation.SelectedPathType);
+			var cluster = clusters.FirstOrDefault(i => i.Identifier == containerInformation.SelectedPathType);
 			if (cluster == null)
 			{
 				SkippedAssignment = true;
@@ -164,7 +164,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 					// cluster owns that name, nothing is created. The assignment is reported as
 					// skipped instead of making a second container with the same identifier.
 					bool assignmentSkipped = false;
-					foreach (var cluster2 in ado)
+					foreach (var cluster2 in clusters)
 					{
 						if (cluster2.Tags.Any(i => i.Identifier == containerInformation.Identifier))
 						{
@@ -376,7 +376,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 			bool includeAsImport = false;
 			// Pages go into a sub-project include when the project already has one. Without
 			// includes, the page is placed in the project itself.
-			var parentProjectIncludes = this.adl.Where(x => x is LocalProjectContent && (x as LocalProjectContent).IsSubProjectInclude == true).ToArray();
+			var parentProjectIncludes = this.localIncludes.Where(x => x is LocalProjectContent && (x as LocalProjectContent).IsSubProjectInclude == true).ToArray();
 			LocalProjectContent xbaIncludeProject = null;
 			if (parentProjectIncludes.Length > 0)
 			{
@@ -413,7 +413,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 			}
 
 			// The page is added to the page list only after its include parent is settled.
-			adn.Add(page);
+			pages.Add(page);
 
 
 			SendCreateNotification(page);
@@ -431,7 +431,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 				ClientEvents = { ParentProject = this }
 			};
 
-			ado.Add(cluster);
+			clusters.Add(cluster);
 
 			SendCreateNotification(cluster);
 
@@ -441,13 +441,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 		internal Page CreatePage()
 		{
 			// Default identifiers are made unique with a prefix, such as "Page_" or "Cluster_".
-			string identifier = DatasetExtensions.UniqueString(adn, "Page_", p => p.Identifier);
+			string identifier = DatasetExtensions.UniqueString(pages, "Page_", p => p.Identifier);
 			return CreatePage(identifier);
 		}
 
 		internal object CreateCluster()
 		{
-			string identifier = DatasetExtensions.UniqueString(ado, "Cluster_", c => c.Identifier);
+			string identifier = DatasetExtensions.UniqueString(clusters, "Cluster_", c => c.Identifier);
 			var newCluster = CreateCluster(identifier);
 			// Only clusters created without a given identifier are flagged as modified here.
 			// Clusters created by name, including imports, are not.

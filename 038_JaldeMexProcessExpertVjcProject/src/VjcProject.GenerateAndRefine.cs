@@ -59,13 +59,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 // A project must keep at least one cluster. This check runs inside the
                 // transaction, so a failed check leaves the record incomplete and nothing is
                 // evicted or removed.
-                Verify.IsTrue(this.ado.Count > 1, MinClusterError);
+                Verify.IsTrue(this.clusters.Count > 1, MinClusterError);
 
 				// Items are evicted before the cluster leaves the collection, while the item is
 				// still part of this project.
 				item.BulkEvict(this);
 
-                this.ado.Remove(item);
+                this.clusters.Remove(item);
 
                 dr.Complete = true;
             }
@@ -75,7 +75,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public bool CanDelete(Cluster item, out string cannotDeleteReason)
         {
             // Mirrors the check in Delete, so a caller sees the reason before Delete would throw.
-            if (this.ado.Count <= 1)
+            if (this.clusters.Count <= 1)
             {
                 cannotDeleteReason = MinClusterError;
                 return false;
@@ -97,12 +97,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             NotificationHelper.SendNotification("Generate", this.EntityFullPath, string.Format(CultureInfo.InvariantCulture, "Starting project generation..."), this.EntityType);
             var strategy = new VjcProjectGenerationStrategy
             {
-                Pages = this.adn,
-                TagContainers = this.ado.SelectMany(cluster => cluster.Tags).ToList(),
-                Clusters = this.ado,
+                Pages = this.pages,
+                TagContainers = this.clusters.SelectMany(cluster => cluster.Tags).ToList(),
+                Clusters = this.clusters,
                 EntitiesToLock =
                     new Entity[] { this.Generated, this }.Concat(
-                        this.ado.SelectMany(
+                        this.clusters.SelectMany(
                             c => c.ItemsForGenerate())).ToArray(),
                 IsProjectGeneration = true
             };
@@ -237,16 +237,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
             // Tag containers from every cluster are gathered so one pass can rank Error above
             // Warning across both containers and pages.
-            foreach (Cluster cluster in this.ado)
+            foreach (Cluster cluster in this.clusters)
             {
                 tagContainers.AddRange(cluster.Tags);
             }
 
-            if (tagContainers.Any(p => p.ValidityStatus == ValidityStatusType.Error) || this.adn.Any(p => p.ValidityStatus == ValidityStatusType.Error))
+            if (tagContainers.Any(p => p.ValidityStatus == ValidityStatusType.Error) || this.pages.Any(p => p.ValidityStatus == ValidityStatusType.Error))
             {
                 validityStatus = ValidityStatusType.Error;
             }
-            else if (tagContainers.Any(p => p.ValidityStatus == ValidityStatusType.Warning) || this.adn.Any(p => p.ValidityStatus == ValidityStatusType.Warning))
+            else if (tagContainers.Any(p => p.ValidityStatus == ValidityStatusType.Warning) || this.pages.Any(p => p.ValidityStatus == ValidityStatusType.Warning))
             {
                 validityStatus = ValidityStatusType.Warning;
             }
@@ -261,7 +261,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             if (RegenerateEquipmentHierarchy)
             {
-                foreach (Cluster cluster in this.ado)
+                foreach (Cluster cluster in this.clusters)
                 {
                     // Each cluster's equipment hierarchy is reset and saved before the shared
                     // tables are emptied.
@@ -358,7 +358,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             this.LockForModificationWithinFrameScope(this.Identifier, purpose);
 
-            this.adn.ForEach(p => p.LockForModificationWithinFrameScope(this.Identifier, purpose));
+            this.pages.ForEach(p => p.LockForModificationWithinFrameScope(this.Identifier, purpose));
         }
 
         /// <summary>

@@ -41,15 +41,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 		{
 			get
 			{
-				// With no entries in ado there is nothing to assign, so no assignment is pending.
-				if (!ado.Any())
+				// With no entries in clusters there is nothing to assign, so no assignment is pending.
+				if (!clusters.Any())
 				{
 					return false;
 				}
 
 				Instance assignInst = null;
 
-				foreach (var entity in ado)
+				foreach (var entity in clusters)
 				{
 					foreach (TagContainer tagContainer in entity.Tags)
 					{
@@ -164,7 +164,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
 						// Names are compared without regard to case, so "Main" in the file matches
 						// an existing page "main" and becomes a warning, not a new page.
-						Page checkPage = adn.FirstOrDefault(x => x.Identifier.Equals(pageInformation.PageName, StringComparison.OrdinalIgnoreCase));
+						Page checkPage = pages.FirstOrDefault(x => x.Identifier.Equals(pageInformation.PageName, StringComparison.OrdinalIgnoreCase));
 
 						if (checkPage != null)
 						{
@@ -229,8 +229,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 					this.LockForModification(Identifier);
 					Generated.LockForModification(Identifier);
 
-					// Every page in adn is exported, header first, one row per page.
-					IEnumerable<PageInformation> pagesInformation = adn.Select(x => new PageInformation(x.Identifier, x.Description));
+					// Every page in pages is exported, header first, one row per page.
+					IEnumerable<PageInformation> pagesInformation = pages.Select(x => new PageInformation(x.Identifier, x.Description));
 
 					using (StreamWriter csvFile = new StreamWriter(temporaryDirectoryFilePath))
 					{

@@ -75,7 +75,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                     // The namespace of a matched global include is remembered so that a local
                     // include with the same signature is not loaded a second time below.
                     contentIncludes.Add(ns);
-                    this.adm.Add(new LocalContentReference(this, projectInclude));
+                    this.globalIncludes.Add(new LocalContentReference(this, projectInclude));
                 }
             }
 
@@ -87,7 +87,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                     // The fragment signature must parse as a Guid. It is also the key the content
                     // is opened by.
                     LocalContent includedTemplate = includedTemplateFragment.Open("Signature = ?", Value.Parse<Guid>(includedTemplateFragment.Signature));
-                    this.adl.Add(includedTemplate);
+                    this.localIncludes.Add(includedTemplate);
                 }
             }
             #endregion
@@ -124,11 +124,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             #endregion
 
             #region Deserialize Clusters
-            this.adn.ForEach(x => x.ParentProject = this);
+            this.pages.ForEach(x => x.ParentProject = this);
 
             // Clusters are processed after pages have their parent set. Migration comes last
             // because it walks clusters, Generated and its files.
-            this.ado.ForEach(this.SetClusterParent);
+            this.clusters.ForEach(this.SetClusterParent);
             #endregion
 
             this.UpdatePesIdDuringMigration();
@@ -183,7 +183,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // method.
             VjcProjectImportReference importProjectReference = new VjcProjectImportReference(project, null, bulkInsert);
 
-            foreach (Cluster cluster in this.ado)
+            foreach (Cluster cluster in this.clusters)
             {
                 Dictionary<string, string> additionalHierarchyData = new Dictionary<string, string> { { "NAME", cluster.Identifier } };
                 // Each MigratePesId call passes a hierarchy dictionary that places the record
@@ -367,13 +367,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             // Generated, the project and every cluster item to generate are locked under the
             // project identifier while the tree is built.
-            IEnumerable<Entity> entities = new Entity[] { Generated, this }.Concat(this.ado.SelectMany(c => c.ItemsForGenerate()));
+            IEnumerable<Entity> entities = new Entity[] { Generated, this }.Concat(this.clusters.SelectMany(c => c.ItemsForGenerate()));
             entities.LockForModification(this.Identifier);
 
             StringBuilder sb = new StringBuilder();
             NodeItem project = new NodeItem(this) { TypeId = TypeCache.Current.GetEntityTypeId(typeof(VjcProject)) };
             NodeItem pages = new NodeItem { Identifier = "Pages", IsSelectionEnable = false, TypeId = TypeCache.Current.GetEntityTypeId(typeof(Pages)), IsSelectionVisible = false };
-            foreach (var page in this.adn)
+            foreach (var page in this.pages)
             {
                 NodeItem node = page.CreateExportHierarchy();
                 if (!String.IsNullOrEmpty(node.Comment))
@@ -399,7 +399,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             project.AddChild(templates);
 
             List<NodeItem> containers = new List<NodeItem>();
-            foreach (var cluster in this.ado)
+            foreach (var cluster in this.clusters)
             {
                 var node = cluster.CreateExportHierarchy();
                 if (!String.IsNullOrEmpty(node.Comment))
@@ -433,7 +433,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// <param name="projectNode">The project node.</param>
         public override void Export(IFormatter formatter, NodeItem projectNode)
         {
-            IEnumerable<Entity> entities = new Entity[] { this }.Concat(this.ado.SelectMany(c => c.ItemsForGenerate())).Concat(this.adn);
+            IEnumerable<Entity> entities = new Entity[] { this }.Concat(this.clusters.SelectMany(c => c.ItemsForGenerate())).Concat(this.pages);
             // Export locks the pages as well, which the hierarchy step did not.
             this.Generated.LockForModification(this.Identifier);
             entities.ForEach(p => p.LockForModification(this.Identifier));
@@ -447,7 +447,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// </summary>
         public override bool CheckForAutoAssignment()
         {
-            return this.ado.Any(cluster => cluster.CheckForAutoAssignment());
+            return this.clusters.Any(cluster => cluster.CheckForAutoAssignment());
         }
 
         /// <summary>
@@ -463,7 +463,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // The duplicate check ignores case and spans the containers of every cluster, so the
             // same name differing only in case is rejected. It runs before the character check, so
             // a duplicate is reported first.
-            if (this.ado.SelectMany(c => c.Tags).Any(container => container.Identifier.Equals(containerName, StringComparison.OrdinalIgnoreCase)))
+            if (this.clusters.SelectMany(c => c.Tags).Any(container => container.Identifier.Equals(containerName, StringComparison.OrdinalIgnoreCase)))
             {
                 message = string.Format(CultureInfo.InvariantCulture, "Duplicate Identifier, '{0}' already exists in '{1}'.", containerName, this.Identifier);
                 return message;
@@ -518,9 +518,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             // With no clusters this returns false, so an empty project does not count as "all
             // empty" and falls through to the generated check.
-            if (this.ado.Any())
+            if (this.clusters.Any())
             {
-                foreach (var cluster in this.ado)
+                foreach (var cluster in this.clusters)
                 {
                     // Clusters with no containers do not prevent the project from counting as
                     // empty.
@@ -541,9 +541,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// <returns>True if all containers are generated; otherwise false.</returns>
         private bool CheckAllContianersGenerated()
         {
-            if (this.ado.Any())
+            if (this.clusters.Any())
             {
-                foreach (var cluster in this.ado)
+                foreach (var cluster in this.clusters)
                 {
                     if (!cluster.Tags.All(container => container.ProgressState == ContainerProgressState.Generated.ToString()))
                     {
@@ -562,7 +562,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// </summary>
         public override void UpdateChildrenProgressStateForMigration()
         {
-            foreach (var cluster in this.ado)
+            foreach (var cluster in this.clusters)
             {
                 foreach (var container in cluster.Tags)
                 {
@@ -578,7 +578,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 cluster.ServerEvents.ValidityStatus = ValidityStatusType.IsValidadted;
             }
 
-            foreach (var page in this.adn)
+            foreach (var page in this.pages)
             {
                 page.ProgressState = ContainerProgressState.Generated.ToString();
                 page.ValidityStatus = ValidityStatusType.IsValidadted;

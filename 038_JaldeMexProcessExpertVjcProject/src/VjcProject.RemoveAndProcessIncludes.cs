@@ -18,14 +18,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             this.LockForModification(this.Identifier);
             DisableIncrementalBuild();
-            var existingLocalIncludes = this.adl.Where(inc => inc.Identifier.Equals(identifier, StringComparison.OrdinalIgnoreCase));
-            // ToList takes a snapshot first, since the loop removes items from adl and would
+            var existingLocalIncludes = this.localIncludes.Where(inc => inc.Identifier.Equals(identifier, StringComparison.OrdinalIgnoreCase));
+            // ToList takes a snapshot first, since the loop removes items from localIncludes and would
             // otherwise change the sequence being enumerated.
             foreach (var localInclude in existingLocalIncludes.ToList())
             {
-                this.adl.Remove(localInclude);
+                this.localIncludes.Remove(localInclude);
                 DomainRoot.DeleteLocalContent(localInclude);
-                // Runs after the include is gone from adl, so the later extended-project pass no
+                // Runs after the include is gone from localIncludes, so the later extended-project pass no
                 // longer sees it as a local include.
                 this.ProcessRemovedIncludeProjects(new List<Content> {localInclude});
                 // Runs once per matching include, so with duplicate identifiers the same delete is
@@ -33,14 +33,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 RemoveIncludesfromExtendedProject(identifier);
             }
 
-            var existingGlobalIncludes = this.adm.Where(inc => inc.Content.Identifier.Equals(identifier, StringComparison.OrdinalIgnoreCase));
-            // Snapshot for the same reason: adm is modified inside the loop.
+            var existingGlobalIncludes = this.globalIncludes.Where(inc => inc.Content.Identifier.Equals(identifier, StringComparison.OrdinalIgnoreCase));
+            // Snapshot for the same reason: globalIncludes is modified inside the loop.
             foreach (var globalInclude in existingGlobalIncludes.ToList())
             {
-                // Runs while the entry is still in adm and before Evict, so its content can still
+                // Runs while the entry is still in globalIncludes and before Evict, so its content can still
                 // be read for project.ctz and its user files.
                 this.ProcessRemovedIncludeProjects(new List<Content> { globalInclude.Content });
-                this.adm.Remove(globalInclude);
+                this.globalIncludes.Remove(globalInclude);
                 globalInclude.Evict();
                 RemoveIncludesfromExtendedProject(identifier);
             }
@@ -50,7 +50,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             // Only sub-project includes carry their own Include.dbf that can hold a row for the
             // removed name.
-            var deletedIncludeNodesInExProj = this.adl.Where(x => x is LocalProjectContent && (x as LocalProjectContent).IsSubProjectInclude).ToArray();
+            var deletedIncludeNodesInExProj = this.localIncludes.Where(x => x is LocalProjectContent && (x as LocalProjectContent).IsSubProjectInclude).ToArray();
             if (deletedIncludeNodesInExProj.Length != 0)
             {
                 foreach (LocalContent localProjectContent in deletedIncludeNodesInExProj)
@@ -154,10 +154,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
                 // This identifier match is case-sensitive, unlike the removal paths, so names that
                 // differ only in case are added as separate entries.
-                var localInclude = this.adl.FirstOrDefault(includeProject => includeProject.Identifier == include.Identifier);
+                var localInclude = this.localIncludes.FirstOrDefault(includeProject => includeProject.Identifier == include.Identifier);
                 if (localInclude == null)
                 {
-                    this.adl.Add((LocalContent)include);
+                    this.localIncludes.Add((LocalContent)include);
                 }
             }
 
@@ -318,7 +318,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
         private void GetDataFacetProjectInfo(InstanceFacet instanceFacet, List<SupportedProjectInfo> projectInfos)
         {
-            foreach (var cluster in this.ado)
+            foreach (var cluster in this.clusters)
             {
                 foreach (var tagContainer in cluster.Tags)
                 {
@@ -343,7 +343,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
         private void GetGeneFacetProjectInfo(InstanceFacet instanceFacet, List<SupportedProjectInfo> projectInfos)
         {
-            foreach (var page in this.adn)
+            foreach (var page in this.pages)
             {
                 string displayName = this.Identifier + "." + page.Identifier;
                 foreach (var facet in page.ProjectFacets)
@@ -370,14 +370,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             base.Write(writer);
             // State
-            writer.Write("Pages", this.adn);
-            writer.Write("Clusters", this.ado);
+            writer.Write("Pages", this.pages);
+            writer.Write("Clusters", this.clusters);
 
             // Each collection is written with the signatures of its items, next to the items
             // themselves.
-            writer.WriteFragmentCollection("GlobalIncludes", this.adm.Select(g => Value.Format(g.Content.Signature)).ToList(), this.adm);
+            writer.WriteFragmentCollection("GlobalIncludes", this.globalIncludes.Select(g => Value.Format(g.Content.Signature)).ToList(), this.globalIncludes);
 
-            writer.WriteFragmentCollection("LocalIncludes", this.adl.Select(c => Value.Format(c.Signature)).ToList(), this.adl);
+            writer.WriteFragmentCollection("LocalIncludes", this.localIncludes.Select(c => Value.Format(c.Signature)).ToList(), this.localIncludes);
 
 
             // UserFiles

@@ -64,10 +64,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             record.Identifier = this.Identifier;
             record.Key = this.Key;
             //// PageContainers
-            if (this.adn != null && this.adn.Any())
+            if (this.pages != null && this.pages.Any())
             {
                 record.PageContainers = new List<SupervisionPageContainer>();
-                foreach (Page page in this.adn)
+                foreach (Page page in this.pages)
                 {
                     SupervisionPageContainer pageContainer = new SupervisionPageContainer();
                     pageContainer.Identifier = page.Identifier;
@@ -105,10 +105,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             }
 
             //// Clusters
-            if (this.ado != null && this.ado.Any())
+            if (this.clusters != null && this.clusters.Any())
             {
                 record.Clusters = new List<SupervisionCluster>();
-                foreach (Cluster clusterDetails in this.ado)
+                foreach (Cluster clusterDetails in this.clusters)
                 {
                     SupervisionCluster cluster = new SupervisionCluster();
                     cluster.Identifier = clusterDetails.Identifier;
@@ -458,7 +458,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                     // The command carries the page identifiers, the generated content and the
                     // include infos. The external tool prints from these, not from the project
                     // object.
-                    PrintReport cmd = new PrintReport { ProjectIdentifier = this.Identifier, PageIdentifiers = this.adn.Select(x => x.Identifier).ToList(), Content = this.Generated, Includes = this.Includes.Select(inc => inc.ToIncludeInfo(false)).ToList() };
+                    PrintReport cmd = new PrintReport { ProjectIdentifier = this.Identifier, PageIdentifiers = this.pages.Select(x => x.Identifier).ToList(), Content = this.Generated, Includes = this.Includes.Select(inc => inc.ToIncludeInfo(false)).ToList() };
                     ToolCommandResultBase result = toolSlot.Execute(cmd);
                     // Report paths are read only from a successful result. A failed result leaves
                     // reportPaths null.

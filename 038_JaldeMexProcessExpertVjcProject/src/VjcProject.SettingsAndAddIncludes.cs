@@ -148,7 +148,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             FileInfo projectFile;
             // Only local includes flagged as sub-project includes are renamed; other local and
             // global includes keep their identifiers.
-            var localContent = this.adl.Where(x => x is LocalProjectContent && (x as LocalProjectContent).IsSubProjectInclude);
+            var localContent = this.localIncludes.Where(x => x is LocalProjectContent && (x as LocalProjectContent).IsSubProjectInclude);
             foreach (var content in localContent)
             {
                 // Replace substitutes every occurrence of oldName, not only a prefix. For example,
@@ -206,13 +206,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // removal and the creation pass below.
             var generatedPages = project.ListRecords("pages", false).Select(r => r["NAME"]).ToList();
 
-            var pageList = this.adn.ToList();
+            var pageList = this.pages.ToList();
             var updates = new VjcBulkUpdate(false, this.Generated, false);
 
             // Remove pages which don't exist in the database anymore.
             foreach (Page page in pageList.Where(p => !generatedPages.Contains(p.Identifier, StringComparer.OrdinalIgnoreCase)))
             {
-                this.adn.Remove(page);
+                this.pages.Remove(page);
                 page.Evict(updates);
             }
 
@@ -359,14 +359,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             }
 
             //Retrieve existing Local Include Project with the same name from ProjectTree.
-            content = this.adl.FirstOrDefault(includeProject => includeProject.Identifier == identifier);
+            content = this.localIncludes.FirstOrDefault(includeProject => includeProject.Identifier == identifier);
             // Reuses a local include with the same identifier and only creates one when none
             // exists, so adding the same include twice replaces its file instead of duplicating
             // the entry. The IsSubProjectInclude flag is set only on creation.
             if (content == null)
             {
                 content = DomainRoot.CreateLocalContent<LocalProjectContent>(identifier, "0.0.0", new string[] { Project, "Vjc", identifier });
-                this.adl.Add(content);
+                this.localIncludes.Add(content);
                 (content as LocalProjectContent).IsSubProjectInclude = isSubIncludeProject;
             }
 
@@ -457,8 +457,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
                 // Local includes are held directly, while global includes are held only through a
                 // reference owned by this project.
-                this.adl.AddRange(includes.OfType<LocalContent>());
-                this.adm.AddRange(includes.OfType<GlobalContent>().Select(inc => new LocalContentReference(this, inc)));
+                this.localIncludes.AddRange(includes.OfType<LocalContent>());
+                this.globalIncludes.AddRange(includes.OfType<GlobalContent>().Select(inc => new LocalContentReference(this, inc)));
                 this.AddIncludesToExtendedProject();
             }
         }
@@ -470,7 +470,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             // ToArray fixes the set before UpdateIncludeEntries runs for each sub-project include
             // with the current include list.
-            var existingIncludes = this.adl.Where(x => x is LocalProjectContent && (x as LocalProjectContent).IsSubProjectInclude).ToArray();
+            var existingIncludes = this.localIncludes.Where(x => x is LocalProjectContent && (x as LocalProjectContent).IsSubProjectInclude).ToArray();
             if (existingIncludes.Length == 0)
             {
                 return;

@@ -140,41 +140,41 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
         [Persistent]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private Reference<LocalProjectContent> adj;
+        private Reference<LocalProjectContent> generatedReference;
 
         [Persistent]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [DataMember(Name = "UserFiles")]
-        private References<LocalContent> adk;
+        private References<LocalContent> userFiles;
 
         [Persistent]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [DataMember(Name = "LocalIncludes")]
-        private References<LocalContent> adl;
+        private References<LocalContent> localIncludes;
 
         [Persistent]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [DataMember(Name = "GlobalIncludes")]
-        private References<ContentReference> adm;
+        private References<ContentReference> globalIncludes;
 
         [Persistent]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [DataMember(Name = "Pages")]
-        private References<Page> adn;
+        private References<Page> pages;
 
         [Persistent]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [DataMember(Name = "Clusters")]
-        private References<Cluster> ado;
+        private References<Cluster> clusters;
 
         [Persistent]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [DataMember(Name = "PageStyleSettings")]
-        private References<PageStyleSetting> adp;
+        private References<PageStyleSetting> pageStyleSettings;
 
         [Persistent]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private IList<PagePendingContainer> adq;
+        private IList<PagePendingContainer> pagePendingContainers;
         #endregion
 
         #region [Properties]
@@ -186,15 +186,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public LocalProjectContent Generated
         {
             get
-            {return (LocalProjectContent)this.adj; }
+            {return (LocalProjectContent)this.generatedReference; }
             private set
             {
                 // The change is raised only when the reference really differs, so setting the same
                 // content again sends no event.
-                if (this.adj != (Reference<LocalProjectContent>)value)
+                if (this.generatedReference != (Reference<LocalProjectContent>)value)
                 {
-                    var oldValue = (LocalProjectContent)this.adj;
-                    this.adj = value;
+                    var oldValue = (LocalProjectContent)this.generatedReference;
+                    this.generatedReference = value;
                     OnModified("Generated", value, oldValue, false);
                 }
             }
@@ -208,15 +208,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         [Persistent]
         public References<LocalContent> UserFiles
         {
-            get { return this.adk; }
+            get { return this.userFiles; }
             private set
             {
-                if (!object.ReferenceEquals(this.adk, value))
+                if (!object.ReferenceEquals(this.userFiles, value))
                 {
-                    var oldValue = this.adk;
+                    var oldValue = this.userFiles;
                     // The list given in is wrapped in a new References owned by this project and
                     // named for the property, so the caller's list itself is not kept.
-                    this.adk = new References<LocalContent>(value, this, "UserFiles");
+                    this.userFiles = new References<LocalContent>(value, this, "UserFiles");
                     OnModified("UserFiles", value, oldValue, true);
                 }
             }
@@ -237,13 +237,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public References<LocalContent> LocalIncludes
         {
             get
-            { return this.adl; }
+            { return this.localIncludes; }
             private set
             {
-                if (!object.ReferenceEquals(this.adl, value))
+                if (!object.ReferenceEquals(this.localIncludes, value))
                 {
-                    var oldValue = this.adl;
-                    this.adl = new References<LocalContent>(value, this, "LocalIncludes");
+                    var oldValue = this.localIncludes;
+                    this.localIncludes = new References<LocalContent>(value, this, "LocalIncludes");
                     OnModified("LocalIncludes", value, oldValue, true);
                 }
             }
@@ -259,13 +259,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public References<ContentReference> GlobalIncludes
         {
             get
-            { return this.adm; }
+            { return this.globalIncludes; }
             private set
             {
-                if (!object.ReferenceEquals(this.adm, value))
+                if (!object.ReferenceEquals(this.globalIncludes, value))
                 {
-                    var oldValue = this.adm;
-                    this.adm = new References<ContentReference>(value, this, "GlobalIncludes");
+                    var oldValue = this.globalIncludes;
+                    this.globalIncludes = new References<ContentReference>(value, this, "GlobalIncludes");
                     OnModified("GlobalIncludes", value, oldValue, true);
                 }
             }
@@ -281,13 +281,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public References<Page> Pages
         {
             get
-            { return this.adn; }
+            { return this.pages; }
             private set
             {
-                if (!object.ReferenceEquals(this.adn, value))
+                if (!object.ReferenceEquals(this.pages, value))
                 {
-                    var oldValue = this.adn;
-                    this.adn = new References<Page>(value, this, "Pages");
+                    var oldValue = this.pages;
+                    this.pages = new References<Page>(value, this, "Pages");
                     OnModified("Pages", value, oldValue, true);
                 }
             }
@@ -303,13 +303,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public References<Cluster> Clusters
         {
             get
-            { return this.ado; }
+            { return this.clusters; }
             private set
             {
-                if (!object.ReferenceEquals(this.ado, value))
+                if (!object.ReferenceEquals(this.clusters, value))
                 {
-                    var oldValue = this.ado;
-                    this.ado = new References<Cluster>(value, this, "Clusters");
+                    var oldValue = this.clusters;
+                    this.clusters = new References<Cluster>(value, this, "Clusters");
                     OnModified("Clusters", value, oldValue, true);
                 }
             }
@@ -324,13 +324,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         public IList<PageStyleSetting> PageStyleSettings
         {
             get
-            { return this.adp; }
+            { return this.pageStyleSettings; }
             private set
             {
-                if (!object.ReferenceEquals(this.adp, value))
+                if (!object.ReferenceEquals(this.pageStyleSettings, value))
                 {
-                    var oldValue = this.adp;
-                    this.adp = new References<PageStyleSetting>(value, this, "PageStyleSettings");
+                    var oldValue = this.pageStyleSettings;
+                    this.pageStyleSettings = new References<PageStyleSetting>(value, this, "PageStyleSettings");
                     OnModified("PageStyleSettings", value, oldValue, true);
                 }
             }
@@ -351,15 +351,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         [Persistent]
         public IList<PagePendingContainer> PagePendingContainers
         {
-            get { return this.adq; }
+            get { return this.pagePendingContainers; }
             private set
             {
-                if (!object.ReferenceEquals(this.adq, value))
+                if (!object.ReferenceEquals(this.pagePendingContainers, value))
                 {
-                    var oldValue = this.adq;
+                    var oldValue = this.pagePendingContainers;
                     // Unlike the other lists, this one is stored as given, not wrapped in
                     // References.
-                    this.adq = value;
+                    this.pagePendingContainers = value;
                     OnModified("PagePendingContainers", value, oldValue, false);
                 }
             }
@@ -387,7 +387,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             // Local includes come first, followed by the content behind each global include
             // reference.
-            get { return this.adl.Concat(this.adm.Select(inc => inc.Content)); }
+            get { return this.localIncludes.Concat(this.globalIncludes.Select(inc => inc.Content)); }
         }
 
         /// <summary>
@@ -398,7 +398,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // Only the IO services that are IoServer instances, taken from all clusters, are
             // returned.
             get
-            { return this.ado.SelectMany(cluster => cluster.IoServices.OfType<IoServer>()); }
+            { return this.clusters.SelectMany(cluster => cluster.IoServices.OfType<IoServer>()); }
         }
 
         /// <summary>
@@ -555,7 +555,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             // false.
             var bulkUpdate = new VjcBulkUpdate(true, this, false);
 
-            foreach (var page in this.adn)
+            foreach (var page in this.pages)
             {
                 page.Evict(bulkUpdate);
                 // Page keys are recorded in the bulk update's locked list after each page is
@@ -563,7 +563,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 bulkUpdate.LockedEntitiesList.Add(page.Key);
             }
 
-            foreach (var cluster in this.ado)
+            foreach (var cluster in this.clusters)
             {
                 cluster.Evict(bulkUpdate);
             }
@@ -838,7 +838,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             {
                 // The page is taken out of the list before BulkEvict runs, and the project status
                 // is recomputed only after both are done.
-                this.adn.Remove(item);
+                this.pages.Remove(item);
                 item.BulkEvict(this);
                 SetProjectStatus();
                 record.Complete = true;
