@@ -25,23 +25,23 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         private const int SpecialOptionsMaxCharacters = 32;
         
         [Persistent, DebuggerBrowsable( DebuggerBrowsableState.Never )]
-        private Reference<CommunicationBoard> apz;
+        private Reference<CommunicationBoard> parentReference;
 
         [Persistent, DebuggerBrowsable ( DebuggerBrowsableState.Never )]
-        private string aqa;
+        private string portNumber;
         [Persistent, DebuggerBrowsable ( DebuggerBrowsableState.Never )]
-        private string aqb;
+        private string specialOptions;
 
         [Persistent, DebuggerBrowsable( DebuggerBrowsableState.Never ), DataMember( Name = "IoDevices" )]
-        private References<IoDevice> aqc;
+        private References<IoDevice> ioDevices;
 
         [Persistent]
         public CommunicationBoard Parent {
-            get { return apz; }
+            get { return parentReference; }
             set {
-                if ( apz == value ) return;
-                var avg = apz;
-                apz = value;
+                if ( parentReference == value ) return;
+                var avg = parentReference;
+                parentReference = value;
                 OnModified( "Parent", value, avg );
             }
         }
@@ -52,18 +52,18 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         /// </summary>
         [DataMember( Name = "PortNumber" )]
         private string PortNumberk__BackingProperty {
-            get { return aqa; }
+            get { return portNumber; }
             set { }
         }
 
         [Trigger( TriggerOrder.Before, "OnPortNumberChanging" ), Persistent]
         public string PortNumber {
-            get { return aqa; }
+            get { return portNumber; }
             set {
-                if ( aqa == value ) return;
+                if ( portNumber == value ) return;
                 OnPortNumberChanging( "PortNumber", value );
-                var avg = aqa;
-                aqa = value;
+                var avg = portNumber;
+                portNumber = value;
                 OnModified( "PortNumber", value, avg, true );
             }
         }
@@ -74,18 +74,18 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         /// </summary>
         [DataMember( Name = "SpecialOptions" )]
         private string SpecialOptionsk__BackingProperty {
-            get { return aqb; }
+            get { return specialOptions; }
             set { }
         }
 
         [Trigger( TriggerOrder.Before, "OnSpecialOptionsChanging" ), Persistent]
         public string SpecialOptions {
-            get { return aqb; }
+            get { return specialOptions; }
             set {
-                if ( aqb == value ) return;
+                if ( specialOptions == value ) return;
                 OnSpecialOptionsChanging( "SpecialOptions", value );
-                var avg = aqb;
-                aqb = value;
+                var avg = specialOptions;
+                specialOptions = value;
                 OnModified( "SpecialOptions", value, avg, true );
             }
         }
@@ -94,14 +94,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         public References<IoDevice> IoDevices {
             // Callers get the live list. Changes go through AddIoDevice,
             // RemoveIoDevice or AttachIoDevices.
-            get { return aqc; }
+            get { return ioDevices; }
             private set {
-                if ( ReferenceEquals( aqc, value ) ) return;
-                var temp = aqc;
+                if ( ReferenceEquals( ioDevices, value ) ) return;
+                var temp = ioDevices;
                 // The incoming list is wrapped in a new References bound to this port under the
                 // name "IoDevices". Replacing it is skipped when the same instance is assigned
                 // again.
-                aqc = new References<IoDevice>( value, this, "IoDevices", false );
+                ioDevices = new References<IoDevice>( value, this, "IoDevices", false );
                 OnModified( "IoDevices", value, temp );
             }
         }
@@ -115,7 +115,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         public CommunicationPort( string identifier ) {
             Identifier = identifier;
             // A new port always starts with an empty, non-null device list, so the methods below
-            // can use aqc without null checks.
+            // can use ioDevices without null checks.
             IoDevices = new References<IoDevice>();
         }
 
@@ -194,7 +194,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
                                                                                                                                                              IoDevice.Identifier ) );
                                                                                                                    // Only this port's list changes here. The device's
                                                                                                                    // own CommunicationPort link is not set.
-                                                                                                                   aqc.Add( IoDevice );
+                                                                                                                   ioDevices.Add( IoDevice );
                                                                                                                }
                                                                                                                break;
                                                                                                            case "PortNumber":
@@ -339,12 +339,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         }
 
         private void DetachIoDevices() {
-            // The list is copied first because clearing a device's port may change aqc during the
+            // The list is copied first because clearing a device's port may change ioDevices during the
             // loop. Clear then empties whatever is left.
-            foreach ( var Device in aqc.ToList() ) {
+            foreach ( var Device in ioDevices.ToList() ) {
                 Device.CommunicationPort = null;
             }
-            aqc.Clear();
+            ioDevices.Clear();
         }
 
         #endregion
@@ -354,24 +354,24 @@ namespace JaldeMex.ProcessExpert.Vjc.Project {
         public void AttachIoDevices( IList<IoDevice> ioDevices ) {
             // Each pass reads the first remaining entry, clears its CommunicationPort and takes it
             // out of this list if clearing the link did not already do so.
-            while ( aqc.Count > 0 ) {
-                var first = aqc[0];
+            while ( this.ioDevices.Count > 0 ) {
+                var first = this.ioDevices[0];
                 first.CommunicationPort = null;
-                aqc.Remove( first );
+                this.ioDevices.Remove( first );
             }
             // Linking each device to this port comes before AddRange, so the devices point here
             // before this list holds them.
             foreach ( var IoDevice in ioDevices ) {
                 IoDevice.CommunicationPort = this;
             }
-            aqc.AddRange( ioDevices );
+            this.ioDevices.AddRange( ioDevices );
         }
 
         public void AddIoDevice( IoDevice device ) {
-            aqc.Add( device );
+            ioDevices.Add( device );
         }
         public void RemoveIoDevice( IoDevice device ) {
-            aqc.Remove( device );
+            ioDevices.Remove( device );
         }
         #endregion
     }
