@@ -116,14 +116,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             get
             {
-                return (LocalProjectContent)this.art;
+                return (LocalProjectContent)this.includeParentProjectReference;
             }
             set
             {
-                if (this.art != value)
+                if (this.includeParentProjectReference != value)
                 {
-                    LocalProjectContent oldValue = (LocalProjectContent)this.art;
-                    this.art = value;
+                    LocalProjectContent oldValue = (LocalProjectContent)this.includeParentProjectReference;
+                    this.includeParentProjectReference = value;
                     this.OnModified("IncludeParentProject", value, oldValue);
                 }
             }
@@ -131,7 +131,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         [Persistent]
-        private Reference<LocalProjectContent> art;
+        private Reference<LocalProjectContent> includeParentProjectReference;
         
         /// <summary>
         /// Gets the content of this Page
