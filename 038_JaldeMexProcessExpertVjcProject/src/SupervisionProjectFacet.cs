@@ -35,11 +35,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [Persistent]
-        EquipmentGenerationType tm;
+        EquipmentGenerationType equipmentGenerationType;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         [Persistent]
-        string tn;
+        string equipmentName;
 
         /// <summary>
         /// EquipmentName starts empty rather than null so string comparisons and the setter's
@@ -65,16 +65,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             get 
             {
-                return tm; 
+                return equipmentGenerationType; 
             }
             set 
             {
                 // Raises OnModified only on a real change, so assigning the same value records no
                 // modification.
-                if (tm != value)
+                if (equipmentGenerationType != value)
                 {
-                    var old_value = tm; 
-                    tm = value; 
+                    var old_value = equipmentGenerationType; 
+                    equipmentGenerationType = value; 
                     OnModified("EquipmentGenerationType", value, old_value, false);
                 }
             }
@@ -85,16 +85,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             get 
             {
-                return tn; 
+                return equipmentName; 
             }
             set 
             { 
                 // Same pattern as EquipmentGenerationType: the old value is captured before the
                 // field is overwritten so OnModified gets both values.
-                if (tn != value)
+                if (equipmentName != value)
                 {
-                    var old_value = tn; 
-                    tn = value;
+                    var old_value = equipmentName; 
+                    equipmentName = value;
                     OnModified("EquipmentName", value, old_value, false);
                 }
             }
