@@ -15,18 +15,18 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
         [RaisePropertyChanged]
         public INotifyCollectionChanged ItemsSource
         {
-            get { return rw; }
+            get { return itemsSource; }
             set
             {
-                if (rw != value)
+                if (itemsSource != value)
                 {
-                    rw = value;
+                    itemsSource = value;
                     RaiseViewModelPropertyChanged("ItemsSource");
                 }                
             }
         }
 
-        private INotifyCollectionChanged rw;
+        private INotifyCollectionChanged itemsSource;
 
         protected List(object model, PackageContext context)
             : base(model, context)

@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// Backing field for IsAvailable; it starts false until the deferred state is first
         /// reported.
         /// </summary>
-        private bool aro;
+        private bool isAvailable;
         #endregion Fields
 
         #region Public Properties
@@ -82,15 +82,15 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             get
             {
-                return aro;
+                return isAvailable;
             }
 
             set
             {
                 // Notification is raised only when availability really changes.
-                if (aro != value)
+                if (isAvailable != value)
                 {
-                    aro = value;
+                    isAvailable = value;
                     RaiseViewModelPropertyChanged("IsAvailable");
                 }
             }

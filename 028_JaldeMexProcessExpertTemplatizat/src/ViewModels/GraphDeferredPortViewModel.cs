@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// Starts on the left and is then set from the model rule in the constructor.
         /// </summary>
         private bool isLeftSide = true;
-        private bool arm;
+        private bool isAvailable;
         #endregion Fields
 
         #region Public Properties
@@ -94,16 +94,16 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             get
             {
-                return arm;
+                return isAvailable;
             }
 
             set
             {
                 // Notification is raised only on a real change, so repeated availability updates
                 // do not refresh the canvas again.
-                if (arm != value)
+                if (isAvailable != value)
                 {
-                    arm = value;
+                    isAvailable = value;
                     RaiseViewModelPropertyChanged("IsAvailable");
                 }
             }

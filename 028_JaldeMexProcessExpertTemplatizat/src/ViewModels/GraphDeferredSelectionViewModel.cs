@@ -22,7 +22,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// Backing field for IsAvailable; it starts false until the deferred state is first pushed
         /// in.
         /// </summary>
-        private bool arn;
+        private bool isAvailable;
 
         #endregion Fields
 
@@ -82,15 +82,15 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             get
             {
-                return arn;
+                return isAvailable;
             }
 
             set
             {
                 // Notification is raised only when availability really changes.
-                if (arn != value)
+                if (isAvailable != value)
                 {
-                    arn = value;
+                    isAvailable = value;
                     RaiseViewModelPropertyChanged("IsAvailable");
                 }
             }
