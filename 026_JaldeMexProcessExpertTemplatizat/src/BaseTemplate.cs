@@ -30,62 +30,62 @@ namespace JaldeMex.ProcessExpert.Templatization
         private const int ElementIdentifierMaxLength = 50;
 
         [Persistent]
-        private Guid ss;
+        private Guid signature;
 
         [Persistent]
-        private string st;
+        private string identifier;
 
         [Persistent]
-        private Version su;
+        private Version version;
 
         [Persistent]
-        private string sv;
+        private string description;
 
         [Persistent]
-        private StateType sw;
+        private StateType state;
 
         [Persistent]
-        private ProtectionType sx;
+        private ProtectionType protection;
 
         [Persistent]
-        private bool sy;
+        private bool standard;
 
         [Persistent]
-        private bool sz;
+        private bool valid;
 
         [Persistent]
-        private string ta;
+        private string icon;
 
         [Persistent]
-        private string tb;
+        private string author;
 
         [Persistent]
-        private DateTime tc;
+        private DateTime dateTime;
 
         [Persistent]
-        private string td;
+        private string changeDescription;
 
         [Persistent]
         [DataMember(Name = "Changes")]
-        private References<Change> te;
+        private References<Change> changes;
 
         [Persistent]
-        private bool tf;
+        private bool isNew;
 
         [Persistent]
-        private bool tg;
+        private bool isModified;
 
         [Persistent]
         [DataMember(Name = "Elements")]
-        private References<Element> th;
+        private References<Element> elements;
 
         [Persistent]
         [DataMember(Name = "Bindings")]
-        private References<Binding> ti;
+        private References<Binding> bindings;
 
         [DataMember(Name = "Rules")]
         [Persistent]
-        private References<Table> tj;
+        private References<Table> rules;
 
         /// <summary>
         /// Gets or sets the signature.
@@ -99,16 +99,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.ss;
+                return this.signature;
             }
 
             internal set
             {
-                if (!(this.ss == value))
+                if (!(this.signature == value))
                 {
-                    Guid ss = this.ss;
-                    this.ss = value;
-                    this.OnModified("Signature", value, ss, true);
+                    Guid oldValue = this.signature;
+                    this.signature = value;
+                    this.OnModified("Signature", value, oldValue, true);
                 }
             }
         }
@@ -122,16 +122,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.st;
+                return this.identifier;
             }
 
             internal set
             {
-                if (!(this.st == value))
+                if (!(this.identifier == value))
                 {
-                    string st = this.st;
-                    this.st = value;
-                    this.OnModified("Identifier", value, st, true);
+                    string oldValue = this.identifier;
+                    this.identifier = value;
+                    this.OnModified("Identifier", value, oldValue, true);
                 }
             }
         }
@@ -148,16 +148,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.su;
+                return this.version;
             }
 
             internal set
             {
-                if (!(this.su == value))
+                if (!(this.version == value))
                 {
-                    Version su = this.su;
-                    this.su = value;
-                    this.OnModified("Version", value, su, true);
+                    Version oldValue = this.version;
+                    this.version = value;
+                    this.OnModified("Version", value, oldValue, true);
                 }
             }
         }
@@ -171,16 +171,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.sv;
+                return this.description;
             }
 
             internal set
             {
-                if (!(this.sv == value))
+                if (!(this.description == value))
                 {
-                    string sv = this.sv;
-                    this.sv = value;
-                    this.OnModified("Description", value, sv, true);
+                    string oldValue = this.description;
+                    this.description = value;
+                    this.OnModified("Description", value, oldValue, true);
                 }
             }
         }
@@ -194,16 +194,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.sw;
+                return this.state;
             }
 
             internal set
             {
-                if (this.sw != value)
+                if (this.state != value)
                 {
-                    StateType sw = this.sw;
-                    this.sw = value;
-                    this.OnModified("State", value, sw, true);
+                    StateType oldValue = this.state;
+                    this.state = value;
+                    this.OnModified("State", value, oldValue, true);
                 }
             }
         }
@@ -217,16 +217,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.sx;
+                return this.protection;
             }
 
             internal set
             {
-                if (this.sx != value)
+                if (this.protection != value)
                 {
-                    ProtectionType sx = this.sx;
-                    this.sx = value;
-                    this.OnModified("Protection", value, sx, true);
+                    ProtectionType oldValue = this.protection;
+                    this.protection = value;
+                    this.OnModified("Protection", value, oldValue, true);
                 }
             }
         }
@@ -240,16 +240,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.sy;
+                return this.standard;
             }
 
             internal set
             {
-                if (this.sy != value)
+                if (this.standard != value)
                 {
-                    bool sy = this.sy;
-                    this.sy = value;
-                    this.OnModified("Standard", value, sy, true);
+                    bool oldValue = this.standard;
+                    this.standard = value;
+                    this.OnModified("Standard", value, oldValue, true);
                 }
             }
         }
@@ -263,16 +263,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.sz;
+                return this.valid;
             }
 
             internal set
             {
-                if (this.sz != value)
+                if (this.valid != value)
                 {
-                    bool sz = this.sz;
-                    this.sz = value;
-                    this.OnModified("Valid", value, sz, true);
+                    bool oldValue = this.valid;
+                    this.valid = value;
+                    this.OnModified("Valid", value, oldValue, true);
                 }
             }
         }
@@ -286,16 +286,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.ta;
+                return this.icon;
             }
 
             internal set
             {
-                if (!(this.ta == value))
+                if (!(this.icon == value))
                 {
-                    string ta = this.ta;
-                    this.ta = value;
-                    this.OnModified("Icon", value, ta, true);
+                    string oldValue = this.icon;
+                    this.icon = value;
+                    this.OnModified("Icon", value, oldValue, true);
                 }
             }
         }
@@ -309,16 +309,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.tb;
+                return this.author;
             }
 
             internal set
             {
-                if (!(this.tb == value))
+                if (!(this.author == value))
                 {
-                    string tb = this.tb;
-                    this.tb = value;
-                    this.OnModified("Author", value, tb, true);
+                    string oldValue = this.author;
+                    this.author = value;
+                    this.OnModified("Author", value, oldValue, true);
                 }
             }
         }
@@ -332,16 +332,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.tc;
+                return this.dateTime;
             }
 
             internal set
             {
-                if (!(this.tc == value))
+                if (!(this.dateTime == value))
                 {
-                    DateTime tc = this.tc;
-                    this.tc = value;
-                    this.OnModified("DateTime", value, tc, true);
+                    DateTime oldValue = this.dateTime;
+                    this.dateTime = value;
+                    this.OnModified("DateTime", value, oldValue, true);
                 }
             }
         }
@@ -355,16 +355,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.td;
+                return this.changeDescription;
             }
 
             internal set
             {
-                if (!(this.td == value))
+                if (!(this.changeDescription == value))
                 {
-                    string td = this.td;
-                    this.td = value;
-                    this.OnModified("ChangeDescription", value, td, true);
+                    string oldValue = this.changeDescription;
+                    this.changeDescription = value;
+                    this.OnModified("ChangeDescription", value, oldValue, true);
                 }
             }
         }
@@ -377,16 +377,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.te;
+                return this.changes;
             }
 
             internal set
             {
-                if (this.te != value)
+                if (this.changes != value)
                 {
-                    IList<Change> te = this.te;
-                    this.te = new References<Change>(value, this, "Changes", false);
-                    this.OnModified("Changes", value, te, true);
+                    IList<Change> oldValue = this.changes;
+                    this.changes = new References<Change>(value, this, "Changes", false);
+                    this.OnModified("Changes", value, oldValue, true);
                 }
             }
         }
@@ -400,16 +400,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.tf;
+                return this.isNew;
             }
 
             internal set
             {
-                if (this.tf != value)
+                if (this.isNew != value)
                 {
-                    bool tf = this.tf;
-                    this.tf = value;
-                    this.OnModified("IsNew", value, tf, true);
+                    bool oldValue = this.isNew;
+                    this.isNew = value;
+                    this.OnModified("IsNew", value, oldValue, true);
                 }
             }
         }
@@ -423,16 +423,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.tg;
+                return this.isModified;
             }
 
             private set
             {
-                if (this.tg != value)
+                if (this.isModified != value)
                 {
-                    bool tg = this.tg;
-                    this.tg = value;
-                    this.OnModified("IsModified", value, tg, true);
+                    bool oldValue = this.isModified;
+                    this.isModified = value;
+                    this.OnModified("IsModified", value, oldValue, true);
                 }
             }
         }
@@ -448,16 +448,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.th;
+                return this.elements;
             }
 
             internal set
             {
-                if (this.th != value)
+                if (this.elements != value)
                 {
-                    IList<Element> th = this.th;
-                    this.th = new References<Element>(value, this, "Elements", false);
-                    this.OnModified("Elements", value, th, true);
+                    IList<Element> oldValue = this.elements;
+                    this.elements = new References<Element>(value, this, "Elements", false);
+                    this.OnModified("Elements", value, oldValue, true);
                 }
             }
         }
@@ -473,16 +473,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.ti;
+                return this.bindings;
             }
 
             internal set
             {
-                if (this.ti != value)
+                if (this.bindings != value)
                 {
-                    IList<Binding> ti = this.ti;
-                    this.ti = new References<Binding>(value, this, "Bindings", false);
-                    this.OnModified("Bindings", value, ti, true);
+                    IList<Binding> oldValue = this.bindings;
+                    this.bindings = new References<Binding>(value, this, "Bindings", false);
+                    this.OnModified("Bindings", value, oldValue, true);
                 }
             }
         }
@@ -498,16 +498,16 @@ namespace JaldeMex.ProcessExpert.Templatization
         {
             get
             {
-                return this.tj;
+                return this.rules;
             }
 
             internal set
             {
-                if (this.tj != value)
+                if (this.rules != value)
                 {
-                    IList<Table> tj = this.tj;
-                    this.tj = new References<Table>(value, this, "Rules", false);
-                    this.OnModified("Rules", value, tj, true);
+                    IList<Table> oldValue = this.rules;
+                    this.rules = new References<Table>(value, this, "Rules", false);
+                    this.OnModified("Rules", value, oldValue, true);
                 }
             }
         }
