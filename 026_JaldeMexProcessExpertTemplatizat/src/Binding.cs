@@ -14,26 +14,26 @@ namespace JaldeMex.ProcessExpert.Templatization
    public class Binding : Entity
       {
       [Data.Attribute.Persistent, System.Runtime.Serialization.DataMemberAttribute(Name = "Source")]
-      private Reference<IBindable> xa;
+      private Reference<IBindable> sourceReference;
 
       [Data.Attribute.Persistent, System.Runtime.Serialization.DataMemberAttribute(Name = "Destination")]
-      private Reference<IBindable> xb;
+      private Reference<IBindable> destinationReference;
 
       [Data.Attribute.Persistent]
-      private BindingType xc;
+      private BindingType bindingType;
 
       [Data.Attribute.Persistent]
       public IBindable Source
          {
-         get { return xa?.Value; }
+         get { return sourceReference?.Value; }
          internal set
             {
             // Setting the same reference again raises no modification notice; only real changes
             // reach OnModified.
-            if (xa?.Value != value)
+            if (sourceReference?.Value != value)
                {
-               IBindable _EValue = xa?.Value;
-               xa = value == null ? null : new Reference<IBindable>(value);
+               IBindable _EValue = sourceReference?.Value;
+               sourceReference = value == null ? null : new Reference<IBindable>(value);
 
                OnModified("Source", value, _EValue);
                }
@@ -43,13 +43,13 @@ namespace JaldeMex.ProcessExpert.Templatization
       [Data.Attribute.Persistent]
       public IBindable Destination
          {
-         get { return xb?.Value; }
+         get { return destinationReference?.Value; }
          internal set
             {
-            if (xb?.Value != value)
+            if (destinationReference?.Value != value)
                {
-               IBindable _EValue = xb?.Value;
-               xb = value == null ? null : new Reference<IBindable>(value);
+               IBindable _EValue = destinationReference?.Value;
+               destinationReference = value == null ? null : new Reference<IBindable>(value);
 
                OnModified("Destination", value, _EValue);
                }
@@ -60,13 +60,13 @@ namespace JaldeMex.ProcessExpert.Templatization
       [System.Runtime.Serialization.DataMember]
       public BindingType BindingType
          {
-         get { return xc; }
+         get { return bindingType; }
          internal set
             {
-            if (xc != value)
+            if (bindingType != value)
                {
-               var _EValue = xc;
-               xc = value;
+               var _EValue = bindingType;
+               bindingType = value;
 
                OnModified("BindingType", value, _EValue);
                }

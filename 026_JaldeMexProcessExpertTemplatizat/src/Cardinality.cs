@@ -15,19 +15,19 @@ namespace JaldeMex.ProcessExpert.Templatization
       public const uint N = uint.MaxValue;
 
       [Persistent]
-      private uint xd;
+      private uint value;
 
       [SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", Justification = "OK, used in other places")]
       [Persistent, System.Runtime.Serialization.DataMember]
       public uint Value
          {
-         get { return xd; }
+         get { return this.value; }
          private set
             {
             // No change notice here; the guard only skips a redundant assignment.
-            if (xd != value)
+            if (this.value != value)
                {
-               xd = value;
+               this.value = value;
                }
             }
          }

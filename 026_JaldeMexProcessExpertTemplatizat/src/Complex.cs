@@ -18,23 +18,23 @@ namespace JaldeMex.ProcessExpert.Templatization
    public abstract class Complex : Member, ICollectable
       {
       [Data.Attribute.Persistent, System.Runtime.Serialization.DataMemberAttribute(Name = "Members")]
-      private References<Member> xe;
+      private References<Member> members;
 
       [Data.Attribute.Persistent]
-      private bool xf;
+      private bool isExpanded;
 
       [Data.Attribute.Persistent]
       public IList<Member> Members
          {
-         get { return xe; }
+         get { return members; }
          internal set
             {
-            if (xe != value)
+            if (members != value)
                {
-               IList<Member> _EValue = xe;
+               IList<Member> _EValue = members;
                // The list given is wrapped in a new References collection owned by this entry, so
                // later edits go through that wrapper, not the caller's list.
-               xe = new References<Member>(value, this, "Members", false);
+               members = new References<Member>(value, this, "Members", false);
 
                OnModified("Members", value, _EValue);
                }
@@ -44,13 +44,13 @@ namespace JaldeMex.ProcessExpert.Templatization
       [Data.Attribute.Persistent, System.Runtime.Serialization.DataMember]
       public bool IsExpanded
          {
-         get { return xf; }
+         get { return isExpanded; }
          internal set
             {
-            if (xf != value)
+            if (isExpanded != value)
                {
-               var _EValue = xf;
-               xf = value;
+               var _EValue = isExpanded;
+               isExpanded = value;
 
                OnModified("IsExpanded", value, _EValue);
                }
