@@ -14,7 +14,7 @@ namespace JaldeMex.ProcessExpert.Templatization
 	{
 		[Persistent]
 		[DataMember(Name = "Target")]
-		private Reference<Elementary> qc;
+		private Reference<Elementary> targetReference;
 		public override string Identifier {
 			get {
 				return Target.Identifier;
@@ -56,15 +56,15 @@ namespace JaldeMex.ProcessExpert.Templatization
 		{
 			get
 			{
-				return qc;
+				return targetReference;
 			}
 			internal set
 			{
-				if (!(qc == value))
+				if (!(targetReference == value))
 				{
-					Elementary c = qc;
-					qc = value;
-					OnModified("Target", value, c, keepDependents: true);
+					Elementary oldValue = targetReference;
+					targetReference = value;
+					OnModified("Target", value, oldValue, keepDependents: true);
 				}
 			}
 		}

@@ -11,21 +11,21 @@ namespace JaldeMex.ProcessExpert.Templatization
 	public abstract class Pin : Member, IPin
 	{
 		[Persistent]
-		private string px;
+		private string description;
 		[Persistent]
-		private CanonicalType py;
+		private CanonicalType type;
 		[Persistent]
-		private DirectionType pz;
+		private DirectionType direction;
 		[DataMember]
 		[Persistent]
 		public string Description {
 			get {
-				return px;
+				return description;
 			}
 			set {
-				if (px != value) {
-					string previousDescription = px;
-					px = value;
+				if (description != value) {
+					string previousDescription = description;
+					description = value;
 					OnModified("Description", value, previousDescription, keepDependents: true);
 				}
 			}
@@ -36,15 +36,15 @@ namespace JaldeMex.ProcessExpert.Templatization
 		{
 			get
 			{
-				return py;
+				return type;
 			}
 			set
 			{
-				if (py != value)
+				if (type != value)
 				{
-					CanonicalType q = py;
-					py = value;
-					OnModified("Type", value, q, keepDependents: true);
+					CanonicalType oldValue = type;
+					type = value;
+					OnModified("Type", value, oldValue, keepDependents: true);
 				}
 			}
 		}
@@ -54,14 +54,14 @@ namespace JaldeMex.ProcessExpert.Templatization
 		{
 			get
 			{
-				return pz;
+				return direction;
 			}
 			set
 			{
-				if (pz != value)
+				if (direction != value)
 				{
-					DirectionType previousValue = pz;
-					pz = value;
+					DirectionType previousValue = direction;
+					direction = value;
 					OnModified("Direction", value, previousValue, keepDependents: true);
 				}
 			}

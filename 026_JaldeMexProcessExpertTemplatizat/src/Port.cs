@@ -33,24 +33,24 @@ namespace JaldeMex.ProcessExpert.Templatization
 			}
 		}
 		[Persistent]
-		private Cardinality pi;
+		private Cardinality cardinality;
 		[Persistent]
 		[DataMember]
 		public Cardinality Cardinality
 		{
 			get
 			{
-				return pi;
+				return cardinality;
 			}
 			internal set
 			{
 				// Only a real change raises OnModified, so assigning the same cardinality records
 				// nothing.
-				if (!(pi == value))
+				if (!(cardinality == value))
 				{
-					Cardinality a = pi;
-					pi = value;
-					OnModified("Cardinality", value, a, keepDependents: true);
+					Cardinality oldValue = cardinality;
+					cardinality = value;
+					OnModified("Cardinality", value, oldValue, keepDependents: true);
 				}
 			}
 		}

@@ -10,21 +10,21 @@ namespace JaldeMex.ProcessExpert.Templatization
 	public sealed class Variable : Pin, IVariable
 	{
 		[Persistent]
-		private bool qb;
+		private bool isImplicit;
 		[Persistent]
 		[DataMember]
 		public bool IsImplicit
 		{
 			get
 			{
-				return qb;
+				return isImplicit;
 			}
 			set
 			{
-				if (qb != value)
+				if (isImplicit != value)
 				{
-					bool previousValue = qb;
-					qb = value;
+					bool previousValue = isImplicit;
+					isImplicit = value;
 					OnModified("IsImplicit", value, previousValue, keepDependents: true);
 				}
 			}
