@@ -15,25 +15,25 @@ namespace JaldeMex.ProcessExpert.Templatization
 	public class Row : Entity, IIdentifiable
 	{
 		[Persistent]
-		private string pk;
+		private string identifier;
 		[Persistent]
 		[DataMember(Name = "Cells")]
-		private References<Cell> pl;
+		private References<Cell> cells;
 		[Persistent]
 		[DataMember]
 		public string Identifier
 		{
 			get
 			{
-				return pk;
+				return identifier;
 			}
 			internal set
 			{
-				if (!(pk == value))
+				if (!(identifier == value))
 				{
-					string k = pk;
-					pk = value;
-					OnModified("Identifier", value, k, keepDependents: true);
+					string oldValue = identifier;
+					identifier = value;
+					OnModified("Identifier", value, oldValue, keepDependents: true);
 				}
 			}
 		}
@@ -42,17 +42,17 @@ namespace JaldeMex.ProcessExpert.Templatization
 		{
 			get
 			{
-				return pl;
+				return cells;
 			}
 			internal set
 			{
-				if (pl != value)
+				if (cells != value)
 				{
-					IList<Cell> l = pl;
+					IList<Cell> oldValue = cells;
 					// The list is wrapped in a References owned by this row, so the new list is
 					// stored rather than the one passed in.
-					pl = new References<Cell>(value, this, "Cells");
-					OnModified("Cells", value, l, keepDependents: true);
+					cells = new References<Cell>(value, this, "Cells");
+					OnModified("Cells", value, oldValue, keepDependents: true);
 				}
 			}
 		}

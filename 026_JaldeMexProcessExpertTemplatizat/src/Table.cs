@@ -17,24 +17,24 @@ namespace JaldeMex.ProcessExpert.Templatization
 		private const string DefaultRuleIdentifier = "Rule";
 		[Persistent]
 		[DataMember(Name = "Columns")]
-		private References<Column> pp;
+		private References<Column> columns;
 		[DataMember(Name = "Rows")]
 		[Persistent]
-		private References<Row> pq;
+		private References<Row> rows;
 		[Persistent]
 		public IList<Column> Columns
 		{
 			get
 			{
-				return pp;
+				return columns;
 			}
 			internal set
 			{
-				if (pp != value)
+				if (columns != value)
 				{
-					IList<Column> p = pp;
-					pp = new References<Column>(value, this, "Columns");
-					OnModified("Columns", value, p, keepDependents: true);
+					IList<Column> oldValue = columns;
+					columns = new References<Column>(value, this, "Columns");
+					OnModified("Columns", value, oldValue, keepDependents: true);
 				}
 			}
 		}
@@ -43,15 +43,15 @@ namespace JaldeMex.ProcessExpert.Templatization
 		{
 			get
 			{
-				return pq;
+				return rows;
 			}
 			internal set
 			{
-				if (pq != value)
+				if (rows != value)
 				{
-					IList<Row> q = pq;
-					pq = new References<Row>(value, this, "Rows");
-					OnModified("Rows", value, q, keepDependents: true);
+					IList<Row> oldValue = rows;
+					rows = new References<Row>(value, this, "Rows");
+					OnModified("Rows", value, oldValue, keepDependents: true);
 				}
 			}
 		}

@@ -12,21 +12,21 @@ namespace JaldeMex.ProcessExpert.Templatization
     public class UserSettings : Entity, IFolderSettings, IUpdatable
     {
 		[Persistent]
-        private int qa;
+        private int folderPerRow;
 		[Persistent]
 		[DataMember]
 		public int FolderPerRow {
 			get
 			{
-				return qa;
+				return folderPerRow;
 			}
 
 			set
 			{
-				if (qa != value)
+				if (folderPerRow != value)
 				{
-					var previousFolderPerRow = qa;
-					qa = value;
+					var previousFolderPerRow = folderPerRow;
+					folderPerRow = value;
 					OnModified("FolderPerRow", value, previousFolderPerRow, keepDependents: true);
 				}
 			}
