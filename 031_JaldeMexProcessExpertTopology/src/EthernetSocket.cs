@@ -23,7 +23,7 @@ namespace JaldeMex.ProcessExpert.Topology
 		/// The connection point containing this Ethernet Socket.
 		/// </summary>
 		[Persistent][DataMember(Name = "ConnectionPoint",IsRequired = false)] 
-		Reference<LogicalConnectionPoint> ln;
+		Reference<LogicalConnectionPoint> connectionPointReference;
 		
 		/// <summary>
 		/// The connection point containing this Ethernet Socket.
@@ -33,13 +33,13 @@ namespace JaldeMex.ProcessExpert.Topology
 		{
             get
 			{      
-                return ln;
+                return connectionPointReference;
 			}
             internal set
             {
 				// The cast goes through the implicit conversion of the reference wrapper, so the
 				// comparison is by entity; an equal value raises no modification event.
-				if (ln != (LogicalConnectionPoint)value) { LogicalConnectionPoint oldValue = ln; ln = (LogicalConnectionPoint)value; OnModified("ConnectionPoint", value, oldValue, true); }
+				if (connectionPointReference != (LogicalConnectionPoint)value) { LogicalConnectionPoint oldValue = connectionPointReference; connectionPointReference = (LogicalConnectionPoint)value; OnModified("ConnectionPoint", value, oldValue, true); }
             }
 		}
 		
@@ -47,7 +47,7 @@ namespace JaldeMex.ProcessExpert.Topology
 		/// The mask of the sub network of the internet protocol address.
 		/// </summary>
 		[Persistent]
-		string lo;
+		string subnetMask;
 		
 		/// <summary>
 		/// The mask of the sub network of the internet protocol address.
@@ -58,16 +58,16 @@ namespace JaldeMex.ProcessExpert.Topology
 		{
 			get
 			{      
-				return lo;
+				return subnetMask;
 			}
 			set
 			{
 				var self = this;
 				// Validation runs before the field changes, so a rejected mask throws and leaves
 				// the old value and no modification event behind.
-				if (lo != value) { 
+				if (subnetMask != value) { 
       				self.OnSubnetMaskChanging("SubnetMask", value);
-				string oldValue = lo; lo = value; OnModified("SubnetMask", value, oldValue, true); }
+				string oldValue = subnetMask; subnetMask = value; OnModified("SubnetMask", value, oldValue, true); }
 			}
 		}
 
@@ -248,7 +248,7 @@ namespace JaldeMex.ProcessExpert.Topology
 			// values so deserialization cannot bypass validation.
 			get
 			{
-				return lo;
+				return subnetMask;
 			}
 			set
 			{

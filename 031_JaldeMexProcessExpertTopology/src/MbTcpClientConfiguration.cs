@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Topology
 		/// The list of IO scanner mappings configured on the client.
 		/// </summary>
 		[Persistent][DataMember(Name = "IoScannerItems")]
-		References<IoScannerBlock> md;
+		References<IoScannerBlock> ioScannerItems;
 		
 		/// <summary>
 		/// The list of IO scanner mappings configured on the client.
@@ -36,13 +36,13 @@ namespace JaldeMex.ProcessExpert.Topology
 			{      
 				// A read-only wrapper makes callers go through Add and Remove rather than editing
 				// the list directly.
-				return new ReadOnlyCollection<IoScannerBlock>(md);
+				return new ReadOnlyCollection<IoScannerBlock>(ioScannerItems);
 			}
 			private set
 			{
 				// Any assignment wraps the given list in a new References owned by this entity
 				// under the IoScannerItems name.
-				if (md != value) { IList<IoScannerBlock> oldValue = md; md = new References<IoScannerBlock>(value, this, "IoScannerItems", false); OnModified("IoScannerItems", value, oldValue, true); }
+				if (ioScannerItems != value) { IList<IoScannerBlock> oldValue = ioScannerItems; ioScannerItems = new References<IoScannerBlock>(value, this, "IoScannerItems", false); OnModified("IoScannerItems", value, oldValue, true); }
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace JaldeMex.ProcessExpert.Topology
 		/// <param name="ioScannerItem">The new IoScanner Item.</param>
 		public virtual void AddIoScannerItem(IoScannerBlock ioScannerItem)
 		{
-			md.Add(ioScannerItem);
+			ioScannerItems.Add(ioScannerItem);
 		}
 
 		/// <summary>
@@ -75,7 +75,7 @@ namespace JaldeMex.ProcessExpert.Topology
 			// only after it leaves the list.
 			this.LockForModification(Utils.GetIdentifier(this));
 			ioScannerItem.LockForDeletion(Utils.GetIdentifier(ioScannerItem), true);
-			md.Remove(ioScannerItem);
+			ioScannerItems.Remove(ioScannerItem);
 			ioScannerItem.Evict();
 		}
 
@@ -86,12 +86,12 @@ namespace JaldeMex.ProcessExpert.Topology
 		{
 			// Child blocks are evicted and the list emptied before the entity itself, so no
 			// evicted block stays referenced.
-			foreach (IoScannerBlock b in md)
+			foreach (IoScannerBlock b in ioScannerItems)
 			{
 				b.Evict();
 			}
 
-			md.Clear();
+			ioScannerItems.Clear();
 
 			base.Evict();
 		}
@@ -108,10 +108,10 @@ namespace JaldeMex.ProcessExpert.Topology
 			{
 				// With mapping info, empty means no client block is sourced from that server
 				// configuration; other blocks are ignored.
-				return this.md.OfType<ClientIoScannerBlock>().All(io => io.Source.Owner != mappingInfo.ServerConfig);
+				return this.ioScannerItems.OfType<ClientIoScannerBlock>().All(io => io.Source.Owner != mappingInfo.ServerConfig);
 			}
 
-			return !this.md.Any();
+			return !this.ioScannerItems.Any();
 		}
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace JaldeMex.ProcessExpert.Topology
 	        IoScannerItems = reader.ReadCollection<IoScannerBlock>(Entity.NameOf(() => IoScannerItems));
 			// Read blocks get this configuration set as owner, since ownership is not restored
 			// from the stream.
-			md.ForEach(element=>element.Owner=this);
+			ioScannerItems.ForEach(element=>element.Owner=this);
 	    }
 
 		/// <summary>
@@ -160,7 +160,7 @@ namespace JaldeMex.ProcessExpert.Topology
 		public override void Write(IWriter writer)
 		{
 			base.Write(writer);
-			writer.Write(Entity.NameOf(() => IoScannerItems), md);
+			writer.Write(Entity.NameOf(() => IoScannerItems), ioScannerItems);
 		}
 	}
 }
