@@ -13,7 +13,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
 {
     /// <summary>
     /// Constituent for one graphic symbol. Type stores "catalog/library/genie", and the parameter
-    /// list is kept in ci.
+    /// list is kept in genieParameters.
     /// </summary>
     [JaldeMex.ProcessExpert.Data.Attribute.Persistible(Global = true)]
     [System.Runtime.Serialization.DataContractAttribute(Namespace = "JaldeMex.ProcessExpert.Vjc.Templatization")]
@@ -26,7 +26,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         [System.Runtime.Serialization.DataMemberAttribute(Name = "GenieParameters")]
         [JaldeMex.ProcessExpert.Data.Attribute.Persistent()]
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private JaldeMex.ProcessExpert.Data.References<GenieParameter> ci;
+        private JaldeMex.ProcessExpert.Data.References<GenieParameter> genieParameters;
 
         /// <summary>
         ///   Gets or sets the catalog.
@@ -57,14 +57,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         public GenieElement()
             : base()
         {
-            // After construction ci is always a non-null References wrapper.
-            if (this.ci == null)
+            // After construction genieParameters is always a non-null References wrapper.
+            if (this.genieParameters == null)
             {
                 this.GenieParameters = new List<GenieParameter>();
             }
             else
             {
-                this.GenieParameters = this.ci;
+                this.GenieParameters = this.genieParameters;
             }
         }
 
@@ -77,15 +77,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         /// </summary>
         public override void Loaded()
         {
-            // Rebuilds the wrapper after load so ci is bound to this owner and is never null.
+            // Rebuilds the wrapper after load so genieParameters is bound to this owner and is never null.
             base.Loaded();
-            if (this.ci == null)
+            if (this.genieParameters == null)
             {
                 this.GenieParameters = new List<GenieParameter>();
             }
             else
             {
-                this.GenieParameters = this.ci;
+                this.GenieParameters = this.genieParameters;
             }
         }
 
@@ -94,9 +94,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         /// </summary>
         public override void Evict()
         {
-            if (this.ci != null)
+            if (this.genieParameters != null)
             {
-                foreach (var gp in this.ci)
+                foreach (var gp in this.genieParameters)
                 {
                     gp.Evict();
                 }
@@ -156,20 +156,20 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         {
             get
             {
-                // Returns a read-only view over ci. Callers add or remove parameters through the
+                // Returns a read-only view over genieParameters. Callers add or remove parameters through the
                 // methods of this class.
-                return new System.Collections.ObjectModel.ReadOnlyCollection<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter>(this.ci);
+                return new System.Collections.ObjectModel.ReadOnlyCollection<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter>(this.genieParameters);
             }
             private set
             {
                 // Reference comparison: assigning the same list is a no-op and raises no
                 // modification.
-                if (this.ci != value)
+                if (this.genieParameters != value)
                 {
-                    System.Collections.Generic.IList<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter> old = this.ci;
+                    System.Collections.Generic.IList<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter> old = this.genieParameters;
                     // Wraps the list in a References owned by this element under the name
                     // "GenieParameters", then reports the change.
-                    this.ci = new JaldeMex.ProcessExpert.Data.References<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter>(value, this, "GenieParameters", false);
+                    this.genieParameters = new JaldeMex.ProcessExpert.Data.References<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter>(value, this, "GenieParameters", false);
                     // BEGIN Custom Property Property Changed code
                     this.OnModified("GenieParameters", value, old, true);
                     // END Custom Property Property Changed code
@@ -191,7 +191,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
 
             // BEGIN Custom Reader Property Read code
             var referenceList = reader.Read<System.Collections.Generic.IList<JaldeMex.ProcessExpert.Vjc.Templatization.GenieParameter>>("GenieParameters");
-            // A missing list in the stream becomes empty, so ci stays non-null.
+            // A missing list in the stream becomes empty, so genieParameters stays non-null.
             if (referenceList == null)
             {
                 this.GenieParameters = new List<GenieParameter>();
@@ -212,15 +212,15 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         {
             base.Write(writer);
 
-            // When ci is null, nothing is written and an empty list is installed instead.
-            if (ci == null)
+            // When genieParameters is null, nothing is written and an empty list is installed instead.
+            if (genieParameters == null)
             {
                 this.GenieParameters = new List<GenieParameter>();
             }
             else
             {
                 // BEGIN Custom Writer Property Write code
-                writer.Write<System.Collections.Generic.IList<GenieParameter>>("GenieParameters", this.ci);
+                writer.Write<System.Collections.Generic.IList<GenieParameter>>("GenieParameters", this.genieParameters);
                 // END Custom Property Write code
             }
         }
@@ -232,10 +232,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         /// <param name="genieParameter">Genie parameter</param>
         public void ClearGenieParameter(GenieParameter genieParameter)
         {
-            if (ci != null)
+            if (genieParameters != null)
             {
                 // Removes only from the backing list, so no OnModified is raised here.
-                ci.Remove(genieParameter);
+                genieParameters.Remove(genieParameter);
             }
         }
 
@@ -255,16 +255,16 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         /// <param name="parameter">the genieparameter to add.</param>
         public void AddGenieParameter(GenieParameter parameter)
         {
-             // A null ci is first replaced by an empty wrapper, so the add below always has a
+             // A null genieParameters is first replaced by an empty wrapper, so the add below always has a
              // list.
-             if (this.ci == null)
+             if (this.genieParameters == null)
              {
                 this.GenieParameters = new List<GenieParameter>();
-                this.ci.Add(parameter);
+                this.genieParameters.Add(parameter);
              }
              else
              {
-                this.ci.Add(parameter);
+                this.genieParameters.Add(parameter);
              }
         }
 
