@@ -414,29 +414,29 @@ namespace JaldeMex.ProcessExpert.SolverCodeGenerator
             {
                 string variableName1;
                 string variableName2;
-                string text1;
-                string text2;
+                string path1;
+                string path2;
                 // For an extension, the ExposedPort side always goes first, whichever end of the
                 // binding it sits on.
                 if (binding.Source is ExposedPort)
                 {
                     variableName1 = sourceOwnerVariableName;
                     variableName2 = destinationOwnerVariableName;
-                    text1 = sourcePath;
-                    text2 = destinationPath;
+                    path1 = sourcePath;
+                    path2 = destinationPath;
                 }
                 else
                 {
                     variableName2 = sourceOwnerVariableName;
                     variableName1 = destinationOwnerVariableName;
-                    text1 = destinationPath;
-                    text2 = sourcePath;
+                    path1 = destinationPath;
+                    path2 = sourcePath;
                 }
 
                 expressions = new CodeExpression[]
                 {
-                    Helper.InvokeGetObjectMethod(variableName1, typeof(Role).FullName, text1),
-                    Helper.InvokeGetObjectMethod(variableName2, typeof(Role).FullName, text2)
+                    Helper.InvokeGetObjectMethod(variableName1, typeof(Role).FullName, path1),
+                    Helper.InvokeGetObjectMethod(variableName2, typeof(Role).FullName, path2)
                 };
                 this.constructor.Statements.Add(new CodeMethodInvokeExpression(new CodeTypeReferenceExpression(typeof(Interface)), "LinkExtendedInterfaces", expressions));
             }

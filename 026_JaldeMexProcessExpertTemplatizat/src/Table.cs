@@ -169,10 +169,10 @@ namespace JaldeMex.ProcessExpert.Templatization
 		public void UpdateColumnValue(Column column, RuleType value)
 		{
 			// Read once; every row is assumed to have a cell at this index.
-			int num = Columns.IndexOf(column);
+			int columnIndex = Columns.IndexOf(column);
 			foreach (Row row in Rows)
 			{
-				UpdateRowCellValue(row, row.Cells[num], value);
+				UpdateRowCellValue(row, row.Cells[columnIndex], value);
 			}
 		}
 		public void MoveColumnBefore(Column reference, Column column)
@@ -195,12 +195,12 @@ namespace JaldeMex.ProcessExpert.Templatization
 		}
 		public void DeleteColumn(Column column)
 		{
-			int num = Columns.IndexOf(column);
+			int columnIndex = Columns.IndexOf(column);
 			// Iterates a copy because DeleteRowCell can remove a row that loses its last cell,
 			// e.g. deleting the only column empties every row.
 			foreach (Row item in Rows.ToList())
 			{
-				DeleteRowCell(item, item.Cells[num]);
+				DeleteRowCell(item, item.Cells[columnIndex]);
 			}
 			// The column is removed only after the cells, since the index was taken from the
 			// current order.

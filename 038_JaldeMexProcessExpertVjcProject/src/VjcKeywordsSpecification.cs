@@ -149,13 +149,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 		/// </summary>
 		public static bool ValidateKeywordRules(string itemName, Regex regularExpression)
 		{
-			bool flag = itemName.Any((char x) => char.IsWhiteSpace(x));
-			if (flag)
+			bool hasWhitespace = itemName.Any((char x) => char.IsWhiteSpace(x));
+			if (hasWhitespace)
 			{
 				return true;
 			}
-			bool flag2 = regularExpression.IsMatch(itemName);
-			return !flag2;
+			return !regularExpression.IsMatch(itemName);
 		}
 	}
 }

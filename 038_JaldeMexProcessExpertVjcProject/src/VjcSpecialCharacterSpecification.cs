@@ -95,22 +95,22 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 		public static bool SpecialCharacterRule(VjcValidationTarget assignment, ValidationResult validationResult)
 		{
 			string fieldName = assignment.FieldName;
-			bool flag = false;
+			bool isCheckedField = false;
 			if (!string.IsNullOrEmpty(assignment.FieldType))
 			{
 				switch (assignment.FieldType)
 				{
 				case "Variable Tag":
-					flag = (fieldName == "Name" || fieldName == "Alarm Tag");
+					isCheckedField = (fieldName == "Name" || fieldName == "Alarm Tag");
 					break;
 				case "Event":
-					flag = (fieldName == "Report Name");
+					isCheckedField = (fieldName == "Report Name");
 					break;
 				case "Trend":
-					flag = (fieldName == "Alarm Name");
+					isCheckedField = (fieldName == "Alarm Name");
 					break;
 				}
-				if (flag)
+				if (isCheckedField)
 				{
 					ISpecification vjcSpecialCharacterSpecification = new VjcSpecialCharacterSpecification(assignment, regexToMatchTagName1);
 					return vjcSpecialCharacterSpecification.IsSatisfiedBy(assignment, validationResult);

@@ -36,7 +36,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 		/// </summary>
 		public bool IsValid(ProjectItem projectItem, ValidationResult validationResult)
 		{
-			bool flag = true;
+			bool isValid = true;
 			DataProjectFacet dataProjectFacet = (DataProjectFacet)projectItem;
 			TagContainer tagContainer = dataProjectFacet.Parent as TagContainer;
 			if (tagContainer == null)
@@ -61,11 +61,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 					// error.
 					if (element.Parameters.Select((Parameter parameter) => GetVjcValidationTarget(columnMap, parameter, element, cluster, page)).Where((VjcValidationTarget vjcValidationInfo) => vjcValidationInfo != null).Any((VjcValidationTarget vjcValidationInfo) => !VjcSpecialCharacterSpecification.SpecialCharacterRule(vjcValidationInfo, validationResult) || !VjcLengthSpecification.LengthRule(vjcValidationInfo, validationResult)))
 					{
-						flag = false;
+						isValid = false;
 					}
 				}
 			}
-			return flag;
+			return isValid;
 		}
 
 		public bool IsValid(string equipName, string tagContainer, string parameterName, ValidationResult validationResult)
@@ -90,10 +90,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
 		private VjcValidationTarget GetVjcValidationTarget(IDictionary<string, string> columnMap, Parameter parameter, ParticipantElement participantElement, string clusterName, string tagContainerName)
 		{
-			string text;
+			string columnName;
 			VjcValidationTarget vjcValidationTarget = null;
 			// Parameters with no mapped column give null and are filtered out by the caller.
-			if (columnMap.TryGetValue(parameter.Identifier, out text))
+			if (columnMap.TryGetValue(parameter.Identifier, out columnName))
 			{
 				vjcValidationTarget = new VjcValidationTarget
 				{

@@ -119,7 +119,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// </summary>
         public static bool CanOptimizeBindings(IAutoBoundedMember sender)
         {
-            bool flag = false;
+            bool canOptimize = false;
 
             if (sender.HasBindings && sender.Direction != DirectionType.Public)
             {
@@ -135,16 +135,16 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
                     if ((sourceBaseGraph != null) && (sourceBaseGraph.ContentManager.IsViewSimplified))
                     {
-                        flag = false;
+                        canOptimize = false;
                     }
                     else
                     {
-                        flag = true;
+                        canOptimize = true;
                     }
                 }
 
             }
-            return flag;
+            return canOptimize;
         }
 
         /// <summary>

@@ -604,13 +604,13 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 // dialog stays open.
                 if (enforceTemplateSettingViewModel.OldValue != newSelectedValue)
                 {
-                    var obj1 = this.group as GraphRoot;
-                    if (obj1 != null)
+                    var graphRoot = this.group as GraphRoot;
+                    if (graphRoot != null)
                     {
                         // The flag passed for the lock is the inverse of the new value, and the
                         // view model and new value travel in the state array that
                         // OnManagePasswordCompleted unpacks.
-                        obj1.AcquireLockForPasswordSetting(!newSelectedValue, this.OnManagePasswordCompleted, new object[] { enforceTemplateSettingViewModel, newSelectedValue });
+                        graphRoot.AcquireLockForPasswordSetting(!newSelectedValue, this.OnManagePasswordCompleted, new object[] { enforceTemplateSettingViewModel, newSelectedValue });
                     }
                 }
                 else

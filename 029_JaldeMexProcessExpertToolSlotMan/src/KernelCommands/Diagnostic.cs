@@ -36,15 +36,15 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager.KernelCommands
             }
             else
             {
-                var arg1 = args[0];
+                var action = args[0];
                 // double.Parse uses the current culture and throws on text that is not a number.
                 var frequency = args.Length == 2 ? double.Parse(args[1]) : 5000; // Default = 5s
-                if (arg1.Equals("start", StringComparison.CurrentCultureIgnoreCase))
+                if (action.Equals("start", StringComparison.CurrentCultureIgnoreCase))
                 {
                     WriteLine("Collect VM Metrics...");
                     CollectVmMetrics(true, frequency);
                 }
-                else if (arg1.Equals("stop", StringComparison.CurrentCultureIgnoreCase))
+                else if (action.Equals("stop", StringComparison.CurrentCultureIgnoreCase))
                 {
                     WriteLine("Stop VM Metrics...");
                     // Frequency is passed as 0 when stopping, since collection is switched off.
