@@ -256,7 +256,7 @@ namespace JaldeMex.ProcessExpert.Solver
                     if (role.IsExploded)
                     {
                         connected = true;
-                        var root = (ReferenceType)role.RootParent;
+                        var root = role.RootParent;
                         instanceId = root.Identifier;
                         templateId = root.TemplateIdentifier;
                         var value = root.GetParameterValue("$InstanceDesc");

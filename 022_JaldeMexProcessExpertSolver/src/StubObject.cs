@@ -54,7 +54,7 @@ namespace JaldeMex.ProcessExpert.Solver
                 while (localParent.Parent != null)
                 {
                     textPath.Insert(0, localParent.Identifier + "|");
-                    localParent = localParent.Parent as ReferenceType;
+                    localParent = localParent.Parent;
                 }
 
                 return textPath.ToString();

@@ -1321,7 +1321,7 @@ namespace JaldeMex.ProcessExpert.Templatization
             }
             else
             {
-                IncludedPort includedPort = (IncludedPort)template.ToInclude(null);
+                IncludedPort includedPort = template.ToInclude(null);
                 includedPort.Identifier = block.Identifier;
                 includedPort.Description = block.Description;
                 includedPort.Position = block.Position;

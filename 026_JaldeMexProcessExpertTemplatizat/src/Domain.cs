@@ -858,7 +858,7 @@ namespace JaldeMex.ProcessExpert.Templatization
                 foreach (Reference reference in allReferences.Where(reference => !allGroups.Contains(reference.Parent)))
                 {
                     allGroups.Add(reference.Parent);
-                    allSelectedHierarchy.Add((Group)reference.Parent, new List<Group>());
+                    allSelectedHierarchy.Add(reference.Parent, new List<Group>());
                 }
             }
             else
@@ -916,15 +916,15 @@ namespace JaldeMex.ProcessExpert.Templatization
                     {
                         if (!selectedHierarchy[selectedGroup.Parent].Contains(selectedGroup))
                         {
-                            selectedHierarchy[(Group)selectedGroup.Parent].Add(selectedGroup);
+                            selectedHierarchy[selectedGroup.Parent].Add(selectedGroup);
                         }
                     }
                     else //if it does not contain parent then create a new entry for parent
                     {
-                        selectedHierarchy[(Group)selectedGroup.Parent] = new List<Group> { selectedGroup };
+                        selectedHierarchy[selectedGroup.Parent] = new List<Group> { selectedGroup };
                     }
 
-                    selectedGroup = (Group)selectedGroup.Parent;
+                    selectedGroup = selectedGroup.Parent;
                 }
             }
         }

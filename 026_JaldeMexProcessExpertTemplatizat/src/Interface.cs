@@ -411,7 +411,7 @@ namespace JaldeMex.ProcessExpert.Templatization
 			{
 				// Leaving direct mode assumes a mirror exists; its cast owner is dereferenced
 				// without a null check.
-				var opposite = (Elementary)this.GetOppositePin<Elementary>(elementary);
+				var opposite = this.GetOppositePin<Elementary>(elementary);
 				DeleteElementary((Port)opposite.Owner, opposite, false);
 			}
 		}
@@ -419,7 +419,7 @@ namespace JaldeMex.ProcessExpert.Templatization
 		public void UpdatePortElementaryType(Port port, Elementary elementary, CanonicalType type)
 		{
 			port.UpdateElementaryType(elementary, type);
-			var opposite = (Elementary)this.GetOppositePin<Elementary>(elementary);
+			var opposite = this.GetOppositePin<Elementary>(elementary);
 			if (opposite != null)
 			{
 				var opposed = (Port)opposite.Owner;

@@ -95,14 +95,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                 // Executables that were never built, or that have no project, are left untouched.
                 if (executable.BuiltState != BuiltState.NotBuilt && executable.Project != null)
                 {
-                    var project = ((VjcExecutable)executable).Project;
+                    var project = executable.Project;
                     if (!supervisionProjectClusterMap.ContainsKey(project.Identifier))
                     {
                         //  Compare cluster name with length value infrastructure level and update executable
                         var invalidClusterNames = project.Clusters.Where(x => x.Identifier.Length > Cluster.ClusterNameLength).Select(x => x.Identifier).ToList();
                         if (invalidClusterNames.Any())
                         {
-                            migrationMessages.Add(UpdateExecutableStatus(((VjcExecutable)executable)));
+                            migrationMessages.Add(UpdateExecutableStatus(executable));
                             supervisionProjectClusterMap.Add(project.Identifier, invalidClusterNames);
                         }
                         else
@@ -116,7 +116,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
                         // OutOfDate too. No new project entry is added for them.
                         if (supervisionProjectClusterMap[project.Identifier] != null && supervisionProjectClusterMap[project.Identifier].Any())
                         {
-                            migrationMessages.Add(UpdateExecutableStatus((VjcExecutable)executable));
+                            migrationMessages.Add(UpdateExecutableStatus(executable));
                         }
                     }
                 }

@@ -287,9 +287,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             base.Read(reader);
             // Assigning through the properties raises OnModified for any value that differs from
             // the current one.
-            this.Mode = (Mode)reader.Read<Mode>("Mode");
-            this.DatabasePort = (int)reader.Read<int>("DatabasePort");
-            this.ExtendedMemory = (bool)reader.Read<bool>("ExtendedMemory");
+            this.Mode = reader.Read<Mode>("Mode");
+            this.DatabasePort = reader.Read<int>("DatabasePort");
+            this.ExtendedMemory = reader.Read<bool>("ExtendedMemory");
         }
     }
 }

@@ -360,8 +360,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 }
 
                 page = (Page)vjcProject.Create(typeof(Page), Identifier, true);
-                (page as Page).Description = Description;
-                (page as Page).ValidityStatus = ValidityStatus;
+                page.Description = Description;
+                page.ValidityStatus = ValidityStatus;
             }
             Container = page;
 
@@ -454,7 +454,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                         }
                         // Facets with GenerationState 0 keep their cluster key but get no
                         // participant elements generated.
-                        if ((projectFacet as GenieProjectFacet).GenerationState != 0)
+                        if (projectFacet.GenerationState != 0)
                         {
                             // The default-cluster flag is looked up by facet key. A facet with no
                             // entry gets false.
@@ -527,11 +527,11 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
 
             if (pageInfo.GenieProjectFacetList.ContainsKey(existingClus))
             {
-                pageInfo.GenieProjectFacetList[existingClus].Add(projectFacet as GenieProjectFacet);
+                pageInfo.GenieProjectFacetList[existingClus].Add(projectFacet);
             }
             else
             {
-                pageInfo.GenieProjectFacetList.Add(existingClus, new List<GenieProjectFacet> { projectFacet as GenieProjectFacet });
+                pageInfo.GenieProjectFacetList.Add(existingClus, new List<GenieProjectFacet> { projectFacet });
             }
         }
 

@@ -41,7 +41,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             if (report == null)
             {
                 // Identifier, Description and Mode are copied to a new report server.
-                report = (ReportServer)Parent.CreateReportServer(typeof(ReportServer), true);
+                report = Parent.CreateReportServer(typeof(ReportServer), true);
                 report.Identifier = Identifier;
                 report.Description = Description;
                 report.Mode = Mode;

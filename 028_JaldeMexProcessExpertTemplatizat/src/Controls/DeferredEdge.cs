@@ -50,7 +50,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Controls
             {
                 if (SourcePort is BasePort)
                 {
-                    (SourcePort as BasePort).MagneticAlignment(evArg);
+                    SourcePort.MagneticAlignment(evArg);
                 }
             }
         }

@@ -103,11 +103,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var query = from d in (from parsed in parsedTypesArray
                                    select Context.GetGraphicDesign(parsed)
                                    ).ToList()
-                        orderby ((Dictionary<string, object>)d.Attributes)["CategoryOrder"]
+                        orderby d.Attributes["CategoryOrder"]
                         select d;
 
             var categories = from d in query
-                             group d by ((Dictionary<string, object>)d.Attributes)["Category"] into g
+                             group d by d.Attributes["Category"] into g
                              select g;
             ObservableCollection<CategorizerCategoryViewModel> nodes = new ObservableCollection<CategorizerCategoryViewModel>();
             foreach (var category in categories)
@@ -117,7 +117,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                     var node = new ToolboxCategoryViewModel(new GraphicDesign
                     {
                         Name = category.Key.ToString(),
-                        GraphicResourceKey = ((Dictionary<string, object>)category.First().Attributes)["CategoryResourceKey"].ToString()
+                        GraphicResourceKey = category.First().Attributes["CategoryResourceKey"].ToString()
                     }, Frame);
 
                     // Inside a category, items are sorted by name and not by CategoryOrder.

@@ -21,7 +21,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
         public EthernetIpRootDeviceViewModel(EthernetIpDeviceRootEntity model,
             IInnerContentContainerTreeItemViewModel parentViewModel,
             IViewFrame view)
-            : base((EthernetIpDeviceRootEntity)model, parentViewModel, view)
+            : base(model, parentViewModel, view)
         {
         }
         #endregion

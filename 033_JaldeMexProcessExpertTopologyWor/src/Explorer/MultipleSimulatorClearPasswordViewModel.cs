@@ -171,7 +171,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
                 // An empty NewPassword marks the operation as a clear rather than a change; the
                 // participant name is taken from the first service handler only when
                 // ShowParticipantName is set.
-                invocation.HandleFaults(res => EngineViewModel.HandleDeployExecutionFault(res as Result, string.IsNullOrEmpty(NewPassword) ? EngineOperation.SimulatorClearSafetyPassword : EngineOperation.SimulatorChangeSafetyPassword,
+                invocation.HandleFaults(res => EngineViewModel.HandleDeployExecutionFault(res, string.IsNullOrEmpty(NewPassword) ? EngineOperation.SimulatorClearSafetyPassword : EngineOperation.SimulatorChangeSafetyPassword,
                         EngineViewModel.ShowParticipantName ? DeploymentBroker.Instance.RetrieveParticipantName(EngineViewModel.ServiceHandlersData.FirstOrDefault()?.ServiceHandler) : string.Empty));
                 invocation.ProceedWith(() =>
                 {

@@ -680,7 +680,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
         {
             if (!String.IsNullOrEmpty(frameViewTitle))
             {
-                var refineOnlineViewModelTemp = refineOnlineViewModelsList.FirstOrDefault(x => (x as RefineOnlineWrapContainerViewModel).Title.Equals(frameViewTitle));
+                var refineOnlineViewModelTemp = refineOnlineViewModelsList.FirstOrDefault(x => x.Title.Equals(frameViewTitle));
                 if(refineOnlineViewModelTemp != null)
                 {
                     return refineOnlineViewModelTemp.Deploymentcontext;
@@ -697,7 +697,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
         {
             if (!String.IsNullOrEmpty(frameViewTitle))
             {
-                var refineOnlineViewModelTemp = refineOnlineViewModelsList.FirstOrDefault(x => (x as RefineOnlineWrapContainerViewModel).Title.Equals(frameViewTitle));
+                var refineOnlineViewModelTemp = refineOnlineViewModelsList.FirstOrDefault(x => x.Title.Equals(frameViewTitle));
 
                 return refineOnlineViewModelTemp;
             }
@@ -734,7 +734,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer {
                                                  // enumerating it would throw.
                                                  foreach (var frameClosingTitle in refineOnlineWindowFramesClosingViewTitle)
                                                  {
-                                                     refineOnlineViewModel = refineOnlineViewModelsList.FirstOrDefault(x => (x as RefineOnlineWrapContainerViewModel).Title.Equals(frameClosingTitle));
+                                                     refineOnlineViewModel = refineOnlineViewModelsList.FirstOrDefault(x => x.Title.Equals(frameClosingTitle));
                                                      if (refineOnlineViewModel != null)
                                                      {
                                                          this.deploymentcontext = refineOnlineViewModel.Deploymentcontext;

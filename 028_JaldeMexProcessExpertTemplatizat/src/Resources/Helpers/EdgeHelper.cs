@@ -216,7 +216,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Helpers
         private static bool IsEdgePresent(YGraphTemplatizationControl canvas, YPortBase sourcePort, YPortBase targetPort)
         {
             var isEdgePresent = false;
-            if ((canvas as YGraphTemplatizationControl).ContentManager.Edges.Where(edge => (edge.SourcePort == sourcePort
+            if (canvas.ContentManager.Edges.Where(edge => (edge.SourcePort == sourcePort
                                 && edge.TargetPort == targetPort)
                                 || (edge.TargetPort == sourcePort
                                 && edge.SourcePort == targetPort)).Count() != 0)
@@ -246,14 +246,14 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Helpers
         {
             // Each template's LogicalOwner must be a ViewModelBase. Otherwise reading Model
             // throws.
-            var sourcePort = sourceBase.PortTemplate as DefaultPort;
-            var targetPort = targetBase.PortTemplate as DefaultPort;
-            var sourceViewModel = ((sourcePort as DefaultPort).LogicalOwner as ViewModelBase).Model;
-            var targetViewModel = ((targetPort as DefaultPort).LogicalOwner as ViewModelBase).Model;
-            var sourceInterface = EdgeHelper.GetPortInterface(sourcePort as DefaultPort);
-            var targetInterface = EdgeHelper.GetPortInterface(targetPort as DefaultPort);
-            var sourceRole = EdgeHelper.GetPortRole(sourcePort as DefaultPort);
-            var targetRole = EdgeHelper.GetPortRole(targetPort as DefaultPort);
+            var sourcePort = sourceBase.PortTemplate;
+            var targetPort = targetBase.PortTemplate;
+            var sourceViewModel = (sourcePort.LogicalOwner as ViewModelBase).Model;
+            var targetViewModel = (targetPort.LogicalOwner as ViewModelBase).Model;
+            var sourceInterface = EdgeHelper.GetPortInterface(sourcePort);
+            var targetInterface = EdgeHelper.GetPortInterface(targetPort);
+            var sourceRole = EdgeHelper.GetPortRole(sourcePort);
+            var targetRole = EdgeHelper.GetPortRole(targetPort);
             var isValid = PortCandidateValidity.Invalid;
 
             // The ExtendedPort and Complex test is made before the ExposedPort test, so a pair
@@ -313,7 +313,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Helpers
         /// </summary>
         private static Interface GetPortInterface(DefaultPort port)
         {
-            var sourceViewModel = ((port as DefaultPort).LogicalOwner as ViewModelBase).Model;
+            var sourceViewModel = (port.LogicalOwner as ViewModelBase).Model;
             Interface portInterface = null;
             if (sourceViewModel is ExposedPort)
             {
@@ -345,7 +345,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Resources.Helpers
         /// </summary>
         private static RoleType GetPortRole(DefaultPort port)
         {
-            var sourceViewModel = ((port as DefaultPort).LogicalOwner as ViewModelBase).Model;
+            var sourceViewModel = (port.LogicalOwner as ViewModelBase).Model;
             RoleType portRole = 0;
             if (sourceViewModel is ExposedPort)
             {

@@ -135,7 +135,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels.Repository
             ClearSelection();
             // After clearing, the first root entry is preselected again; if there is none, nothing
             // happens.
-            Preselect(Adapter.Collection.FirstOrDefault() as SaveLocationNodeViewModel);
+            Preselect(Adapter.Collection.FirstOrDefault());
         }
 
         /// <summary>

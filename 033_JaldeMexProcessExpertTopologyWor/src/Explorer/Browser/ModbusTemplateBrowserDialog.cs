@@ -122,7 +122,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Browser
             // and the dialog stays open.
             if (this.ModbusTemplateBrowser.SelectedItem is LazyItemViewModel item)
             {
-                var template = CommonHelper.GetTemplateFromItem(item.Model) as Template;
+                var template = CommonHelper.GetTemplateFromItem(item.Model);
                 // A selected group or any other non-template item gets here; the user gets a
                 // blocking warning and the dialog stays open with Selections unchanged.
                 if (template == null)

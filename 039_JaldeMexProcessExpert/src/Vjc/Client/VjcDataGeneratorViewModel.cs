@@ -337,7 +337,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             frame.LockForViewing(item, "editing properties");
             // The title uses the server's grandparent identifier as the project name, following
             // the model tree rather than the view tree.
-            frame.Content.Title = string.Format(System.Globalization.CultureInfo.CurrentCulture, PA.Resources.ProjectTextResources.PropertiesTitleWithProjectName, Identifier, ((Vjc.Project.IoServer)this.ioserver).Parent.Parent.Identifier);
+            frame.Content.Title = string.Format(System.Globalization.CultureInfo.CurrentCulture, PA.Resources.ProjectTextResources.PropertiesTitleWithProjectName, Identifier, this.ioserver.Parent.Parent.Identifier);
             frame.TitleToolTip = string.Format(System.Globalization.CultureInfo.CurrentCulture, "'{0}' {1}", this.ioserver.Parent.Parent.Identifier + "."
                                                                                                             + this.ioserver.Parent.Identifier + "."
                                                                                                             + this.ioserver.Identifier

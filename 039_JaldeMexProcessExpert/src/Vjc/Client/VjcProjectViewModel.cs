@@ -386,7 +386,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client
             if (importResult != null)
             {
                 var header = string.Format(CultureInfo.CurrentCulture, VjcTextResources.ImportSummaryHeader, Identifier);
-                var summary = importResult.Summary as Summary;
+                var summary = importResult.Summary;
 
                 if (summary!=null)
                 {

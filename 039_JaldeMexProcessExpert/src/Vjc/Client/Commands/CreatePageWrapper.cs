@@ -103,7 +103,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Client.Commands
                 // example ".\\" and ".\\Proj1\\Containers" for a parent with identifier Proj1.
                 locations.Add(".\\");
                 locations.Add("." + "\\" + ((ProjectTreeItemViewModel)((VjcPagesViewModel)Target)).Parent.Identifier + "\\Containers");
-                var _viewFrame = OpenFrameHelper.OpenAssignmentEditor((VjcProjectViewModel)vjcProjectViewModel1, locations);
+                var _viewFrame = OpenFrameHelper.OpenAssignmentEditor(vjcProjectViewModel1, locations);
                 P.AssignmentEditorViewModel assgnmentEditorView = (_viewFrame.Content as P.AssignmentEditorViewModel);
                 assgnmentEditorView.LoadDataFinished += OnAssignmentEditorLoadDataFinished;
                 _viewFrame.LoadData();

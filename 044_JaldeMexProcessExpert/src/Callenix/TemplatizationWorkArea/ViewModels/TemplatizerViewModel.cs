@@ -857,7 +857,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
             if (((Genie)((DefaultFrameContext)this.Context).Aggregate).Elements.OfType<GenieElement>().FirstOrDefault() != null)
             {
                 // If there is such genie, show the message that this replace the current.
-                if (((BaseTemplateEditorContext)this.Context).ShowMessageBlockingAll(
+                if (this.Context.ShowMessageBlockingAll(
                         VjcTemplatizationTexts.GenieFound, 
                         new MessageDialog { CommandHeader = VjcTemplatizationTexts.ReplaceGenieTitle, AssociatedTargets = new List<object> { this.Context.Editor.Original } }, 
                         System.Windows.MessageBoxButton.YesNo, 

@@ -160,7 +160,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Wizard
                         // Check target is root, if it is root create else ask for update
                         if (target.IsRoot)
                         {
-                            this.CreateGenieFacet(viewModel as WizardTemplatizerNodeViewModel);
+                            this.CreateGenieFacet(viewModel);
                         }
                         else
                         {

@@ -244,7 +244,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.ViewModels
             // content's signature, wrapped in a Templates element so that GetGenies can read it
             // like Conflict.Genies.
             newCollection = GetGenies(new XElement("Templates",
-                ((ImportViewModel)owner.Resolver.Import).BaseTemplates.Where(t => t.Contains(Signature)).Select(t => t.ToCatalogElement())
+                owner.Resolver.Import.BaseTemplates.Where(t => t.Contains(Signature)).Select(t => t.ToCatalogElement())
                 ));
         }
 

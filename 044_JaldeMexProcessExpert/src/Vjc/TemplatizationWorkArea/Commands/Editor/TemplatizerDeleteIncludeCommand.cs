@@ -35,7 +35,7 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Commands.Editor
             {
                 // The command is bound to the Vjc view model, but it acts on the frame that owns
                 // it; this is null when the owner is not a TemplatizerViewModel.
-                return ((VjcTemplatizerViewModel)base.Target).OwnerFrameViewModel as TemplatizerViewModel;
+                return ((VjcTemplatizerViewModel)base.Target).OwnerFrameViewModel;
             }
         }
 
