@@ -1065,7 +1065,7 @@ namespace JaldeMex.ProcessExpert.Topology
                 string errorMessage;
                 // An invalid name short-circuits every other check, so that row gets no exists,
                 // template, action or IP conflict entries.
-                if (!Cataloger.GetIdentifier(element).IsValid(true, true, 32, out errorMessage))
+                if (!Cataloger.GetIdentifier(element).IsValid(true, true, Constants.IdentifierAllowedLength, out errorMessage))
                 {
                     errorMessage = "The identifier\n- Must start with a letter.\n- Cannot contain any special character other than underscore ( _ ).\n- Length cannot exceed 32 characters.";
                     element.SetAttributeValue(InvalidName, true);

@@ -278,9 +278,9 @@ namespace JaldeMex.ProcessExpert.Topology
                 // ended. For example, a previous line at 100 with size 20 gives 120. With no
                 // addresses at all, index 0 throws.
                 var readAddress = this.ReadAddresses.Count > index ? this.ReadAddresses[index].ToUInt() : ioScannerLines[ioScannerLines.Count - 1].ReadAddress.ToUInt() + ioScannerLines[ioScannerLines.Count - 1].ReadSize;
-                var readSize = (uint)(this.ReadSizes.Count > index ? this.ReadSizes[index].ToUInt() : 0);
+                var readSize = this.ReadSizes.Count > index ? this.ReadSizes[index].ToUInt() : 0;
                 var writeAddress = this.WriteAddresses.Count > index ? this.WriteAddresses[index].ToUInt() : ioScannerLines[ioScannerLines.Count - 1].WriteAddress.ToUInt() + ioScannerLines[ioScannerLines.Count - 1].WriteSize;
-                var writeSize = (uint)(this.WriteSizes.Count > index ? this.WriteSizes[index].ToUInt() : 0);
+                var writeSize = this.WriteSizes.Count > index ? this.WriteSizes[index].ToUInt() : 0;
 
                 // The loop always runs at least once, so an area with zero read and write size
                 // still produces one line with zero sizes.
@@ -289,8 +289,8 @@ namespace JaldeMex.ProcessExpert.Topology
                     // Each line takes at most the maximum size. For example, read 250 with max 100
                     // gives lines of 100, 100 and 50, and the addresses advance by the same
                     // amounts. A max of 0 with a non-zero size never ends.
-                    var currentQuantityToRead = (readSize > maxReadSize) ? (uint)maxReadSize : (uint)readSize;
-                    var currentQuantityToWrite = (writeSize > maxWriteSize) ? (uint)maxWriteSize : (uint)writeSize;
+                    var currentQuantityToRead = (readSize > maxReadSize) ? maxReadSize : readSize;
+                    var currentQuantityToWrite = (writeSize > maxWriteSize) ? maxWriteSize : writeSize;
 
                     // Creates an line.
                     var ioScannerLine = new IoScannerLine

@@ -81,7 +81,7 @@ namespace JaldeMex.ProcessExpert.Topology
 
             // The name must start with a letter and allow only underscores, with at most 32
             // characters. The library's message is replaced by this fixed text.
-            if (newIdentifier.IsValid(true, true, 32, out errorMsg) == false)
+            if (newIdentifier.IsValid(true, true, Constants.IdentifierAllowedLength, out errorMsg) == false)
             {
                 errorMsg = "The identifier\n- Must start with a letter.\n- Cannot contain any special character other than underscore ( _ ).\n- Length cannot exceed 32 characters.";
                 // send error notification
@@ -117,7 +117,7 @@ namespace JaldeMex.ProcessExpert.Topology
         public static bool ValidateIdentifier(string newIdentifier , out string errorMsg)
         {
             IEnumerable<DeviceIoRootEntity> collection = SvcExecutionContext.Current.DataProvider.All<DeviceIoRootEntity>();
-            if (newIdentifier.IsValid(true, true, 32, out errorMsg) == false)
+            if (newIdentifier.IsValid(true, true, Constants.IdentifierAllowedLength, out errorMsg) == false)
             { 
                 errorMsg = "The identifier\n- Must start with a letter.\n- Cannot contain any special character other than underscore ( _ ).\n- Length cannot exceed 32 characters.";
                 return false;

@@ -688,7 +688,7 @@ namespace JaldeMex.ProcessExpert.Topology
 
         public static bool ValidateEquipmentIdentifier(string type, string identifier, out string reason)
         {
-            if (!identifier.IsValid(true, 32, out reason))
+            if (!identifier.IsValid(true, Constants.IdentifierAllowedLength, out reason))
             {
                 return false;
             }
@@ -1174,7 +1174,7 @@ namespace JaldeMex.ProcessExpert.Topology
                     // runs, then put back, so the replace does not report its own progress or
                     // failures into the import audit. If UpdateTopologyEntity throws, the original
                     // provider is not restored.
-                    var executionCtx = SvcExecutionContext.Current as RealExecutionContext;
+                    var executionCtx = SvcExecutionContext.Current;
                     IAuditProvider currentAuditProvider = null;
 
                     if (executionCtx != null)
@@ -1272,7 +1272,7 @@ namespace JaldeMex.ProcessExpert.Topology
                     NotificationHelper.SendNotification("Update", parent.FullPath, feedback, null);
                     break;
                 case "Override":
-                    RealExecutionContext executionCtx = SvcExecutionContext.Current as RealExecutionContext;
+                    RealExecutionContext executionCtx = SvcExecutionContext.Current;
                     IAuditProvider currentAuditProvider = null;
 
                     if (executionCtx != null)
@@ -1530,7 +1530,7 @@ namespace JaldeMex.ProcessExpert.Topology
             string ethernetName = element.Element("EthernetNetwork").Value;
 
             string reason;
-            if (!ethernetName.IsValid(true, 32, out reason))
+            if (!ethernetName.IsValid(true, Constants.IdentifierAllowedLength, out reason))
             {
                 summary.Entities.Warnings.Add(parent);
                 string notificationMessage = string.Format(CultureInfo.InvariantCulture, "Ethernet network with identifier '{0}' is not created - '{1}'", ethernetName, reason);

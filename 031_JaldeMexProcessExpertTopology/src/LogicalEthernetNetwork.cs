@@ -613,7 +613,7 @@ namespace JaldeMex.ProcessExpert.Topology
             var allNetwork = SvcExecutionContext.Current.DataProvider.All<LogicalEthernetNetwork>();
             // The identifier must pass IsValid with a 32-character limit. Whatever message IsValid
             // returns is replaced with the fixed explanation.
-            if (!newIdentifier.IsValid(true, 32, out invalidIdentifierMessage))
+            if (!newIdentifier.IsValid(true, Constants.IdentifierAllowedLength, out invalidIdentifierMessage))
             {
                 invalidIdentifierMessage = "The identifier\n- Must start with a letter.\n- Cannot contain any special character other than underscore ( _ ).\n- Length cannot exceed 32 characters.";
                 NotificationHelper.SendNotification("Update", network.FullPath, string.Format(CultureInfo.InvariantCulture, "{0} ({1}) is  not updated - {2}", "Identifier", newIdentifier, "Identifier is not valid."), "Ethernet Network", false);

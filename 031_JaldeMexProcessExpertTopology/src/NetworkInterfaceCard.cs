@@ -114,7 +114,7 @@ namespace JaldeMex.ProcessExpert.Topology
             IEnumerable<NetworkInterfaceCard> equipments = parent.Equipments.OfType<NetworkInterfaceCard>();
             // The identifier is checked with a length limit of 32; the reason returned here is
             // replaced by the fixed text below so the user always sees the full rule set.
-            if (!newIdentifier.IsValid(true, 32, out reasonNotValid))
+            if (!newIdentifier.IsValid(true, Constants.IdentifierAllowedLength, out reasonNotValid))
             {
                 reasonNotValid = "The identifier" +
                          "\n" + "- Must start with a letter." +

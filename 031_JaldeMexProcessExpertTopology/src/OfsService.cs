@@ -185,7 +185,7 @@ namespace JaldeMex.ProcessExpert.Topology
 
             // Identifiers are limited to 32 characters, and the validator's own reason is replaced
             // by a fixed explanation of the rules.
-            if (!newIdentifier.IsValid(true, 32, out cannotReason))
+            if (!newIdentifier.IsValid(true, Constants.IdentifierAllowedLength, out cannotReason))
             {
                 cannotReason = "The identifier\n- Must start with a letter.\n- Cannot contain any special character other than underscore ( _ ).\n- Length cannot exceed 32 characters.";
                 // A failure notification is sent before the throw, so the rejection is reported

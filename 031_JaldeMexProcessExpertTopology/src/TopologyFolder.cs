@@ -616,7 +616,7 @@ namespace JaldeMex.ProcessExpert.Topology
 
             // The stricter message below replaces whatever IsValid returned, so callers always see
             // the same fixed list of rules, including the 32 character limit passed here.
-            if (!newIdentifier.IsValid(true, 32, out errorMessage))
+            if (!newIdentifier.IsValid(true, Constants.IdentifierAllowedLength, out errorMessage))
             {
                 errorMessage = "The identifier\n- Must start with a letter.\n- Cannot contain any special character other than underscore ( _ ).\n- Length cannot exceed 32 characters.";
                 NotificationHelper.SendNotification("Update", parent.FullPath, string.Format(CultureInfo.InvariantCulture, "{0} ({1}) is  not updated - {2}", "Identifier", newIdentifier, "Identifier is not valid."), "Folder");

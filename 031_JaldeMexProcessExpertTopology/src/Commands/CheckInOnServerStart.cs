@@ -34,7 +34,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
                 {
                     // Copies the loggers out before evicting them, so each interrupted deployment
                     // is reported once and not again on the next start.
-                    IList<DeploymentFailureLogger> logger1 = (IList<DeploymentFailureLogger>)SvcExecutionContext.Current.DataProvider.All<DeploymentFailureLogger>();
+                    IList<DeploymentFailureLogger> logger1 = SvcExecutionContext.Current.DataProvider.All<DeploymentFailureLogger>();
                     logger.AddRange(logger1);
                     foreach (DeploymentFailureLogger deploymentFailureLogger in logger1)
                     {

@@ -40,7 +40,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
             // Stores a crash marker before any work starts. It is cleared in the finally block, so
             // it only outlives the method if the process dies, and it is reported on the next
             // server start.
-            long loggerId = DeploymentFailureLoggerHelper.SetDeploymentFailure((IEngine)DeploymentContext.Engine, commandName, String.Format(CultureInfo.InvariantCulture, "Last {0} operation was unsuccessful due to server crash. Please do the {0} operation again", commandName));
+            long loggerId = DeploymentFailureLoggerHelper.SetDeploymentFailure(DeploymentContext.Engine, commandName, String.Format(CultureInfo.InvariantCulture, "Last {0} operation was unsuccessful due to server crash. Please do the {0} operation again", commandName));
             string entityType = ((BaseEntity)DeploymentContext.Engine).EntityType;
             try
             {

@@ -25,7 +25,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands
         {
             // Same crash marker as in Deploy: it survives only if the server stops before the
             // finally block runs.
-            long loggerId = DeploymentFailureLoggerHelper.SetDeploymentFailure((IEngine)DeploymentContext.Engine, "Deploy Changes", String.Format(CultureInfo.InvariantCulture, "Last {0} operation was unsuccessful due to server crash. Please do the {0} operation again", "Deploy Changes"));
+            long loggerId = DeploymentFailureLoggerHelper.SetDeploymentFailure(DeploymentContext.Engine, "Deploy Changes", String.Format(CultureInfo.InvariantCulture, "Last {0} operation was unsuccessful due to server crash. Please do the {0} operation again", "Deploy Changes"));
             try
             {
                 // The service's result is returned unchanged. Any exception still passes through

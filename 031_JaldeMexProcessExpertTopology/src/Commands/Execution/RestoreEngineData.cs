@@ -111,7 +111,7 @@ namespace JaldeMex.ProcessExpert.Topology.Commands.Execution
             this.HasBackupData = ExecutionContext.Deployable.FindAllBackupDataInfo().Any();
             //// incase the backup data is not available for old binaries in the last deployed
             //// deploy changes will have all data in the new binaries deployed not the last deployed
-            //// to check in for those cases as well  during deploy restore will not be enabled issue 86309
+            //// to check in for those cases as well  during deploy restore will not be enabled
             if (ExecutionContext.ExecutionServices.Count > 1)
             {
                 foreach (IExecutionService item in ExecutionContext.ExecutionServices)
