@@ -56,7 +56,7 @@ namespace JaldeMex.ProcessExpert.SystemsWorkArea.Explorer
 						Result result = new Result { IsSuccess = false, ReasonForFailure = error };
 						this.ValidateObject(result, "ExportLocation");
 					}
-					else if (value.Length >= 248)
+					else if (value.Length >= Constants.MaxDirectoryLength)
 					{
 						string error = SystemsTextResources.LongPathForDirectory;
 						Result result = new Result { IsSuccess = false, ReasonForFailure = error };

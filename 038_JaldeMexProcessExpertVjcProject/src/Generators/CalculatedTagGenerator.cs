@@ -211,7 +211,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Generators
 
                                 // 254 characters is the column limit; the same limit applies to
                                 // CicodeToCall.
-                                if (propValue.Length > 254)
+                                if (propValue.Length > VjcProjectConstants.AllowedLengthForCalcVarAddress)
                                 {
                                     isSuccess = false;
                                     validationResult.AddErrorMessage(ConstuctErrorMessage(participantElement, parameter, propValue, false));
@@ -266,7 +266,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Generators
         {
             const string doubleQuote = "\"";
             var value = parameter.GetStringValue();
-            if (value.Length > 254)
+            if (value.Length > VjcProjectConstants.AllowedLengthForCalcVarAddress)
             {
                 address = string.Empty;
                 return ConstuctErrorMessage(participantElement, parameter, value, false);
