@@ -466,7 +466,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
                 service.IsAnyClientLoggedIn();
             });
 
-            // Defect-10778 fix: Display dialog box prior to hiding the window.
+            // Display dialog box prior to hiding the window.
             ExecuteCodeBasedOnServiceRun.ExecuteIfStopped(() =>
             {
                 NotifyIcon.Visibility = Visibility.Collapsed;
@@ -479,7 +479,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
             WindowState = WindowState.Minimized;
             Hide();
 
-            // Defect-12403 fix: Check if Notification icon is initialized or not before changing its Icon.
+            // Check if Notification icon is initialized or not before changing its Icon.
             if (NotifyIcon.Icon == null)
             {
                 NotifyIcon.Icon = Messages.psx_grey;
@@ -518,7 +518,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
             // servicePort defaults to 0 when the "hosting" section has no value.
             var servicePort = configurationFile.GetParameterValueInt("hosting", "servicePort", 0);
 
-            //defect 11567 fix: Start DataExchangeServer only when WCF Service is configured 
+            // Start DataExchangeServer only when WCF Service is configured
             ExecuteCodeBasedOnServiceRun.ExecuteIfNotStopped(() =>
             {
                 DataExchangeHandler.InitializeDataExchange(Terminal, Terminal, servicePort);
@@ -699,7 +699,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
                 OnPropertyChanged("IsMaintenanceMode");
             }
 
-            // Defect 13217 fix: Need to unsubscribe the event in order to avoid Terminal error
+            // Need to unsubscribe the event in order to avoid Terminal error
             if (DataExchangeHandler.SetBusyExecuted != null)
             {
                 // Unsubscribed after every run because each remote command subscribes again;
@@ -1010,7 +1010,7 @@ namespace JaldeMex.ProcessExpert.Dashboard
         /// </summary>
         private static void ClearUserInfo()
         {
-            //On Close remove user if cache File Exists and defect 11541 fix: delete the encrypted file 
+            //On Close remove user if cache File Exists and delete the encrypted file
             AuthenticationHelper.ClearAuthenticationInfo();
             PassKeyGenerator.DeleteCredentials("localhost_Token");
             PassKeyGenerator.DeleteCredentials("localhost_UserInfo");

@@ -461,10 +461,10 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
             }
 
             // Wrapped in try catch block to catch .net Exception and discarded.
-            // DEF0022984 - 'Unhandled Exception error on the client side' due to the hostAgent.StartVm(VmIndex); method.
+            // 'Unhandled Exception error on the client side' due to the hostAgent.StartVm(VmIndex); method.
             try
             {
-                // ENH00247924 : Start the Vm when use the toolslot because there can be case when the cpu is high and verycpu is starting
+                // Start the Vm when use the toolslot because there can be case when the cpu is high and verycpu is starting
                 if (!returnValue || !hostAgent.StartVm(VmIndex))
                 {
                     throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Failed to start {0} : {1}", VmIdentity, HostAgent.LastFailedReason(VmIndex)));
@@ -527,7 +527,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
                     // reports no error. In every other case base.Release is skipped.
                     if (tool != null && State != ResourceState.Released && string.IsNullOrEmpty(tool.GetPrepStageStatus()))
                     {
-                        // Bug DEF51782  : Need to add an extra command to wait untill the command is being completed, if the cPU is already high.
+                        // Need to add an extra command to wait untill the command is being completed, if the cPU is already high.
                         Extension.Instance.Execute(Identity, tool.Release, () => hostAgent.IsVmUnderHighCpu(VmIndex), () => true);
                     }
                     else

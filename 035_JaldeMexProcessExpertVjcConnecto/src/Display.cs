@@ -186,7 +186,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
         /// <param name="args">Sender arguments</param>
         internal static void SubWindowHandler(this ToolConnectorBase connector, object sender, SecondaryWindowEventArgs args)
         {
-            // On CIT-21630 compiling gets hung behind stacked user-defined compile errors
+            // Compiling gets hung behind stacked user-defined compile errors
             // so we need to poll for Citect Graphics Builder Error dialogs to prevent deadlock
 
             var message = string.Empty;

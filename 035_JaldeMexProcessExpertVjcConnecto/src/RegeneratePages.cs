@@ -88,7 +88,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
                                 // But, when we call ReplaceGenie, the genie will behave as a new genie,
                                 // because it miss some specific data needed to the replace operation.
                                 // SO, we do not need to try to update it, if the animation object (genie) does not exist anymore.
-                                // US965999 [VE/VC 2.0] Reorg. should not change derived equipment to standard equipment
+                                // Reorg. should not change derived equipment to standard equipment
                                 continue;
                             }
 
@@ -174,7 +174,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Connector.VmCommands
             catch (System.Runtime.InteropServices.COMException)
             {
                 // Adding the animation number in the error list
-                // This could be caused by no longer existing objects in the graphics file. These should not be regenerated (US 1153176)
+                // This could be caused by no longer existing objects in the graphics file. These should not be regenerated
                 errors.Add(animationObject);
             }
         }

@@ -272,7 +272,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                     return GenerateResult.FailureStop;
                 }
 
-                //// VA defect fix 39666.
                 bool equipmentValidationStatus = this.Updates.VjcValidator.IsValid(
                         equipName,
                         cluster.Identifier,
@@ -556,7 +555,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 else
                 {
                     //// Normal facet
-                    ////VA defect:53055
                     if (instanceKey != null && currentCluster.EquipHierarchyData.InstanceFolderMap.ContainsKey(instanceKey))
                     {
                         if (CanDeleteEquipRecord(false, facet, update, facet.EquipmentGenerationType))
@@ -569,7 +567,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             else if (facet.AssignmentState == AssignmentState.NotAssigned && facet.GenerationState == GenerationState.Generated)
             {
                 //// represents facet moved to another container or cluster
-                ////VA defect:53055
                 if (instanceKey != null && currentCluster.EquipHierarchyData.InstanceFolderMap.ContainsKey(instanceKey))
                 {
                     EquipmentElementInformation equipmentFolderMap = currentCluster.EquipHierarchyData.InstanceFolderMap[instanceKey];
@@ -604,7 +601,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             //// For Non Genie facets new folder hierarchy does not get added, so old and new folder hierarchy will always be same
             //// Because of this we need to store previous generation type in XML and improt it
-            //// this will be stored as part of this defect 17323
 
             return facet.EquipmentGenerationType;
         }
@@ -907,7 +903,6 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 handleDeletedCluster = cluster;
             }
 
-            ////defect 48680
             if (CanDeleteEquipRecord(true, dataProjectFacet, updates, dataProjectFacet.EquipmentGenerationType, isFacetMoved, handleDeletedCluster))
             {
                 VerifyAndDeleteDuplicateEquipment(cluster, updates, instanceKey);
@@ -964,7 +959,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
         {
             bool isCheckSuccessFul = false;
 
-            /* Defect 67877 
+            /*
             Vaildate duplicate equipment name with cluster identifier, if cluster identifier is not available then vaildate using facet cluster key */
             string uniqueEquipment = GetEquipmentKey(cluster, equipmentName);
 

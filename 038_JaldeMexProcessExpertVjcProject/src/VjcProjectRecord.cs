@@ -606,7 +606,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                         PageStyleSetting pst = project.PageStyleSettings.FirstOrDefault(pt => pt.PageStyleIdentifier == style.Identifier);
                         if (pst != null)
                         {
-                            //VJC-6637: Don't show conflict if page template is "Classic Template" / "situational Awareness"
+                            //Don't show conflict if page template is "Classic Template" / "situational Awareness"
                             if (pst.PageStyleIdentifier != "Classic Template" && pst.PageStyleIdentifier != "Situational Awareness")
                             {
                                 conflicts.Add(new PageTemplateConflict() { Identifier = pst.PageStyleIdentifier, Description = pst.Description, ImportIdentifier = style.Identifier, ImportDescription = style.Description });

@@ -71,7 +71,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
 					// getter can block for about 25 seconds.
 					try
 					{
-						// S0.86 - DASH-48523 - Wait 5 seconds to open again and restart is successful.
+						// Wait 5 seconds to open again and restart is successful.
 						Thread.Sleep(5000);
 						gb = (IGraphicsBuilder2)new GraphicsBuilder.GraphicsBuilder();
 						var gbTime = Stopwatch.GetTimestamp();
@@ -82,7 +82,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
 					{
 						try
 						{
-							// S0.86 - DASH-48523 - Wait 20 seconds to open again and Graphic Automation is installed.
+							// Wait 20 seconds to open again and Graphic Automation is installed.
 							Thread.Sleep(20000);
 							gb = (IGraphicsBuilder2)new GraphicsBuilder.GraphicsBuilder();
 							var gbTime = Stopwatch.GetTimestamp();

@@ -667,7 +667,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
             this.activeProjectQueryInProgress = true;
             string activeProject = String.Empty;
             activeProject = Installed.Configuration.LastDatabase;
-            // This is for #1005598 if Active (Last Loaded) project is set before Run ProjectPath and Run entry , still need to set
+            // If Active (Last Loaded) project is set before Run ProjectPath and Run entry , still need to set
             try
             {
                 // Run is filled from the last database path only when a last database exists and
@@ -678,7 +678,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Tools
                     Installed.Configuration.Run = Installed.Configuration.LastDatabasePath;
                 }
             }
-            //Exception should be catch as normal as we are checking in COM to Run in IsAssociatedIntallation (added as part of #1005598)
+            //Exception should be catch as normal as we are checking in COM to Run in IsAssociatedIntallation
             catch (Exception ex)
             {
                 Trace.WriteLine("Citect: Error while setting the active project to Run in Citect ini file: " + ex.Message);

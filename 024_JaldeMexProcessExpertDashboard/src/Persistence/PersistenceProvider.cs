@@ -240,8 +240,8 @@ namespace JaldeMex.ProcessExpert.Dashboard.Persistence
 
             string tempColumnWidths = string.Empty;
             string tempColumnOrders = string.Empty;
-            string tempColumnDisplay = string.Empty; ////# for 51348
-            string tempGroupHeaders = string.Empty; // For 51352
+            string tempColumnDisplay = string.Empty;
+            string tempGroupHeaders = string.Empty;
 
             string[] columnWidths = null;
             string[] columnOrders = null;
@@ -260,7 +260,7 @@ namespace JaldeMex.ProcessExpert.Dashboard.Persistence
             columnDisplay = (string.IsNullOrWhiteSpace(tempColumnDisplay) == false) ? tempColumnDisplay.Split(',') : columnDisplay; ////# for 51348
             groupHeaders = (string.IsNullOrWhiteSpace(tempGroupHeaders) == false) ? tempGroupHeaders.Split(',') : groupHeaders; // For 51352
 
-            int j = 0; //// # 51348            
+            int j = 0;
 
             // j counts only data columns but also indexes grid.Columns and the stored arrays, so
             // the two only line up while every earlier column is a data column.

@@ -34,7 +34,7 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
     /// </summary>
     [DataMember]
     public bool isAutoDeferred { get; set; }
-    #region TracBug #2448
+    #region CanExecute
 
     /// <summary>
     /// Return true if the base template can be updated.

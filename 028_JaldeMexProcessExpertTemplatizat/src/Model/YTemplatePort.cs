@@ -204,7 +204,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Model
         /// </summary>
         void CreateInputChildPorts(object portViewModel)
         {
-            //(HT25228): //Element portViewModel could be of GraphCompartmentViewModel it self....
+            //Element portViewModel could be of GraphCompartmentViewModel it self....
             var directionableViewModel = portViewModel as IDirectionableViewModel;
             var graphMemberViewModel = portViewModel as GraphMemberViewModel;
 
@@ -369,7 +369,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Model
             {
                 var elementaryVm = ViewModel as IGraphicalMember;
 
-                //(HT25228): Reset only in Elementary case for now as all port cases are tested only for elementary function,
+                //Reset only in Elementary case for now as all port cases are tested only for elementary function,
                 //complex, compartment ports are created by default in Complex Render.
                 var direction = (ViewModel as IDirectionableViewModel).Direction;
                 if (direction == DirectionType.INPUT)
@@ -600,7 +600,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Model
 
         /// <summary>
         /// Restrict to not to create edges, if source port is connected on deferred parameter/deferred selection
-        /// also bug solution of HT25224 - try to create edge for deferred on deferred port
+        /// also solves trying to create edge for deferred on deferred port
         /// </summary>
         public override bool CanCreateEdge()
         {

@@ -90,7 +90,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             this.BusyText = TextResources.ActionLoadingWithEllipsis;
 
-            // subscribe to global notifications for IMP-11816
+            // subscribe to global notifications
             ClientContext.Instance.Host.CommunicationObject.NotificationPublisher.Subscribe<MovedItems>(this);
         }
         #endregion
@@ -1047,7 +1047,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             catch (ObjectDisposedException)
             {
                 //Based on the same observed issue on the reference manager
-                //(TFS: 55856 - Issue in RM and TPA wherein it could crash when quickly resizing the browser.)
+                //(Issue in RM and TPA wherein it could crash when quickly resizing the browser.)
                 //currently we have no remedy other than not to throw this exception.
             }
         }
@@ -1059,7 +1059,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         {
             this.IsToolBusy = true;
 
-            // This delay allows collectionviews to Ready (IMP-30215)
+            // This delay allows collectionviews to Ready
             await Task.Delay(15);
 
             DispatchHelper.MarshalIfNeeded(Application.Current.Dispatcher, () =>
@@ -1382,7 +1382,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
             base.CleanUpmanagedResources();
 
-            // remove notification subscription (IMP-11816)
+            // remove notification subscription
             ClientContext.Instance.Host.CommunicationObject.NotificationPublisher.Unsubscribe(this);
             // This flag is checked by an in-flight background load, which then abandons its work.
             this.browserDispose = true;
@@ -1400,7 +1400,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             if (evt != null && string.CompareOrdinal(evt.System, "Global") == 0)
             {
                 // if any template(s) have been cut/pasted (or dragged/dropped), moved to different folders (or embeded towards other stuff)
-                // then, we refresh the filters. Normally containing browser tab should own the update logic (IMP-11816)
+                // then, we refresh the filters. Normally containing browser tab should own the update logic
                 this.RefreshFilters();
             }
         }

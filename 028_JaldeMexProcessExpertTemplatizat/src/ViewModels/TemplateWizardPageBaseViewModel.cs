@@ -107,7 +107,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         }
 
         /// <summary>
-        /// TD 287901: Cheap and Dirty: set this to highlight just the Parent Tab (not the parent + sub-pages + sub-sub Pages...)
+        /// Cheap and Dirty: set this to highlight just the Parent Tab (not the parent + sub-pages + sub-sub Pages...)
         /// </summary>
         [RaisePropertyChanged]
         public bool IsCurrentParentPage
