@@ -24,7 +24,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 // This becomes true only when at least one facet row has been added. Because of
                 // that, the header and table are added to the document only when they have
                 // content.
-                bool isAggregated = false;
+                bool isUsageFound = false;
 
                 var headerTable = new iTextSharp.text.pdf.PdfPTable(1);
                 var headerCell = new iTextSharp.text.pdf.PdfPCell(new iTextSharp.text.Phrase(string.Format("Tag Container Assignments ({0} - {1})", supervisionProject.Identifier, cluster.Identifier), subHeaderFont));
@@ -58,7 +58,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // notification, is left out.
                     if (Reply.ProjectReply.ShowSupProjectAssignments && tagContainer.Facets != null && tagContainer.Facets.Any())
                     {
-                        isAggregated = true;
+                        isUsageFound = true;
                         foreach (var facet in tagContainer.Facets)
                         {
                             table.AddCell(new iTextSharp.text.Phrase(tagContainer.TagContainerIdentifier, contentFont));
@@ -73,7 +73,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     }
                 }
 
-                if (isAggregated)
+                if (isUsageFound)
                 {
                     // This blank paragraph separates the section from the content before it.
                     document.Add(new iTextSharp.text.Paragraph(" "));

@@ -25,7 +25,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         {
             // Set only when at least one row is written. It keeps an empty "Station Nodes" heading
             // and a header-only table out of the PDF.
-            bool flag = false;
+            bool isPropertiesPresent = false;
             List<StationNodeRecord> stationNodeDataRecords = new List<StationNodeRecord>();
 
             PdfPTable detailsHeaderTable = new PdfPTable(1);
@@ -61,7 +61,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         stationNodeDataRecords.Add(selectedStationNodeData);
                         if (selectedStationNodeData.Properties != null)
                         {
-                            flag = true;
+                            isPropertiesPresent = true;
                             detailsTable.AddCell(new Phrase(selectedStationNodeData.Properties.Identifier, this.contentFont));
                             detailsTable.AddCell(new Phrase(selectedStationNodeData.Properties.Description, this.contentFont));
                             detailsTable.AddCell(new Phrase(selectedStationNodeData.Properties.Area, this.contentFont));
@@ -88,7 +88,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
             }
 
-            if (flag)
+            if (isPropertiesPresent)
             {
                 // The single-space paragraph puts a blank line between this section and the one
                 // before it. The header and table are added only here, so a section with no rows
@@ -110,7 +110,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// <param name="stationNodeRecords">A collection of selected station node records</param>
         private void PrintStationNodeServices(Document document, List<StationNodeRecord> stationNodeRecords)
         {
-            bool flag = false;
+            bool isEquipmentPresent = false;
 
             PdfPTable detailsHeaderTable = new PdfPTable(1);
             PdfPCell headerCell = new PdfPCell(new Phrase("Station Node Services", this.subHeaderFont));
@@ -137,7 +137,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // every node is like that, the section is omitted.
                     if (record.Equipments != null && record.Equipments.Any())
                     {
-                        flag = true;
+                        isEquipmentPresent = true;
                         // Each equipment becomes one six-cell row, and the node name is repeated
                         // in every row. For example, a node with three services adds 18 cells.
                         foreach (EquipmentRecord equipmentRecord in record.Equipments)
@@ -163,7 +163,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
             }
 
-            if (flag)
+            if (isEquipmentPresent)
             {
                 document.Add(new Paragraph(" "));
                 document.Add(detailsHeaderTable);
@@ -214,7 +214,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// <returns>The selected prm records if exists, otherwise null</returns>
         private List<TopologyEntityRecord> PrintPRMDetails(Document document)
         {
-            bool flag = false;
+            bool isEquipmentPresent = false;
             List<TopologyEntityRecord> prmRecords = new List<TopologyEntityRecord>();
 
             PdfPTable detailsHeaderTable = new PdfPTable(1);
@@ -244,7 +244,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         prmRecords.Add(prmEntityRecord);
                         if (prmEntityRecord.Equipments != null && prmEntityRecord.Equipments.Any())
                         {
-                            flag = true;
+                            isEquipmentPresent = true;
                             foreach (EquipmentRecord equipmentRecord in prmEntityRecord.Equipments)
                             {
                                 detailsTable.AddCell(new Phrase(equipmentRecord.Instance, this.contentFont));
@@ -269,7 +269,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
             }
 
-            if (flag)
+            if (isEquipmentPresent)
             {
                 document.Add(new Paragraph(" "));
                 document.Add(detailsHeaderTable);
@@ -286,7 +286,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// <param name="prmRecords">A collection of prm records</param>
         private void PrintPRMProperties(Document document, List<TopologyEntityRecord> prmRecords)
         {
-            bool flag = false;
+            bool isPropertiesPresent = false;
             PdfPTable detailsHeaderTable = new PdfPTable(1);
             PdfPCell headerCell = new PdfPCell(new Phrase("PRM Device Properties", this.subHeaderFont));
             headerCell.HorizontalAlignment = Element.ALIGN_LEFT;
@@ -308,7 +308,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // exception marks the report.
                     if (record != null && record.Properties != null)
                     {
-                        flag = true;
+                        isPropertiesPresent = true;
                         detailsTable.AddCell(new Phrase(record.Properties.Identifier, this.contentFont));
                         detailsTable.AddCell(new Phrase(record.Properties.Description, this.contentFont));
                         detailsTable.AddCell(new Phrase(record.Properties.Area, this.contentFont));
@@ -329,7 +329,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
             }
 
-            if (flag)
+            if (isPropertiesPresent)
             {
                 document.Add(new Paragraph(" "));
                 document.Add(detailsHeaderTable);
@@ -373,7 +373,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// <returns>The selected deviceIO records if exists, otherwise null</returns>
         private List<DeviceIORecord> PrintDeviceIODetails(Document document)
         {
-            bool flag = false;
+            bool isDeviceIOPresent = false;
             List<DeviceIORecord> ioRecords = new List<DeviceIORecord>();
 
             PdfPTable detailsHeaderTable = new PdfPTable(1);
@@ -401,7 +401,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     {
                         // Unlike the other sections, any fetched record writes a row here, so the
                         // section appears as soon as one DeviceIO resolves.
-                        flag = true;
+                        isDeviceIOPresent = true;
                         ioRecords.Add(deviceIORecord);
                         detailsTable.AddCell(new Phrase(deviceIORecord.Instance, this.contentFont));
                         detailsTable.AddCell(new Phrase(deviceIORecord.Template, this.contentFont));
@@ -422,7 +422,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
             }
 
-            if (flag)
+            if (isDeviceIOPresent)
             {
                 document.Add(new Paragraph(" "));
                 document.Add(detailsHeaderTable);
@@ -439,7 +439,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// <param name="deviceIORecords">A collection of deviceIO records</param>
         private void PrintDeviceIOProperties(Document document, List<DeviceIORecord> deviceIORecords)
         {
-            bool flag = false;
+            bool isPropertiesPresent = false;
             PdfPTable detailsHeaderTable = new PdfPTable(1);
             PdfPCell headerCell = new PdfPCell(new Phrase("DeviceIO Properties", this.subHeaderFont));
             headerCell.HorizontalAlignment = Element.ALIGN_LEFT;
@@ -461,7 +461,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 {
                     if (record != null && record.Properties != null)
                     {
-                        flag = true;
+                        isPropertiesPresent = true;
                         detailsTable.AddCell(new Phrase(record.Properties.Name, this.contentFont));
                         detailsTable.AddCell(new Phrase(record.Properties.Description, this.contentFont));
                         detailsTable.AddCell(new Phrase(record.Properties.Area, this.contentFont));
@@ -481,7 +481,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 }
             }
 
-            if (flag)
+            if (isPropertiesPresent)
             {
                 document.Add(new Paragraph(" "));
                 document.Add(detailsHeaderTable);
@@ -538,7 +538,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// <returns>The selected stb islands record if exists, otherwise null</returns>
         private TopologyEntityRecord PrintSTBIslandDetails(Document document, TopologyEntityRecord stbIsland)
         {
-            bool flag = false;
+            bool isEquipmentPresent = false;
             // Stays null if the fetch throws. The caller reads that null as "skip properties".
             TopologyEntityRecord stbIslandRecord = null;
             PdfPTable detailsHeaderTable = new PdfPTable(1);
@@ -563,7 +563,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 // printed even though its details table is omitted.
                 if (stbIslandRecord != null && stbIslandRecord.Equipments != null && stbIslandRecord.Equipments.Any())
                 {
-                    flag = true;
+                    isEquipmentPresent = true;
                     foreach (EquipmentRecord record in stbIslandRecord.Equipments)
                     {
                         detailsTable.AddCell(new Phrase(record.Instance, this.contentFont));
@@ -585,7 +585,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 NotificationHelper.SendNotification("Add", "Report", string.Format(CultureInfo.InvariantCulture, "Error occurred while adding details of STB island [{0}] to the report", stbIsland.Identifier), this.System.Identifier, false);
             }
 
-            if (flag)
+            if (isEquipmentPresent)
             {
                 document.Add(new Paragraph(" "));
                 document.Add(detailsHeaderTable);
@@ -604,7 +604,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
         /// <param name="stbIslandRecord">The STB island record</param>
         private void PrintSTBIslandProperties(Document document, TopologyEntityRecord stbIslandRecord)
         {
-            bool flag = false;
+            bool isPropertiesPresent = false;
             PdfPTable detailsHeaderTable = new PdfPTable(1);
             // The header reads Identifier before the null check below, so the caller must pass a
             // non-null record.
@@ -626,7 +626,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 // Only one row is ever written, because each island gets its own properties table.
                 if (stbIslandRecord != null && stbIslandRecord.Properties != null)
                 {
-                    flag = true;
+                    isPropertiesPresent = true;
                     detailsTable.AddCell(new Phrase(stbIslandRecord.Properties.Identifier, this.contentFont));
                     detailsTable.AddCell(new Phrase(stbIslandRecord.Properties.Description, this.contentFont));
                     detailsTable.AddCell(new Phrase(stbIslandRecord.Properties.Area, this.contentFont));
@@ -647,7 +647,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 NotificationHelper.SendNotification("Add", "Report", string.Format(CultureInfo.InvariantCulture, "Error occurred while adding properties of STB island [{0}] to the report", stbIslandRecord.Identifier), this.System.Identifier, false);
             }
 
-            if (flag)
+            if (isPropertiesPresent)
             {
                 document.Add(new Paragraph(" "));
                 document.Add(detailsHeaderTable);

@@ -150,18 +150,18 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     // This first pass decides whether any genie row will be written. Without it,
                     // the title and an empty table would be emitted when the flag is off or no
                     // container has facets.
-                    bool generiesRequired = false;
+                    bool geniesRequired = false;
                     foreach (SupervisionPageContainer pageContainer in supervisionProject.PageContainers)
                     {
                         // ShowSupProjectGenies applies to every container alike. When it is false,
                         // no container qualifies and the whole section is skipped.
                         if (Reply.ProjectReply.ShowSupProjectGenies && pageContainer.Facets != null && pageContainer.Facets.Any())
                         {
-                            generiesRequired = true;
+                            geniesRequired = true;
                             break;
                         }
                     }
-                    if (generiesRequired)
+                    if (geniesRequired)
                     {
                         SetTitle(document, "Genies (" + supervisionProject.Identifier + ")");
 

@@ -433,19 +433,19 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                             // Data is fetched per selected project by its Key within this system's
                             // namespace. A failure for one project is caught below and does not
                             // stop the others.
-                            var main = ReportGeneratorBroker.Instance.GetProjectReportData(this.System).GetSupervisionPageReport(supervisionProject.Key, this.System.Namespace);
+                            var supervisionPageReport = ReportGeneratorBroker.Instance.GetProjectReportData(this.System).GetSupervisionPageReport(supervisionProject.Key, this.System.Namespace);
 
                             // A null result counts as a failure and marks the report with
                             // warnings. An empty, non-null result is skipped with neither a
                             // warning nor a notification.
-                            if (main != null)
+                            if (supervisionPageReport != null)
                             {
-                                if (main.Any())
+                                if (supervisionPageReport.Any())
                                 {
                                     // Page reports from every selected project are appended to one
                                     // shared list on the reply, in the order the projects are
                                     // selected.
-                                    this.Reply.CitectParticipantPageReports.AddRange(main);
+                                    this.Reply.CitectParticipantPageReports.AddRange(supervisionPageReport);
                                     //// Display success notification.
                                     JaldeMex.ProcessExpert.Core.NotificationHelper.SendNotification(
                                     "Add",
@@ -508,16 +508,16 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                     {
                         try
                         {
-                            var main = ReportGeneratorBroker.Instance.GetProjectReportData(this.System).GetSupervisionTagReport(supervisionProject.Key, this.System.Namespace);
+                            var supervisionTagReport = ReportGeneratorBroker.Instance.GetProjectReportData(this.System).GetSupervisionTagReport(supervisionProject.Key, this.System.Namespace);
 
                             // Unlike the page report, an empty tag result is treated the same as
                             // null: it marks the report with warnings and sends the "unable"
                             // notification.
-                            if (main != null && main.Any())
+                            if (supervisionTagReport != null && supervisionTagReport.Any())
                             {
                                 // Tag reports from every selected project are appended to one
                                 // shared list on the reply.
-                                this.Reply.CitectParticipantTagReports.AddRange(main);
+                                this.Reply.CitectParticipantTagReports.AddRange(supervisionTagReport);
                                 //// Display success notification.
                                 JaldeMex.ProcessExpert.Core.NotificationHelper.SendNotification(
                                 "Add",

@@ -124,7 +124,7 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         // Templates are grouped by Location so each location gets its own heading
                         // row followed by its templates; group order follows the first appearance
                         // of each location in the selection.
-                        var used = this.Reply.CatalogReply.SelectedBaseTemplateRecords
+                        var templatesByLocation = this.Reply.CatalogReply.SelectedBaseTemplateRecords
                                                         .Where(x => x.Used == "Yes")
                                                         .GroupBy(temp => temp.Location)
                                                         .Select(record => new { Location = record.Key, BaseTemplates = record.ToList() });
@@ -134,9 +134,9 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                         // whether that row is a location heading or a template row.
                         int i = 1;
 
-                        bool mergeMultipleTimes = false;
+                        bool splitNextRow = false;
 
-                        foreach (var item in used)
+                        foreach (var item in templatesByLocation)
                         {
                             i++;
                             table.Rows.Add(Type.Missing);
@@ -154,21 +154,21 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                             // Set after each location heading so that only the first template row
                             // under that heading is split.
-                            mergeMultipleTimes = true;
+                            splitNextRow = true;
 
                             foreach (BaseTemplateRecord template in item.BaseTemplates)
                             {
                                 i++;
                                 table.Rows.Add(Type.Missing);
 
-                                if (mergeMultipleTimes)
+                                if (splitNextRow)
                                 {
                                     // Rows added after a merged row inherit its single cell, so
                                     // the first template row under each location heading is split
                                     // back into five columns; the rows after it inherit the split
                                     // layout.
                                     table.Rows[i].Cells[1].Split(1, 5);
-                                    mergeMultipleTimes = false;
+                                    splitNextRow = false;
                                 }
 
                                 this.AddCell(table, i, 1, template.Identifier);
@@ -195,15 +195,15 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                         this.AddHeaderRow(table, headerTitle);
 
-                        var used = this.Reply.CatalogReply.SelectedBaseTemplateRecords
+                        var templatesByLocation = this.Reply.CatalogReply.SelectedBaseTemplateRecords
                                                         .GroupBy(temp => temp.Location)
                                                         .Select(record => new { Location = record.Key, BaseTemplates = record.ToList() });
 
                         int i = 1;
 
-                        bool mergeMultipleTimes = false;
+                        bool splitNextRow = false;
 
-                        foreach (var item in used)
+                        foreach (var item in templatesByLocation)
                         {
                             i++;
                             table.Rows.Add(Type.Missing);
@@ -219,19 +219,19 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
 
                             this.AddCell(table, i, 1, "Global Templates" + item.Location);
 
-                            mergeMultipleTimes = true;
+                            splitNextRow = true;
 
                             foreach (BaseTemplateRecord template in item.BaseTemplates)
                             {
                                 i++;
                                 table.Rows.Add(Type.Missing);
 
-                                if (mergeMultipleTimes)
+                                if (splitNextRow)
                                 {
                                     // Same rule as the used-only table, split back into six
                                     // columns to match the header row.
                                     table.Rows[i].Cells[1].Split(1, 6);
-                                    mergeMultipleTimes = false;
+                                    splitNextRow = false;
                                 }
 
                                 this.AddCell(table, i, 1, template.Identifier);

@@ -123,15 +123,15 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 {
                     if ((record.Equipments != null) && record.Equipments.Any<EquipmentRecord>())
                     {
-                        foreach (EquipmentRecord record2 in record.Equipments)
+                        foreach (EquipmentRecord equipmentRecord in record.Equipments)
                         {
                             object missing = Type.Missing;
                             table.Rows.Add(ref missing);
-                            AddCell(table, rowIndex, 1, record2.Instance);
-                            AddCell(table, rowIndex, 2, record2.Template);
-                            AddCell(table, rowIndex, 3, record2.Version);
-                            AddCell(table, rowIndex, 4, record2.State);
-                            AddCell(table, rowIndex, 5, record2.Description);
+                            AddCell(table, rowIndex, 1, equipmentRecord.Instance);
+                            AddCell(table, rowIndex, 2, equipmentRecord.Template);
+                            AddCell(table, rowIndex, 3, equipmentRecord.Version);
+                            AddCell(table, rowIndex, 4, equipmentRecord.State);
+                            AddCell(table, rowIndex, 5, equipmentRecord.Description);
                             rowIndex++;
                         }
                         this.PRMNotifications.Add(string.Format(CultureInfo.InvariantCulture, "Added details of prm [{0}] to the report", new object[] { record.Identifier }));
@@ -596,11 +596,11 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 // InsertFile puts each file at the selection and moves the selection past it, so
                 // the files end up in the same order as filesToMerge.
                 Microsoft.Office.Interop.Word.Selection selection = application.Selection;
-                foreach (string str in filesToMerge)
+                foreach (string fileToMerge in filesToMerge)
                 {
-                    if (File.Exists(str))
+                    if (File.Exists(fileToMerge))
                     {
-                        selection.InsertFile(str, ref missing, ref missing, ref missing, ref missing);
+                        selection.InsertFile(fileToMerge, ref missing, ref missing, ref missing, ref missing);
                     }
                 }
                 AddFooter(document, this.Reply.SystemReportDetails.Footer);
@@ -613,11 +613,11 @@ namespace JaldeMex.ProcessExpert.Systems.ReportGeneration
                 QuitWord(application);
                 throw exception;
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
                 this.Reply.ReportGeneratedWithWarnings = true;
                 QuitWord(application);
-                throw exception2;
+                throw exception;
             }
             finally
             {
