@@ -1,5 +1,7 @@
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials.DataContracts;
+using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Systems;
 using JaldeMex.ProcessExpert.Systems.Commands;
 using JaldeMex.ProcessExpert.Systems.Queries;
@@ -34,6 +36,21 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.False(verified.Result);
             Assert.Equal("Wrong password", verified.ReasonForFailure);
             Assert.Null(new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", name).AccessPhraseHash);
+        }
+
+        [Fact]
+        public void ClearingAnOfflinePasswordThatIsSetWithABlankOldPasswordIsRefusedAsWrongAndKeepsThePassword()
+        {
+            var name = SystemsTests.Console("Systems", "Create").Split(':')[1].Trim();
+            var hash = SecurityHelper.ComputeHash("Secret#1");
+            Assert.True(ServiceHub.Instance.Run(Context.GlobalName, new ContextInfo { System = Context.GlobalName }, c => { c.DataProvider.First<PeSystem>("Identifier = ?", name).AccessPhraseHash = hash; return true; }));
+            var system = new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", name);
+
+            var cleared = ApplicationTests.SendAnswering(server, system.Namespace, r => new Core.Feedbacks.GetManageOfflinePasswordConfimationReply { IsConfirmed = true },
+                s => s.ExecuteCommand(new ManageSystemOfflineSecurityPassword { Target = system, IsClearPassword = true, OldPassword = "" }));
+
+            Assert.True(((ManageSystemOfflinePasswordResult)cleared).IsCurrentPasswordInValid);
+            Assert.Equal(hash, new Context(ServerFixture.ConnectionString, Context.GlobalName).First<PeSystem>("Identifier = ?", name).AccessPhraseHash);
         }
     }
 }

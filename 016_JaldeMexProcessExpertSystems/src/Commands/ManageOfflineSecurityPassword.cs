@@ -104,6 +104,8 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
 
         protected abstract bool IsCurrentPasswordValid(string password);
 
+        protected abstract bool IsPasswordSet();
+
         /// <summary>
         /// Collects every failing rule into the result instead of stopping at the first one, and
         /// returns true if any rule failed. The new password is checked only when setting or
@@ -138,9 +140,9 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
                 }
             }
 
-            // An empty or whitespace old password skips the current-password check. This is the
-            // path taken when a system gets its first password.
-            if (string.IsNullOrWhiteSpace(OldPassword) == false && IsCurrentPasswordValid(OldPassword) == false)
+            // An empty or whitespace old password skips the current-password check only while no
+            // password is set. This is the path taken when a system gets its first password.
+            if (string.IsNullOrWhiteSpace(OldPassword) ? IsPasswordSet() : IsCurrentPasswordValid(OldPassword) == false)
             {
                 result.IsCurrentPasswordInValid = true;
                 result.OldPasswordError = "Wrong password";

@@ -155,6 +155,12 @@ namespace JaldeMex.ProcessExpert.Systems.Commands
             return isPasswordValid;
         }
 
+        protected override bool IsPasswordSet()
+        {
+            var system = Target as PeSystem;
+            return system != null && system.IsSystemOfflineSecurityEnabled();
+        }
+
         protected override TransactionRecord GetExecutionTransactionRecord()
         {
             PeSystem system = Target as PeSystem;

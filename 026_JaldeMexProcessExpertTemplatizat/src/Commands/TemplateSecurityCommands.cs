@@ -257,6 +257,11 @@ namespace JaldeMex.ProcessExpert.Templatization.Commands
             return Root.Instance.VerifyTemplateOfflinePasswordFromHash(password);
         }
 
+        protected override bool IsPasswordSet()
+        {
+            return Root.Instance.IsTemplateOfflineSecurityEnabled();
+        }
+
         protected override JaldeMex.ProcessExpert.Core.Helper.TransactionRecord GetExecutionTransactionRecord()
         {
             // Clearing and updating use different record actions; both record the same "Global
