@@ -1389,7 +1389,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             EquipHierarchyData equipHierarchyData = null;
             using (Stream stream = DataFile.GetStream("Data"))
             {
-                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new VjcBulkUpdate.ClusterDataBinder() };
                 if (stream.Length > 0)
                 {
                     equipHierarchyData = binaryFormatter.Deserialize(stream) as EquipHierarchyData;

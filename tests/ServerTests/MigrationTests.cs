@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.Data.Externalization;
 using JaldeMex.ProcessExpert.FoundationServices;
@@ -97,6 +98,34 @@ namespace JaldeMex.ProcessExpert.Tests
 
             Assert.Throws<FormatException>(() => Migrate(export));
             Assert.True(Run(new RestoreMigratedDatabase()));
+        }
+
+        [Fact]
+        public void MigratingAClustersEquipmentDataReadsItsHierarchyFileAndRefusesAFileHoldingAnotherType()
+        {
+            PlatformServiceHub.Instance.Run(Context.GlobalName, null, context =>
+            {
+                var cluster = new Vjc.Project.VjcProject("Plant").Clusters.First();
+                Action<object> store = data =>
+                {
+                    using (var file = new MemoryStream())
+                    {
+                        new BinaryFormatter().Serialize(file, data);
+                        file.Seek(0, SeekOrigin.Begin);
+                        cluster.DataFile.UnsafeCopyStream("Data", file);
+                    }
+                    cluster.EquipHierarchyData = null;
+                };
+                var hierarchy = new Vjc.Project.ClusterEquipHierarchyData();
+                hierarchy.InstanceFolderMap.Add("1", new Vjc.Project.Helpers.EquipmentElementInformation(1, "Pump"));
+                store(hierarchy);
+                cluster.MigrateClusterEquipmentData();
+                Assert.Equal("Pump", cluster.EquipHierarchyData.InstanceFolderMap["1"].Name);
+
+                store(new Version(1, 0));
+                Assert.IsType<System.Runtime.Serialization.SerializationException>(Assert.Throws<AggregateException>(() => cluster.MigrateClusterEquipmentData()).InnerException);
+                return false;
+            });
         }
     }
 }
