@@ -171,11 +171,11 @@ namespace JaldeMex.ProcessExpert.Application
                     InterfaceLinksHelper.GetLinksFromOldFormatForInstancesFromSubfolders(
                         applicationFolderRecord,
                         linksToInstancesInSubfolders);
-                    // linksToInstancesInSubfolders is shared across iterations and is not cleared.
-                    // Each AddRange adds everything gathered so far, so entries from earlier
-                    // folders are added again for every later folder.
-                    linksToInstances.AddRange(linksToInstancesInSubfolders);
                 }
+
+                // linksToInstancesInSubfolders gathers the links of every folder, so it is added
+                // once, after all folders are visited.
+                linksToInstances.AddRange(linksToInstancesInSubfolders);
             }
 
             var applicationInterfaceLink = new List<Source.Model.InterfaceLink>();

@@ -374,5 +374,32 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(instance.Identifier, imported.Identifier);
             Assert.Equal("Mixing", imported.Parent.Identifier);
         }
+
+        [Fact]
+        public void AnOlderFileWithItsLinksInsideTwoFoldersGivesEachLinkOnce()
+        {
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = Store.First<ApplicationRoot>(), DefaultFolderPath = "LinkedFrom" })).IsSuccess);
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new CreateFolder { Target = Store.First<ApplicationRoot>(), DefaultFolderPath = "LinkedTo" })).IsSuccess);
+            var source = NewInstance("Agitator", Sys, "LinkedFrom");
+            var destination = NewInstance("Strainer", Sys, "LinkedTo");
+            var args = new CreateLinkArgs { SourceInstance = source, SourceInterface = source.ExposedInterfaces.Single(i => i.FullPath == "NullInterfaceRoleA"), DestinationInstance = destination, DestinationInterface = destination.ExposedInterfaces.Single(i => i.FullPath == "NullInterfaceRoleB") };
+            Assert.True(Send(s => s.TryExecuteCommandUsingTrigger(source, CommandTriggers.LinkCreationOnEmptyInterface, args, CommandInvokingEnvironments.All)).IsSuccess);
+            string file = Path.Combine(Folders.Temporary, Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(file, "<Formatter />");
+            int links = 0;
+
+            // An older file: no InterfaceLink records, the link kept inside the instance record of the first folder.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                var folders = new[] { "LinkedFrom", "LinkedTo" }.Select(f => new ApplicationFolderRecord(c.DataProvider.All<ApplicationFolder>().Single(x => x.Identifier == f), new Dictionary<ApplicationInstance, ApplicationInstanceRecord>())).ToList();
+                var record = folders[0].ApplicationInstanceRecords.Single();
+                record.OldInterfaceLinkRecords = new List<ApplicationInterfaceLinkRecord> { new ApplicationInterfaceLinkRecord(record.ApplicationInstance.InterfaceLinks.Single(), record.ApplicationInstance) };
+                c.DataProvider.First<ApplicationRoot>().DeserializeAndGetImportableItems(Data.Externalization.SimpleFormatter.OpenRead(file), folders.Cast<Data.Externalization.IExternalizable>().ToList(), new ImportInfo { ActualFilepath = "app.xml" }, new AppImportableObjectInfo());
+                links = record.InterfaceLinkRecords.Count;
+                return true;
+            });
+
+            Assert.Equal(1, links);
+        }
     }
 }
