@@ -77,15 +77,12 @@ namespace JaldeMex.ProcessExpert.Application.Transient.PasteRecords
                 childFolder = parent.CreateFolder(uniqueFolderIdentifier, "Create");
             }
 
-            // Values are copied only when a folder was created, but the children are pasted
-            // anyway. With a null folder that depends on how the instance Paste handles a null
-            // parent.
+            // Values are copied and the children are pasted only when a folder was created.
             if(childFolder != null)
             {
                 SetValues(parent, childFolder);
+                PasteChidren(childFolder, listOfLinkedInstances, xmlElement);
             }
-            
-            PasteChidren(childFolder, listOfLinkedInstances, xmlElement);
         }
 
         /// <summary>
