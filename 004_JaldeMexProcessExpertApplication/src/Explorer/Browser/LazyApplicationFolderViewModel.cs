@@ -807,13 +807,13 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
         /// <param name="dragDropInformation">drag drop information</param>
         private static void GetDragOverInformationForReorder(FeedbackEventArgs feedback, DragDropInformation dragDropInformation)
         {
-            // The drop position follows the pointer's Y offset inside the item. (0,5] gives After,
-            // (5,15] gives IntoFolder, (15,21] gives Before, and anything else, including 0 or
-            // less, gives None. For example Y=3 gives After and Y=18 gives Before.
+            // The drop position follows the pointer's Y offset inside the item. (0,5] gives Before,
+            // (5,15] gives IntoFolder, (15,21] gives After, and anything else, including 0 or
+            // less, gives None. For example Y=3 gives Before and Y=18 gives After.
             if (feedback.RelativePointToOriginalSource.Y <= 5 &&
                  feedback.RelativePointToOriginalSource.Y > 0)
             {
-                dragDropInformation.CurrentDropPosition = DragDropPosition.After;
+                dragDropInformation.CurrentDropPosition = DragDropPosition.Before;
             }
             else if (feedback.RelativePointToOriginalSource.Y > 5 &&
                         feedback.RelativePointToOriginalSource.Y <= 15)
@@ -823,7 +823,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
             else if (feedback.RelativePointToOriginalSource.Y > 15 &&
                         feedback.RelativePointToOriginalSource.Y <= 21)
             {
-                dragDropInformation.CurrentDropPosition = DragDropPosition.Before;
+                dragDropInformation.CurrentDropPosition = DragDropPosition.After;
             }
             else
             {
@@ -1205,7 +1205,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Browser
                 DragDropUtility.SetValueOnDrop(
                 context.Items,
                 (ApplicationFolder)this.Model,
-                (dragDropInformation.CurrentDropPosition == DragDropPosition.Before),
+                (dragDropInformation.CurrentDropPosition == DragDropPosition.After),
                 this.identifier);
                 this.IsCanvas = false;
             }
