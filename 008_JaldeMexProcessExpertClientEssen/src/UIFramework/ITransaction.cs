@@ -88,7 +88,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
         ///         .ContinueWith(task => { ... recieve the result ... } , TaskScheduler.FromCurrentSynchronizationContext());
         /// }
         /// </example>
-        GenericInvocation Execute(Func<Result, CancellationToken> function);
+        GenericInvocation Execute(Func<CancellationToken, Result> function);
 
         /// <summary>
         /// Aborts the transaction and request the cancellation of its tasks.

@@ -74,7 +74,7 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
             return value;
         }
 
-        public GenericInvocation Execute(Func<Result, CancellationToken> function)
+        public GenericInvocation Execute(Func<CancellationToken, Result> function)
         {
             throw new NotSupportedException();
         }
