@@ -26,10 +26,9 @@ namespace JaldeMex.ProcessExpert.Executable
             var ioDeviceCommunicationInfo = info as Topology.Transient.IoDeviceCommunicationMappingInfo;
             // An existing mapping matches when its server equals either the new primary or the new
             // secondary, so the same device pair is not mapped twice when the roles are swapped.
-            var executableMapping = this.CommunicationMappings.OfType<IoDeviceCommunicationMapping>().FirstOrDefault(m => m.Client == ioDeviceCommunicationInfo.Client && (m.Server == ioDeviceCommunicationInfo.Server || m.Server == ioDeviceCommunicationInfo.SecondaryServer));
-            // A failed cast leaves ioDeviceCommunicationInfo null, and the lookup above
-            // dereferences it before this check, so the info must be an
-            // IoDeviceCommunicationMappingInfo.
+            var executableMapping = ioDeviceCommunicationInfo == null ? null : this.CommunicationMappings.OfType<IoDeviceCommunicationMapping>().FirstOrDefault(m => m.Client == ioDeviceCommunicationInfo.Client && (m.Server == ioDeviceCommunicationInfo.Server || m.Server == ioDeviceCommunicationInfo.SecondaryServer));
+            // A failed cast leaves ioDeviceCommunicationInfo null; the lookup above is then
+            // skipped, so no existing mapping matches such an info.
             if (executableMapping == null)
             {
                 if (ioDeviceCommunicationInfo != null)

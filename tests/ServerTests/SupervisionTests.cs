@@ -855,10 +855,16 @@ namespace JaldeMex.ProcessExpert.Tests
 
         /// <summary>
         /// An OFS service on the station's hardware and a Modbus TCP device of the topology at 127.0.0.2, from templates as the template
-        /// editor makes them (TopologyTests); the device's Modbus TCP server.
+        /// editor makes them (TopologyTests); the device's Modbus TCP server (the one made before, if any).
         /// </summary>
         private Topology.MbTcpServer OfsTopology()
         {
+            var made = Store.All<Topology.MbTcpServer>().SingleOrDefault();
+            if (made != null)
+            {
+                return made;
+            }
+
             ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys, Session = new ClientSession(server.SessionId, null, ClientType.Engineering, "localhost", 0) }, c =>
             {
                 var ethernet = (Templatization.Interface)Templatization.Root.CreateTemplate(null, typeof(Templatization.Interface).FullName, "$EthernetDevice", new Version(1, 0, 0), Templatization.StateType.Approved, "Create", "Ethernet");
@@ -913,6 +919,25 @@ namespace JaldeMex.ProcessExpert.Tests
                 return true;
             });
             Assert.Equal(new[] { station.Key + ".ofs.txt:[Node " + station.Key + "]\nOptimizeModbus=0\n" + device.Address + "=OFSOPC:127.0.0.2/U port=" + station.TcpListeningPort + "\n", device.Identifier + "=OFSOPC:" + device.Address }, files);
+        }
+
+        [Fact]
+        public void AModbusTcpMappingOfAnExecutableThatHoldsAnIoDeviceMappingIsCreated()
+        {
+            var executable = MappedExecutable();
+            var cluster = Store.All<Vjc.Project.Cluster>().Single(c => c.Parent.Key == Store.First<Executable.ExecutableGroup>("%ID = ?", executable.Parent.Key).TargetProject.Key);
+            CreateService<CreateIoServer>(cluster);
+            var ioServer = Store.All<Vjc.Project.IoServer>().Single(s => s.Parent.Key == cluster.Key);
+            server.Send(Sys, s => s.ExecuteCommand(new CreateIoDevice { Target = new Vjc.Project.IoDevices { TargetKey = ioServer.Key } }));
+            var device = Store.All<Vjc.Project.IoDevice>().Single(d => d.Parent.Key == ioServer.Key);
+            var modbus = OfsTopology();
+            var info = new Topology.Transient.IoDeviceCommunicationMappingInfo { Client = device, Server = modbus };
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.MapCommunication { Target = executable, MappingInfo = new List<Topology.Transient.CommunicationMappingInfo> { info } })).IsSuccess);
+
+            var modbusInfo = new Topology.Transient.MbTcpMappingInfo { Client = device, Server = modbus, ReadSize = 1 };
+            var mapped = server.Send(Sys, s => s.ExecuteCommand(new Executable.Commands.MapCommunication { Target = executable, MappingInfo = new List<Topology.Transient.CommunicationMappingInfo> { modbusInfo } }));
+
+            Assert.True(mapped.IsSuccess, mapped.ReasonForFailure);
         }
     }
 }
