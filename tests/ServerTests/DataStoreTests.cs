@@ -1,5 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+using System.Xml.Xsl;
 using JaldeMex.ProcessExpert.Core.DataObjects;
 using JaldeMex.ProcessExpert.Data;
 using Xunit;
@@ -96,6 +100,25 @@ namespace JaldeMex.ProcessExpert.Tests
             context.Commit();
 
             Assert.Equal(new short[] { 2 }, Open().Open<Vjc.Project.GenieProjectFacet>(facet.Key).AnimationObjects);
+        }
+
+        [Fact]
+        public void TheConfigurationOverrideKeepsSameNamedElementsWithoutAttributesOfBothFiles()
+        {
+            var overrideFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(overrideFile, "<Config><Path>c</Path><Path>d</Path></Config>");
+            var transform = new XslCompiledTransform();
+            transform.Load(XmlReader.Create(new StringReader(FoundationUtils.Configuration.XsltOverride.Data)), new XsltSettings(true, false), new XmlUrlResolver());
+            var arguments = new XsltArgumentList();
+            arguments.AddParam("overrideFile", string.Empty, new Uri(overrideFile).AbsoluteUri);
+            var merged = new StringWriter();
+            using (var writer = XmlWriter.Create(merged))
+            {
+                transform.Transform(XmlReader.Create(new StringReader("<Config><Path>a</Path><Path>b</Path></Config>")), arguments, writer, new XmlUrlResolver());
+            }
+            File.Delete(overrideFile);
+
+            Assert.Equal(new[] { "a", "b", "c", "d" }, XDocument.Parse(merged.ToString()).Root.Elements("Path").Select(p => p.Value));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Configuration
                   <xsl:variable name=""ovr""
                      select=""$ovrd/*[local-name() = local-name(current()) 
                              and (not($key) or @*[1] = $key)]""/>
-                  <xsl:if test=""count($ovr) = 0"">
+                  <xsl:if test=""count($ovr) != 1"">
                     <xsl:copy-of select="".""/>
                   </xsl:if>
                   <xsl:if test=""count($ovr) = 1 and (not($ovr/@overrideMode) 
@@ -76,7 +76,9 @@ namespace JaldeMex.ProcessExpert.FoundationUtils.Configuration
                 <xsl:for-each select=""$ovrd/*"">
                   <xsl:variable name=""key"" select=""@*[1]""/>
                   <xsl:if test=""count($std/*[local-name() = local-name(current()) 
-                                and (not($key) or @*[1] = $key)]) = 0"">
+                                and (not($key) or @*[1] = $key)]) = 0
+                                or count($ovrd/*[local-name() = local-name(current()) 
+                                and (not($key) or @*[1] = $key)]) > 1"">
                     <xsl:copy-of select="".""/>
                   </xsl:if>
                 </xsl:for-each>
