@@ -71,11 +71,10 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
                     var result = CreateGetMethod(propDetails, nonpublic, key, objectType);
                     GetterCache.Add(key, result);
                 }
-            }
 
-            // This read runs outside the lock. It relies on the entry having been added above, and
-            // on entries never being removed.
-            return GetterCache[key];
+                // This read runs under the same lock, so it never meets another thread's add.
+                return GetterCache[key];
+            }
         }
 
         /// <summary>
@@ -114,9 +113,9 @@ namespace JaldeMex.ProcessExpert.FoundationUtils
                     var result = CreateSetMethod(propDetails, nonpublic, key, objectType);
                     SetterCache.Add(key, result);
                 }
-            }
 
-            return SetterCache[key];
+                return SetterCache[key];
+            }
         }
 
         /// <summary>
