@@ -61,8 +61,8 @@ namespace JaldeMex.ProcessExpert.Project.Commands
             {
                 SvcExecutionContext.Current.AuditProvider.Failed("Completed with analyze errors");
             }
-            // Success is forced on whatever Regenerate reported.
-            result.IsSuccess = true;
+            // Success is reported unless Regenerate reported errors.
+            result.IsSuccess = !result.CompletedWithErrors;
             return result;
         }
 

@@ -79,8 +79,8 @@ namespace JaldeMex.ProcessExpert.Project.Commands
                 // Progress state is always cleared, even after analyze errors.
                 container.UpdateProgressState(null);
                 record.Complete = true;
-                // Success is reported regardless of warnings or analyze errors.
-                result.IsSuccess = true;
+                // Success is reported regardless of warnings or analyze errors, but not after errors.
+                result.IsSuccess = !result.CompletedWithErrors;
                 return result;
             }
         }

@@ -90,9 +90,9 @@ namespace JaldeMex.ProcessExpert.Project.Commands
                 }
 
                 record.Complete = true;
-                // IsSuccess is true even after analyze errors; failure is reported only through
-                // the audit provider.
-                result.IsSuccess = true;
+                // IsSuccess is true even after analyze errors, which are reported only through
+                // the audit provider; it is false after other errors.
+                result.IsSuccess = !result.CompletedWithErrors;
                 return result;
             }
         }
