@@ -165,8 +165,14 @@ namespace JaldeMex.ProcessExpert.Project
 			lock (LockedObjects)
 			{
 				string key = SvcExecutionContext.Current.Info.System + projectKey.ToString();
-				// A repeated registration by the same session keeps its first key but still raises
-				// the counter below.
+				// A repeated registration by the same session for the same key is counted once; for
+				// another key it keeps its first key but still raises the counter below.
+				string registeredKey;
+				if (ProjectIds.TryGetValue(sessionGuid, out registeredKey) && registeredKey == key && LockedObjects.ContainsKey(key))
+				{
+					return;
+				}
+
 				if (!ProjectIds.ContainsKey(sessionGuid))
 				{
 					ProjectIds.Add(sessionGuid, key);

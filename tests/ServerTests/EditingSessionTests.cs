@@ -92,5 +92,17 @@ namespace JaldeMex.ProcessExpert.Tests
             server.Editing(e => e.RollbackInMemoryLongEdition("Global", edition));
             Assert.False(Stored("dropped"));
         }
+
+        [Fact]
+        public void ARefinementSessionRegisteredTwiceForTheSameProjectIsStillASingleEditSession()
+        {
+            var info = new ContextInfo { System = Context.GlobalName, CallerId = Guid.NewGuid() };
+            Assert.False(ServiceHub.Instance.Run(Context.GlobalName, info, context =>
+            {
+                Project.ContainerEditSession.RegisterRefinementSession(-65);
+                Project.ContainerEditSession.RegisterRefinementSession(-65);
+                return Project.ContainerEditSession.IsMultipleEditSession(-65);
+            }));
+        }
     }
 }
