@@ -49,6 +49,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.Commands
                                                                                             {
                                                                                                 UIContext = "ContainerProperties"
                                                                                             }, new ViewModelExtraConstructionStateInfo()));
+            containerViewModel.Frame.Owner.OpenFrame(frameParameters).LoadData();
             return new Result { IsSuccess = true };
         }
 
