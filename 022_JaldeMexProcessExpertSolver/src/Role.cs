@@ -330,13 +330,6 @@ namespace JaldeMex.ProcessExpert.Solver
 
             protected set
             {
-                // The value is passed up before this role's own field changes, so a parent decides
-                // from children fields that may still be old.
-                if (this.IsNestedInterface)
-                {
-                    ((Role)this.Parent).IsInternallyConnected = value;
-                }
-
                 if (value)
                 {
                     this.isInternallyConnected = true;
@@ -358,6 +351,13 @@ namespace JaldeMex.ProcessExpert.Solver
                             }
                         }
                     }
+                }
+
+                // The value is passed up after this role's own field changes, so a parent decides
+                // from current children fields.
+                if (this.IsNestedInterface)
+                {
+                    ((Role)this.Parent).IsInternallyConnected = value;
                 }
             }
         }

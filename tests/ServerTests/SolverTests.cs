@@ -88,5 +88,19 @@ namespace JaldeMex.ProcessExpert.Tests
             add.SetParameterValue("In", "1");
             Assert.True(table.Validate(false));
         }
+
+        [Fact]
+        public void ANestedRoleNoLongerInternallyConnectedLeavesItsParentRoleNotInternallyConnected()
+        {
+            var outer = new NullInterfaceRoleA("Outer");
+            new Pump().AddObject(outer);
+            var inner = new NullInterfaceRoleA("Inner");
+            outer.AddObject(inner);
+
+            inner.SetExplodedOrInternallyConnected(true);
+            Assert.True(outer.IsInternallyConnected);
+            inner.SetExplodedOrInternallyConnected(false);
+            Assert.False(outer.IsInternallyConnected);
+        }
     }
 }
