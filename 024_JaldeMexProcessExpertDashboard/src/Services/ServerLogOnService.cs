@@ -471,12 +471,12 @@ namespace JaldeMex.ProcessExpert.Dashboard.Services
         /// <returns><c>true</c> if unlocked; <c>false</c> otherwise.</returns>
         private bool ShowLogonLockDialog(string userId = null)
         {
-            // Create the login dialog view model
-            this.loginDialogViewModel = new LogOnDialogViewModel(userId, this);
             // When the dialog is already loaded no second one is opened, and the method falls
             // through and returns false.
             if (!this.loginDialog.IsLoaded)
             {
+                // Create the login dialog view model
+                this.loginDialogViewModel = new LogOnDialogViewModel(userId, this);
                 this.loginDialog = new LogOnDialog
                 {
                     DataContext = loginDialogViewModel,
