@@ -64,17 +64,17 @@ namespace JaldeMex.ProcessExpert.Templatization {
       public override void Write(IWriter writer) {
          base.Write(writer);
          writer.Write("Identifier", this.Identifier);
-         // Values are stored as one string joined with ';', so a value that itself contains ';' or
-         // ',' will not round-trip intact.
+         // Values are stored as one string joined with ';', so a value that itself contains ';'
+         // will not round-trip intact.
          writer.Write("Values", string.Join(";", this.Values));
       }
 
       public override void Read(IReader reader) {
          base.Read(reader);
          this.Identifier = reader.Read<string>("Identifier");
-         // Accepts both ',' and ';' as separators, drops empty entries and trims each value, so
-         // "a; b,,c" reads back as three values: a, b, c. A missing entry gives an empty list.
-         this.Values = reader.Read<string>("Values", string.Empty).Split(new[] { ',', ';' }, System.StringSplitOptions.RemoveEmptyEntries).Select(v => v.Trim()).ToList();
+         // Splits on ';' as Write joins and drops empty entries, so each value reads back as it was
+         // written, commas and spaces included. A missing entry gives an empty list.
+         this.Values = reader.Read<string>("Values", string.Empty).Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
       }
    }
 }

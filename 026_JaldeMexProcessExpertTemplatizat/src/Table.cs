@@ -146,16 +146,9 @@ namespace JaldeMex.ProcessExpert.Templatization
 		public Column CreateColumn(IRuleable ruleable, Column reference, bool isAfter)
 		{
 			Column column = new Column{Member = ruleable};
-			if (isAfter)
-			{
-				Helper.InsertAfter(Columns, reference, column);
-			}
-			else
-			{
-				Helper.InsertBefore(Columns, reference, column);
-			}
 			// Each existing row gets a cell at the matching position, keeping rows aligned with
-			// the new column.
+			// the new column. The cells are created before the column is inserted so the reference
+			// index lookups still use the old column order.
 			using (IEnumerator<Row> enumerator = Rows.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -163,6 +156,14 @@ namespace JaldeMex.ProcessExpert.Templatization
 					Row current = enumerator.Current;
 					CreateRowCell(current, (ruleable.Always == RuleType.B) ? RuleType.B : RuleType.A, reference, isAfter);
 				}
+			}
+			if (isAfter)
+			{
+				Helper.InsertAfter(Columns, reference, column);
+			}
+			else
+			{
+				Helper.InsertBefore(Columns, reference, column);
 			}
 			return column;
 		}

@@ -180,6 +180,41 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnAttributeValueHoldingACommaComesBackAsOneValueWhenItsExportedTemplateIsImported()
+        {
+            var template = Stored<Template>(NewTemplate());
+            Run<object>(new UpdateAttribute { Aggregate = template, Target = template.Attributes[0], Values = new List<string> { "Profinet, Ethernet" } });
+            var file = Run<string>(new Export { Catalog = Catalog(template) });
+            Run<object>(new DeleteReferences { Targets = new List<object> { Run<Reference>(new GetDefaultReference { Target = template }) } });
+
+            Run<object>(new Import { ImportFile = Temporary(file) });
+
+            var imported = new Context(ServerFixture.ConnectionString, "Global").First<Template>("Signature = ?", template.Signature);
+            Assert.Equal("Profinet, Ethernet", Assert.Single(imported.Attributes[0].Values));
+        }
+
+        [Fact]
+        public void ARuleColumnCreatedBeforeAnotherInATableWithARowPutsTheRowsNewCellBeforeThatColumnsCell()
+        {
+            var template = NewTemplate();
+            NewInclude(template, "Speed");
+            NewInclude(template, "Level");
+            var composite = Stored<Composite>(template);
+            Run<object>(new CreateRule { Aggregate = composite, Target = composite.TemplatesRuleTable });
+            var table = Stored<Composite>(template).TemplatesRuleTable;
+            var first = table.Columns[0];
+            var second = table.Columns[1];
+            var row = Assert.Single(table.Rows);
+            var firstCell = row.Cells[0];
+            table.DeleteColumn(second);
+
+            var created = table.CreateColumn(second.Member, first, false);
+
+            Assert.Equal(new[] { created, first }, table.Columns);
+            Assert.Same(firstCell, row.Cells[1]);
+        }
+
+        [Fact]
         public void AnInterfacesElementaryAndNestedMembersAreStoredOnItsPortsWithTheirBindings()
         {
             var inner = Stored<Interface>(NewTemplate(typeof(Interface)));
