@@ -13,8 +13,8 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
     /// <summary>
     /// Change optionality flag associated to a given IRulableViewModel
     /// </summary>
-    [CommandBinding(typeof(GraphElementaryViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
-    [CommandBinding(typeof(GraphNestedViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
+    [CommandBinding(typeof(GraphElementaryViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu | CommandTriggers.KeyInput, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
+    [CommandBinding(typeof(GraphNestedViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu | CommandTriggers.KeyInput, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
     [KeyInputGestureBinding(ModifierKeys.Control, KeyData.F7)]
 
     public class GraphElementaryAlwaysCommand : GraphRulableValueCommand

@@ -10,9 +10,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands.Editor
     /// <summary>
     /// Change optionality flag associated to a given IRulableViewModel
     /// </summary>
-    [CommandBinding(typeof(GraphIncludedPortViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
-    [CommandBinding(typeof(GraphIncludeViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
-    [CommandBinding(typeof(GraphDeferredPortViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
+    [CommandBinding(typeof(GraphIncludedPortViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu | CommandTriggers.KeyInput, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
+    [CommandBinding(typeof(GraphIncludeViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu | CommandTriggers.KeyInput, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
+    [CommandBinding(typeof(GraphDeferredPortViewModel), CommandTriggers.Toolbar | CommandTriggers.Menu | CommandTriggers.KeyInput, CommandInvokingEnvironments.ExternalLibraryGraphEditor, DisplayCategory = 40, DisplayOrder = 10)]
     [KeyInputGestureBinding(ModifierKeys.Control, KeyData.F7)]
 
     public class RulableAlwaysCommand : GraphRulableValueCommand
