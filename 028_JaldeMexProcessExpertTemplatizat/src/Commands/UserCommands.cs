@@ -460,12 +460,12 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Commands
                 // leave Execute.
                 Handle();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return new Result() { IsSuccess = true };
+                return new Result() { IsSuccess = false, ReasonForFailure = ex.Message };
             }
 
-            return new Result() { IsSuccess = false };
+            return new Result() { IsSuccess = true };
         }
 
         /// <summary>
