@@ -21,10 +21,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         }
 
         /// <summary>
-        /// Setter is private and nothing here assigns it, so it stays null unless set within this
-        /// class.
+        /// The templatization context of the view model's frame.
         /// </summary>
-        public TemplatizationContext Context { get; private set; }
+        public TemplatizationContext Context => (TemplatizationContext)Frame.ContextInfo;
 
         /// <summary>
         /// Validates propertyName against the command result.
