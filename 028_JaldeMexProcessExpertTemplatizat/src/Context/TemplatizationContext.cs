@@ -572,10 +572,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
                     // keeps the order in which the changes happened.
                     this.CachePropertyValue(sender, "Position", value);
                     List<Commands.Generic.TargetPropertyInfo> propertyValues = this.GetPropertyValues();
-                    // This reads the targets from the cache after GetPropertyValues has already
-                    // cleared it, so this list is empty. The values themselves are in
-                    // propertyValues.
-                    List<object> targets = this.propertyValuesCache.Select(p => p.Target).ToList();
+                    // The Targets list is aligned one-to-one with the property values, as in
+                    // SetProperty.
+                    List<object> targets = propertyValues.Select(p => p.Target).ToList();
                     Commands.Generic.SetPositionProperties update = new Commands.Generic.SetPositionProperties { Targets = targets, PropertyValues = propertyValues };
                     this.Execute(update, callback, parameters);
                 }
