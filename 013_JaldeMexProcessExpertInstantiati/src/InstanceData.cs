@@ -9,7 +9,6 @@ namespace JaldeMex.ProcessExpert.Instantiation
 	using System.Runtime.Serialization.Formatters.Binary;
 	using System.Security.Cryptography;
 	using System.Text;
-	using System.Text.RegularExpressions;
 	using System.Threading.Tasks;
 	using FoundationUtils;
 	using JaldeMex.ProcessExpert.Data.Attribute;
@@ -317,7 +316,7 @@ namespace JaldeMex.ProcessExpert.Instantiation
                 {
                     using (Stream objectBinarystream = localContent.GetStream(InstanceData.DataFileName))
                     {
-                        var binaryFormatter = new BinaryFormatter { Binder = new InstanceDataFieldBinder() };
+                        var binaryFormatter = new BinaryFormatter { Binder = new AllowedTypesBinder("an instance data file", InstanceDataFieldTypes) };
                         this.Field = binaryFormatter.Deserialize(objectBinarystream) as InstanceDataField;
                     }
                 }
@@ -489,34 +488,14 @@ namespace JaldeMex.ProcessExpert.Instantiation
         #endregion ImplementationMethods
 
         /// <summary>
-        /// Lets the BinaryFormatter read an instance data file only into the types such files hold;
-        /// any other type named in the file is refused. Versions of the assemblies are not compared.
+        /// The types an instance data file holds.
         /// </summary>
-        private sealed class InstanceDataFieldBinder : SerializationBinder
+        private static readonly Type[] InstanceDataFieldTypes =
         {
-            private static readonly HashSet<string> AllowedTypes = new HashSet<string>(new[]
-            {
-                typeof(InstanceDataField), typeof(ExternalLinkInfo), typeof(List<bool>), typeof(List<string>), typeof(HashSet<string>),
-                typeof(List<ExternalLinkedParameterInfo>), typeof(ExternalLinkedParameterInfo), typeof(List<ExternalLinkedParameter>), typeof(ExternalLinkedParameter),
-                typeof(List<ExternalLinkedRoleInfo>), typeof(ExternalLinkedRoleInfo), typeof(List<ExternalLinkedRole>), typeof(ExternalLinkedRole),
-                typeof(Core.Enums.CanonicalType), EqualityComparer<string>.Default.GetType()
-            }.Select(t => WithoutVersions(t.AssemblyQualifiedName)));
-
-            public override Type BindToType(string assemblyName, string typeName)
-            {
-                if (!AllowedTypes.Contains(WithoutVersions(typeName + ", " + assemblyName)))
-                {
-                    throw new SerializationException(string.Format(CultureInfo.InvariantCulture, "The type {0} is not allowed in an instance data file.", typeName));
-                }
-
-                // Null lets the formatter bind the allowed type as it always has.
-                return null;
-            }
-
-            private static string WithoutVersions(string name)
-            {
-                return Regex.Replace(name, @", (?:Version|Culture|PublicKeyToken)=[^,\]]*", string.Empty);
-            }
-        }
+            typeof(InstanceDataField), typeof(ExternalLinkInfo), typeof(List<bool>), typeof(List<string>), typeof(HashSet<string>),
+            typeof(List<ExternalLinkedParameterInfo>), typeof(ExternalLinkedParameterInfo), typeof(List<ExternalLinkedParameter>), typeof(ExternalLinkedParameter),
+            typeof(List<ExternalLinkedRoleInfo>), typeof(ExternalLinkedRoleInfo), typeof(List<ExternalLinkedRole>), typeof(ExternalLinkedRole),
+            typeof(Core.Enums.CanonicalType), EqualityComparer<string>.Default.GetType()
+        };
     }
 }

@@ -1389,7 +1389,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             EquipHierarchyData equipHierarchyData = null;
             using (Stream stream = DataFile.GetStream("Data"))
             {
-                BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new VjcBulkUpdate.ClusterDataBinder() };
+                BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new AllowedTypesBinder("a cluster data file", VjcBulkUpdate.ClusterDataTypes) };
                 if (stream.Length > 0)
                 {
                     equipHierarchyData = binaryFormatter.Deserialize(stream) as EquipHierarchyData;

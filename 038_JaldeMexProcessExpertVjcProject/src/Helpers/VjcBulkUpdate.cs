@@ -4,6 +4,7 @@ using JaldeMex.ProcessExpert.Core.Enums;
 using JaldeMex.ProcessExpert.Data;
 using JaldeMex.ProcessExpert.FoundationEssentials;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
+using JaldeMex.ProcessExpert.FoundationUtils;
 using JaldeMex.ProcessExpert.Instantiation;
 using JaldeMex.ProcessExpert.Instantiation.Notifications;
 using JaldeMex.ProcessExpert.Project;
@@ -29,7 +30,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
@@ -482,7 +482,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
             {
                 using (var serHierStream = cluster.DataFile.GetStream("Data"))
                 {
-                    var b = new BinaryFormatter { Binder = new ClusterDataBinder() };
+                    var b = new BinaryFormatter { Binder = new AllowedTypesBinder("a cluster data file", ClusterDataTypes) };
                     if (serHierStream.Length > 0)
                     {
                         var equipHierarchyDataForMigration = b.Deserialize(serHierStream) as EquipHierarchyData;
@@ -1142,7 +1142,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
 
             if (cluster.EquipHierarchyData == null)
             {
-                var serializer = new BinaryFormatter { Binder = new ClusterDataBinder() };
+                var serializer = new BinaryFormatter { Binder = new AllowedTypesBinder("a cluster data file", ClusterDataTypes) };
                 if (fileStream.Length > 0)
                 {
                     cluster.EquipHierarchyData = serializer.Deserialize(fileStream) as ClusterEquipHierarchyData;
@@ -1166,7 +1166,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
                 return;
             }
           
-                var serializer = new BinaryFormatter { Binder = new ClusterDataBinder() };
+                var serializer = new BinaryFormatter { Binder = new AllowedTypesBinder("a cluster data file", ClusterDataTypes) };
                     
                 if (fileStream.Length > 0)
                 {
@@ -1191,7 +1191,7 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
                 return;
             }
           
-                var serializer = new BinaryFormatter { Binder = new ClusterDataBinder() };
+                var serializer = new BinaryFormatter { Binder = new AllowedTypesBinder("a cluster data file", ClusterDataTypes) };
                 
                     if (fileStream.Length > 0)
                     {
@@ -1210,38 +1210,18 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Helpers
         #endregion
 
         /// <summary>
-        /// Lets the BinaryFormatter read a cluster data file only into the types such files hold;
-        /// any other type named in the file is refused. Versions of the assemblies are not compared.
+        /// The types a cluster data file holds.
         /// </summary>
-        internal sealed class ClusterDataBinder : SerializationBinder
+        internal static readonly Type[] ClusterDataTypes =
         {
-            private static readonly HashSet<string> AllowedTypes = new HashSet<string>(new[]
-            {
-                typeof(EquipHierarchyData), typeof(ClusterEquipHierarchyData), typeof(EquipmentElementInformation), typeof(EquipmentGenerationType),
-                typeof(EquipmentParameterData), typeof(EquipmentParameters), typeof(EquipItemData), typeof(EquipItemParameters),
-                typeof(Dictionary<string, string>), typeof(KeyValuePair<string, string>),
-                typeof(Dictionary<string, Dictionary<string, string>>), typeof(KeyValuePair<string, Dictionary<string, string>>),
-                typeof(Dictionary<string, EquipmentElementInformation>), typeof(KeyValuePair<string, EquipmentElementInformation>),
-                typeof(Dictionary<string, List<EquipmentParameters>>), typeof(KeyValuePair<string, List<EquipmentParameters>>), typeof(List<EquipmentParameters>),
-                typeof(Dictionary<string, List<EquipItemParameters>>), typeof(KeyValuePair<string, List<EquipItemParameters>>), typeof(List<EquipItemParameters>),
-                EqualityComparer<string>.Default.GetType()
-            }.Select(t => WithoutVersions(t.AssemblyQualifiedName)));
-
-            public override Type BindToType(string assemblyName, string typeName)
-            {
-                if (!AllowedTypes.Contains(WithoutVersions(typeName + ", " + assemblyName)))
-                {
-                    throw new SerializationException(string.Format(CultureInfo.InvariantCulture, "The type {0} is not allowed in a cluster data file.", typeName));
-                }
-
-                // Null lets the formatter bind the allowed type as it always has.
-                return null;
-            }
-
-            private static string WithoutVersions(string name)
-            {
-                return Regex.Replace(name, @", (?:Version|Culture|PublicKeyToken)=[^,\]]*", string.Empty);
-            }
-        }
+            typeof(EquipHierarchyData), typeof(ClusterEquipHierarchyData), typeof(EquipmentElementInformation), typeof(EquipmentGenerationType),
+            typeof(EquipmentParameterData), typeof(EquipmentParameters), typeof(EquipItemData), typeof(EquipItemParameters),
+            typeof(Dictionary<string, string>), typeof(KeyValuePair<string, string>),
+            typeof(Dictionary<string, Dictionary<string, string>>), typeof(KeyValuePair<string, Dictionary<string, string>>),
+            typeof(Dictionary<string, EquipmentElementInformation>), typeof(KeyValuePair<string, EquipmentElementInformation>),
+            typeof(Dictionary<string, List<EquipmentParameters>>), typeof(KeyValuePair<string, List<EquipmentParameters>>), typeof(List<EquipmentParameters>),
+            typeof(Dictionary<string, List<EquipItemParameters>>), typeof(KeyValuePair<string, List<EquipItemParameters>>), typeof(List<EquipItemParameters>),
+            EqualityComparer<string>.Default.GetType()
+        };
     }
 }
