@@ -257,7 +257,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             // otherwise every root item is checked.
             var referencesToCheck = (targets.OfType<CatalogHierarchyViewModel>().Any()) ? targets.OfType<CatalogHierarchyViewModel>() : Items;
             if (referencesToCheck == null) { return; }
-            // Materialized once, because the sequence is read again by AreAllReferencesChecked.
+            // Materialized once, so the checks below run on a fixed set.
             var hierarchyViewModels = referencesToCheck as CatalogHierarchyViewModel[] ?? referencesToCheck.ToArray();
             foreach (var childViewModel in hierarchyViewModels)
             {
@@ -266,9 +266,9 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 // its ancestors.
                 ExpandHierarchy(childViewModel is CatalogReferenceViewModel ? childViewModel.Parent : childViewModel);
             }
-            // When every reference in the checked set is checked, all templates are checked too,
+            // When every reference in the whole tree is checked, all templates are checked too,
             // including those without a reference.
-            if (AreAllReferencesChecked(hierarchyViewModels)) { BaseTemplates.ForEach(i => i.IsChecked = true); }
+            if (AreAllReferencesChecked(Items)) { BaseTemplates.ForEach(i => i.IsChecked = true); }
         }
 
         /// <summary>
