@@ -80,9 +80,6 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                                                                                        Mouse.OverrideCursor = null;
                                                                                    }
                                                                                });
-            // The dialog is closed with OK right after the purge is started, without waiting for
-            // OnPurgeExecuted.
-            this.CloseDialog(MessageBoxResult.OK);
         }
 
         /// <summary>
