@@ -28,8 +28,29 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         protected InspectorModelViewModel(Entity model, BaseTemplateEditorContext context)
             : base(model, context)
         {
-            // Subscribe to the editor mode changes
-            this.Context.Editor.EditorModeChangedHandler += (sender, args) => this.EditorModeChangeCompleted();
+            // Subscribe to the editor mode changes; CleanUpmanagedResources unsubscribes.
+            this.editor = this.Context.Editor;
+            this.editor.EditorModeChangedHandler += this.OnEditorModeChanged;
+        }
+
+        /// <summary>
+        /// The editor subscribed to, kept so cleanup unsubscribes from the same one.
+        /// </summary>
+        private readonly BaseTemplateEditorViewModel editor;
+
+        private void OnEditorModeChanged(object sender, System.EventArgs args)
+        {
+            this.EditorModeChangeCompleted();
+        }
+
+        /// <summary>
+        /// Unsubscribing keeps the long-lived editor from holding this inspector alive or calling
+        /// it after cleanup.
+        /// </summary>
+        protected override void CleanUpmanagedResources()
+        {
+            this.editor.EditorModeChangedHandler -= this.OnEditorModeChanged;
+            base.CleanUpmanagedResources();
         }
 
         /// <summary>
