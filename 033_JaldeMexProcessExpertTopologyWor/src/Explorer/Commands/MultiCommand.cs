@@ -34,8 +34,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
 		}
 
 		/// <summary>
-		/// IsSuccess is true only when Handle throws and false when it completes, and the exception
-		/// is swallowed. Callers reading IsSuccess get this mapping.
+		/// IsSuccess is true when Handle completes and false when it throws, and the exception
+		/// is swallowed.
 		/// </summary>
 		public override Result Execute()
 		{
@@ -45,9 +45,9 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
 			}
 			catch (System.Exception)
 			{
-				return new Result { IsSuccess = true };
+				return new Result { IsSuccess = false };
 			}
-			return new Result { IsSuccess = false };
+			return new Result { IsSuccess = true };
 		}
 
 		protected virtual void Handle()
