@@ -164,7 +164,7 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer
             base.OnModelPropertyChanged(sender, e);
             // Re-raises the model's own property name, so view bindings named like model
             // properties refresh without a mapping table.
-            RaiseViewModelPropertyChanged(() => e.PropertyName);
+            RaiseViewModelPropertyChanged(e.PropertyName);
         }
         
         /// <summary>
