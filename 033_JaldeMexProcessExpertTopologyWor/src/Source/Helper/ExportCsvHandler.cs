@@ -146,14 +146,15 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Source.Helper
             // An aborted command ends quietly, with no message.
             if (invocation.Result != null && invocation.Result.Fault is AbortFault)
                 return;
-            if (invocation.Result == null || !invocation.Result.IsSuccess)
-                return;
 
             if (invocation.Result != null && invocation.Result.Fault is ConcurrentUsageFault)
             {
                 ClientExceptionHandler.ShowConcurrentUsageFault((ConcurrentUsageFault)invocation.Result.Fault);
                 return;
             }
+
+            if (invocation.Result == null || !invocation.Result.IsSuccess)
+                return;
 
             try
             {
