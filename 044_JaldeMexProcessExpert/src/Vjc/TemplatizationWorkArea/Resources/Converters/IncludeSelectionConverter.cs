@@ -67,9 +67,14 @@ namespace JaldeMex.ProcessExpert.Vjc.TemplatizationWorkArea.Resources.Converters
         /// <returns>A converted value.</returns>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // An unchecked button, a non-bool value or a null parameter returns
-            // NewGenieExistingProject, so unchecking one option writes that value back to the
-            // source.
+            // An unchecked button writes nothing back, so it cannot overwrite the option of the
+            // newly checked one; a non-bool value or a null parameter returns
+            // NewGenieExistingProject.
+            if (value is bool && !(bool)value)
+            {
+                return Binding.DoNothing;
+            }
+
             var returnValue = GenieIncludeSelectionOptions.NewGenieExistingProject;
             if (value is bool && parameter != null && (bool)value)
             {
