@@ -616,7 +616,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
             rootNodeItem.CheckBoxSelected += OnRootNodeSelectionChanged;
 
             // The root is shown only when it has children. Otherwise the empty-tree message
-            // replaces the tree and the column header is hidden.
+            // replaces the tree, the column header is hidden and OK is disabled.
             if (rootNodeItem.ChildrenList.Count > 0)
             {
                 this.Items.Add(rootNodeItem);
@@ -634,6 +634,7 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
                 }
 
                 this.ShowColumnHeader = false;
+                this.OkButtonEnable = false;
             }
 
             // Only the first project is expanded initially.
