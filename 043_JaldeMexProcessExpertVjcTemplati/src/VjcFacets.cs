@@ -264,9 +264,14 @@ namespace JaldeMex.ProcessExpert.Vjc.Templatization
         /// <inheritdoc />
         public override void Reload(object newValue)
         {
-            // The base reload does not update _type here; Type reflects only what the field
-            // already holds, such as a deserialized value.
+            // The base reload sets the base type field, which Type does not read, so _type is
+            // copied here.
             base.Reload(newValue);
+            var genie = newValue as Genie;
+            if (genie != null)
+            {
+                _type = genie.Type;
+            }
         }
 
         /// <inheritdoc />
