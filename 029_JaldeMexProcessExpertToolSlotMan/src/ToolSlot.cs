@@ -388,7 +388,7 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
                     // client message names the slot without its session part.
                     var slotNameNewMessage = Identity.Split(new string[] { " session" }, StringSplitOptions.RemoveEmptyEntries)[0].Trim();
                     string messageToClient = string.Format(CultureInfo.InvariantCulture, "Failed to start {0} : {1}", slotNameNewMessage, prepErrorMessage);
-                    hostAgent.NotifyClient(messageToClient);
+                    hostAgent?.NotifyClient(messageToClient);
                     throw new InvalidOperationException(messageToClient);
                 }
                 else if (tool.PreparationCheckRequired())
@@ -442,9 +442,8 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
             base.Use(constraints);
             if (hostAgent == null)
             {
-                // hostAgent is null at this point, yet the message calls HostAgent again, and that
-                // call may throw something other than the intended exception.
-                throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Cannot get HostAgent from {0} : {1}", VmIdentity, HostAgent.LastFailedReason(VmIndex)));
+                // No host agent is there to give a failure reason, so the message names only the Vm.
+                throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Cannot get HostAgent from {0}", VmIdentity));
             }
             bool uiNeeded = constraints.Any(x =>
             {

@@ -124,6 +124,17 @@ namespace JaldeMex.ProcessExpert.Tests
             });
         }
 
+        [Fact]
+        public void ASlotWhoseHostAgentIsGoneIsRefusedWithTheMachineItCannotReach()
+        {
+            WithHostAgent((host, slot) =>
+            {
+                host.Service.UnregisterHostAgent(host.HostAgentInfo);
+
+                Assert.Equal("Cannot get HostAgent from " + slot.VmIdentity, Assert.Throws<InvalidOperationException>(() => slot.Use(new List<IConstraint>())).Message);
+            });
+        }
+
         /// <summary>What <paramref name="job"/> gives, run in a context of the server's, as a client's request runs.</summary>
         private static T InContext<T>(Func<T> job)
         {
