@@ -663,8 +663,9 @@ namespace JaldeMex.ProcessExpert.Topology
       /// <param name="projectIdentifier">The project identifier.</param>
       public void SetControllerSyncStatus(ControllerSync controllerSync, string projectIdentifier, IServiceHandlerWithProjectSyncStatus serviceHandlerProjectSyncStatus)
       {
-         // NotSync with a blank project identifier makes no change, and any other status clears
-         // the pending project to empty.
+         // The status is stored first. NotSync with a blank project identifier leaves the pending
+         // project as it was, and any other status clears it to empty.
+         this.ControllerSync = controllerSync;
          if (controllerSync == ControllerSync.NotSync)
          {
             if (!string.IsNullOrWhiteSpace(projectIdentifier))

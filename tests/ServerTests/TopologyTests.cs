@@ -276,6 +276,16 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AStationsControllerSyncStatusIsStoredWhenSet()
+        {
+            var station = Stations(1)[0];
+
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context => { context.DataProvider.Open<StationNode>(station.Key).SetControllerSyncStatus(ControllerSync.NotSync, null, null); return true; }));
+
+            Assert.Equal(ControllerSync.NotSync, Store().Open<StationNode>(station.Key).ControllerSync);
+        }
+
+        [Fact]
         public void AStationIsRedeployedThroughTheSupervisionSystemsAgentAndStarted()
         {
             var station = Stations(1)[0];
