@@ -50,9 +50,11 @@ namespace JaldeMex.ProcessExpert.Topology
             PhysicalResource inst= newValue as PhysicalResource;
             if(inst != null)
             {
-                // The incoming copy must carry a Parent reference, or reading Key throws after the
-                // base reload has already run.
-                UpdateOneToOneRelationship("Parent", inst._parent.Key);
+                // An incoming _parent that is null is skipped, as the Parent getter allows it.
+                if (inst._parent != null)
+                {
+                    UpdateOneToOneRelationship("Parent", inst._parent.Key);
+                }
             }
         }
 
