@@ -94,8 +94,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 case "Description":
                     data.OldValue = Description;
                     data.Attribute = "Description";
-                    // The notification goes out before the assignment. If the identifier is then
-                    // rejected, the notification has already been sent.
+                    // The notification goes out before the assignment, which a description
+                    // cannot fail.
                     NotifyPropertyChange(data, propName);
                     Description = newValue;
                     break;
@@ -103,8 +103,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
                 case "Identifier":
                     data.OldValue = Identifier;
                     data.Attribute = "Identifier";
-                    NotifyPropertyChange(data, propName);
                     Identifier = newValue;
+                    NotifyPropertyChange(data, propName);
                     break;
 
                 default:

@@ -250,6 +250,23 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AClusterRenameThatItsIdentifierRulesRefuseRecordsNoRename()
+        {
+            var cluster = CreateSupervision().Clusters.Single();
+            var start = DateTime.Now;
+
+            // Recorded at once, as a paste or a move records, so that what the refused rename recorded shows.
+            ServiceHub.Instance.Run(Sys, new ContextInfo { System = Sys }, c =>
+            {
+                c.AuditProvider.QueueNotifications = false;
+                Assert.Throws<Core.Exceptions.IdentifierNotValidException>(() => c.DataProvider.Open<Vjc.Project.Cluster>(cluster.Key).Update(new Core.UpdateArgs { Expression = "Identifier", NewValue = "Cluster-A" }));
+                return true;
+            });
+
+            Assert.DoesNotContain(AuditTrail.Read(start, DateTime.Now.AddSeconds(1)), e => e.Data.Message == cluster.Identifier + " (Identifier) is updated");
+        }
+
+        [Fact]
         public void AnAlarmServerIsCreatedInAClusterAsItsPrimary()
         {
             var cluster = CreateSupervision().Clusters.Single();
