@@ -24,10 +24,10 @@ namespace JaldeMex.ProcessExpert.Vjc.Project
             foreach (var localInclude in existingLocalIncludes.ToList())
             {
                 this.localIncludes.Remove(localInclude);
-                DomainRoot.DeleteLocalContent(localInclude);
                 // Runs after the include is gone from localIncludes, so the later extended-project pass no
                 // longer sees it as a local include.
                 this.ProcessRemovedIncludeProjects(new List<Content> {localInclude});
+                DomainRoot.DeleteLocalContent(localInclude);
                 // Runs once per matching include, so with duplicate identifiers the same delete is
                 // applied to the sub-project tables again.
                 RemoveIncludesfromExtendedProject(identifier);

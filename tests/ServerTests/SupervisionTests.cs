@@ -214,6 +214,27 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AnIncludeProjectRemovedFromASupervisionProjectTakesItsUserFilesOutOfTheGeneratedProject()
+        {
+            var project = CreateSupervision();
+            Directory.CreateDirectory(folder);
+            var ctz = Path.Combine(folder, "Conveyors.ctz");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.AddEntry(VjcProject.CitectIni, "[General]\r\nPort=2\r\n");
+                zip.AddEntry("$UserFiles/conveyor.bmp", "conveyor");
+                zip.Save(ctz);
+            }
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new AddIncludedProject { Target = project, Identifier = "Conveyors", Filepath = ctz })).IsSuccess);
+            Assert.Contains("conveyor.bmp", Store.First<Vjc.Project.VjcProject>("%ID = ?", project.Key).Generated.Files);
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new RemoveIncludeProject { Target = project, Identifier = "Conveyors" }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.DoesNotContain("conveyor.bmp", Store.First<Vjc.Project.VjcProject>("%ID = ?", project.Key).Generated.Files);
+        }
+
+        [Fact]
         public void AnIncludeProjectCannotBeCreatedUnderTheNameOfOneTheRepositoryHolds()
         {
             PlatformServiceHub.Instance.Run("Global", null, context =>
