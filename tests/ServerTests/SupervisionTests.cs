@@ -783,6 +783,20 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal("The following objects could not be updated in page 'Page_1':\n  BlenderPanel_1:  AN1", warning);
         }
 
+        [Fact]
+        public void AStoppedSupervisionParticipantGivesItsToolSlotBack()
+        {
+            var project = CreateSupervision();
+            using (var machine = Machine())
+            {
+                // Run in this process: the slot's release waits on the machine's connector longer than a client's call may last under Mono.
+                var result = BackupTests.Run(server, new StopParticipant { Target = project }, Sys);
+
+                Assert.True(result.IsSuccess, result.ReasonForFailure);
+                Assert.Equal(FoundationEssentials.ResourceState.Free, machine.Slot.State);
+            }
+        }
+
         /// <summary>An executable of a new supervision project whose cluster's client is mapped to a station, as the client maps it.</summary>
         private Vjc.Executable.VjcExecutable MappedExecutable()
         {

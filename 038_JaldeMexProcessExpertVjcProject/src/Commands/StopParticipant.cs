@@ -8,6 +8,7 @@ using JaldeMex.ProcessExpert.FoundationEssentials.Exceptions;
 using JaldeMex.ProcessExpert.Vjc.Connector.VmCommands;
 using JaldeMex.ProcessExpert.FoundationEssentials.Services;
 using JaldeMex.ProcessExpert.Core;
+using JaldeMex.ProcessExpert.ToolSlotManager;
 
 namespace JaldeMex.ProcessExpert.Vjc.Project.Commands
 {
@@ -30,10 +31,12 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Commands
             string notify = string.Format(CultureInfo.CurrentCulture, "Release Supervision Participant");
             NotificationHelper.SendNotification("Started", null, notify);
             SvcExecutionContext.Current.AuditProvider.Progress("In-Progress");
+            // The slot is kept outside the try block so that it is released in finally whatever
+            // happens.
+            ToolSlot slot = null;
             try
             {
-                // Unlike the query command, this slot is never released.
-                var slot = VjcToolConnector.TryGetNewSlot(true, false, true);
+                slot = VjcToolConnector.TryGetNewSlot(true, false, true);
                 // Marked stopped by the user before sending the stop command, so the stop is known
                 // to be intentional.
                 slot.SetStoppedByUser(true);
@@ -48,6 +51,13 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Commands
             catch (ResourceExecuteException)
             {
                 throw new ResourceExecuteException("The Supervision Participant is already released or it is being used in other session.");
+            }
+            finally
+            {
+                if (slot != null)
+                {
+                    slot.Release();
+                }
             }
 
             SvcExecutionContext.Current.AuditProvider.Progress("Completed");
