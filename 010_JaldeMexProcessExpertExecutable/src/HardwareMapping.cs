@@ -194,6 +194,7 @@ namespace JaldeMex.ProcessExpert.Executable
             writer.Write("DeviceRootEntityIdentifier", this.Device.RootEntity.Identifier);
             writer.Write("DeviceRootEntityType", this.Device.RootEntity.GetType().FullName);
             writer.Write("DeviceIdentifier", this.Device.Identifier);
+            writer.Write("DeviceTemplateIdentifier", this.Device.ReferenceInstance.TemplateIdentifier);
             writer.Write("MappingInterfaceFullPath", this.MappingInterface.FullPath);
 
             writer.Write("ProjectFacetIdentifier", this.ProjectFacet.Identifier);

@@ -778,6 +778,21 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AHardwareMappingIsWrittenWithTheTemplateOfItsDeviceThatItsReadFindsTheDeviceBy()
+        {
+            Assert.True(ImportMapping("Written", "IoCard_1,$IoCard,A_1,$IoMap/A,IoPump_1,IoPump_1,IoPump,B_1,$IoMap/B", out var store, out var key).IsSuccess);
+            var stream = new System.IO.MemoryStream();
+
+            using (var writer = new Data.Externalization.XmlSerializer(null, stream))
+            {
+                writer.Serialize(store.All<Executable.HardwareMapping>().Single(m => m.Parent.Key == key));
+            }
+
+            stream.Position = 0;
+            Assert.Equal("$WrittenCard", (string)System.Xml.Linq.XDocument.Load(stream).Descendants("DeviceTemplateIdentifier").Single());
+        }
+
+        [Fact]
         public void AGenerateAndBuildWhoseClientCancelsWhenAskedAboutCompileErrorsComesBackWithOnlyItsBuildAborted()
         {
             var executable = MappedExecutableWithoutIoDevice();
