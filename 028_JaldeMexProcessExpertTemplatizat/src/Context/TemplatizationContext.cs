@@ -274,7 +274,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
                             // A concurrent-usage fault is shown only when the caller passed a
                             // GlobalFaultSuppression that is not yet marked Handled. Without such
                             // an entry in the parameters nothing is shown here.
-                            GlobalFaultSuppression handler = parameters.OfType<GlobalFaultSuppression>().FirstOrDefault();
+                            GlobalFaultSuppression handler = parameters != null ? parameters.OfType<GlobalFaultSuppression>().FirstOrDefault() : null;
 
                             if (handler != null && !handler.Handled)
                             {
