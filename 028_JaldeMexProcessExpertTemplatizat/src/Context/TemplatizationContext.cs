@@ -1039,8 +1039,13 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
         private void OnPasswordValidated(CommandInvocation invocation, object[] e)
         {
             // This assumes the result is a ResultObject<object>. On a fault with another result
-            // type, result is null and the next line throws.
+            // type, result is null and no dialog is shown.
             ResultObject<object> result = invocation.Result as ResultObject<object>;
+            if (result == null)
+            {
+                return;
+            }
+
             bool showNextDialog = false;
             if (Convert.ToBoolean(result.Result))
             {
