@@ -1697,14 +1697,17 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
                 AllTargets = sender.ToList()
             };
             
-            // The copy result text is placed on the clipboard when the query returns, on both
-            // success and fault. A null result then reaches Clipboard.SetText.
+            // The copy result text is placed on the clipboard when the query returns; a fault
+            // without result text leaves the clipboard as it was.
             this.Query<string>(query, CopyResult);
         }
 
         protected static void CopyResult(string data, params object[] parameters)
         {
-            Clipboard.SetText(data);
+            if (data != null)
+            {
+                Clipboard.SetText(data);
+            }
         }
 
         /// <summary>
