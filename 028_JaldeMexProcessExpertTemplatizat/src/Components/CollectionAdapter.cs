@@ -337,18 +337,21 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Components
 
         /// <summary>
         /// Unsubscribes first so no model event arrives during teardown. Items are disposed before
-        /// the list is cleared, and Collection is null afterwards.
+        /// the list is cleared, and Collection is null afterwards; a collection never generated is skipped.
         /// </summary>
         protected override void CleanUpmanagedResources()
         {
             collectionModel.CollectionChanged -= CollectionChanged;
             ViewModelGeneratedEventHandler -= defaultPostGenerate;
-            foreach (var item in Collection.OfType<ObservableViewModelBase>())
+            if (Collection != null)
             {
-                item.Dispose();
+                foreach (var item in Collection.OfType<ObservableViewModelBase>())
+                {
+                    item.Dispose();
+                }
+                Collection.Clear();
+                Collection = null;
             }
-            Collection.Clear();
-            Collection = null;
             mapper.Clear();
             base.CleanUpmanagedResources();
         }
