@@ -220,18 +220,17 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
             var searchHistoryValue = string.Empty;
             this.IsSearchHistoryVisible = false;
 
-            // Marks every pin now ticked in the visible rows as selected by full path, skipping
-            // paths already recorded. The grid is rebuilt on each filter change, so this list is
-            // what carries a selection across filters.
-            foreach (var item in this.Collection.Where(item => item.IsPinSelected && !selectedItemsFullPath.Contains(item.FullPath)))
+            // Marks every pin now ticked as selected by full path, skipping paths already
+            // recorded. The grid is rebuilt on each filter change, so this list is what carries a
+            // selection across filters.
+            foreach (var item in (this.allItems ?? this.Collection).Where(item => item.IsPinSelected && !selectedItemsFullPath.Contains(item.FullPath)))
             {
                 selectedItemsFullPath.Add(item.FullPath);
             }
 
-            // Only rows that are visible and unticked are dropped from the selection. A path
-            // hidden by the current filter keeps its selected state, so selections survive
-            // narrowing the search.
-            foreach (var item in Collection.Where(item => !item.IsPinSelected))
+            // Only unticked pins are dropped from the selection. A path hidden by the current
+            // filter keeps its selected state, so selections survive narrowing the search.
+            foreach (var item in (this.allItems ?? this.Collection).Where(item => !item.IsPinSelected))
             {
                 selectedItemsFullPath.Remove(item.FullPath);
             }
@@ -336,11 +335,13 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         protected void ReloadItems(string searchText)
         {
             // Filters by full path, case-insensitive substring. An empty search text matches every
-            // row, but a null one would throw in IndexOf.
+            // row, but a null one would throw in IndexOf. The unfiltered pins are kept, so a
+            // selection hidden by the filter still counts in SelectedItems.
+            this.allItems = this.Collection;
             this.Collection = new ObservableCollection<CompatiblePin>(this.Collection.Where(port => port.FullPath.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0));
-            // Reapplies the remembered selection, because the rebuilt pins are new objects that
-            // start unticked.
-            foreach (var item in this.Collection.Where(item => this.selectedItemsFullPath.Contains(item.FullPath)))
+            // Reapplies the remembered selection to every pin, hidden ones included, because the
+            // rebuilt pins are new objects that start unticked.
+            foreach (var item in this.allItems.Where(item => this.selectedItemsFullPath.Contains(item.FullPath)))
             {
                 item.IsPinSelected = true;
             }
@@ -420,6 +421,11 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
         /// Defines the full paths of the selected items
         /// </summary>
         protected List<string> selectedItemsFullPath = new List<string>();
+
+        /// <summary>
+        /// Defines all pins before the search filter, hidden ones included
+        /// </summary>
+        private IEnumerable<CompatiblePin> allItems;
 
         internal List<YPortBase> compatiblePorts = new List<YPortBase>();
 
@@ -750,7 +756,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
 
         public IEnumerable<CompatiblePin> SelectedItems
         {
-            get { return this.Collection.Where(item => item.IsPinSelected); }
+            get { return (this.allItems ?? this.Collection).Where(item => item.IsPinSelected); }
         }
 
         private void CreateBinding()

@@ -66,7 +66,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor
                 if (isPinSelected != value)
                 {
                     // Single choice applies only to output pins that are not exposed or extended
-                    // ports. Picking one clears every other entry in Source.Collection. Other pins
+                    // ports. Picking one clears every other selected pin, hidden ones too. Other pins
                     // allow more than one choice. Source must be set for such pins, or this
                     // throws.
                     if (!(TargetViewModel is GraphExposedPortViewModel) && !(TargetViewModel is GraphExtendedPortViewModel) && Direction == PortDirection.Output)
@@ -74,7 +74,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Source.ViewModels.Editor
                         // Copied with ToList so the other pins' setters run over a snapshot.
                         // Clearing another pin re-enters this setter with false, which skips the
                         // clearing loop and does not recurse again.
-                        Source.Collection.ToList().ForEach(port => { if (port != this) { port.IsPinSelected = false; } });
+                        Source.SelectedItems.ToList().ForEach(port => { if (port != this) { port.IsPinSelected = false; } });
                     }
                     // Stored after the others are cleared, so at most one of these pins is
                     // selected when the change is raised.
