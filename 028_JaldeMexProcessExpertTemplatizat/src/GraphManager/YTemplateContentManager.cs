@@ -592,13 +592,13 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.GraphManager
 
             if (nodeBlock != null)
             {
-                YPortBase portView = nodeBlock.GetPorts(true).Find(p => p.ViewModel == portViewModel);
-
-                if (portView != null)
+                // One view model can own several ports, for example the left and right ports of an
+                // InOut member, so every match is reversed.
+                nodeBlock.GetPorts(true).FindAll(p => p.ViewModel == portViewModel).ForEach(portView =>
                 {
                     portView.Direction = portView.Direction == PortDirection.Output ? PortDirection.Input : PortDirection.Output;
                     portView.RepositionPort();
-                }
+                });
             }
         }
 
