@@ -13,6 +13,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
     using System.Windows;
     using System.Windows.Data;
     using CommonDragDropServices;
+    using ClientEssentials.Extensions;
     using ClientEssentials.UIFramework;
     using ClientEssentials.UIFramework.Browser;
     using ClientEssentials.UIFramework.Helpers;
@@ -720,12 +721,12 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.ViewModels
                 this.ValidateTemplates();
             };
 
-            bgw.RunWorkerCompleted += (sender, args) =>
+            bgw.RunWorkerCompletedSafe((sender, args) =>
             {
                 // The busy state ends when the worker completes, including when the load was
-                // abandoned early.
+                // abandoned early or failed; a failure is reported to the user.
                 this.IsToolBusy = false;
-            };
+            }, error => this.IsToolBusy = false);
 
             bgw.RunWorkerAsync();
         }
