@@ -810,10 +810,10 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Import
                     nodeItem = this.GetInstanceNodeViewModel(instanceInfo);
 
                     // Outside CSV, a folder with no identifier takes the last segment of the
-                    // instance location. An instance without a location throws here.
+                    // instance location. An instance without a location leaves it without one.
                     if (!this.IsCsv && string.IsNullOrEmpty(item.Identifier))
                     {
-                        item.Identifier = nodeItem.Location.Split('\\')?.Last();
+                        item.Identifier = nodeItem.Location?.Split('\\').Last();
                     }
 
                     if (!this.IsFailedInstance(nodeItem))
