@@ -1274,7 +1274,7 @@ namespace JaldeMex.ProcessExpert.ApplicationWorkArea.Explorer.Import
                 instanceError = string.Join(Environment.NewLine, instanceError,
                     string.Join(Environment.NewLine, (from p in invalidItems
                                                       where p.IsInstance
-                                                      select string.Format(CultureInfo.InvariantCulture, p.NotAvailableTemplateTooltip)).ToArray()));
+                                                      select p.NotAvailableTemplateTooltip).ToArray()));
             }
 
             instanceError = instanceError.TrimStart(Environment.NewLine.ToArray());
