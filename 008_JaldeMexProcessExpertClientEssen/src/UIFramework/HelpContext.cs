@@ -289,15 +289,15 @@ namespace JaldeMex.ProcessExpert.ClientEssentials.UIFramework
                     {
                         XmlAttribute versionAttribute = node.Attributes["Version"];
                         // For templates an item with no Version, or with a different one (case
-                        // ignored), stops the loop; items already added stay.
+                        // ignored), is skipped; the loop goes on to the next item.
                         if ((this.IsTemplate && versionAttribute == null) ||
                                 (this.IsTemplate && versionAttribute != null && !this.Version.Equals(versionAttribute.Value, StringComparison.OrdinalIgnoreCase)))
                         {
                             isValid = false;
-                            // Marks a version mismatch, so the result stays false even if earlier
+                            // Marks a version mismatch, so the result stays false even if other
                             // items were added.
                             isValidVersion = true;
-                            break;
+                            continue;
                         }
                         else
                         {
