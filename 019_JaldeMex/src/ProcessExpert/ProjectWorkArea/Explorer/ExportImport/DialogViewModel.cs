@@ -736,15 +736,15 @@ namespace JaldeMex.ProcessExpert.ProjectWorkArea.Explorer.ExportImport
         /// <param name="e">Selection changed Event Args</param>
         private void OnProjectNodeSelectionChanged(object sender, EventArgs e)
         {
-            // On import the count is rebuilt from scratch, using only the selected Executable
-            // nodes directly under the root. Deeper nodes are not included, and this replaces any
-            // count kept by the incremental handler.
+            // On import the count is rebuilt from scratch over the project nodes and all nodes
+            // below them, by the rule used when the tree is built: selected invalid nodes that
+            // are not executables. This replaces any count kept by the incremental handler.
             if (!isExportHolder && this.rootNodeItem != null)
             {
                 int count = 0;
-                foreach (NodeItemViewModel nodeItemViewModel in this.rootNodeItem.ChildrenList)
+                foreach (NodeItemViewModel nodeItemViewModel in this.allItems)
                 {
-                    if (nodeItemViewModel.Validity == Validity.Invalid)
+                    if (nodeItemViewModel.Validity == Validity.Invalid && !this.IsExecutable(nodeItemViewModel))
                     {
                         if (nodeItemViewModel.NodeItem.IsSelected)
                         {
