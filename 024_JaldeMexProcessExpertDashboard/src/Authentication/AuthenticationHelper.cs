@@ -58,12 +58,13 @@ namespace JaldeMex.ProcessExpert.Dashboard.Authentication
         }
 
         /// <summary>
-        /// Blocks the calling thread with no timeout until the flag is false, so a flag left true
-        /// hangs the caller.
+        /// Blocks the calling thread until the flag is false, for at most a minute, so a flag left
+        /// true by a process that exited does not hang the caller.
         /// </summary>
         public static void WaitForProgressToComplete(string targetName)
         {
-            while (GetProgress(targetName))
+            int pollsLeft = 600;
+            while (GetProgress(targetName) && pollsLeft-- > 0)
             {
                 // Wait a bit - other window probably is displaying progress with the login info
                 // For example, if UAC disabled, it takes a bit of time to login with local credentials
