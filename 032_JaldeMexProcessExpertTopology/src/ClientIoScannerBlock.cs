@@ -197,6 +197,8 @@ namespace JaldeMex.ProcessExpert.Topology
             // Case-insensitive match; notification fires only when Update reports a change of key.
             if(string.Compare(relationship, "Source", System.StringComparison.OrdinalIgnoreCase) == 0)
             {
+                if(_source == null)
+                    _source = new Reference<ServerIoScannerBlock>(0);
                 if(_source.Update(relatedObjectId))
                 {
                     OnPropertyChanged(new PropertyChangedEventArgs(relationship));
