@@ -72,6 +72,8 @@ namespace JaldeMex.ProcessExpert.Topology
             // Names match without regard to case; unknown names fall through to the base class.
             if(string.Compare(relationship, "DeployTemporaryContent", System.StringComparison.OrdinalIgnoreCase) == 0)
             {
+                if(_deploytemporarycontent == null)
+                    _deploytemporarycontent = new Reference<LocalContent>(0);
                 // Notifies only when Update reports that the related key actually changed.
                 if(_deploytemporarycontent.Update(relatedObjectId))
                 {
