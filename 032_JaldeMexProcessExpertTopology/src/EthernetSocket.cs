@@ -65,6 +65,8 @@ namespace JaldeMex.ProcessExpert.Topology
             // Matched case-insensitively; other relationship names go to CommunicationSocket.
             if(string.Compare(relationship, "ConnectionPoint", System.StringComparison.OrdinalIgnoreCase) == 0)
             {
+                if(_connectionpoint == null)
+                    _connectionpoint = new Reference<LogicalConnectionPoint>(0);
                 if(_connectionpoint.Update(relatedObjectId))
                 {
                     OnPropertyChanged(new PropertyChangedEventArgs(relationship));
