@@ -69,6 +69,8 @@ namespace JaldeMex.ProcessExpert.Vjc.Executable
             {
                 // The property change is raised only when Update reports that the stored reference
                 // changed.
+                if (_ofscontent == null)
+                    _ofscontent = new Reference<LocalContent>(0);
                 if (_ofscontent.Update (relatedObjectId))
                 {
                     OnPropertyChanged (new PropertyChangedEventArgs (relationship));
