@@ -335,11 +335,13 @@ namespace JaldeMex.ProcessExpert.Topology
         public override void Read(IReader reader)
         {
             base.Read(reader);
-            // The read order must match Write exactly. FreeReadSize, FreeWriteSize and
-            // DisablingAddress are not read here.
+            // The read order must match Write exactly.
             this.Source = reader.Read<ServerIoScannerBlock>(NameOf(() => this.Source), new OptionCollection { ItemSpecs.IgnoreReferenceDescriptor });
             this.LocalReadAddress = reader.Read<string>(NameOf(() => this.LocalReadAddress));
             this.LocalWriteAddress = reader.Read<string>(NameOf(() => this.LocalWriteAddress));
+            this.FreeReadSize = reader.Read<string>(NameOf(() => this.FreeReadSize));
+            this.FreeWriteSize = reader.Read<string>(NameOf(() => this.FreeWriteSize));
+            this.DisablingAddress = reader.Read<string>(NameOf(() => this.DisablingAddress));
             this.DiagnosticAddress = reader.Read<string>(NameOf(() => this.DiagnosticAddress));
             this.ReadDescription = reader.Read<string>(NameOf(() => this.ReadDescription));
             this.WriteDescription = reader.Read<string>(NameOf(() => this.WriteDescription));
@@ -357,6 +359,9 @@ namespace JaldeMex.ProcessExpert.Topology
             writer.Write(NameOf(() => this.Source), this.Source, new OptionCollection { ItemSpecs.IgnoreReferenceDescriptor });
             writer.Write(NameOf(() => this.LocalReadAddress), this.LocalReadAddress);
             writer.Write(NameOf(() => this.LocalWriteAddress), this.LocalWriteAddress);
+            writer.Write(NameOf(() => this.FreeReadSize), this.FreeReadSize);
+            writer.Write(NameOf(() => this.FreeWriteSize), this.FreeWriteSize);
+            writer.Write(NameOf(() => this.DisablingAddress), this.DisablingAddress);
             writer.Write(NameOf(() => this.DiagnosticAddress), this.DiagnosticAddress);
             writer.Write(NameOf(() => this.ReadDescription), this.ReadDescription);
             writer.Write(NameOf(() => this.WriteDescription), this.WriteDescription);

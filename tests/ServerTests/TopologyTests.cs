@@ -427,6 +427,20 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void AClientIoScannerBlocksFreeSizesAndDisablingAddressAreReadBackAsTheExportWritesThem()
+        {
+            var stream = new System.IO.MemoryStream();
+            using (var writer = new Data.Externalization.XmlSerializer(null, stream))
+            {
+                writer.Serialize(new ClientIoScannerBlock(null, null) { FreeReadSize = "3", FreeWriteSize = "4", DisablingAddress = "%MW10" });
+            }
+
+            stream.Position = 0;
+            var read = (ClientIoScannerBlock)new Data.Externalization.XmlDeserializer(null, stream).Deserialize();
+            Assert.Equal(new[] { "3", "4", "%MW10" }, new[] { read.FreeReadSize, read.FreeWriteSize, read.DisablingAddress });
+        }
+
+        [Fact]
         public void AStationNodeIsDeletedWithItsComputerHardwareAndItsCard()
         {
             EthernetTemplates();
