@@ -924,9 +924,8 @@ namespace JaldeMex.ProcessExpert.ToolSlotManager
 
             UpdateLastUsedTime();
 
-            // ToolConnector is read here without a null check, so marking a slot with no connector
-            // throws after the state has already changed.
-            ToolConnector.CheckParticipantProcessMemoryAndRestart();
+            // A slot whose connector is no longer registered has no participant process to check.
+            ToolConnector?.CheckParticipantProcessMemoryAndRestart();
         }
 
         /// <summary>

@@ -279,6 +279,17 @@ namespace JaldeMex.ProcessExpert.Tests
             });
         }
 
+        [Fact]
+        public void ASlotInUseWhoseToolIsNotConnectedIsMarkedIdle()
+        {
+            WithHostAgent((host, slot) =>
+            {
+                slot.Use(new List<IConstraint>());
+                slot.MarkForIdle(EntityStage.None);
+                Assert.Equal(ResourceState.Idle, slot.State);
+            });
+        }
+
         /// <summary>A tool command as the tools' parts write theirs: it runs in the machine and answers what it did.</summary>
         [DataContract(Namespace = "urn:pe-tests")]
         public class Echo : ToolCommandBase
