@@ -410,6 +410,18 @@ namespace JaldeMex.ProcessExpert.Tests
             });
             Assert.Equal(new[] { page.Identifier }, names);
         }
+
+        [Fact]
+        public void AnUpdateOfAPagesRefinementWithNothingPendingSucceeds()
+        {
+            var project = CreateSupervision();
+            Assert.True(server.Send(Sys, s => s.ExecuteCommand(new CreatePage { Target = project })).IsSuccess);
+            var page = Store.All<Vjc.Project.Page>().Single(p => p.ParentProject.Key == project.Key);
+
+            var result = server.Send(Sys, s => s.ExecuteCommand(new UpdatePageRefinement { ProjectKey = project.Key, ContainerKey = page.Key }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+        }
     
         [Fact]
         public void ATagContainerIsAddedToAClusterUnderANameOfItsOwn()

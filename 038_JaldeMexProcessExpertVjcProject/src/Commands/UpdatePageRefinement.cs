@@ -49,9 +49,9 @@ namespace JaldeMex.ProcessExpert.Vjc.Project.Commands
 
             // Only ContainerKey selects the page; ProjectKey is used for locking alone.
             var container = SvcExecutionContext.Current.DataProvider.Open<Page>(ContainerKey);
-            // The success flag is left at its default; no failure is reported from here.
+            // The update either completes, and the command reports success, or throws.
             container.UpdateRefinement();
-            return new FoundationEssentials.DataContracts.Result();
+            return new FoundationEssentials.DataContracts.Result() { IsSuccess = true };
         }
 
         /// <summary>
