@@ -34,8 +34,8 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
 		}
 
 		/// <summary>
-		/// IsSuccess is true when Handle completes and false when it throws, and the exception
-		/// is swallowed.
+		/// IsSuccess is true when Handle completes and false when it throws, and the exception's
+		/// message is then the reason for failure.
 		/// </summary>
 		public override Result Execute()
 		{
@@ -43,9 +43,9 @@ namespace JaldeMex.ProcessExpert.TopologyWorkArea.Explorer.Commands
 			{
 				Handle();
 			}
-			catch (System.Exception)
+			catch (System.Exception ex)
 			{
-				return new Result { IsSuccess = false };
+				return new Result { IsSuccess = false, ReasonForFailure = ex.Message };
 			}
 			return new Result { IsSuccess = true };
 		}
