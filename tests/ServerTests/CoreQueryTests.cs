@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using JaldeMex.ProcessExpert.Core;
 using JaldeMex.ProcessExpert.Core.DataObjects;
@@ -35,6 +36,17 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.True(result.IsSuccess, result.ReasonForFailure);
             var usage = (UsageContainer)Assert.Single(((ResultObjectList<Entity>)result).Result);
             Assert.Equal("instantiated", usage.UsageDescription);
+        }
+
+        [Fact]
+        public void AFacetFilterWithAnEmptyInListIsBuiltAndRun()
+        {
+            var filter = new CacheColumnFilter { ColumnName = "ContainerName", Filters = new List<CacheFilterValue> { new CacheFilterValue { Operator = FilterOperator.IsContainedIn, Values = new List<object>() } } };
+
+            var result = server.Send(server.Queries, "Global", q => q.ExecuteQuery(new Project.Queries.GetProjectFacetFilters { ColumnName = "Identifier", ContainerLevel = Project.ContainerLevel.Container, QueryParameters = new QueryParameters { ColumnFilters = new List<CacheColumnFilter> { filter } } }));
+
+            Assert.Null(result.Fault);
+            Assert.Empty(((ResultObjectList<string>)result).Result);
         }
     }
 }

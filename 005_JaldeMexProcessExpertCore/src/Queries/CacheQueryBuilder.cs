@@ -306,10 +306,10 @@ namespace JaldeMex.ProcessExpert.Core.Queries
                 }
 
                 parameters = builder.ToString();
-                // An empty Values list leaves "(" with no comma, so LastIndexOf returns -1 and
-                // Remove throws.
+                // An empty Values list leaves "(" with no comma; it becomes a subquery with no
+                // rows, so IN matches no value and NOT IN every value.
                 int charLoc = parameters.LastIndexOf(',');
-                parameters = parameters.Remove(charLoc, 1).Insert(charLoc, ")");
+                parameters = charLoc < 0 ? "(SELECT NULL WHERE 1 = 0) " : parameters.Remove(charLoc, 1).Insert(charLoc, ")");
             }
 
             return parameters;
