@@ -202,6 +202,17 @@ namespace JaldeMex.ProcessExpert.Tests
             Assert.Equal(1, ((ResultObject<IList<SystemInstanceCountDetails>>)result).Result.Single(s => s.SystemName == system.Identifier).InstanceCount);
         }
 
+        [Fact]
+        public void AFolderWithNoAssignedInstanceIsAnsweredAsSuch()
+        {
+            Assert.True(NewFolder(Store.First<ApplicationRoot>(), "Unassigned").IsSuccess);
+
+            var result = server.Send(server.Queries, Sys, q => q.ExecuteQuery(new Application.Queries.HasAssignedInstances { Folder = Folder(Sys, "Unassigned") }));
+
+            Assert.True(result.IsSuccess, result.ReasonForFailure);
+            Assert.False(((ResultValue<bool>)result).Result);
+        }
+
         /// <summary>
         /// An instance of a template made and saved (compiled) in the global system, put in place by the test's own
         /// call in the server's context, as CreateInstance creates each item past the licence's reservation.

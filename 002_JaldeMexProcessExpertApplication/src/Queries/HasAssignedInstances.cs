@@ -28,6 +28,7 @@ namespace JaldeMex.ProcessExpert.Application.Queries
       {
          return new ResultValue<bool>
          {
+            IsSuccess = true,
             Result = HasAssignedInstancesToShow(this.Folder),
          };
       }
