@@ -890,8 +890,7 @@ namespace JaldeMex.ProcessExpert.Topology
                 string[] lines = File.ReadAllLines(file);
 
                 // The first line must be the header, with exactly 14 comma-separated columns in
-                // the fixed order checked below. Fields are split on plain commas, so quoted
-                // values that contain commas shift the columns.
+                // the fixed order checked below. A field in double quotes may hold commas.
                 if (lines.Count() == 0)
                 {
                     throw new Exception(string.Format(CultureInfo.InvariantCulture, "Selected file is empty"));
@@ -953,7 +952,7 @@ namespace JaldeMex.ProcessExpert.Topology
             IList<XElement> equipments = new List<XElement>();
             for (int index = 1; index < source.Length; index++)
             {
-                var fields = source[index].Split(CommaSeparator);
+                var fields = SplitRow(source[index]);
 
                 // Rows with the wrong field count, or with all fields empty (such as
                 // ",,,,,,,,,,,,,"), are dropped silently and get no conflict entry.
@@ -967,6 +966,53 @@ namespace JaldeMex.ProcessExpert.Topology
             }
 
             return equipments;
+        }
+
+        /// <summary>
+        /// Writes a field for a device row: one holding a comma or a double quote goes in double
+        /// quotes, its quotes doubled, so that SplitRow reads it back whole.
+        /// </summary>
+        internal static string CsvField(string value)
+        {
+            return value != null && value.IndexOfAny(new[] { CommaSeparator, '"' }) >= 0 ? "\"" + value.Replace("\"", "\"\"") + "\"" : value;
+        }
+
+        /// <summary>
+        /// Splits a device row at the commas that stand outside double quotes; a quoted field is
+        /// read without its quotes, a doubled quote in it as one.
+        /// </summary>
+        private static string[] SplitRow(string row)
+        {
+            var fields = new List<string>();
+            var field = new System.Text.StringBuilder();
+            bool quoted = false;
+            for (int i = 0; i < row.Length; i++)
+            {
+                if (quoted && row[i] == '"')
+                {
+                    quoted = i + 1 < row.Length && row[i + 1] == '"';
+                    if (quoted)
+                    {
+                        field.Append(row[i++]);
+                    }
+                }
+                else if (!quoted && row[i] == '"' && field.Length == 0)
+                {
+                    quoted = true;
+                }
+                else if (!quoted && row[i] == CommaSeparator)
+                {
+                    fields.Add(field.ToString());
+                    field.Clear();
+                }
+                else
+                {
+                    field.Append(row[i]);
+                }
+            }
+
+            fields.Add(field.ToString());
+            return fields.ToArray();
         }
 
         /// <summary>

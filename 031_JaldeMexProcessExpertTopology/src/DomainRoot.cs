@@ -567,7 +567,7 @@ namespace JaldeMex.ProcessExpert.Topology
                 deviceDetails = new StringBuilder();
                 deviceDetails.Append("Create,");
                 deviceDetails.Append(device.Identifier + ",");
-                deviceDetails.Append(device.Description + ",");
+                deviceDetails.Append(Cataloger.CsvField(device.Description) + ",");
                 deviceDetails.Append(modbusDevice.ReferenceInstance.TemplateIdentifier + ",");
 
                 ReadProperty(deviceDetails, modbusDevice, "IPAddress");

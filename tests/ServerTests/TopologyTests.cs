@@ -168,6 +168,21 @@ namespace JaldeMex.ProcessExpert.Tests
         }
 
         [Fact]
+        public void ADevicesDescriptionHoldingACommaIsReadBackWholeFromTheDeviceListItIsExportedTo()
+        {
+            EthernetTemplates();
+            var device = Create<NodeEntity>(new CreateModbusTcpDevice { Target = root });
+            Assert.True(ServiceHub.Instance.Run(system, Info(), context => { context.DataProvider.Open<ModbusRootEntity>(device.Key).Description = "Pump, north"; return true; }));
+
+            var export = ApplicationTests.SendAnswering(server, system, request => new Topology.Source.Commands.Feedbacks.ExportTopologyCsvFeedbackReply(),
+                s => s.ExecuteCommand(new Topology.Commands.ExportImport.ExportDevices()));
+
+            Assert.True(export.IsSuccess, export.ReasonForFailure);
+            var read = Cataloger.GetCatalog(((ResultObject<string>)((ResultObject<Result>)export).Result).Result).Single().Descendants(Cataloger.Equipment).Single();
+            Assert.Equal(new[] { "ModbusTCPDevice_1", "Pump, north" }, new[] { (string)read.Element(Cataloger.Identifier), (string)read.Element(Cataloger.Description) });
+        }
+
+        [Fact]
         public void APhysicalConnectionTheClientDoesNotConfirmConnectsNothing()
         {
             EthernetTemplates();
