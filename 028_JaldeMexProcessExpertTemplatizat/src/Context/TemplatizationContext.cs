@@ -813,12 +813,12 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
 
         public virtual void Usages(BaseTemplate sender)
         {
-            // When the sender is the aggregate itself, the tool opens for it with nothing to
-            // navigate to; otherwise the aggregate is the owner and the sender is the element to
+            // When the sender is the aggregate itself, the tool opens on it as owner and element
+            // to show; otherwise the aggregate is the owner and the sender is the element to
             // show.
             if (sender.Equals(this.Aggregate))
             {
-                this.Usages(sender, null);
+                this.Usages(sender, sender);
             }
             else
             {
@@ -856,7 +856,7 @@ namespace JaldeMex.ProcessExpert.TemplatizationWorkArea.Context
             // Same owner and sender split as in Usages.
             if (sender.Equals(this.Aggregate))
             {
-                this.ExternalReferences(sender, null);
+                this.ExternalReferences(sender, sender);
             }
             else
             {
