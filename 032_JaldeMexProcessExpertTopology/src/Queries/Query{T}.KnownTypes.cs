@@ -8,6 +8,6 @@ namespace JaldeMex.ProcessExpert.Topology.Queries
     /// KnownType lets GetCatalog pass where this generic base is declared.
     /// </summary>
     [KnownType(typeof(GetCatalog))]
-	public class Query<T> : JaldeMex.ProcessExpert.FoundationEssentials.Queries.Query<T> {}
+	public abstract partial class Query<T> {}
 
 }

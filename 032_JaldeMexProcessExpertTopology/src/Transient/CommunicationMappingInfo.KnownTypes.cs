@@ -6,7 +6,7 @@ namespace JaldeMex.ProcessExpert.Topology.Transient
     /// Only PeerToPeerMappingInfo is declared known here.
     /// </summary>
     [KnownType(typeof(PeerToPeerMappingInfo))]
-	public abstract class CommunicationMappingInfo
+	public abstract partial class CommunicationMappingInfo
     {
 	}
 }

@@ -4,7 +4,7 @@ namespace JaldeMex.ProcessExpert.Topology.Transient {
 	/// public and do no checking or change notification.
 	/// </summary>
 	[System.Runtime.Serialization.DataContract(Name = "CommunicationMappingInfo", Namespace = "JaldeMex.ProcessExpert.Topology.Transient")]
-	public  abstract   class CommunicationMappingInfo {
+	public  abstract   partial class CommunicationMappingInfo {
 		private JaldeMex.ProcessExpert.Topology.ClientLogicalConfiguration _clientconfig;
 		private JaldeMex.ProcessExpert.Topology.ServerLogicalConfiguration _serverconfig;
 		/// <summary>

@@ -7,6 +7,6 @@ namespace JaldeMex.ProcessExpert.Topology.Transient
     /// KnownType lets ExecutionContext pass where this base is declared.
     /// </summary>
     [KnownType(typeof(ExecutionContext))]
-	public class DeploymentExecutionContextBase : JaldeMex.ProcessExpert.FoundationEssentials.DataContracts.BaseDataContract {}
+	public abstract partial class DeploymentExecutionContextBase {}
 
 }

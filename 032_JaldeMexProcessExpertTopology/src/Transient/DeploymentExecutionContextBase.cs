@@ -4,7 +4,7 @@ namespace JaldeMex.ProcessExpert.Topology.Transient {
 	/// interface-typed and may be null.
 	/// </summary>
 	[System.Runtime.Serialization.DataContract(Name = "DeploymentExecutionContextBase", Namespace = "JaldeMex.ProcessExpert.Topology.Transient")]
-	public  abstract   class DeploymentExecutionContextBase {
+	public  abstract   partial class DeploymentExecutionContextBase {
 		private JaldeMex.ProcessExpert.Topology.IDeployable _deployable;
 		private JaldeMex.ProcessExpert.Topology.IEngine _engine;
 		
